@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.Text.Json;
+using ZallaRen.AnalyticsProperties.PublishedAssets;
+using System.Text.Json.Serialization;
+
+namespace ZallaRen.Analytics.PublishedAssetDtoService;
+
+[JsonSourceGenerationOptions(PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals, PropertyNameCaseInsensitive = true)]
+[JsonSerializable(typeof(PublishedAsset))]
+[JsonSerializable(typeof(ResourceReferencesDto))]
+[JsonSerializable(typeof(JsonDocument[]))]
+[JsonSerializable(typeof(Dictionary<string, string>))]
+public partial class PublishedAssetDtoSerializationContext : JsonSerializerContext
+{
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+using ZallaRen.AnalyticsProperties.PublishedAssets;
+
+namespace ZallaRen.Analytics.PublishedAssetDtoService
+{
+[JsonSourceGenerationOptions(PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals, PropertyNameCaseInsensitive = true)]
+[JsonSerializable(typeof(PublishedAsset))]
+[JsonSerializable(typeof(ResourceReferencesDto))]
+[JsonSerializable(typeof(System.Text.Json.JsonDocument[]))]
+[JsonSerializable(typeof(Dictionary<string, string>))]
+public partial class PublishedAssetDtoSerializationContext : JsonSerializerContext
+{
+}
+}

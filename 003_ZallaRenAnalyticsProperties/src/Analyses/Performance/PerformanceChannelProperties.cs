@@ -1,0 +1,5 @@
+namespace ZallaRen.AnalyticsProperties.Analyses.Performance;
+
+public partial class PerformanceChannelProperties : ListChannelBase
+{
+}

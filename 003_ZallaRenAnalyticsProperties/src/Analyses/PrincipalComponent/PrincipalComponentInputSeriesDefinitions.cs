@@ -1,0 +1,3 @@
+namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent;
+
+public partial class PrincipalComponentInputSeriesDefinitions;

@@ -1,0 +1,34 @@
+using ZallaRen.Common;
+using ZallaRen.Common.Registry;
+using System.Text.Json.Serialization;
+
+namespace ZallaRen.AnalyticsProperties.Analyses.Statistics2
+{
+    /// <summary>
+    /// Extends the Statistics methods with Line, Standardize and PercentRank.
+    /// </summary>
+    public enum CalculationMethod
+    {
+        None,
+
+        Mean,
+
+        Median,
+
+        Min,
+
+        Max,
+
+        Trend,
+
+        ExponentialTrend,
+
+        Percentile,
+
+        Line,
+
+        Standardize,
+
+        PercentRank,
+    }
+}

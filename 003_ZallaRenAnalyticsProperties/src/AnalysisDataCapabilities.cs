@@ -1,0 +1,66 @@
+namespace ZallaRen.AnalyticsProperties
+{
+    using System;
+
+    /// <summary>
+    /// These are bit flags and may be combined. For example, Chart | Table equals 0x0C. New members
+    /// need an unused power of two.
+    /// </summary>
+    [Flags]
+    public enum AnalysisDataCapabilities
+    {
+        /// <summary>
+        ///     No capabilities are needed.
+        /// </summary>
+        None = 0,
+        /// <summary>
+        ///     This analysis provides source data of the document.     
+        /// </summary>
+        Source = 0x1,
+        /// <summary>
+        ///     This analysis provides data to the document.
+        /// </summary>
+        TimeSeries = 0x2,
+        /// <summary>
+        ///     This analysis provides chart data.
+        /// </summary>
+        Chart = 0x4,
+        /// <summary>
+        ///     This analysis provides tabular data.
+        /// </summary>
+        Table = 0x8,
+        /// <summary>
+        ///     This analysis provides report data.
+        /// </summary>
+        Report = 0x10,
+        /// <summary>
+        ///     This analysis provides ordinal series data.
+        /// </summary>
+        OrdinalSeries = 0x20,
+        /// <summary>
+        ///     Analysis has a verb containing information about what it needs to get input from its incoming route.
+        /// </summary>
+        UsedFunctions = 0x40,
+        /// <summary>
+        ///     Analysis has a property that exposes calculated results.
+        /// </summary>
+        ExposedSeries = 0x80,
+        /// <summary>
+        ///     This analysis provides matrix data.
+        /// </summary>
+        Matrix = 0x100,
+        /// <summary>
+        ///     Analysis generates and consumes discontinued series data.
+        /// </summary>
+        DiscontinuedSeries = 0x200,
+        /// <summary>
+        ///     Signals that the analysis provides the GetPresentationSize method to estimate the size that is needed
+        ///     for displaying the analysis.
+        /// </summary>
+        ProvidesPresentationSize = 0x400,
+        /// <summary>
+        ///     This analysis provides a graphic of general nature to the user, not needing interpretation as a chart.
+        /// </summary>
+        Presentation = 0x800,
+    }
+}

@@ -1,0 +1,10 @@
+using ZallaRen.Common.Translations;
+
+namespace ZallaRen.ClientContract.Events
+{
+    /// <summary>
+    /// Only the new language is carried; receivers must track the previous one.
+    /// </summary>
+    public record ExternalLanguageChangedEvent(Language NewLanguage);
+
+}

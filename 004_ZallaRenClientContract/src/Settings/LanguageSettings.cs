@@ -1,0 +1,11 @@
+using ZallaRen.Common;
+using ZallaRen.Common.Translations;
+using System.Text.Json.Serialization;
+
+namespace ZallaRen.ClientContract.Settings;
+
+/// <summary>
+/// Settings for the language.
+/// </summary>
+public sealed record LanguageSettings(Language CurrentLanguage) : ClientContractSettings()
+{}

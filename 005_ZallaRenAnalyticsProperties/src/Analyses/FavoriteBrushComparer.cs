@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using ZallaRen.Common.Numerics;
+
+namespace ZallaRen.AnalyticsProperties.Analyses
+{
+    /// <summary>
+    /// Treats two favourites as equal when they would draw the same brush, so Popularity and Pinned
+    /// are ignored.
+    /// </summary>
+    public class FavoriteBrushComparer : IEqualityComparer<FavoriteBrush>
+    {
+        public bool Equals(FavoriteBrush x, FavoriteBrush y)
+        {
+            // Null is never equal to anything, even another null.
+            if (x == null)
+            {
+                return false;
+            }
+
+            if (y == null)
+            {
+                return false;
+            }
+
+            if (x.DrawingStyle != y.DrawingStyle)
+            {
+                return false;
+            }
+
+            if (x.Pattern != y.Pattern)
+            {
+                return false;
+            }
+
+            // Only the fields that the drawing style actually uses are compared, so unused
+            // gradient values left on a solid brush do not make it count as different.
+            switch (x.DrawingStyle)
+            {
+                case ColorDrawingStyle.Solid:
+                    return x.StartColor == y.StartColor;
+                case ColorDrawingStyle.LinearGradient:
+                    // Doubles are compared approximately so that round-tripped gradient stops and
+                    // angles still match.
+                    return
+                        x.StartColor == y.StartColor
+                        && x.EndColor == y.EndColor
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.GradientStopStart, y.GradientStopStart)
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.GradientStopEnd, y.GradientStopEnd)
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.Angle, y.Angle);
+                case ColorDrawingStyle.RadialGradient:
+                    return
+                        x.StartColor == y.StartColor
+                        && x.EndColor == y.EndColor
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.GradientStopStart, y.GradientStopStart)
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.GradientStopEnd, y.GradientStopEnd)
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.PointX, y.PointX)
+                        && NumericalUtilities.AreValuesApproximatelyEqual(x.PointY, y.PointY);
+                default:
+                    return x.StartColor == y.StartColor;
+            }
+        }
+
+        /// <summary>
+        /// Must hash only fields that Equals compares for the same style. Doubles are hashed
+        /// exactly, so two values that are approximately but not exactly equal can hash
+        /// differently. Throws if StartColor, or EndColor on a gradient, is null.
+        /// </summary>
+        public int GetHashCode(FavoriteBrush obj)
+        {
+            int result = obj.StartColor.GetHashCode() ^ obj.DrawingStyle.GetHashCode();
+            result ^= obj.Pattern.GetHashCode();
+
+            if (obj.DrawingStyle == ColorDrawingStyle.LinearGradient
+                || obj.DrawingStyle == ColorDrawingStyle.RadialGradient)
+            {
+                result ^= obj.EndColor.GetHashCode() ^ obj.GradientStopStart.GetHashCode() ^ obj.GradientStopEnd.GetHashCode();
+            }
+
+            if (obj.DrawingStyle == ColorDrawingStyle.LinearGradient)
+            {
+                result ^= obj.Angle.GetHashCode();
+            }
+
+            if (obj.DrawingStyle == ColorDrawingStyle.RadialGradient)
+            {
+                result ^= obj.PointX.GetHashCode() ^ obj.PointY.GetHashCode();
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using ZallaRen.AnalyticsProperties.Variables;
+
+namespace ZallaRen.AnalyticsProperties.Analyses
+{
+	/// <summary>
+	/// Defines presentation properties
+	/// </summary>
+	public interface IChartPresentation
+	{
+		/// <summary>
+		/// The series ids
+		/// </summary>
+		NestedItems<ActivatableVariable> ActivatedVariableIds { get; }
+		
+		/// <summary>
+		/// Save all proeprties
+		/// </summary>
+		bool SaveAllProperties { get; set; }
+	}
+}

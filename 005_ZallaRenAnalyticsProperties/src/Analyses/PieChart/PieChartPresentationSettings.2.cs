@@ -1,0 +1,21 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using ZallaRen.Common.Extensions;
+using ZallaRen.Recordkeeping;
+
+namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
+{
+    /// <summary>
+    /// Wraps pie chart properties as internal settings. The reference is stored as given, null
+    /// included.
+    /// </summary>
+    public class PieChartPresentationSettings : IInternalSettings
+    {
+        public PieChartPresentationSettings(PieChartProperties properties)
+        {
+            this.Properties = properties;
+        }
+
+        public PieChartProperties Properties { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using ZallaRen.AnalyticsProperties.Analyses;
+
+using ZallaRen.AnalyticsProperties.Variables;
+
+using System;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace ZallaRen.AnalyticsProperties.Services.JsonConverters.FontDefinition
+{
+    /// <summary>
+    ///     A class that implements a custom JSON serializer for FontVariable.
+    /// </summary>
+    [JsonSerializable(typeof(FontVariable))]
+    [JsonSourceGenerationOptions(
+        PreferredObjectCreationHandling = JsonObjectCreationHandling.Replace,
+        NumberHandling = JsonNumberHandling.Strict,
+        PropertyNameCaseInsensitive = true)]
+    public partial class FontVariableSerializerContext : JsonSerializerContext
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using ZallaRen.AnalyticsProperties.Analyses;
+
+using ZallaRen.Common.ColorModels;
+
+using System;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace ZallaRen.AnalyticsProperties.Services.JsonConverters.LineWidthVariableDefinition
+{
+    /// <summary>
+    ///     The LineWidthVariable serializer context.
+    /// </summary>
+    [JsonSerializable(typeof(LineWidthVariable))]
+    [JsonSourceGenerationOptions(
+        NumberHandling = JsonNumberHandling.Strict,
+        PropertyNameCaseInsensitive = true,
+        PreferredObjectCreationHandling = JsonObjectCreationHandling.Replace)]
+    public partial class LineWidthVariableSerializerContext : JsonSerializerContext
+    {
+    }
+}

@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+using ZallaRen.Common;
+using ZallaRen.Common.Translations;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
+using ZallaRen.AnalyticsProperties.Analyses.PieChart;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
+using ZallaRen.AnalyticsProperties.Variables;
+
+namespace ZallaRen.AnalyticsProperties.Services.JsonConverters;
+
+// Source-generated metadata exists only for the types listed here, so any type written or read
+// through this context must be added, or the serializer throws at runtime for missing type info.
+// Both List and IEnumerable of SerializableMetaAttributeValue are listed because metadata is
+// looked up by the declared type. The TimeChart and BarChart IGraphTemplate and
+// GraphAreaBorderSide types share simple names, so each needs its own TypeInfoPropertyName to keep
+// the generated properties from colliding. The TimeChart property types are prefixed the same way.
+// With Populate, reading fills an object or collection a property already holds instead of
+// replacing it, so defaults set in constructors are kept unless the JSON overwrites them. Named
+// literals let NaN and the infinities round-trip as the strings "NaN", "Infinity" and "-Infinity".
+// Values in the Dictionary<string, object> come back as JsonElement, not as their original types.
+[JsonSerializable(typeof(ReadOnlyCalculationResult))]
+[JsonSerializable(typeof(PieChartPresentationSettings))]
+[JsonSerializable(typeof(ChartPresentationSettings))]
+[JsonSerializable(typeof(BarChartPresentationSettings))]
+[JsonSerializable(typeof(SeriesTableFormattingInstruction))]
+[JsonSerializable(typeof(ListVariable))]
+[JsonSerializable(typeof(ListItemVariable))]
+[JsonSerializable(typeof(IntegerVariable))]
+[JsonSerializable(typeof(DecimalVariable))]
+[JsonSerializable(typeof(TextVariable))]
+[JsonSerializable(typeof(BooleanVariable))]
+[JsonSerializable(typeof(LineStyleVariable))]
+[JsonSerializable(typeof(LineWidthVariable))]
+[JsonSerializable(typeof(MarkerStyleVariable))]
+[JsonSerializable(typeof(MarkerSizeVariable))]
+[JsonSerializable(typeof(ContentAlignmentVariable))]
+[JsonSerializable(typeof(AxisMinimumDetailVariable))]
+[JsonSerializable(typeof(AxisTickModeVariable))]
+[JsonSerializable(typeof(AxisManualStepUnitVariable))]
+[JsonSerializable(typeof(ScaleModeVariable))]
+[JsonSerializable(typeof(DockVariable))]
+[JsonSerializable(typeof(SyncScaleModeVariable))]
+[JsonSerializable(typeof(AxisTitleLocationVariable))]
+[JsonSerializable(typeof(ArrowStyleVariable))]
+[JsonSerializable(typeof(LegendLayoutModeVariable))]
+[JsonSerializable(typeof(LegendLocationVariable))]
+[JsonSerializable(typeof(LineEndStyleVariable))]
+[JsonSerializable(typeof(BalloonStyleVariable))]
+[JsonSerializable(typeof(AnchorStyleVariable))]
+[JsonSerializable(typeof(BorderSidesVariable))]
+[JsonSerializable(typeof(OrientationVariable))]
+[JsonSerializable(typeof(AxisLocationVariable))]
+[JsonSerializable(typeof(ChartTextModeVariable))]
+[JsonSerializable(typeof(DateTimeVariable))]
+[JsonSerializable(typeof(DateTimeOffsetVariable))]
+[JsonSerializable(typeof(LagVariable))]
+[JsonSerializable(typeof(RateOfChangeMethodVariable))]
+[JsonSerializable(typeof(RateOfChangeModeVariable))]
+[JsonSerializable(typeof(HPFilterFactorTypeVariable))]
+[JsonSerializable(typeof(PointInTimeVariable))]
+[JsonSerializable(typeof(FrequencyVariable))]
+[JsonSerializable(typeof(ColorVariable))]
+[JsonSerializable(typeof(FontVariable))]
+[JsonSerializable(typeof(GradientVariable))]
+[JsonSerializable(typeof(MarginVariable))]
+[JsonSerializable(typeof(PatternVariable))]
+[JsonSerializable(typeof(SizeAlignmentVariable))]
+[JsonSerializable(typeof(SizeVariable))]
+[JsonSerializable(typeof(TextAlignmentVariable))]
+[JsonSerializable(typeof(DocumentVariable[]))]
+[JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
+[JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
+[JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
+[JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
+[JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
+[JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
+[JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
+[JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
+[JsonSerializable(typeof(Dictionary<string, object>))]
+[JsonSerializable(typeof(TitleWithMetadata))]
+[JsonSerializable(typeof(Mri))]
+[JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
+[JsonSerializable(typeof(MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
+[JsonSerializable(typeof(SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
+[JsonSerializable(typeof(LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
+[JsonSerializable(typeof(CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
+[JsonSerializable(typeof(LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
+[JsonSerializable(typeof(MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
+[JsonSerializable(typeof(GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
+[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
+[JsonSerializable(typeof(OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
+[JsonSerializable(typeof(ISliceTemplate))]
+[JsonSerializable(typeof(Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
+[JsonSerializable(typeof(Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
+[JsonSourceGenerationOptions(PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
+    PropertyNameCaseInsensitive = true, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals)]
+public partial class ReadOnlyCalculationResultContext : JsonSerializerContext;

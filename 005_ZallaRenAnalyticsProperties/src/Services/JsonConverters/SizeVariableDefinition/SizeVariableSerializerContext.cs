@@ -1,0 +1,22 @@
+using ZallaRen.AnalyticsProperties.Analyses;
+
+using ZallaRen.AnalyticsProperties.Variables;
+
+using System;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace ZallaRen.AnalyticsProperties.Services.JsonConverters.SizeVariableDefinition
+{
+    /// <summary>
+    ///     A class that implements a custom JSON serializer for SizeVariable.
+    /// </summary>
+    [JsonSerializable(typeof(SizeVariable))]
+    [JsonSourceGenerationOptions(
+        PreferredObjectCreationHandling = JsonObjectCreationHandling.Replace,
+        NumberHandling = JsonNumberHandling.Strict,
+        PropertyNameCaseInsensitive = true)]
+    public partial class SizeVariableSerializerContext : JsonSerializerContext
+    {
+    }
+}

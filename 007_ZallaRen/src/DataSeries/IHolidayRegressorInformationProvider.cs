@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace ZallaRen.DataSeries
+{
+    public interface IHolidayRegressorInformationProvider
+    {
+        Task<IReadOnlyCollection<HolidayRegressorInformation>> HolidayRegressors { get; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace ZallaRen.Logging;
+
+/// <summary>
+/// Nested logging context; disposing the result of Push is meant to remove that entry.
+/// </summary>
+public interface IContextStack
+{
+    #region Public methods
+
+    int Count { get; }
+
+    void Clear();
+
+    string Pop();
+
+    IDisposable Push(string message);
+
+    #endregion
+}

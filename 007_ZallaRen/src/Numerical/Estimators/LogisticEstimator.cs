@@ -1,0 +1,11 @@
+using static ZallaRen.Numerical.Mathematics;
+
+namespace ZallaRen.Numerical.Estimators
+{
+    public class LogisticEstimator : LinearEstimatorFunctionality
+    {
+        public LogisticEstimator(Vector dependent, Vector independent) : base(dependent, independent.StackToColumnMatrix(1, true))
+        {
+        }
+    }
+}

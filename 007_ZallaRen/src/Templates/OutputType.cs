@@ -1,0 +1,11 @@
+namespace ZallaRen.Templates
+{
+  public enum OutputType
+  {
+    Chart,
+
+    Table,
+
+    Report
+  }
+}

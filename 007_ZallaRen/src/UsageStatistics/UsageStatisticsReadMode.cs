@@ -1,0 +1,11 @@
+namespace ZallaRen.UsageStatistics
+{
+  public enum UsageStatisticsReadMode
+  {
+    Session,
+
+    Database,
+
+    Combined
+  }
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.Utilities
+{
+  public interface IDebug
+  {
+    void Fail(string message);
+  }
+}

@@ -1,0 +1,8 @@
+using System;
+namespace ZallaRen.Utilities
+{
+  public interface IDefaultBrowser
+  {
+    void BrowseTo(Uri uri);
+  }
+}

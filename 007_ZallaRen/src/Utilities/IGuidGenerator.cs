@@ -1,0 +1,9 @@
+using System;
+
+namespace ZallaRen.Utilities
+{
+  public interface IGuidGenerator
+  {
+    Guid NewGuid();
+  }
+}

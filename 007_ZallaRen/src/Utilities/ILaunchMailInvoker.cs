@@ -1,0 +1,7 @@
+namespace ZallaRen.Utilities
+{
+  public interface ILaunchMailInvoker
+  {
+    void LaunchMail(string pathToFile, string displayFileName);
+  }
+}

@@ -1,0 +1,8 @@
+using System;
+namespace ZallaRen.Utilities
+{
+  public interface IOpenLinkInBrowser
+  {
+    void BrowseTo(Uri uri, bool allowBackgroundDownload);
+  }
+}

@@ -1,0 +1,10 @@
+namespace ZallaRen.Utilities
+{
+  public interface IStopwatch
+  {
+    long ElapsedMilliseconds
+    {
+      get;
+    }
+  }
+}

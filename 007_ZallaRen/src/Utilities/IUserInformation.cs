@@ -1,0 +1,10 @@
+namespace ZallaRen.Utilities
+{
+  public interface IUserInformation
+  {
+    bool IsAdministrator
+    {
+      get;
+    }
+  }
+}

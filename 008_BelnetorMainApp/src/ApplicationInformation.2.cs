@@ -1,0 +1,20 @@
+using ZallaRen.WpfClient.Utilities;
+
+namespace Belnetor.MainApp
+{
+	public sealed class ApplicationInformation : Framework.Analytics.AutomaticUpdates.WindowsInstallerApplication
+	{
+		public const string ApplicationName = "MainApp";
+
+		/// <summary>
+		/// Passes the fixed application name and the two short identifiers "mapp" and "mainapp" to
+		/// the installer-backed base.
+		/// </summary>
+		public ApplicationInformation(Framework.Analytics.AutomaticUpdates.IWindowsInstallerProductInformation windowsInstallerProductInformation)
+			: base(windowsInstallerProductInformation, ApplicationName, "mapp", "mainapp")
+		{
+		}
+
+		public override bool UnpackTranslationsToMetaAttributeCollection => true;
+	}
+}

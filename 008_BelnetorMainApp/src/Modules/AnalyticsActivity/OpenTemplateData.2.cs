@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using ZallaRen.Common;
+
+
+namespace Belnetor.MainApp.Modules.AnalyticsActivity
+{
+  /// <summary>
+  /// Record equality compares Entities by reference, not by its items.
+  /// </summary>
+  public record OpenTemplateData(Mri Template, IEnumerable<string> Entities, bool UseNewEntities);
+}

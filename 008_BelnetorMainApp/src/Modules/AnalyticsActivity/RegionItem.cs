@@ -1,0 +1,6 @@
+namespace Belnetor.MainApp.Modules.AnalyticsActivity;
+
+/// <summary>
+/// Equality combines RegionKey's content comparison with the series code.
+/// </summary>
+public record RegionItem(RegionKey Region, string SeriesCode);

@@ -1,0 +1,38 @@
+using ZallaRen;
+using ZallaRen.Analytics.DynamicText;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
+using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.BarChart;
+using ZallaRen.WpfClient.CommonViewProperties;
+using ZallaRen.WpfClient.Documents;
+using ZallaRen.WpfClient.ViewModels;
+using Prism.Commands;
+
+namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
+
+/// <summary>
+/// Calendar bar chart view model that adds layout, dynamic-text and SVG editing commands.
+/// </summary>
+public sealed class AnalyticsCalendarBarChartViewModel : CalendarBarChartViewModel
+{
+    public AnalyticsCalendarBarChartViewModel(ILogger logger, IErrorSink errorSink, BarChartViewPropertiesDependencies dependencies, BarChartViewModelDependencies viewModelDependencies)
+        : base(logger, errorSink, dependencies, viewModelDependencies)
+    {
+        AddHandler(BelnetorCommands.Layout, _ => ExecuteLayout());
+        AddHandler(CommonCommands.EditExpression, ExecuteEditDynamicText, CanExecuteEditDynamicText);
+        AddHandler(CommonCommands.EditSvg, ExecuteEditSvg, CanExecuteStyleSheetEditSvg);
+    }
+
+    private bool CanExecuteEditDynamicText(object? value)
+    {
+        // With no command parameter, the first selected value is checked instead.
+        value ??= SelectedValues.FirstOrDefault();
+        // An item source is unwrapped to its editable item; an item without an expression context
+        // cannot be edited.
+        var item = value is IEditableDynamicTextItemSource value1 ? value1.EditableItem : value as IEditableDynamicTextItem;
+        return item?.ExpressionContext != null;
+    }
+
+    private static bool CanExecuteStyleSheetEditSvg(object? value) => value is CopyrightViewProperties;
+}

@@ -1,0 +1,60 @@
+namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
+{
+    using Framework.WpfClient;
+    using Framework.WpfClient.Activities;
+    using Framework.WpfClient.Infrastructure;
+    using Framework.WpfClient.ViewModels;
+
+    /// <summary>
+    /// The publish web view model.
+    /// </summary>
+    public sealed class PublishWebViewModel : ViewModel<IView<PublishWebViewModel>>, IActivityViewModel, IHeaderInfoProvider<ExtendedHeader>
+    {
+        /// <summary>
+        /// Gets the header information.
+        /// </summary>
+        public ExtendedHeader HeaderInfo { get; } = new ()
+        {
+            Title = "Web publish",
+            ToolTip = "Publish a document to web",
+            IconicBrushId = "PublishWebIconicBrush",
+        };
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PublishWebViewModel"/> class.
+        /// </summary>
+        /// <param name="view">View</param>
+        /// <param name="activity">Activity</param>
+        /// <param name="documentsViewModel">PublishedDocuments viewmodel.</param>
+        public PublishWebViewModel(IView<PublishWebViewModel> view, IActivity activity, PublishedDocumentsViewModel documentsViewModel) : base(view)
+        {
+            // The view gets its model inside the constructor, so the view can bind as soon as the
+            // container resolves this view model.
+            Activity = activity;
+            view.Model = this;
+            // The documents view model is injected rather than created here, so the container
+            // decides whether it is shared.
+            PublishedDocuments = documentsViewModel;
+        }
+
+        /// <summary>
+        /// Gets the publish web.
+        /// </summary>
+        public PublishedDocumentsViewModel PublishedDocuments { get; }
+
+        /// <summary>
+        /// Gets the activity related to this model.
+        /// </summary>
+        public IActivity Activity { get; }
+
+        /// <summary>
+        /// Gets the MainMenu for this object
+        /// </summary>
+        public object? MainMenu => null;
+
+        /// <summary>
+        /// Gets the ToolBar for this object
+        /// </summary>
+        public object? ToolBar => null;
+    }
+}

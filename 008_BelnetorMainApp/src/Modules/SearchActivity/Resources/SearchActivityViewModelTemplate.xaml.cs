@@ -1,0 +1,6 @@
+namespace Belnetor.MainApp.Modules.SearchActivity.Resources
+{
+	public partial class SearchActivityViewModelTemplate : System.Windows.ResourceDictionary
+	{
+	}
+}

@@ -1,0 +1,53 @@
+namespace ZallaRen.Common.Entities;
+
+/// <summary>
+/// Value order rises with the number of periods per year, starting at Annual = 1. Ordinal = 0 has
+/// no calendar periods.
+/// </summary>
+public enum SeriesCalendarFrequency
+{
+  /// <summary>
+  /// Observations are numbered in sequence rather than dated.
+  /// </summary>
+  Ordinal = 0,
+
+  /// <summary>
+  /// Yearly
+  /// </summary>
+  Annual = 1,
+
+  /// <summary>
+  /// Semi-annual
+  /// </summary>
+  SemiAnnual = 2,
+
+  /// <summary>
+  /// Three times a year; every four months
+  /// </summary>
+  QuadMonthly = 3,
+
+  /// <summary>
+  /// Four times a year; every three months
+  /// </summary>
+  Quarterly = 4,
+
+  /// <summary>
+  /// 6 times a year; every 2 months
+  /// </summary>
+  BiMonthly = 5,
+
+  /// <summary>
+  /// 12 times a year
+  /// </summary>
+  Monthly = 6,
+
+  /// <summary>
+  /// 52 times a year
+  /// </summary>
+  Weekly = 7,
+
+  /// <summary>
+  /// Every day
+  /// </summary>
+  Daily = 8,
+}

@@ -1,0 +1,10 @@
+namespace ZallaRen.Common
+{
+	public interface IScaleMagnitudeNameProvider
+	{
+		/// <summary>
+		/// Returns a display name for a scale magnitude.
+		/// </summary>
+		string GetNameForScale(int scale);
+	}
+}

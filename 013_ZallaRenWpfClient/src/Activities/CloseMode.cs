@@ -1,0 +1,13 @@
+using ZallaRen.WpfClient.Infrastructure;
+
+namespace ZallaRen.WpfClient.Activities
+{
+    public enum CloseMode
+    {
+        /// <summary>
+        /// Forced asks a target to close without letting the user cancel.
+        /// </summary>
+        Normal,
+        Forced
+    }
+}

@@ -1,0 +1,79 @@
+using ZallaRen.Analytics.Document;
+using ZallaRen.DataSeries;
+using System;
+
+namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
+{
+    /// <summary>
+    /// Rule target that writes format-rule colours onto the glyphs of a graph. Only the background
+    /// is applied.
+    /// </summary>
+    public class GraphTargetItem : RuleTargetItem
+    {
+        private readonly GraphProperties m_graph;
+
+        public GraphTargetItem(ColumnProperties column, GraphProperties graph, Series series)
+            : base(column, series)
+        {
+            m_graph = graph;
+        }
+
+        /// <summary>
+        /// Foreground, bold and italic have no effect on graph glyphs.
+        /// </summary>
+        public override void ApplyForeground(int index, GradientColor color)
+        {
+        }
+
+        public override void ApplyBackground(int index, GradientColor color)
+        {
+            // A null colour means the value fell outside the rule, so the glyph is left unchanged.
+            if (color == null) return;
+            FindGlyph(index).FillOverride = color;
+        }
+
+        public override void ApplyBold(int index)
+        {
+        }
+
+        public override void ApplyItalic(int index)
+        {
+        }
+
+        /// <summary>
+        /// Returns the glyph for an index, creating and appending one if none exists.
+        /// </summary>
+        private GlyphProperties FindGlyph(int index)
+        {
+            var collection = m_graph.Glyphs.Channels;
+            GlyphProperties g = null;
+            for (int i = 0; i < collection.Count; ++i)
+            {
+                var glyph = collection[i];
+                int itemindex = glyph.Index;
+                if (itemindex == index)
+                {
+                    g = glyph;
+                    break;
+                }
+                else if (itemindex > index) break;
+            }
+
+            if (g == null)
+            {
+                g = new GlyphProperties()
+                {
+                    AnalysisChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId(),
+                    Index = index,
+                    PointInTime = new PointInTime(Series.Calendar, index),
+                    ValueId = m_graph.Glyphs.IndexToValueId.TryGetValue(index, out var vid) ? vid : null,
+                };
+                // Appending at the end keeps the order only when the new index is larger than all
+                // existing ones.
+                collection.Add(g);
+            }
+
+            return g;
+        }
+    }
+}

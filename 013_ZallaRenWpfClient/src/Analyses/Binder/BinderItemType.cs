@@ -1,0 +1,12 @@
+namespace ZallaRen.WpfClient.Analyses.Binder
+{
+    /// <summary>
+    /// Kind of item in a binder tree.
+    /// </summary>
+    public enum BinderItemType
+    {
+        Folder,
+        Page,
+        Presentation
+    }
+}

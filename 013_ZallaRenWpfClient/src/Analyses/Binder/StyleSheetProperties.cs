@@ -1,0 +1,22 @@
+using ZallaRen.Analytics.Document;
+using ZallaRen.Collections;
+using ZallaRen.Diagnostics;
+using ZallaRen.Log;
+using ZallaRen.WpfClient.Extensions;
+using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Commands;
+
+namespace ZallaRen.WpfClient.Analyses.Binder
+{
+    /// <summary>
+    /// StyleSheetProperties
+    /// </summary>
+    public class StyleSheetProperties : PropertyChangedBase
+    {
+        /// <summary>
+        /// Channels
+        /// </summary>
+        [ManuscriptChannelsProperty]
+        public ObservableItemCollection<StyleProperties> Channels { get; } = new ObservableItemCollection<StyleProperties>();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZallaRen.WpfClient.Analyses
+{
+    public enum CopyrightLogotypeMode
+    {
+        Quanovel,
+        Custom,
+        None
+    }
+}

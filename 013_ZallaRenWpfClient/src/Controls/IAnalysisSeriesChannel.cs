@@ -1,0 +1,18 @@
+using ZallaRen.Common.Analyses;
+using ZallaRen.Common.Entities;
+using ZallaRen.WpfClient.Settings;
+using ZallaRen.WpfClient.Common;
+using ZallaRen.AnalyticsProperties;
+using static ZallaRen.AnalyticsProperties.TimeSeriesData;
+
+namespace ZallaRen.WpfClient.Controls;
+
+/// <summary>
+/// Links one channel of an analysis to its series.
+/// </summary>
+public interface IAnalysisSeriesChannel
+{
+	string AnalysisChannelId { get; }
+	string Description { get; }
+	Series Series { get; }
+}

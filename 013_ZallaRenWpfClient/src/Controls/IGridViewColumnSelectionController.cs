@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+using ZallaRen.WpfClient.Controls.Windows;
+
+namespace ZallaRen.WpfClient.Controls;
+
+/// <summary>
+/// Returns the chosen column identifiers, starting from currentSelection.
+/// </summary>
+public interface IGridViewColumnSelectionController
+{
+	IEnumerable<string> ShowDialog(GridViewColumn[] columns, IList<string> currentSelection);
+}

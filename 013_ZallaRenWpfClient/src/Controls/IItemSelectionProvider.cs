@@ -1,0 +1,11 @@
+using System;
+
+namespace ZallaRen.WpfClient.Controls;
+
+/// <summary>
+/// Raised when the list view selection changes.
+/// </summary>
+public interface IItemSelectionProvider
+{
+	event EventHandler<SelectedListViewItemEventArgs> SelectionChanged;
+}

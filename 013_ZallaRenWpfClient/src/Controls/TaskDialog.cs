@@ -1,0 +1,42 @@
+using System.Windows;
+using System.Windows.Interop;
+
+
+
+using ZallaRen.WpfClient.Common.Interop;
+using ZallaRen.WpfClient.Common.Interop.DataStructs;
+using static ZallaRen.WpfClient.Common.Interop.UnsafeNativeMethods.TaskDialogResult;
+
+namespace ZallaRen.WpfClient.Controls;
+
+/// <summary>
+/// Zero values mean no icon and no button.
+/// </summary>
+public enum TaskDialogIcon
+{
+	None = 0,
+	Information,
+	Question,
+	Warning,
+	Error
+}
+
+public enum TaskDialogButton
+{
+	None = 0,
+	Cancel,
+	Close,
+	Ok
+}
+
+/// <summary>
+/// Which title bar buttons are disabled or shown.
+/// </summary>
+public enum WindowTitleButtonStyle
+{
+	Default,
+	DisableMinimizeAndMaximize,
+	ShowHelp,
+	DisableMinimize,
+	DisableMaximize
+}

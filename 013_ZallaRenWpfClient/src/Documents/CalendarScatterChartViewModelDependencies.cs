@@ -1,0 +1,25 @@
+using ZallaRen.WpfClient.ChartRendering;
+using ZallaRen.WpfClient.Modules.AttributeLists;
+using ZallaRen.WpfClient.Modules.ExportChart;
+using ZallaRen.WpfClient.Modules.TimeChartCopySpecial;
+using ZallaRen.WpfClient.Utilities;
+using ZallaRen.Utilities;
+
+namespace ZallaRen.WpfClient.Documents;
+
+/// <summary>
+/// Passing this one value stands in for ten constructor arguments. Being a record, its properties
+/// are init-only and equality compares all ten members.
+/// </summary>
+public sealed record CalendarScatterChartViewModelDependencies(
+    ITemporaryFileManager TemporaryFileManager,
+    IShowHelpTopic ShowHelp,
+    ITimeChartCopySpecialController CopySpecialController,
+    ChartSizeViewModel ChartSizeViewModel,
+    IClipboardAccessor Clipboard,
+    TimeChartCopySpecialTemplateProvider CopySpecialTemplateProvider,
+    ExportFavoriteSettings ExportFavoriteSettings,
+    IAttributeLists AttributeLists,
+    IApplicationInformation ApplicationInformation,
+    ImageGenerator ImageGenerator
+    );

@@ -1,0 +1,11 @@
+namespace ZallaRen.WpfClient.Documents
+{
+    public enum StyleSheetTarget
+    {
+        SeriesChart,
+        ScatterChart,
+        BarChart,
+        Binder,
+        PieChart
+    }
+}

@@ -1,0 +1,1 @@
+using ZallaRen.Common; namespace ZallaRen.WpfClient.Settings { public interface IAmplifyConfiguration { string LicensedDataInformationUrl { get; } string AmplifyUrl { get; } SeriesProviderSourceMaskFlags AmplifyRestrictedDataFlags { get; } SeriesProviderSourceMaskFlags AmplifyWarningDataFlags { get; } SeriesProviderSourceMaskFlags AmplifyNoLiveDataFlags { get; } } }

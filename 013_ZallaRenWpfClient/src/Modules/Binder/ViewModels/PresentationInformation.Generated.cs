@@ -1,0 +1,4 @@
+namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
+{
+    public record struct PresentationInformation(string Title);
+}

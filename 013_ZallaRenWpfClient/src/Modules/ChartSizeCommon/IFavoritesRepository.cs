@@ -1,0 +1,12 @@
+using ZallaRen.WpfClient.Communication.Locations;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace ZallaRen.WpfClient.Modules.ChartSizeCommon {
+	/// <summary>
+	/// Loads every favorites location asynchronously; the result may hold none.
+	/// </summary>
+	public interface IFavoritesRepository<TLocation> {
+		Task<IEnumerable<TLocation>> LoadFavoriteLocations();
+	}
+}

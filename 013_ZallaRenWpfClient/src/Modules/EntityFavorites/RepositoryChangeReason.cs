@@ -1,0 +1,9 @@
+namespace ZallaRen.WpfClient.Modules.EntityFavorites {
+	/// <summary>
+	/// Why a repository changed: reset or saved.
+	/// </summary>
+	public enum RepositoryChangeReason {
+		Reset,
+		Saved,
+	}
+}

@@ -1,0 +1,11 @@
+namespace ZallaRen.WpfClient.Modules.EntityHighlighting {
+	/// <summary>
+	/// Kinds of highlight source; the list order is the enum order.
+	/// </summary>
+	public enum HighlightProviderType {
+		KeySeries,
+		Favorites,
+		RevisionHistoryAvailable,	
+		HiddenLevels,
+	}
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using ZallaRen.Browse.Actions;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
+using ZallaRen.Communication.PerformanceMonitoring;
+using ZallaRen.Communication.PerformanceMonitoring.Inputs;
+using ZallaRen.DataSeriesExport;
+using System.Threading.Tasks;
+
+namespace ZallaRen.WpfClient.Modules.EntityRelations {
+	public interface IEntityRelationsActionCommandProvider {
+		/// <summary>
+		/// Builds relation commands from meta attributes; each command type must also accept
+		/// relation details.
+		/// </summary>
+		Task<IReadOnlyCollection<TCommand>> GetCommands<TCommand>(IResolver resolver, MetaAttributeCollection meta) where TCommand : IActionCommand, IEntityRelationUser;
+	}
+}

@@ -1,0 +1,26 @@
+namespace ZallaRen.WpfClient.Modules.ExcelProvider
+{
+    /// <summary>
+    /// One entry in a value picker. A null Value is the "Not specified" choice.
+    /// </summary>
+    public sealed class AttributeValueViewModel
+    {
+        public AttributeValueViewModel(string description, object value)
+        {
+            Value = value;
+            Description = description;
+        }
+
+        /// <summary>
+        /// Keeps the same Value with a new label; the original instance is not modified.
+        /// </summary>
+        public AttributeValueViewModel WithDesription(string newDescription)
+        {
+            return new AttributeValueViewModel(newDescription, Value);
+        }
+
+        public object Value { get; }
+
+        public string Description { get; }
+    }
+}

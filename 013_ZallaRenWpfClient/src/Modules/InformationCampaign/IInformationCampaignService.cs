@@ -1,0 +1,10 @@
+using ZallaRen.WpfClient.Modules.HandPickedData;
+
+namespace ZallaRen.WpfClient.Modules.InformationCampaign {
+	public interface IInformationCampaignService {
+		/// <summary>
+		/// Starts the information campaign.
+		/// </summary>
+		void Run();
+	}
+}

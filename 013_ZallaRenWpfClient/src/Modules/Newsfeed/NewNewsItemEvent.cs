@@ -1,0 +1,6 @@
+namespace ZallaRen.WpfClient.Modules.Newsfeed;
+
+/// <summary>
+/// Immutable payload; false means listeners hide the new-items notice.
+/// </summary>
+public record NewNewsItemEvent(bool HasNewItems);

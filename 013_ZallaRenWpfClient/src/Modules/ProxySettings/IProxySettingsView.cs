@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.ProxySettings
+{
+    public interface IProxySettingsView
+	{
+        ProxySettingsViewModel Model { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.ProxyTester
+{
+	public interface IProxyTesterView : IView<ProxyTesterViewModel>
+	{
+		void CloseDialog(bool accept);
+	}
+}

@@ -1,0 +1,14 @@
+namespace ZallaRen.WpfClient.Modules.ProxyTester
+{
+	public enum TesterState
+	{
+		Initial,
+		Running,
+		FoundSetting,
+		FoundNoSetting,
+		/// <summary>
+		/// No working setting was found, but the results suggest a proxy is in use.
+		/// </summary>
+		FoundNoSettingButProbablyProxy
+	}
+}

@@ -1,0 +1,9 @@
+namespace ZallaRen.WpfClient.Modules.QualityControl
+{
+    public enum QualityAlertAction
+    {
+        SingleOk,
+        Cancel,
+        OkForAll
+    }
+}

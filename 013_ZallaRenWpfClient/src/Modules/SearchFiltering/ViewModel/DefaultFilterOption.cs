@@ -1,0 +1,8 @@
+namespace ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel
+{
+	public enum DefaultFilterOption
+	{
+	    ApplyDefaultFilter,
+        DoNotApplyDefaultFilter
+	}
+}

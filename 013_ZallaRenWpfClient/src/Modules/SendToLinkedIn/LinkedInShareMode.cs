@@ -1,0 +1,9 @@
+namespace ZallaRen.WpfClient.Modules.SendToLinkedIn
+{
+    public enum LinkedInShareMode
+    {
+        Image,
+        Video,
+        GIF
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZallaRen.WpfClient.Modules.SendToLinkedIn.ViewModels
+{
+    public enum SetupState
+    {
+        Waiting,
+        Completed,
+        Error
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZallaRen.WpfClient.Modules.SendToTwitter
+{
+    public enum TwitterImageSize
+    {
+        Normal,
+        Large,
+        Current,
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.SeriesEditor.ViewModels
+{
+    public interface ISingleSeriesEditor : IObservationPaste
+    {
+        ObservationsViewModel Observations { get; }
+    }
+}

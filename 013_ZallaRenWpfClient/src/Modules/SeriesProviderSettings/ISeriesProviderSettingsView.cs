@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.SeriesProviderSettings
+{
+    public interface ISeriesProviderSettingsView
+	{
+        SeriesProviderSettingsViewModel Model { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace ZallaRen.WpfClient.Modules.SeriesProviderSettings
+{
+    public enum SetupState
+    {
+        Waiting,
+        Completed
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory
+{
+    public interface ISeriesRevisionHistoryController
+    {
+        void ShowDialogForSeries(string primaryName, bool showValueErrors);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.SettingsDialog
+{
+	public interface IResetRequired
+	{
+		ResetType ResetType { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.SocialPlatformsSettings
+{
+    public interface ISocialPlatformsSettingsView
+	{
+        SocialPlatformsSettingsViewModel Model { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.TimeChartCopySpecial
+{
+    public interface ITimeChartCopySpecialController
+    {
+        TimeChartCopySpecialInstruction GetCopySpecialInstruction(TimeChartCopySpecialControllerArgs args);
+    }
+}

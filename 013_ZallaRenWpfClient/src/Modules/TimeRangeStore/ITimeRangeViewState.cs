@@ -1,0 +1,7 @@
+namespace ZallaRen.WpfClient.Modules.TimeRangeStore
+{
+	public interface ITimeRangeViewState
+	{
+		string SelectedDirectory { get; set; }
+	}
+}

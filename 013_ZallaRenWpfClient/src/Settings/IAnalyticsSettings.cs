@@ -1,0 +1,1 @@
+namespace ZallaRen.WpfClient.Settings { public interface IAnalyticsSettings { bool ChartWarningEnabled { get; set; } } }

@@ -1,0 +1,1 @@
+namespace ZallaRen.WpfClient.Settings { public interface ISearchShuffleEnabledSetting { bool SearchShuffleEnabled { get; set; } } }

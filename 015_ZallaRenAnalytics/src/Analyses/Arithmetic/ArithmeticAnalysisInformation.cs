@@ -1,0 +1,37 @@
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.Conversion;
+
+using ZallaRen.Common;
+using ZallaRen.Common.Translations;
+using ZallaRen.UserSettings;
+
+namespace ZallaRen.Analytics.Analyses.Arithmetic
+{
+    /// <summary>
+    /// This is the analysis information of the Arithmetic analysis.
+    /// </summary>
+    public class ArithmeticAnalysisInformation : AnalysisInformationBase
+    {
+        /// <inheritdoc />
+        public override string AnalysisName => "Arithmetic";
+
+        /// <inheritdoc />
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Analysis;
+
+        /// <inheritdoc />
+        public override string DisplayName => "Arithmetic";
+
+        /// <inheritdoc />
+        public override string Description => "Arithmetic operation on time series";
+
+        /// <inheritdoc />
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Data | AnalysisDataCapabilities.ListSeries;
+
+        /// <inheritdoc />
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
+
+        /// <inheritdoc />
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.Data | AnalysisDataCapabilities.ListSeries;
+    }
+}

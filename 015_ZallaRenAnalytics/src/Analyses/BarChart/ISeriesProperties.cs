@@ -1,0 +1,15 @@
+using ZallaRen.DataSeries;
+
+namespace ZallaRen.Analytics.Analyses.BarChart
+{
+    /// <summary>
+    /// Read-only view shared by series channel settings.
+    /// </summary>
+    public interface ISeriesProperties
+    {
+        string InputChannelId { get; }
+        Series Series { get; }
+        bool HasInputError { get; }
+        string ErrorText { get; }
+    }
+}

@@ -1,0 +1,27 @@
+namespace ZallaRen.Analytics.Analyses.Binder
+{
+    using System.Collections.ObjectModel;
+    using ZallaRen.Analytics.Document;
+    using ZallaRen.Controls;
+    using ZallaRen.FileStorage;
+    using ZallaRen.Utilities;
+
+    /// <summary>
+    /// A section block that groups child blocks. The child collection is fixed and only its
+    /// contents change.
+    /// </summary>
+    public class SectionProperties : BlockProperties
+    {
+        public SectionProperties()
+        {
+            BlockType = BlockType.Section;
+        }
+
+        /// <summary>
+        /// Has no ManuscriptChannelsProperty attribute, unlike the other container Channels lists
+        /// here.
+        /// </summary>
+        public ObservableCollection<BlockProperties> Channels { get; } = new ObservableCollection<BlockProperties>();
+
+    }
+}

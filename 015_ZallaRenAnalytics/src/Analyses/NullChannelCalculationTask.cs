@@ -1,0 +1,18 @@
+using ZallaRen.Analytics.Document;
+using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.Metadata.Implementation;
+using ZallaRen.DataSeries;
+
+namespace ZallaRen.Analytics.Analyses
+{
+	public sealed class NullChannelCalculationTask<TCommonProperties, TChannelProperties> : ChannelCalculationTask<TCommonProperties, TChannelProperties>
+	{
+		/// <summary>
+		/// Gives no description for any channel.
+		/// </summary>
+		protected override string GetChannelAnalysisDescription(TChannelProperties properties, ChannelCalculationResult result)
+		{
+			return null;
+		}
+	}
+}

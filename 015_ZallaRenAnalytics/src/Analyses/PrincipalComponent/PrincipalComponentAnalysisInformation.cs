@@ -1,0 +1,64 @@
+using System;
+
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.Collections;
+using ZallaRen.Common.Entities;
+using ZallaRen.DataSeries;
+
+namespace ZallaRen.Analytics.Analyses.PrincipalComponent
+  {
+  /// <summary>
+  /// Analysis information for principal component analysis
+  /// </summary>
+  public sealed class PrincipalComponentAnalysisInformation : AnalysisInformationBase
+    {
+    #region Properties
+
+    /// <inheritdoc/>
+    public override String AnalysisName
+      {
+      get { return "PrincipalComponent"; }
+      }
+
+    /// <inheritdoc/>
+    public override AnalysisGroupKind AnalysisGroup
+      {
+      get { return AnalysisGroupKind.Derived; }
+      }
+
+    /// <inheritdoc/>
+    public override String DisplayName
+      {
+      get { return "Principal components"; }
+      }
+
+    /// <inheritdoc/>
+    public override String Description
+      {
+      get { return "Calculates the principal components using PCA"; }
+      }
+
+    /// <inheritdoc/>
+    public override AnalysisDataCapabilities InputCapabilities
+      {
+      get { return AnalysisDataCapabilities.Series; }
+      }
+
+    /// <inheritdoc/>
+    public override AnalysisDataCapabilities OutputCapabilities
+      {
+      // Declares series input and series, distinct-value and model-value output, so the analysis
+      // can feed both chart series and single-figure or model consumers.
+      get { return AnalysisDataCapabilities.Series | AnalysisDataCapabilities.DistinctValue | AnalysisDataCapabilities.ModelValue; }
+      }
+
+    /// <inheritdoc/>
+    public override AnalysisDataCapabilities TransitiveCapabilities
+      {
+      // With no transitive capabilities, nothing from the input is passed through beyond the
+      // declared outputs.
+      get { return AnalysisDataCapabilities.None; }
+      }
+    #endregion
+  }
+}

@@ -1,0 +1,33 @@
+namespace ZallaRen.Analytics.Analyses.Statistics2;
+
+using ZallaRen.AnalyticsProperties;
+
+/// <summary>
+/// Describes the statistics step. It consumes single-series results and lists and passes the same
+/// kinds through, but adds no output capability of its own.
+/// </summary>
+public sealed class Statistics2AnalysisInformation : AnalysisInformationBase {
+    public override string AnalysisName => "Statistics2";
+
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Calculate;
+
+    public override string DisplayName => "Statistics";
+
+    public override string Description => "Calculate various statistics";
+
+    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.SingleSeriesResult | AnalysisDataCapabilities.List;
+
+ public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
+
+    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.SingleSeriesResult | AnalysisDataCapabilities.List;
+
+    /// <summary>
+    /// Only a newly added instance gets the default flag, so settings already stored on copied or
+    /// loaded instances are left alone.
+    /// </summary>
+    public override void SetupAnalysisProperties(AnalysisAddOperation operation, AnalysisProperties properties, Common.Translations.Language language) {
+        if (operation == AnalysisAddOperation.NewInstance) {
+            properties.StoreProperty("UseDefaultChannelIdForAutoMethod", true);
+        }
+    }
+}

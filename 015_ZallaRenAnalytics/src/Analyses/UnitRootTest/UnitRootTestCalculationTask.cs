@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using ZallaRen.Analytics.Document;
+using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.Metadata.Implementation;
+using ZallaRen.DataSeries;
+
+namespace ZallaRen.Analytics.Analyses.UnitRootTest
+{
+	public sealed class UnitRootTestCalculationTask : ChannelCalculationTask<UnitRootTestProperties, UnitRootTestChannelProperties>
+	{
+		protected override string GetChannelAnalysisDescription(UnitRootTestChannelProperties properties, ChannelCalculationResult result)
+		{
+			// Returns an empty description, not null as the null task does.
+			return string.Empty;
+		}
+
+		/// <summary>
+		/// Both overrides only pass through to the base behaviour; they add no per-channel logic.
+		/// </summary>
+		protected override MetaAttributeCollection CreateChannelMetaAttributes(string analysisDescription, string unit, UnitRootTestChannelProperties properties, ChannelCalculationResult inputResult)
+		{
+			return base.CreateChannelMetaAttributes(analysisDescription, unit, properties, inputResult);
+		}
+
+		public override IEnumerable<CalculationTaskInformation> Setup(UnitRootTestProperties commonProperties, UnitRootTestChannelProperties channelProperties, ChannelCalculationResult inputChannelCalculationResult, CalculationResult inputCalculationResult, AnalysisProperties analysisProperties)
+		{
+			return base.Setup(commonProperties, channelProperties, inputChannelCalculationResult, inputCalculationResult, analysisProperties);
+		}
+	}
+}

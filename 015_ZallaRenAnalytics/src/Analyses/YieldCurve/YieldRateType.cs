@@ -1,0 +1,11 @@
+namespace ZallaRen.Analytics.Analyses.YieldCurve
+{
+    /// <summary>
+    /// Effective is zero, so rates default to effective.
+    /// </summary>
+    public enum YieldRateType
+    {
+        Effective,
+        Simple
+    }
+}

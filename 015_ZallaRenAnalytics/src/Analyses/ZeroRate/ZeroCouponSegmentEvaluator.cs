@@ -1,0 +1,93 @@
+namespace ZallaRen.Analytics.Analyses.ZeroRate
+{
+    using System;
+    using ZallaRen.AnalyticsProperties.Analyses.ZeroRate;
+    using ZallaRen.Common.Entities;
+    using System.Collections.Generic;
+
+    public static class ZeroCouponSegmentEvaluator
+    {
+        public static ZeroCouponSegmentType GetAutomaticSegmentType(MetaAttributeCollection meta)
+        {
+            // A missing attribute collection is treated like an unrecognised tag, so the channel
+            // is left out rather than failing.
+            if (meta == null)
+            {
+                return ZeroCouponSegmentType.NotSet;
+            }
+
+            if (meta.TryGetFirstValue("RateType", out string rateType))
+            {
+                if (string.Equals(rateType, "swap", StringComparison.Ordinal))
+                {
+                    return ZeroCouponSegmentType.SwapOrCDSMid;
+                }
+
+                // "fras" tagged series are placed in the deposit segment.
+                if (string.Equals(rateType, "fras", StringComparison.Ordinal))
+                {
+                    return ZeroCouponSegmentType.Deposit;
+                }
+
+                // Both "ibrs" and "gobe" map to the OIS segment. All tag matches are ordinal, so
+                // case must match exactly; any other tag falls through to NotSet.
+                if (string.Equals(rateType, "ibrs", StringComparison.Ordinal) || string.Equals(rateType, "gobe", StringComparison.Ordinal))
+                {
+                    return ZeroCouponSegmentType.OIS;
+                }
+            }
+
+            return ZeroCouponSegmentType.NotSet;
+        }
+
+        public static ZeroCouponEpochSetting GetAutomaticZeroCouponEpochSetting(IEnumerable<ChannelCalculationResult> channels)
+        {
+            var newEpoch = new ZeroCouponEpochSetting();
+
+            var oisSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.OIS, PreferBeforePrevious = false };
+            // Deposits is the only segment created with PreferBeforePrevious set to true; OIS and
+            // swap segments leave it false.
+            var depositsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.Deposit, PreferBeforePrevious = true };
+            var swapsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.SwapOrCDSMid, PreferBeforePrevious = false };
+
+            foreach (var result in channels)
+            {
+                // Any channel carrying an error message is skipped, so it never appears in any
+                // segment.
+                if (!string.IsNullOrEmpty(result.ErrorMessage))
+                {
+                    continue;
+                }
+
+                var resultSegmentType = GetAutomaticSegmentType(result.MetaAttributes);
+               
+                switch (resultSegmentType)
+                {
+                    case ZeroCouponSegmentType.NotSet:
+                        break;
+                    case ZeroCouponSegmentType.OIS:
+                        oisSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition{ ChannelId = result.Id, IsIncluded = true });
+                        break;
+                    case ZeroCouponSegmentType.Deposit:
+                        depositsSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition { ChannelId = result.Id, IsIncluded = true });
+                        break;
+                    case ZeroCouponSegmentType.SwapOrCDSMid:
+                        swapsSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition { ChannelId = result.Id, IsIncluded = true });
+                        break;
+                    default:
+                        // Only reachable if GetAutomaticSegmentType starts returning a segment
+                        // type this switch has no case for.
+                        throw new ArgumentOutOfRangeException(nameof(channels), resultSegmentType, "Unknown segment type");
+                }
+            }
+
+            // Segments are always added in OIS, deposit, swap order, even when a segment ends up
+            // with no series.
+            newEpoch.Segments.Add(oisSegment);
+            newEpoch.Segments.Add(depositsSegment);
+            newEpoch.Segments.Add(swapsSegment);
+
+            return newEpoch;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Globalization;
+using ZallaRen.Analytics.Analyses;
+
+namespace ZallaRen.Analytics.Document
+{
+    /// <summary>
+    /// A variable containing a <see cref="double"/> value representing the marker size.
+    /// </summary>
+    public class MarkerSizeVariable : PrimitiveVariable<double>
+    {
+        /// <summary>
+        /// Gets the name of the variable type as written in the project2document XML schema.
+        /// </summary>
+        public override string TypeName
+        {
+            get
+            {
+                return "Marker size";
+            }
+        }
+
+        /// <inheritdoc/>
+        public override bool Matches(object o)
+        {
+            double other = Convert.ToDouble(o, CultureInfo.InvariantCulture);
+            return (this.Value == other) || (double.IsNaN(this.Value) && double.IsNaN(other));
+        }
+
+        /// <summary>
+        /// Gets the type of the variable as defined in the <see cref="VariableType"/> enum.
+        /// </summary>
+        public override VariableType InstanceType
+        {
+            get { return VariableType.MarkerSize; }
+        }
+    }
+}

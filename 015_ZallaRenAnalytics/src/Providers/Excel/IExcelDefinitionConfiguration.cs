@@ -1,0 +1,7 @@
+namespace ZallaRen.Analytics.Providers.Excel
+{
+    public interface IExcelDefinitionConfiguration
+    {
+        string DefinitionFileLocation { get; }
+    }
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading.Tasks;
+
+using Belnetor.Excel.EmbeddedDataStore.Reports;
+using Belnetor.Excel.Core;
+using Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters;
+using Belnetor.Excel.Core.Facades;
+using Belnetor.Excel.Core.HiddenSheets;
+using Belnetor.Excel.Core.Helpers;
+using Belnetor.Excel.Core.Utilities;
+using ZallaRen;
+using ZallaRen.Analytics.Analyses.Report;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
+using ZallaRen.Common.Resources;
+using ZallaRen.Communication.Entity;
+using ZallaRen.UsageStatistics;
+using ZallaRen.Utilities;
+using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
+using ZallaRen.WpfClient.OLE.Standard;
+using Microsoft.Office.Interop.Excel;
+
+using ExcelApplication = Microsoft.Office.Interop.Excel.Application;
+
+namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
+{
+    public class ExcelReportOutputFormatter : ExcelOutputFormatter
+    {
+        public ExcelReportOutputFormatter(ILogger logger, IExcelApplicationSource excelApplicationSource,
+            IUsageCounter usageCounter, ICultureChanger cultureChanger, IForeground foreground)
+            : base(logger, null, usageCounter, cultureChanger, foreground)
+        {
+            m_excelApplicationSource = excelApplicationSource;
+            IncludeHeader = true;
+        }
+        
+        public void Initialize(IReportsStoreDefinition definition)
+        {
+            m_definition = definition;
+        }
+
+        /// <summary>
+        ///     Formats the report results.
+        /// </summary>
+        /// <param name="data">The report results.</param>
+        /// <returns>A <see cref="Task" /> that can be awaited.</returns>
+        public override Task Format(TitleGeneratorResult titleGeneratorResult, object data, TitleMode titleMode,
+            IExcelWindowFacade window)
+        {
+            // Formatting touches the spreadsheet object model, so it is marshalled onto the
+            // foreground thread; the title arguments are not passed on.
+            return Foreground.BeginInvoke<object, IExcelWindowFacade, Task>(DoFormat, ForegroundPriority.Normal, data,
+                window);
+        }
+
+        private async Task DoFormat(object data, IExcelWindowFacade window)
+        {
+            using (LoggingContext.Start(Logger))
+            {
+                // A direct cast throws for any non-null object that is not ReportGridData; only a
+                // null input reaches the early return.
+                var reportData = (ReportGridData) data;
+
+                if (reportData == null)
+                {
+                    return;
+                }
+
+                // Retrieve the range where the report is to be formatted.
+                IOleObjectFacade oleObject = GetEmbeddedDataStore(window);
+                if (oleObject == null)
+                {
+                    Logger.LogError(Strings.Report_CouldNotFindExcelSheetForFormatting);
+                    return;
+                }
+
+                // Spreadsheet rows and columns are 1-based, so an anchor at 0 would make every
+                // derived cell address invalid.
+                Debug.Assert(oleObject.StartColumn > 0 && oleObject.StartRow > 0,
+                    "Rows and columns are indexed at 1 -> have to start at (1, 1)");
+
+                // Occasionally we can receive large result sets to be written into Excel.
+                // In the worst case, this could result in excessive memory being allocated by Excel while
+                // processing this request. We surround the update calls with resource errors messages 
+                // and attempt to handle this exception here.
+                try
+                {
+                    await RunMergeSortAndApplyStyles(reportData, oleObject);
+
+                    WriteMessageToSheet(reportData, oleObject);
+                }
+                catch (COMException exception)
+                {
+                    Logger.LogError(exception);
+
+                    const string excelOutOfMemroyErrorMessage =
+                        "Out of memory error occurred while attempting to write values into Excel.";
+
+                    ZallaRen.WpfClient.Utilities.UserNotification.Show(excelOutOfMemroyErrorMessage, "Error",
+                        System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                }
+
+                #region Backward Compatibility
+
+#pragma warning disable 618
+                // Legacy templates are no longer applied; their presence only produces a warning,
+                // even when writing failed above.
+                if (reportData.Template != null)
+                {
+                    Logger.LogWarning(LocalizationKeys.WarningLegacyTemplates);
+                }
+#pragma warning restore 618
+
+                #endregion
+            }
+        }
+
+        #region Private Methods
+
+        private Belnetor.Excel.Core.Facades.IExcelRangeFacade CreateArea(ReportGridData gridData, IOleObjectFacade oleObject)
+        {
+            int rowCount = gridData.Rows.Count;
+            // StartColumn is already 1-based, so the last column is start + count - 1; e.g. start
+            // 3 with 4 columns ends at column 6.
+            int startColumn = oleObject.StartColumn; //Already 1 Based index!
+            int endColumn = gridData.ColumnCount + startColumn - 1;
+            // Data begins one row below the data store's anchor cell, leaving the anchor row
+            // itself untouched.
+            int startRow = oleObject.StartRow + 1;
+            int endRow = rowCount + startRow - 1;
+            // The header takes one extra row on top of the data, so 10 result rows occupy 11 sheet
+            // rows when IncludeHeader is true.
+            if (IncludeHeader)
+            {
+                // +1 adds a placeholder on top of all sorted columns that contains the header titles updated with a write
+                endRow++;
+            }
+            IExcelWorksheetFacade parent = oleObject.Parent;
+
+            // Checks the far corner against the sheet's limits before any cell is addressed.
+            AssertRequestedRangeIsSupportedByExcel(endRow, endColumn);
+            var upperLeft = parent.Cells[startRow, startColumn];
+            var lowerRight = parent.Cells[endRow, endColumn];
+            return CreateRange(parent, upperLeft, lowerRight);
+        }
+
+        private object GetTypedValue(IReportCell reportCell)
+        {
+            try
+            {
+                switch (reportCell.CellType)
+                {
+                    case ReportCellType.None:
+                        return string.Empty;
+                    case ReportCellType.Numeric:
+                        // Numeric cells carry an ObservationValue; any other value type raises
+                        // InvalidCastException, which the outer handler rewraps with the value and
+                        // cell type.
+                        var observationValue = (ObservationValue) reportCell.Value;
+                        if (observationValue.IsMissing)
+                        {
+                            // Missing observations become the #N/A error value rather than a blank
+                            // or zero, so they stay distinguishable from real values in the sheet.
+                            return CvErr(CvErrEnum.xlErrNA);
+                        }
+
+                        return observationValue.Value;
+                    case ReportCellType.DateTime:
+                        try
+                        {
+                            // get valid excel date from DateTime (excel has no support for dates prior to 1900)
+                            return GetValidExcelDate((DateTime) reportCell.Value);
+                        }
+                        catch (InvalidCastException invalidCastException)
+                        {
+                            Logger.LogError(invalidCastException, "Failed to get valid excel date.");
+                            // The raw value is written unchanged, so the cell shows whatever the
+                            // spreadsheet makes of a non-DateTime value instead of failing the
+                            // whole report.
+                            return reportCell.Value; // excel error with original date 
+                        }
+                        
+                    default:
+                        return reportCell.Value;
+                }
+            }
+            catch (InvalidCastException error)
+            {
+                // Keeps the original exception as the inner exception and adds the offending value
+                // and declared cell type, formatted culture-independently.
+                throw new InvalidCastException(
+                    string.Format(CultureInfo.InvariantCulture,
+                        "Value {0} reported as {1} is not castable to target Type.", reportCell.Value,
+                        reportCell.CellType), error);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,61 @@
+using Belnetor.Excel.Core.Facades;
+using Belnetor.Excel.Core.Modules.OutputSettings;
+using Belnetor.Excel.Core.Utilities;
+using Belnetor.Excel.EmbeddedDataStore;
+using Belnetor.Excel.EmbeddedDataStore.Document;
+using Belnetor.Excel.Modules.Document.ViewModel;
+using Belnetor.Excel.Modules.SeriesAnalysisEditor;
+using Belnetor.Excel.Utilities;
+using Belnetor.Excel.Modules.SelectSeriesBrowser;
+using Belnetor.Excel.Modules.SelectSeriesBrowser.TreeView;
+using Belnetor.Excel.Modules.SelectSeriesBrowser.ViewModel;
+using Belnetor.Excel.Modules.SourceTreeBackend;
+using Belnetor.Excel.Settings;
+using ZallaRen;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.DataAccess;
+using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
+using ZallaRen.Common.Logging;
+using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.Modules.FileStore;
+using ZallaRen.WpfClient.Modules.HistoryList;
+using ZallaRen.WpfClient.Modules.Toolbox;
+using ZallaRen.WpfClient.Modules.Toolbox.ViewModel;
+using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
+using ZallaRen.WpfClient.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using ZallaRen.WindowsClient;
+using Prism.Ioc;
+
+namespace Belnetor.Excel.Modules.Document.View
+{
+    public partial class SelectDocumentChannelsView : ISelectDocumentChannelsView
+    {
+        public SelectDocumentChannelsView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Activates the window so the dialog can be brought to the front.
+        /// </summary>
+        public void ActivateWindow()
+        {
+            Activate();
+        }
+
+        public SelectDocumentChannelsViewModel? Model
+        {
+            get { return DataContext as SelectDocumentChannelsViewModel; }
+            set { DataContext = value; }
+        }
+
+        /// <summary>
+        /// This dialog does not show error notifications.
+        /// </summary>
+        public override bool AllowErrorNotification => false;
+    }
+}
