@@ -1,6 +1,6 @@
 using System;
 
-namespace ZallaRen.DataSeries;
+namespace ZallaRen.Common.Entities;
 
 /// <summary>
 /// One bit per day, Sunday lowest, so sets combine with bitwise or.

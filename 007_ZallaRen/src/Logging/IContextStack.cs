@@ -1,6 +1,6 @@
 using System;
 
-namespace ZallaRen.Logging;
+namespace ZallaRen.Common.Logging;
 
 /// <summary>
 /// Nested logging context; disposing the result of Push is meant to remove that entry.

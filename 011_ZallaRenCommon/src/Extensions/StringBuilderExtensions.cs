@@ -1,3 +1,5 @@
+using System.Text;
+
 namespace ZallaRen.Common.Extensions;
 
 /// <summary>Provides a set of static methods that operate on <see cref="StringBuilder" />.</summary>

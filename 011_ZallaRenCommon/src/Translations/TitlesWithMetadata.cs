@@ -1,4 +1,5 @@
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
