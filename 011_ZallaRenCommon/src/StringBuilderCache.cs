@@ -19,7 +19,7 @@ namespace ZallaRen.Common {
             }
             return new StringBuilder(capacity);
         }
-        public static string GetStringAndReturn(StringBuilder sb) {
+        public static string GetStringAndReturn(this StringBuilder sb) {
             string str = sb.ToString();
             // Builders grown past 1536 are dropped to bound per-thread memory.
             if(sb.Capacity <= MaxCacheSize) {

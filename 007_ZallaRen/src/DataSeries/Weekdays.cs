@@ -20,6 +20,7 @@ public enum Weekdays
     /// All seven bits give 0x7F.
     /// </summary>
     FullWeek = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday,
+    All = FullWeek,
     MondayToFriday = Monday | Tuesday | Wednesday | Thursday | Friday,
     /// <summary>
     /// Six-day week without Friday, value 0x5F.

@@ -55,10 +55,10 @@ public class OrdinalCalendarAxisTickCoordinateGenerator : ICalendarAxisTickCoord
 
             // Rounds up to the number of indices per label that can fit. For example, a range of
             // 100 with room for 30 labels gives a step of 4.
-            int step = Math.Max(1, (int)(indexRange / maxLabels) + (indexRange % maxLabels > 0 ? 1 : 0));
+            int fittingStep = Math.Max(1, (int)(indexRange / maxLabels) + (indexRange % maxLabels > 0 ? 1 : 0));
 
             // This fallback does not set LabelsOverlap, so the property stays false here.
-            CreateTicksAndLabels(new StepCollection(range, step), plotAreaCoordinate, step == 1, i => i.ToString(formatProvider), measure, false);
+            CreateTicksAndLabels(new StepCollection(range, fittingStep), plotAreaCoordinate, fittingStep == 1, i => i.ToString(formatProvider), measure, false);
         }
         else
         {

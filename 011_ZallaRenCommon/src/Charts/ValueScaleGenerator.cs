@@ -95,7 +95,7 @@ public sealed class ValueScaleGenerator : IScaleGenerator {
 	/// Gets a value indicating whether this instance is percentage.
 	/// </summary>
 	/// <value><c>true</c> if this instance is percentage; otherwise, <c>false</c>.</value>
-	bool IScaleGenerator.IsPercentage => this._scaleMode == ChartScaleMode.Percent;
+	public bool IsPercentage => this._scaleMode == ChartScaleMode.Percent;
 
 	/// <summary>
 	/// Generates the scale factor.

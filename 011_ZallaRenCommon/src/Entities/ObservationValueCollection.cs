@@ -221,7 +221,7 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
         }
 
         // Without a frequency there are no skipped times, so values are written in index order.
-        if (calendar.Frequency == Frequency.Unknown)
+        if (calendar.Frequency == SeriesCalendarFrequency.Ordinal)
         {
             int last = calendar.StartIndex + calendar.Count;
             for (int i = calendar.StartIndex; i < last; i++)

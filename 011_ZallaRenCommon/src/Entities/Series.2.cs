@@ -320,7 +320,7 @@ namespace ZallaRen.Common.Entities
             // above.
             Observations = new ObservationValueCollection(
                 observationList.ToArray(),
-                firstOffsetToUse: 0);
+                startIndex: 0);
 
             // Labels are kept only when at least one observation has its own attributes; otherwise
             // Labels is null and no array of nulls is stored.

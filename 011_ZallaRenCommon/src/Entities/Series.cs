@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZallaRen.Common.Services;
 using ZallaRen.Common.Extensions;
 using System.Linq;
 using System.Diagnostics;

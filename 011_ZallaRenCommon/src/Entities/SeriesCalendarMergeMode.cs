@@ -21,4 +21,9 @@ public enum SeriesCalendarMergeMode
   /// The calendar generates entries whereever there is at at least one data point in one of the series.
   /// </summary>
   AvailableInAny = 2,
+
+  /// <summary>
+  /// The calendars are not merged: the requested day mask is kept and no period is skipped.
+  /// </summary>
+  None = 3,
 }

@@ -13,5 +13,10 @@ public enum ChartScaleMode
   Thousands,
   Millions,
   Billions,
-  Trillions
+  Trillions,
+
+  /// <summary>
+  /// Values are shown times 100.
+  /// </summary>
+  Percent
 }

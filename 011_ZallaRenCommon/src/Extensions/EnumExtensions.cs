@@ -1,3 +1,5 @@
+using System.Globalization;
+
 namespace ZallaRen.Common.Extensions;
 
 /// <summary>

@@ -608,7 +608,7 @@ namespace ZallaRen.Common.Extensions
         /// </summary>
         public static IReadOnlySet<TSource> ToReadOnlySet<TSource>(this IEnumerable<TSource> items)
         {
-            return new ReadOnlySet<TSource>(items);
+            return new Collections.ReadOnlySet<TSource>(items);
         }
 
         public static IEnumerable<T> SelectRecursive<T>(this IEnumerable<T> items, Func<T, IEnumerable<T>?> selector)

@@ -119,10 +119,8 @@ namespace ZallaRen.Common.Extensions
 					}
 					else
 					{
-						logger.LogErrorFormat(
-								"Expected one value for attribute '{0}' but found {1}",
-								attribute,
-								originalValues?.Count);
+						logger.LogError(
+								$"Expected one value for attribute '{attribute}' but found {originalValues?.Count}");
 					}
 				}
 			}

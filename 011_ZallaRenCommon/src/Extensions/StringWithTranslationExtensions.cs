@@ -1,3 +1,4 @@
+using System.Text;
 using ZallaRen.Common.Translations;
 
 namespace ZallaRen.Common.Extensions;

@@ -29,7 +29,7 @@ namespace ZallaRen.Common.Numerics
 		/// <param name="digits">The number of digits before the decimal point.</param>
 		/// <param name="decimals">The number of digits after the decimal point.</param>
 		/// <returns><b>true</b> if the number is finite.</returns>
-		public static bool GetDoubleInfo(double number, out bool isPositive, out int digits, out int decimals)
+		public static bool GetDoubleInfo(this double number, out bool isPositive, out int digits, out int decimals)
 		{
 			// By default, maximum 14 significant digits (out of 15 possible) are considered
 			// when counting digits and decimals.
@@ -845,7 +845,7 @@ namespace ZallaRen.Common.Numerics
 		/// Rounds to the given number of significant digits, e.g. 1234.5 with 2 digits has
 		/// magnitude 4, p10 0.01, and gives 1200.
 		/// </summary>
-		public static double RoundValue(double number, int digits)
+		public static double RoundValue(this double number, int digits)
 		{
 			// For rounding numbers
 			ArgumentOutOfRangeExceptionEx.ThrowIfNegativeOrZero(digits, nameof(digits));
