@@ -55,8 +55,10 @@ public class FlowCheckVisitor : MacroLanguageBaseVisitor<bool>
 
     public override bool VisitIfStatement(MacroLanguageParser.IfStatementContext context)
     {
-        // The statement ends the path only when every branch ends it.
-        return context.statement().Select(s => s.Accept(this))
+        // The statement ends the path only when every branch ends it; without an else the path
+        // can go past it.
+        var statements = context.statement();
+        return statements.Length == 2 && statements.Select(s => s.Accept(this))
             .Aggregate(true, (c, n) => c && n);
     }
 }
