@@ -38,19 +38,21 @@ namespace ZallaRen.MovieMaker
 
             const double previewRate = 0.2;
 
-            FFmpegPath = movieMaker.GetFFmpegPath();
+            FFmpegPath = movieMaker.FFmpegPath;
 
             // The timestamp goes down to milliseconds, so each job gets its own folder under
             // OutDir.
-            WorkingDirectory = Path.Combine(movieMaker.OutDir, DateTime.Now.ToString("yyyy-MM-dd_HHmmssfff"));
+            WorkingDirectory = Path.Combine(movieMaker.WorkingDirectory, DateTime.Now.ToString("yyyy-MM-dd_HHmmssfff"));
 
-            WidthInDUI = movieMaker.SizeInDUI.Width;
-            HeightInDUI = movieMaker.SizeInDUI.Height;
+            WidthInDUI = movieMaker.WidthInDUI;
+            HeightInDUI = movieMaker.HeightInDUI;
             DpiX = movieMaker.DpiX;
             DpiY = movieMaker.DpiY;
             WidthInPixel = movieMaker.WidthInPixel;
             HeightInPixel = movieMaker.HeightInPixel;
             PreviewRate = previewRate;
+            OutputFile = movieMaker.OutputFile;
+            CancellationToken = movieMaker.CancellationToken;
 
             // The cast applies to the milliseconds only, so the rest is integer math and
             // truncates. For example, 2500.7 ms at 30 fps gives 2500 * 30 / 1000 = 75 frames.
@@ -123,11 +125,11 @@ namespace ZallaRen.MovieMaker
         {
             Run(() => FFmpegWrapper.Make(
                 ffmpegPath: FFmpegPath, workingDirectory: WorkingDirectory,
-                logOutput: "ffmpeg_log.txt", output: "output.avi", inputs: new[] { @"%d.png" },
+                logFileName: "ffmpeg_log.txt", output: "output.avi", inputs: new[] { @"%d.png" },
                 cancellationToken: CancellationToken,
-                frameRate: FrameRate, bitRate: "20M", qscale: 31,
-                debugLog: DebugLog,
-                ffmpegProgress: x => SetProgress(0.5, (x / m_frameCount_double) * 0.5)
+                frameRate: FrameRate, videoBitrate: "20M", qscaleVideo: 31,
+                verbose: DebugLog,
+                progress: x => SetProgress(0.5, (x / m_frameCount_double) * 0.5)
                 ));
         }
 
@@ -139,20 +141,20 @@ namespace ZallaRen.MovieMaker
             Run(
                 () => FFmpegWrapper.Make(
                     ffmpegPath: FFmpegPath, workingDirectory: WorkingDirectory,
-                    logOutput: "ffmpeg_palettegen_log.txt", output: "palette.png", inputs: new[] { ((FrameCount - 1).ToString() + ".png") },
+                    logFileName: "ffmpeg_palettegen_log.txt", output: "palette.png", inputs: new[] { ((FrameCount - 1).ToString() + ".png") },
                     cancellationToken: CancellationToken,
-                    filter: "palettegen",
-                    debugLog: DebugLog,
-                    ffmpegProgress: x => SetProgress(0.75)
+                    filterGraph: "palettegen",
+                    verbose: DebugLog,
+                    progress: x => SetProgress(0.75)
                     ),
                 () => FFmpegWrapper.Make(
                     ffmpegPath: FFmpegPath, workingDirectory: WorkingDirectory,
-                    logOutput: "ffmpeg_gif_log.txt", output: "output.gif", inputs: new[] { @"%d.png", "palette.png" },
+                    logFileName: "ffmpeg_gif_log.txt", output: "output.gif", inputs: new[] { @"%d.png", "palette.png" },
                     cancellationToken: CancellationToken,
-                    frameRate: FrameRate, bitRate: "20M", qscale: 31,
-                    complexFilter: "[0:v][1:v] paletteuse",
-                    debugLog: DebugLog,
-                    ffmpegProgress: x => SetProgress(0.75, (x / m_frameCount_double) * 0.25)
+                    frameRate: FrameRate, videoBitrate: "20M", qscaleVideo: 31,
+                    filterComplex: "[0:v][1:v] paletteuse",
+                    verbose: DebugLog,
+                    progress: x => SetProgress(0.75, (x / m_frameCount_double) * 0.25)
                     )
                 );
         }
@@ -161,11 +163,11 @@ namespace ZallaRen.MovieMaker
         {
             Run(() => FFmpegWrapper.Make(
                 ffmpegPath: FFmpegPath, workingDirectory: WorkingDirectory,
-                logOutput: "ffmpeg_log.txt", output: "output.mp4", inputs: new[] { @"%d.png" },
+                logFileName: "ffmpeg_log.txt", output: "output.mp4", inputs: new[] { @"%d.png" },
                 cancellationToken: CancellationToken,
-                frameRate: FrameRate, vcodec: "libopenh264", bitRate: "20M", qscale: 31,
-                debugLog: DebugLog,
-                ffmpegProgress: x => SetProgress(0.5, (x / m_frameCount_double) * 0.5)
+                frameRate: FrameRate, videoCodec: "libopenh264", videoBitrate: "20M", qscaleVideo: 31,
+                verbose: DebugLog,
+                progress: x => SetProgress(0.5, (x / m_frameCount_double) * 0.5)
                 ));
         }
 

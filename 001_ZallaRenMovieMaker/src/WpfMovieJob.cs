@@ -17,7 +17,7 @@ namespace ZallaRen.MovieMaker
         private readonly AnimationController m_controller;
 
         public WpfMovieJob(WpfMovieBuilder builder)
-            : base(builder)
+            : base(builder, builder.Duration)
         {
             FrameworkElement = builder.FrameworkElement;
             OnNewFrameCallback = builder.OnNewFrameCallback;
