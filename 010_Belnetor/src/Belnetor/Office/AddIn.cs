@@ -68,6 +68,15 @@ namespace Belnetor.Office
             }
         }
 
+        void Extensibility.IDTExtensibility2.OnDisconnection(Extensibility.DisconnectMode removeMode, ref System.Array custom)
+        {
+            // Only hosts before the ribbon got the command bar menu.
+            if (m_mainMenuBar != null)
+            {
+                DeleteNoneRibbonMenu();
+            }
+        }
+
         void Extensibility.IDTExtensibility2.OnAddInsUpdate(ref System.Array custom)
         {
         }
@@ -153,7 +162,7 @@ namespace Belnetor.Office
                 m_autoProtectEnabled = false;
                 // Switching auto-protect off unprotects every object at once, so no protected
                 // objects are left behind from the earlier state.
-                var unprotected = CoAuthoringHelper.UnprotectAllGarderenObjectsCore(WordApplication.ActiveDocument);
+                var unprotected = CoAuthoringHelper.UnprotectAllMbndObjectsCore(WordApplication.ActiveDocument);
                 System.Windows.Forms.MessageBox.Show(
                     $"Auto-protect disabled. {unprotected} object(s) unprotected.",
                     "Auto-protect",
@@ -163,7 +172,7 @@ namespace Belnetor.Office
             else
             {
                 m_autoProtectEnabled = true;
-                var count = CoAuthoringHelper.ProtectAllGarderenObjectsCore(WordApplication.ActiveDocument);
+                var count = CoAuthoringHelper.ProtectAllMbndObjectsCore(WordApplication.ActiveDocument);
                 System.Windows.Forms.MessageBox.Show(
                     $"Auto-protect enabled. {count} object(s) protected now.",
                     "Auto-protect",
@@ -191,7 +200,7 @@ namespace Belnetor.Office
             {
                 // This runs on every selection change while the toggle is on, so objects are
                 // protected again after any change of selection.
-                CoAuthoringHelper.ProtectAllGarderenObjectsCore(WordApplication.ActiveDocument);
+                CoAuthoringHelper.ProtectAllMbndObjectsCore(WordApplication.ActiveDocument);
             }
             catch (Exception)
             {
@@ -231,6 +240,29 @@ namespace Belnetor.Office
             {
                 MessageBox.Show(e.Message, "Error in Quanovel office add-in");
             }
+        }
+
+        /// <summary>
+        /// The command bar menu for hosts before the ribbon: a "Quanovel" popup on the active menu
+        /// bar, tagged so that OnBeginShutdown finds it again, with the two refresh commands.
+        /// </summary>
+        private void CreateNoneRibbonMenu(Microsoft.Office.Core.CommandBars commandBars)
+        {
+            m_mainMenuBar = commandBars.ActiveMenuBar;
+            DeleteNoneRibbonMenu();
+
+            m_menuBarItem = m_mainMenuBar.Controls.Add(Office.MsoControlType.msoControlPopup, Type.Missing, Type.Missing, Type.Missing, true);
+            m_menuBarItem.Caption = "Quanovel";
+            m_menuBarItem.Tag = "QuanoVelOfficeMenu";
+
+            var controls = ((Microsoft.Office.Core.CommandBarPopup)m_menuBarItem).Controls;
+            m_menuRefreshCharts = (Microsoft.Office.Core.CommandBarButton)controls.Add(Office.MsoControlType.msoControlButton, Type.Missing, Type.Missing, Type.Missing, true);
+            m_menuRefreshCharts.Caption = "&Refresh charts";
+            m_menuRefreshCharts.Click += MenuRefreshChartsClick;
+
+            m_menuRefreshAndCheck = (Microsoft.Office.Core.CommandBarButton)controls.Add(Office.MsoControlType.msoControlButton, Type.Missing, Type.Missing, Type.Missing, true);
+            m_menuRefreshAndCheck.Caption = "Refresh and &check charts";
+            m_menuRefreshAndCheck.Click += MenuRefreshAndCheckClick;
         }
 
         private void DeleteNoneRibbonMenu()
