@@ -158,8 +158,8 @@ namespace ZallaRen.AnalyticsProperties {
     /// <param name="IsError">indicates the Series property represents a recoverable error.</param>
     public sealed record SeriesData(
         string? Id,
-        Framework.Common.Entities.Series? Series,
-        Framework.Common.Entities.MetaAttributeCollection MetaAttributes,
+        ZallaRen.Common.Entities.Series? Series,
+        ZallaRen.Common.Entities.MetaAttributeCollection MetaAttributes,
         [AllowNull] string Description,
         [AllowNull] string ListId,
         bool IsError) {
@@ -168,7 +168,7 @@ namespace ZallaRen.AnalyticsProperties {
         /// Returns the series if Series if not null and IsError is false.
         /// </summary>
         /// <param name="series">Updated with the result value..</param>
-        public bool TryGetSeries([NotNullWhen(true)] out Framework.Common.Entities.Series? series) {
+        public bool TryGetSeries([NotNullWhen(true)] out ZallaRen.Common.Entities.Series? series) {
             // An error series is never returned, even when Series is set.
             series = IsError ? null : Series;
             return series is not null;

@@ -91,6 +91,23 @@ namespace ZallaRen.AnalyticsProperties
         }
 
         /// <summary>
+        /// Without a description (<see cref="Description"/> stays null).
+        /// </summary>
+        public ManuscriptPropertyAttribute()
+        {
+        }
+
+        /// <summary>
+        /// With the description, <see cref="VariableSource"/> and <see cref="VariableTargets"/> given in order.
+        /// </summary>
+        public ManuscriptPropertyAttribute(string description, string variableSource, string[] variableTargets)
+        {
+            Description = description;
+            VariableSource = variableSource;
+            VariableTargets = variableTargets;
+        }
+
+        /// <summary>
         /// The key-agnostic description of the property.
         /// This description will appear somewhere in the UI.
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties

@@ -50,7 +50,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Delegates to the EnumVariable&lt;AnchorStyle&gt; base type.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<AnchorStyle>), __store, __variables, __converter);
         }

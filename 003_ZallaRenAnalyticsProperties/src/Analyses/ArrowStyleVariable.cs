@@ -51,7 +51,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Application goes through the EnumVariable&lt;ArrowStyle&gt; base type, not this
         /// subclass.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<ArrowStyle>), __store, __variables, __converter);
         }

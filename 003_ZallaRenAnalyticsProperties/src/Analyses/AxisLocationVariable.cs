@@ -49,7 +49,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Application goes through EnumVariable&lt;AxisLocation&gt;.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<AxisLocation>), __store, __variables, __converter);
         }

@@ -27,7 +27,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             ManuscriptUtilities.RegisterApplyVariables<AxisTitleLocationVariable>(ApplyVariablesGenerated);
         }
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<AxisTitleLocation>), __store, __variables, __converter);
         }

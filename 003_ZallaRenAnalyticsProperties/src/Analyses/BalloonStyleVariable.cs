@@ -46,7 +46,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Application is routed through EnumVariable&lt;BalloonStyle&gt;.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<BalloonStyle>), __store, __variables, __converter);
         }

@@ -67,7 +67,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Applies through EnumVariable&lt;GraphAreaBorderSide&gt;, so the icon data plays no part
         /// here.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<GraphAreaBorderSide>), __store, __variables, __converter);
         }

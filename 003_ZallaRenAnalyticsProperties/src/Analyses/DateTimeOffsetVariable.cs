@@ -80,7 +80,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Applies through PrimitiveVariable&lt;DateTimeOffset?&gt;, so DoubleValue, being derived,
         /// takes no part.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(PrimitiveVariable<DateTimeOffset?>), __store, __variables, __converter);
         }

@@ -85,7 +85,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
 
         #region IManuscriptPropertiesStore
 
-        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
         {
             // Uses the PrimitiveVariable<DateTime?> apply logic.
             global::ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PrimitiveVariable<System.DateTime?>), __store, __variables, __converter);

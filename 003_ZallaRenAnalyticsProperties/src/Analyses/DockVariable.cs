@@ -61,7 +61,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Applies variables through the EnumVariable&lt;Docking&gt; base type, so only members
         /// declared there are handled here.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<Docking>), __store, __variables, __converter);
         }

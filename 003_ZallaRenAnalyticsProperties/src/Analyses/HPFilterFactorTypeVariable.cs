@@ -38,7 +38,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Routes applying to the shared EnumVariable&lt;HPFilterFactorType&gt; logic.
         /// </summary>
-        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
         {
             global::ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.EnumVariable<global::ZallaRen.AnalyticsProperties.Analyses.Smoothing.HPFilterFactorType>), __store, __variables, __converter);
         }

@@ -245,7 +245,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         }
         #endregion
         #region IManuscriptPropertiesStore
-        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
         {
             // Applies through the FrequencyVariable handling, since Length and Unit live there.
             global::ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.FrequencyVariable), __store, __variables, __converter);

@@ -39,7 +39,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Variables are applied using the generic base type EnumVariable&lt;LegendLayoutMode&gt;.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<LegendLayoutMode>), __store, __variables, __converter);
         }

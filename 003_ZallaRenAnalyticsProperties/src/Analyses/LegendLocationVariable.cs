@@ -52,7 +52,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Applies through EnumVariable&lt;LegendLocation&gt;, so only base-type members take part.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<LegendLocation>), __store, __variables, __converter);
         }

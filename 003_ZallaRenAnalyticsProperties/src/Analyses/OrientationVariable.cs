@@ -55,7 +55,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// <summary>
         /// Applies through EnumVariable&lt;Orientations&gt;.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<Orientations>), __store, __variables, __converter);
         }

@@ -51,7 +51,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Delegates to the shared apply logic keyed on the closed generic base type, so this class
         /// reuses the EnumVariable handling rather than adding its own.
         /// </summary>
-        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(global::ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables, global::ZallaRen.Common.IConverter __converter)
         {
             global::ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.EnumVariable<global::ZallaRen.AnalyticsProperties.Analyses.RateOfChange.RateOfChangeMethod>), __store, __variables, __converter);
         }

@@ -51,7 +51,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Delegates to the generic base type, so variable application covers
         /// EnumVariable&lt;SyncScaleMode&gt; members.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(EnumVariable<SyncScaleMode>), __store, __variables, __converter);
         }

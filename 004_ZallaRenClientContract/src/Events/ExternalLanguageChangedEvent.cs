@@ -5,6 +5,6 @@ namespace ZallaRen.ClientContract.Events
     /// <summary>
     /// Only the new language is carried; receivers must track the previous one.
     /// </summary>
-    public record ExternalLanguageChangedEvent(Language NewLanguage);
+    public record ExternalLanguageChangedEvent(ZallaRen.Common.Translations.Language NewLanguage);
 
 }

@@ -7,5 +7,5 @@ namespace ZallaRen.ClientContract.Settings;
 /// <summary>
 /// Settings for the language.
 /// </summary>
-public sealed record LanguageSettings(Language CurrentLanguage) : ClientContractSettings()
+public sealed record LanguageSettings(ZallaRen.Common.Translations.Language CurrentLanguage) : ClientContractSettings()
 {}

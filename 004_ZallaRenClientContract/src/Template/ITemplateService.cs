@@ -12,6 +12,6 @@ public interface ITemplateService
     /// Marked InvokeAsync, like the creation methods on IPublishedAssetService; primaryNames may be
     /// lazy.
     /// </summary>
-    [InvocationType(InvokeUsingType.InvokeAsync)]
+    [@InvocationType(InvokeUsingType.InvokeAsync)]
     Task<ReadOnlyCalculationResult> CreateFromTemplate(Mri templatePath, IEnumerable<string> primaryNames);
 }

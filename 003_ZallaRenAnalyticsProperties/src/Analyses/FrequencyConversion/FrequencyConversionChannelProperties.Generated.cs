@@ -129,7 +129,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
         /// </summary>
         static void ApplyVariablesGenerated(
             ManuscriptPropertiesBase __store,
-            System.Collections.Generic.IReadOnlyDictionary<string, ZallaRen.AnalyticsProperties.DocumentVariable> __variables,
+            System.Collections.Generic.IReadOnlyDictionary<string, ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables,
             ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(ListChannelBase), __store, __variables, __converter);

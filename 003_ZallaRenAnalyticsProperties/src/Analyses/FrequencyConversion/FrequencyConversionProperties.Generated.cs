@@ -152,7 +152,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
         /// </summary>
         static void ApplyVariablesGenerated(
             ManuscriptPropertiesBase __store,
-            System.Collections.Generic.IReadOnlyDictionary<string, ZallaRen.AnalyticsProperties.DocumentVariable> __variables,
+            System.Collections.Generic.IReadOnlyDictionary<string, ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables,
             ZallaRen.Common.IConverter __converter)
         {
             // Apply to nested obj

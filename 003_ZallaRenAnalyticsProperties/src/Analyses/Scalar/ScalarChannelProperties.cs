@@ -249,14 +249,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar
         /// <summary>
         /// Variables are applied against the properties of ListChannelBase, not of this type.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
             => ManuscriptUtilities.ApplyVariables(typeof(ListChannelBase), __store, __variables, __converter);
 
         /// <summary>
         /// Loads the base first, then IsIncluded, IsNew, Index and Label. A stored value wins;
         /// otherwise a default is used.
         /// </summary>
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             // Invoke base record load first
             base.LoadRecordFromStoreGenerated(__store, __converter, __factory);

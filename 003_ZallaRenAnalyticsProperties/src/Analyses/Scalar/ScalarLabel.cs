@@ -168,15 +168,15 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar
                 target.OutputRelativeIndex = OutputRelativeIndex;
             }
         }
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
         }
-        void global::ZallaRen.AnalyticsProperties.IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory) => LoadRecordFromStoreGenerated(__store, __converter, __factory);
+        void global::ZallaRen.AnalyticsProperties.IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory) => LoadRecordFromStoreGenerated(__store, __converter, __factory);
         /// <summary>
         /// There is no base call, and Id is not set here. ScalarLabels assigns it to new labels
         /// after loading.
         /// </summary>
-        protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
 
             // Property: Text

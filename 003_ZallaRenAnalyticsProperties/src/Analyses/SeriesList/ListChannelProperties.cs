@@ -208,7 +208,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
                 t.ActualKeyDescription = ActualKeyDescription;
 		}
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             // Variables are applied with the base type so substitution covers the properties
             // declared on ListChannelPropertiesBase.
@@ -225,7 +225,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
         /// <param name="__store">The record.</param>
         /// <param name="__converter">The converter.</param>
         /// <param name="__factory">The factory.</param>
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             // Base properties load first; the DoneSettingPropertiesFromSet call at the end of the
             // base then runs once more after this override's own properties.

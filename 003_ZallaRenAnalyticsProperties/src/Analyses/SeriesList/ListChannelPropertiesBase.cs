@@ -183,7 +183,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
                 target.ActualIdentifier = ActualIdentifier;
 		}
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
         }
 
@@ -191,7 +191,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
 
         #region IGeneratedLoadRecord Members
 
-        void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
             => LoadRecordFromStoreGenerated(__store, __converter, __factory);
 
         /// <summary>
@@ -200,7 +200,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
         /// <param name="__store">The record.</param>
         /// <param name="__converter">The converter.</param>
         /// <param name="__factory">The factory.</param>
-        protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             
             // Only Expression is loaded from a stored manuscript here; the other base properties

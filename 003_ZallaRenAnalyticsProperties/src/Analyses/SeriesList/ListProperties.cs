@@ -191,7 +191,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
             }
 		}
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(ListPropertiesBase), __store, __variables, __converter);
             
@@ -223,7 +223,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
         /// <param name="__store">The record.</param>
         /// <param name="__converter">The converter.</param>
         /// <param name="__factory">The factory.</param>
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
                         

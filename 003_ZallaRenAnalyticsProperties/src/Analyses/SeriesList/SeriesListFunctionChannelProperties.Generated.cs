@@ -228,7 +228,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
     /// <summary>
     /// Registered but empty, so document variables change none of this type's own properties.
     /// </summary>
-    private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, ZallaRen.AnalyticsProperties.DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
+    private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
     {
     }
 

@@ -339,7 +339,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
         /// Applies variables only to the nested Forecast store. The result is stored back under the
         /// same key, so the store sees the updated nested values.
         /// </summary>
-        static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             if (__store.TryGetNestedProperty("Forecast", out var nestedProperty))
             {
@@ -349,7 +349,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
             }
         }
 
-        void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             LoadRecordFromStoreGenerated(__store, __converter, __factory);
 		}
@@ -360,7 +360,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
         /// comes a default supplied through IPropertyDefault, if this instance implements it. Last
         /// comes a hard-coded fallback.
         /// </summary>
-        protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             // Load normal properties
             {

@@ -150,12 +150,12 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
 	    /// <summary>
         /// Applies the document variables to the supplied store.
         /// </summary>
-	    private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+	    private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
 	    {
 	    }
 
 	    /// <inheritdoc />
-	    void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+	    void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
 	    {
 		    // The interface call forwards to the virtual method, so subclasses extend the load by
 		    // overriding it and calling base first.
@@ -165,7 +165,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
 	    /// <summary>
 	    /// Loads all properties (annotated) on this type from the supplied <paramref name="__store"/>.
 	    /// </summary>
-	    protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+	    protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
 	    {
 		    // Each setting uses the stored value if present, otherwise a default from
 		    // IPropertyDefault, otherwise the attribute default. A value of another type is passed

@@ -356,13 +356,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
 	    /// <summary>
         /// Applies the document variables to the supplied store.
         /// </summary>
-	    private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+	    private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
 	    {
 		    ManuscriptUtilities.ApplyVariables(typeof(VariableProperties), __store, __variables, __converter);
 	    }
 
 	    /// <inheritdoc />
-	    protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+	    protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
 	    {
 		    // The base class loads its own settings first. This keeps a base setting that shares a
 		    // name from overwriting one loaded below.

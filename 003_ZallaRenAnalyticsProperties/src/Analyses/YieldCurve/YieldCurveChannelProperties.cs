@@ -125,7 +125,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 		/// Works on the raw store rather than the properties. A bound variable's value overwrites
 		/// the stored value, so a later load picks it up.
 		/// </summary>
-		static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+		static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
 		{
 			// Inherited bindings are resolved before this type's own.
 			ManuscriptUtilities.ApplyVariables(typeof(ListChannelBase), __store, __variables, __converter);
@@ -270,7 +270,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 		/// instance resets it rather than leaving old values. The order is stored value, then
 		/// IPropertyDefault, then the attribute default.
 		/// </summary>
-		protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+		protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
 		{
 			base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
 			{

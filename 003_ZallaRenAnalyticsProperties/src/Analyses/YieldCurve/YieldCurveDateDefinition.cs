@@ -94,7 +94,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 		/// Unlike the channel class, there is no base call here, because this type resolves only
 		/// its own two bindings.
 		/// </summary>
-		static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+		static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
 		{
 			{
 				string? __variableName = __store.GetProperty<string>("DateSource", null);
@@ -142,7 +142,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 
 		}
 
-		void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+		void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
 		{
 			LoadRecordFromStoreGenerated(__store, __converter, __factory);
 		}
@@ -153,7 +153,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 		/// <param name="__store">The parameters.</param>
 		/// <param name="__converter">The converter.</param>
 		/// <param name="__factory">The factory.</param>
-		protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+		protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
 		{
 			{
 				object? property = __store.GetPropertyObject("Date");

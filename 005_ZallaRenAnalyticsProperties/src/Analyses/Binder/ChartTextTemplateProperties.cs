@@ -113,7 +113,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 // as variables.
                 if (__sourceName != null && __sourceName.StartsWith("Variable\\", StringComparison.Ordinal))
                 {
-                    global::ZallaRen.AnalyticsProperties.DocumentVariable __var;
+                    global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable __var;
                     // The full source string, prefix included, is the dictionary key.
                     if (!__variables.TryGetValue(__sourceName, out __var))
                     {
@@ -142,7 +142,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 string __sourceName = __store.GetProperty<string>("WidthSource", /* converter */ null);
                 if (__sourceName != null && __sourceName.StartsWith("Variable\\", StringComparison.Ordinal))
                 {
-                    global::ZallaRen.AnalyticsProperties.DocumentVariable __var;
+                    global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable __var;
                     if (!__variables.TryGetValue(__sourceName, out __var))
                     {
                         // The variable no longer exists, so throw away the source variable 
@@ -167,7 +167,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 string __sourceName = __store.GetProperty<string>("DistanceSource", /* converter */ null);
                 if (__sourceName != null && __sourceName.StartsWith("Variable\\", StringComparison.Ordinal))
                 {
-                    global::ZallaRen.AnalyticsProperties.DocumentVariable __var;
+                    global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable __var;
                     if (!__variables.TryGetValue(__sourceName, out __var))
                     {
                         // The variable no longer exists, so throw away the source variable 
@@ -192,7 +192,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 string __sourceName = __store.GetProperty<string>("PositionSource", /* converter */ null);
                 if (__sourceName != null && __sourceName.StartsWith("Variable\\", StringComparison.Ordinal))
                 {
-                    global::ZallaRen.AnalyticsProperties.DocumentVariable __var;
+                    global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable __var;
                     if (!__variables.TryGetValue(__sourceName, out __var))
                     {
                         // The variable no longer exists, so throw away the source variable 

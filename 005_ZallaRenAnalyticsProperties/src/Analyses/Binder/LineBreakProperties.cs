@@ -23,7 +23,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// A line break adds no settings of its own, so only the inherited inline properties take
         /// variables.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             /********   Manual changes; do not delete ********/
             ManuscriptUtilities.ApplyVariables(typeof(InlineProperties), __store, __variables, __converter);

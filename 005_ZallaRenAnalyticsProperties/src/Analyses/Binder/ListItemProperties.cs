@@ -100,7 +100,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// Base properties take variables first, then each child block gets them and is written
         /// back into the store.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             /********   Manual changes; do not delete ********/
             ManuscriptUtilities.ApplyVariables(typeof(OrderedChannelPropertiesBase), __store, __variables, __converter);
@@ -179,7 +179,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
             }
         }
         
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             // Base fields load first so the inherited state is set before this type's properties.
             base.LoadRecordFromStoreGenerated(__store, __converter, __factory);

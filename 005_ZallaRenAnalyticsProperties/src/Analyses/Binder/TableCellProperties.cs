@@ -196,7 +196,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// Applies variables to the base-type fields of the record, then to every channel as
         /// BlockProperties, writing each channel back into the store so its changes persist.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(OrderedChannelPropertiesBase), __store, __variables, __converter);
 
@@ -221,7 +221,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// IPropertyDefault, else the fixed fallback. Values of the exact type are used as is; any
         /// other type goes through the converter.
         /// </summary>
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
 

@@ -48,7 +48,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// <summary>
         /// Columns have no channels, so only the base-type fields receive variables.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             ManuscriptUtilities.ApplyVariables(typeof(OrderedChannelPropertiesBase), __store, __variables, __converter);
         }
@@ -60,7 +60,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// Same order as for cells: stored value, then IPropertyDefault, then "auto" through the
         /// converter. A null default leaves the width unchanged.
         /// </summary>
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory)
         {
             base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
 

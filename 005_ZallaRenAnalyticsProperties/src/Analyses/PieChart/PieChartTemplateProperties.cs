@@ -102,7 +102,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 			}
 		}
 
-		private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter) {
+		private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter) {
 			// Base chart variables are resolved first. The nested slice defaults and this type's
 			// own bindings are resolved after them.
 			ManuscriptUtilities.ApplyVariables(typeof(ChartPropertiesBase), __store, __variables, __converter);
@@ -173,7 +173,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 		/// Rebuilds this record from stored data. Each value comes from the store, then from
 		/// IPropertyDefault if the record has one, then from the type default.
 		/// </summary>
-		protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory) {
+		protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory) {
 			base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
 			{
 				var storedValue = __store.GetPropertyObject("UseCustomStartAngleDegrees");

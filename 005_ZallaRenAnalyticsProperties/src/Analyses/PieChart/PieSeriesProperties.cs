@@ -47,7 +47,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 			}
 		}
 
-		private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, Common.IConverter __converter) {
+		private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter) {
 			// Variables inside each slice channel are resolved and stored back before the series'
 			// own bindings.
 			foreach (AnalysisChannelProperties Slices in __store.Channels) {
@@ -70,13 +70,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 			}
 		}
 
-		void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory) => LoadRecordFromStoreGenerated(__store, __converter, __factory);
+		void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory) => LoadRecordFromStoreGenerated(__store, __converter, __factory);
 		/// <summary>
 		/// Syncs the Slices collection with the stored channels. Slices are matched by
 		/// AnalysisChannelId, missing ones are added, and slices without a stored channel are
 		/// removed.
 		/// </summary>
-		protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Common.IConverter __converter, IRecordFactory __factory) {
+		protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory) {
 			{
 				var storedValue = __store.GetPropertyObject("InputChannelId");
 				if (storedValue != null) {
