@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
-using Quanovel.Data.Common;
-using Quanovel.Data;
 using System.Runtime.InteropServices;
-using Quanovel.Data.Query;
 
 namespace Belnetor.ComApi
 {

@@ -19,14 +19,14 @@ namespace Belnetor.EViews.Infrastructure
             // Monday to Saturday, becomes "7".
             return frequency switch
             {
-                SeriesCalendarFrequency.Annual => "u",
-                SeriesCalendarFrequency.Biannual => "a",
-                SeriesCalendarFrequency.Semiannual => "s",
+                SeriesCalendarFrequency.Ordinal => "u",
+                SeriesCalendarFrequency.Annual => "a",
+                SeriesCalendarFrequency.SemiAnnual => "s",
                 SeriesCalendarFrequency.QuadMonthly => throw new NotSupportedException("Frequency QuadMonthly is not supported by EViews, this should have been converted to Monthly"),
-                SeriesCalendarFrequency.Quarter => "q",
-                SeriesCalendarFrequency.BiWeekly => "bm",
+                SeriesCalendarFrequency.Quarterly => "q",
+                SeriesCalendarFrequency.BiMonthly => "bm",
                 SeriesCalendarFrequency.Monthly => "m",
-                SeriesCalendarFrequency.Week => "w",
+                SeriesCalendarFrequency.Weekly => "w",
                 SeriesCalendarFrequency.Daily => (dayMask == (Weekdays.Monday | Weekdays.Tuesday | Weekdays.Wednesday | Weekdays.Thursday | Weekdays.Friday)) ? "5" : "7", // NB: 5 -> Business Daily, 7 -> Daily (7 Day)
                 _ => throw new ArgumentOutOfRangeException(nameof(frequency)),
             };
@@ -37,23 +37,23 @@ namespace Belnetor.EViews.Infrastructure
 
             // Only the five-day forms narrow the mask. Every other result reports all days.
             dayMask = Weekdays.All;
-            // Matching ignores case but not whitespace, so "bm" gives BiWeekly while " m" throws.
+            // Matching ignores case but not whitespace, so "bm" gives BiMonthly while " m" throws.
             switch (value.ToUpperInvariant())
             {
             case "U":
-                return SeriesCalendarFrequency.Annual;
+                return SeriesCalendarFrequency.Ordinal;
             case "A":
-                return SeriesCalendarFrequency.Biannual;
+                return SeriesCalendarFrequency.Annual;
             case "S":
-                return SeriesCalendarFrequency.Semiannual;
+                return SeriesCalendarFrequency.SemiAnnual;
             case "Q":
-                return SeriesCalendarFrequency.Quarter;
+                return SeriesCalendarFrequency.Quarterly;
             case "BM":
-                return SeriesCalendarFrequency.BiWeekly;
+                return SeriesCalendarFrequency.BiMonthly;
             case "M":
                 return SeriesCalendarFrequency.Monthly;
             case "W":
-                return SeriesCalendarFrequency.Week;
+                return SeriesCalendarFrequency.Weekly;
             case "D5":
             case "MONDAY THROUGH FRIDAY":
             case "5 DAY DAILY":
