@@ -1,0 +1,8 @@
+using ZallaRen.WpfClient;
+
+namespace Belnetor.EViews.Modules.SeriesBrowser
+{
+    public interface ISeriesBrowserView : IDialogView<SeriesBrowserViewModel>
+    {
+    }
+}
