@@ -46,7 +46,7 @@ namespace Belnetor.ComApi
             // exceptions or per-series results.
             Container.RegisterType<IErrorsService, NullErrorService>(new ContainerControlledLifetimeManager());
 
-            Framework.Common.Logging.ILogger logger = Logger;
+            ZallaRen.Common.Logging.ILogger logger = Logger;
             if (typeof(Bootstrapper).Assembly.GetName().Version == new Version(0, 0, 0, 0))
             {
                 logger.LogInfo("Starting development build. ");

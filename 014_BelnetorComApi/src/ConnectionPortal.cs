@@ -167,7 +167,7 @@ namespace Belnetor.ComApi
 
         private IResolver m_resolver;
 
-        private Framework.Common.Logging.ILogger m_logger;
+        private ZallaRen.Common.Logging.ILogger m_logger;
 
         private IDatabase m_database;
 

@@ -1052,7 +1052,7 @@ namespace Belnetor.ComApi
 			return r?.Data?.PrimaryName;
 		}
 
-		private static async Task<Framework.Communication.Download.DownloadException> ErrorFromResult(Task<DownloadResult<ZallaRen.Common.Entities.IEntity>> entityResult)
+		private static async Task<ZallaRen.Communication.Download.DownloadException> ErrorFromResult(Task<DownloadResult<ZallaRen.Common.Entities.IEntity>> entityResult)
 		{
 			var r = await entityResult.ConfigureAwait(false);
 			return r?.DownloadError;

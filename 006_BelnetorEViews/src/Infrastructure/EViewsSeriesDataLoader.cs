@@ -60,7 +60,7 @@ namespace Belnetor.EViews.Infrastructure
                 calculationContext,
                 CancellationToken.None);
 
-            Framework.Communication.DownloadResult<Series> seriesResult = await seriesResults.Single().ConfigureAwait(false);
+            ZallaRen.Communication.DownloadResult<Series> seriesResult = await seriesResults.Single().ConfigureAwait(false);
             Series series = seriesResult.Data;
             if (series == null)
             {
@@ -99,14 +99,14 @@ namespace Belnetor.EViews.Infrastructure
         }
 
         /// <inheritdoc/>
-        async Task<Framework.Communication.DownloadResult<IEViewsSeriesData>[]> IEViewsSeriesLoader.LoadSeries(string[] objectIds, string destFreqInfo, bool includeEnd)
+        async Task<ZallaRen.Communication.DownloadResult<IEViewsSeriesData>[]> IEViewsSeriesLoader.LoadSeries(string[] objectIds, string destFreqInfo, bool includeEnd)
         {
             // Order follows the catalog results. Failed series stay in the array with their error
             // instead of being reported. Empty input returns without calling the catalog.
             ArgumentNullException.ThrowIfNull(objectIds);
             if (objectIds.Length == 0)
             {
-                return Array.Empty<Framework.Communication.DownloadResult<IEViewsSeriesData>>();
+                return Array.Empty<ZallaRen.Communication.DownloadResult<IEViewsSeriesData>>();
             }
 
             // Make sure to clear away surrounding '"'s and convert to lower case
@@ -154,12 +154,12 @@ namespace Belnetor.EViews.Infrastructure
                 releaseLookup = null;
             }
 
-            var results = new List<Framework.Communication.DownloadResult<IEViewsSeriesData>>();
+            var results = new List<ZallaRen.Communication.DownloadResult<IEViewsSeriesData>>();
             foreach (var singleResult in seriesResults)
             {
                 if (singleResult.Data == null)
                 {
-                    results.Add(new Framework.Communication.DownloadResult<IEViewsSeriesData>(null, singleResult.DownloadError));
+                    results.Add(new ZallaRen.Communication.DownloadResult<IEViewsSeriesData>(null, singleResult.DownloadError));
                 }
                 else
                 {
@@ -170,7 +170,7 @@ namespace Belnetor.EViews.Infrastructure
                     }
 
                     var eViewsSeries = CreateEViewsSeriesData(singleResult.Data, releaseMeta, includeEnd);
-                    results.Add(new Framework.Communication.DownloadResult<IEViewsSeriesData>(eViewsSeries, (DownloadException)null));
+                    results.Add(new ZallaRen.Communication.DownloadResult<IEViewsSeriesData>(eViewsSeries, (DownloadException)null));
                 }
             }
             return results.ToArray();
