@@ -1,13 +1,12 @@
 using System;
 using ZallaRen.Communication;
-using ZallaRen.Communication.Download;
 
 namespace ZallaRen.DataSeries
 {
     /// <summary>
     /// DoNotCache defaults to false, and the exception constructor always passes false.
     /// </summary>
-    public sealed record ProviderResult<T>(ZallaRen.Communication.Download.DownloadResult<T> Result, bool DoNotCache = false)
+    public sealed record ProviderResult<T>(ZallaRen.Communication.DownloadResult<T> Result, bool DoNotCache = false)
         where T : class
     {
         public ProviderResult(ZallaRen.Communication.Download.DownloadException ex)

@@ -1,7 +1,8 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using ZallaRen.Communication.Download;
 
-namespace ZallaRen.Communication.Download
+namespace ZallaRen.Communication
 {
     /// <summary>
     /// The outcome of downloading one item: its data, or the error that kept it from being loaded,
@@ -48,6 +49,24 @@ namespace ZallaRen.Communication.Download
             data = Data;
             downloadError = DownloadError;
             return downloadError == null;
+        }
+
+        /// <summary>
+        /// The data, or throws the download error.
+        /// </summary>
+        public T Result() => Result(error => error);
+
+        /// <summary>
+        /// The data, or throws the exception that createException makes from the download error.
+        /// </summary>
+        public T Result(Func<DownloadException, Exception> createException)
+        {
+            if (DownloadError != null)
+            {
+                throw createException(DownloadError);
+            }
+
+            return Data;
         }
 
         public override string ToString() => DownloadError != null ? "Error: " + DownloadError.Message : $"{CacheStatus}: {Data}";

@@ -1,0 +1,28 @@
+namespace ZallaRen.Communication.Download
+{
+    /// <summary>
+    /// One item to download: its id (the server path and query that fetch it), whether the cache
+    /// must be passed by, the cache policy that decides how long a copy lives, and the request
+    /// context it was asked for in.
+    /// </summary>
+    public class DownloadItemInformation
+    {
+        public DownloadItemInformation(string id, bool avoidCache, string cachePolicyName, WebRequestContext requestContext)
+        {
+            Id = id;
+            AvoidCache = avoidCache;
+            CachePolicyName = cachePolicyName;
+            RequestContext = requestContext;
+        }
+
+        public string Id { get; }
+
+        public bool AvoidCache { get; }
+
+        public string CachePolicyName { get; }
+
+        public WebRequestContext RequestContext { get; }
+
+        public override string ToString() => Id;
+    }
+}

@@ -1,0 +1,14 @@
+namespace ZallaRen.Communication.Download
+{
+    /// <summary>
+    /// An item whose id is the whole request, sent as it stands; used for calls that change data
+    /// on the server as well as for plain downloads.
+    /// </summary>
+    public class UploadAndDownloadItemInformation : DownloadItemInformation
+    {
+        public UploadAndDownloadItemInformation(string id, string cachePolicyName, bool avoidCache, WebRequestContext requestContext = null)
+            : base(id, avoidCache, cachePolicyName, requestContext)
+        {
+        }
+    }
+}
