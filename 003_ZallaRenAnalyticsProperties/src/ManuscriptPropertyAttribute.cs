@@ -76,7 +76,7 @@ namespace ZallaRen.AnalyticsProperties
     /// </summary>
     /// <seealso cref="ManuscriptUtilities"/>
     /// <seealso cref="ManuscriptPropertiesJsonStringConverter"/>
-    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
     public sealed class ManuscriptPropertyAttribute : Attribute
     {
         /// <summary>
@@ -88,6 +88,23 @@ namespace ZallaRen.AnalyticsProperties
             // Stored exactly as given, including null; an attribute argument has to be a
             // compile-time constant, so a description cannot be computed here.
             Description = description;
+        }
+
+        /// <summary>
+        /// Without a description (<see cref="Description"/> stays null).
+        /// </summary>
+        public ManuscriptPropertyAttribute()
+        {
+        }
+
+        /// <summary>
+        /// With the description, <see cref="VariableSource"/> and <see cref="VariableTargets"/> given in order.
+        /// </summary>
+        public ManuscriptPropertyAttribute(string description, string variableSource, string[] variableTargets)
+        {
+            Description = description;
+            VariableSource = variableSource;
+            VariableTargets = variableTargets;
         }
 
         /// <summary>
