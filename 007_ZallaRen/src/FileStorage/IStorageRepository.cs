@@ -13,7 +13,7 @@ namespace ZallaRen.FileStorage
 	/// storage returns a task. Only CanMoveToRecycleBin and TryResolveLocalPath answer
 	/// synchronously, so they can be called without awaiting.
 	/// </summary>
-	public interface IStorageRepository
+	public partial interface IStorageRepository
 	{
 		Task<IFileItem> ReadFileItem(Mri path, CancellationToken cancellationToken);
 		Task<IFileItem> ReadFileItem(Mri path, CachePreference cachePreference, CancellationToken cancellationToken);

@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 
-namespace Belnetor
+namespace ZallaRen
 {
-    namespace Framework
-    {
         namespace WindowsClient
         {
             namespace OAuth
@@ -62,6 +60,4 @@ namespace Belnetor
             }// OAuth
         }// WindowsClient
 
-    }// Framework
-
-}// Belnetor
+} // ZallaRen

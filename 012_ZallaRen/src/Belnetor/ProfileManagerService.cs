@@ -1,7 +1,5 @@
-namespace Belnetor
+namespace ZallaRen
 {
-    namespace Framework
-    {
         namespace WindowsClient
         {
             namespace Profile
@@ -22,6 +20,4 @@ namespace Belnetor
             }// Profile
         }// WindowsClient
 
-    }// Framework
-
-}// Belnetor
+} // ZallaRen

@@ -4,12 +4,10 @@ using ZallaRen.Settings2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IResetManager = ZallaRen.WindowsClient.Profile.IResetManager;
+using IResetManager = ZallaRen.IResetManager;
 
-namespace Belnetor
+namespace ZallaRen
 {
-    namespace Framework
-    {
         namespace WindowsClient
         {
             namespace Profile
@@ -250,6 +248,4 @@ namespace Belnetor
             }// Profile
         }// WindowsClient
 
-    }// Framework
-
-}// Belnetor
+} // ZallaRen

@@ -1,10 +1,8 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using System;
 
-namespace Belnetor
+namespace ZallaRen
 {
-    namespace Framework
-    {
         namespace WindowsClient
         {
             namespace Profile
@@ -89,5 +87,4 @@ namespace Belnetor
 
             } // Profile
         } // WindowsClient
-    } // Framework
-} // Belnetor
+} // ZallaRen

@@ -1,9 +1,7 @@
 using System;
 
-namespace Belnetor
+namespace ZallaRen
 {
-    namespace Framework
-    {
         namespace WindowsClient
         {
             namespace Profile
@@ -52,5 +50,4 @@ namespace Belnetor
 
             } // Profile
         } // WindowsClient
-    } // Framework
-} // Belnetor
+} // ZallaRen
