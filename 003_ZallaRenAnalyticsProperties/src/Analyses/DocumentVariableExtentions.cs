@@ -1,5 +1,4 @@
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
-using ZallaRen.AnalyticsProperties.Analyses.Windows;
 
 namespace ZallaRen.AnalyticsProperties.Analyses
 {

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
-using ZallaRen.ACCLCommon;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 

@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.Linq;
-using ZallaRen.ACCLCommon;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;

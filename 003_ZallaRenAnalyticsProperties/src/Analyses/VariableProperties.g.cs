@@ -2,7 +2,6 @@
 
 using System;
 using System.Collections.Generic;
-using ZallaRen.ACCLCommon;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;

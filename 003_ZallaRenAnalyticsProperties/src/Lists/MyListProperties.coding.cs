@@ -3,13 +3,10 @@ namespace ZallaRen.AnalyticsProperties.Lists
     using System.Collections.Generic;
     using System;
 
-    using ZallaRen.AnalyticsProperties.Core;
     using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
-    using ZallaRen.Common.ExtensibilityPoints;
     using ZallaRen.Common;
     using ZallaRen.Common.Entities;
     using ZallaRen.Common.Translations;
-    using ZallaRen.Common.Units.UnitValues;
     using ZallaRen.AnalyticsProperties.Analyses;
 
     /// <summary>

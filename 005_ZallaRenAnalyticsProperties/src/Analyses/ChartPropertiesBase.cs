@@ -1,6 +1,5 @@
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.Common;
-using ZallaRen.Common.Aids;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Translations;
 using System;

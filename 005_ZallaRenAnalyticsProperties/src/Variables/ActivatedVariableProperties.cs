@@ -8,8 +8,6 @@ using CommunityToolkit.Mvvm.Input;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Extensions;
-using ZallaRen.Presentation;
 using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Analyses;
 

@@ -21,7 +21,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Aggregate
         {
             // This type has no variable-bound properties of its own, so only the base-class
             // bindings are applied.
-            ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter);
+            ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter);
         }
 
         /// <devdoc>

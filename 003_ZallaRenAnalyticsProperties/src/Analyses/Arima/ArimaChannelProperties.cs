@@ -1,5 +1,4 @@
 using ZallaRen.Common;
-using ZallaRen.Common.Attributes;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.Arima;
 

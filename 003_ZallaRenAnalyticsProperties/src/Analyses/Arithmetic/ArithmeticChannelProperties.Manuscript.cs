@@ -29,7 +29,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Arithmetic
         {
             // Base-class variables are applied first, using the ListChannelBase handler, before
             // this type's own bindings are handled.
-            ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter);
+            ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter);
             var __sourceVariable_SeriesOperation = __store.GetProperty<string>("SeriesOperationSource", null);
             // A source is only treated as a binding when it has the "Variable\" prefix. The
             // comparison is ordinal, so the prefix is case-sensitive and culture-independent.

@@ -2,10 +2,8 @@
 using System;
 using System.Collections.Generic;
 using ZallaRen.Common;
-using ZallaRen.Common.Data;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Interfaces;
 namespace ZallaRen.AnalyticsProperties.Analyses.Covariation;
 
 public partial class CovariationChannelProperties

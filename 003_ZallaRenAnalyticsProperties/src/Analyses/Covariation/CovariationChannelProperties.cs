@@ -2,7 +2,6 @@
 namespace ZallaRen.AnalyticsProperties.Analyses.Covariation;
 
 using ZallaRen.Common;
-using ZallaRen.Common.Data;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 

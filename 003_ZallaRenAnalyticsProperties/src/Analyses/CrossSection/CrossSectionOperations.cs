@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
 
-using ZallaRen.AnalyticsProperties.Collections;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.CrossSection
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Common.Extensions;
 
-using ZallaRen.AnalyticsProperties.Collections;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.CrossSection
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZallaRen.AnalyticsProperties.Utilities;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 

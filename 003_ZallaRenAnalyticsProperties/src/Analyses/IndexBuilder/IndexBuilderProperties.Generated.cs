@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Analyses.CustomWeights;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;

@@ -1,8 +1,6 @@
 using ZallaRen.AnalyticsProperties.Analyses.Common;
-using ZallaRen.AnalyticsProperties.Analyses.GenericTimeSeries;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Manuscript;
 using System;
 using System.Collections.Generic;
 

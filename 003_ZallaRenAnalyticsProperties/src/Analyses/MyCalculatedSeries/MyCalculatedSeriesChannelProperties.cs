@@ -1,6 +1,4 @@
-using ZallaRen.AnalyticsProperties.Analyses.GenericTimeSeries;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Manuscript;
 using System;
 using System.Collections.Generic;
 

@@ -1,8 +1,5 @@
 using ZallaRen.AnalyticsProperties.Analyses.Common;
-using ZallaRen.AnalyticsProperties.Analyses.GenericTimeSeries;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Manuscript;
-using ZallaRen.Values;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
 {

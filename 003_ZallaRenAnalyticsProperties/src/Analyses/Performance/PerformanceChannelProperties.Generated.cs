@@ -3,7 +3,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
 {
 	using global::ZallaRen.Common.Extensions;
 
-	public partial class PerformanceChannelProperties : ZallaRen.AnalyticsProperties.ListChannelBase
+	public partial class PerformanceChannelProperties : ZallaRen.AnalyticsProperties.Analyses.ListChannelBase
 	{
 		/// <summary>
 		/// The field itself starts at the enum's zero value; the attribute default is applied by
@@ -32,7 +32,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
 		/// PerformanceChannelProperties, and any other ListChannelBase target gets just the base
 		/// values.
 		/// </summary>
-		public override void ApplyTo(ZallaRen.AnalyticsProperties.ListChannelBase target, ZallaRen.AnalyticsProperties.IRecordFactory recordFactory, global::System.Func<object, string, bool> filter = null)
+		public override void ApplyTo(ZallaRen.AnalyticsProperties.Analyses.ListChannelBase target, ZallaRen.AnalyticsProperties.IRecordFactory recordFactory, global::System.Func<object, string, bool> filter = null)
 		{
 			if (target == null)
 			{
@@ -57,7 +57,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
 		/// </summary>
 		static void ApplyVariablesGenerated(ZallaRen.AnalyticsProperties.ManuscriptPropertiesBase __store, global::System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
 		{
-			ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter);
+			ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter);
 		}
 
 		/// <summary>

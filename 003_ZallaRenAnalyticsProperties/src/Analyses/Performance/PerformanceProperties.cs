@@ -1,7 +1,6 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Manuscript;
 using System;
 using System.Collections.Generic;
 

@@ -4,7 +4,7 @@ using ZallaRen.Common.Entities;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
 {
-    public class PrincipalComponentChannelProperties : global::ZallaRen.AnalyticsProperties.ListChannelBase
+    public class PrincipalComponentChannelProperties : global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase
     {
         /// <summary>
         /// Registered even though it adds no properties, so that the inherited ListChannelBase
@@ -15,6 +15,6 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
             ManuscriptUtilities.RegisterApplyVariables<PrincipalComponentChannelProperties>(ApplyVariablesGenerated);
         }
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter) { ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter); }
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter) { ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter); }
     }
 }

@@ -12,7 +12,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
     /// </summary>
     [ManuscriptGenerator]
     [CLSCompliant(false)]
-    public class RateOfChangeChannelProperties : global::ZallaRen.AnalyticsProperties.ListChannelBase
+    public class RateOfChangeChannelProperties : global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase
     {
         private RateOfChangeMethod m_method;
         private bool m_force;
@@ -145,7 +145,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
         /// </summary>
         private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter)
         {
-            ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter);
+            ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter);
 
             var source_MethodSource = __store.GetProperty<string>("MethodSource");
             // Sources without the prefix are left alone and the stored value stays as it is. The
@@ -276,7 +276,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
         /// The value properties are copied first, then their sources. That way a copied binding
         /// arrives together with the value it last produced.
         /// </summary>
-        public override void ApplyTo(global::ZallaRen.AnalyticsProperties.ListChannelBase target, IRecordFactory recordFactory, Func<object, string, bool> filter = null)
+        public override void ApplyTo(global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase target, IRecordFactory recordFactory, Func<object, string, bool> filter = null)
         {
             if (target == null)
             {

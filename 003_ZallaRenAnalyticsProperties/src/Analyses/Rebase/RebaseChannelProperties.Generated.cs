@@ -11,7 +11,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Rebase
     /// UpdateProperty, and the loader below fills every property, either from the store or from a
     /// default.
     /// </summary>
-    public class RebaseChannelProperties : global::ZallaRen.AnalyticsProperties.ListChannelBase
+    public class RebaseChannelProperties : global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase
     {
         private RebaseMethod m_method;
         private double m_baseValue;
@@ -67,12 +67,12 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Rebase
         /// Only the ListChannelBase properties take values from variables here. None of the rebase
         /// properties has a source, so variables never change them.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter) { ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter); }
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter) { ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter); }
         /// <summary>
         /// Copies settings onto another channel. The base properties are always copied; the rebase
         /// properties are copied only when the target is also a RebaseChannelProperties.
         /// </summary>
-        public override void ApplyTo(global::ZallaRen.AnalyticsProperties.ListChannelBase target, IRecordFactory recordFactory, Func<object, string, bool> filter = null)
+        public override void ApplyTo(global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase target, IRecordFactory recordFactory, Func<object, string, bool> filter = null)
         {
             if (target == null)
             {

@@ -1,6 +1,5 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
-using ZallaRen.Common.IO;
 using ZallaRen.AnalyticsProperties.Analyses.Regression;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.IO;
 using ZallaRen.AnalyticsProperties.Analyses.Regression;
 using System;
 using System.Collections.Generic;

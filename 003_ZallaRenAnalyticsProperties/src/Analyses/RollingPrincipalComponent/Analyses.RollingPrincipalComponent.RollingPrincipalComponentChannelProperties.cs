@@ -35,7 +35,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RollingPrincipalComponent
 		
 		private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter)
 		{
-			ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.ListChannelBase), __store, __variables, __converter);
+			ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListChannelBase), __store, __variables, __converter);
 		
 		}
 	

@@ -1,7 +1,5 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Json;
-using ZallaRen.Xml;
 using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;

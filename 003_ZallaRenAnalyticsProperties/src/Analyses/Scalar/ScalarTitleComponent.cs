@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Json;
-using ZallaRen.Xml;
 using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;

@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Json;
-using ZallaRen.Xml;
 using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;

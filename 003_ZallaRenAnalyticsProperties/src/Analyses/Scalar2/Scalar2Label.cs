@@ -4,7 +4,6 @@ using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Extensions;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
 {

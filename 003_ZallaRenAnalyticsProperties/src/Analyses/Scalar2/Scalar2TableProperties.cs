@@ -4,7 +4,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Extraction;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZallaRen.AnalyticsProperties.BusinessRules.Legacy;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Entities;

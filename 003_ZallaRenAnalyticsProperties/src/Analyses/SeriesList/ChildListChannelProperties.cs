@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Analyses.SeriesList.Validation;
-using ZallaRen.AnalyticsProperties.Metadata;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Rendering;
 using ZallaRen.Common.Translations;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList

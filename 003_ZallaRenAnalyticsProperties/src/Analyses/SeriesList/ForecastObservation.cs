@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.IO;
-using ZallaRen.Common.Fixity;
-using ZallaRen.Common.IO.Xml;
 using ZallaRen.Common.Translations;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Diagnostics;
 using ZallaRen.Common.Collections;
 using TimeSeriesPeriod = ZallaRen.Common.Entities.TimeSeriesPeriod;
 

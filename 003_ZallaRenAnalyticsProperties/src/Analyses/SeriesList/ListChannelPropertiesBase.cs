@@ -2,15 +2,9 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.IO;
-using ZallaRen.Common.Fixity;
-using ZallaRen.Common.IO.Xml;
-using ZallaRen.Common.Expressions;
-using ZallaRen.Common.Expressions.Builtin;
 using ZallaRen.Common.Translations;
 using ZallaRen.Common.Extensions;
 using System.ComponentModel;
-using ZallaRen.Common.Diagnostics;
 using ZallaRen.Common.Collections;
 
 #nullable enable

@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.IO;
-using ZallaRen.Common.Fixity;
-using ZallaRen.Common.IO.Xml;
 using ZallaRen.Common.Translations;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Diagnostics;
 using ZallaRen.Common.Collections;
 using System.Security.Cryptography;
-using ZallaRen.Common.TimeSeries.Calendars;
 using Calendar = ZallaRen.Common.TimeSeries.Calendars.Calendar;
 using CalendarCollection = ZallaRen.Common.TimeSeries.Calendars.CalendarCollection;
-using ZallaRen.Common.Mathematics;
 
 
 #nullable enable

@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Analyses.Fact;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;

@@ -1,4 +1,3 @@
-using ZallaRen.Common.ComponentModel;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
 {

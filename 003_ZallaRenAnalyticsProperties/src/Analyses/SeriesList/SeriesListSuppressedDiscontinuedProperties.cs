@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZallaRen.AnalyticsProperties.BusinessRules.Legacy;
 using ZallaRen.Common;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList

@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator.Validation;
-using ZallaRen.AnalyticsProperties.Metadata;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Rendering;
 using ZallaRen.Common.Translations;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator

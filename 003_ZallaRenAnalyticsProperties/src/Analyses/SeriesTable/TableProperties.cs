@@ -4,7 +4,6 @@ using ZallaRen.Common;
 using CommunityToolkit.Mvvm.ComponentModel;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.AnalyticsProperties.ViewModels.Base;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
 {

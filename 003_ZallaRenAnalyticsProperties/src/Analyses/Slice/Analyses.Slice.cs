@@ -1,18 +1,16 @@
 namespace ZallaRen.AnalyticsProperties.Analyses.Slice
 {
     using Common;
-    using Common.Entities;
-    using Ecosphere.Operators.Lists;
-    using Ecosphere.Utilities;
+    using ZallaRen.Common;
+    using ZallaRen.Common.Entities;
     using System;
     using System.CodeDom.Compiler;
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Globalization;
-    using Common.Extensions;
+    using ZallaRen.Common.Extensions;
     using CommunityToolkit.Mvvm.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
-    using Utility.Attributes;
 
     public sealed partial class CustomPointInTimeProperties : ChannelIdPropertiesBase, IViewModelNewItem, IEditableObject, IDataErrorInfo, IGeneratedApplyProperties<CustomPointInTimeProperties>
     {

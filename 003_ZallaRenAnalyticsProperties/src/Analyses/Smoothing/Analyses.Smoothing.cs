@@ -1,13 +1,12 @@
 namespace ZallaRen.AnalyticsProperties.Analyses.Smoothing {
 	using Common;
-	using Common.Entities;
-	using Common.Extensions;
+	using ZallaRen.Common;
+	using ZallaRen.Common.Entities;
+	using ZallaRen.Common.Extensions;
 	using System;
 	using System.CodeDom.Compiler;
 	using System.Collections.ObjectModel;
 	using System.Collections.Generic;
-	using Ecosphere.Operators.Lists;
-	using Utility.Attributes;
 
 	/// <summary>
 	/// Contains settings for smoothing methods

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ZallaRen.AnalyticsBase;
-using ZallaRen.AnalyticsProperties.Analyses.Results;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Manuscripts;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.Smoothing
 {

@@ -1,5 +1,4 @@
 using ZallaRen.Common;
-using ZallaRen.Common.Registry;
 using System.Text.Json.Serialization;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.Statistics2

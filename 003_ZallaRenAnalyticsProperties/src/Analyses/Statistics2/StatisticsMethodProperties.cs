@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using ZallaRen.AnalyticsProperties.Fetchers;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;

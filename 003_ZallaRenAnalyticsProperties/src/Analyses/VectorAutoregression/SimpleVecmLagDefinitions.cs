@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using ZallaRen.Common;
 namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
 {
-    using DocumentVariable = Extensions.Document.DocumentVariable;
-    using FileUtilities = Extensions.FileUtilities;
 
     /// <summary>
     /// Record set of vector error correction lag records; the attribute names Lags as the property

@@ -1,8 +1,6 @@
 using ZallaRen.Common;
 namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
 {
-    using DocumentVariable = Extensions.Document.DocumentVariable;
-    using FileUtilities = Extensions.FileUtilities;
 
     /// <summary>
     /// Carries only its identity attribute and the change notification inherited from

@@ -2,8 +2,6 @@ using System;
 using ZallaRen.Common;
 namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
 {
-    using DocumentVariable = Extensions.Document.DocumentVariable;
-    using FileUtilities = Extensions.FileUtilities;
 
     /// <summary>
     /// Lag record for a vector autoregression, with an optional cross-series lag through

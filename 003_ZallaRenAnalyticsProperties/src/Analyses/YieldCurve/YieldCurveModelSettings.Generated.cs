@@ -2,7 +2,6 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 {
   using ZallaRen.Common;
   using ZallaRen.Common.Collections;
-  using ZallaRen.Common.Interfaces;
   using ZallaRen.Common.Extensions;
   using System;
   using System.Linq;

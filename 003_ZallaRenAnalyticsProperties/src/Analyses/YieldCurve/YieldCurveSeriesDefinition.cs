@@ -2,8 +2,6 @@ using System;
 using ZallaRen.Common;
 namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 {
-    using DocumentVariable = Extensions.Document.DocumentVariable;
-    using FileUtilities = Extensions.FileUtilities;
 
     /// <summary>
     /// Settings record for one series in the yield curve model, keyed by the ChannelId inherited

@@ -3,8 +3,6 @@ using System.Collections.ObjectModel;
 using ZallaRen.Common;
 namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 {
-    using DocumentVariable = Extensions.Document.DocumentVariable;
-    using FileUtilities = Extensions.FileUtilities;
 
     /// <summary>
     /// Record set of yield curve series definitions; the attribute names Definitions as the

@@ -1,6 +1,5 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Registry;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.ZeroRate
 {

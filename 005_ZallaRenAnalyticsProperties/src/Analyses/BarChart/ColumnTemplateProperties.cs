@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
-using ZallaRen.AnalyticsProperties.Analyses.ScatterChart;
 using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.BarChart

@@ -7,7 +7,6 @@ using System.Text.Json.Serialization;
 using System.Windows.Media;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
-using ZallaRen.Common.DataManuscripts;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Extensions;
 

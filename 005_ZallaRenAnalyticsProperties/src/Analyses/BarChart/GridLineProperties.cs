@@ -3,7 +3,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
     using System;
     using System.Collections.Generic;
     using Common;
-    using Common.Extensions;
+    using ZallaRen.Common;
+    using ZallaRen.Common.Extensions;
 
     /// <summary>
     /// Adds two pinning switches to the template grid-line settings; copying and loading always

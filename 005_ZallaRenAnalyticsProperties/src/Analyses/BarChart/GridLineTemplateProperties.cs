@@ -4,7 +4,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
     using System.Collections.Generic;
     using System.Windows.Media;
     using Common;
-    using Common.Extensions;
+    using ZallaRen.Common;
+    using ZallaRen.Common.Extensions;
 
     /// <summary>
     /// Grid-line colour, width and dash style, each with an optional source naming a document

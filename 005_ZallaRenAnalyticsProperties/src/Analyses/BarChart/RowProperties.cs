@@ -3,8 +3,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
     using System;
     using System.Collections.Generic;
     using Common;
-    using Common.Entities;
-    using Common.Extensions;
+    using ZallaRen.Common;
+    using ZallaRen.Common.Entities;
+    using ZallaRen.Common.Extensions;
 
     /// <summary>
     /// Settings for one bar-chart row, bound to a store channel through AnalysisChannelId and

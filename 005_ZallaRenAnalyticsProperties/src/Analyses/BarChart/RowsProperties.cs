@@ -4,6 +4,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using Common;
+    using ZallaRen.Common;
 
     /// <summary>
     /// The collection of row settings, kept in step with the store's channels by matching channel

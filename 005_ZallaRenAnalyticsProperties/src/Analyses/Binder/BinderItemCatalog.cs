@@ -3,7 +3,6 @@ using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;
 using ZallaRen.AnalyticsProperties.Analyses.Binder;
-using ZallaRen.Common.IO;
 using ZallaRen.AnalyticsProperties;
 using CommunityToolkit.Mvvm.ComponentModel;
 

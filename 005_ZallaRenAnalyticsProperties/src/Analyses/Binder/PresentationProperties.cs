@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
-using ZallaRen.AnalyticsProperties.Commands.Analysis;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;

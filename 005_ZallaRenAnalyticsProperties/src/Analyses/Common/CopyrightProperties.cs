@@ -1,5 +1,4 @@
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Images;
 using ZallaRen.Common.Extensions;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Recordkeeping;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
 {

@@ -1,5 +1,4 @@
 using System;
-using ZallaRen.AnalyticsProperties.Wpf;
 using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {

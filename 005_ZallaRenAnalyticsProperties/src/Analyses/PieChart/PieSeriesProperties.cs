@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using ZallaRen.AnalyticsProperties.Wpf;
 using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {

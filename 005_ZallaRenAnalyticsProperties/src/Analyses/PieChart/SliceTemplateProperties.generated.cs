@@ -46,18 +46,18 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 		}
 
 		[global::ZallaRen.AnalyticsProperties.ManuscriptNestedProperty(IsStyle = true, TreatAsValueType = true, Default = "White")]
-		public global::ZallaRen.AnalyticsProperties.GradientColor GradientColor {
+		public global::ZallaRen.AnalyticsProperties.Analyses.GradientColor GradientColor {
 			get => m_gradientColor; 
 			set => UpdateProperty(ref m_gradientColor, value, nameof(GradientColor));
 		}
-		private global::ZallaRen.AnalyticsProperties.GradientColor m_gradientColor = new global::ZallaRen.AnalyticsProperties.GradientColor(default);
+		private global::ZallaRen.AnalyticsProperties.Analyses.GradientColor m_gradientColor = new global::ZallaRen.AnalyticsProperties.Analyses.GradientColor(default);
 
 		[global::ZallaRen.AnalyticsProperties.ManuscriptNestedProperty(IsStyle = true, TreatAsValueType = true, Default = "White")]
-		public global::ZallaRen.AnalyticsProperties.GradientColor ForecastGradientColor {
+		public global::ZallaRen.AnalyticsProperties.Analyses.GradientColor ForecastGradientColor {
 			get => m_forecastGradientColor; 
 			set => UpdateProperty(ref m_forecastGradientColor, value, nameof(ForecastGradientColor));
 		}
-		private global::ZallaRen.AnalyticsProperties.GradientColor m_forecastGradientColor = new global::ZallaRen.AnalyticsProperties.GradientColor(default);
+		private global::ZallaRen.AnalyticsProperties.Analyses.GradientColor m_forecastGradientColor = new global::ZallaRen.AnalyticsProperties.Analyses.GradientColor(default);
 
 		#pragma warning disable 1591
 
@@ -212,7 +212,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 							value = __converter.ChangeType<GradientColor>(defaultValue);
 						}
 					} else {
-						value = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.GradientColor>("White");
+						value = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.GradientColor>("White");
 					}
 				} else {
 					var nested = new AnalysisChannelProperties("GradientColor", storeValue);
@@ -236,7 +236,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 							value = __converter.ChangeType<GradientColor>(defaultValue);
 						}
 					} else {
-						value = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.GradientColor>("White");
+						value = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.GradientColor>("White");
 					}
 				} else {
 					var nested = new AnalysisChannelProperties("ForecastGradientColor", storeValue);

@@ -6,7 +6,6 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesMatrix
     using ZallaRen.Common;
     using ZallaRen.Common.Extensions;
     using ZallaRen.Common.Collections;
-    using ZallaRen.Common.Xml;
     using ZallaRen.AnalyticsProperties;
 
     /// <summary>

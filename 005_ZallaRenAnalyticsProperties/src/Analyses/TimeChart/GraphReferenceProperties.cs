@@ -1,6 +1,5 @@
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.IO;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using System;

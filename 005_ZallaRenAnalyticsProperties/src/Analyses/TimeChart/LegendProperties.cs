@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Serialization;
-using ZallaRen.AnalyticsProperties.Analyses.Object;
-using ZallaRen.AnalyticsProperties.Normalization;
 using ZallaRen.Common.Collections;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -21,13 +19,9 @@ using System.Collections.Generic;
 using System.CodeDom.Compiler;
 using ZallaRen.AnalyticsProperties.Analyses;
 using System.Diagnostics.Contracts;
-using ZallaRen.Common.Collections.Internal;
 using System.Text.Json.Serialization;
-using ZallaRen.AnalyticsProperties.Charts;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Windows.Controls;
 using System.Collections.Concurrent;
-using ZallaRen.AnalyticsProperties.Analyses.Item;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 {

@@ -1,5 +1,4 @@
 using ZallaRen.AnalyticsProperties.Analyses.Common;
-using ZallaRen.AnalyticsProperties.Resources;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 

@@ -4,9 +4,10 @@
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 {
     using Common;
-    using Common.Collections;
-    using Common.Entities;
-    using Common.Enums;
+    using ZallaRen.Common;
+    using ZallaRen.Common.Collections;
+    using ZallaRen.Common.Entities;
+    using ZallaRen.Common.Enums;
     using System;
     using System.Windows;
     using ZallaRen.Common.Extensions;

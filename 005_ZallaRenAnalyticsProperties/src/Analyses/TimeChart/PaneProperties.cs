@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Utilities;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using CommunityToolkit.Mvvm.Messaging;

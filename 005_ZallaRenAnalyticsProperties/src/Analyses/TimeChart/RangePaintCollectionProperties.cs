@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Charts;
-using ZallaRen.AnalyticsProperties.Analyses.Factory;
 using ZallaRen.Common;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Charts;
 using ZallaRen.Common;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart

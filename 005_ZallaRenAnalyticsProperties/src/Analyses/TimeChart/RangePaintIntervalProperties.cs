@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Charts;
-using ZallaRen.AnalyticsProperties.Analyses.Factory;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;

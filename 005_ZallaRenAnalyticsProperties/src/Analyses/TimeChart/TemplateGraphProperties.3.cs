@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Analyses.Radar;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Enums;

@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Resources;
 
 using System;
 

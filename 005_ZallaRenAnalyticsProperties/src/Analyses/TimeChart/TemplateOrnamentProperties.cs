@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using System.Windows;
 using System.Windows.Media;
-using ZallaRen.AnalyticsProperties.Analyses.Wpf;
 using ZallaRen.Common;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Extensions;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using System.Windows.Media;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Extensions;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;

@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Analyses.TimeSeries;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Translations;

@@ -5,7 +5,6 @@ using System.Globalization;
 using ZallaRen.Common;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Locations;
 using ZallaRen.AnalyticsProperties.Variables;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart {

@@ -5,8 +5,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
 using System.Xml.Linq;
-using ZallaRen.AnalyticsProperties.Analyses.TimeChart.Enums;
-using ZallaRen.AnalyticsProperties.Annotations.Serialization;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Enums;

@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Maps;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System;
 using System.Collections.Generic;

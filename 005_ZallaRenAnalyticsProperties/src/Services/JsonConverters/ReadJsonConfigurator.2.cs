@@ -2,7 +2,6 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
-using Belnetor.Utilities.Serialization.Json;
 
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters;

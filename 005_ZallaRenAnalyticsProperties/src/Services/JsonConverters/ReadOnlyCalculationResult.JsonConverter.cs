@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
-using ZallaRen.Common.Units;
 
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters;

@@ -10,7 +10,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using System.Text.Json;
     using System.Text.Json.Nodes;
     using System.Text.Json.Serialization;
-    using System.Text.Json.Serialization.Converters;
     using System.Text.Json.Serialization.Metadata;
     using System.Diagnostics.CodeAnalysis;
     using System.ComponentModel;

@@ -2,7 +2,6 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
-using ZallaRen.AnalyticsProperties.Analyses.StatisticsTable;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.AnalyticsProperties.Variables;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using System.Reflection;
     using System.Text.Json;
     using System.Text.Json.Serialization;
-    using System.Text.Json.Serialization.Converters;
     using System.Text.Json.Serialization.Metadata;
 
     public partial class ReadOnlyCalculationResultContext: JsonSerializerContext, IJsonTypeInfoResolver

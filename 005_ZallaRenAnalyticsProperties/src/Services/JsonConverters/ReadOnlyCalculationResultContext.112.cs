@@ -5,7 +5,6 @@ using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
-using ZallaRen.Common.ChartTemplates;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Translations;
 using ZallaRen.Common.Utilities;

@@ -11,19 +11,10 @@ using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Enums;
-using ZallaRen.Common.Ranges;
-using ZallaRen.Common.Regions;
-using ZallaRen.Common.Repository;
-using ZallaRen.Common.Serialization;
-using ZallaRen.Common.Streams;
-using ZallaRen.Common.Time;
 using ZallaRen.Common.Translations;
 
-using ZallaRen.Common.SourceData;
 using System.Windows;
 
-using ZallaRen.AnalyticsProperties.Analyses.DistributionChart;
-using ZallaRen.AnalyticsProperties.Analyses.ScatterPlot;
 using System.Runtime.CompilerServices;
 using System.CodeDom.Compiler;
 

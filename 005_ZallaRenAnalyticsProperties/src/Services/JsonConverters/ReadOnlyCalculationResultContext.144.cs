@@ -7,13 +7,11 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
     using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
     using ZallaRen.AnalyticsProperties.Services;
-    using ZallaRen.AnalyticsProperties.Services.CompatibilityLayer;
     using ZallaRen.AnalyticsProperties.Variables;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Text.Json;
     using System.Text.Json.Serialization;
-    using System.Text.Json.Serialization.Converters;
     using System.Text.Json.Serialization.Metadata;
     
     /// <summary>

@@ -19,13 +19,10 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
     using ZallaRen.AnalyticsProperties.Services;
     using ZallaRen.AnalyticsProperties.Variables;
-    using ZallaRen.Colours;
     using ZallaRen.Common;
     using ZallaRen.Common.Enums;
     using ZallaRen.Common.Exceptions;
-    using ZallaRen.Common.HistoryLogging;
     using ZallaRen.Common.Translations;
-    using ZallaRen.Common.Exceptions.CalendarException;
     using Unity;
     using System.Windows;
     using System.Windows.Media;

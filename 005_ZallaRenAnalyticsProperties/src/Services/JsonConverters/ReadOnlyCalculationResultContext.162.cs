@@ -3,7 +3,6 @@ using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
-using ZallaRen.AnalyticsProperties.Units;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using System;
     using System.Text.Json;
     using System.Text.Json.Serialization;
-    using System.Text.Json.Serialization.Converters;
     using System.Text.Json.Serialization.Metadata;
 
     public partial class ReadOnlyCalculationResultContext

@@ -19,7 +19,6 @@ using global::System.Runtime.Serialization;
 using global::System.Text.Encodings.Web;
 using global::System.Text.Json;
 using global::System.Text.Json.Serialization;
-using global::System.Text.Json.Serialization.Converters;
 using global::System.Text.Json.Serialization.Metadata;
 
 [JsonSourceGenerationOptions(PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals, PropertyNameCaseInsensitive = true)]

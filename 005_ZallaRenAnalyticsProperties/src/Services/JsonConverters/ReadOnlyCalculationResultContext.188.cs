@@ -10,7 +10,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using global::System.Text.Encodings.Web;
     using global::System.Text.Json;
     using global::System.Text.Json.Serialization;
-    using global::System.Text.Json.Serialization.Converters;
     using global::System.Text.Json.Serialization.Metadata;
     using global::ZallaRen.AnalyticsProperties;
     using global::ZallaRen.AnalyticsProperties.Analyses;
@@ -22,8 +21,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using global::ZallaRen.AnalyticsProperties.Variables;
     using global::ZallaRen.Common;
     using global::ZallaRen.Common.Entities;
-    using global::ZallaRen.Common.Extenders;
-    using global::ZallaRen.Common.Integration;
     using global::ZallaRen.Common.Translations;
     using global::System.Collections;
     using global::System.Text.Json.Serialization.Metadata;

@@ -7,9 +7,10 @@ using Analyses.SeriesTable;
 using Analyses.TimeChart;
 using System.Collections.Generic;
 using System.Windows.Markup;
-using Common.Translations;
+using ZallaRen.Common.Translations;
 using Variables;
 using Common;
+using ZallaRen.Common;
 using System.Text.Json.Serialization;
 
 [JsonSourceGenerationOptions(

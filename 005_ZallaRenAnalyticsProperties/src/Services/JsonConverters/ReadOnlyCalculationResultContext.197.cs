@@ -14,7 +14,6 @@ using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
-using ZallaRen.Common.MetaAttributes;
 using ZallaRen.Common.Translations;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters

@@ -6,7 +6,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using global::System;
     using global::System.Text.Json;
     using global::System.Text.Json.Serialization;
-    using global::System.Text.Json.Serialization.Converters;
     using global::System.Text.Json.Serialization.Metadata;
 
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext, IJsonTypeInfoResolver

@@ -10,7 +10,6 @@ using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Services.ResultPresentation;
 using ZallaRen.Common.Translations;
 using Mri = ZallaRen.Common.Mri;
 

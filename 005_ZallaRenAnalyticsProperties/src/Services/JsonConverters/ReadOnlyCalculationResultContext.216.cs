@@ -12,7 +12,6 @@ using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.Common;
 using ZallaRen.Common.Translations;
-using ZallaRen.Package;
 using static ZallaRen.AnalyticsProperties.Services.JsonConverters.SeriesJsonConverter;
 using static ZallaRen.AnalyticsProperties.Services.JsonConverters.SeriesCalendarJsonConverter;
 using static ZallaRen.AnalyticsProperties.Services.JsonConverters.ValueLabelsJsonConverter;

@@ -16,7 +16,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using global::System.Text.Json.Nodes;
     using global::System.Text.Json.Schema;
     using global::System.Text.Json.Serialization;
-    using global::System.Text.Json.Serialization.Converters;
     using global::System.Text.Json.Serialization.Metadata;
 
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Text.Json.SourceGeneration", "10.0.14.23019")]

@@ -1,5 +1,4 @@
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.ChannelFilter;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;

@@ -7,8 +7,6 @@ using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
-using AttributeValues;
-using AttributeValues.ValueLabels;
 using ZallaRen.AnalyticsProperties.Variables;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters

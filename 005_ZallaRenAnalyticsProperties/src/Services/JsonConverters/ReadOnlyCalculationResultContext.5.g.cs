@@ -2,12 +2,9 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {
     using global::ZallaRen.AnalyticsProperties.Analyses;
     using global::ZallaRen.AnalyticsProperties.Analyses.BarChart;
-    using global::ZallaRen.AnalyticsProperties.Analyses.BarChart.Templates;
     using global::ZallaRen.AnalyticsProperties.Analyses.PieChart;
-    using global::ZallaRen.AnalyticsProperties.Analyses.PieChart.Templates;
     using global::ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
     using global::ZallaRen.AnalyticsProperties.Analyses.TimeChart;
-    using global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.Templates;
     using global::ZallaRen.AnalyticsProperties.Variables;
     using global::ZallaRen.Common;
     using global::ZallaRen.Common.Translations;

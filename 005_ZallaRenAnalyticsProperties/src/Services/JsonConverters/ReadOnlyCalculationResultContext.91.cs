@@ -11,7 +11,6 @@ using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 
-using ZallaRen.Common.DataStructures;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Translations;
 

@@ -1,12 +1,10 @@
 using System;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Channels;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
-using ZallaRen.AnalyticsProperties.Descriptors;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 using ZallaRen.Common.Translations;

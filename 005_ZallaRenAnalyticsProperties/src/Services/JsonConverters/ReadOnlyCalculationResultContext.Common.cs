@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
-using ZallaRen.AnalyticsProperties.Analyses.Depreciated;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
@@ -12,7 +11,6 @@ using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 using ZallaRen.Common.Translations;
 
-using ZallaRen.AnalyticsProperties.Analyses.TimeChart.ObjectModel;
 
 using System.Text.Json;
 using System.Text.Json.Serialization;

@@ -11,23 +11,14 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using System.Text.Json.Serialization.Metadata;
     using ZallaRen.AnalyticsProperties.Analyses;
     using ZallaRen.AnalyticsProperties.Analyses.BarChart;
-    using ZallaRen.AnalyticsProperties.Analyses.BarChart.Templates;
-    using ZallaRen.AnalyticsProperties.Analyses.Internals;
     using ZallaRen.AnalyticsProperties.Analyses.PieChart;
-    using ZallaRen.AnalyticsProperties.Analyses.PieChart.Templates;
     using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
     using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
     using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
-    using ZallaRen.AnalyticsProperties.Analyses.TimeChart.Properties;
-    using ZallaRen.AnalyticsProperties.Analyses.TimeChart.Templates;
-    using ZallaRen.AnalyticsProperties.Analyses.Variables;
-    using ZallaRen.AnalyticsProperties.ContentItems;
-    using ZallaRen.AnalyticsProperties.FileFormat;
     using ZallaRen.AnalyticsProperties.Services.JsonConverters;
     using ZallaRen.AnalyticsProperties.Variables;
     using ZallaRen.Common;
     using ZallaRen.Common.Translations;
-    using ZallaRen.PlatformServices;
     
     /// <summary>
     /// Source generated context.

@@ -2,8 +2,6 @@ using System;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.Common.API.Series;
-using Belnetor.PropertyList.Periods;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {

@@ -9,7 +9,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using System.Text.Json.Serialization;
 
     using ZallaRen.Common;
-    using ZallaRen.Common.API.Series;
 
     /// <summary>
     /// Stores a Series as a plain SerializableSeries shape so it can be written and read back

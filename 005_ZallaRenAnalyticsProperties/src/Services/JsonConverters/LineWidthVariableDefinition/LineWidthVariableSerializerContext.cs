@@ -1,6 +1,5 @@
 using ZallaRen.AnalyticsProperties.Analyses;
 
-using ZallaRen.Common.ColorModels;
 
 using System;
 using System.Text.Json;
