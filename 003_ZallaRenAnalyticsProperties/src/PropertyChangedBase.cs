@@ -37,7 +37,7 @@ public abstract class PropertyChangedBase : ObservableObject
         T value,
         Func<T, T, bool> equalityComparer,
         [CallerMemberName] string? propertyName = null)
-        => SetProperty(ref storage, value, new Framework.Common.Utilities.DelegatedEqualityComparer<T>(equalityComparer), propertyName);
+        => SetProperty(ref storage, value, new ZallaRen.Common.Utilities.DelegatedEqualityComparer<T>(equalityComparer), propertyName);
 
     /// <summary>
     /// Observes changes of property in this instance

@@ -19,7 +19,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
     public class FrequencyConversionProperties : PropertyChangedBase, IGeneratedApplyProperties<FrequencyConversionProperties>, IGeneratedApplyProperties, IGeneratedLoadRecord
     {
         private bool m_includePartialPeriods;
-        private SeriesCalendarMergeMode m_mergeMode = SeriesCalendarMergeMode.Overlapping;
+        private SeriesCalendarMergeMode m_mergeMode = SeriesCalendarMergeMode.AvailableInAll;
         private SeriesCalendarFrequency m_frequency = SeriesCalendarFrequency.Monthly;
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
         /// Gets or sets the MergeMode.
         /// Property of type "SeriesCalendarMergeMode" with default value "Overlapping"
         /// </summary>
-        [ManuscriptProperty("The calendar merge mode", Default = SeriesCalendarMergeMode.Overlapping)]
+        [ManuscriptProperty("The calendar merge mode", Default = SeriesCalendarMergeMode.AvailableInAll)]
         public SeriesCalendarMergeMode MergeMode
         {
             get
@@ -237,7 +237,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
 			}
 			else
 			{
-				this.MergeMode = global::ZallaRen.Common.Entities.SeriesCalendarMergeMode.Overlapping;
+				this.MergeMode = global::ZallaRen.Common.Entities.SeriesCalendarMergeMode.AvailableInAll;
 			}
 
 			// PropertyName: IncludePartialPeriods; PropertyType: Boolean; Default: false

@@ -461,7 +461,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.IndexBuilder
 			}
 			else
 			{
-				this.RebalancingFrequency = global::ZallaRen.Common.Entities.SeriesCalendarFrequency.Year;
+				this.RebalancingFrequency = global::ZallaRen.Common.Entities.SeriesCalendarFrequency.Annual;
 			}
 			// Loading IndexChannelId after Method means a missing stored id ends as null, even
 			// though the Method setter may have just created one.

@@ -20,7 +20,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.IndexBuilder
 		private PointInTime m_calculationRangeEnd = PointInTime.Empty;
 		private double m_startValue = 100d;
 		private double m_cap = 100d;
-		private SeriesCalendarFrequency m_rebalancingFrequency = SeriesCalendarFrequency.Year;
+		private SeriesCalendarFrequency m_rebalancingFrequency = SeriesCalendarFrequency.Annual;
 
 		/// <summary>
 		/// The constructor links IndexSeriesDescription to ActualIndexSeriesDescription, so any
@@ -116,7 +116,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.IndexBuilder
 			set { this.UpdateProperty(ref m_includeInputSeriesAsOutput, value, "IncludeInputSeriesAsOutput"); }
 		}
 
-		[ManuscriptProperty("Rebalancing frequency", Default = SeriesCalendarFrequency.Year)]
+		[ManuscriptProperty("Rebalancing frequency", Default = SeriesCalendarFrequency.Annual)]
 		public SeriesCalendarFrequency RebalancingFrequency
 		{
 			get { return m_rebalancingFrequency; }

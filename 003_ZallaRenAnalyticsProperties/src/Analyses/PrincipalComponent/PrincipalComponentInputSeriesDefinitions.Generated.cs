@@ -1,7 +1,7 @@
 #pragma warning disable CS0108
 namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
 {
-	public partial class PrincipalComponentInputSeriesDefinitions : ZallaRen.NotifyPropertyChangedBase.PropertyChangedBase, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentInputSeriesDefinitions>, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
+	public partial class PrincipalComponentInputSeriesDefinitions : ZallaRen.AnalyticsProperties.PropertyChangedBase, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentInputSeriesDefinitions>, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
 	{
 		/// <summary>
 		/// Registering the variable handler in the static constructor ties it to this type, so the

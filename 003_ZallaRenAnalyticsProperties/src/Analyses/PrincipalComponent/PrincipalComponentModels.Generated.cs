@@ -1,7 +1,7 @@
 #pragma warning disable CS0108
 namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
 {
-	public partial class PrincipalComponentModels : ZallaRen.NotifyPropertyChangedBase.PropertyChangedBase, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentModels>, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
+	public partial class PrincipalComponentModels : ZallaRen.AnalyticsProperties.PropertyChangedBase, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentModels>, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
 	{
 		/// <summary>
 		/// Registers the handler that applies variables to each stored model channel.

@@ -3,7 +3,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
 {
 	using global::ZallaRen.Common.Extensions;
 
-	public partial class PrincipalComponentProperties : ZallaRen.NotifyPropertyChangedBase.PropertyChangedBase, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentProperties>, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
+	public partial class PrincipalComponentProperties : ZallaRen.AnalyticsProperties.PropertyChangedBase, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentProperties>, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
 	{
 		/// <summary>
 		/// The attribute Default is the value the loader applies when the store and any

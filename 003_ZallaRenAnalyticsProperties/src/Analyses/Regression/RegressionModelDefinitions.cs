@@ -54,7 +54,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression
         [ManuscriptChannelsProperty]
         public ObservableCollection<RegressionModelDefinition> RegressionModels { get; } = new();
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Framework.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             // Each channel gets its variables applied and is then written back to the store, so
             // the store holds the substituted values afterwards.

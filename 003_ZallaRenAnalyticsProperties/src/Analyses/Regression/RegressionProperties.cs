@@ -77,7 +77,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression
         /// Only runs when the store holds a nested Models entry; the result is stored back so later
         /// reads see the substituted values.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Framework.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             if (__store.TryGetNestedProperty("Models", out var __props))
             {
@@ -154,17 +154,17 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression
 
             // A missing or non-tree Models entry is treated as an empty tree, so loading still
             // runs and applies defaults to the nested record.
-            var __np0 = __store.GetPropertyObject("Models") as Framework.Common.Collections.ImmutableSearchTree<string, object>;
+            var __np0 = __store.GetPropertyObject("Models") as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
             {
                 var target = Models;
                 if (target != null)
                 {
-                    var channel = new AnalysisChannelProperties("Models", __np0 ?? Framework.Common.Collections.ImmutableSearchTree<string, object>.Empty);
+                    var channel = new AnalysisChannelProperties("Models", __np0 ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty);
                     channel.LoadRecord(target!, __converter, __factory);
                 }
                 else
                 {
-                    var channel = new AnalysisChannelProperties("Models", __np0 ?? Framework.Common.Collections.ImmutableSearchTree<string, object>.Empty);
+                    var channel = new AnalysisChannelProperties("Models", __np0 ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty);
                     // When Models is null a new record is created through the factory; if that
                     // also returns null, Models stays null.
                     var newValue = (RegressionModelDefinitions?)__factory.Create(typeof(RegressionModelDefinitions), "Models", channel);

@@ -138,7 +138,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression
             ManuscriptUtilities.RegisterApplyVariables<RegressionSeriesDefinition>(ApplyVariablesGenerated);
         }
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Framework.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             // Variables are applied through the ListChannelBase registration, so substitution
             // covers the store as a whole, including the regression fields.

@@ -47,7 +47,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression
             ManuscriptUtilities.RegisterApplyVariables<RegressionSeriesDefinitions>(ApplyVariablesGenerated);
         }
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Framework.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             // Applies variables to each series channel and writes it back so the store keeps the
             // substituted values.

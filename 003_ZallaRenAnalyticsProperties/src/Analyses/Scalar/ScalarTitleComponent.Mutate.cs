@@ -1,6 +1,5 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;
 public sealed partial class ScalarTitleComponent : ChannelIdPropertiesBase

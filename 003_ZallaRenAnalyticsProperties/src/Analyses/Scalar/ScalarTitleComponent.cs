@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;
 public sealed partial class ScalarTitleComponent : ChannelIdPropertiesBase, IGeneratedApplyProperties<ScalarTitleComponent>, IGeneratedApplyProperties, IGeneratedLoadRecord

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;
 public partial class ScalarTitleComponents : PropertyChangedBase

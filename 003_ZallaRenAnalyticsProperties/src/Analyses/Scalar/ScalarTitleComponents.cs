@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;
 public partial class ScalarTitleComponents : PropertyChangedBase, IGeneratedApplyProperties<ScalarTitleComponents>, IGeneratedApplyProperties, IGeneratedLoadRecord

@@ -35,19 +35,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment
             }
         }
 
-		Common.Entities.PointInTime m_weightEndTime = Common.Entities.PointInTime.Empty;
+		ZallaRen.Common.Entities.PointInTime m_weightEndTime = ZallaRen.Common.Entities.PointInTime.Empty;
 		/// <summary>weightendtime</summary>
 		[ManuscriptProperty("Weight end time", Default="")]
-		public Common.Entities.PointInTime WeightEndTime 
+		public ZallaRen.Common.Entities.PointInTime WeightEndTime 
 		{ 
 			get { return m_weightEndTime; } 
 			set { this.UpdateProperty(ref m_weightEndTime, value, nameof(WeightEndTime)); }
 		}
 		
-		Common.Entities.PointInTime m_weightStartTime = Common.Entities.PointInTime.Empty;
+		ZallaRen.Common.Entities.PointInTime m_weightStartTime = ZallaRen.Common.Entities.PointInTime.Empty;
 		/// <summary>weightstarttime</summary>
 		[ManuscriptProperty("Weight start time", Default="")]
-		public Common.Entities.PointInTime WeightStartTime 
+		public ZallaRen.Common.Entities.PointInTime WeightStartTime 
 		{ 
 			get { return m_weightStartTime; } 
 			set { this.UpdateProperty(ref m_weightStartTime, value, nameof(WeightStartTime)); }
@@ -170,11 +170,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment
 				if (!__variables.TryGetValue(field1, out var lookupField))
 					__store.StoreProperty("WeightStartTimeSource", null);
 				else {
-					var newValue = lookupField.ValueFromField(typeof(Common.Entities.PointInTime), null);
+					var newValue = lookupField.ValueFromField(typeof(ZallaRen.Common.Entities.PointInTime), null);
 					if (newValue != null)
 					{
-						if (!(newValue is Common.Entities.PointInTime))
-							newValue = __converter.ChangeType(typeof(Common.Entities.PointInTime), newValue);
+						if (!(newValue is ZallaRen.Common.Entities.PointInTime))
+							newValue = __converter.ChangeType(typeof(ZallaRen.Common.Entities.PointInTime), newValue);
 						__store.StoreProperty(nameof(WeightStartTime), newValue);
 					}
 				}
@@ -185,11 +185,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment
 				if (!__variables.TryGetValue(field2, out var lookupField))
 					__store.StoreProperty("WeightEndTimeSource", null);
 				else {
-					var newValue = lookupField.ValueFromField(typeof(Common.Entities.PointInTime), null);
+					var newValue = lookupField.ValueFromField(typeof(ZallaRen.Common.Entities.PointInTime), null);
 					if (newValue != null)
 					{
-						if (!(newValue is Common.Entities.PointInTime))
-							newValue = __converter.ChangeType(typeof(Common.Entities.PointInTime), newValue);
+						if (!(newValue is ZallaRen.Common.Entities.PointInTime))
+							newValue = __converter.ChangeType(typeof(ZallaRen.Common.Entities.PointInTime), newValue);
 						__store.StoreProperty(nameof(WeightEndTime), newValue);
 					}
 				}
@@ -250,18 +250,18 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment
 			var field1 = __store.GetPropertyObject("WeightStartTime");
 			if (field1 != null)
 			{
-				if (field1 is Common.Entities.PointInTime field1a)
+				if (field1 is ZallaRen.Common.Entities.PointInTime field1a)
 					WeightStartTime = field1a;
 				else
-					WeightStartTime = __converter.ChangeType<Common.Entities.PointInTime>(field1);
+					WeightStartTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>(field1);
 			}
 			else if (this is IPropertyDefault field1d && field1d.HasDefaultValue(nameof(WeightStartTime)))
 			{
 				var field1default = field1d.GetDefaultValue(nameof(WeightStartTime));
-				if (field1default is Common.Entities.PointInTime field1defaulta)
+				if (field1default is ZallaRen.Common.Entities.PointInTime field1defaulta)
 					WeightStartTime = field1defaulta;
 				else if (field1default != null)
-					WeightStartTime = __converter.ChangeType<Common.Entities.PointInTime>(field1default);
+					WeightStartTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>(field1default);
 				else
 					WeightStartTime = null;
 			}
@@ -269,32 +269,32 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment
 			{
 				// With no stored value and no default, an empty string is converted, matching the
 				// attribute Default of "".
-				WeightStartTime = __converter.ChangeType<Common.Entities.PointInTime>("");
+				WeightStartTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>("");
 			}
 
 
 			var field2 = __store.GetPropertyObject("WeightEndTime");
 			if (field2 != null)
 			{
-				if (field2 is Common.Entities.PointInTime field2a)
+				if (field2 is ZallaRen.Common.Entities.PointInTime field2a)
 					WeightEndTime = field2a;
 				else
-					WeightEndTime = __converter.ChangeType<Common.Entities.PointInTime>(field2);
+					WeightEndTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>(field2);
 			}
 			else if (this is IPropertyDefault field2d && field2d.HasDefaultValue(nameof(WeightEndTime)))
 			{
 				var field2default = field2d.GetDefaultValue(nameof(WeightEndTime));
-				if (field2default is Common.Entities.PointInTime field2defaulta)
+				if (field2default is ZallaRen.Common.Entities.PointInTime field2defaulta)
 					WeightEndTime = field2defaulta;
 				else if (field2default != null)
-					WeightEndTime = __converter.ChangeType<Common.Entities.PointInTime>(field2default);
+					WeightEndTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>(field2default);
 				else
 					WeightEndTime = null;
 			}
 			else
 			{
 				// Same fallback as WeightStartTime: the converter is given an empty string.
-				WeightEndTime = __converter.ChangeType<Common.Entities.PointInTime>("");
+				WeightEndTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>("");
 			}
 
 

@@ -62,7 +62,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
       set => UpdateProperty(ref m_dayMask, value);
     }
 
-    [ManuscriptProperty("Calendar merge mode", Default = SeriesCalendarMergeMode.Union)]
+    [ManuscriptProperty("Calendar merge mode", Default = SeriesCalendarMergeMode.AvailableInAny)]
     public SeriesCalendarMergeMode MergeMode
     {
       get => m_mergeMode;
@@ -1119,7 +1119,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
         }
         else
         {
-          MergeMode = SeriesCalendarMergeMode.Union;
+          MergeMode = SeriesCalendarMergeMode.AvailableInAny;
         }
       }
       {

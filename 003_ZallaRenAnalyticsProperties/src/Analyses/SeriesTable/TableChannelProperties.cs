@@ -10,7 +10,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
     /// generated interfaces as the table settings, so a load or copy can find it without
     /// reflection.
     /// </summary>
-    public class TableChannelProperties : Manuscript.PropertyChangedBase, IGeneratedApplyProperties<TableChannelProperties>, IGeneratedApplyProperties, IGeneratedLoadRecord
+    public class TableChannelProperties : PropertyChangedBase, IGeneratedApplyProperties<TableChannelProperties>, IGeneratedApplyProperties, IGeneratedLoadRecord
     {
         #region Fields
 
@@ -95,7 +95,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
         /// Registers an empty variable-apply routine, so applying document variables to a series is
         /// a no-op but still finds a routine.
         /// </summary>
-        static TableChannelProperties() => Manuscript.ManuscriptUtilities.RegisterApplyVariables<TableChannelProperties>(ApplyVariablesGenerated);
+        static TableChannelProperties() => ManuscriptUtilities.RegisterApplyVariables<TableChannelProperties>(ApplyVariablesGenerated);
 
         #endregion Construction
 
@@ -371,7 +371,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
 		    }
 
 
-		    (this as Manuscript.IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();
+		    (this as IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();
 	    }
         #endregion
     }

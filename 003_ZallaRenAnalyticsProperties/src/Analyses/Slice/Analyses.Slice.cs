@@ -154,7 +154,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Slice
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(PointInTimeCandidate))]
         [property: ManuscriptProperty("The point in time", Default = null)]
-        private Common.Entities.PointInTime pointInTime;
+        private ZallaRen.Common.Entities.PointInTime pointInTime;
 
         static CustomPointInTimeProperties() {
             ManuscriptUtilities.RegisterApplyVariables<CustomPointInTimeProperties>(ApplyVariablesGenerated);
@@ -184,14 +184,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Slice
 		}
 
 		private void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, IConverter __converter, IRecordFactory __factory) {
-			// Restore: Common.Entities.PointInTime PointInTime
+			// Restore: ZallaRen.Common.Entities.PointInTime PointInTime
 			var __obj_PointInTime = __store.GetPropertyObject("PointInTime");
 			if (__obj_PointInTime != null) {
-				if (__obj_PointInTime is Common.Entities.PointInTime __typed_PointInTime) {
+				if (__obj_PointInTime is ZallaRen.Common.Entities.PointInTime __typed_PointInTime) {
 					this.PointInTime = __typed_PointInTime;
 				}
 				else {
-					this.PointInTime = __converter.ChangeType<Common.Entities.PointInTime>(__obj_PointInTime);
+					this.PointInTime = __converter.ChangeType<ZallaRen.Common.Entities.PointInTime>(__obj_PointInTime);
 				}
 			}
 			else {

@@ -30,8 +30,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 			set { this.UpdateProperty(ref m_count, value); }
 		}
 
-		[ManuscriptProperty("The maturity unit", Default = Common.Entities.SeriesCalendarFrequency.Daily)]
-		public Common.Entities.SeriesCalendarFrequency Unit
+		[ManuscriptProperty("The maturity unit", Default = ZallaRen.Common.Entities.SeriesCalendarFrequency.Daily)]
+		public ZallaRen.Common.Entities.SeriesCalendarFrequency Unit
 		{
 			get { return m_unit; }
 			set { this.UpdateProperty(ref m_unit, value); }
@@ -334,7 +334,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 						Unit = __converter.ChangeType<ZallaRen.Common.Entities.SeriesCalendarFrequency>(value);
 				}
 				else
-					Unit = Common.Entities.SeriesCalendarFrequency.Daily;
+					Unit = ZallaRen.Common.Entities.SeriesCalendarFrequency.Daily;
 			}
 			{
 				object? property = __store.GetPropertyObject("MaturityDate");
@@ -482,7 +482,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
 		/// the load, or new and loaded instances will differ.
 		/// </summary>
 		private double m_count = 1d;
-		private Common.Entities.SeriesCalendarFrequency m_unit = Common.Entities.SeriesCalendarFrequency.Daily;
+		private ZallaRen.Common.Entities.SeriesCalendarFrequency m_unit = ZallaRen.Common.Entities.SeriesCalendarFrequency.Daily;
 		private DateTime m_maturityDate;
 		private bool m_useAutomaticPeriodSettings = true;
 		private bool m_useDatePeriodSettings;

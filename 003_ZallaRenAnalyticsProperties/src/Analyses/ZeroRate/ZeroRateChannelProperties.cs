@@ -11,7 +11,7 @@ public partial class ZeroRateChannelProperties : PropertyChangedBase
     /// therefore already holds the manuscript defaults: Year unit, position 1, count 3, one cash
     /// flow per year and a zero day offset.
     /// </summary>
-    private SeriesCalendarFrequency m_unit = SeriesCalendarFrequency.Year;
+    private SeriesCalendarFrequency m_unit = SeriesCalendarFrequency.Annual;
     private int m_position = 1;
     private int m_count = 3;
     private int m_cashFlowsPerYear = 1;
@@ -39,7 +39,7 @@ public partial class ZeroRateChannelProperties : PropertyChangedBase
         set => UpdateProperty(ref m_count, value);
     }
 
-    [ManuscriptProperty("The maturity unit", Default = SeriesCalendarFrequency.Year)]
+    [ManuscriptProperty("The maturity unit", Default = SeriesCalendarFrequency.Annual)]
     public SeriesCalendarFrequency Unit
     {
         get => m_unit;

@@ -922,7 +922,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 		/// </summary>
 		private static void ApplyVariablesGenerated( ManuscriptPropertiesBase __store,
 													 IReadOnlyDictionary<string, DocumentVariable> __variables,
-													 Framework.Common.IConverter __converter )
+													 ZallaRen.Common.IConverter __converter )
 		{
 			var __parent = typeof( BinderItemGroupPropertiesBase );
 			ManuscriptUtilities.ApplyVariables( __parent,
@@ -978,7 +978,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 		/// class is loaded first.
 		/// </summary>
 		protected override void LoadRecordFromStoreGenerated( ManuscriptPropertiesBase __store,
-															  Framework.Common.IConverter __converter,
+															  ZallaRen.Common.IConverter __converter,
 															  IRecordFactory __factory )
 		{
 			base.LoadRecordFromStoreGenerated( __store,
@@ -1773,7 +1773,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 				// An entry of any other type is treated like a missing one. Loading then runs from
 				// an empty tree, so every nested property falls back to its own default instead of
 				// keeping stale values.
-				Framework.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "ChartText" ) as Framework.Common.Collections.ImmutableSearchTree<string, object>;
+				ZallaRen.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "ChartText" ) as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
 				var __targetProperty = ChartText;
 
 				// Nested objects are loaded in place because they have no setters. The null check
@@ -1782,7 +1782,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 				{
 					new AnalysisChannelProperties( "ChartText",
 												   __sourceProperty
-												   ?? Framework.Common.Collections.ImmutableSearchTree<string, object>.Empty )
+												   ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty )
 							.LoadRecord( __targetProperty,
 										 __converter,
 										 __factory );
@@ -1790,14 +1790,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 			}
 
 			{
-				Framework.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "Header" ) as Framework.Common.Collections.ImmutableSearchTree<string, object>;
+				ZallaRen.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "Header" ) as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
 				var __targetProperty = Header;
 
 				if( __targetProperty != null )
 				{
 					new AnalysisChannelProperties( "Header",
 												   __sourceProperty
-												   ?? Framework.Common.Collections.ImmutableSearchTree<string, object>.Empty )
+												   ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty )
 							.LoadRecord( __targetProperty,
 										 __converter,
 										 __factory );
@@ -1805,14 +1805,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 			}
 
 			{
-				Framework.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "Footer" ) as Framework.Common.Collections.ImmutableSearchTree<string, object>;
+				ZallaRen.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "Footer" ) as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
 				var __targetProperty = Footer;
 
 				if( __targetProperty != null )
 				{
 					new AnalysisChannelProperties( "Footer",
 												   __sourceProperty
-												   ?? Framework.Common.Collections.ImmutableSearchTree<string, object>.Empty )
+												   ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty )
 							.LoadRecord( __targetProperty,
 										 __converter,
 										 __factory );
@@ -1820,14 +1820,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 			}
 
 			{
-				Framework.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "BentoLayout" ) as Framework.Common.Collections.ImmutableSearchTree<string, object>;
+				ZallaRen.Common.Collections.ImmutableSearchTree<string, object> __sourceProperty = __store.GetPropertyObject( "BentoLayout" ) as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
 				BentoLayoutProperties __targetProperty = null;
 				// Without a stored layout, an empty store is used. The factory still builds a
 				// layout from defaults, so loading replaces any existing layout.
 				if( __sourceProperty == null )
 				{
 					var __nestedStore = new AnalysisChannelProperties( "BentoLayout",
-																	   Framework.Common.Collections.ImmutableSearchTree<string, object>.Empty );
+																	   ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty );
 					__targetProperty = ( BentoLayoutProperties )__factory.Create( typeof( BentoLayoutProperties ),
 																				 "BentoLayout",
 																				 __nestedStore );

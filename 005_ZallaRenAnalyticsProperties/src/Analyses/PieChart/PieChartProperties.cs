@@ -293,7 +293,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
         /// Each nested record is written back into __store after it changes, so later steps and the
         /// caller see the updated trees.
         /// </summary>
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Framework.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             // Passes the base type so that only the variables declared on
             // PieChartTemplateProperties are resolved here. This type's own Source properties are
@@ -314,7 +314,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             // Variables are only applied to records that were already saved.
             if (__store.TryGetNestedProperty("ActivatedVariableIds", out var v_required_7))
             {
-                v_required_7.ApplyVariables(typeof(NestedItems<Framework.AnalyticsProperties.Variables.ActivatableVariable>), __variables, __converter);
+                v_required_7.ApplyVariables(typeof(NestedItems<ZallaRen.AnalyticsProperties.Variables.ActivatableVariable>), __variables, __converter);
                 // The nested store is saved back as an ImmutableSearchTree, the same shape
                 // LoadRecordFromStoreGenerated reads with "as ImmutableSearchTree".
                 __store.StoreProperty("ActivatedVariableIds", (ImmutableSearchTree<string, object>)v_required_7.ManuscriptPropertyStore);
@@ -494,7 +494,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
         /// <param name="recordFactory">The record factory.</param>
         /// <param name="filter">The filter determining involved properties. If null all properties are applied..</param>
         /// <exception cref="ArgumentNullException">target</exception>
-        public override void ApplyTo(VariableProperties target, Framework.AnalyticsProperties.IRecordFactory recordFactory, Func<object, string, bool> filter = null)
+        public override void ApplyTo(VariableProperties target, ZallaRen.AnalyticsProperties.IRecordFactory recordFactory, Func<object, string, bool> filter = null)
         {
             // Only target is checked up front. A null recordFactory is used only when a nested
             // target has to be created or when it is passed on.
@@ -793,7 +793,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
         /// value is chosen in this order: the stored value of the exact type, then the stored value
         /// converted, then a default from IPropertyDefault, and finally the type's own empty value.
         /// </summary>
-        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, Framework.Common.IConverter __converter, Framework.AnalyticsProperties.IRecordFactory __factory)
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, ZallaRen.AnalyticsProperties.IRecordFactory __factory)
         {
             base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
 
@@ -919,7 +919,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             // be ignored.
             if (v_target_27 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("ActivatedVariableIds", tree_25 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_27, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("ActivatedVariableIds", tree_25 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_27, __converter, __factory);
             }
 
             var tree_29 = __store.GetPropertyObject("GraphTemplate1") as ImmutableSearchTree<string, object>;
@@ -928,11 +928,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             // code holds to it.
             if (v_target_31 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate1", tree_29 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_31, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate1", tree_29 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_31, __converter, __factory);
             }
             else
             {
-                var v_create_32 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate1", tree_29 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_32 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate1", tree_29 ?? ImmutableSearchTree<string, object>.Empty);
                 // A missing template is created through the factory from the wrapped record. When
                 // the factory returns null, the property stays null and no exception is thrown.
                 var v_newValue_33 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate1", v_create_32);
@@ -949,11 +949,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_36 = GraphTemplate2;
             if (v_target_36 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate2", tree_34 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_36, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate2", tree_34 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_36, __converter, __factory);
             }
             else
             {
-                var v_create_37 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate2", tree_34 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_37 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate2", tree_34 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_38 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate2", v_create_37);
                 if (v_newValue_38 != null)
                 {
@@ -966,11 +966,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_41 = GraphTemplate3;
             if (v_target_41 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate3", tree_39 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_41, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate3", tree_39 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_41, __converter, __factory);
             }
             else
             {
-                var v_create_42 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate3", tree_39 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_42 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate3", tree_39 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_43 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate3", v_create_42);
                 if (v_newValue_43 != null)
                 {
@@ -983,11 +983,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_46 = GraphTemplate4;
             if (v_target_46 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate4", tree_44 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_46, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate4", tree_44 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_46, __converter, __factory);
             }
             else
             {
-                var v_create_47 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate4", tree_44 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_47 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate4", tree_44 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_48 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate4", v_create_47);
                 if (v_newValue_48 != null)
                 {
@@ -1000,11 +1000,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_51 = GraphTemplate5;
             if (v_target_51 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate5", tree_49 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_51, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate5", tree_49 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_51, __converter, __factory);
             }
             else
             {
-                var v_create_52 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate5", tree_49 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_52 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate5", tree_49 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_53 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate5", v_create_52);
                 if (v_newValue_53 != null)
                 {
@@ -1017,11 +1017,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_56 = GraphTemplate6;
             if (v_target_56 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate6", tree_54 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_56, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate6", tree_54 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_56, __converter, __factory);
             }
             else
             {
-                var v_create_57 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate6", tree_54 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_57 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate6", tree_54 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_58 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate6", v_create_57);
                 if (v_newValue_58 != null)
                 {
@@ -1034,11 +1034,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_61 = GraphTemplate7;
             if (v_target_61 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate7", tree_59 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_61, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate7", tree_59 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_61, __converter, __factory);
             }
             else
             {
-                var v_create_62 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate7", tree_59 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_62 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate7", tree_59 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_63 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate7", v_create_62);
                 if (v_newValue_63 != null)
                 {
@@ -1051,11 +1051,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_66 = GraphTemplate8;
             if (v_target_66 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate8", tree_64 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_66, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate8", tree_64 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_66, __converter, __factory);
             }
             else
             {
-                var v_create_67 = new Framework.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate8", tree_64 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_67 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphTemplate8", tree_64 ?? ImmutableSearchTree<string, object>.Empty);
                 var v_newValue_68 = (SliceTemplateProperties)__factory.Create(typeof(SliceTemplateProperties), "GraphTemplate8", v_create_67);
                 if (v_newValue_68 != null)
                 {
@@ -1068,11 +1068,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var v_target_71 = Template;
             if (v_target_71 != null)
             {
-                new Framework.AnalyticsProperties.AnalysisChannelProperties("Template", tree_69 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_71, __converter, __factory);
+                new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("Template", tree_69 ?? ImmutableSearchTree<string, object>.Empty).LoadRecord(v_target_71, __converter, __factory);
             }
             else
             {
-                var v_create_72 = new Framework.AnalyticsProperties.AnalysisChannelProperties("Template", tree_69 ?? ImmutableSearchTree<string, object>.Empty);
+                var v_create_72 = new ZallaRen.AnalyticsProperties.AnalysisChannelProperties("Template", tree_69 ?? ImmutableSearchTree<string, object>.Empty);
                 // Template is created as PieChartTemplateProperties, matching its declared type
                 // rather than the slice template type.
                 var v_newValue_73 = (PieChartTemplateProperties)__factory.Create(typeof(PieChartTemplateProperties), "Template", v_create_72);

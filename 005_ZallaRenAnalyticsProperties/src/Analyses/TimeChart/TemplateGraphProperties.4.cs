@@ -15,7 +15,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// through IGeneratedLoadRecord, and the work is delegated unchanged to the generated
         /// loader with the same store, converter and factory.
         /// </summary>
-        void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, Framework.Common.IConverter __converter, IRecordFactory __factory) => 
+        void IGeneratedLoadRecord.LoadRecordFromStore(ManuscriptPropertiesBase __store, ZallaRen.Common.IConverter __converter, IRecordFactory __factory) => 
             LoadRecordFromStoreGenerated(__store, __converter, __factory);
     }
 }

@@ -73,8 +73,8 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
     [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
     [JsonSerializable(typeof(Dictionary<string, object>))]
-    [JsonSerializable(typeof(Framework.Common.Translations.TitleWithMetadata))]
-    [JsonSerializable(typeof(Framework.Common.Mri))]
+    [JsonSerializable(typeof(ZallaRen.Common.Translations.TitleWithMetadata))]
+    [JsonSerializable(typeof(ZallaRen.Common.Mri))]
     // --- TimeChart ---
     [JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
     [JsonSerializable(typeof(Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]

@@ -6,7 +6,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
   using System.Text.Json.Serialization;
   using ZallaRen.AnalyticsProperties.Analyses;
   using ZallaRen.AnalyticsProperties.Variables;
-  using global::Framework.AnalyticsProperties.Services.JsonConverters;
+  using global::ZallaRen.AnalyticsProperties.Services.JsonConverters;
 
     /// <summary>
     ///   Converts a SeriesCalendar to and from JSON.

@@ -3,7 +3,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using ZallaRen.AnalyticsProperties.Analyses;
     using ZallaRen.AnalyticsProperties.Variables;
     using ZallaRen.Common;
-    using global::Framework.AnalyticsProperties.Services.JsonConverters;
+    using global::ZallaRen.AnalyticsProperties.Services.JsonConverters;
     using System;
     using System.Diagnostics;
     using System.Text.Json;
