@@ -54,7 +54,7 @@ namespace ZallaRen.Analytics.Providers.Macro
             var config = await m_providerConfigurationSource.LoadConfiguration().ConfigureAwait(false);
             // The store must equal SeriesPrefix exactly; the first match wins, and an unknown
             // store returns null without logging.
-            var directoryDefinition = config.ListDefinitions(StorageGroup.MacroFiles).FirstOrDefault(v => v.SeriesPrefix == store);
+            var directoryDefinition = config.ListDefinitions(StorageGroup.Macro).FirstOrDefault(v => v.SeriesPrefix == store);
             if (directoryDefinition is null)
             {
                 return null;
