@@ -4,7 +4,8 @@ using System.Windows.Threading;
 namespace ZallaRen.WpfClient.Utilities
 {
     /// <summary>
-    /// Waits for a task on the UI thread while the dispatcher keeps processing messages.
+    /// Waits for a task on the UI thread while the dispatcher keeps processing messages, so work
+    /// that continues on the dispatcher can finish.
     /// </summary>
     public static class WaitWithDispatcher
     {
@@ -17,7 +18,8 @@ namespace ZallaRen.WpfClient.Utilities
                 Dispatcher.PushFrame(frame);
             }
 
-            task.Wait();
+            // Throws the task's own exception rather than an AggregateException.
+            task.GetAwaiter().GetResult();
         }
     }
 }
