@@ -10,6 +10,9 @@ using ZallaRen.Unity;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Chart;
+using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Modules.ProgressTracker;
+using ZallaRen.WpfClient.Modules.ProgressTracker.View;
 using ZallaRen.WpfClient.Utilities;
 using CommonServiceLocator;
 using Prism.Events;
@@ -148,6 +151,11 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterSingleton<AnalysisResultCache>();
 			Container.RegisterTypeIfMissing<IChartPermissions, DefaultChartPermissions>(new ContainerControlledLifetimeManager());
 			Container.RegisterSingleton<CuratedRegionsSource>();
+
+			// Dialogs and the progress tracker; a program that hosts them otherwise registers its own.
+			Container.RegisterTypeIfMissing<IModalDialogHost, ModalDialogHost>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<IProgressTrackerView, ProgressTrackerView>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<IProgressTrackerController, ProgressTrackerController>(new ContainerControlledLifetimeManager());
 		}
 
 		/// <summary>
