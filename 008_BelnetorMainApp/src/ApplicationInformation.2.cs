@@ -2,7 +2,7 @@ using ZallaRen.WpfClient.Utilities;
 
 namespace Belnetor.MainApp
 {
-	public sealed class ApplicationInformation : Framework.Analytics.AutomaticUpdates.WindowsInstallerApplication
+	public sealed class ApplicationInformation : ZallaRen.Analytics.AutomaticUpdates.WindowsInstallerApplication
 	{
 		public const string ApplicationName = "MainApp";
 
@@ -10,7 +10,7 @@ namespace Belnetor.MainApp
 		/// Passes the fixed application name and the two short identifiers "mapp" and "mainapp" to
 		/// the installer-backed base.
 		/// </summary>
-		public ApplicationInformation(Framework.Analytics.AutomaticUpdates.IWindowsInstallerProductInformation windowsInstallerProductInformation)
+		public ApplicationInformation(ZallaRen.Analytics.AutomaticUpdates.IWindowsInstallerProductInformation windowsInstallerProductInformation)
 			: base(windowsInstallerProductInformation, ApplicationName, "mapp", "mainapp")
 		{
 		}

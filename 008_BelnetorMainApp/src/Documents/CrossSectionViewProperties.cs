@@ -380,7 +380,7 @@ public sealed class CrossSectionViewProperties :
         // This returns silently until a prepared result with cross-section settings exists. The
         // view then stays uninitialized and empty.
         if (result?.AnalysisProperties == null ||
-            result.InternalSettings is not Framework.Analytics.Analyses.CrossSection.CrossSectionInternalSettings
+            result.InternalSettings is not ZallaRen.Analytics.Analyses.CrossSection.CrossSectionInternalSettings
                     crossSectionInternalSettings)
         {
             return;

@@ -50,7 +50,7 @@ namespace Belnetor.MainApp.Documents
         private bool m_isInitializedWithData;
 
         public PrincipalComponentViewProperties(
-            Framework.Common.IConverter converter,
+            ZallaRen.Common.IConverter converter,
             IShowHelpTopic showHelp, IViewPropertiesState state,
             IRecordFactory recordFactory)
         {

@@ -10,7 +10,7 @@ namespace Belnetor.MainApp.Documents
     /// non-variable rows are neither a source nor a target.
     /// </summary>
     public sealed class VectorAutoregressionLagFillDownHandler:FillDownHandler<VectorAutoregressionLagChannelViewProperties> {
-        public VectorAutoregressionLagFillDownHandler( Framework.WpfClient.ViewModels.IUndoTransactionTarget transactionTarget ) : base( transactionTarget ) { }
+        public VectorAutoregressionLagFillDownHandler( ZallaRen.WpfClient.ViewModels.IUndoTransactionTarget transactionTarget ) : base( transactionTarget ) { }
 
         /// <summary>
         /// With nothing selected, the first variable row is the source and every variable row is a

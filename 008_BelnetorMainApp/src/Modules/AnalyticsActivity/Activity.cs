@@ -88,7 +88,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
     private readonly IAmplifyConfiguration m_amplifyConfiguration;
     private readonly AmplifyAccess m_amplifyAccess;
     private readonly Func<GenericSearchActivityViewModel> m_search;
-    private readonly Func<Framework.Analytics.Document.IDocumentStringStore> m_stringStoreFactory;
+    private readonly Func<ZallaRen.Analytics.Document.IDocumentStringStore> m_stringStoreFactory;
     private readonly ICalculatedSeriesLoader m_calculatedSeriesLoader;
     private readonly Func<ReplaceSeriesController> m_replaceSeriesController;
     private readonly ModalDialogHost m_modalDialogHost;
@@ -128,7 +128,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       IAmplifyConfiguration amplifyConfiguration,
       AmplifyAccess amplifyAccess,
       Func<GenericSearchActivityViewModel> search,
-      Func<Framework.Analytics.Document.IDocumentStringStore> stringStoreFactory,
+      Func<ZallaRen.Analytics.Document.IDocumentStringStore> stringStoreFactory,
       ICalculatedSeriesLoader calculatedSeriesLoader,
       Func<ReplaceSeriesController> replaceSeriesController,
       ModalDialogHost modalDialogHost,
@@ -931,7 +931,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             string versionError = null;
             if (m_applicationInformation.IsDevelopmentBuild)
             {
-              if (!Framework.Common.Utilities.AnalysisVersion.DevelopmentVersionExists(link.MinimumVersion))
+              if (!ZallaRen.Common.Utilities.AnalysisVersion.DevelopmentVersionExists(link.MinimumVersion))
               {
                 versionError =
                   $"The link requires version {link.MinimumVersion} or higher of this application, but this is a development build, which seems to be too old.";
@@ -1315,7 +1315,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
 
       var doc = m_documentFactory.Create<AnalyticsDocument>();
       var model = Resolver.Resolve<ManuscriptLoadData>();
-      model.LoadFromXml(xml.Root.Element(Framework.AnalyticsProperties.Services.ChartResourceFactory.ChartResourceFactoryBase.PublishedAssetXmlNamespace + "Document"));
+      model.LoadFromXml(xml.Root.Element(ZallaRen.AnalyticsProperties.Services.ChartResourceFactory.ChartResourceFactoryBase.PublishedAssetXmlNamespace + "Document"));
       // Validation continues off the UI thread. The await on the foreground scheduler returns to
       // it before the document model is filled.
       await model.Validate().ConfigureAwait(false);
@@ -1831,7 +1831,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 publishInformation.Document,
                 documentPath.ChartId.Value,
                 publishInformation.Restrictions.AllSourcesAvailableToQuanovel,
-                Framework.Communication.Entity.EntityDownloadReason.UserAction, cancellationToken);
+                ZallaRen.Communication.Entity.EntityDownloadReason.UserAction, cancellationToken);
             }
             else
             {
@@ -1842,7 +1842,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 publishInformation.Document,
                 documentPath.ChartId.Value,
                 publishInformation.Restrictions.AllSourcesAvailableToQuanovel,
-                Framework.Communication.Entity.EntityDownloadReason.UserAction, cancellationToken);
+                ZallaRen.Communication.Entity.EntityDownloadReason.UserAction, cancellationToken);
             }
 
             tasks[i] = tasks[i].Then(t =>

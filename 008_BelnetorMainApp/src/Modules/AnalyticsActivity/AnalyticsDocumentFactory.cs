@@ -23,7 +23,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
       // Base registrations come first so that the ones below override any shared contract.
       base.DoRegistration(documentContainer);
       // The view is wrapped in DelayLoadView so it is only built when first shown.
-      documentContainer.RegisterType<Framework.WpfClient.IView<AnalyticsDocumentViewModel>, DelayLoadView<AnalyticsDocumentViewModel, AnalyticsDocumentView>>();
+      documentContainer.RegisterType<ZallaRen.WpfClient.IView<AnalyticsDocumentViewModel>, DelayLoadView<AnalyticsDocumentViewModel, AnalyticsDocumentView>>();
       documentContainer.RegisterType<IDocumentViewModel, AnalyticsDocumentViewModel>("AnalyticsDocument");
       // Fixes the bool constructor parameter to true; remaining parameters are still resolved by
       // the container.

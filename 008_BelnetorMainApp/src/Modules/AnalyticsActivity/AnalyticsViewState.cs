@@ -8,7 +8,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
   /// default used when nothing is stored yet.
   /// </summary>
   public sealed class AnalyticsViewState : AutoSaveSettingsViewModel, IAnalyticsViewState {
-    public AnalyticsViewState(ILogger logger, Framework.Common.IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource) : base(logger, errorSink, metadata, settingsSource, true) { }
+    public AnalyticsViewState(ILogger logger, ZallaRen.Common.IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource) : base(logger, errorSink, metadata, settingsSource, true) { }
 
     [Setting(CommentsFieldMode.Automatic)]
     public CommentsFieldMode CommentsFieldMode { get => (CommentsFieldMode)GetValue(); set => SetValue(value); }

@@ -44,20 +44,20 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             // view model.
             documentContainer.RegisterType<IDocumentViewModel, TemplateBinderDocumentViewModel>("TemplateBinderDocument");
 
-            documentContainer.RegisterType<Framework.WpfClient.Modules.Binder.ViewModels.BinderViewModel>(new ContainerControlledLifetimeManager());
-            documentContainer.RegisterType<Framework.WpfClient.Modules.Binder.ViewModels.BinderViewModel>(new ContainerControlledLifetimeManager());
+            documentContainer.RegisterType<ZallaRen.WpfClient.Modules.Binder.ViewModels.BinderViewModel>(new ContainerControlledLifetimeManager());
+            documentContainer.RegisterType<ZallaRen.WpfClient.Modules.Binder.ViewModels.BinderViewModel>(new ContainerControlledLifetimeManager());
 
             // Data model, view properties and managers are single instances per document, so the
             // views and the manager see the same state.
             documentContainer.RegisterType<BinderDataModel>(new ContainerControlledLifetimeManager());
-            documentContainer.RegisterType<Framework.WpfClient.Modules.Binder.ViewModels.BinderViewProperties>(new ContainerControlledLifetimeManager());
+            documentContainer.RegisterType<ZallaRen.WpfClient.Modules.Binder.ViewModels.BinderViewProperties>(new ContainerControlledLifetimeManager());
             
 
-            documentContainer.RegisterType<Framework.WpfClient.Modules.Binder.ViewModels.BinderDocumentManager>(new ContainerControlledLifetimeManager());
+            documentContainer.RegisterType<ZallaRen.WpfClient.Modules.Binder.ViewModels.BinderDocumentManager>(new ContainerControlledLifetimeManager());
 
             // The binder looks up the manager through this interface, so it gets the template
             // version, which links presentations to this document.
-            documentContainer.RegisterType<Framework.WpfClient.Modules.Binder.ViewModels.IBinderDocumentManager, TemplateBinderDocumentManager>(new ContainerControlledLifetimeManager());
+            documentContainer.RegisterType<ZallaRen.WpfClient.Modules.Binder.ViewModels.IBinderDocumentManager, TemplateBinderDocumentManager>(new ContainerControlledLifetimeManager());
 
 
             documentContainer.RegisterType<IRecordFactory, RecordFactory>();

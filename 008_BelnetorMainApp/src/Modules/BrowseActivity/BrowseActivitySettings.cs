@@ -8,7 +8,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
     /// Settings persist automatically on change; each default in a Setting attribute is used when
     /// nothing is stored yet.
     /// </summary>
-    public sealed class BrowseActivitySettings : Framework.WpfClient.ViewModels.AutoSaveSettingsViewModel, IBrowseActivityState
+    public sealed class BrowseActivitySettings : ZallaRen.WpfClient.ViewModels.AutoSaveSettingsViewModel, IBrowseActivityState
     {
         public BrowseActivitySettings(
             ILogger logger,

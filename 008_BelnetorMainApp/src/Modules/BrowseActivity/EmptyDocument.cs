@@ -6,7 +6,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
     /// Placeholder document with no content, paired with EmptyDocumentViewModel through its type
     /// name.
     /// </summary>
-    public sealed class EmptyDocument : Framework.WpfClient.Documents.DocumentBase
+    public sealed class EmptyDocument : ZallaRen.WpfClient.Documents.DocumentBase
     {
         public const string DocumentTypeName = "EmptyBrowseDocument";
 

@@ -57,14 +57,14 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities
             foreach (var replacement in result.Replacements)
             {
                // One chart per replacement, with the pair's Key and Value as its series.
-               browseResolver.Resolve<Modules.BrowseActivity.Actions.CreateOrReplaceCommand>(referenceAndDescription, new[] { replacement.Key, replacement.Value }).Execute(Framework.Browse.Actions.ActionTarget.SelectedContent);
+               browseResolver.Resolve<Modules.BrowseActivity.Actions.CreateOrReplaceCommand>(referenceAndDescription, new[] { replacement.Key, replacement.Value }).Execute(ZallaRen.Browse.Actions.ActionTarget.SelectedContent);
             }
 
             foreach (var addition in result.Additions)
             {
                // One chart per addition: the Key followed by every entry in Value. A key with
                // three values gives four series.
-               browseResolver.Resolve<Modules.BrowseActivity.Actions.CreateOrReplaceCommand>(referenceAndDescription, new[] { addition.Key }.Concat(addition.Value).ToArray()).Execute(Framework.Browse.Actions.ActionTarget.SelectedContent);
+               browseResolver.Resolve<Modules.BrowseActivity.Actions.CreateOrReplaceCommand>(referenceAndDescription, new[] { addition.Key }.Concat(addition.Value).ToArray()).Execute(ZallaRen.Browse.Actions.ActionTarget.SelectedContent);
             }
             #pragma warning restore IDE0037 // Use inferred member name
          }

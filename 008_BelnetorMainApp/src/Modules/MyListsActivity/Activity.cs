@@ -27,26 +27,26 @@ namespace Belnetor.MainApp.Modules.MyListsActivity
 {
     public sealed class Activity : DocumentActivityBase, IAutoSaveUser, IAutoSaver
     {
-        private readonly Framework.Common.IErrorSink m_errorSink;
+        private readonly ZallaRen.Common.IErrorSink m_errorSink;
         private readonly IDocumentFactory m_documentFactory;
         private readonly IModalDialogHost m_modalDialogHost;
-        private readonly Framework.WpfClient.Infrastructure.IProgressTrackerController m_progressTracker;
-        private readonly Framework.FileStorage.IStorageRepository m_storage;
+        private readonly ZallaRen.WpfClient.Infrastructure.IProgressTrackerController m_progressTracker;
+        private readonly ZallaRen.FileStorage.IStorageRepository m_storage;
         private readonly IAutoRecovery m_autoRecovery;
         private readonly IActivityManager m_activityManager;
 
         public Activity(
-            Framework.IResolver resolver,
+            ZallaRen.IResolver resolver,
             IActionSource actionSource,
-            Framework.Common.IErrorSink errorSink,
+            ZallaRen.Common.IErrorSink errorSink,
             IDocumentFactory documentFactory,
             IDocumentCollection documentCollection,
-            Framework.WpfClient.Infrastructure.ICommandBarService commandBarService,
+            ZallaRen.WpfClient.Infrastructure.ICommandBarService commandBarService,
             MyListsStorageViewModel myListsStorageViewModel,
             IModalDialogHost modalDialogHost,
-            Framework.WpfClient.Utilities.IShowHelpTopic showHelpTopic,
-            Framework.WpfClient.Infrastructure.IProgressTrackerController progressTracker,
-            Framework.FileStorage.IStorageRepository storage,
+            ZallaRen.WpfClient.Utilities.IShowHelpTopic showHelpTopic,
+            ZallaRen.WpfClient.Infrastructure.IProgressTrackerController progressTracker,
+            ZallaRen.FileStorage.IStorageRepository storage,
             IAutoRecovery autoRecovery,
             IActivityManager activityManager)
             : base(resolver, "MyLists", actionSource, documentCollection, commandBarService)
@@ -83,7 +83,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity
 
         public async Task<IDocumentReference> OpenInBackground(Mri path)
         {
-            Framework.Utilities.Async.TaskUtilities.VerifyAccess();
+            ZallaRen.Utilities.Async.TaskUtilities.VerifyAccess();
             // A document already loaded from this path is shared rather than loaded a second time.
             MyListDocument? doc = Documents.OfType<MyListDocument>().FirstOrDefault(doc => doc.IsLoadedFromPath(path));
             if (doc != null) return doc.Share();
@@ -99,7 +99,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity
 
         public override async Task<IReadOnlyCollection<Mri>> OpenFileLinks(IReadOnlyCollection<Mri> links, CancellationToken cancellationToken)
         {
-            Framework.Utilities.Async.TaskUtilities.VerifyAccess();
+            ZallaRen.Utilities.Async.TaskUtilities.VerifyAccess();
             // Only the list extensions are handled here. The returned links tell the caller which
             // links this activity took.
             List<Mri> listLinks = links.Where(l => l.FileExtension is ".mbndl" or ".mbsf").ToList();
@@ -120,7 +120,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity
 
         private async void ExecuteOpen(object parameter)
         {
-            Framework.Utilities.Async.TaskUtilities.VerifyAccess();
+            ZallaRen.Utilities.Async.TaskUtilities.VerifyAccess();
             try
             {
                 if (parameter is MissingParentFile)
@@ -144,7 +144,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity
 
         private async Task Open(Mri path, CancellationToken token)
         {
-            Framework.Utilities.Async.TaskUtilities.VerifyAccess();
+            ZallaRen.Utilities.Async.TaskUtilities.VerifyAccess();
             // If the path is already loaded, even as a hidden background document, it is made
             // visible and active and no new copy is made.
             IFileDocument? document = Documents.OfType<IFileDocument>().FirstOrDefault(doc => doc.IsLoadedFromPath(path));

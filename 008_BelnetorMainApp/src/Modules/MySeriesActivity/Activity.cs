@@ -5,7 +5,7 @@ using System.Windows.Input;
 
 namespace Belnetor.MainApp.Modules.MySeriesActivity
 {
-    public sealed class Activity : Framework.WpfClient.Activities.ActivityBase
+    public sealed class Activity : ZallaRen.WpfClient.Activities.ActivityBase
     {
         /// <summary>
         /// Help is bound here, at construction; New is bound in Initialize, once the view model

@@ -7,7 +7,7 @@ using System.Windows.Controls.Primitives;
 
 namespace Belnetor.MainApp.Modules.MySeriesActivity
 {
-    public sealed class SeriesProviderViewModelState : Framework.WpfClient.ViewModels.AutoSaveSettingsViewModel, ISeriesProviderViewModelState
+    public sealed class SeriesProviderViewModelState : ZallaRen.WpfClient.ViewModels.AutoSaveSettingsViewModel, ISeriesProviderViewModelState
     {
         public SeriesProviderViewModelState(ILogger logger, IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource) : base(logger, errorSink, metadata, settingsSource, true)
         {

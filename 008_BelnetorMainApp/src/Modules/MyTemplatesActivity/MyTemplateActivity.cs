@@ -5,18 +5,18 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
 	using System.Linq;
 	using System.Windows;
 	using System.Windows.Input;
-    using Framework.Analytics.Document;
-    using Framework.Common.Extensions;
-    using Framework.Communication.Entity;
-    using Framework.WpfClient;
-    using Framework.WpfClient.Activities;
-	using Framework.WpfClient.Documents;
-	using Framework.WpfClient.Infrastructure;
-    using Framework.WpfClient.Modules.Binder.ViewModels;
-    using Framework.WpfClient.Modules.Binder.Views;
-    using Framework.WpfClient.Modules.ClosingDocumentsDialog;
-	using Framework.WpfClient.Modules.MruBrowser;
-    using Framework.WpfClient.Utilities;
+    using ZallaRen.Analytics.Document;
+    using ZallaRen.Common.Extensions;
+    using ZallaRen.Communication.Entity;
+    using ZallaRen.WpfClient;
+    using ZallaRen.WpfClient.Activities;
+	using ZallaRen.WpfClient.Documents;
+	using ZallaRen.WpfClient.Infrastructure;
+    using ZallaRen.WpfClient.Modules.Binder.ViewModels;
+    using ZallaRen.WpfClient.Modules.Binder.Views;
+    using ZallaRen.WpfClient.Modules.ClosingDocumentsDialog;
+	using ZallaRen.WpfClient.Modules.MruBrowser;
+    using ZallaRen.WpfClient.Utilities;
 
     /// <summary>
     ///     The activity related to browsing of template files.
@@ -24,9 +24,9 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
     /// <seealso cref="DocumentActivityBase"/>
     public class MyTemplateActivity : DocumentActivityBase
     {
-        private readonly Framework.Common.IErrorSink m_errorSink;
+        private readonly ZallaRen.Common.IErrorSink m_errorSink;
         private readonly IDocumentFactory m_documentFactory;
-        private readonly Framework.FileStorage.IStorageRepository m_storage;
+        private readonly ZallaRen.FileStorage.IStorageRepository m_storage;
         private readonly ICentrallyStoredDocumentSettings m_mruDocuments;
         private readonly IModalDialogHost m_dialogHost;
 
@@ -43,7 +43,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
         /// <param name="mruDocuments">Internal service for tracking recently used documents.</param>
         /// <param name="showHelpTopic">Help viewer.</param>
         /// <param name="dialogHost">Dialog host.</param>
-        public MyTemplateActivity(Framework.IResolver resolver, Framework.Browse.Actions.IActionSource actionSource, IDocumentCollection documentCollection, ICommandBarService commandBarService, IDocumentFactory documentFactory, Framework.Common.IErrorSink errorSink, Framework.FileStorage.IStorageRepository storage, ICentrallyStoredDocumentSettings mruDocuments, IShowHelpTopic showHelpTopic, IModalDialogHost dialogHost) :
+        public MyTemplateActivity(ZallaRen.IResolver resolver, ZallaRen.Browse.Actions.IActionSource actionSource, IDocumentCollection documentCollection, ICommandBarService commandBarService, IDocumentFactory documentFactory, ZallaRen.Common.IErrorSink errorSink, ZallaRen.FileStorage.IStorageRepository storage, ICentrallyStoredDocumentSettings mruDocuments, IShowHelpTopic showHelpTopic, IModalDialogHost dialogHost) :
 			base(resolver, "MyTemplates", actionSource, documentCollection, commandBarService)
 		{
             m_documentFactory = documentFactory;
@@ -122,20 +122,20 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
         {
             // Must run on the UI thread. The awaited continuation below also resumes there because
             // the captured context is kept.
-            Framework.Utilities.Async.TaskUtilities.VerifyAccess();
+            ZallaRen.Utilities.Async.TaskUtilities.VerifyAccess();
             try
             {
                 // The document is created before the file is chosen, so cancelling the dialog
                 // returns without disposing it.
                 MyTemplateDocument document = m_documentFactory.Create<MyTemplateDocument>();
 
-                Framework.Common.Mri file;
+                ZallaRen.Common.Mri file;
                 switch (obj)
                 {
                     case ViewModels.TemplateFile templateFile:
                         file = templateFile.Path;
                         break;
-                    case Framework.Common.Mri path:
+                    case ZallaRen.Common.Mri path:
                         file = path;
                         break;
                     default:

@@ -16,14 +16,14 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
         /// Resolved under the "shownotifications" key; opening the link brings the start page
         /// activity forward.
         /// </summary>
-        readonly Framework.Common.Logging.ILogger m_logger;
+        readonly ZallaRen.Common.Logging.ILogger m_logger;
         readonly IUsageCounter m_usageCounter;
         readonly MainApp.Activities.IActivityManager m_activityManager;
         readonly IActivity m_activity;
         readonly IForeground m_foreground;
 
         public OpenStartPageAction(
-            Framework.Common.Logging.ILogger logger,
+            ZallaRen.Common.Logging.ILogger logger,
             IUsageCounter usageCounter,
             MainApp.Activities.IActivityManager activityManager,
             IActivity activity,

@@ -26,14 +26,14 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Actions
 	/// </summary>
 	public sealed class ActionSource : IActionSource
 	{
-		readonly Framework.IResolver m_resolver;
+		readonly ZallaRen.IResolver m_resolver;
 		readonly IActivityManager m_activityManager;
 		readonly IDocumentCollection m_documents;
 		readonly IEntityLocationDownloader m_entityLocationDownloader;
-		readonly Framework.Common.IErrorSink m_errorSink;
+		readonly ZallaRen.Common.IErrorSink m_errorSink;
 		readonly IStorageRepository m_storageRepository;
 
-		public ActionSource(Framework.IResolver resolver, IActivityManager activityManager, IDocumentCollection documents, IEntityLocationDownloader entityLocationDownloader, Framework.Common.IErrorSink errorSink, IStorageRepository storageRepository)
+		public ActionSource(ZallaRen.IResolver resolver, IActivityManager activityManager, IDocumentCollection documents, IEntityLocationDownloader entityLocationDownloader, ZallaRen.Common.IErrorSink errorSink, IStorageRepository storageRepository)
 		{
 			m_resolver = resolver;
 			m_activityManager = activityManager;

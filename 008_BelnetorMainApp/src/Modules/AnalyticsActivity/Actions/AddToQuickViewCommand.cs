@@ -80,14 +80,14 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Actions
 			m_activityManager.Activate(m_activity);
 			m_usageCounter.Increment("MainApp.Actions.OpenQuickView.Default");
 
-			static Framework.Analytics.Document.AddOption GetOption()
+			static ZallaRen.Analytics.Document.AddOption GetOption()
 			{
 				// Ctrl is checked first, so Ctrl and Alt held together give Add.
 				if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
-					return Framework.Analytics.Document.AddOption.Add;
+					return ZallaRen.Analytics.Document.AddOption.Add;
 				if (Keyboard.IsKeyDown(Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt))
-					return Framework.Analytics.Document.AddOption.Replace;
-				return Framework.Analytics.Document.AddOption.ReplaceAll;
+					return ZallaRen.Analytics.Document.AddOption.Replace;
+				return ZallaRen.Analytics.Document.AddOption.ReplaceAll;
 			}
 		}
 

@@ -82,7 +82,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             IAccountRoleSource accountRoleSource,
             IUsageCounter usageCounter,
             AnalyticsActivityState state,
-            Framework.WpfClient.Modules.EntityBrowser.ViewModel.AvailableMacrosForMultipleEntitiesProviderViewModel availableMacrosForMultiple)
+            ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel.AvailableMacrosForMultipleEntitiesProviderViewModel availableMacrosForMultiple)
             : base(view)
         {
             m_activity = activity;
@@ -369,7 +369,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
                         .Await(catalog.LoadLists(lists, CachePreference.DownloadIfExpired, cts.Token),
                             cts, "Preparing to create document list(s)...")
                         .Select(l => l.Result())
-                        .OfType<Framework.AnalyticsProperties.Lists.MyListProperties>()
+                        .OfType<ZallaRen.AnalyticsProperties.Lists.MyListProperties>()
                         .Select(l =>
                         {
                             ListProperties properties = new ListProperties

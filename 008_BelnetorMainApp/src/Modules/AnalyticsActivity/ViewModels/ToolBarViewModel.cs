@@ -15,7 +15,7 @@ using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 {
-    public sealed class ToolBarViewModel : Framework.WpfClient.ViewModels.ViewModel<IView<ToolBarViewModel>>
+    public sealed class ToolBarViewModel : ZallaRen.WpfClient.ViewModels.ViewModel<IView<ToolBarViewModel>>
     {
         private readonly IErrorSink m_errorSink;
         private readonly IUsageCounter m_usageCounter;

@@ -4,7 +4,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views {
     /// <summary>
     /// Interaction logic for TemplateBinderDocumentView.xaml
     /// </summary>
-    public partial class TemplateBinderDocumentView : UserControl, Framework.WpfClient.IView<ViewModels.TemplateBinderDocumentViewModel> {
+    public partial class TemplateBinderDocumentView : UserControl, ZallaRen.WpfClient.IView<ViewModels.TemplateBinderDocumentViewModel> {
         public TemplateBinderDocumentView() {
             InitializeComponent();
             // Only gaining focus changes the panel; losing focus leaves ShowBinder as it was, so

@@ -50,7 +50,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
 
             // Expand requests arrive through the event aggregator, so this view model only reacts
             // to them and never raises them.
-            eventAggregator.GetEvent<Framework.WpfClient.Modules.EntityBrowser.ViewModel.ExpandTreeEvent>().Subscribe(HandleExpandTree);
+            eventAggregator.GetEvent<ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel.ExpandTreeEvent>().Subscribe(HandleExpandTree);
         }
 
         public IRegionManager RegionManager
@@ -67,7 +67,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
                 {
                     // Only the first active view is read; the browsers region is treated as having
                     // one active tree at a time.
-                    var view = ((sender as IViewsCollection)?.FirstOrDefault()) as IView<Framework.WpfClient.Modules.EntityBrowser.IEntityBrowseViewModel>;
+                    var view = ((sender as IViewsCollection)?.FirstOrDefault()) as IView<ZallaRen.WpfClient.Modules.EntityBrowser.IEntityBrowseViewModel>;
 
                     if (view != null)
                     {
@@ -78,7 +78,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
             }
         }
 
-        private void HandleExpandTree(Framework.WpfClient.Modules.EntityBrowser.ViewModel.ExpandTreePayload? obj)
+        private void HandleExpandTree(ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel.ExpandTreePayload? obj)
         {
             // A request with no root has no path to expand, so it is ignored.
             if (obj?.Root == null)
@@ -97,7 +97,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
 
             // SelectSeries is the current default view registered in module
             var selectSeriesView = RegionManager.Regions["Browsers"]
-                .GetView("selectseries") as IView<Framework.WpfClient.Modules.EntityBrowser.IEntityBrowseViewModel>;
+                .GetView("selectseries") as IView<ZallaRen.WpfClient.Modules.EntityBrowser.IEntityBrowseViewModel>;
 
             if (selectSeriesView != null)
             {

@@ -32,7 +32,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
         /// Open as analytics command.
         /// </summary>
         private readonly IDocumentCollection m_documentCollection;
-        private readonly Framework.UsageStatistics.IUsageCounter m_usageCounter;
+        private readonly ZallaRen.UsageStatistics.IUsageCounter m_usageCounter;
         private readonly IActivityManager m_activityManager;
         private readonly IErrorSink m_errorSink;
 
@@ -63,7 +63,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
             IErrorSink errorSink,
             IRecentFilesService recentFiles,
             IMostRecentlyUsedStyleSheetService styleSheetService,
-            Framework.UsageStatistics.IUsageCounter usageCounter,
+            ZallaRen.UsageStatistics.IUsageCounter usageCounter,
             IMainViewProperties mainViewProperties,
             IChartSizeState chartSizeState,
             IHelpMenus helpMenus,

@@ -22,7 +22,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
         private readonly IDocumentCollection m_documentCollection;
         private readonly IActivityManager m_activityManager;
         private readonly IErrorSink m_errorSink;
-        private readonly Framework.UsageStatistics.IUsageCounter m_usageCounter;
+        private readonly ZallaRen.UsageStatistics.IUsageCounter m_usageCounter;
 
         /// <summary>Initializes a new instance of the <see cref="ToolBarViewModel" /> class.</summary>
         /// <param name="view">The view.</param>
@@ -30,7 +30,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.ViewModels
         /// <param name="activityManager">The activity manager.</param>
         /// <param name="errorSink">The error sink.</param>
         /// <param name="usageCounter">The usage counter</param>
-        public ToolBarViewModel(IView<ToolBarViewModel> view, IDocumentCollection documentCollection, IActivityManager activityManager, IErrorSink errorSink, Framework.UsageStatistics.IUsageCounter usageCounter)
+        public ToolBarViewModel(IView<ToolBarViewModel> view, IDocumentCollection documentCollection, IActivityManager activityManager, IErrorSink errorSink, ZallaRen.UsageStatistics.IUsageCounter usageCounter)
             : base(view)
         {
             m_documentCollection = documentCollection;

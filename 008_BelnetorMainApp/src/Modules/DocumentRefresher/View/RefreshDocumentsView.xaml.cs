@@ -9,7 +9,7 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.View
    /// <summary>
    /// Interaction logic for RefreshDocumentsView.xaml
    /// </summary>
-   public sealed partial class RefreshDocumentsView : Framework.WpfClient.Controls.TaskDialog, IDialogView<RefreshDocumentsViewModel>
+   public sealed partial class RefreshDocumentsView : ZallaRen.WpfClient.Controls.TaskDialog, IDialogView<RefreshDocumentsViewModel>
    {
       public RefreshDocumentsView()
       {

@@ -160,13 +160,13 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
       /// Documents must come from the Analytics activity's own factory. Logs an error and returns
       /// null when no activity is named "Analytics".
       /// </summary>
-      private Framework.WpfClient.Documents.IDocumentFactory GetDocumentFactoryFromAnalyticsActivity()
+      private ZallaRen.WpfClient.Documents.IDocumentFactory GetDocumentFactoryFromAnalyticsActivity()
       {
          foreach (var a in m_activityManager.Activities)
          {
             if(a.Name == "Analytics")
             {
-               return a.Resolver.Resolve<Framework.WpfClient.Documents.IDocumentFactory>();
+               return a.Resolver.Resolve<ZallaRen.WpfClient.Documents.IDocumentFactory>();
             }
          }
 
@@ -273,7 +273,7 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
       /// <param name="cachePreference"></param>
       /// <param name="cancellationToken"></param>
       /// <returns></returns>
-      private Task RefreshFile(Framework.WpfClient.Documents.IDocumentFactory factory, IFileItem fileItem, CachePreference cachePreference, CancellationToken cancellationToken)
+      private Task RefreshFile(ZallaRen.WpfClient.Documents.IDocumentFactory factory, IFileItem fileItem, CachePreference cachePreference, CancellationToken cancellationToken)
       {
          // The document is created on the block's thread. The rest is started on the UI scheduler
          // because OpenCalculateAndSave verifies UI access. Unwrap makes the block wait for the

@@ -18,14 +18,14 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
     /// Main menu for this activity; the shared menu behaviour comes from the base class, and this
     /// type ties it to its own view.
     /// </summary>
-    public sealed class MainMenuViewModel : MainMenuViewModelBase<Framework.WpfClient.IView<MainMenuViewModel>>
+    public sealed class MainMenuViewModel : MainMenuViewModelBase<ZallaRen.WpfClient.IView<MainMenuViewModel>>
     {
 
         /// <summary>
         /// Dependencies are handed straight to the base class; the argument order differs from this
         /// constructor's parameters, so keep the mapping when editing.
         /// </summary>
-        public MainMenuViewModel(Framework.WpfClient.IView<MainMenuViewModel> view,
+        public MainMenuViewModel(ZallaRen.WpfClient.IView<MainMenuViewModel> view,
             IRecentFilesService recentFiles,
             IMainViewProperties mainViewProperties,
             ISettingsRepository settingsRepository,

@@ -13,7 +13,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
     {
         public MyTemplatesActivitySettings(
             ILogger logger,
-            Framework.Common.IErrorSink errorSink,
+            ZallaRen.Common.IErrorSink errorSink,
             ISettingsMetadata metadata,
             ISettingsSource settingsSource)
             : base(logger, errorSink, metadata, settingsSource, true)

@@ -1,9 +1,9 @@
 namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
 {
-    using Framework.WpfClient;
-    using Framework.WpfClient.Activities;
-    using Framework.WpfClient.Infrastructure;
-    using Framework.WpfClient.ViewModels;
+    using ZallaRen.WpfClient;
+    using ZallaRen.WpfClient.Activities;
+    using ZallaRen.WpfClient.Infrastructure;
+    using ZallaRen.WpfClient.ViewModels;
 
     /// <summary>
     /// The publish web view model.

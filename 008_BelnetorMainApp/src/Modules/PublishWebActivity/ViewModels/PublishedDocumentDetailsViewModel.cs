@@ -43,8 +43,8 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
 
         private readonly IShareData m_shareData;
 
-        private readonly Framework.FileStorage.IStorageRepository m_storageRepository;
-        private readonly Framework.UsageStatistics.IUsageCounter m_usageCounter;
+        private readonly ZallaRen.FileStorage.IStorageRepository m_storageRepository;
+        private readonly ZallaRen.UsageStatistics.IUsageCounter m_usageCounter;
 
         /// <summary>
         /// A cancellation token source for the current operation. A new source is created each time we fetch data, and if a new request arrives before we're
@@ -81,8 +81,8 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
         /// <summary>
         /// Default constructor.
         /// </summary>
-        public PublishedDocumentDetailsViewModel(Framework.Common.Logging.ILogger logger, IErrorSink errorSink, IPublishDocumentCommunicator communicator, IActivityManager activityManager, IShareData shareData,
-            Framework.FileStorage.IStorageRepository storageRepository, Framework.UsageStatistics.IUsageCounter usageCounter)
+        public PublishedDocumentDetailsViewModel(ZallaRen.Common.Logging.ILogger logger, IErrorSink errorSink, IPublishDocumentCommunicator communicator, IActivityManager activityManager, IShareData shareData,
+            ZallaRen.FileStorage.IStorageRepository storageRepository, ZallaRen.UsageStatistics.IUsageCounter usageCounter)
         {
             m_logger = logger;
             m_errorSink = errorSink;

@@ -3,8 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
 {
     using System.Collections.Generic;
-    using Framework.Common;
-    using Framework.WpfClient.ViewModels;
+    using ZallaRen.Common;
+    using ZallaRen.WpfClient.ViewModels;
 
     /// <summary>
     /// TreeListViewItem.

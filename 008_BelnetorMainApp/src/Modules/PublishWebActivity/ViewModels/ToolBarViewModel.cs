@@ -1,7 +1,7 @@
 namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels;
 
-using Framework.WpfClient;
-using Framework.WpfClient.ViewModels;
+using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.ViewModels;
 
 /// <summary>
 /// The tool bar view model.

@@ -58,7 +58,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
         string IEntityIdentifier.EntityType => Entity.EntityType;
 
         EntitySourceInformation IEntitySourceInformation.Source => Entity.Source;
-        Framework.EntityList.ISearchResultUsageReporter IEntitySourceInformation.UsageReporter => Entity.UsageReporter;
+        ZallaRen.EntityList.ISearchResultUsageReporter IEntitySourceInformation.UsageReporter => Entity.UsageReporter;
     }
 
     public sealed class PerformTextSearchEvent : PubSubEvent<PerformTextSearchPayload>
@@ -74,21 +74,21 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
     /// </summary>
     public sealed class PerformTextSearchPayload
     {
-        public PerformTextSearchPayload(Framework.Browse.Actions.ActionTarget target, string searchText)
+        public PerformTextSearchPayload(ZallaRen.Browse.Actions.ActionTarget target, string searchText)
         {
             ActionTarget = target;
             SearchText = searchText;
         }
 
-        public PerformTextSearchPayload(Framework.Browse.Actions.ActionTarget target, string searchText, IReadOnlyList<Framework.Collections.Pair<string, IReadOnlyList<string>>> attributeFilters)
+        public PerformTextSearchPayload(ZallaRen.Browse.Actions.ActionTarget target, string searchText, IReadOnlyList<ZallaRen.Collections.Pair<string, IReadOnlyList<string>>> attributeFilters)
         {
             ActionTarget = target;
             SearchText = searchText;
             AttributeFilters = attributeFilters;
         }
 
-        public Framework.Browse.Actions.ActionTarget ActionTarget { get; }
+        public ZallaRen.Browse.Actions.ActionTarget ActionTarget { get; }
         public string SearchText { get; }
-        public IReadOnlyList<Framework.Collections.Pair<string, IReadOnlyList<string>>> AttributeFilters { get; }
+        public IReadOnlyList<ZallaRen.Collections.Pair<string, IReadOnlyList<string>>> AttributeFilters { get; }
     }
 }

@@ -231,7 +231,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 			// If the conversion gives no list, nothing is copied.
 			var items = list.CastToList<EntityGroupViewModel, SearchSuggestionValueViewModel>() as IList<EntityGroupViewModel>;
 
-			var copyString = items is null ? null : Framework.Common.Utilities.StringWithTranslationUtilities.GetTranslationsTable<EntityGroupViewModel>(
+			var copyString = items is null ? null : ZallaRen.Common.Utilities.StringWithTranslationUtilities.GetTranslationsTable<EntityGroupViewModel>(
 				m_dbLanguageAccessor.Language,
 				items,
 				("Title", vm => vm.TitleWithTranslation),
@@ -500,7 +500,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 				return;
 
 			this.m_entityFavoriteController.ShowDialog(identifiers, null, null);
-			this.m_usageCounter.Increment("Framework.BrowseList.AddFavorite");
+			this.m_usageCounter.Increment("ZallaRen.BrowseList.AddFavorite");
 		}
 
 		public ICommand AddFavoriteCommand { get; }
@@ -930,7 +930,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 				else if (list.EntityType == "EntityType")
 				{
 					if (typesIncluded.HasValue && included != typesIncluded.Value)
-						throw new Framework.Common.UserErrorException("You cannot have both included and excluded entity types");
+						throw new ZallaRen.Common.UserErrorException("You cannot have both included and excluded entity types");
 
 					typesIncluded = included;
 
@@ -939,14 +939,14 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 				else if (list is IAttributeValueList)
 				{
 					if (seriesList != null)
-						throw new Framework.Common.UserErrorException("Lists of series cannot be combined with other filters or search queries");
+						throw new ZallaRen.Common.UserErrorException("Lists of series cannot be combined with other filters or search queries");
 
 					lists.Add((list, included));
 				}
 				else if (lists.Count > 0 || !string.IsNullOrWhiteSpace(query))
-					throw new Framework.Common.UserErrorException("Lists of series cannot be combined with other filters or search queries");
+					throw new ZallaRen.Common.UserErrorException("Lists of series cannot be combined with other filters or search queries");
 				else if (!included)
-					throw new Framework.Common.UserErrorException("Lists of series cannot be excluded");
+					throw new ZallaRen.Common.UserErrorException("Lists of series cannot be excluded");
 				else
 					seriesList = list;
 			}
