@@ -4,6 +4,7 @@ using Belnetor.Excel.Core.Properties;
 using Belnetor.Excel.Core.Utilities;
 
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZallaRen.Common.Logging;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace Belnetor.Excel.Core.Facades
 {

@@ -4,6 +4,7 @@ using Belnetor.Excel.Core.Facades;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace Belnetor.Excel.Core.Utilities;
 

@@ -5,6 +5,7 @@ using System.Net;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Belnetor.Excel.Common;
 using Belnetor.Excel.Core;
 using ZallaRen;

@@ -2,6 +2,7 @@ using System;
 using ZallaRen;
 using ZallaRen.Common.Logging;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace Belnetor.Excel.Udf
 {

@@ -6,6 +6,7 @@ using Belnetor.Excel.Core.Modules.InHouse.ViewModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace Belnetor.Excel.Core.Modules.InHouse
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Belnetor.Excel.Core.Utilities;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Utilities;

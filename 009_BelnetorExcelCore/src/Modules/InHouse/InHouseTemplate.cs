@@ -17,6 +17,7 @@ using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 using IConverter = ZallaRen.Common.IConverter;
 using Series = ZallaRen.Common.Entities.Series;
 
