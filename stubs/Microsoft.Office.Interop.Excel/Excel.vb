@@ -134,6 +134,8 @@ Namespace Microsoft.Office.Interop.Excel
         Function Offset(<[Optional]> RowOffset As Object, <[Optional]> ColumnOffset As Object) As Range
         Function Resize(<[Optional]> RowSize As Object, <[Optional]> ColumnSize As Object) As Range
         Function Find(What As Object, <[Optional]> After As Object, <[Optional]> LookIn As Object, <[Optional]> LookAt As Object, <[Optional]> SearchOrder As Object, <[Optional]> SearchDirection As Object, <[Optional]> MatchCase As Object, <[Optional]> MatchByte As Object, <[Optional]> SearchFormat As Object) As Range
+        Function FindNext(<[Optional]> After As Object) As Range
+        Sub Dirty()
         Function Calculate() As Object
     End Interface
 

@@ -1,5 +1,4 @@
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.Properties;
 using Belnetor.Excel.Core.Utilities;
 
 using Microsoft.Office.Interop.Excel;

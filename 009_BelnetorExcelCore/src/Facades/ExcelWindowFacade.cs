@@ -1,6 +1,5 @@
 using Belnetor.Excel.Core.Extensibility;
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.Properties;
 using Belnetor.Excel.Core.Utilities;
 
 using Microsoft.Office.Interop.Excel;
