@@ -216,6 +216,11 @@ namespace Belnetor.Excel
         private const int SaveCheckAndHideLightRefreshVerb = 9;
 
         /// <summary>
+        /// How the facades and the bootstrapper reach Excel; OnConnection hands it the application.
+        /// </summary>
+        internal static ExcelApplicationSource ApplicationSource { get; }
+
+        /// <summary>
         /// ApplicationSource must be set before Container is first used, because the bootstrapper
         /// is built from it.
         /// </summary>
@@ -305,6 +310,94 @@ namespace Belnetor.Excel
         }
 
         #region Excel Control Events
+
+        /// <summary>
+        /// Excel loads the add-in: it hands over itself, the add-in builds up its services from the
+        /// container, registers the worksheet functions to load with Excel, and, in versions before
+        /// the ribbon (12), adds its menu and tool bar. SelfTest reports whether this succeeded.
+        /// </summary>
+        void IDTExtensibility2.OnConnection(object application, ConnectMode connectMode, object addInInst, ref Array custom)
+        {
+            try
+            {
+                ApplicationObject = (Application)application;
+                ApplicationSource.ExcelApplication = ApplicationObject;
+                Initialize();
+
+                int version = int.Parse(ApplicationObject.Version, NumberStyles.Any, CultureInfo.InvariantCulture);
+                m_automationAddInRegister.Register(version, typeof(Functions).FullName);
+                if(version < 12)
+                {
+                    CreateNoneRibbonMenu();
+                    CreateToolBar();
+                    AttachCommandBarHandlers();
+                }
+                m_addInLoadedOk = true;
+            }
+            catch (Exception ex)
+            {
+                m_logger?.LogError(ex, "The Excel add-in could not be loaded.");
+                ShowMessageBox("The Quanovel add-in could not be loaded.\n" + ex.Message, "Quanovel", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
+        /// <summary>
+        /// Excel unloads the add-in: its menu and tool bar go, and the WPF application that hosts
+        /// its dialogs is shut down.
+        /// </summary>
+        void IDTExtensibility2.OnDisconnection(DisconnectMode removeMode, ref Array custom)
+        {
+            m_menuBarItem?.Delete(false);
+            m_mainToolBar?.Delete();
+            AppInstance?.Shutdown();
+        }
+
+        /// <summary>
+        /// The menu and tool bar buttons run the same commands; a button that was not made is
+        /// skipped.
+        /// </summary>
+        private void AttachCommandBarHandlers()
+        {
+            void Attach(CommandBarButton button, _CommandBarButtonEvents_ClickEventHandler handler)
+            {
+                if(button != null)
+                {
+                    button.Click += handler;
+                }
+            }
+
+            void RefreshAllClick(CommandBarButton ctrl, ref bool cancelDefault) => RefreshQuanovelData();
+
+            Attach(m_menuDataSetNew, MenuDataSetNewClick);
+            Attach(m_toolbarDataSetNew, MenuDataSetNewClick);
+            Attach(m_menuOverviewNew, MenuOverviewClick);
+            Attach(m_toolbarOverviewNew, MenuOverviewClick);
+            Attach(m_toolbarImportNew, MenuImportNewClick);
+            Attach(m_menuReportNew, MenuReportsClick);
+            Attach(m_toolbarReportNew, MenuReportsClick);
+            Attach(m_menuReportUpdate, MenuReportUpdateClick);
+            Attach(m_toolbarReportUpdate, MenuReportUpdateClick);
+            Attach(m_menuDataSetEdit, MenuDataSetEditClick);
+            Attach(m_toolbarDataSetEdit, MenuDataSetEditClick);
+            Attach(m_menuDataSetRefreshAll, RefreshAllClick);
+            Attach(m_toolbarDataSetRefreshAll, RefreshAllClick);
+            Attach(m_menuInHouseUpload, MenuInHouseUploadClick);
+            Attach(m_toolbarInHouseUpload, MenuInHouseUploadClick);
+            Attach(m_menuInHouseSelectedUpload, MenuInHouseSelectedUploadClick);
+            Attach(m_toolbarInHouseSelectedUpload, MenuInHouseSelectedUploadClick);
+            Attach(m_menuInHouseCreateTemplate, MenuInHouseCreateTemplateClick);
+            Attach(m_toolbarInHouseCreateTemplate, MenuInHouseCreateTemplateClick);
+            Attach(m_menuInHouseModifyTemplate, MenuInHouseModifyTemplateClick);
+            Attach(m_toolbarInHouseModifyTemplate, MenuInHouseModifyTemplateClick);
+            Attach(m_menuItemSettings, MenuItemSettingsClick);
+            Attach(m_toolbarItemSettings, MenuItemSettingsClick);
+            Attach(m_menuHelp, MenuHelpClick);
+            Attach(m_toolbarHelp, MenuHelpClick);
+            Attach(m_menuFeedback, MenuFeedbackClick);
+            Attach(m_toolbarFeedback, MenuFeedbackClick);
+            Attach(m_menuAbout, MenuAboutClick);
+            Attach(m_toolbarAbout, MenuAboutClick);
+        }
 
         void IDTExtensibility2.OnAddInsUpdate(ref Array custom)
         {
