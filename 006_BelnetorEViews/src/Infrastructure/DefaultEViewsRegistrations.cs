@@ -16,6 +16,8 @@ namespace Belnetor.EViews.Infrastructure
             container.RegisterType<IEViewsSeriesAttributeCreator, EViewsSeriesAttributeCreator>(new ContainerControlledLifetimeManager());
             container.RegisterType<IEViewsAttributeDescriptInterpreter, EViewsAttributeDescriptionInterpreter>(new ContainerControlledLifetimeManager());
             container.RegisterType<IEViewsFrequencyConverter, EViewsFrequencyConverter>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IEViewsObservationValueCreator, EViewsObservationValueCreator>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IQuadMonthlyToMonthlyFrequencyConverter, QuadMonthlyToMonthlyFrequencyConverter>(new ContainerControlledLifetimeManager());
             container.RegisterType<IEViewsSeriesLoader, EViewsSeriesDataLoader>();
         }
     }
