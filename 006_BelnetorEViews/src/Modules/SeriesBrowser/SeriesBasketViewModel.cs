@@ -47,7 +47,7 @@ namespace Belnetor.EViews.Modules.SeriesBrowser
                 return;
             }
 
-            var load = Task.WhenAll(m_seriesCatalog.LoadSeriesAsync(names, new CalculationContext(cachePreference: null, downloadReason: EntityDownloadReason.UserAction), CancellationToken.None));
+            var load = Task.WhenAll(m_seriesCatalog.LoadSeriesAsync(names, new CalculationContext(cachePreference: null, downloadReason: EntityDownloadReason.EViewsSeriesBrowser), CancellationToken.None));
             WaitWithDispatcher.Wait(load);
 
             foreach (var result in load.Result)
