@@ -8,7 +8,6 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Settings2;
-using ZallaRen.Ui.Commands;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.AccountSettings;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Collections;
 using ZallaRen.Common.Logging;
-using ZallaRen.IO;
 
 namespace Belnetor.EViews.Infrastructure
 {

@@ -4,7 +4,6 @@ using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
-using ZallaRen.CurveData;
 using ZallaRen.DataSeries;
 using System;
 using System.Collections.Generic;

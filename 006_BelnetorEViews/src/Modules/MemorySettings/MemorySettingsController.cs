@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Windows;
 using ZallaRen;
 using ZallaRen.Common;
-using ZallaRen.IO;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient;
 using ZallaRen.Common.Logging;

@@ -3,9 +3,7 @@ using System.Threading;
 using ZallaRen;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
-using ZallaRen.WpfClient.Metadata;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.ViewModels.Metadata;
 
 namespace Belnetor.EViews.Modules.SeriesBrowser
 {

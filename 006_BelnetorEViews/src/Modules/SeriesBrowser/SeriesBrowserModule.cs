@@ -1,6 +1,5 @@
 using Belnetor.EViews.Modules.SeriesBrowser.View;
 using ZallaRen;
-using ZallaRen.Settings2.Infrastructure;
 using ZallaRen.Unity;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Utilities;

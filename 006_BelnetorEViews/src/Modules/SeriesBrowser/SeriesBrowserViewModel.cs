@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
-using ZallaRen.Infrastructure;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityInformation;
@@ -16,12 +15,9 @@ using ZallaRen.WpfClient.ViewModels;
 using Prism.Events;
 using EntityHelper = ZallaRen.WpfClient.Infrastructure.EntityHelper;
 using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
-using AnalyticsMetaAttribute = ZallaRen.Analytics.MetaAttributes.AnalyticsMetaAttribute;
 using EntityBrowserState = ZallaRen.WpfClient.Modules.EntityBrowser.IEntityBrowserState;
-using BrowserSeriesBasket = ZallaRen.WpfClient.Modules.EntityBrowser.ISeriesBasket;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Entities;
-using BasketSeriesBasket = ZallaRen.WpfClient.Modules.Basket.ISeriesBasket;
 using ZallaRen.Common;
 
 namespace Belnetor.EViews.Modules.SeriesBrowser

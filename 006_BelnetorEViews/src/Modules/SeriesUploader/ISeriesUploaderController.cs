@@ -1,4 +1,3 @@
-using ZallaRen.DataForm;
 
 namespace Belnetor.EViews.Modules.SeriesUploader
 {

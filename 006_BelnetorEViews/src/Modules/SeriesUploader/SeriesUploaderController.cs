@@ -12,7 +12,6 @@ using ZallaRen.Browse.TreeModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
-using ZallaRen.Communication.DownloadOperation;
 using ZallaRen.DataSeries;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Infrastructure;

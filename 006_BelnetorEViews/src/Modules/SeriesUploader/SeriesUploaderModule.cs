@@ -5,7 +5,6 @@ using Belnetor.EViews.Modules.SeriesUploader.ViewModel;
 using ZallaRen;
 using ZallaRen.DataSeries;
 using ZallaRen.Settings2;
-using ZallaRen.Settings2.Infrastructure;
 using ZallaRen.Unity;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Utilities;
