@@ -1,5 +1,5 @@
 using ZallaRen.WpfClient;
-using ZallaRen.WpfClient.Annotations;
+using JetBrains.Annotations;
 using ZallaRen.WpfClient.Controls;
 using Belnetor.EViews.Modules.SeriesUploader.ViewModel;
 
