@@ -1344,6 +1344,11 @@ namespace ZallaRen.Common.Entities
         public static readonly PointInTime Empty = new PointInTime(String.Empty, CultureInfo.InvariantCulture);
 
         /// <summary>
+        /// The text of <see cref="Empty"/>, for attribute arguments.
+        /// </summary>
+        public const string EmptyString = "";
+
+        /// <summary>
         /// The cutoff splitting two-digit years between 2000-2049 and 1950-1999.
         /// </summary>
         private const int Year1900Break = 50;

@@ -294,6 +294,11 @@ namespace ZallaRen.Common.Entities
 
         public System.Tuple<int, int> ValidIndexRange => this.m_minMaxIndex.Value;
 
+        /// <summary>
+        /// Counts in the days of this calendar's day mask.
+        /// </summary>
+        public double GetObservationCountInOtherFrequency(SeriesCalendarFrequency otherFrequency) => this.GetObservationCountInOtherFrequency(otherFrequency, this.DayMask);
+
         public double GetObservationCountInOtherFrequency(SeriesCalendarFrequency otherFrequency, Weekdays dayMask)
         {
             if (otherFrequency == SeriesCalendarFrequency.Ordinal || otherFrequency > SeriesCalendarFrequency.Daily)

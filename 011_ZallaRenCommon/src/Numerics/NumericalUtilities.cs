@@ -857,7 +857,7 @@ namespace ZallaRen.Common.Numerics
 			return rounded;
 		}
 		
-		public static bool AreValuesApproximatelyEqual(double first, double second)
+		public static bool AreValuesApproximatelyEqual(this double first, double second)
 		{
 			// Default tolerance of 901 units in the last place.
 			return AreValuesApproximatelyEqual(first, second, 901);

@@ -46,7 +46,7 @@ public static class ArgumentNullExceptionEx
     /// determined by the compiler.
     /// </param>
     public static void ThrowIfNull(
-        [NotNull] object argument,
+        [NotNull] this object argument,
         [CallerArgumentExpression(nameof(argument))] string paramName = null)
     {
         // The `is null` pattern never calls a user-defined == operator, so a type that overloads
