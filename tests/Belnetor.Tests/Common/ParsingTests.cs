@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Translations;
 using Xunit;
@@ -24,6 +25,24 @@ public class ParsingTests
     {
         Assert.Equal(quoted, Identifier.Quote(identifier));
         Assert.Equal(identifier, Identifier.Unquote(quoted));
+    }
+
+    [Fact]
+    public void ObservationTextMarksSkippedPeriodsAndReadsBack()
+    {
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(2024, 1, 1), 0, 3, new[] { new DateTime(2024, 2, 1) });
+        var values = new ObservationValueCollection(new[] { new ObservationValue(1.5), new ObservationValue(2, ObservationProperties.Forecast), ObservationValue.Missing }, 0);
+
+        var text = values.ToString(calendar);
+        var (parsed, skips) = ObservationValueCollection.Parse(text, 0, 10);
+
+        Assert.Equal("1.5;s;f2;;", text);
+        Assert.Equal(new[] { 15.0, 20.0 }, parsed.Take(2).Select(v => v.Value));
+        Assert.True(parsed[1].IsForecast);
+        Assert.True(parsed[2].IsMissing);
+        Assert.Equal(new[] { 1 }, skips);
+        Assert.Equal("1.5;;", new ObservationValueCollection(new[] { new ObservationValue(1.5), ObservationValue.Missing }, 0).ToString(new SeriesCalendar(0, 2)));
+        Assert.Throws<FormatException>(() => ObservationValueCollection.Parse("1;2", 0, 1));
     }
 
     [Fact]
