@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Threading;
 using ZallaRen.Numerical.Estimators;
 using ZallaRen.Series;
+using ZallaRen.Analytics.Econometrics.Estimators;
+using ZallaRen.Analytics.Econometrics;
 namespace ZallaRen.Numerical
 {
   /// <summary>

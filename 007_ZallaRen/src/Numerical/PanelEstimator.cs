@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Numerical.Matrices;
 using ZallaRen.Numerical.Estimators;
+using ZallaRen.Analytics.Econometrics.Estimators;
 
 namespace ZallaRen.Numerical
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZallaRen.Analytics.Econometrics.Estimators;
 
 using static ZallaRen.Numerical.Mathematics;
 

@@ -1,4 +1,5 @@
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
 // ReSharper disable ArrangeMethodOrOperatorBody
 
 namespace ZallaRen.Numerical.Estimators

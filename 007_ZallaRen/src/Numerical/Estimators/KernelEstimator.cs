@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
 // ReSharper disable ArrangeMethodOrOperatorBody
 
 namespace ZallaRen.Numerical.Estimators

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZallaRen.Analytics.Econometrics.Estimators;
 
 namespace ZallaRen.Numerical.Estimators
 {

@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using ZallaRen.Common.Numerics;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
+using ZallaRen.Analytics.Econometrics;
 
 namespace ZallaRen.Numerical.Estimators
 {

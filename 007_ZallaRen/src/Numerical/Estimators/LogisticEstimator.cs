@@ -1,5 +1,7 @@
 using static ZallaRen.Numerical.Mathematics;
 
+using ZallaRen.Analytics.Econometrics.Estimators;
+
 namespace ZallaRen.Numerical.Estimators
 {
     public class LogisticEstimator : LinearEstimatorFunctionality

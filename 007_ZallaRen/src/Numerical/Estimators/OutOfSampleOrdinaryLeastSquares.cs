@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
 // ReSharper disable ArrangeMethodOrOperatorBody
 // ReSharper disable ConvertIfToOrExpression
 // ReSharper disable ImplicitlyCapturedClosure

@@ -4,6 +4,8 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
+using ZallaRen.Analytics.Econometrics;
 
 /// <summary>
 /// Quantile regression class, measuring its fit by the L1 loss of the residuals.

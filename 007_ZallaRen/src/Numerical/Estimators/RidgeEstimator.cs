@@ -2,6 +2,7 @@ namespace ZallaRen.Numerical.Estimators;
 
 using System.Collections.Generic;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
 
 /// <summary>
 /// Tikhonov regularized ordinary least squares estimation class. The term Ridge regression is apparently much more popular in applied econometrics or whenever dimension reduction is sought after in statistics.

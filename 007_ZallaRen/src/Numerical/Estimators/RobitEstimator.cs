@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Common;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
 using static System.Math;
 
 /// <summary>

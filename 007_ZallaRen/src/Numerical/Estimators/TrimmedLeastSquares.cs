@@ -2,6 +2,7 @@ namespace ZallaRen.Numerical.Estimators;
 
 using System;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics.Estimators;
 
 /// <summary>
 /// Trimmed LS regression
