@@ -1,7 +1,6 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.IO;
 using ZallaRen.AnalyticsProperties.Analyses.Regression;
 using System;
 using System.Collections.Generic;
@@ -139,7 +138,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression
             ManuscriptUtilities.RegisterApplyVariables<RegressionSeriesDefinition>(ApplyVariablesGenerated);
         }
 
-        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, Framework.Common.IConverter __converter)
+        private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, ZallaRen.Common.IConverter __converter)
         {
             // Variables are applied through the ListChannelBase registration, so substitution
             // covers the store as a whole, including the regression fields.
