@@ -6,6 +6,8 @@ using ZallaRen.Communication;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using Unity;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.DataSeries
 {

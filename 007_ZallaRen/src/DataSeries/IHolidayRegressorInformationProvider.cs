@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.DataSeries
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZallaRen.FileStorage;
+using ZallaRen.Common;
 
 namespace ZallaRen.EntityList
 {

@@ -2,6 +2,7 @@ using System.IO;
 using System.Xml.Linq;
 using ZallaRen.FileStorage;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
 
 namespace ZallaRen.PublishDocument;
 

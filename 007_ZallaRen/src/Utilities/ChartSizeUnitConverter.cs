@@ -1,3 +1,4 @@
+using ZallaRen.Common.Enums;
 namespace ZallaRen.Utilities
 {
     public static class ChartSizeUnitConverter

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using ZallaRen.Utilities.Async;
+using ZallaRen.Common;
 
 namespace ZallaRen.Utilities
 {

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using ZallaRen.Communication.Download;
 using ZallaRen.Utilities.Async;
 using Unity;
+using ZallaRen.Common;
 
 namespace ZallaRen.Browse.Actions;
 

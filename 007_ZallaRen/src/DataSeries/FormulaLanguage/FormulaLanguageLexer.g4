@@ -2,7 +2,9 @@
 // (ih:mb:provider:collection:series) or in double quotes with backslash escapes (Identifier.Quote);
 // macros start with '#'; a revision follows a series name in braces, as Identifier.CreateSeriesExpression
 // writes it with Revision.ToShortString: {3}, {2020-01-31+1}, {2020-01-31 10:30+2, -1}, {Now, -2}, {Doc}.
-// C# is generated from this file with antlr-ng (see README).
+// Generated C# (FormulaLanguageLexer.cs, FormulaLanguageParser.cs), from this folder:
+//   npx antlr-ng -Dlanguage=CSharp -l false -v false -p ZallaRen.DataSeries.FormulaLanguage -o . FormulaLanguageLexer.g4 FormulaLanguageParser.g4
+// The listener and visitor interfaces are the first commit's and are not generated.
 lexer grammar FormulaLanguageLexer;
 
 LPAREN          : '(' ;

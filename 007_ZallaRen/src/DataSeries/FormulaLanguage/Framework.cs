@@ -142,8 +142,8 @@ namespace ZallaRen.Logging
         /// <summary>
         /// Returns a copy, so callers can enumerate while errors are added.
         /// </summary>
-        System.Collections.Generic.IList<ZallaRen.AntlrHelpers.ErrorData> CreateErrorsSnapshot();
-        void RemoveErrors(System.Collections.Generic.IEnumerable<ZallaRen.AntlrHelpers.ErrorData> toRemove);
+        System.Collections.Generic.IList<ZallaRen.Common.AntlrHelpers.ErrorData> CreateErrorsSnapshot();
+        void RemoveErrors(System.Collections.Generic.IEnumerable<ZallaRen.Common.AntlrHelpers.ErrorData> toRemove);
         void MarkAllUserErrorsAsOld();
         /// <summary>
         /// userProblem marks errors caused by the user's action, as opposed to internal faults.
