@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using ZallaRen.Common;
+using ZallaRen.Collections;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;
 using System.Text.Json.Serialization;

@@ -1,5 +1,7 @@
 #pragma warning disable IDE0130 // Namespace does not match folder structure
 
+using ZallaRen.Utilities.ValueDescription;
+
 namespace ZallaRen.AnalyticsProperties {
 
     /// <summary>

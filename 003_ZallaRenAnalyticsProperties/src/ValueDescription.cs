@@ -1,4 +1,5 @@
 using ZallaRen.Common.Extensions;
+using ZallaRen.Utilities.ValueDescription;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 

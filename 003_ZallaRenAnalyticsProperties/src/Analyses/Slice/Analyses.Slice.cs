@@ -12,7 +12,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Slice
     using CommunityToolkit.Mvvm.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
 
-    public sealed partial class CustomPointInTimeProperties : ChannelIdPropertiesBase, IViewModelNewItem, IEditableObject, IDataErrorInfo, IGeneratedApplyProperties<CustomPointInTimeProperties>
+    public sealed partial class CustomPointInTimeProperties : ChannelIdPropertiesBase, IViewModelNewItem, IEditableObject, IDataErrorInfo, IGeneratedApplyProperties<CustomPointInTimeProperties>, IGeneratedLoadRecord
     {
         /// <summary>
         /// A new point starts with a fresh channel id, like the other channel items.
@@ -200,7 +200,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Slice
 		}
 	}
 
-    public class CustomSlicePeriod : ChannelIdPropertiesBase, IViewModelNewItem, IEditableObject, IGeneratedApplyProperties<CustomSlicePeriod>
+    public class CustomSlicePeriod : ChannelIdPropertiesBase, IViewModelNewItem, IEditableObject, IGeneratedApplyProperties<CustomSlicePeriod>, IGeneratedLoadRecord
     {
         public CustomSlicePeriod() {
             this.ChannelId = Manuscript.CreateChannelId();

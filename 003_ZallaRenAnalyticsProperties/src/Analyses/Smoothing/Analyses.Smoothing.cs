@@ -11,7 +11,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Smoothing {
 	/// <summary>
 	/// Contains settings for smoothing methods
 	/// </summary>
-	public class SmoothingMethodCollection : PropertyChangedBase, IGeneratedApplyProperties<SmoothingMethodCollection> {
+	public class SmoothingMethodCollection : PropertyChangedBase, IGeneratedApplyProperties<SmoothingMethodCollection>, IGeneratedLoadRecord {
 		/// <summary>
 		/// The attribute marks the list as holding one definition per store channel, keyed by
 		/// ChannelId; loading creates, reuses and removes items by that key.
@@ -258,7 +258,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Smoothing {
 	/// <summary>
 	/// Contains settings for smoothing functions
 	/// </summary>
-	public class SmoothingProperties : PropertyChangedBase, IGeneratedApplyProperties<SmoothingProperties> {
+	public class SmoothingProperties : PropertyChangedBase, IGeneratedApplyProperties<SmoothingProperties>, IGeneratedLoadRecord {
 		[ManuscriptNestedProperty]
 		public SmoothingMethodCollection Methods { get; set; } = new SmoothingMethodCollection();
 

@@ -10,7 +10,7 @@ namespace ZallaRen.Analytics.Analyses.Report
     /// Report properties add nothing to the store beyond what VariableProperties declares, so
     /// variable application is delegated to that type.
     /// </summary>
-    public class ReportProperties : VariableProperties
+    public class ReportProperties : ZallaRen.AnalyticsProperties.Analyses.VariableProperties
     {
         static ReportProperties()
         {
@@ -24,7 +24,7 @@ namespace ZallaRen.Analytics.Analyses.Report
         /// </summary>
         private static void ApplyVariablesGenerated(ManuscriptPropertiesBase __store, IReadOnlyDictionary<string, DocumentVariable> __variables, IConverter __converter)
         {
-            ManuscriptUtilities.ApplyVariables(typeof(VariableProperties), __store, __variables, __converter);
+            ManuscriptUtilities.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.Analyses.VariableProperties), __store, __variables, __converter);
         }
     }
 }
