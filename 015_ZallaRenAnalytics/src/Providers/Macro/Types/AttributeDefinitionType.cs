@@ -33,7 +33,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
         /// <param name="isStatic">if set to <c>true</c> the member must be static when retrieved.</param>
         /// <param name="name">The name of the property retrieve.</param>
         /// <returns>A macro member if it was able to be retrieved; otherwise <c>null</c>.</returns>
-        public override async Task<(MacroMember? getter, MacroMember? setter)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
+        public override async Task<(MacroMember?, MacroMember?)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
         {
             if (isStatic)
             {

@@ -1,4 +1,3 @@
-using ZallaRen.Common.Dotnet;
 
 
 namespace ZallaRen.Analytics.Providers.Macro.Types

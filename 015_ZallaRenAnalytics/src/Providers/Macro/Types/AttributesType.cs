@@ -1,4 +1,3 @@
-using ZallaRen.Analytics.Providers.Macro.Instances.NullInstances;
 using ZallaRen.Communication.Entity;
 using System;
 using System.Threading.Tasks;
@@ -38,7 +37,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
         /// <param name="isStatic">if set to <c>true</c> the member must be static when retrieved.</param>
         /// <param name="name">The name of the property retrieve.</param>
         /// <returns>A macro member if it was able to be retrieved; otherwise <c>null</c>.</returns>
-        public override async Task<(MacroMember? getter, MacroMember? setter)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
+        public override async Task<(MacroMember?, MacroMember?)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
         {
             // do not allow returning attributes for entities that are hidden from the user
             if (context.Entities.TryGetValue(name, out var entity) && !entity.IsHiddenFromUser)

@@ -49,7 +49,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
         }
 
         ///<inheritdoc />
-        public override Task<(MacroMember? getter, MacroMember? setter)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
+        public override Task<(MacroMember?, MacroMember?)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
         {
             if (isStatic)
             {

@@ -8,7 +8,6 @@ using ZallaRen.Analytics.Providers.Macro.Instances;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Communication;
 using ZallaRen.Utilities.Async;
-using ZallaRen.Utilities.ExecutionMonitoring;
 
 namespace ZallaRen.Analytics.Providers.Macro.Types
 {
@@ -355,7 +354,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
         #endregion
         #region Resolve Property
 
-        public override async Task<(MacroMember Get, MacroMember Set)> TryGetProperty(
+        public override async Task<(MacroMember, MacroMember)> TryGetProperty(
             IMacroExecutionContext context,
             bool isStatic,
             string name)

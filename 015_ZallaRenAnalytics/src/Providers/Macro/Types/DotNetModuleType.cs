@@ -60,7 +60,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
             return Task.FromResult(result);
         }
 
-        public override Task<(MacroMember Getter, MacroMember Setter)> TryGetProperty(
+        public override Task<(MacroMember, MacroMember)> TryGetProperty(
             IMacroExecutionContext context,
             bool isStatic,
             string name)

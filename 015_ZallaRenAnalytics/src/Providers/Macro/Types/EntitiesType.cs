@@ -24,7 +24,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 
         public override MacroInstance NullInstance => null;
 
-        public override async Task<(MacroMember Getter, MacroMember Setter)> TryGetProperty(
+        public override async Task<(MacroMember, MacroMember)> TryGetProperty(
             IMacroExecutionContext context,
             bool isStatic,
             string name)

@@ -32,7 +32,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 
         public string EntityName { get; }
 
-        public override async Task<(MacroMember Getter, MacroMember Setter)> TryGetProperty(
+        public override async Task<(MacroMember, MacroMember)> TryGetProperty(
             IMacroExecutionContext context,
             bool isStatic,
             string name)

@@ -34,7 +34,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
       return false;
     }
 
-    public override async Task<(MacroMember getter, MacroMember setter)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
+    public override async Task<(MacroMember, MacroMember)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
     {
       if (context.Entities.TryGetValue(EntityName, out EntityDefinition definition))
       {
@@ -420,7 +420,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
         return Task.FromResult<MacroMember>(null);
       }
 
-      public override async Task<(MacroMember getter, MacroMember setter)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
+      public override async Task<(MacroMember, MacroMember)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
       {
         // Frequency is never exposed on editable copies, so scripts cannot read or change it
         // through them; static members are not offered at all.

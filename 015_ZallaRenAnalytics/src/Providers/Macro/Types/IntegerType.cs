@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Threading.Tasks;
 using ZallaRen.Analytics.Providers.Macro.Instances;
-using ZallaRen.Analytics.Providers.Macro.Types.Functions;
 
 namespace ZallaRen.Analytics.Providers.Macro.Types
 {

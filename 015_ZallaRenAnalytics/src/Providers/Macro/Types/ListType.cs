@@ -1,5 +1,4 @@
 using ZallaRen.Analytics.Providers.Macro.Instances;
-using ZallaRen.Analytics.Providers.Macro.Settings.Types;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using System;
@@ -39,7 +38,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 
 		public override MacroInstance NullInstance { get; }
 
-		public override async Task<(MacroMember member, MacroMember indexer)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
+		public override async Task<(MacroMember, MacroMember)> TryGetProperty(IMacroExecutionContext context, bool isStatic, string name)
 		{
 			// Lists expose no static members.
 			if (isStatic)
