@@ -1,6 +1,5 @@
-using ZallaRen.AnalyticsProperties.Analyses.GenericTimeSeries;
+using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Manuscript;
 using System;
 using System.Collections.Generic;
 

@@ -1,8 +1,5 @@
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Json;
-using ZallaRen.Xml;
-using static ZallaRen.AnalyticsProperties.AnalysesConstants;
 #nullable enable
 namespace ZallaRen.AnalyticsProperties.Analyses.Scalar;
 public sealed partial class ScalarTitleComponent : ChannelIdPropertiesBase
