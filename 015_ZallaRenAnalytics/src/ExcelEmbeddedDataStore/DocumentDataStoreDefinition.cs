@@ -8,6 +8,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Communication;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
 {

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Analyses;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
 {

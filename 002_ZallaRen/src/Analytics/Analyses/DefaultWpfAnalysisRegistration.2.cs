@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 namespace ZallaRen.Analytics.Analyses
 {
     using global::ZallaRen.Analytics.Analyses.BarChart;

@@ -13,6 +13,7 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Estimators;
 using ZallaRen.UsageStatistics;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.Arima
 {

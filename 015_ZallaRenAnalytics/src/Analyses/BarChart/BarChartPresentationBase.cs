@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
     #region Using Directives

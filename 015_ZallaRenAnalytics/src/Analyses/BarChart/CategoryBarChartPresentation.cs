@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -6,6 +6,7 @@ using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.UsageStatistics;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.Lag;
 

@@ -6,6 +6,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Data;
 using ZallaRen.Document;
 using ZallaRen.DataSeries;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.PieChart
 {

@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using System;
     using System.Collections.Generic;

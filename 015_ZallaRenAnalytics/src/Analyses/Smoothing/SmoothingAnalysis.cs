@@ -10,6 +10,7 @@ using ZallaRen.AnalyticsProperties.Analyses.Smoothing;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.DataSeries;
+using ZallaRen.AnalyticsProperties;
 using ObservationValue = ZallaRen.Common.Entities.ObservationValue;
 using TaskExtensions = ZallaRen.Common.Extensions.TaskExtensions;
 

@@ -5,6 +5,7 @@ using ZallaRen.Common.Logging;
 using ZallaRen.DataSeries;
 using ZallaRen.UsageStatistics;
 using System;
+using ZallaRen.AnalyticsProperties;
 using MetaAttributeCollection = ZallaRen.Common.Entities.MetaAttributeCollection;
 using ObservationValue = ZallaRen.Common.Entities.ObservationValue;
 using ObservationValueCollection = ZallaRen.Common.Entities.ObservationValueCollection;

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

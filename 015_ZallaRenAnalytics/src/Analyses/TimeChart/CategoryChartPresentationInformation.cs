@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -18,6 +18,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Logging;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

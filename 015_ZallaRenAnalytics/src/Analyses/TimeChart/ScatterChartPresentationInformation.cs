@@ -2,6 +2,7 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 using System.Collections.Generic;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

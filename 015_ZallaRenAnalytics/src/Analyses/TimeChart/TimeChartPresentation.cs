@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     using System.Threading.Tasks;
