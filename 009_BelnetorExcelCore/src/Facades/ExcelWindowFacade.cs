@@ -1,9 +1,9 @@
 using Belnetor.Excel.Core.Extensibility;
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.Properties;
 using Belnetor.Excel.Core.Utilities;
 
 using Microsoft.Office.Interop.Excel;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Diagnostics;
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
     ///<summary>
