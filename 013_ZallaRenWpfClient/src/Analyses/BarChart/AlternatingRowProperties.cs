@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.Properties;
-using ZallaRen.Diagnostics;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart

@@ -1,6 +1,5 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
-using ZallaRen.Diagnostics;
 using ZallaRen.Log;
 using ZallaRen.WpfClient.Extensions;
 using ZallaRen.Utilities;
