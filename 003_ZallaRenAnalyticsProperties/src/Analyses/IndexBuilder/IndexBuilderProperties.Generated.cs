@@ -1,4 +1,3 @@
-using ZallaRen.AnalyticsProperties.Analyses.CustomWeights;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;
@@ -462,7 +461,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.IndexBuilder
 			}
 			else
 			{
-				this.RebalancingFrequency = global::ZallaRen.Common.Entities.SeriesCalendarFrequency.Year;
+				this.RebalancingFrequency = global::ZallaRen.Common.Entities.SeriesCalendarFrequency.Annual;
 			}
 			// Loading IndexChannelId after Method means a missing stored id ends as null, even
 			// though the Method setter may have just created one.
