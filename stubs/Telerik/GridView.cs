@@ -230,12 +230,12 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>The child rows of a row: the items that the binding finds on the row's item.</summary>
-    public class GridViewTableDefinition
+    public class TableDefinition
     {
         public Binding? ItemsSource { get; set; }
     }
 
-    public class TreeListViewTableDefinition : GridViewTableDefinition
+    public class TreeListViewTableDefinition : TableDefinition
     {
     }
 

@@ -87,7 +87,7 @@ namespace Telerik.Windows.Controls.GridView
 
         public SortDescriptorCollection SortDescriptors { get; } = new();
 
-        public ObservableCollection<GridViewTableDefinition> ChildTableDefinitions { get; } = new();
+        public ObservableCollection<TableDefinition> ChildTableDefinitions { get; } = new();
 
         public GridViewCellInfo? CurrentCellInfo => m_currentCellInfo;
 
