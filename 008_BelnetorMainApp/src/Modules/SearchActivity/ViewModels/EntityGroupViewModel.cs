@@ -69,26 +69,29 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
     }
 
     /// <summary>
-    /// With the two-argument constructor, AttributeFilters stays null, so consumers must allow for
-    /// null as well as empty.
+    /// With the three-argument constructor, AttributeFilters stays null, so consumers must allow for
+    /// null as well as empty. Activity names the activity meant to run the search.
     /// </summary>
     public sealed class PerformTextSearchPayload
     {
-        public PerformTextSearchPayload(ZallaRen.Browse.Actions.ActionTarget target, string searchText)
+        public PerformTextSearchPayload(ZallaRen.WpfClient.Activities.IActivity activity, ZallaRen.Browse.Actions.ActionTarget target, string searchText)
         {
+            Activity = activity;
             ActionTarget = target;
             SearchText = searchText;
         }
 
-        public PerformTextSearchPayload(ZallaRen.Browse.Actions.ActionTarget target, string searchText, IReadOnlyList<ZallaRen.Collections.Pair<string, IReadOnlyList<string>>> attributeFilters)
+        public PerformTextSearchPayload(ZallaRen.WpfClient.Activities.IActivity activity, ZallaRen.Browse.Actions.ActionTarget target, string searchText, IReadOnlyList<(string, IReadOnlyList<string>)> attributeFilters)
         {
+            Activity = activity;
             ActionTarget = target;
             SearchText = searchText;
             AttributeFilters = attributeFilters;
         }
 
+        public ZallaRen.WpfClient.Activities.IActivity Activity { get; }
         public ZallaRen.Browse.Actions.ActionTarget ActionTarget { get; }
         public string SearchText { get; }
-        public IReadOnlyList<ZallaRen.Collections.Pair<string, IReadOnlyList<string>>> AttributeFilters { get; }
+        public IReadOnlyList<(string, IReadOnlyList<string>)> AttributeFilters { get; }
     }
 }
