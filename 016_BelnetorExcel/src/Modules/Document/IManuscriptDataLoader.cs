@@ -1,0 +1,17 @@
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using ZallaRen;
+using ZallaRen.Analytics.Document;
+
+namespace Belnetor.Excel.Modules.Document
+{
+    /// <summary>
+    /// Loads a Quanovel document from the file store, and its data model from the document XML.
+    /// </summary>
+    public interface IManuscriptDataLoader
+    {
+        Task<XDocument> LoadDocumentXml(Mri path);
+
+        Task<ManuscriptDataModel> LoadFromXml(XDocument document);
+    }
+}
