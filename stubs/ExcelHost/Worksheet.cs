@@ -176,7 +176,8 @@ namespace ExcelHost
 
         public void Select(object Replace) => Activate();
 
-        public void Calculate() => CalculateCells(onlyDirty: false);
+        /// <summary>Calculates the formulas marked for calculation (Range.Dirty); CalculateFull does all.</summary>
+        public void Calculate() => CalculateCells(onlyDirty: true);
     }
 
     internal sealed class HostShapes : Shapes

@@ -37,11 +37,11 @@ namespace Belnetor.Excel.Rtd
                 var value = PointInTime.GetValue(series, m_pointInTime);
 
                 // NaN from the series maps to #N/A, while a bad point in time maps to #VALUE!.
-                Value = double.IsNaN(value) ? CvErr(Core.CvErrEnum.xlErrNA) : (object)value;
+                Value = double.IsNaN(value) ? CvErr(Core.CvErrEnum.ErrNA) : (object)value;
             }
             catch (ArgumentException)
             {
-                Value = CvErr(Core.CvErrEnum.xlErrValue);
+                Value = CvErr(Core.CvErrEnum.ErrValue);
             }
         }
     }

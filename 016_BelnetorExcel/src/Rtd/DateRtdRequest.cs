@@ -37,7 +37,7 @@ namespace Belnetor.Excel.Rtd
             }
             catch (ArgumentException)
             {
-                Value = CvErr(Core.CvErrEnum.xlErrValue);
+                Value = CvErr(Core.CvErrEnum.ErrValue);
             }
         }
     }

@@ -25,7 +25,7 @@ namespace Belnetor.Excel.Rtd
             // attempted for it.
             if (string.IsNullOrEmpty(expression))
             {
-                this.SetError(Core.CvErrEnum.xlErrRef);
+                this.SetError(Core.CvErrEnum.ErrRef);
                 this.IsDirty = false;
             }
             else

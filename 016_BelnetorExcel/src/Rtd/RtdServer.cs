@@ -422,7 +422,7 @@ namespace Belnetor.Excel.Rtd
                                     else
                                     {
                                         // A missing entity shows #REF! in the cell.
-                                        request.SetError(CvErrEnum.XlErrRef);
+                                        request.SetError(CvErrEnum.ErrRef);
                                     }
                                 }
                             }
@@ -467,7 +467,7 @@ namespace Belnetor.Excel.Rtd
                                     }
                                     else
                                     {
-                                        request.SetError(CvErrEnum.XlErrRef);
+                                        request.SetError(CvErrEnum.ErrRef);
                                     }
                                 }
                             }

@@ -31,11 +31,11 @@ namespace Belnetor.Excel.Rtd
 
                 // A NaN value becomes #N/A, and an invalid point-in-time specification becomes
                 // #VALUE!.
-                Value = double.IsNaN(value) ? CvErr(CvErrEnum.XlErrNA) : value;
+                Value = double.IsNaN(value) ? CvErr(CvErrEnum.ErrNA) : value;
             }
             catch (ArgumentException)
             {
-                Value = CvErr(CvErrEnum.XlErrValue);
+                Value = CvErr(CvErrEnum.ErrValue);
             }
         }
     }

@@ -73,7 +73,7 @@ namespace Belnetor.Excel.Rtd
             {
                 // Sets #VALUE! and then rethrows, so the exception also reaches LoadData, which
                 // overwrites every cell with the error message.
-                Value = CvErr(CvErrEnum.XlErrValue);
+                Value = CvErr(CvErrEnum.ErrValue);
                 throw;
             }
         }

@@ -28,11 +28,11 @@ namespace Belnetor.Excel.Rtd
             {
                 var value = PointInTime.GetValue(series, m_pointInTime);
 
-                Value = double.IsNaN(value) ? CvErr(CvErrEnum.XlErrNA) : value;
+                Value = double.IsNaN(value) ? CvErr(CvErrEnum.ErrNA) : value;
             }
             catch (ArgumentException)
             {
-                Value = CvErr(CvErrEnum.XlErrValue);
+                Value = CvErr(CvErrEnum.ErrValue);
             }
         }
     }

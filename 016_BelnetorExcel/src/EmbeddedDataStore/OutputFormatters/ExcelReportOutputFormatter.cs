@@ -166,7 +166,7 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
                         {
                             // Missing observations become the #N/A error value rather than a blank
                             // or zero, so they stay distinguishable from real values in the sheet.
-                            return CvErr(CvErrEnum.xlErrNA);
+                            return CvErr(CvErrEnum.ErrNA);
                         }
 
                         return observationValue.Value;
