@@ -162,11 +162,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 {
                     if (e.Message.Contains("0x800A03EC"))
                     {
-                        throw new Framework.Common.UserErrorException("There was an error updating the sheet. The most common cause is that the sheet is readonly, is locked for editing or contains locked cells in the data range.", e);
+                        throw new ZallaRen.Common.UserErrorException("There was an error updating the sheet. The most common cause is that the sheet is readonly, is locked for editing or contains locked cells in the data range.", e);
                     }
                     else
                     {
-                        throw new Framework.Common.UserErrorException("There was an error updating the sheet", e);
+                        throw new ZallaRen.Common.UserErrorException("There was an error updating the sheet", e);
                     }
                 }
                 else
@@ -499,7 +499,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
             }
             catch (ArgumentException e)
             {
-                throw new Framework.Common.UserErrorException("Unable to use the expression '" + pointInTime + "' to limit data range.", e);
+                throw new ZallaRen.Common.UserErrorException("Unable to use the expression '" + pointInTime + "' to limit data range.", e);
             }
         }
 
@@ -695,7 +695,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 }
                 catch (Exception e)
                 {
-                    throw new Framework.Common.UserErrorException("Failed to find a valid date for End from the range defined: '" + outputDefinition.EndDateCell + "'.", e);
+                    throw new ZallaRen.Common.UserErrorException("Failed to find a valid date for End from the range defined: '" + outputDefinition.EndDateCell + "'.", e);
                 }
             }
             else
@@ -745,7 +745,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 }
                 catch (Exception e)
                 {
-                    throw new Framework.Common.UserErrorException("Failed to find a valid date for Start from the range defined: '" + outputDefinition.StartDateCell + "'.", e);
+                    throw new ZallaRen.Common.UserErrorException("Failed to find a valid date for Start from the range defined: '" + outputDefinition.StartDateCell + "'.", e);
                 }
             }
             else

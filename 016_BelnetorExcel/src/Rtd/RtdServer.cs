@@ -392,7 +392,7 @@ namespace Belnetor.Excel.Rtd
 
                 // Blocks on .Result. The pairing below relies on results coming back in the same
                 // order as verifiedNames, one per name.
-                IEnumerable<Framework.Communication.DownloadResult<EntityData>> data =
+                IEnumerable<ZallaRen.Communication.DownloadResult<EntityData>> data =
                     Task.WhenAll(m_loader.DownloadEntitiesAndDeserializeAsync(verifiedNames)).Result;
 
                 //m_rtdRequestCache has higher numbers of values than the names (entities) and data (the actual entities)

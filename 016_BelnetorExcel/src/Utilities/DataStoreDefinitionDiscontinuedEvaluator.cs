@@ -23,7 +23,7 @@ namespace Belnetor.Excel.Utilities
     /// Placeholder settings that LoadEmbeddedData requires. Setters keep their values; both
     /// metadata lists come back new and empty on every read.
     /// </summary>
-    private class NullOutputFormatSettings : IOutputSettings, Framework.WpfClient.Modules.AdditionalMetadataSelector.IAdditionalMetadataSettings
+    private class NullOutputFormatSettings : IOutputSettings, ZallaRen.WpfClient.Modules.AdditionalMetadataSelector.IAdditionalMetadataSettings
     {
       ExcelPeriodDateType IOutputSettings.PeriodDateType { get; set; }
 
@@ -37,9 +37,9 @@ namespace Belnetor.Excel.Utilities
 
       bool IOutputSettings.TitleAsLink { get; set; }
 
-      System.Collections.Generic.IList<string> Framework.WpfClient.Modules.AdditionalMetadataSelector.IAdditionalMetadataSettings.AdditionalAttributes => new System.Collections.Generic.List<string>();
+      System.Collections.Generic.IList<string> ZallaRen.WpfClient.Modules.AdditionalMetadataSelector.IAdditionalMetadataSettings.AdditionalAttributes => new System.Collections.Generic.List<string>();
 
-      System.Collections.Generic.IList<string> Framework.WpfClient.Modules.AdditionalMetadataSelector.IAdditionalMetadataSettings.DefaultIncludedAttributes => new System.Collections.Generic.List<string>();
+      System.Collections.Generic.IList<string> ZallaRen.WpfClient.Modules.AdditionalMetadataSelector.IAdditionalMetadataSettings.DefaultIncludedAttributes => new System.Collections.Generic.List<string>();
     }
 
     private readonly ISeriesCatalog m_seriesCatalog;
@@ -57,7 +57,7 @@ namespace Belnetor.Excel.Utilities
       m_foreground = foreground;
     }
 
-    public async Task<bool> Evaluate(IOleObjectFacade oleObject, Framework.WpfClient.OLE.ExcelEmbeddedDataStore.IEmbeddedDataStore embeddedDataStore, CancellationToken cancellationToken)
+    public async Task<bool> Evaluate(IOleObjectFacade oleObject, ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore.IEmbeddedDataStore embeddedDataStore, CancellationToken cancellationToken)
     {
       // Checks the calling thread first. The awaits below resume on the captured context.
       TaskUtilities.VerifyAccess();

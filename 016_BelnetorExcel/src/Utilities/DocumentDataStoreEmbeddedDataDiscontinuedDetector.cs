@@ -54,7 +54,7 @@ namespace Belnetor.Excel.Utilities
     /// Only the first result that has any discontinued series is counted. With results of 2 and
     /// then 5 discontinued series, at most 2 are returned.
     /// </summary>
-    private int DetectDiscontinuedFromAnnounceSnapshot(Framework.Analytics.Analyses.CalculationResultSnapshot snapshot)
+    private int DetectDiscontinuedFromAnnounceSnapshot(ZallaRen.Analytics.Analyses.CalculationResultSnapshot snapshot)
     {
       foreach (var item in snapshot.Results)
       {
@@ -67,7 +67,7 @@ namespace Belnetor.Excel.Utilities
       return 0;
     }
 
-    private int DetectDiscontinuedFromCalculationResult(Framework.Analytics.Analyses.FullReadOnlyCalculationResult calculationResult)
+    private int DetectDiscontinuedFromCalculationResult(ZallaRen.Analytics.Analyses.FullReadOnlyCalculationResult calculationResult)
     {
       int unsupressedDiscontinuedCount = 0;
 

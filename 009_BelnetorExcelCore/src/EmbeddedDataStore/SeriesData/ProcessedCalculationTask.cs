@@ -220,7 +220,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
         {
             // The mapping lists scales by negated exponent, so factor -3 matches the entry whose
             // Value is 3; without a match, the text becomes, for example, "scale 1e-3".
-            return Framework.WpfClient.Utilities.ScaleMapping.AvailableScales.Where(x => x.Value == -factor).Select(x => x.Description).SingleOrDefault()?.ToLowerInvariant()
+            return ZallaRen.WpfClient.Utilities.ScaleMapping.AvailableScales.Where(x => x.Value == -factor).Select(x => x.Description).SingleOrDefault()?.ToLowerInvariant()
                    ?? $"scale 1e{factor}";
         }
 

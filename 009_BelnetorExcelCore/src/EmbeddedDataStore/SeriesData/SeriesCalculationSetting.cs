@@ -7,12 +7,12 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 	using System.Globalization;
 	using System.Threading;
 	using System.Xml.Linq;
-	using Framework.Common.Entities;
-	using Framework.Communication;
-	using Framework.Communication.Entity;
-	using Framework.Communication.EntityLocations;
-	using Framework.DataSeries;
-	using Framework.WpfClient.ViewModels;
+	using ZallaRen.Common.Entities;
+	using ZallaRen.Communication;
+	using ZallaRen.Communication.Entity;
+	using ZallaRen.Communication.EntityLocations;
+	using ZallaRen.DataSeries;
+	using ZallaRen.WpfClient.ViewModels;
 	using Utilities;
 	using Utilities.Helpers;
     using ViewModels;
@@ -161,7 +161,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 				DateTime vintageDate;
 				if(series.MetaAttributes.TryGetFirstValue("RevisionTimeStamp", out vintageDate))
 				{
-					Revision = Framework.Common.Entities.Revision.FromVintage(vintageDate);
+					Revision = ZallaRen.Common.Entities.Revision.FromVintage(vintageDate);
 				}
 			}
 			else
@@ -309,7 +309,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 			PrimaryName = (string) document.Attribute("PrimaryName");
 			// A missing attribute means true, matching SaveToXml, which writes it only when false.
 			IncludeAnalysisDescriptionInTitle = (bool?) document.Attribute("IncludeAnalysisDescription") ?? true;
-			if(Framework.Common.Entities.Revision.TryParse((string)document.Attribute("Rev"), CultureInfo.InvariantCulture, out Revision? rev))
+			if(ZallaRen.Common.Entities.Revision.TryParse((string)document.Attribute("Rev"), CultureInfo.InvariantCulture, out Revision? rev))
 			{
 				Revision = rev;
 			}

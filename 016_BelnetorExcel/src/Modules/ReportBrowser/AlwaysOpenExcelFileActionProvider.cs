@@ -12,7 +12,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 		ExcelFileAction IExcelFileActionProvider.GetAction() => ExcelFileAction.Open;
 	}
 
-	public sealed partial class ExcelInProcessStartFileHandler : Framework.WpfClient.Infrastructure.IDownloadedExcelFileHandler
+	public sealed partial class ExcelInProcessStartFileHandler : ZallaRen.WpfClient.Infrastructure.IDownloadedExcelFileHandler
 	{
 		private readonly ICultureChanger m_cultureChanger;
 
@@ -22,7 +22,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 			m_cultureChanger         = cultureChanger;
 		}
 
-		void Framework.WpfClient.Infrastructure.IDownloadedExcelFileHandler.HandleFile(System.IO.FileInfo pathToFile)
+		void ZallaRen.WpfClient.Infrastructure.IDownloadedExcelFileHandler.HandleFile(System.IO.FileInfo pathToFile)
 		{
 			// The workbook is added while the culture returned by ChangeCulture is in effect;
 			// disposing the scope ends it when the method returns.

@@ -168,7 +168,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 					{
 						// An item whose entity failed to download gets placeholder meta marked as
 						// an error, so its titles can still be generated.
-						item.Meta = new Framework.Common.Entities.MetaAttributeCollection();
+						item.Meta = new ZallaRen.Common.Entities.MetaAttributeCollection();
 						item.Meta.Add("EntityType",  "Error");
 						item.Meta.Add("Description", string.Format(CultureInfo.InvariantCulture, "Error downloading {0}", item.PrimaryName));
 					}

@@ -29,13 +29,13 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 		{
 			// Registered as a single shared instance, so the splitter and expand state are saved
 			// to one registry key under ReportBrowser.
-			m_container.RegisterRegistrySettings<IReportBrowserState, ReportBrowserSettings>(new ContainerControlledLifetimeManager(), true, Framework.WpfClient.Utilities.RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "ReportBrowser"));
+			m_container.RegisterRegistrySettings<IReportBrowserState, ReportBrowserSettings>(new ContainerControlledLifetimeManager(), true, ZallaRen.WpfClient.Utilities.RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "ReportBrowser"));
 			// Named "browse" to match the name the controller resolves, and kept apart from other
 			// entity browser state.
-			m_container.RegisterRegistrySettings<Framework.WpfClient.Modules.EntityBrowser.IEntityBrowserState, Framework.WpfClient.Modules.EntityBrowser.EntityBrowserSettings>("browse", new ContainerControlledLifetimeManager(), true, Framework.WpfClient.Utilities.RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "ReportBrowser\\Browse"));
+			m_container.RegisterRegistrySettings<ZallaRen.WpfClient.Modules.EntityBrowser.IEntityBrowserState, ZallaRen.WpfClient.Modules.EntityBrowser.EntityBrowserSettings>("browse", new ContainerControlledLifetimeManager(), true, ZallaRen.WpfClient.Utilities.RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "ReportBrowser\\Browse"));
 			// The key is the view model's type name, which the dialog host is given together with
 			// IWindowPositionConfiguration when it shows the dialog.
-			m_settingsRepository.RegisterRegistrySetting<Framework.WpfClient.IWindowPositionConfiguration, Framework.WpfClient.WindowPositionConfiguration>(typeof(ReportBrowserViewModel).Name, true, Framework.WpfClient.Utilities.RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "ReportDialogPosition"));
+			m_settingsRepository.RegisterRegistrySetting<ZallaRen.WpfClient.IWindowPositionConfiguration, ZallaRen.WpfClient.WindowPositionConfiguration>(typeof(ReportBrowserViewModel).Name, true, ZallaRen.WpfClient.Utilities.RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "ReportDialogPosition"));
 
 			m_container.RegisterType<IReportBrowserController, ReportBrowserController>(new ContainerControlledLifetimeManager());
 			m_container.RegisterType<IReportBrowserDialogView, ReportBrowserDialog>();
@@ -47,10 +47,10 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 			m_container.RegisterType<IEmbeddedReportDataSaver, EmbeddedReportDataSaver>();
 			m_container.RegisterType<Core.Facades.IExcelApplicationFacade, Core.Facades.ExcelApplicationFacade>();
 
-			m_container.RegisterType<Framework.Browse.Actions.IActionSource, ReportActionSource>();
+			m_container.RegisterType<ZallaRen.Browse.Actions.IActionSource, ReportActionSource>();
 			// The named filter is built with OutputType.Excel, so only Excel output templates pass
 			// it.
-			m_container.RegisterType<ITemplateDefinitionFilter, OutputTemplateDefinitionFilter>("OutputTemplateDefinitionFilter", new InjectionConstructor(Framework.Templates.OutputType.Excel));
+			m_container.RegisterType<ITemplateDefinitionFilter, OutputTemplateDefinitionFilter>("OutputTemplateDefinitionFilter", new InjectionConstructor(ZallaRen.Templates.OutputType.Excel));
 		}
 
 		public void OnInitialized(IContainerProvider containerProvider)

@@ -6,7 +6,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 {
 	public class ReportBrowserSettings : AutoSaveSettingsViewModel, IReportBrowserState
 	{
-		public ReportBrowserSettings(ILogger logger, Framework.Common.IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource) : base(logger, errorSink, metadata, settingsSource, true)
+		public ReportBrowserSettings(ILogger logger, ZallaRen.Common.IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource) : base(logger, errorSink, metadata, settingsSource, true)
 		{
 		}
 

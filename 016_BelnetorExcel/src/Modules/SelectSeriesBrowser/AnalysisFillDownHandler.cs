@@ -12,7 +12,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         }
 
         /// <inheritdoc />
-        protected override void FillDown(Framework.WpfClient.Controls.DataGridHeaderContainer header, SeriesCalculationSetting source, IEnumerable<SeriesCalculationSetting> targets)
+        protected override void FillDown(ZallaRen.WpfClient.Controls.DataGridHeaderContainer header, SeriesCalculationSetting source, IEnumerable<SeriesCalculationSetting> targets)
         {
             // FillDownName is assumed to be non-null here; a column name other than the two
             // handled cases fills nothing down.

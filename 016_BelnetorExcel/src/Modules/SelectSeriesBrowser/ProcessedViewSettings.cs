@@ -227,7 +227,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             }
         }
 
-        public bool CanSelectMergeMode => m_definition.FrequencyMode == Framework.AnalyticsProperties.Analyses.SeriesList.FrequencyMode.Fixed &&
+        public bool CanSelectMergeMode => m_definition.FrequencyMode == ZallaRen.AnalyticsProperties.Analyses.SeriesList.FrequencyMode.Fixed &&
             m_definition.Frequency == SeriesCalendarFrequency.Weekly;
 
         /// <summary>
@@ -259,14 +259,14 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
     public sealed record ProcessingTypeSettingsDependencies(
     Excel.Core.EmbeddedDataStore.ICustomTitleGenerator CustomTitleGenerator,
-    Framework.DataSeries.IExchangeRateProvider ExchangeRateProvider,
+    ZallaRen.DataSeries.IExchangeRateProvider ExchangeRateProvider,
     ISelectSeriesBrowserState SelectSeriesBrowserState,
     IExcelEntityInformationController EntityInformationController,
     Excel.Core.Modules.OutputSettings.IOutputSettings OutputSettings,
-    Framework.WpfClient.Modules.ExcelProvider.IClipboardConfigurationHandler ClipboardConfigurationHandler,
-    Framework.Settings2.ISettingsRepository SettingsRepository,
+    ZallaRen.WpfClient.Modules.ExcelProvider.IClipboardConfigurationHandler ClipboardConfigurationHandler,
+    ZallaRen.Settings2.ISettingsRepository SettingsRepository,
     IResolver Resolver,
     Excel.Core.Facades.IAccountRoleSourceFacade AccountRoleSource,
-    Framework.WpfClient.ViewModels.AddSeriesWithRevisionsProviderViewModel AddSeriesWithRevisionsProviderViewModel
+    ZallaRen.WpfClient.ViewModels.AddSeriesWithRevisionsProviderViewModel AddSeriesWithRevisionsProviderViewModel
     );
 }

@@ -210,7 +210,7 @@ public abstract class ProcessingTypeSettingsViewModel : OutputSetting, ISettings
         if (primaryName != null)
         {
             Resolver
-                .Resolve<Framework.WpfClient.Modules.SeriesRevisionHistory.ISeriesRevisionHistoryController>()
+                .Resolve<ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ISeriesRevisionHistoryController>()
                 .ShowDialogForSeries(primaryName, false);
         }
     }

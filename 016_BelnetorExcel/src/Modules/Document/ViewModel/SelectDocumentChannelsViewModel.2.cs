@@ -669,7 +669,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                     var childView  = m_resolver.Resolve<EditingEmbeddedDialogViewModel>();
 
                     Marshal.ThrowExceptionForHR(oleObject.DoVerb(
-                        0, IntPtr.Zero, null, 0, IntPtr.Zero, new Framework.WpfClient.Interop.ComTypes.OleRect(0, 0, 0, 0)
+                        0, IntPtr.Zero, null, 0, IntPtr.Zero, new ZallaRen.WpfClient.Interop.ComTypes.OleRect(0, 0, 0, 0)
                     ));
                     doVerbResult = 0;
 
@@ -749,7 +749,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             }
         }
 
-        private void SaveToStorage(Framework.WpfClient.Interop.ComTypes.IStorage storage)
+        private void SaveToStorage(ZallaRen.WpfClient.Interop.ComTypes.IStorage storage)
         {
             // Pending channel settings are stored before the document is written into storage.
             StoreChannelSettings();
@@ -780,7 +780,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             }
         }
 
-        private void UpdateDataStore(Framework.WpfClient.Interop.ComTypes.IStorage storage)
+        private void UpdateDataStore(ZallaRen.WpfClient.Interop.ComTypes.IStorage storage)
         {
             using (var contentStream = new ComStream(BelnetorOleDocumentHelpers.OpenContentStream(storage)))
             {

@@ -401,7 +401,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         /// </summary>
         private bool CanExecuteInsertBlank(ChannelViewModel channel)
         {
-            if (Document is null || Document.SelectedSeriesType == Framework.Analytics.SeriesType.SoleFxRate)
+            if (Document is null || Document.SelectedSeriesType == ZallaRen.Analytics.SeriesType.SoleFxRate)
             {
                 return false;
             }
