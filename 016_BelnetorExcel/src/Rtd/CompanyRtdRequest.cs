@@ -3,7 +3,6 @@ namespace Belnetor.Excel.Rtd
     using System;
     using System.Globalization;
     using ZallaRen.Common.Entities;
-    using ZallaRen.Modules.Cefs.Calculations.Elements;
 
     internal class CompanyRtdRequest : RtdRequest
     {
@@ -34,7 +33,7 @@ namespace Belnetor.Excel.Rtd
             var series = (Series)entity;
             try
             {
-                var value = PointInTime.GetValue(series, m_pointInTime);
+                var value = Excel.PointInTime.GetValue(series, m_pointInTime);
 
                 // NaN from the series maps to #N/A, while a bad point in time maps to #VALUE!.
                 Value = double.IsNaN(value) ? CvErr(Core.CvErrEnum.ErrNA) : (object)value;

@@ -2,7 +2,6 @@ namespace Belnetor.Excel.Rtd
 {
     using System;
     using ZallaRen.Common.Entities;
-    using ZallaRen.Modules.Cefs.Calculations.Elements;
 
     internal class DateRtdRequest : RtdRequest
     {
@@ -33,7 +32,7 @@ namespace Belnetor.Excel.Rtd
 
             try
             {
-                Value = PointInTime.GetDate(series, m_pointInTime);
+                Value = Excel.PointInTime.GetDate(series, m_pointInTime);
             }
             catch (ArgumentException)
             {
