@@ -26,6 +26,7 @@ namespace Belnetor.Excel.EmbeddedDataStore
     private readonly IUsageCounter m_usageCounter;
     private readonly IClock m_clock;
     private readonly IOutputSettings m_outputSettings;
+    private readonly IExcelApplicationSource m_excel;
 
     public EntityDataStore(
 
@@ -53,6 +54,18 @@ namespace Belnetor.Excel.EmbeddedDataStore
       var dataStore = oleObject.DataStore;
       // The flag is passed through but not cleared here. Only UpdateDataStore resets JustCopied.
       StoreInformation(oleObject, dataStoreDefinition, dataStore != null && dataStore.JustCopied);
+    }
+
+    /// <summary>
+    /// Places a new embedded data store object, at the active cell or on a new sheet when the
+    /// definition asks for a new target, and stores the definition in it.
+    /// </summary>
+    public IOleObjectFacade CreateDataStore(IEmbeddedData dataStoreDefinition, IExcelWindowFacade window)
+    {
+      ArgumentNullExceptionEx.ThrowIfNull(dataStoreDefinition, "dataStoreDefinition");
+      IOleObjectFacade oleObject = new OleObjectFacade(m_excel.CreateOleDataStore(m_logger, window, dataStoreDefinition.NewTarget));
+      UpdateDataStore(oleObject, dataStoreDefinition);
+      return oleObject;
     }
 
     public void UpdateDataStore(
