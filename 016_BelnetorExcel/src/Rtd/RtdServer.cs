@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
-using Belnetor.Excel.Common;
 using Belnetor.Excel.Core;
 using ZallaRen;
 using ZallaRen.Common.Logging;
@@ -26,6 +25,8 @@ namespace Belnetor.Excel.Rtd
     /// UpdateNotify tells Excel to call RefreshData, and RefreshData hands back only the dirty
     /// requests.
     /// </summary>
+    [ComVisible(true)]
+    [ProgId(ProgId)]
     public sealed class RtdServer : IRtdServer, IDisposable
     {
         public const string ProgId = "Garderen.RTD";
