@@ -194,8 +194,10 @@ internal static class FFmpegWrapper
          tasks = new List<Task> { standardOutput, standardError };
       }
 
-      // The exit code is read only after the output streams and the progress task are done.
+      // The exit code is read only after the output streams and the progress task are done and
+      // the process has exited.
       await Task.WhenAll(tasks).ConfigureAwait(false);
+      await process.WaitForExitAsync().ConfigureAwait(false);
 
       // Stays -1 when the output file is missing or cannot be read, as with -version or a failed
       // render.
