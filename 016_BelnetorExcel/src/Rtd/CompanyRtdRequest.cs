@@ -3,7 +3,6 @@ namespace Belnetor.Excel.Rtd
     using System;
     using System.Globalization;
     using ZallaRen.Common.Entities;
-    using ZallaRen.Modules.Cefs.Calculations.Elements;
 
     internal class CompanyRtdRequest : RtdRequest
     {
@@ -34,14 +33,14 @@ namespace Belnetor.Excel.Rtd
             var series = (Series)entity;
             try
             {
-                var value = PointInTime.GetValue(series, m_pointInTime);
+                var value = Excel.PointInTime.GetValue(series, m_pointInTime);
 
                 // NaN from the series maps to #N/A, while a bad point in time maps to #VALUE!.
-                Value = double.IsNaN(value) ? CvErr(Core.CvErrEnum.xlErrNA) : (object)value;
+                Value = double.IsNaN(value) ? CvErr(Core.CvErrEnum.ErrNA) : (object)value;
             }
             catch (ArgumentException)
             {
-                Value = CvErr(Core.CvErrEnum.xlErrValue);
+                Value = CvErr(Core.CvErrEnum.ErrValue);
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Diagnostics;
 using ZallaRen.Utilities;
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
