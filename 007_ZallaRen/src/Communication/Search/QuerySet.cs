@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using ZallaRen.Communication.Entity;
+
+namespace ZallaRen.Communication.Search
+{
+    /// <summary>
+    /// One set of search conditions: entities of the given types that have, for each group in
+    /// IncludedAttributeValues, one of the group's values; IncludedAttributes lists the attributes
+    /// that the results carry.
+    /// </summary>
+    public sealed class QuerySet
+    {
+        public QuerySet()
+        {
+        }
+
+        public QuerySet(EntityDefinition entityType)
+        {
+            EntityTypes.Add(entityType);
+        }
+
+        public List<EntityDefinition> EntityTypes { get; } = new();
+
+        public List<DictionaryAttributeDefinition> IncludedAttributes { get; } = new();
+
+        public List<IReadOnlyCollection<DictionaryAttributeValue>> IncludedAttributeValues { get; } = new();
+    }
+}
