@@ -1,4 +1,5 @@
 using ZallaRen.Communication;
+using ZallaRen.Common.Logging;
 using ZallaRen.Communication.LinkedIn;
 using ZallaRen.Logging;
 using ZallaRen.Providers.CyveLia;

@@ -1,4 +1,5 @@
 using System;
+using ZallaRen.Common.Logging;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,3 +1,4 @@
+using ZallaRen.Collections;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Data;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.Threading.Tasks;
-using ZallaRen.Common.Threading;
 
 namespace ZallaRen.Communication.Entity
 {
