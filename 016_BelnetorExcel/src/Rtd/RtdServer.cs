@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
-using Belnetor.Excel.Common;
 using Belnetor.Excel.Core;
 using ZallaRen;
 using ZallaRen.Common.Logging;
@@ -26,6 +25,8 @@ namespace Belnetor.Excel.Rtd
     /// UpdateNotify tells Excel to call RefreshData, and RefreshData hands back only the dirty
     /// requests.
     /// </summary>
+    [ComVisible(true)]
+    [ProgId(ProgId)]
     public sealed class RtdServer : IRtdServer, IDisposable
     {
         public const string ProgId = "Garderen.RTD";
@@ -392,7 +393,7 @@ namespace Belnetor.Excel.Rtd
 
                 // Blocks on .Result. The pairing below relies on results coming back in the same
                 // order as verifiedNames, one per name.
-                IEnumerable<Framework.Communication.DownloadResult<EntityData>> data =
+                IEnumerable<ZallaRen.Communication.DownloadResult<EntityData>> data =
                     Task.WhenAll(m_loader.DownloadEntitiesAndDeserializeAsync(verifiedNames)).Result;
 
                 //m_rtdRequestCache has higher numbers of values than the names (entities) and data (the actual entities)
@@ -422,7 +423,7 @@ namespace Belnetor.Excel.Rtd
                                     else
                                     {
                                         // A missing entity shows #REF! in the cell.
-                                        request.SetError(CvErrEnum.XlErrRef);
+                                        request.SetError(CvErrEnum.ErrRef);
                                     }
                                 }
                             }
@@ -467,7 +468,7 @@ namespace Belnetor.Excel.Rtd
                                     }
                                     else
                                     {
-                                        request.SetError(CvErrEnum.XlErrRef);
+                                        request.SetError(CvErrEnum.ErrRef);
                                     }
                                 }
                             }

@@ -1,6 +1,5 @@
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Diagnostics;
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
     /// <summary>
