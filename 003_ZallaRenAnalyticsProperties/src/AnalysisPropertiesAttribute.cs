@@ -28,7 +28,7 @@ namespace ZallaRen.AnalyticsProperties {
     /// The channel Id identifies each channel item uniquely for the legacy ChannelItem based analyses.
     /// Print Analyses may use non static Ids where every channel item reflects an named argument of the analysis method.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
     public sealed class ManuscriptChannelIdPropertyAttribute : Attribute {
         /// <summary>
         /// Creates an instance.

@@ -76,7 +76,7 @@ namespace ZallaRen.AnalyticsProperties
     /// </summary>
     /// <seealso cref="ManuscriptUtilities"/>
     /// <seealso cref="ManuscriptPropertiesJsonStringConverter"/>
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
     public sealed class ManuscriptPropertyAttribute : Attribute
     {
         /// <summary>

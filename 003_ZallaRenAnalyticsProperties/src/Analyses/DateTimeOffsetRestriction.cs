@@ -17,7 +17,7 @@ public sealed partial class DateTimeOffsetRestriction : VariableRestriction, IDa
     /// Gets or sets the minimum.
     /// </summary>
     /// <value>The minimum.</value>
-    [ManuscriptProperty("Min")]
+    [property: ManuscriptProperty("Min")]
     [ObservableProperty]
     private DateTimeOffset? min;
 
@@ -25,7 +25,7 @@ public sealed partial class DateTimeOffsetRestriction : VariableRestriction, IDa
     /// Gets or sets the maximum.
     /// </summary>
     /// <value>The maximum.</value>
-    [ManuscriptProperty("Max")]
+    [property: ManuscriptProperty("Max")]
     [ObservableProperty]
     private DateTimeOffset? max;
 

@@ -17,7 +17,7 @@ public sealed partial class DateTimeRestriction : VariableRestriction, IDataErro
     /// Gets or sets the minimum.
     /// </summary>
     /// <value>The minimum.</value>
-    [ManuscriptProperty("Min")]
+    [property: ManuscriptProperty("Min")]
     [ObservableProperty]
     private DateTime? min;
 
@@ -25,7 +25,7 @@ public sealed partial class DateTimeRestriction : VariableRestriction, IDataErro
     /// Gets or sets the maximum.
     /// </summary>
     /// <value>The maximum.</value>
-    [ManuscriptProperty("Max")]
+    [property: ManuscriptProperty("Max")]
     [ObservableProperty]
     private DateTime? max;
 

@@ -19,11 +19,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses
     {      
         #region ObservableProperty
         [ObservableProperty]
-        [ManuscriptProperty("Rate of change unit", Default = StandardLengthUnit.Observation, VariableSource = "FrequencySource")]
+        [property: ManuscriptProperty("Rate of change unit", Default = StandardLengthUnit.Observation, VariableSource = "FrequencySource")]
         private StandardLengthUnit unit;
 
         [ObservableProperty]
-        [ManuscriptProperty("Rate of change length", Default = 1, VariableSource = "FrequencySource")]
+        [property: ManuscriptProperty("Rate of change length", Default = 1, VariableSource = "FrequencySource")]
         private int length = 1;
         #endregion
 

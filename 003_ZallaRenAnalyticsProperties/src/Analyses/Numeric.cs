@@ -11,7 +11,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
     public partial class IntegerRestriction : RangeRestriction<int>
     {
         [ObservableProperty]
-        [ManuscriptProperty(nameof(StepLength), Default = 1)]
+        [property: ManuscriptProperty(nameof(StepLength), Default = 1)]
         private int stepLength = 1;
 
         public override void AddUpdateCallback(Action action)
@@ -27,7 +27,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
     public partial class DecimalRestriction : RangeRestriction<double>
     {
         [ObservableProperty]
-        [ManuscriptProperty(nameof(StepLength), Default = 0.5)]
+        [property: ManuscriptProperty(nameof(StepLength), Default = 0.5)]
         private double stepLength = 0.5;
 
         public override void AddUpdateCallback(Action action)

@@ -22,7 +22,7 @@ public sealed partial class PointInTimeRestriction : VariableRestriction
     /// Gets or sets the minimum.
     /// </summary>
     /// <value>The minimum value.</value>
-    [ManuscriptProperty("Min", Default = "")]
+    [property: ManuscriptProperty("Min", Default = "")]
     [ObservableProperty]
     private PointInTime min = PointInTime.Empty;
 
@@ -30,7 +30,7 @@ public sealed partial class PointInTimeRestriction : VariableRestriction
     /// Gets or sets the maximum.
     /// </summary>
     /// <value>The maximum value.</value>
-    [ManuscriptProperty("Max", Default = "")]
+    [property: ManuscriptProperty("Max", Default = "")]
     [ObservableProperty]
     private PointInTime max = PointInTime.Empty;
 
@@ -104,7 +104,7 @@ public sealed partial class PointInTimeRestriction : VariableRestriction
     /// Gets or sets the frequency.
     /// </summary>
     /// <value>The frequency.</value>
-    [ManuscriptProperty("Frequency", Default = SeriesCalendarFrequency.Daily)]
+    [property: ManuscriptProperty("Frequency", Default = SeriesCalendarFrequency.Daily)]
     [ObservableProperty]
     private SeriesCalendarFrequency frequency = SeriesCalendarFrequency.Daily;
 

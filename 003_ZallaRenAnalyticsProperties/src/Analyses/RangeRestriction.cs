@@ -10,11 +10,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses
     public abstract partial class RangeRestriction<T> : VariableRestriction where T : IComparable<T>
     {
         [ObservableProperty]
-        [ManuscriptProperty(nameof(Min))]
+        [property: ManuscriptProperty(nameof(Min))]
         private T min;
 
         [ObservableProperty]
-        [ManuscriptProperty(nameof(Max))]
+        [property: ManuscriptProperty(nameof(Max))]
         private T max;
 
         /// <summary>

@@ -25,16 +25,16 @@ namespace ZallaRen.AnalyticsProperties.Variables
         [ManuscriptChannelIdProperty]
         public string Id { get; set; }
 
-        [ManuscriptProperty("Enabled", Default = true)]
+        [property: ManuscriptProperty("Enabled", Default = true)]
         [ObservableProperty] bool m_enabled = true;
 
-        [ManuscriptProperty("Index")]
+        [property: ManuscriptProperty("Index")]
         [ObservableProperty] int m_index;
 
         /// <summary>
         /// Not a manuscript property, so it is neither stored nor loaded, only copied by ApplyTo.
         /// </summary>
-        [PresentationProperty]
+        [property: PresentationProperty]
         [ObservableProperty] DocumentVariable m_variable;
     }
 }

@@ -138,21 +138,21 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Slice
         /// Gets or sets a value indicating whether to show legacy quarter.
         /// </summary>
         [ObservableProperty]
-        [ManuscriptProperty("Show legacy quarter", Default = false)]
+        [property: ManuscriptProperty("Show legacy quarter", Default = false)]
         private bool m_showLegacyQuarter;
 
         /// <summary>
         /// Gets or sets a value indicating whether to use additive rebase.
         /// </summary>
         [ObservableProperty]
-        [ManuscriptProperty("Additive rebase", Default = false)]
+        [property: ManuscriptProperty("Additive rebase", Default = false)]
         private bool m_additiveRebase;
 
         /// <summary>
         /// Gets or sets a slice source id.
         /// </summary>
         [ObservableProperty]
-        [ManuscriptProperty("Series slice source id", Default = "")]
+        [property: ManuscriptProperty("Series slice source id", Default = "")]
         private string m_seriesSliceSourceId;
 
         /// <summary>

@@ -18,19 +18,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 		}
 
 		/// <summary>OVM_ANALYSIS_CMP_BINDER_BENTOBOX_NAME</summary>
-		[ObservableProperty, ManuscriptChannelIdProperty]
+		[ObservableProperty][property: ManuscriptChannelIdProperty]
 		private string? _id;
 		/// <summary>OVM_ANALYSIS_CMP_BINDER_BENTOBOX_ROW</summary>
-		[ObservableProperty, ManuscriptProperty("Row")]
+		[ObservableProperty][property: ManuscriptProperty("Row")]
 		private int _row;
 		/// <summary>OVM_ANALYSIS_CMP_BINDER_BENTOBOX_COL</summary>
-		[ObservableProperty, ManuscriptProperty("Column")]
+		[ObservableProperty][property: ManuscriptProperty("Column")]
 		private int _column;
 		/// <summary>OVM_ANALYSIS_CMP_BINDER_BENTOBOX_ROWSPAN</summary>
-		[ObservableProperty, ManuscriptProperty("Row span")]
+		[ObservableProperty][property: ManuscriptProperty("Row span")]
 		private int _rowSpan = 1;
 		/// <summary>OVM_ANALYSIS_CMP_BINDER_BENTOBOX_COLSPAN</summary>
-		[ObservableProperty, ManuscriptProperty("Column span")]
+		[ObservableProperty][property: ManuscriptProperty("Column span")]
 		private int _columnSpan = 1;
 	}
 }

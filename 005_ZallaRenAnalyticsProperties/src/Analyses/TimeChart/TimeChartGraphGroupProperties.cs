@@ -42,7 +42,7 @@ public partial class TimeChartGraphGroupProperties : TimeChartGraphProperties
     [ManuscriptChannelsProperty]
     public ObservableCollection<TimeChartSubGraphProperties> SubGraphs { get; protected init; } = [];
 
-    [PresentationProperty]
+    [property: PresentationProperty]
     [ObservableProperty]
     private string m_shortDescription;
 
@@ -97,11 +97,11 @@ public partial class TimeChartGraphGroupProperties : TimeChartGraphProperties
     #region IsList
 
     [ObservableProperty]
-    [ManuscriptProperty("ListId")]
+    [property: ManuscriptProperty("ListId")]
     private string m_listId;
 
     [ObservableProperty]
-    [PresentationProperty]
+    [property: PresentationProperty]
     private string m_listDescription;
 
     /// <summary>

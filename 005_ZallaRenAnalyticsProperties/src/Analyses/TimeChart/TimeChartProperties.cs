@@ -62,7 +62,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// </summary>
         /// <value>The line graph group reversed z order.</value>
         [ObservableProperty()]
-        [ManuscriptProperty("Draw line graph group in reversed z order", Default = false)]
+        [property: ManuscriptProperty("Draw line graph group in reversed z order", Default = false)]
         bool m_lineGraphGroupReversedZOrder = true;
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// </summary>
         /// <value>The graph groups reversed z order.</value>
         [ObservableProperty()]
-        [ManuscriptProperty("Draw all graph groups in reversed z order relative each other", Default = false)]
+        [property: ManuscriptProperty("Draw all graph groups in reversed z order relative each other", Default = false)]
         bool m_graphGroupsReversedZOrder = false;
 
         /// <summary>

@@ -20,19 +20,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 		#endregion
 		#region public observable properties
 		[ObservableProperty]
-		[PresentationProperty]
+		[property: PresentationProperty]
 		private string? m_titleResult;
 
 		[ObservableProperty]
-		[PresentationProperty]
+		[property: PresentationProperty]
 		[JsonIgnore]
 		private IExpressionContextData? m_expressionContext;
 
-		[ManuscriptProperty("Text alignment", Default = HorizontalAlignment.Center)]
+		[property: ManuscriptProperty("Text alignment", Default = HorizontalAlignment.Center)]
 		[ObservableProperty]
 		private System.Windows.HorizontalAlignment m_alignment = System.Windows.HorizontalAlignment.Center;
 
-		[ManuscriptProperty("Margin", Default = 10.0)]
+		[property: ManuscriptProperty("Margin", Default = 10.0)]
 		[ObservableProperty]
 		private double m_margin = 10.0;
 		#endregion
