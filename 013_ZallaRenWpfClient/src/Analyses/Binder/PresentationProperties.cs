@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
-using ZallaRen.Diagnostics;
 using ZallaRen.FileStorage;
 
 namespace ZallaRen.WpfClient.Analyses.Binder

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Media;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Diagnostics;
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
     /// <summary>
