@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Antlr4.Runtime;
 using Xunit;
@@ -50,6 +51,25 @@ namespace Belnetor.Tests.Analytics
             // The built-in type keywords carry the token numbers DeclarationsVisitor names.
             var parameter = tree.functionDeclaration(0).parameterList().parameter(0);
             Assert.Equal(16, parameter.fullType().type().builtinType().GetChild<Antlr4.Runtime.Tree.ITerminalNode>(0).Symbol.Type);
+        }
+
+        [Fact]
+        public void PreprocessorKeepsTheBranchForTheMacroVersion()
+        {
+            var preprocessor = new Preprocessor(new Dictionary<string, string> { ["VERSION"] = MacroDataModel.MacroVersion.ToString() });
+            var errors = new ErrorListener<ErrorData>(ErrorData.Create);
+            preprocessor.ErrorListener = errors;
+
+            var text = preprocessor.Parse("#if VERSION >= 5\nint New() { return 1; }\n#else\nint Old() { return 0; }\n#endif\n#if VERSION == 9\nint Nine() { return 9; }\n#endif");
+
+            Assert.Empty(errors.Errors);
+            Assert.Equal("\nint New() { return 1; }\n\n\n\n\n\n\n", text);
+            var (tree, parseErrors) = Parse(text);
+            Assert.Empty(parseErrors.Errors);
+            Assert.Equal("New", tree.functionDeclaration().Single().name.Text);
+
+            preprocessor.Parse("#else\n#if A\n");
+            Assert.Equal(new[] { "'else' directive is missing beginning 'if' directive", "Macros only support two operands", "Missing corresponding 'endif' directive" }, errors.Errors.Select(e => e.Message));
         }
 
         [Fact]

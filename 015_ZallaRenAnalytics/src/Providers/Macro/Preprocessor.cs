@@ -80,7 +80,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 		/// <summary>
 		/// Preprocessor error listener
 		/// </summary>
-		public IErrorListener<ErrorData> ErrorListener { get; set; } = new ErrorListener<ErrorData>(data => new ErrorData(data.line, data.charPositionInLine, data.msg, data.offendingSymbol, e: data.e));
+		public IErrorListener<ErrorData> ErrorListener { get; set; } = new ErrorListener<ErrorData>(ErrorData.Create);
 
 		/// <summary>
 		/// The current line number
@@ -151,7 +151,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 
 					if (!matchedOperator) {											//Unknown operator
 						// Column is always reported as 1, not the offending character's position.
-						ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Unknown operator"));
+						ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Unknown operator", null, null));
 																					//Report an error
 						input = input[(start + 1)..];									//Skip past the unknown character
 					} //if
@@ -168,7 +168,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 			// Only the form "operand operator operand" is accepted; "A == B == C" or a bare "A" is
 			// rejected here.
 			if (tokens.Count != 3) {											//Incorrect operands
-				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Macros only support two operands"));
+				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Macros only support two operands", null, null));
 																					//Report an error
 				return null;														//Return nothing
 			} //if
@@ -176,18 +176,18 @@ namespace ZallaRen.Analytics.Providers.Macro {
 			// Errors on operand and operator types are reported but parsing continues; an operator
 			// token in an operand slot has no Name and throws FormatException.
 			if (tokens[0].Type != TokenType.Literal)							//Incorrect lvalue
-				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected literal for lvalue"));
+				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected literal for lvalue", null, null));
 																					//Report an error
 
 			var lvalue = new ASTLiteral(tokens[0].Name ?? throw new FormatException());
 																					//Create the AST object
 
 			if (tokens[1].Type == TokenType.Literal)							//Incorrect operator
-				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected operator between literals"));
+				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected operator between literals", null, null));
 																					//Report an error
 
 			if (tokens[2].Type != TokenType.Literal)							//Incorrect rvalue
-				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected literal for rvalue"));
+				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected literal for rvalue", null, null));
 																					//Report an error
 
 			ASTObject rvalue = new ASTLiteral(tokens[2].Name ?? throw new FormatException());
@@ -219,7 +219,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 			var comp = lval.Compare(rval);										//Take the two literals and compare them
 
 			bool FailFunc() {													//Invalid operator
-				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected operator between literals"));
+				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Expected operator between literals", null, null));
 																					//Report an error
 				return false;
 			} //FailFunc
@@ -288,7 +288,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 						if (conditionaltable.First == null) {							//Mismatched directive
 							// Mismatched directives skip the output newline below, so the result
 							// has fewer lines than the input and later line positions shift.
-							ErrorListener.ReportError(new ErrorData(m_lineNumber, index, "'elif' directive is missing beginning 'if' directive"));
+							ErrorListener.ReportError(new ErrorData(m_lineNumber, index, "'elif' directive is missing beginning 'if' directive", null, null));
 																								//Report an error
 
 							m_lineNumber++;												//Next line
@@ -308,7 +308,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 					} else if (directive.Equals("else".AsSpan(), StringComparison.InvariantCulture)) {
 																						//Else conditional
 						if (conditionaltable.First == null) {							//Mismatched directive
-							ErrorListener.ReportError(new ErrorData(m_lineNumber, index, "'else' directive is missing beginning 'if' directive"));
+							ErrorListener.ReportError(new ErrorData(m_lineNumber, index, "'else' directive is missing beginning 'if' directive", null, null));
 																								//Report an error
 
 							m_lineNumber++;												//Next line
@@ -323,7 +323,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 					} else if (directive.Equals("endif".AsSpan(), StringComparison.InvariantCulture)) {
 																						//End of condition
 						if (conditionaltable.First == null) {							//Mismatched directive
-							ErrorListener.ReportError(new ErrorData(m_lineNumber, index, "'endif' directive is missing beginning 'if' directive"));
+							ErrorListener.ReportError(new ErrorData(m_lineNumber, index, "'endif' directive is missing beginning 'if' directive", null, null));
 																								//Report an error
 
 							m_lineNumber++;												//Next line
@@ -334,7 +334,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 					} else {															//Unknown directive
 						// Unknown directives still fall through to the newline below, so the line
 						// count is kept.
-						ErrorListener.ReportError(new ErrorData(m_lineNumber, index, $"Unknown directive '{directive.ToString()}'"));
+						ErrorListener.ReportError(new ErrorData(m_lineNumber, index, $"Unknown directive '{directive.ToString()}'", null, null));
 																								//Report an error
 					} //else
 
@@ -355,7 +355,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 
 			// Reported once at the end, however many blocks remain open.
 			if (conditionaltable.First != null) {								//More unclosed preprocess directives
-				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Missing corresponding 'endif' directive"));
+				ErrorListener.ReportError(new ErrorData(m_lineNumber, 1, "Missing corresponding 'endif' directive", null, null));
 																					//Report an error
 			} //if
 
