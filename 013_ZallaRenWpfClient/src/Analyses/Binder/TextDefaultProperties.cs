@@ -1,5 +1,4 @@
 using ZallaRen.Analytics.Document;
-using ZallaRen.Diagnostics;
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
     /// <summary>
