@@ -70,7 +70,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 		private readonly IErrorSink m_errorSink;
 		private readonly IEntityDefinitionCollectionSource m_entitySource;
 		private readonly IDictionaryAttributeCollectionSource m_attributeSource;
-		private readonly IRecentSearchPhraseManager m_phraseManager;
+		private readonly ZallaRen.RecentSearches.IRecentSearchPhraseSettingsManager m_phraseManager;
 		private readonly IEntityHighlightManager m_highlightManager;
 		private readonly IEditEntityFavoriteController m_entityFavoriteController;
 		private readonly IEntityListManager m_entityListManager;
@@ -97,7 +97,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 			ISearchActivityViewState searchActivityViewState,
 			IColumnSelectionController columnSelector,
 			IUsageCounter usageCounter,
-			IRecentSearchPhraseManager phraseManager,
+			ZallaRen.RecentSearches.IRecentSearchPhraseSettingsManager phraseManager,
 			IEntityHighlightManager highlightManager,
 			IRelativeReferenceResolver relativeReferenceResolver,
 			IEditEntityFavoriteController entityFavoriteController,
