@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Diagnostics;
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
     /// <summary>
