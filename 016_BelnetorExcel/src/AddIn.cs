@@ -49,7 +49,6 @@ using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WindowsClient;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Interop.RTD;
 using Unity;
 using Application = Microsoft.Office.Interop.Excel.Application;
 using System.Runtime.ExceptionServices;
