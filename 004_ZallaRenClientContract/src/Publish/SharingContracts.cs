@@ -5,7 +5,3 @@ namespace ZallaRen.ClientContract.Publish;
 /// </summary>
 public record InviteInfo(string Email, string FullName);
 
-/// <summary>
-/// Reason for a failed access-settings save.
-/// </summary>
-public sealed record SaveAccessSettingsError(string Reason);
