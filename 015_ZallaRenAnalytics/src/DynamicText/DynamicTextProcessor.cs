@@ -642,7 +642,7 @@ namespace ZallaRen.Analytics.DynamicText
             public IDictionary<string, int> FormattingGroups { get; }
 
             public void AddUsedValue(string formattingGroup, ObservationValue value) => CheckPrepared();
-            public IEnumerable<(string formattingGroup, IReadOnlyCollection<ObservationValue> usedValues)> ObservationValues { get; }
+            public IEnumerable<(string, IReadOnlyCollection<ObservationValue>)> ObservationValues { get; }
 
             public IDictionary<string, IDictionary<ObservationValue, string>> FormattedObservationValues { get; }
 
@@ -650,7 +650,7 @@ namespace ZallaRen.Analytics.DynamicText
             public IDictionary<string, MetaAttributeCollection> TitleGeneratingSeries { get; }
             public IDictionary<string, List<TitleValue>> TitleAttributeSets { get; set; }
 
-            public IReadOnlyList<(string key, string formattingGroup)> SeriesAndDefaultFormattingGroup { get; }
+            public IReadOnlyList<(string, string)> SeriesAndDefaultFormattingGroup { get; }
 
             public ICustomValueProvider CustomValues { get; }
             public SeriesCalendar DisplayRangeCalendar { get; }
@@ -659,7 +659,7 @@ namespace ZallaRen.Analytics.DynamicText
             public IDefaultTexts DefaultTexts { get; }
             public void SetDefaultText(string name, string value) => CheckPrepared();
 
-            public void OverrideParent(IReadOnlyList<(string key, string formattingGroup)> seriesAndDefaultFormattingGroup) => CheckPrepared();
+            public void OverrideParent(IReadOnlyList<(string, string)> seriesAndDefaultFormattingGroup) => CheckPrepared();
             public void OverrideParent(ICustomValueProvider customValues) => CheckPrepared();
             public void OverrideParent(SeriesCalendar displayRangeCalendar) => CheckPrepared();
             public void OverrideParent(PointInTime index, bool indexIsEndOfInterval) => CheckPrepared();

@@ -221,7 +221,7 @@ namespace ZallaRen.Analytics.DynamicText {
         /// <summary>
         /// Each group is listed once across the whole tree, because all contexts share one store.
         /// </summary>
-        public IEnumerable<(string FormattingGroup, IReadOnlyCollection<ObservationValue> Values)> ObservationValues {
+        public IEnumerable<(string, IReadOnlyCollection<ObservationValue>)> ObservationValues {
             get {
                 foreach (var item in m_observationValues) {
                     yield return (item.Key, item.Value.Keys.AsReadOnlyCollection());
@@ -283,7 +283,7 @@ namespace ZallaRen.Analytics.DynamicText {
             }
             m_defaults[name] = value;
         }
-        public void OverrideParent(IReadOnlyList<(string Id, string DefaultFormattingGroup)> seriesAndDefaultFormattingGroup) {
+        public void OverrideParent(IReadOnlyList<(string, string)> seriesAndDefaultFormattingGroup) {
             this.CheckPrepared();
             this.SeriesAndDefaultFormattingGroup = seriesAndDefaultFormattingGroup;
         }
@@ -327,7 +327,7 @@ namespace ZallaRen.Analytics.DynamicText {
             m_disabledProperties.Add(propertyName, reason);
         }
 
-        public IReadOnlyList<(string Id, string DefaultFormattingGroup)> SeriesAndDefaultFormattingGroup { get; private set; }
+        public IReadOnlyList<(string, string)> SeriesAndDefaultFormattingGroup { get; private set; }
 
         public ICustomValueProvider CustomValues { get; private set; }
 

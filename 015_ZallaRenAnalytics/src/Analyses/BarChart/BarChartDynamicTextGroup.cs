@@ -626,7 +626,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
                 }
             }
 
-            public bool TryGetValue(string propertyName, out (string description, string longDescription, object value) value)
+            public bool TryGetValue(string propertyName, out (string, string, object) value)
             {
                 // Property lookup is case-insensitive: "label", "Label" and "LABEL" all resolve
                 // here, matching the upper-case key used in AllProperties.

@@ -261,7 +261,7 @@ namespace ZallaRen.Analytics.Analyses.Report
         /// <inheritdoc/>
         public override bool IsBasedOnEntityData => m_cellType != ReportCellType.Empty;
 
-        void IGatherRelativeReferencesToResolve.AddRelativeReferencesRequests(ICollection<(ItemIdentifier itemIdentifier, IDictionary<string, string?> parameters)> references)
+        void IGatherRelativeReferencesToResolve.AddRelativeReferencesRequests(ICollection<(ItemIdentifier, IDictionary<string, string?>)> references)
         {
             if (m_relativeReference is { } relativeReference)
                 references.Add(relativeReference);

@@ -555,7 +555,7 @@ public sealed class SeasonalAdjustmentX13Analysis : CalculatorWithChannelsBase<S
 
    protected override bool CreatesNewCalendar => true;
 
-   protected override (Lazy<Task<string>>? report, IDisposable? directoryCleanup) GenerateHtmlReport( IEnumerable<IPartialHtmlReport> reports )
+   protected override (Lazy<Task<string>>?, IDisposable?) GenerateHtmlReport( IEnumerable<IPartialHtmlReport> reports )
    {
       var attachedReports = reports.ToList();
       if ( attachedReports.Count == 0 )

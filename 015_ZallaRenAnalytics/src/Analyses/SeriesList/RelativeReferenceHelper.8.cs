@@ -1210,6 +1210,6 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             return (lookup, inHouseLists);
         }
 
-        private sealed record SeriesDuplicationResult(bool Successful, IEnumerable<(string originalId, string duplicateId)> DuplicatedIds) : ISeriesDuplicationResult;
+        private sealed record SeriesDuplicationResult(bool Successful, IEnumerable<(string, string)> DuplicatedIds) : ISeriesDuplicationResult;
     }
 }

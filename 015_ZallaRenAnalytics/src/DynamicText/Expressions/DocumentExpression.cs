@@ -177,7 +177,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
                 m_text = text;
             }
 
-            public override Task<(int, string, IReadOnlyCollection<(string Value, string Type, string Description)>)> LoadSuggestions(CancellationToken cancellationToken)
+            public override Task<(int, string, IReadOnlyCollection<(string, string, string)>)> LoadSuggestions(CancellationToken cancellationToken)
             {
                 // Hidden properties are left out, and suggestions are sorted by name.
                 var suggestions = m_context.DocumentDataMetadata

@@ -375,7 +375,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
                 m_offset = offset;
             }
 
-            public override Task<(int, string, IReadOnlyCollection<(string Value, string Type, string Description)>)> LoadSuggestions(CancellationToken cancellationToken)
+            public override Task<(int, string, IReadOnlyCollection<(string, string, string)>)> LoadSuggestions(CancellationToken cancellationToken)
             {
                 var suggestions = new List<(string, string, string)>(m_context.AllSeries.Count);
                 foreach (var kvp in m_context.AllSeries)
@@ -407,7 +407,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
             /// Waits for preparation so the annotation holding the value exists before properties
             /// are listed.
             /// </summary>
-            public override async Task<(int, string, IReadOnlyCollection<(string Value, string Type, string Description)>)> LoadSuggestions(CancellationToken cancellationToken)
+            public override async Task<(int, string, IReadOnlyCollection<(string, string, string)>)> LoadSuggestions(CancellationToken cancellationToken)
             {
                 await m_prepareDoneTask.ConfigureAwait(false);
 

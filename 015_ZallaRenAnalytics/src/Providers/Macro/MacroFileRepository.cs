@@ -75,7 +75,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 
 		public Task Delete(Mri path, CancellationToken cancellationToken) => m_storageRepository.Delete(path, cancellationToken);
 
-		public async Task<(XDocument Document, FileMetadata Meta)> Load(Mri path, CancellationToken cancellationToken) {
+		public async Task<(XDocument, FileMetadata)> Load(Mri path, CancellationToken cancellationToken) {
 			var fileItem = await m_storageRepository.ReadFileItem(path, cancellationToken).ConfigureAwait(false);
 			using var reader = XmlReader.Create((await fileItem.Read(CachePreference.DownloadIfExpired, cancellationToken).ConfigureAwait(false)).Data);
 			var document = XDocument.Load(reader);
