@@ -4,6 +4,8 @@ using log4net;
 using Microsoft.Win32;
 using System.Data.SQLite;
 using System.Diagnostics.CodeAnalysis;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 using ZallaRen.Utilities;
 using ZallaRen.Logging;
 using ZallaRen.Logging.Log4Net;
