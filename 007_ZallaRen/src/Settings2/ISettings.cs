@@ -1,6 +1,5 @@
 using ZallaRen.Collections;
 using ZallaRen.Common.Collections;
-using ZallaRen.Common.Data;
 
 namespace ZallaRen.Settings2
 {
