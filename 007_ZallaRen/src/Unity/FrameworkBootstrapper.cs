@@ -1,7 +1,5 @@
 using Unity;
 using Unity.Lifetime;
-using ZallaRen.Logging;
-using ZallaRen.Services.Events;
 using ZallaRen.Settings2;
 
 namespace ZallaRen.Unity
@@ -23,8 +21,7 @@ namespace ZallaRen.Unity
 			Container.RegisterSingleton<TConfig>();
 			Container.RegisterFactory<IFrameworkConfigurator>(c => c.Resolve<TConfig>());
 			Container.RegisterFactory<IUnitySettingsConfigurator>(c => c.Resolve<TConfig>());
-			Container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
-			DefaultEventAgencyRegistration.Register(Container);
+			DefaultFrameworkRegistration.Register(Container);
 
 			ConfigureSettings(Container.Resolve<ISettingsRepository>(), Container.Resolve<TConfig>());
 		}
@@ -34,8 +31,7 @@ namespace ZallaRen.Unity
 		/// </summary>
 		protected virtual void ConfigureSettings(ISettingsRepository settings, TConfig configurator)
 		{
-			settings.RegisterSetting<IErrorConfiguration, ErrorConfiguration>(null!, configurator.ConfigureErrorConfiguration(), null!);
-			settings.AddTypeMapping<IErrorSettings, ErrorConfiguration>();
+			DefaultFrameworkRegistration.RegisterSettings(settings, configurator);
 		}
 	}
 }

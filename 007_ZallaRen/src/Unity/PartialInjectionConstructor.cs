@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Unity.Injection;
-using Unity.Policy;
+using Unity.Registration;
 using Unity.Resolution;
 
 namespace ZallaRen.Unity
@@ -29,7 +29,16 @@ namespace ZallaRen.Unity
 				var arguments = Match(constructor.GetParameters());
 				if (arguments != null)
 				{
-					new InjectionConstructor(constructor, arguments).AddPolicies<TContext, TPolicySet>(registeredType, mappedToType, name, ref policies);
+					// The container builds from the registration's injection members, so the full
+					// constructor injection takes this one's place there.
+					var injection = new InjectionConstructor(constructor, arguments);
+					if (policies is InternalRegistration registration && registration.InjectionMembers != null)
+					{
+						registration.InjectionMembers = registration.InjectionMembers.Select(m => ReferenceEquals(m, this) ? injection : m).ToArray();
+						registration.BuildRequired |= injection.BuildRequired;
+					}
+
+					injection.AddPolicies<TContext, TPolicySet>(registeredType, mappedToType, name, ref policies);
 					return;
 				}
 			}

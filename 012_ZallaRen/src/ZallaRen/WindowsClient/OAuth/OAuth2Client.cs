@@ -244,7 +244,7 @@ namespace ZallaRen.WindowsClient.OAuth
         /// NotSupportedException, so this class can only be used through its public MSAL-based
         /// methods.
         /// </summary>
-        Task<(bool IsValid, string User)> ITokenProviderStatus.IsSignedIn(string? user)
+        Task<(bool ok, string loginName)> ITokenProviderStatus.IsSignedIn(string? user)
         {
             throw new NotSupportedException();
         }
@@ -254,7 +254,7 @@ namespace ZallaRen.WindowsClient.OAuth
             throw new NotSupportedException();
         }
 
-        Task<(bool IsEarlyRenewalActive, bool IsTokenValid, long TokenExpiryTimeUtcTicks)> ITokenProviderStatus.EarlyRenewalOfTokenIfNeeded()
+        Task<(bool ok, bool isSignedIn, long secondsLeftBeforeExpiration)> ITokenProviderStatus.EarlyRenewalOfTokenIfNeeded()
         {
             throw new NotSupportedException();
         }
@@ -264,7 +264,7 @@ namespace ZallaRen.WindowsClient.OAuth
             throw new NotSupportedException();
         }
 
-        Task<(string Token, string CachedUser)> ITokenProvider.FindToken()
+        Task<(string authHeader, string sessionId)> ITokenProvider.FindToken()
         {
             throw new NotSupportedException();
         }

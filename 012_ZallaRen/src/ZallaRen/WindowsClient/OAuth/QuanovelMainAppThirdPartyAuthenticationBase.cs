@@ -29,8 +29,6 @@ using global::Unity.Resolution;
 using Microsoft.Identity.Client;
 using Microsoft.Identity.Client.Broker;
 
-using Settings = ZallaRen.WindowsClient.Properties.Settings;
-
 namespace ZallaRen.WindowsClient.OAuth;
 
 public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
@@ -66,13 +64,13 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
         Logger = logger;
         Handler = new JwtSecurityTokenHandler();
         ClientIdToApplication = new();
-        TokenCache = new();
+        TokenCache = new(default(UserNameAndToken?));
         m_thirdPartyAuthExceptionHelper = new ThirdPartyAuthExceptionHelper(logger);
     }
 
     protected virtual PublicClientApplicationBuilder CreateBuilder(string client, string authority)
         => PublicClientApplicationBuilder.Create(client)
-            .WithAuthority(authority: authority, validateAuthority: true)
+            .WithAuthority(authority, validateAuthority: true)
             .WithDefaultRedirectUri()
             .WithBroker(new BrokerOptions(BrokerOptions.OperatingSystems.Windows));
 
@@ -260,7 +258,7 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
                 MonotonicClock);
     }
 
-    public async Task<(string? token, string? user)> FindToken()
+    public async Task<(string authHeader, string sessionId)> FindToken()
     {
         var app = await SettingsRepository.Load<IConnectorConfiguration>().ConfigureAwait(false);
 
@@ -350,7 +348,7 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
         return false;
     }
 
-    public async Task<(bool isSignedIn, string username)> IsSignedIn(string user)
+    public async Task<(bool ok, string loginName)> IsSignedIn(string user)
     {
         try
         {
@@ -380,7 +378,7 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
 
                 // Replacing the cache drops the stored service and external tokens for every user,
                 // not only the one signing out.
-                TokenCache = new();
+                TokenCache = new(default(UserNameAndToken?));
             }
         }
         catch (Exception e)
@@ -391,7 +389,7 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
         }
     }
 
-    public async Task<(bool keepUsingToken, bool isInFailureMode, long tokenExpires)> EarlyRenewalOfTokenIfNeeded()
+    public async Task<(bool ok, bool isSignedIn, long secondsLeftBeforeExpiration)> EarlyRenewalOfTokenIfNeeded()
     {
         var cachedToken = TokenCache.Value;
         var now = MonotonicClock.TickCount64;
@@ -462,12 +460,12 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
         if (m_tokenExchangeClient?.QuanovelAuthorityUri != uri)
         {
             m_tokenExchangeClient = m_resolver.Resolve<TokenExchangeClient>(new ParameterOverride(
-                name: "httpClientFunc",
+                "httpClientFunc",
                 new Func<System.Net.Http.HttpClient>(
                     () => HttpClientFactory.CacheLevelDefault(
                         "quanovelmainappthirdpartyauthentication",
                         m_proxySelector.WebProxy))), new ParameterOverride(
-                name: "quanovelAuthorityUri",
+                "quanovelAuthorityUri",
                 uri));
         }
     }

@@ -1,0 +1,26 @@
+using Unity;
+using ZallaRen.Logging;
+using ZallaRen.Services.Events;
+using ZallaRen.Settings2;
+
+namespace ZallaRen.Unity
+{
+	/// <summary>
+	/// The framework's registrations and settings, shared by FrameworkBootstrapper and the
+	/// bootstrappers that cannot derive from it.
+	/// </summary>
+	public static class DefaultFrameworkRegistration
+	{
+		public static void Register(IUnityContainer container)
+		{
+			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
+			DefaultEventAgencyRegistration.Register(container);
+		}
+
+		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
+		{
+			settings.RegisterSetting<IErrorConfiguration, ErrorConfiguration>(null!, configurator.ConfigureErrorConfiguration(), null!);
+			settings.AddTypeMapping<IErrorSettings, ErrorConfiguration>();
+		}
+	}
+}
