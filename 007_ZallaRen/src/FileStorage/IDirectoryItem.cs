@@ -3,7 +3,6 @@ using ZallaRen.Common.Dtos;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
-using ZallaRen.Communication.Entity.Persistence;
 
 namespace ZallaRen.FileStorage
 {

@@ -2,6 +2,7 @@ using Unity;
 using ZallaRen.Logging;
 using ZallaRen.Services.Events;
 using ZallaRen.Settings2;
+using ZallaRen.WindowsClient.Profile;
 
 namespace ZallaRen.Unity
 {
@@ -15,6 +16,7 @@ namespace ZallaRen.Unity
 		{
 			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
 			DefaultEventAgencyRegistration.Register(container);
+			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)

@@ -1,0 +1,73 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using ZallaRen.Collections;
+using ZallaRen.Communication;
+
+namespace ZallaRen.Settings2
+{
+	/// <summary>
+	/// Settings that an object reads from and writes to one source itself, for the settings that
+	/// the container builds (rather than the settings repository): the values are loaded when the
+	/// object is made (loadImmediately) or by LoadCore, and SaveCore writes them back.
+	/// </summary>
+	public abstract class SettingsInstanceBase : INotifyPropertyChanged
+	{
+		private readonly ISettingsSource m_settingsSource;
+		private PropertyData m_data = PropertyData.Empty;
+
+		protected SettingsInstanceBase(ISettingsMetadata metadata, ISettingsSource settingsSource, bool loadImmediately)
+		{
+			Metadata = metadata;
+			m_settingsSource = settingsSource;
+			if (loadImmediately)
+				LoadCore(CachePreference.DownloadIfExpired).GetAwaiter().GetResult();
+		}
+
+		public event PropertyChangedEventHandler? PropertyChanged;
+
+		protected ISettingsMetadata Metadata { get; }
+
+		protected async Task LoadCore(CachePreference cachePreference)
+		{
+			var context = new SettingsSourceContext(GetType(), null, cachePreference);
+			m_data = await m_settingsSource.Load(Metadata.Properties, PropertyData.Empty, context).ConfigureAwait(false);
+			OnPropertyChanged(string.Empty);
+		}
+
+		protected async Task SaveCore()
+		{
+			if (m_settingsSource.IsReadOnly)
+				return;
+			var context = new SettingsSourceContext(GetType(), null, CachePreference.AvoidCache);
+			m_data = await m_settingsSource.Save(Metadata.Properties, m_data, context).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// A value that the source fixes wins; without a stored value the default applies.
+		/// </summary>
+		protected dynamic GetValue([CallerMemberName] string name = null!)
+		{
+			if (!Metadata.TryGetValue(name, out var property))
+				throw new ArgumentException($"{GetType().Name} has no setting {name}.", nameof(name));
+			if (m_data.ReadOnlyValues.TryGetValue(name, out var fixedValue) && property.TryConvertBack(fixedValue, out var converted))
+				return converted;
+			if (!m_data.Values.TryGetValue(name, out var value))
+				return property.DefaultValue;
+			return property.TryConvertBack(value, out converted) ? converted : property.DefaultValue;
+		}
+
+		protected void SetValue<T>(T value, [CallerMemberName] string name = null!)
+		{
+			if (Equals(GetValue(name), value))
+				return;
+			m_data = value == null
+				? new PropertyData(m_data.Values.RemoveIfExists(name), m_data.ReadOnlyValues)
+				: m_data.WithValue(name, value, false);
+			OnPropertyChanged(name);
+		}
+
+		protected virtual void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+	}
+}
