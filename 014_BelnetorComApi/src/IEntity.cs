@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.ComApi
 {

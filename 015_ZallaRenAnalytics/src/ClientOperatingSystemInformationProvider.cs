@@ -1,6 +1,7 @@
 using System.Windows;
 using ZallaRen.Logging;
 using JetBrains.Annotations;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.Analytics
 {

@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Logging;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.DataSeries
 {

@@ -12,6 +12,8 @@ using ZallaRen.Unity.Extensions;
 using Unity;
 using Unity.Injection;
 using Unity.Lifetime;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.Unity
 {

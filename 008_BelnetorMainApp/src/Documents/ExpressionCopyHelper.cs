@@ -7,6 +7,8 @@ using ZallaRen;
 using ZallaRen.Browse;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.Common;
+using ZallaRen.Common.Utilities;
 
 namespace Belnetor.MainApp.Documents
 {

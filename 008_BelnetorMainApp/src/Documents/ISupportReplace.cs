@@ -1,5 +1,6 @@
 using ZallaRen.Communication.Entity;
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Documents
 {

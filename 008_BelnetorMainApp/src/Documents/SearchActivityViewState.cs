@@ -3,6 +3,8 @@ using ZallaRen;
 using ZallaRen.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Documents
 {

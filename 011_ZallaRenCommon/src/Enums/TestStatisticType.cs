@@ -63,5 +63,50 @@ public enum TestStatisticType
   /// <summary>
   /// Plots no test statistic
   /// </summary>
-  None = 11
+  None = 11,
+
+  /// <summary>
+  /// A chi-squared distributed statistic (portmanteau, skewness, kurtosis, Jarque-Bera tests)
+  /// </summary>
+  ChiSquared = 12,
+
+  /// <summary>
+  /// The Johansen trace test of the cointegration rank
+  /// </summary>
+  TraceTest = 13,
+
+  /// <summary>
+  /// The Johansen maximum eigenvalue test of the cointegration rank
+  /// </summary>
+  MaximumEigenvalueTest = 14,
+
+  /// <summary>
+  /// Both the trace and the maximum eigenvalue test
+  /// </summary>
+  TraceAndMaximumEigenvalue = 15,
+
+  /// <summary>
+  /// An eigenvalue scaled by the sample size
+  /// </summary>
+  EigenvalueScaled = 16,
+
+  /// <summary>
+  /// The MacKinnon (1996) augmented Dickey-Fuller test
+  /// </summary>
+  MacKinnonADF = 17,
+
+  /// <summary>
+  /// The Phillips z score statistic, as the unit root tables name it
+  /// </summary>
+  ZScore = 18,
+
+  /// <summary>
+  /// The three-parameter model with a constraint
+  /// </summary>
+  ThreeParameterModelWithConstraint = 19,
+
+  /// <summary>
+  /// No test statistic given
+  /// </summary>
+  NotSpecified = 20
 }

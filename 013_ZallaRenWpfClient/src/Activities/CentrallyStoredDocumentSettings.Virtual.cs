@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ZallaRen.FileStorage;
 using ZallaRen.Settings2;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Activities
 {

@@ -6,6 +6,8 @@ using ZallaRen.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.WpfClient.Activities
 {

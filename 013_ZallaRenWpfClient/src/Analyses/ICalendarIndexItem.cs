@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Modules.StyleSheets;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses
 {

@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses
 {

@@ -24,6 +24,7 @@ using ZallaRen.Unity;
 using Unity;
 using Unity.Resolution;
 using Prism.Logging;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.ClientCommon
 {

@@ -1,6 +1,7 @@
 using ZallaRen.Logging;
 using Prism.Logging;
 using System;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.WpfClient.Composite
 {

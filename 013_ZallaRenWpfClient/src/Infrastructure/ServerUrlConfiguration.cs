@@ -8,6 +8,7 @@ using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.Analyses;
 using ZallaRen.Providers.CyveLia;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.WpfClient.Infrastructure
 {

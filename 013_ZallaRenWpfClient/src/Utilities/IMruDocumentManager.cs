@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ZallaRen.FileStorage;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Utilities
 {

@@ -1,3 +1,5 @@
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 namespace ZallaRen.WpfClient.Utilities
 {
     using System;

@@ -3,6 +3,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml.Linq;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Document
 {

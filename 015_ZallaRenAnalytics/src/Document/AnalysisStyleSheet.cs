@@ -8,6 +8,8 @@ using ZallaRen.Collections;
 using ZallaRen.Communication;
 using ZallaRen.General;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
+using ZallaRen.Common.Utilities;
 using ManuscriptPropertyAssociationPair = System.ValueTuple<ZallaRen.Collections.IImmutableSearchTree<string, object>, System.Collections.Generic.IEnumerable<string>>;
 
 namespace ZallaRen.Analytics.Document

@@ -1,5 +1,6 @@
 using System;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
 
 namespace ZallaRen.Analytics.Document
 {

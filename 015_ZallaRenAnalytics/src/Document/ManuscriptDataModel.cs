@@ -23,6 +23,8 @@ using ZallaRen.Serialization;
 using ZallaRen.Service.SecurityFilters;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
+using ZallaRen.Common;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Document;
 

@@ -11,6 +11,8 @@ using System.Threading;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Document
 {

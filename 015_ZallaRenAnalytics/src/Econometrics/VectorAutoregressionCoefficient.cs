@@ -1,3 +1,4 @@
+using ZallaRen.Numerical;
 namespace ZallaRen.Analytics.Econometrics
 {
     /// <summary>

@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Lists
 {

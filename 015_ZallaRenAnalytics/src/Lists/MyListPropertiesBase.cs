@@ -9,6 +9,8 @@ using ZallaRen.EntityList;
 using ZallaRen.FileStorage;
 using ZallaRen.Utilities;
 using System;
+using ZallaRen.Common;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Lists
 {

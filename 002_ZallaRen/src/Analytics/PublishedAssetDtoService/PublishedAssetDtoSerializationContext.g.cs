@@ -8,6 +8,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Converters;
 using System.Text.Json.Serialization.Metadata;
+using ZallaRen.Common;
 
 namespace ZallaRen.Analytics.PublishedAssetDtoService;
 

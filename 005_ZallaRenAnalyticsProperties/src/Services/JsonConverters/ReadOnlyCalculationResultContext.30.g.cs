@@ -1,3 +1,4 @@
+using ZallaRen.Common;
 #nullable enable annotations
 
 #pragma warning disable CS0162, CS0219, CS1591, SYSLIB1104

@@ -6,6 +6,7 @@ using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.Common.Translations;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
+using ZallaRen.Common;
 using BarChart = ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ContentAlignmentVariable = ZallaRen.AnalyticsProperties.Analyses.ContentAlignmentVariable;
 using Mri = ZallaRen.Common.Mri;

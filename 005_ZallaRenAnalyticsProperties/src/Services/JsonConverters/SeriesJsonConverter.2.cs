@@ -1,4 +1,5 @@
 using System.Linq;
+using ZallaRen.Common.Entities;
 using SeriesValueType = System.Decimal;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {
     using ZallaRen.AnalyticsProperties.Analyses;

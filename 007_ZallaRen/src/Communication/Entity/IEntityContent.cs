@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Communication.Entity;
 
 /// <summary>

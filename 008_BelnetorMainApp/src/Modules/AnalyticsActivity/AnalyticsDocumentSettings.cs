@@ -2,6 +2,8 @@ using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.Logging;
 using ZallaRen;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity

@@ -8,6 +8,7 @@ using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.Views;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity
 {

@@ -6,6 +6,7 @@ using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Modules.MyListsActivity
 {

@@ -4,6 +4,7 @@ using ZallaRen.Common.Logging;
 using ZallaRen.PublishDocument;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.Common;
 
 namespace Belnetor.MainApp.Modules.PublishWebActivity
 {

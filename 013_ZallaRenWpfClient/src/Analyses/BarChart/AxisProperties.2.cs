@@ -4,6 +4,7 @@ using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.ChartCommon;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

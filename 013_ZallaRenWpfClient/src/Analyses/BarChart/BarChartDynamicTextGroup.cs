@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Analyses.BarChart;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

@@ -35,6 +35,8 @@ using ZallaRen.WpfClient.ChartCommon;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
 using ZallaRen.WpfClient.Properties;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

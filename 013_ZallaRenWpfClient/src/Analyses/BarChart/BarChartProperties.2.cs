@@ -23,6 +23,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

@@ -6,6 +6,8 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Analyses.BarChart.FormatRules;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Enums;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

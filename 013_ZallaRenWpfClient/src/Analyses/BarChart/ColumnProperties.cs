@@ -6,6 +6,7 @@ using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
 using System;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

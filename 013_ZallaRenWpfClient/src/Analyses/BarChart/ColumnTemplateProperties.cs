@@ -4,6 +4,7 @@ using System.Windows;
 using ZallaRen.Analytics.Analyses.BarChart;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.Analyses.BarChart;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart
 {

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.WpfClient.Analyses.BarChart;
 
 using ZallaRen.Analytics.Analyses;

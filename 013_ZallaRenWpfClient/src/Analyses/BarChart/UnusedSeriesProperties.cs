@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 #pragma warning disable 1591
 

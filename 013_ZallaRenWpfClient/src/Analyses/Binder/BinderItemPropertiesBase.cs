@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.WpfClient.Analyses.Binder
 {

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
 using ZallaRen.FileStorage;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Analyses.Binder
 {

@@ -4,6 +4,7 @@ using ZallaRen.Log;
 using ZallaRen.WpfClient.Extensions;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Commands;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.WpfClient.Analyses.Binder
 {

@@ -4,6 +4,7 @@ using ZallaRen.Analytics.Analyses.PieChart;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Analyses.PieChart
 {

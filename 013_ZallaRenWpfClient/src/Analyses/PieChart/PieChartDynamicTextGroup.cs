@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.PieChart
 {

@@ -19,6 +19,8 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.PieChart
 {

@@ -6,6 +6,7 @@ using Prism.Mvvm;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
+using ZallaRen.Common.Enums;
 
 namespace ZallaRen.WpfClient.Analyses.PieChart
 {

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.WpfClient.Analyses.PieChart
 {
     using Analytics.Analyses.CommonProperties;

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

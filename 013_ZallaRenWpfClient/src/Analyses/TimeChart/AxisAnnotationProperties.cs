@@ -6,6 +6,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Windows.Controls;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

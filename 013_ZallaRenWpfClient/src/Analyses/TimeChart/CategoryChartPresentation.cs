@@ -8,6 +8,8 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.DataSeries;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

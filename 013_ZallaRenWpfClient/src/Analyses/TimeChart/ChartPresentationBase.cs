@@ -20,6 +20,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 using static ZallaRen.Analytics.Analyses.AnalysisHelper;
 
 #endregion

@@ -8,6 +8,8 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Collections.Generic;
 using ZallaRen.UsageStatistics;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

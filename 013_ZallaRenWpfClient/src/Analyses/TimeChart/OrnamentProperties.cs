@@ -9,6 +9,8 @@ using ZallaRen.Collections;
 using ZallaRen.DataSeries;
 using ZallaRen.Factory;
 using ZallaRen.Analytics.Document.Manuscript;
+using ZallaRen.Common.Collections;
+using ZallaRen.Common.Entities;
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {
 	/// <summary>

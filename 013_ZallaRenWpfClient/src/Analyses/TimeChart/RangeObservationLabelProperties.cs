@@ -4,6 +4,9 @@ using ZallaRen.Collections;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

@@ -2,6 +2,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

@@ -4,6 +4,7 @@ using ZallaRen.Analytics.Analyses.TimeChart;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities;
 using ZallaRen.UsageStatistics;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

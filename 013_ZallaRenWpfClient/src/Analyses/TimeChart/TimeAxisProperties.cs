@@ -7,6 +7,7 @@ using ZallaRen.DataSeries;
 using System.Windows;
 using System.Windows.Media;
 using ZallaRen.WpfClient.Analyses;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

@@ -7,6 +7,7 @@ using ZallaRen.Analytics.Analyses.TimeChart;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

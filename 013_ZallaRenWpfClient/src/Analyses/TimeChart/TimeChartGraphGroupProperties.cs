@@ -8,6 +8,7 @@ using ZallaRen.Analytics.DynamicText;
 using ZallaRen.ComponentModel;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

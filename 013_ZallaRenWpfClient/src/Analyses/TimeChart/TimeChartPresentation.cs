@@ -4,6 +4,7 @@ using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Communication.Entity;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

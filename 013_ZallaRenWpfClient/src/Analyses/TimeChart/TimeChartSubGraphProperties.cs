@@ -1,5 +1,6 @@
 using ZallaRen.DataSeries;
 using ZallaRen.Analytics.Document;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {

@@ -21,6 +21,8 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
 using Windows.System;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ChangeType = ZallaRen.DataSeries.ChangeType;
 using Visibility = ZallaRen.WpfClient.ChartCommon.Visibility;
 using static ZallaRen.WpfClient.Analyses.TimeChart.TimeChartViewModel;

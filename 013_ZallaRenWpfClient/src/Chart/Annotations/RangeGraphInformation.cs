@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.WpfClient.Chart.Annotations
 {
 	using System.Collections.Generic;

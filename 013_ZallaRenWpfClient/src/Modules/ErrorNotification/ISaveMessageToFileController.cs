@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using ZallaRen.Logging;
+using ZallaRen.Common.AntlrHelpers;
 
 namespace ZallaRen.WpfClient.Modules.ErrorNotification {
 	public interface ISaveMessageToFileController {

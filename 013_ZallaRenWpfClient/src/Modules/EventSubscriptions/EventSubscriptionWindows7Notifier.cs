@@ -9,6 +9,7 @@ using System.Windows.Media;
 using ZallaRen.FileStorage;
 using Telerik.Windows.Controls;
 using ZallaRen.Utilities;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Modules.EventSubscriptions
 {

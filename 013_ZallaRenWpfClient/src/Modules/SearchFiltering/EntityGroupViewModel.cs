@@ -2,6 +2,7 @@ using System;
 using ZallaRen.Communication.Entity;
 using ZallaRen.EntityList;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Modules.SearchFiltering
 {

@@ -10,6 +10,8 @@ using ZallaRen.Logging;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Modules.ExcelProvider;
 using Unity;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.WpfClient.Modules.SeriesEditor
 {

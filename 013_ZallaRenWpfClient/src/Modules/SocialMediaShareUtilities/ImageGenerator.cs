@@ -6,6 +6,7 @@ using System.Windows.Media.Imaging;
 using ZallaRen.WpfClient.ChartRendering;
 using ZallaRen.WpfClient.ViewModels;
 using BCDev.XamlToys;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Modules.SocialMediaShareUtilities
 {

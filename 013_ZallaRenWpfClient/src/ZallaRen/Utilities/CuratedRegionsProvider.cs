@@ -11,6 +11,8 @@ using ZallaRen.DataSeries;
 using ZallaRen.Communication;
 using System.Threading;
 using ZallaRen.Utilities.Async;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.Utilities
 {

@@ -4,6 +4,8 @@ using System.Linq;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Utilities;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -13,6 +13,8 @@ using ZallaRen.Analytics.LineStyles;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.DataManagement;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Enums;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

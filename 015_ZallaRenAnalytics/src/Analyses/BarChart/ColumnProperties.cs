@@ -4,6 +4,7 @@ using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -1,5 +1,6 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Extensions;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
     using System.Collections.ObjectModel;

@@ -5,6 +5,8 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

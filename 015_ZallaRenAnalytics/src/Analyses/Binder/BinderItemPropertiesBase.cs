@@ -1,3 +1,4 @@
+using ZallaRen.Common.Collections;
 namespace ZallaRen.Analytics.Analyses.Binder
 {
     using ZallaRen.Analytics.Analyses.CommonProperties;

@@ -1,3 +1,4 @@
+using ZallaRen.Common;
 namespace ZallaRen.Analytics.Analyses.Binder
 {
     using System;

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Utilities;
 namespace ZallaRen.Analytics.Analyses.CommonProperties
 {
     using ZallaRen.Analytics.Document;

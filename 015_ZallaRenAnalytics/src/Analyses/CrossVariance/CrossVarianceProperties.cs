@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.CrossVariance
 {
     using ZallaRen.Analytics.Document;

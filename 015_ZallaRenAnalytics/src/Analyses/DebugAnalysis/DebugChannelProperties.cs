@@ -2,6 +2,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.DebugAnalysis
 {

@@ -5,6 +5,7 @@ using System.Text;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.DebugAnalysis
 {

@@ -2,6 +2,7 @@ using System;
 
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries.FormulaLanguage;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.DebugAnalysis
 {

@@ -5,6 +5,7 @@ using ZallaRen.Data;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
 using System.Collections.ObjectModel;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Analyses.IndexBuilder
 {

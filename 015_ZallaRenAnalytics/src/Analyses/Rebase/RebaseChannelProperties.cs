@@ -4,6 +4,7 @@ using Belnetor.Data;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Data;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Rebase
 {

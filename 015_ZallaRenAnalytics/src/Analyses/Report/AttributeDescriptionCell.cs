@@ -1,5 +1,6 @@
 using ZallaRen.AnalyticsProperties.Analyses.Report;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Report
 {

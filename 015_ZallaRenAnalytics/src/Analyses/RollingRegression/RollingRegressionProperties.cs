@@ -12,10 +12,10 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
     private RegressionModelDefinitions m_models = new RegressionModelDefinitions();
 
     /// <summary>Stores the value supplied for CalculationRangeStart.</summary>
-    private ZallaRen.DataSeries.PointInTime m_calculationRangeStart = null;
+    private ZallaRen.Common.Entities.PointInTime m_calculationRangeStart = null;
 
     /// <summary>Stores the value supplied for CalculationRangeEnd.</summary>
-    private ZallaRen.DataSeries.PointInTime m_calculationRangeEnd = null;
+    private ZallaRen.Common.Entities.PointInTime m_calculationRangeEnd = null;
 
     /// <summary>The length of the rolling window.</summary>
     private int m_length;
@@ -30,7 +30,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
     private StandardLengthUnit m_windowUnit;
 
     /// <summary>The series frequency.</summary>
-    private ZallaRen.DataSeries.SeriesCalendarFrequency m_frequency;
+    private ZallaRen.Common.Entities.SeriesCalendarFrequency m_frequency;
 
     #endregion Private Fields
 
@@ -38,7 +38,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 
     /// <summary>Gets or sets the series frequency.</summary>
     [PresentationProperty]
-    public ZallaRen.DataSeries.SeriesCalendarFrequency Frequency
+    public ZallaRen.Common.Entities.SeriesCalendarFrequency Frequency
     {
       get
       {
@@ -83,7 +83,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 
     /// <summary>Gets or sets the calculation range start.</summary>
     [ManuscriptProperty("Start of calculation range", Default = "")]
-    public ZallaRen.DataSeries.PointInTime CalculationRangeStart
+    public ZallaRen.Common.Entities.PointInTime CalculationRangeStart
     {
       get
       {
@@ -98,7 +98,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 
     /// <summary>Gets or sets the calculation range end.</summary>
     [ManuscriptProperty("End of calculation range", Default = "")]
-    public ZallaRen.DataSeries.PointInTime CalculationRangeEnd
+    public ZallaRen.Common.Entities.PointInTime CalculationRangeEnd
     {
       get
       {

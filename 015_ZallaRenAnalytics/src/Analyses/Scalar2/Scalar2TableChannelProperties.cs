@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.Scalar2
 {
   using System.Collections.Generic;

@@ -1,4 +1,8 @@
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
+using ZallaRen.UsageStatistics;
 namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using System;
     using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
 {

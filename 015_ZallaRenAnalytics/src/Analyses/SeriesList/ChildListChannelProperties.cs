@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries.FormulaLanguage;
 using System;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen.DataSeries.FormulaLanguage;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

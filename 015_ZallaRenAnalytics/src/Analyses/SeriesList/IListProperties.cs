@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

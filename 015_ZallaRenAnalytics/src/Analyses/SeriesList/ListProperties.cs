@@ -4,6 +4,7 @@ using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.FileStorage;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using ZallaRen.Common;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

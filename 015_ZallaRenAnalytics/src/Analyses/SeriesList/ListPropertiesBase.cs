@@ -2,6 +2,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities;
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Edd.V2;
 using ZallaRen.Analytics.Lists;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.Statistics2
 {
     using ZallaRen.Analytics.Document;

@@ -3,6 +3,8 @@ using ZallaRen.Collections;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Collections;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     /// <summary>

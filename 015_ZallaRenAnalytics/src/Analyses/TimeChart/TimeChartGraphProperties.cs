@@ -8,6 +8,8 @@ using ZallaRen.ComponentModel;
 using ZallaRen.DataSeries;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

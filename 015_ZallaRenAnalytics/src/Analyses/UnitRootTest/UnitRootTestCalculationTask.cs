@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.UnitRootTest
 {

@@ -2,6 +2,8 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Numerical;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Enums;
 
 namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 {

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.ZeroRate
 {
     using ZallaRen.Analytics.Analyses.YieldCurve;

@@ -1,3 +1,5 @@
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
 namespace ZallaRen.Analytics.Providers.CentralDatabase
 {
   using System;
@@ -13,7 +15,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
   public sealed class CentralDatabaseEntity : IEntityData
   {
     private readonly ILogger m_logger;
-    private readonly ZallaRen.Utilities.IConverter m_converter;
+    private readonly ZallaRen.Common.IConverter m_converter;
     private readonly IDictionaryAttributeCollectionSource m_attributeCollectionSource;
     private string m_primaryName;
     private MetaAttributeCollection m_metaAttributes;
@@ -21,7 +23,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
     public CentralDatabaseEntity(
       IDictionaryAttributeCollectionSource attributeCollectionSource,
       ILogger logger,
-      ZallaRen.Utilities.IConverter converter)
+      ZallaRen.Common.IConverter converter)
     {
       m_attributeCollectionSource = attributeCollectionSource;
       m_logger = logger;

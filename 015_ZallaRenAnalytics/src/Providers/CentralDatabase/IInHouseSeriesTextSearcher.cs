@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Providers.CentralDatabase
 {

@@ -4,6 +4,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Logging;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
 
 namespace ZallaRen.Analytics.Providers.CentralDatabase
 {

@@ -1,3 +1,6 @@
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
 namespace ZallaRen.Analytics.Providers.Excel
 {
   using System;

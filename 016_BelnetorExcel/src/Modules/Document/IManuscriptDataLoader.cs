@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using ZallaRen;
 using ZallaRen.Analytics.Document;
+using ZallaRen.Common;
 
 namespace Belnetor.Excel.Modules.Document
 {

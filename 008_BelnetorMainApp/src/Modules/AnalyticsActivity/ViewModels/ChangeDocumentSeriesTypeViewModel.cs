@@ -21,6 +21,8 @@ using ZallaRen.WpfClient.Collections;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 {

@@ -19,6 +19,8 @@ using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.BrowseActivity.Infrastructure;
 using Belnetor.MainApp.Modules.ChannelMappingActivity.Resources;
 using Prism.Events;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Modules.BrowseActivity.Actions
 {

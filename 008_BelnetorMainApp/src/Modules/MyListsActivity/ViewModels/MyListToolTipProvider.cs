@@ -13,6 +13,7 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Utilities.Tasks;
 
 using Unity;
+using ZallaRen.Common;
 
 namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
 {

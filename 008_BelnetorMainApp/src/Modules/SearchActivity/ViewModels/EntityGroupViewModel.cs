@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZallaRen.Communication.Entity;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Events;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 {

@@ -7,6 +7,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
+using ZallaRen.Common.Utilities;
 
 namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 {

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Formulas = ZallaRen.DataSeries.FormulaFunctions;
-using ObservationValue = ZallaRen.DataSeries.ObservationValue;
-using ObservationValueCollection = ZallaRen.DataSeries.ObservationValueCollection;
-using ObservationValueVector = ZallaRen.DataSeries.IObservationValueVector;
-using Series = ZallaRen.DataSeries.Series;
+using ObservationValue = ZallaRen.Common.Entities.ObservationValue;
+using ObservationValueCollection = ZallaRen.Common.Entities.ObservationValueCollection;
+using ObservationValueVector = ZallaRen.Common.Entities.IObservationValueVector;
+using Series = ZallaRen.Common.Entities.Series;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
 {

@@ -1,4 +1,4 @@
-using ObservationValue = ZallaRen.DataSeries.ObservationValue;
+using ObservationValue = ZallaRen.Common.Entities.ObservationValue;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
 {

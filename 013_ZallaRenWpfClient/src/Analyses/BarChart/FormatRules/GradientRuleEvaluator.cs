@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules {
     /// <summary>
@@ -50,7 +51,7 @@ namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules {
             double diff = maximum - minimum;
             // Builds one mapper per channel, holding the per-channel ARGB deltas so they are not
             // recomputed for each value.
-            System.Func<System.Windows.Media.Color, System.Windows.Media.Color, System.Func<ZallaRen.DataSeries.ObservationValue, GradientColor>> f = (start, end) => {
+            System.Func<System.Windows.Media.Color, System.Windows.Media.Color, System.Func<ZallaRen.Common.Entities.ObservationValue, GradientColor>> f = (start, end) => {
                 int stepA = end.A - start.A;
                 int stepR = end.R - start.R;
                 int stepG = end.G - start.G;

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using System;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
 {

@@ -8,6 +8,6 @@ namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
     {
         public abstract void Prepare(RuleTargetItem target);
 
-        public abstract void Evaluate(RuleTargetItem target, int index, ZallaRen.DataSeries.ObservationValue value);
+        public abstract void Evaluate(RuleTargetItem target, int index, ZallaRen.Common.Entities.ObservationValue value);
     }
 }

@@ -1,5 +1,6 @@
 using ZallaRen.DataSeries;
-using ObservationValue = ZallaRen.DataSeries.ObservationValue;
+using ZallaRen.Common.Entities;
+using ObservationValue = ZallaRen.Common.Entities.ObservationValue;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
 {

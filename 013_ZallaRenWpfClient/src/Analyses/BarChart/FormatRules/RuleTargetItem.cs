@@ -1,5 +1,6 @@
 using ZallaRen.DataSeries;
 using ZallaRen.WpfClient.Analyses.Table.GridTable.Views;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
 {

@@ -17,6 +17,7 @@ using ZallaRen.WpfClient.Interactivity.Printing;
 using ZallaRen.WpfClient.Modules.ExportChart;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.Common;
 using SlideSizeValues = DocumentFormat.OpenXml.Presentation.SlideSizeValues;
 
 namespace ZallaRen.WpfClient.Modules.Binder.ViewModels

@@ -6,6 +6,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Providers.Macro.Document
 {
