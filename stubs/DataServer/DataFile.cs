@@ -1,0 +1,88 @@
+// Stand-in for the data server: the data file it serves (data.json) and the XML form of its
+// entities that the client's EntityData reads.
+using System.Text.Json;
+using System.Xml.Linq;
+
+namespace DataServer;
+
+/// <summary>
+/// A user: QuanovelLogin users sign in with their password; ThirdParty users have none here and
+/// sign in through their Provider.
+/// </summary>
+public sealed record DataUser(string Name, string? Password, string DisplayName, string LoginType, DataProvider? Provider);
+
+public sealed record DataProvider(string Authority, string ClientId, string[] Scopes);
+
+public sealed record DataCachePolicy(string Name, int MaxAgeMinutes);
+
+public sealed record DataRevision(DateTime Time, Dictionary<string, double> Observations);
+
+public sealed record DataEntity(string Name, string Type, DateTime? LastModified, string? LastModifiedBy,
+    Dictionary<string, JsonElement> Meta, Dictionary<string, double>? Observations, List<DataRevision>? Revisions)
+{
+    /// <summary>
+    /// The values of a meta attribute: a string, or each string of an array.
+    /// </summary>
+    public IEnumerable<string> Values(string attribute)
+    {
+        if (!Meta.TryGetValue(attribute, out var value))
+        {
+            return [];
+        }
+        return value.ValueKind == JsonValueKind.Array ? value.EnumerateArray().Select(v => v.ToString()) : [value.ToString()];
+    }
+
+    public XElement ToXml(bool includeObservations, bool includeRevisions)
+    {
+        var result = new XElement("result", new XAttribute("identifier", Name), new XAttribute("type", Type));
+        if (LastModified != null)
+        {
+            result.Add(new XAttribute("lastModified", LastModified.Value.ToUniversalTime()));
+        }
+        if (LastModifiedBy != null)
+        {
+            result.Add(new XAttribute("lastModifiedBy", LastModifiedBy));
+        }
+        result.Add(new XElement("meta", Meta.Select(m => m.Value.ValueKind == JsonValueKind.Array
+            ? new XElement("attr", new XAttribute("name", m.Key), Values(m.Key).Select(v => new XElement("value", v)))
+            : new XElement("attr", new XAttribute("name", m.Key), m.Value.ToString()))));
+        if (includeObservations && Observations != null)
+        {
+            result.Add(ToXml("observations", Observations));
+        }
+        if (includeRevisions && Revisions != null)
+        {
+            result.Add(new XElement("revisions", Revisions.Select(r => ToXml("revision", r.Observations).WithAttribute("time", r.Time.ToUniversalTime()))));
+        }
+        return result;
+    }
+
+    private static XElement ToXml(string name, Dictionary<string, double> observations)
+    {
+        return new XElement(name, observations.OrderBy(o => o.Key, StringComparer.Ordinal)
+            .Select(o => new XElement("o", new XAttribute("d", o.Key), o.Value)));
+    }
+}
+
+public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files)
+{
+    public static DataFile Load(string path)
+    {
+        using var stream = File.OpenRead(path);
+        return JsonSerializer.Deserialize<DataFile>(stream, JsonSerializerOptions.Web)
+            ?? throw new InvalidDataException("Empty data file " + path);
+    }
+
+    public DataUser? FindUser(string? name) => Users.FirstOrDefault(u => u.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+
+    public DataEntity? Find(string name) => Entities.FirstOrDefault(e => e.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+}
+
+internal static class XElementExtensions
+{
+    public static XElement WithAttribute(this XElement element, string name, object value)
+    {
+        element.Add(new XAttribute(name, value));
+        return element;
+    }
+}

@@ -1,0 +1,157 @@
+// Stand-in for the data server, which can't be had: it answers the requests that the client's
+// communication layer (part 007, ZallaRen.Communication) sends, from the small data file data.json
+// beside it (users, cache policies, and entities: series with observations, metadata and
+// revisions, regions, concepts, lists). Start it with
+//   dotnet run --project stubs/DataServer -- --urls http://127.0.0.1:5080
+//
+//   POST Login (user, password)  signs in a user of the data file; the session id comes back in
+//                                the SessionId header and goes with every later request
+//   GET  AccountLoginStatus?user=name  how the user signs in (QuanovelLogin: with the password of
+//                                the data file; ThirdParty: through an account provider), as JSON
+//   GET  AccountProvider?user=name     that provider, as JSON; not found for a password user
+//   POST Logout                  ends the session
+//   GET  CachePolicies           the cache policies, as JSON
+//   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result
+//   ClientsFile?a=get|put|del&path=/client/...  the user's files (put stores the request body, del
+//                                removes the path and what lies under it); get falls back on the
+//                                data file's shared files; an unknown path is not found
+//   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&max=N]  the entities that
+//                                match, as XML, at most N (100); truncated="1" when there were more
+using System.Collections.Concurrent;
+using System.Text.Json;
+using System.Xml.Linq;
+using DataServer;
+
+var builder = WebApplication.CreateBuilder(args);
+var app = builder.Build();
+var data = DataFile.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
+var sessions = new ConcurrentDictionary<string, DataUser>();
+var files = new ConcurrentDictionary<(string User, string Path), (byte[] Content, string ContentType, DateTimeOffset LastModified)>();
+
+// Every request but those that come before sign-in goes under a live session.
+string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider"];
+app.Use(async (context, next) =>
+{
+    if (beforeSignIn.Any(path => context.Request.Path.Equals(path, StringComparison.OrdinalIgnoreCase)))
+    {
+        await next(context);
+        return;
+    }
+    string? sessionId = context.Request.Headers["SessionId"];
+    if (sessionId == null || !sessions.TryGetValue(sessionId, out var user))
+    {
+        context.Response.StatusCode = StatusCodes.Status401Unauthorized;
+        await context.Response.WriteAsync("Not signed in, or the session has ended.");
+        return;
+    }
+    context.Items["user"] = user;
+    await next(context);
+});
+
+app.MapPost("/Login", async (HttpContext context) =>
+{
+    var form = await context.Request.ReadFormAsync();
+    var user = data.FindUser(form["user"]);
+    if (user == null || user.Password == null || user.Password != form["password"])
+    {
+        return Results.Text("Unknown user or wrong password.", statusCode: StatusCodes.Status401Unauthorized);
+    }
+    var sessionId = Guid.NewGuid().ToString("N");
+    sessions[sessionId] = user;
+    context.Response.Headers["SessionId"] = sessionId;
+    return Results.Text("Signed in as " + user.DisplayName);
+});
+
+app.MapPost("/Logout", (HttpContext context) =>
+{
+    sessions.TryRemove(context.Request.Headers["SessionId"].ToString(), out _);
+    return Results.Text("Signed out");
+});
+
+app.MapGet("/CachePolicies", () => Results.Json(data.CachePolicies));
+
+app.MapGet("/AccountLoginStatus", (string? user) =>
+{
+    var found = data.FindUser(user);
+    return found == null
+        ? Results.Text("Unknown user " + user, statusCode: StatusCodes.Status404NotFound)
+        : Results.Json(new { info = found.LoginType, description = found.DisplayName });
+});
+
+app.MapGet("/AccountProvider", (string? user) =>
+{
+    var provider = data.FindUser(user)?.Provider;
+    return provider == null
+        ? Results.Text("No account provider for " + user, statusCode: StatusCodes.Status404NotFound)
+        : Results.Json(provider);
+});
+
+app.MapGet("/Entities", (string? ids, string? rev) =>
+{
+    if (string.IsNullOrEmpty(ids))
+    {
+        return Results.Text("No ids asked for.", statusCode: StatusCodes.Status400BadRequest);
+    }
+    var results = new XElement("results");
+    foreach (var id in ids.Split(';').Select(Uri.UnescapeDataString))
+    {
+        results.Add(data.Find(id) is { } entity
+            ? entity.ToXml(includeObservations: true, includeRevisions: rev == "1")
+            : new XElement("result", new XAttribute("identifier", id), new XAttribute("type", "Error"), new XElement("entity", "Not found: " + id)));
+    }
+    return Results.Text(results.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    if (string.IsNullOrEmpty(path))
+    {
+        return Results.Text("No path given.", statusCode: StatusCodes.Status400BadRequest);
+    }
+    switch (a)
+    {
+        case "get":
+            if (files.TryGetValue((user, path), out var file))
+            {
+                context.Response.Headers.LastModified = file.LastModified.ToString("R");
+                return Results.Bytes(file.Content, file.ContentType);
+            }
+            return data.Files != null && data.Files.TryGetValue(path, out var shared)
+                ? Results.Text(shared, path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) ? "text/xml" : "application/json")
+                : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
+        case "put":
+            using (var body = new MemoryStream())
+            {
+                await context.Request.Body.CopyToAsync(body);
+                files[(user, path)] = (body.ToArray(), context.Request.ContentType ?? "application/octet-stream", DateTimeOffset.UtcNow);
+            }
+            return Results.Text("Stored " + path);
+        case "del":
+            var removed = files.Keys.Where(k => k.User == user && (k.Path == path || k.Path.StartsWith(path.TrimEnd('/') + "/", StringComparison.Ordinal))).ToList();
+            removed.ForEach(k => files.TryRemove(k, out _));
+            return removed.Count > 0 ? Results.Text("Removed " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
+        default:
+            return Results.Text("Unknown action " + a, statusCode: StatusCodes.Status400BadRequest);
+    }
+});
+
+app.MapGet("/Search", (HttpRequest request) =>
+{
+    var query = SearchQuery.Parse(request.Query);
+    if (query.IsEmpty)
+    {
+        return Results.Text("The search has no words and no conditions.", statusCode: StatusCodes.Status400BadRequest);
+    }
+    // At most max (100 unless asked) entities; the answer says when there were more.
+    int max = int.TryParse(request.Query["max"], out var asked) && asked > 0 ? asked : 100;
+    var found = query.Run(data.Entities).Take(max + 1).ToList();
+    var results = new XElement("results", found.Take(max).Select(e => e.ToXml(includeObservations: false, includeRevisions: false)));
+    if (found.Count > max)
+    {
+        results.Add(new XAttribute("truncated", "1"));
+    }
+    return Results.Text(results.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+app.Run();

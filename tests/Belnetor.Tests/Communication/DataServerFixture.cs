@@ -1,0 +1,129 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Download;
+using Xunit;
+
+namespace Belnetor.Tests.Communication;
+
+/// <summary>
+/// Starts the data server stand-in (stubs/DataServer, built through the test project's reference)
+/// on a free loopback port for the tests of the client's communication layer.
+/// </summary>
+public sealed class DataServerFixture : IAsyncLifetime
+{
+    private Process m_server;
+
+    public string Url { get; private set; }
+
+    public async Task InitializeAsync()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        Url = $"http://127.0.0.1:{port}/";
+
+        var root = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!Directory.Exists(Path.Combine(root.FullName, "stubs", "DataServer")))
+        {
+            root = root.Parent;
+        }
+        var dll = new DirectoryInfo(Path.Combine(root.FullName, "stubs", "DataServer", "bin"))
+            .GetFiles("DataServer.dll", SearchOption.AllDirectories)
+            .OrderByDescending(f => f.LastWriteTimeUtc)
+            .First();
+        m_server = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll.FullName}\" --urls {Url}")
+        {
+            UseShellExecute = false,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        });
+        m_server.OutputDataReceived += (_, _) => { };
+        m_server.ErrorDataReceived += (_, _) => { };
+        m_server.BeginOutputReadLine();
+        m_server.BeginErrorReadLine();
+
+        using var client = new HttpClient();
+        for (int attempt = 0; ; attempt++)
+        {
+            try
+            {
+                await client.GetAsync(Url + "CachePolicies");
+                return;
+            }
+            catch (HttpRequestException) when (attempt < 100)
+            {
+                await Task.Delay(100);
+            }
+        }
+    }
+
+    public Task DisposeAsync()
+    {
+        m_server?.Kill(true);
+        m_server?.Dispose();
+        return Task.CompletedTask;
+    }
+
+    public IConnectorConfiguration Configuration(string userName = "demo", string password = "demo") =>
+        new ConnectorConfiguration { DefaultServer = Url, UserName = userName, Password = password };
+
+    /// <summary>
+    /// The connector as the programs put it together (OAuthConnectorConfiguration): the facade
+    /// over the password and the access-token connectors, choosing by the server's account
+    /// information; the account provider here has no token.
+    /// </summary>
+    public static IWebConnector CreateConnector(IConnectorConfiguration configuration)
+    {
+        var logger = ZallaRen.Common.Logging.NullLogger.Instance;
+        var requestor = new WebConnectorRequestor(() => configuration);
+        var webConnector = new WebConnector(() => configuration, requestor, logger);
+        return new FacadeWebConnector(webConnector,
+            new AccessTokenWebConnector(() => configuration, requestor, new NoTokenProvider(), logger),
+            new ZallaRen.AccountSettings.AccountInformationHandler(webConnector, () => configuration));
+    }
+
+    private sealed class NoTokenProvider : ITokenProvider
+    {
+        public Task<(string authHeader, string sessionId)> FindToken() => Task.FromResult<(string, string)>((null, null));
+
+        public bool InvalidateToken(string token) => false;
+    }
+
+    /// <summary>
+    /// The settings that the settings repository would give.
+    /// </summary>
+    private sealed class ConnectorConfiguration : IConnectorConfiguration
+    {
+        public string UserName { get; init; }
+        public string Password { get; init; }
+        public ProxyUsage ProxyUsage => ProxyUsage.Bypass;
+        public string ProxyServerAddress => null;
+        public string ProxyUserName => null;
+        public string ProxyPassword => null;
+        public bool UseWindowsCredentials => false;
+        public int RequestTimeout => 30;
+        public int LoginRequestTimeout => 30;
+        public int ResponseTimeout => 30;
+        public int RetryDelay => 0;
+        public int SecondRetryDelay => 0;
+        public int MaxRetries => 1;
+        public int MaxTooManyRetries => 1;
+        public int MaxConnections => 4;
+        public int MaxConcurrentPerType => 2;
+        public int MaxUrlLength => 2000;
+        public bool DisablePersistentCommunicationSession => false;
+        public bool DisableCompression => false;
+        public bool DisablePostCompression => false;
+        public bool Expect100Continue => false;
+        public string UserAgent => "Belnetor.Tests";
+        public string DefaultServer { get; init; }
+        public bool IsDefaultServerAssigned() => true;
+        public IPTypeUsage IPTypeUsage => default;
+        public bool TestForServerOrder => false;
+        public bool VerifyServerCertificate => true;
+        public int SecurityProtocols => 0;
+    }
+}

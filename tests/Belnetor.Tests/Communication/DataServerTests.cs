@@ -1,0 +1,119 @@
+using System.Net;
+using System.Xml.Linq;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.Download;
+using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.Search;
+using ZallaRen.Utilities;
+using Xunit;
+
+namespace Belnetor.Tests.Communication;
+
+/// <summary>
+/// The client's communication layer against the data server stand-in: sign-in, entity download,
+/// search, cache.
+/// </summary>
+public sealed class DataServerTests : IClassFixture<DataServerFixture>
+{
+    private readonly DataServerFixture m_server;
+    private readonly IWebConnector m_connector;
+    private readonly DataCache m_cache;
+
+    public DataServerTests(DataServerFixture server)
+    {
+        m_server = server;
+        m_connector = DataServerFixture.CreateConnector(server.Configuration());
+        m_cache = new DataCache(new CachePolicyManager(m_connector, NullLogger.Instance), new Clock());
+    }
+
+    private EntityLoader CreateEntityLoader() =>
+        new EntityLoader(m_connector, m_cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null);
+
+    [Fact]
+    public async Task A_series_comes_with_its_metadata_observations_and_revisions()
+    {
+        var results = await Task.WhenAll(CreateEntityLoader().DownloadEntitiesAndDeserializeAsync(
+            ["usgdp"], WellKnownEntityTypeNames.TimeSeries, true, CachePreference.AvoidCache, CancellationToken.None));
+
+        Assert.True(results[0].Result(out EntityData series, out _));
+        Assert.Equal("usgdp", series.PrimaryName);
+        Assert.Equal(WellKnownEntityTypeNames.TimeSeries, series.EntityType);
+        Assert.Equal("Quarterly", series.MetaAttributes.GetFirstValue<string>("Frequency"));
+        var payload = (XElement)series.Payload;
+        Assert.Equal(16, payload.Element("observations").Elements("o").Count());
+        Assert.Single(payload.Element("revisions").Elements("revision"));
+        Assert.Equal(new DateTime(2024, 4, 25, 12, 30, 0, DateTimeKind.Utc), EntityData.GetLastModified(payload)?.ToUniversalTime());
+        Assert.Equal(DownloadItemCacheStatus.FromServer, results[0].CacheStatus);
+    }
+
+    [Fact]
+    public async Task An_unknown_series_is_an_error_of_its_own_in_the_batch()
+    {
+        var results = await Task.WhenAll(CreateEntityLoader().DownloadEntitiesAndDeserializeAsync(
+            ["decpi", "nosuchseries", "US"], WellKnownEntityTypeNames.TimeSeries, false, CachePreference.AvoidCache, CancellationToken.None));
+
+        Assert.True(results[0].Result(out _, out _));
+        Assert.False(results[1].Result(out _, out DownloadException notFound));
+        Assert.Contains("nosuchseries", notFound.Message);
+        // A region is not a series.
+        Assert.False(results[2].Result(out _, out DownloadException wrongType));
+        Assert.Contains("Region", wrongType.Message);
+    }
+
+    [Fact]
+    public async Task A_second_download_within_the_servers_cache_policy_comes_from_the_cache()
+    {
+        var loader = CreateEntityLoader();
+        var first = await Task.WhenAll(loader.DownloadEntitiesAndDeserializeAsync(["jppop"], null, false, CachePreference.DownloadIfExpired, CancellationToken.None));
+        var second = await Task.WhenAll(loader.DownloadEntitiesAndDeserializeAsync(["jppop"], null, false, CachePreference.DownloadIfExpired, CancellationToken.None));
+        var avoided = await Task.WhenAll(loader.DownloadEntitiesAndDeserializeAsync(["jppop"], null, false, CachePreference.AvoidCache, CancellationToken.None));
+
+        Assert.Equal(DownloadItemCacheStatus.FromServer, first[0].CacheStatus);
+        Assert.Equal(DownloadItemCacheStatus.FromCache, second[0].CacheStatus);
+        Assert.Equal("Japan, population", second[0].Result().MetaAttributes.GetFirstValue<string>("Description"));
+        Assert.Equal(DownloadItemCacheStatus.FromServer, avoided[0].CacheStatus);
+    }
+
+    [Fact]
+    public void A_search_finds_the_matching_series_and_leaves_out_discontinued_ones()
+    {
+        var controller = new SearchDownloadController(m_connector, m_cache, new Clock(), null, NullLogger.Instance, null);
+        var items = new[]
+        {
+            SearchDownloadController.CreateItem("sweden gdp", null, false, [WellKnownEntityTypeNames.TimeSeries], true),
+            SearchDownloadController.CreateItem("sweden gdp", null, true, [WellKnownEntityTypeNames.TimeSeries], true),
+            SearchDownloadController.CreateItem("population", SeriesCalendarFrequency.Annual, false, [], true),
+            SearchDownloadController.CreateItem("", null, false, [], true),
+        };
+
+        var results = controller.Download(items, CachePreference.AvoidCache).ToList();
+
+        Assert.Equal(["segdp"], results[0].Result().Select(e => e.PrimaryName));
+        Assert.Equal(["segdp", "segdp_old"], results[1].Result().Select(e => e.PrimaryName));
+        Assert.Equal(8, results[2].Result().Count);
+        Assert.False(results[3].Result(out _, out DownloadException empty));
+        Assert.Contains("no words", empty.Message);
+    }
+
+    [Fact]
+    public async Task Sign_in_needs_a_user_of_the_server_and_a_session()
+    {
+        var wrongPassword = DataServerFixture.CreateConnector(m_server.Configuration(password: "wrong"));
+        var error = await Assert.ThrowsAsync<WebConnectorException>(() => wrongPassword.EnsureLoggedIn());
+        Assert.Equal(HttpStatusCode.Unauthorized, error.StatusCode);
+        // A user of an account provider signs in through it, not with a password.
+        var providerUser = DataServerFixture.CreateConnector(m_server.Configuration("sso.user", "demo"));
+        error = await Assert.ThrowsAsync<WebConnectorException>(() => providerUser.EnsureLoggedIn());
+        Assert.Contains("account provider", error.Message);
+
+        // After signing out, the next request signs in again.
+        await m_connector.EnsureLoggedIn();
+        await m_connector.Logout();
+        var policies = await m_connector.DownloadJsonAsync<CachePolicy[]>("CachePolicies");
+        Assert.Contains(policies, p => p.Name == WellKnownCachePolicyNames.Entity);
+    }
+}
