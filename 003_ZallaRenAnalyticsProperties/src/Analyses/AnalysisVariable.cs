@@ -59,7 +59,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// </summary>
         List,
         SeasonalAdjustmentMethod,
-        ListItem
+        ListItem,
+        ChartTitleMode
     }
 
     public enum LineDashStyle

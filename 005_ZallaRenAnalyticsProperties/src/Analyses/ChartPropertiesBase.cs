@@ -91,7 +91,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// The attribute default is Language.AUTO. LoadRecordFromStoreGenerated falls back to the
         /// enum value 0 when neither the store nor IPropertyDefault supplies a value.
         /// </summary>
-        [ManuscriptProperty("Chart database language", Default = Language.AUTO)]
+        [ManuscriptProperty("Chart database language", Default = Language.English)]
         public Language DataLanguage { get { return m_dataLanguage; } set { UpdateProperty(ref m_dataLanguage, value); } }
 
 

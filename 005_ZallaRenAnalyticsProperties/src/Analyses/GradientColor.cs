@@ -58,7 +58,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Unlike the other properties this one is not marked as a style. When set to anything but
         /// Undefined it takes precedence in ToString and blocks string conversion.
         /// </summary>
-        [ManuscriptProperty("Pattern", Default = GlyphPattern.Undefined)]
+        [ManuscriptProperty("Pattern", Default = GlyphPattern.None)]
         public GlyphPattern Pattern { get; set; }
 
         /// <summary>

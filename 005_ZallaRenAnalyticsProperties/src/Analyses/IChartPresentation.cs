@@ -16,5 +16,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses
 		/// Save all proeprties
 		/// </summary>
 		bool SaveAllProperties { get; set; }
+
+		/// <summary>
+		/// The document variables by id
+		/// </summary>
+		System.Collections.Generic.IReadOnlyDictionary<string, DocumentVariable> VariableLookup { get; set; }
 	}
 }

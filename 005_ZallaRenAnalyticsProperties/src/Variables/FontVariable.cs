@@ -53,7 +53,7 @@ namespace ZallaRen.AnalyticsProperties.Variables {
             set { UpdateProperty(ref m_stretch, value); }
         }
 
-        [ManuscriptProperty("Unit", Default=FontUnit.Points)]
+        [ManuscriptProperty("Unit", Default=FontUnit.Point)]
         public FontUnit Unit {
             get { return m_unit; }
             set { UpdateProperty(ref m_unit, value); }

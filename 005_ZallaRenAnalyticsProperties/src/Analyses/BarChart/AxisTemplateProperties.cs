@@ -93,7 +93,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
         /// <summary>
         /// <para>The axis tick mode.</para>
         /// </summary>
-        [ManuscriptProperty("Axis tick mode", Default = Enums.AxisTickMode.Positions)]
+        [ManuscriptProperty("Axis tick mode", Default = Enums.AxisTickMode.Outside)]
         public Enums.AxisTickMode TickMode
         {
             get
@@ -193,7 +193,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
         /// <summary>
         /// <para>Default axis location.</para>
         /// </summary>
-        [ManuscriptProperty("Default axis location", Default = Enums.AxisLocation.Low)]
+        [ManuscriptProperty("Default axis location", Default = Enums.AxisLocation.Footer)]
         public Enums.AxisLocation AxisLocation
         {
             get

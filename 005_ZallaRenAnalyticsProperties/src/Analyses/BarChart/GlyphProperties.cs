@@ -386,7 +386,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
             set => UpdateProperty(ref m_useCustomMarkerStyle, value);
         }
 
-        [ManuscriptProperty("Graph marker style", Default = MarkerStyle.Default)]
+        [ManuscriptProperty("Graph marker style", Default = MarkerStyle.Square)]
         public MarkerStyle MarkerStyle
         {
             get => m_markerStyle;
@@ -503,7 +503,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
             set => UpdateProperty(ref m_useCustomForecastMarkerStyle, value);
         }
 
-        [ManuscriptProperty("Graph forecast marker style", Default = MarkerStyle.Default)]
+        [ManuscriptProperty("Graph forecast marker style", Default = MarkerStyle.Square)]
         public MarkerStyle ForecastMarkerStyle
         {
             get => m_forecastMarkerStyle;

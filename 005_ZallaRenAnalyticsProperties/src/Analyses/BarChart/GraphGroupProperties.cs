@@ -10,7 +10,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
         // MARK: Public
 
         // MARK: Stored Properties
-        [ManuscriptProperty("Graph type", Default = BarChartGraphGroupType.GroupedBarChart)]
+        [ManuscriptProperty("Graph type", Default = BarChartGraphGroupType.Bar)]
         public BarChartGraphGroupType GraphType
         {
             // Changes go through UpdateProperty so bindings are notified.

@@ -341,7 +341,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 			}
 		}
 
-		[ZallaRen.AnalyticsProperties.ManuscriptPropertyAttribute("Graph style source", Default = ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Graph)]
+		[ZallaRen.AnalyticsProperties.ManuscriptPropertyAttribute("Graph style source", Default = ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Automatic)]
 		public ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource GraphStyleSource {
 			get {
 				return this.m_graphStyleSource;
@@ -643,7 +643,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 			}
 		}
 
-		[ZallaRen.AnalyticsProperties.ManuscriptPropertyAttribute("Graph marker style", Default = ZallaRen.Common.Enums.MarkerStyle.None, IsStyle = true)]
+		[ZallaRen.AnalyticsProperties.ManuscriptPropertyAttribute("Graph marker style", Default = ZallaRen.Common.Enums.MarkerStyle.Square, IsStyle = true)]
 		public ZallaRen.Common.Enums.MarkerStyle MarkerStyle {
 			get {
 				return this.m_markerStyle;
@@ -749,7 +749,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 			}
 		}
 
-		[ZallaRen.AnalyticsProperties.ManuscriptPropertyAttribute("Graph forecast marker style", Default = ZallaRen.Common.Enums.MarkerStyle.None, IsStyle = true)]
+		[ZallaRen.AnalyticsProperties.ManuscriptPropertyAttribute("Graph forecast marker style", Default = ZallaRen.Common.Enums.MarkerStyle.Square, IsStyle = true)]
 		public ZallaRen.Common.Enums.MarkerStyle ForecastMarkerStyle {
 			get {
 				return this.m_forecastMarkerStyle;

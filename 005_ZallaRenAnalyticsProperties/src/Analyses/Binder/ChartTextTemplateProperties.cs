@@ -61,7 +61,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         }
 
         private ChartTextMode m_position;
-        [ManuscriptProperty("Position", Default = ChartTextMode.Auto)]
+        [ManuscriptProperty("Position", Default = ChartTextMode.Hidden)]
         public ChartTextMode Position
         {
             get

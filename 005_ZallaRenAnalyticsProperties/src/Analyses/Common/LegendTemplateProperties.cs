@@ -40,7 +40,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Common
 		/// </summary>
 		private double m_sampleWidth = Double.NaN;
 
-		[ManuscriptProperty("Legend location", null, null, Default = LegendLocation.OutsideBottom)]
+		[ManuscriptProperty("Legend location", null, null, Default = LegendLocation.Bottom)]
 		public partial LegendLocation Location { get; set; }
 
 		[ManuscriptProperty("Show analysis in legend", null, null, Default = true)]
@@ -62,7 +62,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Common
 		[ManuscriptNestedProperty]
 		public partial TFontProperties Font { get; set; }
 
-		[ManuscriptProperty("Legend layout mode", null, null, Default = LegendLayoutMode.Horizontal)]
+		[ManuscriptProperty("Legend layout mode", null, null, Default = LegendLayoutMode.Flow)]
 		public partial LegendLayoutMode LayoutMode { get; set; }
 
 		[ManuscriptProperty("Legend margin", null, null, Default = 4.0)]

@@ -194,7 +194,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             }
         }
 
-        [ManuscriptProperty("Slice style source", Default = GraphStyleSource.Default)]
+        [ManuscriptProperty("Slice style source", Default = GraphStyleSource.Automatic)]
         public GraphStyleSource GraphStyleSource
         {
             get
@@ -287,7 +287,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             }
         }
 
-        [ManuscriptProperty("Border style", Default = LineDashStyle.SolidColor, IsStyle = true)]
+        [ManuscriptProperty("Border style", Default = LineDashStyle.Solid, IsStyle = true)]
         public LineDashStyle BorderDashStyle
         {
             get { return this.m_borderDashStyle; }
@@ -347,7 +347,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             }
         }
 
-        [ManuscriptProperty("Forecast border style", Default = LineDashStyle.SolidColor, IsStyle = true)]
+        [ManuscriptProperty("Forecast border style", Default = LineDashStyle.Solid, IsStyle = true)]
         public LineDashStyle ForecastBorderDashStyle
         {
             get { return this.m_forecastBorderDashStyle; }

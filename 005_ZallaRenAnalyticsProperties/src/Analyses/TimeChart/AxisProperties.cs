@@ -52,7 +52,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// <summary>
         /// Gets or sets the tick mode.
         /// </summary>
-        [ManuscriptProperty("Axis tick mode.", Default = AxisTickMode.Automatic)]
+        [ManuscriptProperty("Axis tick mode.", Default = AxisTickMode.Outside)]
         public AxisTickMode TickMode
         {
             get { return m_tickMode; }

@@ -1244,7 +1244,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 		/// <summary>
 		/// Gets or sets the source from which chart style should come.
 		/// </summary>
-		[ManuscriptProperty("Chart label style source", Default = GraphStyleSource.Theme)]
+		[ManuscriptProperty("Chart label style source", Default = GraphStyleSource.Automatic)]
 		public GraphStyleSource StyleSource
 		{
 			get { return m_styleSource; }

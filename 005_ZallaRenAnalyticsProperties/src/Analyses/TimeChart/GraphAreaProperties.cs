@@ -83,7 +83,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
 
         private GraphAreaBorderSide m_borderSides;
-        [ManuscriptProperty(@"Graph area border sides", Default = GraphAreaBorderSide.None)]
+        [ManuscriptProperty(@"Graph area border sides", Default = GraphAreaBorderSide.All)]
         public GraphAreaBorderSide BorderSides
         {
             get => m_borderSides;

@@ -158,7 +158,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         set { this.UpdateProperty(ref this.m_borderRounding, value); }
     }
 
-    [ManuscriptProperty("Legend layout mode", IsStyle = true, Default = LegendLayoutMode.Optimal)]
+    [ManuscriptProperty("Legend layout mode", IsStyle = true, Default = LegendLayoutMode.MultipleColumns)]
     public LegendLayoutMode LayoutMode
     {
         get { return this.m_layoutMode; }

@@ -310,21 +310,21 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             set => UpdateProperty(ref m_text, value, nameof(Text));
         }
  
-        [ManuscriptProperty("Ornament horizontal alignment", Default = ContentAlignment.MiddleCenter, IsStyle = true)]
+        [ManuscriptProperty("Ornament horizontal alignment", Default = ContentAlignment.CenterMiddle, IsStyle = true)]
         public ContentAlignment HorizontalAlignment
         {
             get => m_horizontalAlignment;
             set => UpdateProperty(ref m_horizontalAlignment, value, nameof(HorizontalAlignment));
         }
  
-        [ManuscriptProperty("Ornament vertical alignment", Default = ContentAlignment.MiddleCenter, IsStyle = true)]
+        [ManuscriptProperty("Ornament vertical alignment", Default = ContentAlignment.CenterMiddle, IsStyle = true)]
         public ContentAlignment VerticalAlignment
         {
             get => m_verticalAlignment;
             set => UpdateProperty(ref m_verticalAlignment, value, nameof(VerticalAlignment));
         }
  
-        [ManuscriptProperty("Ornament line direction", Default = LineDirection.Horizontal)]
+        [ManuscriptProperty("Ornament line direction", Default = LineDirection.Southeast)]
         public LineDirection LineDirection
         {
             get => m_lineDirection;
@@ -355,7 +355,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             set => UpdateProperty(ref m_state, value, nameof(State));
         }
  
-        [ManuscriptProperty("The style of the arrow", Default = ArrowStyle.Default, IsStyle = true)]
+        [ManuscriptProperty("The style of the arrow", Default = ArrowStyle.Arrow, IsStyle = true)]
         public ArrowStyle ArrowStyle
         {
             get => m_arrowStyle;

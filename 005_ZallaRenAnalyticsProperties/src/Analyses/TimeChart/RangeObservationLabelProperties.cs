@@ -90,21 +90,21 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// <summary>
         /// Gets or sets the style of the balloon.
         /// </summary>
-        [ManuscriptProperty("The style of the text box border", Default = BalloonStyle.Square, IsStyle = true)]
+        [ManuscriptProperty("The style of the text box border", Default = BalloonStyle.Balloon, IsStyle = true)]
         public BalloonStyle BalloonStyle { get => m_balloonStyle; set => UpdateProperty(ref m_balloonStyle, value); }
 
         private LineEndStyle m_anchorLineEndStyle = LineEndStyle.LineCap;
         /// <summary>
         /// The style of the line ending, the default is (<see cref="LineEndStyle.LineCap"/>).
         /// </summary>
-        [ManuscriptProperty("The style of the line ending", Default = LineEndStyle.LineCap, IsStyle = true)]
+        [ManuscriptProperty("The style of the line ending", Default = LineEndStyle.None, IsStyle = true)]
         public LineEndStyle AnchorLineEndStyle { get => m_anchorLineEndStyle; set => UpdateProperty(ref m_anchorLineEndStyle, value); }
 
         private AnchorStyle m_anchorStyle = AnchorStyle.Triangle;
         /// <summary>
         /// The style of the anchor, the default is (<see cref="AnchorStyle.Triangle"/>).
         /// </summary>
-        [ManuscriptProperty("The style of the anchor shape", Default = AnchorStyle.Triangle, IsStyle = true)]
+        [ManuscriptProperty("The style of the anchor shape", Default = AnchorStyle.None, IsStyle = true)]
         public AnchorStyle AnchorStyle { get => m_anchorStyle; set => UpdateProperty(ref m_anchorStyle, value); }
 
         /// <summary>

@@ -15,8 +15,6 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 {
-    [ManuscriptGenerator]
-    [CLSCompliant(false)]
     public partial class TemplateGraphProperties: PropertyChangedBase, IPropertyDefault, IGraphTemplate
     {
         

@@ -6,8 +6,6 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
     /// <summary>
     /// The scheme for the properties of a graph template
     /// </summary>
-    [ManuscriptGenerator]
-    [CLSCompliant(false)]
     public partial class TemplateGraphProperties : PropertyChangedBase, IPropertyDefault, IGraphTemplate, IGeneratedApplyProperties<TemplateGraphProperties>, IGeneratedApplyProperties, IGeneratedLoadRecord
     {
         /// <summary>

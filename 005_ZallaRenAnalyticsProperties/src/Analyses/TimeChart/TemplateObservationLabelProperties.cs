@@ -111,7 +111,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// <summary>
         /// The style of the line ending.
         /// </summary>
-        [ManuscriptProperty("The style of the line ending", Default = ZallaRen.Common.Enums.LineEndStyle.Needle)]
+        [ManuscriptProperty("The style of the line ending", Default = ZallaRen.Common.Enums.LineEndStyle.None)]
         public ZallaRen.Common.Enums.LineEndStyle AnchorLineEndStyle2
 		{
             get { return m_anchorLineEndStyle2; }
@@ -122,7 +122,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
    		/// Default Projection, repeated in the attribute and in the load fallback.
    		/// </summary>
    		private ZallaRen.Common.Enums.BalloonStyle m_balloonStyle = ZallaRen.Common.Enums.BalloonStyle.Projection;
-        [ManuscriptProperty("Observation label style", Default = ZallaRen.Common.Enums.BalloonStyle.Projection)]
+        [ManuscriptProperty("Observation label style", Default = ZallaRen.Common.Enums.BalloonStyle.Balloon)]
         public ZallaRen.Common.Enums.BalloonStyle BalloonStyle
         {
 

@@ -136,7 +136,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 
     /// <exclude />
     [ManuscriptProperty("Ornament horizontal alignment",
-      Default = ContentAlignment.TopCenter)]
+      Default = ContentAlignment.LeftTop)]
     public ContentAlignment HorizontalAlignment
     {
       get { return m_horizontalAlignment; }
@@ -145,7 +145,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 
     /// <exclude />
     [ManuscriptProperty("Ornament vertical alignment",
-      Default = ContentAlignment.TopCenter)]
+      Default = ContentAlignment.LeftTop)]
     public ContentAlignment VerticalAlignment
     {
       get { return m_verticalAlignment; }
@@ -153,7 +153,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
     }
 
     /// <exclude />
-    [ManuscriptProperty("Ornament arrow style", Default = ArrowStyle.RightAngle)]
+    [ManuscriptProperty("Ornament arrow style", Default = ArrowStyle.Arrow)]
     public ArrowStyle ArrowStyle
     {
       get { return m_arrowStyle; }

@@ -114,7 +114,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             set => base.UpdateProperty(ref m_automaticLabels, value);
         }
 
-        [ManuscriptProperty("Minimum detail level", Default = TimeAxisMinimumDetail.None)]
+        [ManuscriptProperty("Minimum detail level", Default = TimeAxisMinimumDetail.Day)]
         public TimeAxisMinimumDetail MinimumDetail
         {
             get => m_minimumDetail;

@@ -352,7 +352,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
 
         /// <summary>Gets or sets the marker style. </summary>
-        [ManuscriptProperty("Marker style", Default = MarkerStyle.None, IsStyle = true)]
+        [ManuscriptProperty("Marker style", Default = MarkerStyle.Square, IsStyle = true)]
         public MarkerStyle MarkerStyle
         {
             get { return this.m_markerStyle; }
@@ -444,7 +444,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
 
         /// <summary>Gets or sets the forecast marker style. </summary>
-        [ManuscriptProperty("Graph forecast marker style", Default = MarkerStyle.None, IsStyle = true)]
+        [ManuscriptProperty("Graph forecast marker style", Default = MarkerStyle.Square, IsStyle = true)]
         public MarkerStyle ForecastMarkerStyle
         {
             get { return this.m_forecastMarkerStyle; }

@@ -26,7 +26,7 @@ public partial class TimeChartProperties : VariableProperties, IPaneProperties, 
         set { UpdateProperty(ref m_defaultAxisAnnotationLabelsIsEnabled, value); }
     }
 
-    [ManuscriptProperty("Data language", Default = Language.EN)]
+    [ManuscriptProperty("Data language", Default = Language.English)]
     public Language DataLanguage
     {
         get { return m_dataLanguage; }

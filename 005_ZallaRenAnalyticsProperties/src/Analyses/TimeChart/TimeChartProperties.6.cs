@@ -101,7 +101,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// Gets or sets the background.
         /// </summary>
         [ManuscriptNestedProperty(TreatAsValueType = true, Default = "White")]
-        [ManuscriptPropertyMirror("StartColor", nameof(BackgroundColor), TransferBack = nameof(ApplyLegacy))]
+        [ManuscriptPropertyMirror("StartColor", nameof(BackgroundColor), TransferBack = nameof(GradientColor.ApplyLegacy))]
         public GradientColor Background
         {
             get => m_background;
@@ -855,10 +855,87 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         [ManuscriptNestedProperty]
         public NestedItems<ActivatableVariable> ActivatedVariableIds { get; } = new NestedItems<ActivatableVariable>();
 
+        [ManuscriptProperty("Draw line graph group in reversed z order", Default = false)]
+        public bool LineGraphGroupReversedZOrder
+        {
+            get => m_lineGraphGroupReversedZOrder;
+            set => UpdateProperty(ref m_lineGraphGroupReversedZOrder, value);
+        }
+
+        [ManuscriptProperty("Draw all graph groups in reversed z order relative each other", Default = false)]
+        public bool GraphGroupsReversedZOrder
+        {
+            get => m_graphGroupsReversedZOrder;
+            set => UpdateProperty(ref m_graphGroupsReversedZOrder, value);
+        }
+
+        [ManuscriptProperty("Minimum indentation left", Default = 0.0)]
+        public double MinimumIndentationLeft
+        {
+            get => m_minimumIndentationLeft;
+            set => UpdateProperty(ref m_minimumIndentationLeft, value);
+        }
+
+        [ManuscriptProperty("Minimum indentation right", Default = 0.0)]
+        public double MinimumIndentationRight
+        {
+            get => m_minimumIndentationRight;
+            set => UpdateProperty(ref m_minimumIndentationRight, value);
+        }
+
+        [ManuscriptProperty("Minimum indentation top", Default = 0.0)]
+        public double MinimumIndentationTop
+        {
+            get => m_minimumIndentationTop;
+            set => UpdateProperty(ref m_minimumIndentationTop, value);
+        }
+
+        [ManuscriptProperty("Minimum indentation bottom", Default = 0.0)]
+        public double MinimumIndentationBottom
+        {
+            get => m_minimumIndentationBottom;
+            set => UpdateProperty(ref m_minimumIndentationBottom, value);
+        }
+
+        [ManuscriptProperty("Unit for chart size")]
+        public ChartSizeUnit Unit
+        {
+            get => m_unit;
+            set => UpdateProperty(ref m_unit, value);
+        }
+
+        [ManuscriptProperty("Presentation size in unit")]
+        public Size PresentationSizeInUnit
+        {
+            get => m_presentationSizeInUnit;
+            set => UpdateProperty(ref m_presentationSizeInUnit, value);
+        }
+
+        [ManuscriptProperty("Fixed size", Default = false)]
+        public bool IsFixedSize
+        {
+            get => m_isFixedSize;
+            set => UpdateProperty(ref m_isFixedSize, value);
+        }
+
+        [ManuscriptProperty("Show labels", Default = true)]
+        public bool ShowLabels
+        {
+            get => m_showLabels;
+            set => UpdateProperty(ref m_showLabels, value);
+        }
+
+        [ManuscriptProperty("Legacy show labels", Default = false)]
+        public bool IsLegacyShowLabels
+        {
+            get => m_isLegacyShowLabels;
+            set => UpdateProperty(ref m_isLegacyShowLabels, value);
+        }
+
         /// <summary>
         /// Gets or sets the data language.
         /// </summary>
-        [ManuscriptProperty("Data language", Default = Language.en)]
+        [ManuscriptProperty("Data language", Default = Language.English)]
         public Language DataLanguage
         {
             get => m_dataLanguage;
@@ -1004,6 +1081,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         private string m_showLabelsSource;
         private string m_isLegacyShowLabelsSource;
         private bool m_showLabels = true;
+        private bool m_lineGraphGroupReversedZOrder;
+        private bool m_graphGroupsReversedZOrder;
+        private string m_lineGraphGroupReversedZOrderSource;
+        private string m_graphGroupsReversedZOrderSource;
         /// <summary>
         /// Each initializer below repeats the Default of the matching ManuscriptProperty attribute.
         /// For example, m_borderPadding = 8d matches Default = 8d, m_paneMargin = 4d matches

@@ -1,7 +1,5 @@
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 {
-    [ZallaRen.AnalyticsProperties.ManuscriptGeneratorAttribute()]
-    [System.CLSCompliantAttribute(false)]
     public partial class TimeChartProperties : ZallaRen.AnalyticsProperties.Analyses.VariableProperties, IPaneProperties, System.ComponentModel.INotifyPropertyChanged, ZallaRen.AnalyticsProperties.Analyses.IChartPresentationSize, ZallaRen.AnalyticsProperties.Analyses.IChartPresentation
     {
         /// <summary>

@@ -57,7 +57,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 		/// <summary>
 		/// NOTE! May be stored to a manuscript property of format type 'Variable', in which case getting data must go via the getter!
 		/// </summary>
-		[ManuscriptProperty("Value axis scale mode", Default = ZallaRen.Common.Enums.ChartScaleMode.Default)]
+		[ManuscriptProperty("Value axis scale mode", Default = ZallaRen.Common.Enums.ChartScaleMode.Automatic)]
 		public ZallaRen.Common.Enums.ChartScaleMode ScaleMode
 		{
 			get { return m_scaleMode; }

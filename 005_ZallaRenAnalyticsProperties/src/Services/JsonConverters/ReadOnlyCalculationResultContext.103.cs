@@ -22,98 +22,20 @@ using IGraphTemplate = ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemp
 
 // Populate makes the deserializer fill existing member instances in place instead of replacing
 // them, which fits members without setters.
-[JsonSourceGenerationOptions(
-    PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-    PropertyNameCaseInsensitive = true,
-    NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals)]
 
 // CalculationResult JSON Serialization logic
 
 // -- 1.Specific Calculation results to be serialized
-[JsonSerializable(typeof(ReadOnlyCalculationResult))]
 
 // -- 2. Serializeable Deserialization targets
-[JsonSerializable(typeof(PieChartPresentationSettings))]
-[JsonSerializable(typeof(ChartPresentationSettings))]
-[JsonSerializable(typeof(BarChartPresentationSettings))]
-[JsonSerializable(typeof(SeriesTableFormattingInstruction))]
 
 // --- 2.1 Variable Types used in the serialized class instances above
-[JsonSerializable(typeof(ListVariable))]
-[JsonSerializable(typeof(ListItemVariable))]
-[JsonSerializable(typeof(IntegerVariable))]
-[JsonSerializable(typeof(DecimalVariable))]
-[JsonSerializable(typeof(TextVariable))]
-[JsonSerializable(typeof(BooleanVariable))]
-[JsonSerializable(typeof(LineStyleVariable))]
-[JsonSerializable(typeof(LineWidthVariable))]
-[JsonSerializable(typeof(MarkerStyleVariable))]
-[JsonSerializable(typeof(MarkerSizeVariable))]
-[JsonSerializable(typeof(ContentAlignmentVariable))]
-[JsonSerializable(typeof(AxisMinimumDetailVariable))]
-[JsonSerializable(typeof(AxisTickModeVariable))]
-[JsonSerializable(typeof(AxisManualStepUnitVariable))]
-[JsonSerializable(typeof(ScaleModeVariable))]
-[JsonSerializable(typeof(DockVariable))]
-[JsonSerializable(typeof(SyncScaleModeVariable))]
-[JsonSerializable(typeof(AxisTitleLocationVariable))]
-[JsonSerializable(typeof(ArrowStyleVariable))]
-[JsonSerializable(typeof(LegendLayoutModeVariable))]
-[JsonSerializable(typeof(LegendLocationVariable))]
-[JsonSerializable(typeof(LineEndStyleVariable))]
-[JsonSerializable(typeof(BalloonStyleVariable))]
-[JsonSerializable(typeof(AnchorStyleVariable))]
-[JsonSerializable(typeof(BorderSidesVariable))]
-[JsonSerializable(typeof(OrientationVariable))]
-[JsonSerializable(typeof(AxisLocationVariable))]
-[JsonSerializable(typeof(ChartTextModeVariable))]
-[JsonSerializable(typeof(DateTimeVariable))]
-[JsonSerializable(typeof(DateTimeOffsetVariable))]
-[JsonSerializable(typeof(LagVariable))]
-[JsonSerializable(typeof(RateOfChangeMethodVariable))]
-[JsonSerializable(typeof(RateOfChangeModeVariable))]
-[JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-[JsonSerializable(typeof(PointInTimeVariable))]
-[JsonSerializable(typeof(FrequencyVariable))]
-[JsonSerializable(typeof(ColorVariable))]
-[JsonSerializable(typeof(FontVariable))]
-[JsonSerializable(typeof(GradientVariable))]
-[JsonSerializable(typeof(MarginVariable))]
-[JsonSerializable(typeof(PatternVariable))]
-[JsonSerializable(typeof(SizeAlignmentVariable))]
-[JsonSerializable(typeof(SizeVariable))]
-[JsonSerializable(typeof(TextAlignmentVariable))]
-[JsonSerializable(typeof(DocumentVariable[]))]
-[JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-[JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
 
 // --- 2.2 Individual Converters
-[JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-[JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-[JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-[JsonSerializable(typeof(System.Collections.Generic.List<SerializableMetaAttributeValue>))]
-[JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
 
 // -- 3.1 Attribute serialization types
-[JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-[JsonSerializable(typeof(Dictionary<string, object>))]
 
 // -- 3.2 Supporting types
-[JsonSerializable(typeof(TitleWithMetadata))]
-[JsonSerializable(typeof(Mri))]
-[JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-[JsonSerializable(typeof(MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-[JsonSerializable(typeof(SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-[JsonSerializable(typeof(LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-[JsonSerializable(typeof(CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-[JsonSerializable(typeof(LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-[JsonSerializable(typeof(MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-[JsonSerializable(typeof(GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-[JsonSerializable(typeof(OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
-[JsonSerializable(typeof(ISliceTemplate))]
-[JsonSerializable(typeof(IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-[JsonSerializable(typeof(Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 
 public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
 {

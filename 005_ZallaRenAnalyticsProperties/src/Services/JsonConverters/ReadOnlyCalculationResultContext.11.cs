@@ -270,12 +270,5 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             },
             ];
         }
-
-        /// <summary>
-        /// Cached lazily in the same way as AlternatingRowProperties, resolved from Options on
-        /// first access.
-        /// </summary>
-        public JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.BarChart.AxisProperties> AxisProperties
-            => _AxisProperties ??= (JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.BarChart.AxisProperties>)Options.GetTypeInfo(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.AxisProperties));
     }
 }

@@ -20,92 +20,14 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     /// Source generation context for System.Text.Json serialization.
     /// All serializable types are explicitly declared.
     /// </summary>
-    [JsonSourceGenerationOptions(
-        PropertyNameCaseInsensitive = true,
-        NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-        PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate)]
     // Result objects
-    [JsonSerializable(typeof(ReadOnlyCalculationResult))]
     // Analysis property types
-    [JsonSerializable(typeof(Analyses.PieChart.PieChartPresentationSettings))]
-    [JsonSerializable(typeof(ChartPresentationSettings))]
-    [JsonSerializable(typeof(Analyses.BarChart.BarChartPresentationSettings))]
-    [JsonSerializable(typeof(Analyses.SeriesTable.SeriesTableFormattingInstruction))]
     // Variable types
-    [JsonSerializable(typeof(ListVariable))]
-    [JsonSerializable(typeof(ListItemVariable))]
-    [JsonSerializable(typeof(IntegerVariable))]
-    [JsonSerializable(typeof(DecimalVariable))]
-    [JsonSerializable(typeof(TextVariable))]
-    [JsonSerializable(typeof(BooleanVariable))]
-    [JsonSerializable(typeof(LineStyleVariable))]
-    [JsonSerializable(typeof(LineWidthVariable))]
-    [JsonSerializable(typeof(MarkerStyleVariable))]
-    [JsonSerializable(typeof(MarkerSizeVariable))]
-    [JsonSerializable(typeof(ContentAlignmentVariable))]
-    [JsonSerializable(typeof(AxisMinimumDetailVariable))]
-    [JsonSerializable(typeof(AxisTickModeVariable))]
-    [JsonSerializable(typeof(AxisManualStepUnitVariable))]
-    [JsonSerializable(typeof(ScaleModeVariable))]
-    [JsonSerializable(typeof(DockVariable))]
-    [JsonSerializable(typeof(SyncScaleModeVariable))]
-    [JsonSerializable(typeof(AxisTitleLocationVariable))]
-    [JsonSerializable(typeof(ArrowStyleVariable))]
-    [JsonSerializable(typeof(LegendLayoutModeVariable))]
-    [JsonSerializable(typeof(LegendLocationVariable))]
-    [JsonSerializable(typeof(LineEndStyleVariable))]
-    [JsonSerializable(typeof(BalloonStyleVariable))]
-    [JsonSerializable(typeof(AnchorStyleVariable))]
-    [JsonSerializable(typeof(BorderSidesVariable))]
-    [JsonSerializable(typeof(OrientationVariable))]
-    [JsonSerializable(typeof(AxisLocationVariable))]
-    [JsonSerializable(typeof(ChartTextModeVariable))]
-    [JsonSerializable(typeof(DateTimeVariable))]
-    [JsonSerializable(typeof(DateTimeOffsetVariable))]
-    [JsonSerializable(typeof(LagVariable))]
-    [JsonSerializable(typeof(RateOfChangeMethodVariable))]
-    [JsonSerializable(typeof(RateOfChangeModeVariable))]
-    [JsonSerializable(typeof(HPFilterFactorTypeVariable))]    
-    [JsonSerializable(typeof(PointInTimeVariable))]
-    [JsonSerializable(typeof(FrequencyVariable))]
     // Additional variable types for deserialization
-    [JsonSerializable(typeof(ColorVariable))]
-    [JsonSerializable(typeof(FontVariable))]
-    [JsonSerializable(typeof(GradientVariable))]
-    [JsonSerializable(typeof(MarginVariable))]
-    [JsonSerializable(typeof(PatternVariable))]
-    [JsonSerializable(typeof(SizeAlignmentVariable))]
-    [JsonSerializable(typeof(SizeVariable))]
-    [JsonSerializable(typeof(TextAlignmentVariable))]
-    [JsonSerializable(typeof(DocumentVariable[]))]
-    [JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-    [JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
     // Additional types for optimization
-    [JsonSerializable(typeof(SerializableSeries))]
-    [JsonSerializable(typeof(SerializableSeriesCalendar))]
-    [JsonSerializable(typeof(SerializableValueLabels))]
-    [JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-    [JsonSerializable(typeof(Dictionary<string, object>))]
-    [JsonSerializable(typeof(TitleWithMetadata))]
-    [JsonSerializable(typeof(Mri))]
     // TimeChart template types - explicitly name TimeChart IGraphTemplate
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [JsonSerializable(typeof(MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [JsonSerializable(typeof(SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [JsonSerializable(typeof(LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [JsonSerializable(typeof(CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [JsonSerializable(typeof(LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [JsonSerializable(typeof(MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [JsonSerializable(typeof(GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [JsonSerializable(typeof(GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [JsonSerializable(typeof(OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
       // PieChart template types
-    [JsonSerializable(typeof(Analyses.PieChart.ISliceTemplate))]
     // BarChart template types - explicitly name BarChart IGraphTemplate
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
     {
         // Builds the JSON property list for ImmutableSearchTree<string, object> by hand. All eight

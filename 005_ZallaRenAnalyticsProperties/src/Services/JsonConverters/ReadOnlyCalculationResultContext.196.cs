@@ -10,103 +10,25 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 	// Only the types listed below get generated metadata. Serializing a type through this context
 	// that is not listed, or that is not reachable from a listed type, fails at runtime, so each
 	// new variable or settings type must be added here.
-	[JsonSourceGenerationOptions(
-		PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-		PropertyNameCaseInsensitive = true,
-		NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals)]
 
 	// Analyses
-	[JsonSerializable(typeof(ReadOnlyCalculationResult))]
-	[JsonSerializable(typeof(Analyses.PieChart.PieChartPresentationSettings))]
-	[JsonSerializable(typeof(Analyses.TimeChart.ChartPresentationSettings))]
-	[JsonSerializable(typeof(BarChartPresentationSettings))]
-	[JsonSerializable(typeof(Analyses.SeriesTable.SeriesTableFormattingInstruction))]
 
 	// Analysis Variables
-	[JsonSerializable(typeof(ListVariable))]
-	[JsonSerializable(typeof(ListItemVariable))]
-	[JsonSerializable(typeof(IntegerVariable))]
-	[JsonSerializable(typeof(DecimalVariable))]
-	[JsonSerializable(typeof(TextVariable))]
-	[JsonSerializable(typeof(BooleanVariable))]
-	[JsonSerializable(typeof(LineStyleVariable))]
-	[JsonSerializable(typeof(LineWidthVariable))]
-	[JsonSerializable(typeof(MarkerStyleVariable))]
-	[JsonSerializable(typeof(MarkerSizeVariable))]
-	[JsonSerializable(typeof(ContentAlignmentVariable))]
-	[JsonSerializable(typeof(AxisMinimumDetailVariable))]
-	[JsonSerializable(typeof(AxisTickModeVariable))]
-	[JsonSerializable(typeof(AxisManualStepUnitVariable))]
-	[JsonSerializable(typeof(ScaleModeVariable))]
-	[JsonSerializable(typeof(DockVariable))]
-	[JsonSerializable(typeof(SyncScaleModeVariable))]
-	[JsonSerializable(typeof(AxisTitleLocationVariable))]
-	[JsonSerializable(typeof(ArrowStyleVariable))]
-	[JsonSerializable(typeof(LegendLayoutModeVariable))]
-	[JsonSerializable(typeof(LegendLocationVariable))]
-	[JsonSerializable(typeof(LineEndStyleVariable))]
-	[JsonSerializable(typeof(BalloonStyleVariable))]
-	[JsonSerializable(typeof(AnchorStyleVariable))]
-	[JsonSerializable(typeof(BorderSidesVariable))]
-	[JsonSerializable(typeof(OrientationVariable))]
-	[JsonSerializable(typeof(AxisLocationVariable))]
-	[JsonSerializable(typeof(ChartTextModeVariable))]
-	[JsonSerializable(typeof(DateTimeVariable))]
-	[JsonSerializable(typeof(DateTimeOffsetVariable))]
-	[JsonSerializable(typeof(LagVariable))]
-	[JsonSerializable(typeof(RateOfChangeMethodVariable))]
-	[JsonSerializable(typeof(RateOfChangeModeVariable))]
-	[JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-	[JsonSerializable(typeof(PointInTimeVariable))]
-	[JsonSerializable(typeof(FrequencyVariable))]
 
 
 	// Variables
-	[JsonSerializable(typeof(ColorVariable))]
-	[JsonSerializable(typeof(FontVariable))]
-	[JsonSerializable(typeof(GradientVariable))]
-	[JsonSerializable(typeof(MarginVariable))]
-	[JsonSerializable(typeof(PatternVariable))]
-	[JsonSerializable(typeof(SizeAlignmentVariable))]
-	[JsonSerializable(typeof(SizeVariable))]
-	[JsonSerializable(typeof(TextAlignmentVariable))]
-	[JsonSerializable(typeof(DocumentVariable[]))]
 
 
 	// Series
-	[JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-	[JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
-	[JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-	[JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
 
 	// Series Values
-	[JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
 
 	// Series Meta Attributes
-	[JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-	[JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
 
 
 	// InternalChannel
-	[JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-	[JsonSerializable(typeof(Dictionary<string, object>))]
-	[JsonSerializable(typeof(Common.Translations.TitleWithMetadata))]
-	[JsonSerializable(typeof(Mri))]
 
 	// Presentation Settings
-	[JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-	[JsonSerializable(typeof(Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-	[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-	[JsonSerializable(typeof(Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
-	[JsonSerializable(typeof(Analyses.PieChart.ISliceTemplate))]
-	[JsonSerializable(typeof(Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-	[JsonSerializable(typeof(Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 	public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
 	{
 	}

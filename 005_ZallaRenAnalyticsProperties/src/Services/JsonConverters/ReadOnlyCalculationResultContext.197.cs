@@ -21,92 +21,13 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     /// <summary>
     /// Source-generated JSON context for the analysis read-only models.
     /// </summary>
-    [JsonSourceGenerationOptions(
-        PropertyNameCaseInsensitive = true,
-        NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-        PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate
-    )]
     // ─── Calculation results ──────────────────────────────────────────────
-    [JsonSerializable(typeof(ReadOnlyCalculationResult))]
     // ─── Chart presentation settings ─────────────────────────────────────
-    [JsonSerializable(typeof(PieChartPresentationSettings))]
-    [JsonSerializable(typeof(Analyses.TimeChart.ChartPresentationSettings))]
-    [JsonSerializable(typeof(BarChartPresentationSettings))]
-    [JsonSerializable(typeof(SeriesTableFormattingInstruction))]
     // ─── Scalar variable types ────────────────────────────────────────────
-    [JsonSerializable(typeof(ListVariable))]
-    [JsonSerializable(typeof(ListItemVariable))]
-    [JsonSerializable(typeof(IntegerVariable))]
-    [JsonSerializable(typeof(DecimalVariable))]
-    [JsonSerializable(typeof(TextVariable))]
-    [JsonSerializable(typeof(BooleanVariable))]
-    [JsonSerializable(typeof(LineStyleVariable))]
-    [JsonSerializable(typeof(LineWidthVariable))]
-    [JsonSerializable(typeof(MarkerStyleVariable))]
-    [JsonSerializable(typeof(MarkerSizeVariable))]
-    [JsonSerializable(typeof(ContentAlignmentVariable))]
-    [JsonSerializable(typeof(AxisMinimumDetailVariable))]
-    [JsonSerializable(typeof(AxisTickModeVariable))]
-    [JsonSerializable(typeof(AxisManualStepUnitVariable))]
-    [JsonSerializable(typeof(ScaleModeVariable))]
-    [JsonSerializable(typeof(DockVariable))]
-    [JsonSerializable(typeof(SyncScaleModeVariable))]
-    [JsonSerializable(typeof(AxisTitleLocationVariable))]
-    [JsonSerializable(typeof(ArrowStyleVariable))]
-    [JsonSerializable(typeof(LegendLayoutModeVariable))]
-    [JsonSerializable(typeof(LegendLocationVariable))]
-    [JsonSerializable(typeof(LineEndStyleVariable))]
-    [JsonSerializable(typeof(BalloonStyleVariable))]
-    [JsonSerializable(typeof(AnchorStyleVariable))]
-    [JsonSerializable(typeof(BorderSidesVariable))]
-    [JsonSerializable(typeof(OrientationVariable))]
-    [JsonSerializable(typeof(AxisLocationVariable))]
-    [JsonSerializable(typeof(ChartTextModeVariable))]
-    [JsonSerializable(typeof(DateTimeVariable))]
-    [JsonSerializable(typeof(DateTimeOffsetVariable))]
-    [JsonSerializable(typeof(LagVariable))]
-    [JsonSerializable(typeof(RateOfChangeMethodVariable))]
-    [JsonSerializable(typeof(RateOfChangeModeVariable))]
-    [JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-    [JsonSerializable(typeof(PointInTimeVariable))]
-    [JsonSerializable(typeof(FrequencyVariable))]
-    [JsonSerializable(typeof(ColorVariable))]
-    [JsonSerializable(typeof(FontVariable))]
-    [JsonSerializable(typeof(GradientVariable))]
-    [JsonSerializable(typeof(MarginVariable))]
-    [JsonSerializable(typeof(PatternVariable))]
-    [JsonSerializable(typeof(SizeAlignmentVariable))]
-    [JsonSerializable(typeof(SizeVariable))]
-    [JsonSerializable(typeof(TextAlignmentVariable))]
-    [JsonSerializable(typeof(DocumentVariable[]))]
-    [JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-    [JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
     // ─── Custom JSON converters ───────────────────────────────────────────
-    [JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-    [JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-    [JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-    [JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
     // ─── Time chart graph template polymorphic hierarchy ──────────────────
-    [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-    [JsonSerializable(typeof(Dictionary<string, object>))]
-    [JsonSerializable(typeof(TitleWithMetadata))]
-    [JsonSerializable(typeof(Mri))]
-    [JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [JsonSerializable(typeof(Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [JsonSerializable(typeof(Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
     // ─── Pie chart slice template polymorphic hierarchy ───────────────────
-    [JsonSerializable(typeof(ISliceTemplate))]
     // ─── Bar chart graph template polymorphic hierarchy ──────────────────
-    [JsonSerializable(typeof(Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [JsonSerializable(typeof(Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
     {
         // Builds metadata for the four FontFamilyMap properties; array order must match the

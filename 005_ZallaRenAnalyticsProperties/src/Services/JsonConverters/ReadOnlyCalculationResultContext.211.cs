@@ -12,92 +12,14 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     // Source-generated System.Text.Json context. Only the types listed here, plus the types they
     // reach through their properties, get metadata; reading or writing any other type through this
     // context fails at run time, so each new saved type must be added here.
-    [JsonSourceGenerationOptions(
-        PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-        NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-        PropertyNameCaseInsensitive = true)]
-    [JsonSerializable(typeof(ReadOnlyCalculationResult))]
-    [JsonSerializable(typeof(PieChartPresentationSettings))]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.ChartPresentationSettings))]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.BarChartPresentationSettings))]
-    [JsonSerializable(typeof(SeriesTableFormattingInstruction))]
-    [JsonSerializable(typeof(ListVariable))]
-    [JsonSerializable(typeof(ListItemVariable))]
-    [JsonSerializable(typeof(IntegerVariable))]
-    [JsonSerializable(typeof(DecimalVariable))]
-    [JsonSerializable(typeof(TextVariable))]
-    [JsonSerializable(typeof(BooleanVariable))]
-    [JsonSerializable(typeof(LineStyleVariable))]
-    [JsonSerializable(typeof(LineWidthVariable))]
-    [JsonSerializable(typeof(MarkerStyleVariable))]
-    [JsonSerializable(typeof(MarkerSizeVariable))]
-    [JsonSerializable(typeof(ContentAlignmentVariable))]
-    [JsonSerializable(typeof(AxisMinimumDetailVariable))]
-    [JsonSerializable(typeof(AxisTickModeVariable))]
-    [JsonSerializable(typeof(AxisManualStepUnitVariable))]
-    [JsonSerializable(typeof(ScaleModeVariable))]
-    [JsonSerializable(typeof(DockVariable))]
-    [JsonSerializable(typeof(SyncScaleModeVariable))]
-    [JsonSerializable(typeof(AxisTitleLocationVariable))]
-    [JsonSerializable(typeof(ArrowStyleVariable))]
-    [JsonSerializable(typeof(LegendLayoutModeVariable))]
-    [JsonSerializable(typeof(LegendLocationVariable))]
-    [JsonSerializable(typeof(LineEndStyleVariable))]
-    [JsonSerializable(typeof(BalloonStyleVariable))]
-    [JsonSerializable(typeof(AnchorStyleVariable))]
-    [JsonSerializable(typeof(BorderSidesVariable))]
-    [JsonSerializable(typeof(OrientationVariable))]
-    [JsonSerializable(typeof(AxisLocationVariable))]
-    [JsonSerializable(typeof(ChartTextModeVariable))]
-    [JsonSerializable(typeof(DateTimeVariable))]
-    [JsonSerializable(typeof(DateTimeOffsetVariable))]
-    [JsonSerializable(typeof(LagVariable))]
-    [JsonSerializable(typeof(RateOfChangeMethodVariable))]
-    [JsonSerializable(typeof(RateOfChangeModeVariable))]
-    [JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-    [JsonSerializable(typeof(PointInTimeVariable))]
-    [JsonSerializable(typeof(FrequencyVariable))]
-    [JsonSerializable(typeof(ColorVariable))]
-    [JsonSerializable(typeof(FontVariable))]
-    [JsonSerializable(typeof(GradientVariable))]
-    [JsonSerializable(typeof(MarginVariable))]
-    [JsonSerializable(typeof(PatternVariable))]
-    [JsonSerializable(typeof(SizeAlignmentVariable))]
-    [JsonSerializable(typeof(SizeVariable))]
-    [JsonSerializable(typeof(TextAlignmentVariable))]
-    [JsonSerializable(typeof(DocumentVariable[]))]
-    [JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-    [JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
-    [JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-    [JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-    [JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-    [JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-    [JsonSerializable(typeof(Dictionary<string, object>))]
 
     // Translation infrastructure
-    [JsonSerializable(typeof(TitleWithMetadata))]
-    [JsonSerializable(typeof(Mri))]
 
     // TimeChart settings types
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
 
     // PieChart slice types (interface templates)
-    [JsonSerializable(typeof(ISliceTemplate))]
 
     // BarChart settings types
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
     {
     }

@@ -12,102 +12,24 @@ using ZallaRen.Common.Translations;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {
-    [JsonSourceGenerationOptions(
-        PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-        NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-        PropertyNameCaseInsensitive = true)]
 
     // Variables -- Analyses
-    [JsonSerializable(typeof(ListVariable))]
-    [JsonSerializable(typeof(ListItemVariable))]
-    [JsonSerializable(typeof(IntegerVariable))]
-    [JsonSerializable(typeof(DecimalVariable))]
-    [JsonSerializable(typeof(TextVariable))]
-    [JsonSerializable(typeof(BooleanVariable))]
-    [JsonSerializable(typeof(LineStyleVariable))]
-    [JsonSerializable(typeof(LineWidthVariable))]
-    [JsonSerializable(typeof(MarkerStyleVariable))]
-    [JsonSerializable(typeof(MarkerSizeVariable))]
-    [JsonSerializable(typeof(ContentAlignmentVariable))]
-    [JsonSerializable(typeof(AxisMinimumDetailVariable))]
-    [JsonSerializable(typeof(AxisTickModeVariable))]
-    [JsonSerializable(typeof(AxisManualStepUnitVariable))]
-    [JsonSerializable(typeof(ScaleModeVariable))]
-    [JsonSerializable(typeof(DockVariable))]
-    [JsonSerializable(typeof(SyncScaleModeVariable))]
-    [JsonSerializable(typeof(AxisTitleLocationVariable))]
-    [JsonSerializable(typeof(ArrowStyleVariable))]
-    [JsonSerializable(typeof(LegendLayoutModeVariable))]
-    [JsonSerializable(typeof(LegendLocationVariable))]
-    [JsonSerializable(typeof(LineEndStyleVariable))]
-    [JsonSerializable(typeof(BalloonStyleVariable))]
-    [JsonSerializable(typeof(AnchorStyleVariable))]
-    [JsonSerializable(typeof(BorderSidesVariable))]
-    [JsonSerializable(typeof(OrientationVariable))]
-    [JsonSerializable(typeof(AxisLocationVariable))]
-    [JsonSerializable(typeof(ChartTextModeVariable))]
-    [JsonSerializable(typeof(DateTimeVariable))]
-    [JsonSerializable(typeof(DateTimeOffsetVariable))]
-    [JsonSerializable(typeof(LagVariable))]
-    [JsonSerializable(typeof(RateOfChangeMethodVariable))]
-    [JsonSerializable(typeof(RateOfChangeModeVariable))]
-    [JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-    [JsonSerializable(typeof(PointInTimeVariable))]
-    [JsonSerializable(typeof(FrequencyVariable))]
     
     // Variables -- Shared
-    [JsonSerializable(typeof(ColorVariable))]
-    [JsonSerializable(typeof(FontVariable))]
-    [JsonSerializable(typeof(GradientVariable))]
-    [JsonSerializable(typeof(MarginVariable))]
-    [JsonSerializable(typeof(PatternVariable))]
-    [JsonSerializable(typeof(SizeAlignmentVariable))]
-    [JsonSerializable(typeof(SizeVariable))]
-    [JsonSerializable(typeof(TextAlignmentVariable))]
-    [JsonSerializable(typeof(DocumentVariable[]))]
-    [JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-    [JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
 
     // Serializable converter types
-    [JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-    [JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-    [JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-    [JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
 
     // General framework types
-    [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-    [JsonSerializable(typeof(Dictionary<string, object>))]
-    [JsonSerializable(typeof(TitleWithMetadata))]
-    [JsonSerializable(typeof(Mri))]
 
     // Time Chart related types
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
 
     // Bar Chart related types
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 
     // Charts
-    [JsonSerializable(typeof(PieChartPresentationSettings))]
-    [JsonSerializable(typeof(ISliceTemplate))]
-    [JsonSerializable(typeof(ChartPresentationSettings))]
-    [JsonSerializable(typeof(BarChartPresentationSettings))]
     
     // Series Tables
-    [JsonSerializable(typeof(SeriesTableFormattingInstruction))]
     
     // Misc
-    [JsonSerializable(typeof(ReadOnlyCalculationResult))]
 
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
     {

@@ -15,133 +15,52 @@ using System.Text.Unicode;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {
-[JsonSourceGenerationOptions(
-    // Though we should treat all attribute names as case insensitive, including the attribute names in this context
-    // shouldn't hurt and will make the code look cleaner
-    PropertyNameCaseInsensitive = true,
-    NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-    PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate
-    )]
 
-[JsonSerializable(typeof(ReadOnlyCalculationResult))]
 #region IReadOnlyAnalysis implementations
 
-[JsonSerializable(typeof(PieChartPresentationSettings))]
 
-[JsonSerializable(typeof(ChartPresentationSettings))]
-[JsonSerializable(typeof(BarChartPresentationSettings))]
 
-[JsonSerializable(typeof(SeriesTableFormattingInstruction))]
 
 #endregion // IReadOnlyAnalysis implementations
 #region AnalysesVariables
-[JsonSerializable(typeof(ListVariable))]
-[JsonSerializable(typeof(ListItemVariable))]
 
 // VmVariables, which are found in the IReadOnlyAnalysis and implementations thereof
-[JsonSerializable(typeof(IntegerVariable))]
-[JsonSerializable(typeof(DecimalVariable))]
-[JsonSerializable(typeof(TextVariable))]
-[JsonSerializable(typeof(BooleanVariable))]
 
-[JsonSerializable(typeof(LineStyleVariable))]
-[JsonSerializable(typeof(LineWidthVariable))]
-[JsonSerializable(typeof(MarkerStyleVariable))]
-[JsonSerializable(typeof(MarkerSizeVariable))]
-[JsonSerializable(typeof(ContentAlignmentVariable))]
-[JsonSerializable(typeof(AxisMinimumDetailVariable))]
-[JsonSerializable(typeof(AxisTickModeVariable))]
-[JsonSerializable(typeof(AxisManualStepUnitVariable))]
-[JsonSerializable(typeof(ScaleModeVariable))]
-[JsonSerializable(typeof(DockVariable))]
-[JsonSerializable(typeof(SyncScaleModeVariable))]
-[JsonSerializable(typeof(AxisTitleLocationVariable))]
-[JsonSerializable(typeof(ArrowStyleVariable))]
-[JsonSerializable(typeof(LegendLayoutModeVariable))]
-[JsonSerializable(typeof(LegendLocationVariable))]
-[JsonSerializable(typeof(LineEndStyleVariable))]
-[JsonSerializable(typeof(BalloonStyleVariable))]
-[JsonSerializable(typeof(AnchorStyleVariable))]
-[JsonSerializable(typeof(BorderSidesVariable))]
-[JsonSerializable(typeof(OrientationVariable))]
-[JsonSerializable(typeof(AxisLocationVariable))]
-[JsonSerializable(typeof(ChartTextModeVariable))]
 
-[JsonSerializable(typeof(DateTimeVariable))]
-[JsonSerializable(typeof(DateTimeOffsetVariable))]
 
-[JsonSerializable(typeof(LagVariable))]
-[JsonSerializable(typeof(RateOfChangeMethodVariable))]
-[JsonSerializable(typeof(RateOfChangeModeVariable))]
-[JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-[JsonSerializable(typeof(PointInTimeVariable))]
-[JsonSerializable(typeof(FrequencyVariable))]
 
-[JsonSerializable(typeof(ColorVariable))]
-[JsonSerializable(typeof(FontVariable))]
-[JsonSerializable(typeof(GradientVariable))]
-[JsonSerializable(typeof(MarginVariable))]
-[JsonSerializable(typeof(PatternVariable))]
-[JsonSerializable(typeof(SizeAlignmentVariable))]
-[JsonSerializable(typeof(SizeVariable))]
-[JsonSerializable(typeof(TextAlignmentVariable))]
 #endregion // AnalysesVariables
 
-[JsonSerializable(typeof(DocumentVariable[]))]
 
-[JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-[JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
 
 #region Series Converts
 
-[JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
 
 #endregion // Series Converts
 
 #region SeriesCalendar Converts
 
-[JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
 
 #endregion // SeriesCalendar Converts
 
 #region ValueLabels Converts
 
-[JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
 
 #endregion // ValueLabels Converts
 
 #region MetaAttributeValue Converts
 
-[JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-[JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
 
 #endregion // MetaAttributeValue Converts
 
 #region Other
 
-[JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-[JsonSerializable(typeof(Dictionary<string, object>))]
-[JsonSerializable(typeof(TitleWithMetadata))]
 
-[JsonSerializable(typeof(Mri))]
 
 #endregion // Other
 
-[JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-[JsonSerializable(typeof(Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-[JsonSerializable(typeof(Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
 
-[JsonSerializable(typeof(ISliceTemplate))]
 
-[JsonSerializable(typeof(Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-[JsonSerializable(typeof(Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
 {
 }

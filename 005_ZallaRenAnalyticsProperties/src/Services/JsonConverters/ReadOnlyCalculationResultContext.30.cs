@@ -27,128 +27,50 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters;
 // those values would throw on write. Case-insensitive names mean "height" and "Height" bind to the
 // same property on read. Two JSON members that differ only by case both bind to one property, and
 // the later one wins.
-[JsonSourceGenerationOptions(
-    PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-    NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-    PropertyNameCaseInsensitive = true)]
 
 #region Calculation Results
 
-[JsonSerializable(typeof(ReadOnlyCalculationResult))]
 
 #endregion
 
 #region Graph Presentation Settings
 
-[JsonSerializable(typeof(PieChartPresentationSettings))]
-[JsonSerializable(typeof(Analyses.TimeChart.ChartPresentationSettings))]
-[JsonSerializable(typeof(BarChartPresentationSettings))]
 
 #endregion
 
 #region Mri Analysis Presentation Settings
 
-[JsonSerializable(typeof(SeriesTableFormattingInstruction))]
 
 #endregion
 
 #region Mri Analysis Variables
 
-[JsonSerializable(typeof(ListVariable))]
-[JsonSerializable(typeof(ListItemVariable))]
-[JsonSerializable(typeof(IntegerVariable))]
-[JsonSerializable(typeof(DecimalVariable))]
-[JsonSerializable(typeof(TextVariable))]
-[JsonSerializable(typeof(BooleanVariable))]
-[JsonSerializable(typeof(LineStyleVariable))]
-[JsonSerializable(typeof(LineWidthVariable))]
-[JsonSerializable(typeof(MarkerStyleVariable))]
-[JsonSerializable(typeof(MarkerSizeVariable))]
-[JsonSerializable(typeof(ContentAlignmentVariable))]
-[JsonSerializable(typeof(AxisMinimumDetailVariable))]
-[JsonSerializable(typeof(AxisTickModeVariable))]
-[JsonSerializable(typeof(AxisManualStepUnitVariable))]
-[JsonSerializable(typeof(ScaleModeVariable))]
-[JsonSerializable(typeof(DockVariable))]
-[JsonSerializable(typeof(SyncScaleModeVariable))]
-[JsonSerializable(typeof(AxisTitleLocationVariable))]
-[JsonSerializable(typeof(ArrowStyleVariable))]
-[JsonSerializable(typeof(LegendLayoutModeVariable))]
-[JsonSerializable(typeof(LegendLocationVariable))]
-[JsonSerializable(typeof(LineEndStyleVariable))]
-[JsonSerializable(typeof(BalloonStyleVariable))]
-[JsonSerializable(typeof(AnchorStyleVariable))]
-[JsonSerializable(typeof(BorderSidesVariable))]
-[JsonSerializable(typeof(OrientationVariable))]
-[JsonSerializable(typeof(AxisLocationVariable))]
-[JsonSerializable(typeof(ChartTextModeVariable))]
-[JsonSerializable(typeof(DateTimeVariable))]
-[JsonSerializable(typeof(DateTimeOffsetVariable))]
-[JsonSerializable(typeof(LagVariable))]
-[JsonSerializable(typeof(RateOfChangeMethodVariable))]
-[JsonSerializable(typeof(RateOfChangeModeVariable))]
-[JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-[JsonSerializable(typeof(PointInTimeVariable))]
-[JsonSerializable(typeof(FrequencyVariable))]
-[JsonSerializable(typeof(ColorVariable))]
-[JsonSerializable(typeof(FontVariable))]
-[JsonSerializable(typeof(GradientVariable))]
-[JsonSerializable(typeof(MarginVariable))]
-[JsonSerializable(typeof(PatternVariable))]
-[JsonSerializable(typeof(SizeAlignmentVariable))]
-[JsonSerializable(typeof(SizeVariable))]
-[JsonSerializable(typeof(TextAlignmentVariable))]
-[JsonSerializable(typeof(DocumentVariable[]))]
 
 #endregion
 
 #region Serializable Data Types
 
-[JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-[JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
-[JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-[JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-[JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-[JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-[JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
 
 #endregion
 
 #region Base Presentation Settings
 
-[JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-[JsonSerializable(typeof(Dictionary<string, object>))]
 
 #endregion
 
 #region Graph Presentation Settings Variables
 
-[JsonSerializable(typeof(TitleWithMetadata))]
-[JsonSerializable(typeof(Mri))]
 
 #endregion
 
-[JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-[JsonSerializable(typeof(Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-[JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-[JsonSerializable(typeof(Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
 
 #region Pie Chart Presentation Settings
 
-[JsonSerializable(typeof(ISliceTemplate))]
 
 #endregion
 
 #region Bar Chart Presentation Settings
 
-[JsonSerializable(typeof(Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-[JsonSerializable(typeof(Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 
 #endregion
 public partial class ReadOnlyCalculationResultContext : JsonSerializerContext, IJsonTypeInfoResolver

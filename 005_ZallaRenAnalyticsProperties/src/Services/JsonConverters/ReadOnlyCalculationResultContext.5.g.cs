@@ -222,13 +222,5 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteBoolean(PropName_Enabled, value.Enabled);
             writer.WriteEndObject();
         }
-
-        /// <summary>
-        /// Defines the source generated JSON serialization contract metadata for a given type.
-        /// </summary>
-        public JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DateTimeVariable> DateTimeVariable
-        {
-            get => _DateTimeVariable ??= (JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DateTimeVariable>)Options.GetTypeInfo(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DateTimeVariable));
-        }
     }
 }

@@ -16,117 +16,39 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     /// The JsonSerializerContext for the ReadOnlyCalculationResult.
     /// This gets used everywhere in series so we have to have it in the compile of every consumer.
     /// </summary>
-    [JsonSourceGenerationOptions(
-    PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-    NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-    PropertyNameCaseInsensitive = true)]
 
     //
     // ReadOnlyCalculationResult
     //
-    [JsonSerializable(typeof(ReadOnlyCalculationResult))]
 
     //
     // Presentation
     //
-    [JsonSerializable(typeof(PieChartPresentationSettings))]
-    [JsonSerializable(typeof(ChartPresentationSettings))]
-    [JsonSerializable(typeof(BarChartPresentationSettings))]
-    [JsonSerializable(typeof(SeriesTableFormattingInstruction))]
 
     //
     // Variables
     //
-    [JsonSerializable(typeof(ListVariable))]
-    [JsonSerializable(typeof(ListItemVariable))]
-    [JsonSerializable(typeof(IntegerVariable))]
-    [JsonSerializable(typeof(DecimalVariable))]
-    [JsonSerializable(typeof(TextVariable))]
-    [JsonSerializable(typeof(BooleanVariable))]
-    [JsonSerializable(typeof(LineStyleVariable))]
-    [JsonSerializable(typeof(LineWidthVariable))]
-    [JsonSerializable(typeof(MarkerStyleVariable))]
-    [JsonSerializable(typeof(MarkerSizeVariable))]
-    [JsonSerializable(typeof(ContentAlignmentVariable))]
-    [JsonSerializable(typeof(AxisMinimumDetailVariable))]
-    [JsonSerializable(typeof(AxisTickModeVariable))]
-    [JsonSerializable(typeof(AxisManualStepUnitVariable))]
-    [JsonSerializable(typeof(ScaleModeVariable))]
-    [JsonSerializable(typeof(DockVariable))]
-    [JsonSerializable(typeof(SyncScaleModeVariable))]
-    [JsonSerializable(typeof(AxisTitleLocationVariable))]
-    [JsonSerializable(typeof(ArrowStyleVariable))]
-    [JsonSerializable(typeof(LegendLayoutModeVariable))]
-    [JsonSerializable(typeof(LegendLocationVariable))]
-    [JsonSerializable(typeof(LineEndStyleVariable))]
-    [JsonSerializable(typeof(BalloonStyleVariable))]
-    [JsonSerializable(typeof(AnchorStyleVariable))]
-    [JsonSerializable(typeof(BorderSidesVariable))]
-    [JsonSerializable(typeof(OrientationVariable))]
-    [JsonSerializable(typeof(AxisLocationVariable))]
-    [JsonSerializable(typeof(ChartTextModeVariable))]
-    [JsonSerializable(typeof(DateTimeVariable))]
-    [JsonSerializable(typeof(DateTimeOffsetVariable))]
-    [JsonSerializable(typeof(LagVariable))]
-    [JsonSerializable(typeof(RateOfChangeMethodVariable))]
-    [JsonSerializable(typeof(RateOfChangeModeVariable))]
-    [JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-    [JsonSerializable(typeof(PointInTimeVariable))]
-    [JsonSerializable(typeof(FrequencyVariable))]
-    [JsonSerializable(typeof(ColorVariable))]
-    [JsonSerializable(typeof(FontVariable))]
-    [JsonSerializable(typeof(GradientVariable))]
-    [JsonSerializable(typeof(MarginVariable))]
-    [JsonSerializable(typeof(PatternVariable))]
-    [JsonSerializable(typeof(SizeAlignmentVariable))]
-    [JsonSerializable(typeof(SizeVariable))]
-    [JsonSerializable(typeof(TextAlignmentVariable))]
-    [JsonSerializable(typeof(DocumentVariable[]))]
 
-    [JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-    [JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
 
     //
     // Series JSON converter models
     //
-    [JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-    [JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-    [JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-    [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
 
     //
     // Misc
     //
-    [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
-    [JsonSerializable(typeof(Dictionary<string, object>))]
-    [JsonSerializable(typeof(TitleWithMetadata))]
-    [JsonSerializable(typeof(ZallaRen.Common.Mri))]
 
     //
     // Time Chart
     //
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [JsonSerializable(typeof(MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [JsonSerializable(typeof(SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [JsonSerializable(typeof(LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [JsonSerializable(typeof(CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [JsonSerializable(typeof(LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [JsonSerializable(typeof(MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [JsonSerializable(typeof(GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [JsonSerializable(typeof(OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
 
     //
     // Pie Chart
     //
-    [JsonSerializable(typeof(ISliceTemplate))]
 
     //
     // Bar Chart
     //
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
     {
     }

@@ -16,101 +16,22 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     /// Source-generated JSON context for ReadOnlyCalculationResult serialization/deserialization.
     /// This provides AOT-safe serialization with type information preserved.
     /// </summary>
-    [JsonSourceGenerationOptions(
-        WriteIndented = false,
-        PropertyNameCaseInsensitive = true,
-        NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
-        PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate)]
-    [JsonSerializable(typeof(ReadOnlyCalculationResult))]
 
-    [JsonSerializable(typeof(PieChartPresentationSettings))]
-    [JsonSerializable(typeof(Analyses.TimeChart.ChartPresentationSettings))]
-    [JsonSerializable(typeof(BarChartPresentationSettings))]
-    [JsonSerializable(typeof(Analyses.SeriesTable.SeriesTableFormattingInstruction))]
 
-    [JsonSerializable(typeof(ListVariable))]
-    [JsonSerializable(typeof(ListItemVariable))]
-    [JsonSerializable(typeof(IntegerVariable))]
-    [JsonSerializable(typeof(DecimalVariable))]
-    [JsonSerializable(typeof(TextVariable))]
-    [JsonSerializable(typeof(BooleanVariable))]
-    [JsonSerializable(typeof(LineStyleVariable))]
-    [JsonSerializable(typeof(LineWidthVariable))]
-    [JsonSerializable(typeof(MarkerStyleVariable))]
-    [JsonSerializable(typeof(MarkerSizeVariable))]
-    [JsonSerializable(typeof(ContentAlignmentVariable))]
-    [JsonSerializable(typeof(AxisMinimumDetailVariable))]
-    [JsonSerializable(typeof(AxisTickModeVariable))]
-    [JsonSerializable(typeof(AxisManualStepUnitVariable))]
-    [JsonSerializable(typeof(ScaleModeVariable))]
-    [JsonSerializable(typeof(DockVariable))]
-    [JsonSerializable(typeof(SyncScaleModeVariable))]
-    [JsonSerializable(typeof(AxisTitleLocationVariable))]
-    [JsonSerializable(typeof(ArrowStyleVariable))]
-    [JsonSerializable(typeof(LegendLayoutModeVariable))]
-    [JsonSerializable(typeof(LegendLocationVariable))]
-    [JsonSerializable(typeof(LineEndStyleVariable))]
-    [JsonSerializable(typeof(BalloonStyleVariable))]
-    [JsonSerializable(typeof(AnchorStyleVariable))]
-    [JsonSerializable(typeof(BorderSidesVariable))]
-    [JsonSerializable(typeof(OrientationVariable))]
-    [JsonSerializable(typeof(AxisLocationVariable))]
-    [JsonSerializable(typeof(ChartTextModeVariable))]
 
-    [JsonSerializable(typeof(DateTimeVariable))]
-    [JsonSerializable(typeof(DateTimeOffsetVariable))]
-    [JsonSerializable(typeof(LagVariable))]
-    [JsonSerializable(typeof(RateOfChangeMethodVariable))]
-    [JsonSerializable(typeof(RateOfChangeModeVariable))]
-    [JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-    [JsonSerializable(typeof(PointInTimeVariable))]
-    [JsonSerializable(typeof(FrequencyVariable))]
 
-    [JsonSerializable(typeof(Variables.ColorVariable))]
-    [JsonSerializable(typeof(Variables.FontVariable))]
-    [JsonSerializable(typeof(Variables.GradientVariable))]
-    [JsonSerializable(typeof(Variables.MarginVariable))]
-    [JsonSerializable(typeof(Variables.PatternVariable))]
-    [JsonSerializable(typeof(Variables.SizeAlignmentVariable))]
-    [JsonSerializable(typeof(Variables.SizeVariable))]
-    [JsonSerializable(typeof(Variables.TextAlignmentVariable))]
 
-    [JsonSerializable(typeof(DocumentVariable[]))]
 
-    [JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-    [JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
 
-    [JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-    [JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-    [JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-    [JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-    [JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
 
     // Multiple timeser/barcharts etc may have different channels, so we need to serialize them as well
-    [JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
 
     // For dynamic properties
-    [JsonSerializable(typeof(Dictionary<string, object>))]
 
     // For TitleWithMetadata
-    [JsonSerializable(typeof(TitleWithMetadata))]
-    [JsonSerializable(typeof(Mri))]
 
-    [JsonSerializable(typeof(Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [JsonSerializable(typeof(Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [JsonSerializable(typeof(Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [JsonSerializable(typeof(Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
 
-    [JsonSerializable(typeof(Analyses.PieChart.ISliceTemplate))]
 
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 
     public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
     {

@@ -19,101 +19,23 @@ using ZallaRen.Common.Translations;
 /// This context handles the types that can appear in the CalculationResult graph.
 /// If a new type is added to the graph and not registered here, serialization will fail.
 /// </remarks>
-[JsonSourceGenerationOptions(
-    PropertyNameCaseInsensitive = true,
-    PreferredObjectCreationHandling = JsonObjectCreationHandling.Replace,
-    NumberHandling = JsonNumberHandling.AllowReadingFromString)]
 // Core models
-[JsonSerializable(typeof(ReadOnlyCalculationResult))]
-[JsonSerializable(typeof(PieChartPresentationSettings))]
-[JsonSerializable(typeof(ChartPresentationSettings))]
-[JsonSerializable(typeof(BarChartPresentationSettings))]
-[JsonSerializable(typeof(SeriesTableFormattingInstruction))]
 
 // Variables
-[JsonSerializable(typeof(ListVariable))]
-[JsonSerializable(typeof(ListItemVariable))]
-[JsonSerializable(typeof(IntegerVariable))]
-[JsonSerializable(typeof(DecimalVariable))]
-[JsonSerializable(typeof(TextVariable))]
-[JsonSerializable(typeof(BooleanVariable))]
-[JsonSerializable(typeof(LineStyleVariable))]
-[JsonSerializable(typeof(LineWidthVariable))]
-[JsonSerializable(typeof(MarkerStyleVariable))]
-[JsonSerializable(typeof(MarkerSizeVariable))]
-[JsonSerializable(typeof(ContentAlignmentVariable))]
-[JsonSerializable(typeof(AxisMinimumDetailVariable))]
-[JsonSerializable(typeof(AxisTickModeVariable))]
-[JsonSerializable(typeof(AxisManualStepUnitVariable))]
-[JsonSerializable(typeof(ScaleModeVariable))]
-[JsonSerializable(typeof(DockVariable))]
-[JsonSerializable(typeof(SyncScaleModeVariable))]
-[JsonSerializable(typeof(AxisTitleLocationVariable))]
-[JsonSerializable(typeof(ArrowStyleVariable))]
-[JsonSerializable(typeof(LegendLayoutModeVariable))]
-[JsonSerializable(typeof(LegendLocationVariable))]
-[JsonSerializable(typeof(LineEndStyleVariable))]
-[JsonSerializable(typeof(BalloonStyleVariable))]
-[JsonSerializable(typeof(AnchorStyleVariable))]
-[JsonSerializable(typeof(BorderSidesVariable))]
-[JsonSerializable(typeof(OrientationVariable))]
-[JsonSerializable(typeof(AxisLocationVariable))]
-[JsonSerializable(typeof(ChartTextModeVariable))]
-[JsonSerializable(typeof(DateTimeVariable))]
-[JsonSerializable(typeof(DateTimeOffsetVariable))]
-[JsonSerializable(typeof(LagVariable))]
-[JsonSerializable(typeof(RateOfChangeMethodVariable))]
-[JsonSerializable(typeof(RateOfChangeModeVariable))]
-[JsonSerializable(typeof(HPFilterFactorTypeVariable))]
-[JsonSerializable(typeof(PointInTimeVariable))]
-[JsonSerializable(typeof(FrequencyVariable))]
 
 // UI Elements
-[JsonSerializable(typeof(ColorVariable))]
-[JsonSerializable(typeof(FontVariable))]
-[JsonSerializable(typeof(GradientVariable))]
-[JsonSerializable(typeof(MarginVariable))]
-[JsonSerializable(typeof(PatternVariable))]
-[JsonSerializable(typeof(SizeAlignmentVariable))]
-[JsonSerializable(typeof(SizeVariable))]
-[JsonSerializable(typeof(TextAlignmentVariable))]
 
 // Collections
-[JsonSerializable(typeof(DocumentVariable[]))]
-[JsonSerializable(typeof(StatisticsCalculationMethodVariable))]
-[JsonSerializable(typeof(SeasonalAdjustmentMethodVariable))]
 
 // Channel internal data
-[JsonSerializable(typeof(SeriesJsonConverter.SerializableSeries))]
-[JsonSerializable(typeof(SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-[JsonSerializable(typeof(ValueLabelsJsonConverter.SerializableValueLabels))]
-[JsonSerializable(typeof(List<SerializableMetaAttributeValue>))]
-[JsonSerializable(typeof(IEnumerable<SerializableMetaAttributeValue>))]
-[JsonSerializable(typeof(ReadOnlyInternalChannelSettings))]
 
 // Generic collections used in JSON
-[JsonSerializable(typeof(Dictionary<string, object>))]
 
 // TimeChart template types
-[JsonSerializable(typeof(IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-[JsonSerializable(typeof(MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-[JsonSerializable(typeof(SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-[JsonSerializable(typeof(LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-[JsonSerializable(typeof(CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-[JsonSerializable(typeof(LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-[JsonSerializable(typeof(MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-[JsonSerializable(typeof(GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-[JsonSerializable(typeof(GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-[JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
-[JsonSerializable(typeof(ISliceTemplate))]
 
 // BarChart template types (separate JSON type names)
-[JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-[JsonSerializable(typeof(ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
 
 // Metadata
-[JsonSerializable(typeof(TitleWithMetadata))]
-[JsonSerializable(typeof(Mri))]
 public partial class ReadOnlyCalculationResultContext : JsonSerializerContext
 {
 }

@@ -13,103 +13,11 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     using System.Text.Json.Serialization;
     using System.Text.Json.Serialization.Metadata;
 
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Text.Json.SourceGeneration", "10.0.14.23019")]
-    [global::System.Text.Json.Serialization.JsonSourceGenerationOptionsAttribute(PreferredObjectCreationHandling = global::System.Text.Json.Serialization.JsonObjectCreationHandling.Populate, NumberHandling = global::System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals, PropertyNameCaseInsensitive = true)]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ReadOnlyCalculationResult))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.PieChartPresentationSettings))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ChartPresentationSettings))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.BarChartPresentationSettings))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.SeriesTable.SeriesTableFormattingInstruction))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListItemVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.IntegerVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DecimalVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TextVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BooleanVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineStyleVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineWidthVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.MarkerStyleVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.MarkerSizeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ContentAlignmentVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.AxisMinimumDetailVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.AxisTickModeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.AxisManualStepUnitVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ScaleModeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DockVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.SyncScaleModeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.AxisTitleLocationVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ArrowStyleVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LegendLayoutModeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LegendLocationVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineEndStyleVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BalloonStyleVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.AnchorStyleVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BorderSidesVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.OrientationVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.AxisLocationVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ChartTextModeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DateTimeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DateTimeOffsetVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LagVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.RateOfChangeMethodVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.RateOfChangeModeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.HPFilterFactorTypeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PointInTimeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.FrequencyVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.ColorVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.FontVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.GradientVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.MarginVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.PatternVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.SizeAlignmentVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.SizeVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Variables.TextAlignmentVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable[]))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.StatisticsCalculationMethodVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustmentMethodVariable))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::SeriesJsonConverter.SerializableSeries))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::SeriesCalendarJsonConverter.SerializableSeriesCalendar))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ValueLabelsJsonConverter.SerializableValueLabels))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::System.Collections.Generic.List<global::SerializableMetaAttributeValue>))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::System.Collections.Generic.IEnumerable<global::SerializableMetaAttributeValue>))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ReadOnlyInternalChannelSettings))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::System.Collections.Generic.Dictionary<string, object>))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.Common.Translations.TitleWithMetadata))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.Common.Mri))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.IGraphTemplate), TypeInfoPropertyName = "TimeChartIGraphTemplate")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.MainTitleProperties), TypeInfoPropertyName = "TimeChartMainTitleProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.SubtitleProperties), TypeInfoPropertyName = "TimeChartSubtitleProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.LegendProperties), TypeInfoPropertyName = "TimeChartLegendProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.CopyrightProperties), TypeInfoPropertyName = "TimeChartCopyrightProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.LocalizedFrequencyNameProperties), TypeInfoPropertyName = "TimeChartLocalizedFrequencyNameProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.MagnitudeNameProperties), TypeInfoPropertyName = "TimeChartMagnitudeNameProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaProperties), TypeInfoPropertyName = "TimeChartGraphAreaProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.GraphAreaBorderSide), TypeInfoPropertyName = "TimeChartGraphAreaBorderSide")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.OrnamentProperties), TypeInfoPropertyName = "TimeChartOrnamentProperties")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.ISliceTemplate))]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.IGraphTemplate), TypeInfoPropertyName = "BarChartIGraphTemplate")]
-    [global::System.Text.Json.Serialization.JsonSerializableAttribute(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaBorderSide), TypeInfoPropertyName = "BarChartGraphAreaBorderSide")]
     public partial class ReadOnlyCalculationResultContext : global::System.Text.Json.Serialization.JsonSerializerContext, global::System.Text.Json.Serialization.Metadata.IJsonTypeInfoResolver
     {
         private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.IsReversed>? _IsReversed;
         private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.LagVariable>? _LagVariable;
-
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_TypeName = global::System.Text.Json.JsonEncodedText.Encode("TypeName");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_InstanceType = global::System.Text.Json.JsonEncodedText.Encode("InstanceType");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_Value = global::System.Text.Json.JsonEncodedText.Encode("Value");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_Name = global::System.Text.Json.JsonEncodedText.Encode("Name");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_Description = global::System.Text.Json.JsonEncodedText.Encode("Description");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_DescriptionOrName = global::System.Text.Json.JsonEncodedText.Encode("DescriptionOrName");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_Restriction = global::System.Text.Json.JsonEncodedText.Encode("Restriction");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_SupportsRestrictions = global::System.Text.Json.JsonEncodedText.Encode("SupportsRestrictions");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_Error = global::System.Text.Json.JsonEncodedText.Encode("Error");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_BaseName = global::System.Text.Json.JsonEncodedText.Encode("BaseName");
-        private static readonly global::System.Text.Json.JsonEncodedText PropName_ChannelId = global::System.Text.Json.JsonEncodedText.Encode("ChannelId");
-
-        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable> DocumentVariable { get; }
-        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.IntegerVariable> IntegerVariable { get; }
         public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.VariableRestriction> VariableRestriction { get; }
-        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.VariableType> VariableType { get; }
 
         private void IntegerVariableSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::ZallaRen.AnalyticsProperties.Analyses.IntegerVariable? value)
         {

@@ -208,10 +208,4 @@ public partial class ReadOnlyCalculationResultContext : global::System.Text.Json
         global::System.Text.Json.JsonSerializer.Serialize(writer, value.Properties, ObservationProperties);
         writer.WriteEndObject();
     }
-
-    /// <summary>
-    /// Resolved lazily and cached in the field on first access. Two threads racing here may each
-    /// call GetTypeInfo, and the last assignment wins; both results come from the same Options.
-    /// </summary>
-    public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Common.Entities.ObservationValueCollection> ObservationValueCollection => _ObservationValueCollection ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Common.Entities.ObservationValueCollection>)Options.GetTypeInfo(typeof(global::ZallaRen.Common.Entities.ObservationValueCollection));
 }
