@@ -2,7 +2,6 @@ using System;
 using ZallaRen.Analytics.Analyses.RateOfChange;
 using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Entities.Primitives;
 
 namespace ZallaRen.Analytics
 {

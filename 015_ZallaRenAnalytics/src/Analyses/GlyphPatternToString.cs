@@ -2,7 +2,6 @@ namespace ZallaRen.Analytics.Analyses
 {
     using System;
 
-    using ZallaRen.Analytics.Domain.Graphical;
 
     /// <summary>
     /// Maps each glyph pattern to its display name; the names are not the enum names.

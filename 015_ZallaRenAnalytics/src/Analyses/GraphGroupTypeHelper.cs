@@ -2,7 +2,6 @@ namespace ZallaRen.Analytics.Analyses
 {
     using System;
 
-    using ZallaRen.Analytics.Domain.Graphical;
 
     /// <summary>
     /// Converts graph group types to and from text.

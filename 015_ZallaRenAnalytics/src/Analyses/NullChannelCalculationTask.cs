@@ -1,6 +1,5 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
 
 namespace ZallaRen.Analytics.Analyses

@@ -1,4 +1,3 @@
-using ZallaRen.Exceptions;
 
 namespace ZallaRen.Analytics.Analyses
 {

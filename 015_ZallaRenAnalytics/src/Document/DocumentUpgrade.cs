@@ -199,18 +199,18 @@ namespace ZallaRen.Analytics.Document
                     foreach (AnalysisChannelProperties item in group.Channels)
                     {
                         var diffMethod = item.GetProperty<RegressionDiffCalculationMethod>("DiffMethod", Converter);
-                        // MonthPeriodAdvanced cannot be stated with the legacy CalculateDiff flag.
+                        // Aggregated cannot be stated with the legacy CalculateDiff flag.
                         // The method returns before anything is written back, so "Models" stays as
                         // loaded and only the raised required version remains.
-                        if (diffMethod == RegressionDiffCalculationMethod.MonthPeriodAdvanced)
+                        if (diffMethod == RegressionDiffCalculationMethod.Aggregated)
                         {
                             requiredVersion = RegressionNewDiffMethodAggregate;
                             return;
                         }
-                        // The legacy flag is true only for MonthPeriod, which undoes
+                        // The legacy flag is true only for Legacy, which undoes
                         // UpgradeRegressionDiffCalculationMethod. Every other method maps to
                         // false.
-                        item.StoreProperty("CalculateDiff", diffMethod == RegressionDiffCalculationMethod.MonthPeriod);
+                        item.StoreProperty("CalculateDiff", diffMethod == RegressionDiffCalculationMethod.Legacy);
                         group.StoreChannelProperties(item);
                     }
                     modelChannel.StoreProperty("SeriesDefinitions", (ImmutableSearchTree<string, object>)group.ManuscriptPropertyStore);
@@ -273,11 +273,11 @@ namespace ZallaRen.Analytics.Document
                     var group = modelSeries.AsAnalysisProperties();
                     foreach (AnalysisChannelProperties item in group.Channels)
                     {
-                        // Only channels whose CalculateDiff is true get MonthPeriod. Other
+                        // Only channels whose CalculateDiff is true get Legacy. Other
                         // channels keep whatever "DiffMethod" they have, or none.
                         if (item.GetProperty<bool>("CalculateDiff", Converter))
                         {
-                            item.StoreProperty("DiffMethod", RegressionDiffCalculationMethod.MonthPeriod);
+                            item.StoreProperty("DiffMethod", RegressionDiffCalculationMethod.Legacy);
                         }
                         group.StoreChannelProperties(item);
                     }

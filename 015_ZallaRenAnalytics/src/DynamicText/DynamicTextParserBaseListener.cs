@@ -6,6 +6,7 @@ using Antlr4.Runtime.Atn;
 using Antlr4.Runtime.Misc;
 using Antlr4.Runtime.Tree;
 using DFA = Antlr4.Runtime.Dfa.DFA;
+using NotNull = Antlr4.Runtime.Misc.NotNullAttribute;
 
 namespace ZallaRen.Analytics.DynamicText {
 #pragma warning disable CA1819 // Properties should not return arrays

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Numerics;
+using Vector = ZallaRen.Numerical.Vector;
 using System.Threading;
 using System.Threading.Tasks;
 

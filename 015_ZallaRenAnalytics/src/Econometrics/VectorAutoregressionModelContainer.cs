@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using ZallaRen.Numerical;
 
 namespace ZallaRen.Analytics.Econometrics
 {

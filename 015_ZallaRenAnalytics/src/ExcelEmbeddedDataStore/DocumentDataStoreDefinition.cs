@@ -9,6 +9,7 @@ using ZallaRen.Communication;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
 {

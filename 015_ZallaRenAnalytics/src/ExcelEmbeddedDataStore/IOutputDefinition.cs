@@ -1,4 +1,5 @@
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
 {

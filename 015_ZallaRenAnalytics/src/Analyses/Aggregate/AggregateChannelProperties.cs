@@ -1,5 +1,6 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Aggregate
 {

@@ -1,10 +1,8 @@
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Conversion;
 
 using ZallaRen.Common;
 using ZallaRen.Common.Translations;
-using ZallaRen.UserSettings;
 
 namespace ZallaRen.Analytics.Analyses.Arithmetic
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Arithmetic;
-using ZallaRen.AnalyticsProperties.Analyses.Conversion;
 using ZallaRen.Analytics.Analyses.Models;
 using ZallaRen.Common;
 using ZallaRen.Communication.Entity;

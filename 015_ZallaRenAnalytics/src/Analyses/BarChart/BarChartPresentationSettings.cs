@@ -1,13 +1,8 @@
 using System.Windows;
 using System.Windows.Markup;
 using ZallaRen.Analytics.Analyses.CommonProperties;
-using ZallaRen.Analytics.TalrotroAPI;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Properties;
-using ZallaRen.AppSettings;
 using ZallaRen.DataSeries;
-using ZallaRen.Properties;
-using ZallaRen.Scripting.Editor;
 using ZallaRen.Utilities;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

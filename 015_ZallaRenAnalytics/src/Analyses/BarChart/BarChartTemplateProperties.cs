@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
-using ZallaRen.Analytics.Properties;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
 /// <summary>

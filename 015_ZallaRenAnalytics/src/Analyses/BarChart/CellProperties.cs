@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
 /// <summary>

@@ -2,9 +2,9 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 {
     using System.Windows.Media;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Diagnostics;
     using ZallaRen.Analytics.Analyses.CommonProperties;
     using ZallaRen.DataSeries;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Per-series bar appearance. Each styling value is paired with a pinning UseCustom flag, and

@@ -2,7 +2,6 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 {
     using System.Collections.ObjectModel;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Diagnostics;
     using ZallaRen.Utilities;
 
     /// <summary>

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

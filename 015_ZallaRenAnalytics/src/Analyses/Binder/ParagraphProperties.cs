@@ -2,7 +2,6 @@ namespace ZallaRen.Analytics.Analyses.Binder
 {
     using System.Collections.ObjectModel;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Controls;
     using ZallaRen.FileStorage;
     using ZallaRen.Utilities;
     using System.Windows;

@@ -4,7 +4,6 @@ namespace ZallaRen.Analytics.Analyses.Binder
     using System.Xml.Serialization;
     using ZallaRen.Analytics.Analyses.CommonProperties;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Controls;
     using ZallaRen.FileStorage;
     using ZallaRen.Utilities;
     using System.Windows;

@@ -3,7 +3,6 @@ namespace ZallaRen.Analytics.Analyses.Binder
     using System.Collections.ObjectModel;
     using ZallaRen.Analytics.Analyses.CommonProperties;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Controls;
     using ZallaRen.FileStorage;
     using ZallaRen.Utilities;
 

@@ -3,6 +3,7 @@ namespace ZallaRen.Analytics.Analyses.Correlation
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Correlation settings: the estimation range and the lag span.

@@ -3,6 +3,7 @@ namespace ZallaRen.Analytics.Analyses.CrossVariance
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Analysis-wide settings for cross variance. An empty start or end leaves that side of the

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.FrequencyConversion
 {

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Histogram
 {

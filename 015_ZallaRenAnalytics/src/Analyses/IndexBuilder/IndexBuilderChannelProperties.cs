@@ -1,7 +1,5 @@
 using System;
-using ZallaRen.Forecast;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
 using System.Collections.ObjectModel;

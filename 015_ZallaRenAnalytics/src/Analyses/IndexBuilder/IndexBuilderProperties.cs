@@ -4,6 +4,7 @@ using ZallaRen.Analytics.Analyses.Scalar2;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.IndexBuilder
 {

@@ -1,8 +1,5 @@
 using ZallaRen.Utilities;
-using ZallaRen.Forecast;
-using Belnetor.Data;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 
 namespace ZallaRen.Analytics.Analyses.MacroOutputPresentation
 {

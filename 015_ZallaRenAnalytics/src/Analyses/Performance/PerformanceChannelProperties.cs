@@ -1,9 +1,7 @@
 using ZallaRen.Utilities;
-using ZallaRen.Forecast;
-using Belnetor.Data;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Performance
 {

@@ -1,9 +1,7 @@
 using ZallaRen.Analytics.Analyses.PieChart;
 using System.Threading.Tasks;
-using Belnetor.Data;
 using ZallaRen.Analytics.Analyses.MyCalculatedSeries;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 using ZallaRen.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.AnalyticsProperties;

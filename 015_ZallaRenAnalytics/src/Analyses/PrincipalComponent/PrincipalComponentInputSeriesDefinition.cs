@@ -1,9 +1,6 @@
 using ZallaRen.Utilities;
-using ZallaRen.Forecast;
 using System.Collections.ObjectModel;
-using Belnetor.Data;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 
 namespace ZallaRen.Analytics.Analyses.PrincipalComponent
 {

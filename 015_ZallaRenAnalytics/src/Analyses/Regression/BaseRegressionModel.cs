@@ -5,6 +5,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// The base linear regression model properties class.

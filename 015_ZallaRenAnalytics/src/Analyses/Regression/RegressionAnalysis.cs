@@ -594,7 +594,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             var diff = input.GetDiffCalculationMethod(input.Dependent.Id);
             // The differenced dependent and its independents are intersected first. The fit
             // therefore runs only on dates where every differenced input has a value.
-            var dependentInputObservations = diff == RegressionDiffCalculationMethod.NoDifference ? input.Dependent.Series.Observations : input.Dependent.Series.Observations.Difference();
+            var dependentInputObservations = diff == RegressionDiffCalculationMethod.None ? input.Dependent.Series.Observations : input.Dependent.Series.Observations.Difference();
             var independentInputObservations = input.Independents.Select(s => input.CalculateDiffOnChannel(s.Id) ? s.Series.Observations.Difference() : s.Series.Observations).ToArray();
             var inputSeries = new List<ObservationValueCollection>(1 + input.Independents.Count) { dependentInputObservations };
             inputSeries.AddRange(independentInputObservations);
@@ -733,10 +733,10 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 Vector upperStandardDeviation = null;
                 Vector lowerStandardDeviation = null;
 
-                // For Difference1 the fit bands are taken from the estimates before the last
+                // For Legacy the fit bands are taken from the estimates before the last
                 // actual level is added to them. For all other methods they are computed further
                 // down.
-                if (diff == RegressionDiffCalculationMethod.Difference1)
+                if (diff == RegressionDiffCalculationMethod.Legacy)
                 {
                     upperStandardDeviation = CalculateStdDev(estimatedFull, calculator.StandardError,
                         model.StandardDeviationFactor, true);
@@ -758,7 +758,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 // levels. Wherever an estimate is missing, the running sum restarts from the
                 // actual dependent value at that index. Example: dependent 10, 12, 15 with
                 // estimates NaN, 2, 3 gives NaN, 12, 15.
-                if (diff == RegressionDiffCalculationMethod.Difference2)
+                if (diff == RegressionDiffCalculationMethod.Aggregated)
                 {
                     var sum = new SumKahan(double.NaN);
                     for (int i = 0; i < fullDependent.Count; ++i)
@@ -806,9 +806,9 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     // Forecasts of a differenced dependent are deltas, so they are turned back
                     // into levels before use. The confidence bands below are added to these
                     // levels, not to the deltas.
-                    if (diff != RegressionDiffCalculationMethod.NoDifference)
+                    if (diff != RegressionDiffCalculationMethod.None)
                     {
-                        if (diff == RegressionDiffCalculationMethod.Difference1)
+                        if (diff == RegressionDiffCalculationMethod.Legacy)
                         {
                             // This adds the actual dependent to the differenced estimates, which
                             // gives level predictions.
@@ -816,14 +816,14 @@ namespace ZallaRen.Analytics.Analyses.Regression
                         }
                         var acc = new Vector(forecastObservations.Count);
                         var firstForecastIndex = seriesIntersection.StartIndex + seriesIntersection.Count;
-                        // With Difference1 the first forecast builds on the last actual dependent
+                        // With Legacy the first forecast builds on the last actual dependent
                         // value. Otherwise it builds on the last accumulated estimate. Example:
                         // last actual 50 and first delta 2 gives 52.
-                        var prevEstimate = diff == RegressionDiffCalculationMethod.Difference1 ? fullDependent.LastValue : estimatedFull.LastValue;
+                        var prevEstimate = diff == RegressionDiffCalculationMethod.Legacy ? fullDependent.LastValue : estimatedFull.LastValue;
                         acc[0] = prevEstimate + forecastObservations[0].Value;
-                        if (diff == RegressionDiffCalculationMethod.Difference1)
+                        if (diff == RegressionDiffCalculationMethod.Legacy)
                         {
-                            // With Difference1, each later step uses the actual dependent value at
+                            // With Legacy, each later step uses the actual dependent value at
                             // that date when one exists. Only missing actuals fall back to the
                             // previous forecast. Example: actual 53 and delta 1 gives 54, whatever
                             // the previous forecast was.
@@ -893,7 +893,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 else
                 {
                     // make sure that it's set.
-                    if (diff == RegressionDiffCalculationMethod.Difference1)
+                    if (diff == RegressionDiffCalculationMethod.Legacy)
                     {
                         estimatedFull.Add(fullDependent); // last actual series observation
                     }
@@ -901,7 +901,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 }
 
                 // this block is rather duplicate from above
-                if (diff != RegressionDiffCalculationMethod.Difference1)
+                if (diff != RegressionDiffCalculationMethod.Legacy)
                 {
                     upperStandardDeviation = CalculateStdDev(estimatedFull, calculator.StandardError,
                         model.StandardDeviationFactor, true);
@@ -1580,7 +1580,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                         var result = new ChannelCalculationResult(id, id, name, metaAttributes, false, null)
                         { ErrorMessage = "Lag range is invalid for channel " + name };
 
-                        data.AddIndependent(result, null, false, RegressionDiffCalculationMethod.NoDifference);
+                        data.AddIndependent(result, null, false, RegressionDiffCalculationMethod.None);
                         continue;
                     }
 
@@ -1631,12 +1631,12 @@ namespace ZallaRen.Analytics.Analyses.Regression
                                     range.RegisterRange(series.Observations);
                                 }
                             }
-                            data.AddIndependent(copiedChannel, channelSetting.ParentCalculationResult.Series.Observations, false, RegressionDiffCalculationMethod.NoDifference);
+                            data.AddIndependent(copiedChannel, channelSetting.ParentCalculationResult.Series.Observations, false, RegressionDiffCalculationMethod.None);
                         }
                     }
                     // The channel's difference method is recorded separately from the regressors.
                     // CalculateDiffOnChannel and GetDiffCalculationMethod read it later.
-                    if (seriesDef.DiffMethod != RegressionDiffCalculationMethod.NoDifference)
+                    if (seriesDef.DiffMethod != RegressionDiffCalculationMethod.None)
                     {
                         data.AddDifferentialChannelId(channelSetting.Id, seriesDef.DiffMethod);
                     }

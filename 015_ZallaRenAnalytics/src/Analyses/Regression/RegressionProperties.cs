@@ -1,7 +1,4 @@
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Regression;
-using ZallaRen.Analytics.RMath.Regression;
-using ZallaRen.Analytics.RMath.Regression.Estimators;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 

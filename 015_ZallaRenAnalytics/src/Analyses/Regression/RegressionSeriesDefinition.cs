@@ -1,10 +1,6 @@
-using ZallaRen.Data;
 using ZallaRen.Analytics.Document;
 
 
-using ZallaRen.Forecast;
-using Belnetor.Data;
-using ZallaRen.Forecast;
 
 using System.Collections.ObjectModel;
 

@@ -2,6 +2,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 {
   using ZallaRen.Analytics.Analyses.Regression;
   using ZallaRen.Analytics.Document;
+  using ZallaRen.Common.Entities;
 
   /// <summary>Represents properties relating to rolling regressions.</summary>
   public class RollingRegressionProperties : ZallaRen.Utilities.PropertyChangedBase
@@ -12,10 +13,10 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
     private RegressionModelDefinitions m_models = new RegressionModelDefinitions();
 
     /// <summary>Stores the value supplied for CalculationRangeStart.</summary>
-    private ZallaRen.DataSeries.PointInTime m_calculationRangeStart = null;
+    private ZallaRen.Common.Entities.PointInTime m_calculationRangeStart = null;
 
     /// <summary>Stores the value supplied for CalculationRangeEnd.</summary>
-    private ZallaRen.DataSeries.PointInTime m_calculationRangeEnd = null;
+    private ZallaRen.Common.Entities.PointInTime m_calculationRangeEnd = null;
 
     /// <summary>The length of the rolling window.</summary>
     private int m_length;
@@ -83,7 +84,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 
     /// <summary>Gets or sets the calculation range start.</summary>
     [ManuscriptProperty("Start of calculation range", Default = "")]
-    public ZallaRen.DataSeries.PointInTime CalculationRangeStart
+    public ZallaRen.Common.Entities.PointInTime CalculationRangeStart
     {
       get
       {
@@ -98,7 +99,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 
     /// <summary>Gets or sets the calculation range end.</summary>
     [ManuscriptProperty("End of calculation range", Default = "")]
-    public ZallaRen.DataSeries.PointInTime CalculationRangeEnd
+    public ZallaRen.Common.Entities.PointInTime CalculationRangeEnd
     {
       get
       {

@@ -22,7 +22,9 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using Diagnostics;
     using Document;
     using JetBrains.Annotations;
+    using NotNull = JetBrains.Annotations.NotNullAttribute;
     using Globalization;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Turns one input series into a seasonally adjusted series and, when a second output is

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.Lists;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment
 {

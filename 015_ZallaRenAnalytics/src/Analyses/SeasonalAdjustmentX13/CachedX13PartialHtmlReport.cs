@@ -5,6 +5,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13 {
     using System.Threading.Tasks;
 
     using JetBrains.Annotations;
+    using NotNull = JetBrains.Annotations.NotNullAttribute;
 
     using Report;
 

@@ -6,6 +6,11 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13;
 public enum X13Flags
 {
     /// <summary>
+    /// No additional settings.
+    /// </summary>
+    None = 0,
+
+    /// <summary>
     /// Identifies additive, level shift or temporary change outliers.
     /// </summary>
     Outlier = 1,

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using ZallaRen.Analytics.Analyses.Report;
 using ZallaRen.Utilities;
 using JetBrains.Annotations;
+using NotNull = JetBrains.Annotations.NotNullAttribute;
 
 namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
 {

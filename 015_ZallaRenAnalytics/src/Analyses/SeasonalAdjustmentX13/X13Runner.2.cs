@@ -531,8 +531,8 @@ public sealed class X13Runner
         tmpSpec.AdjustmentMethod = (json.TryGetPropertyValue("Method", out value) && value != null
                                     && Enum.TryParse(value.GetValue<string>(),
                                                      out SeasonalAdjustmentX13Method m)
-                                        ? (m == SeasonalAdjustmentX13Method.Seats ? X13Method.SEATS : X13Method.X13)
-                                        : X13Method.X13);
+                                        ? (m == SeasonalAdjustmentX13Method.Seats ? X13Method.SEATS : X13Method.X11)
+                                        : X13Method.X11);
         tmpSpec.ConstantRegression =
             json.TryGetPropertyValue("UseConstantRegression", out value) && value != null
             && value.GetValue<bool>();
@@ -729,7 +729,7 @@ public sealed class X13Runner
         int maxObservations;
         switch (spec.AdjustmentMethod)
         {
-            case X13Method.X13:
+            case X13Method.X11:
                 maxObservations = CalculateMaxObservationsForX13(spec);
                 break;
             case X13Method.SEATS:

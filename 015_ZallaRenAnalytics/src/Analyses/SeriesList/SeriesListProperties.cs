@@ -1,10 +1,10 @@
 using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Analytics.Analyses.Scalar2;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Edd.V2;
 using ZallaRen.Analytics.Lists;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

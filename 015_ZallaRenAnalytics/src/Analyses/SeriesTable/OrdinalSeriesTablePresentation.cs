@@ -11,7 +11,6 @@ namespace ZallaRen.Analytics.Analyses.SeriesTable
   using ZallaRen.Common.Entities;
   using ZallaRen.Common.Logging;
   using ZallaRen.Communication.Entity;
-  using CalculationCore;
   using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
   using ZallaRen.Common.Utilities;
 

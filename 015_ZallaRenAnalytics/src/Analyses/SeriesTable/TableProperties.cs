@@ -4,6 +4,7 @@ using ZallaRen.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.SeriesTable
 {

@@ -5,6 +5,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Runtime.CompilerServices;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Slice
 {

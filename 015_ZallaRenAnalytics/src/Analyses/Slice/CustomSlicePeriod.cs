@@ -3,6 +3,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.ComponentModel;
 using System.Globalization;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.Slice
 {

@@ -14,7 +14,6 @@ namespace ZallaRen.Analytics.Analyses.Slice
   using ZallaRen.DataSeries;
 
   using AnalyticsProperties;
-  using CalculationCore;
 
   using Common.Logging;
 

@@ -3,6 +3,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Properties for the statistics element.

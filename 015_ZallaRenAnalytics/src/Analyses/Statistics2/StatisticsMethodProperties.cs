@@ -5,6 +5,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics2
     using ZallaRen.Utilities;
 
     using System;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Properties for a single statistical method of the statistics2 calculation element.

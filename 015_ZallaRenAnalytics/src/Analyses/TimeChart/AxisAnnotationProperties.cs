@@ -5,6 +5,7 @@ using ZallaRen.Utilities;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -1,7 +1,6 @@
 using ZallaRen.Communication.Entity;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
-using ZallaRen.Communication.Metadata;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart

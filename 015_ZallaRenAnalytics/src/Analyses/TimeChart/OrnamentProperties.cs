@@ -7,6 +7,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.Collections;
 using System.ComponentModel;
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     /// <summary>

@@ -3,6 +3,7 @@ using ZallaRen.Collections;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     /// <summary>

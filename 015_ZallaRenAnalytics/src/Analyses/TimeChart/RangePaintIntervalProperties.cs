@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using System.Windows.Media;
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     /// <summary>

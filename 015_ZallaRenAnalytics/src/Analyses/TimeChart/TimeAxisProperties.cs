@@ -6,6 +6,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

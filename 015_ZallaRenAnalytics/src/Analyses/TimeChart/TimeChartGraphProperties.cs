@@ -8,6 +8,7 @@ using ZallaRen.ComponentModel;
 using ZallaRen.DataSeries;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -4,6 +4,7 @@ using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -2,6 +2,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Numerical;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 {

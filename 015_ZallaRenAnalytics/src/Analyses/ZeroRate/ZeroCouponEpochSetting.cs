@@ -4,6 +4,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// One epoch of a zero-coupon curve, holding its own segments as channels.

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using ZallaRen.Common.Utilities;
 using ZallaRen.Numerical;
-using ZallaRen.Numerical.Distributions;
 using ZallaRen.Numerical.Matrices;
 
 #endregion

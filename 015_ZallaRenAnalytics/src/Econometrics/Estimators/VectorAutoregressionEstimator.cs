@@ -5,10 +5,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
     using System.Linq;
     using System.Threading;
     using ZallaRen.Common.Extensions;
-    using ZallaRen.Econometrics;
     using ZallaRen.Numerical;
     using ZallaRen.Numerical.Matrices;
-    using Numerical.Vectors;
 
     /// <summary>
     /// Vector autoregression solved as a generalized least squares system with one LaggedMatrix per

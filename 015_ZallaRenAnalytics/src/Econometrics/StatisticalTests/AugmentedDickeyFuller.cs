@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Common.Enums;
-using ZallaRen.Econometrics;
-using ZallaRen.Extensions;
 using ZallaRen.Numerical;
 
 namespace ZallaRen.Analytics.Econometrics.StatisticalTests

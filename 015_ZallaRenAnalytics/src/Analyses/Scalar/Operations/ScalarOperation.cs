@@ -6,8 +6,8 @@ namespace ZallaRen.Analytics.Analyses.Scalar.Operations
 
   using ZallaRen.Analytics.Analyses.Performance;
   using ZallaRen.Analytics.Document;
-  using ZallaRen.Attributes.Catalog;
   using ZallaRen.Utilities;
+  using ZallaRen.Common.Entities;
 
   ///<summary>A scalar operation.</summary>
   public sealed class ScalarOperation : ZallaRen.Utilities.PropertyChangedBase, IPropertyDefault
@@ -17,9 +17,9 @@ namespace ZallaRen.Analytics.Analyses.Scalar.Operations
     /// function is chosen.
     /// </summary>
     private ScalarFunction m_function = ScalarFunction.None;
-    private ZallaRen.DataSeries.PointInTime m_calculationRangeStart = null;
-    private ZallaRen.DataSeries.PointInTime m_calculationRangeEnd = null;
-    private ZallaRen.DataSeries.PointInTime m_date = null;
+    private ZallaRen.Common.Entities.PointInTime m_calculationRangeStart = null;
+    private ZallaRen.Common.Entities.PointInTime m_calculationRangeEnd = null;
+    private ZallaRen.Common.Entities.PointInTime m_date = null;
     /// <summary>
     /// Periods starts at 1, the lowest value Validate accepts for the periods-back functions and
     /// NthLastValue.
@@ -133,7 +133,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar.Operations
 
     /// <summary>Gets or sets the calculation range start.</summary>
     [ManuscriptProperty("Start of calculation range", Default = "")]
-    public ZallaRen.DataSeries.PointInTime CalculationRangeStart
+    public ZallaRen.Common.Entities.PointInTime CalculationRangeStart
     {
       get
       {
@@ -148,7 +148,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar.Operations
 
     /// <summary>Gets or sets the calculation range end.</summary>
     [ManuscriptProperty("End of calculation range", Default = "")]
-    public ZallaRen.DataSeries.PointInTime CalculationRangeEnd
+    public ZallaRen.Common.Entities.PointInTime CalculationRangeEnd
     {
       get
       {
@@ -163,7 +163,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar.Operations
 
     /// <summary>Gets or sets the fixed date for this operation.</summary>
     [ManuscriptProperty("The point in time", Default = "")]
-    public ZallaRen.DataSeries.PointInTime Date
+    public ZallaRen.Common.Entities.PointInTime Date
     {
       get
       {
