@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ZallaRen.Analytics.Analyses.TimeChart;
 using ZallaRen.Utilities.ValueDescription;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Document
 {

@@ -3,6 +3,7 @@ using ZallaRen.EntityList;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
 namespace ZallaRen.Analytics.Lists
 {

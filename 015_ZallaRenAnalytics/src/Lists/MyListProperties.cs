@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 
 namespace ZallaRen.Analytics.Lists
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -13,6 +13,8 @@ using ZallaRen.Analytics.LineStyles;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.DataManagement;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

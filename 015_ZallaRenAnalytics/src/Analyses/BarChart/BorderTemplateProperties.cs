@@ -3,6 +3,7 @@ using System.Windows.Media;
 using System.Xml.Serialization;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
 /// <summary>

@@ -1,4 +1,5 @@
 using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 
 #endregion Using Directives
 

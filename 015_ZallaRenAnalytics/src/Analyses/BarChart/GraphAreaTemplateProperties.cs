@@ -3,6 +3,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
     using System.Windows.Media;
     using ZallaRen.Analytics.Document;
     using ZallaRen.Utilities;
+    using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 
     /// <summary>
     /// Plot-area settings shared through the generic parameters, so that a derived class can supply

@@ -4,6 +4,7 @@ namespace ZallaRen.Analytics.Analyses.Binder
     using ZallaRen.Analytics.Document;
     using ZallaRen.FileStorage;
     using ZallaRen.Utilities;
+    using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
     /// <summary>
     /// A table block: column definitions, row groups and the spacing between cells.

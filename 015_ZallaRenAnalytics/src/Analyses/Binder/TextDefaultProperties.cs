@@ -1,6 +1,7 @@
 namespace ZallaRen.Analytics.Analyses.Binder
 {
     using ZallaRen.Analytics.Document;
+    using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
     /// <summary>
     /// Template for default text settings, with a pinning flag for a custom height.

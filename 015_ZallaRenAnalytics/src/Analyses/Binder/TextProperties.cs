@@ -1,6 +1,7 @@
 namespace ZallaRen.Analytics.Analyses.Binder
 {
     using ZallaRen.Analytics.Document;
+    using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
     /// <summary>
     /// Text settings for a chart: a visibility flag, a fixed-height gate and rich content.

@@ -1,3 +1,5 @@
+using ZallaRen.AnalyticsProperties.Analyses.Forecast;
+
 namespace ZallaRen.Analytics.Analyses.Forecast
 {
     /// <summary>

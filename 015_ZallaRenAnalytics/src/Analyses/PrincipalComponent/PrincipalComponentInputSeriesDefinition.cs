@@ -1,6 +1,7 @@
 using ZallaRen.Utilities;
 using System.Collections.ObjectModel;
 using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent;
 
 namespace ZallaRen.Analytics.Analyses.PrincipalComponent
 {

@@ -2,6 +2,8 @@ using ZallaRen.Utilities;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.Rebase;
 
 namespace ZallaRen.Analytics.Analyses.Rebase
 {

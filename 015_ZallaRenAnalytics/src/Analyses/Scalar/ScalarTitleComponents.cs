@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.Scalar;
 
 namespace ZallaRen.Analytics.Analyses.Scalar
 {

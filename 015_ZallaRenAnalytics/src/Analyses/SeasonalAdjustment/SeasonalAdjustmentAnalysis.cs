@@ -25,6 +25,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using NotNull = JetBrains.Annotations.NotNullAttribute;
     using Globalization;
     using ZallaRen.Common.Entities;
+    using ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment;
 
     /// <summary>
     /// Turns one input series into a seasonally adjusted series and, when a second output is

@@ -4,6 +4,7 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries.FormulaLanguage;
 using System;
 using System.ComponentModel;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Lists;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

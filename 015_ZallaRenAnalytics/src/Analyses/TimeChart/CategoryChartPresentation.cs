@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Media;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -1,6 +1,7 @@
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     /// <summary>

@@ -2,6 +2,7 @@ using ZallaRen.AnalyticsProperties;
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {
     using System.Threading.Tasks;
+    using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
     /// <summary>
     /// Scatterchart presentation.

@@ -7,6 +7,7 @@ using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 
 using ZallaRen.Analytics.Document;
 using ZallaRen.ComponentModel;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

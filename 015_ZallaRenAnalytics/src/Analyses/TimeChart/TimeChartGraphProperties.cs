@@ -9,6 +9,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

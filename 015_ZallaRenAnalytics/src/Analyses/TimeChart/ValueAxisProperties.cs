@@ -3,6 +3,7 @@ using System.Windows.Media;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
 using ZallaRen.Analytics.DynamicText;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
+using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
 
 namespace ZallaRen.Analytics.Analyses.UnitRootTest
 {

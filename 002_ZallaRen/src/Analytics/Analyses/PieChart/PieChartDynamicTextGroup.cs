@@ -7,6 +7,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.PieChart;
 
