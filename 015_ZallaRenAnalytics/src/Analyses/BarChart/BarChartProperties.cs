@@ -15,6 +15,8 @@ using ZallaRen.DataManagement;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Enums;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

@@ -2,9 +2,9 @@ namespace ZallaRen.Analytics.Analyses.Binder
 {
     using System.Collections.ObjectModel;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Controls;
     using ZallaRen.FileStorage;
     using ZallaRen.Utilities;
+    using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
     /// <summary>
     /// A table block: column definitions, row groups and the spacing between cells.

@@ -2,6 +2,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 {
   using ZallaRen.Analytics.Analyses.Regression;
   using ZallaRen.Analytics.Document;
+  using ZallaRen.Common.Entities;
 
   /// <summary>Represents properties relating to rolling regressions.</summary>
   public class RollingRegressionProperties : ZallaRen.Utilities.PropertyChangedBase

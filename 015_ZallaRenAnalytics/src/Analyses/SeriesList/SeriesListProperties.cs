@@ -1,11 +1,11 @@
 using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Analytics.Analyses.Scalar2;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Edd.V2;
 using ZallaRen.Analytics.Lists;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

@@ -4,6 +4,7 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
 
 namespace ZallaRen.Analytics.Analyses.UnitRootTest
 {
