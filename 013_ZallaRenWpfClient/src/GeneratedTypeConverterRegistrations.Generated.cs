@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 [System.CodeDom.Compiler.GeneratedCode("TypeConverterRegistrationGenerator", "1.0")]
-static class GeneratedTypeConverterRegistrations
+static class WpfClientGeneratedTypeConverterRegistrations
 {
     [ModuleInitializer]
     internal static void Register()

@@ -21,7 +21,7 @@ namespace ZallaRen.WpfClient.Utilities
         /// The dialog is created on first use of any property or ShowDialog.
         /// </summary>
         private readonly Lazy<OpenFileDialog> m_dialog = new Lazy<OpenFileDialog>(() => new OpenFileDialog());
-        private readonly IList<CommonFileDialogFilter> m_filters = new List<CommonFileDialogFilter>();
+        private readonly IList<DialogFilter> m_filters = new List<DialogFilter>();
 
         public OpenDialogFacade(IModalDialogHost dialogHost)
         {
@@ -30,7 +30,7 @@ namespace ZallaRen.WpfClient.Utilities
 
         bool IFileDialogFacade.AddExtension { get => this.m_dialog.Value.AddExtension; set => this.m_dialog.Value.AddExtension = value; }
 
-        IList<CommonFileDialogFilter> IFileDialogFacade.Filter => this.m_filters;
+        IList<DialogFilter> IFileDialogFacade.Filter => this.m_filters;
 
         string IFileDialogFacade.DefaultExtension { get => this.m_dialog.Value.DefaultExt; set => this.m_dialog.Value.DefaultExt = value; }
 

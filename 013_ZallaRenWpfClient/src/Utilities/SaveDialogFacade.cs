@@ -18,7 +18,7 @@ namespace ZallaRen.WpfClient.Utilities
         /// Callers fill this list through IFileDialogFacade.Filter; it is turned into the dialog's
         /// filter string only when ShowDialog runs, so later changes take effect on the next show.
         /// </summary>
-        private readonly IList<CommonFileDialogFilter> m_filters = new List<CommonFileDialogFilter>();
+        private readonly IList<DialogFilter> m_filters = new List<DialogFilter>();
 
         public SaveDialogFacade(IModalDialogHost dialogHost)
         {
@@ -31,7 +31,7 @@ namespace ZallaRen.WpfClient.Utilities
             set => m_dialog.Value.AddExtension = value;
         }
 
-        IList<CommonFileDialogFilter> IFileDialogFacade.Filter => m_filters;
+        IList<DialogFilter> IFileDialogFacade.Filter => m_filters;
 
         string IFileDialogFacade.DefaultExtension
         {

@@ -17,10 +17,10 @@ namespace ZallaRen.WpfClient.Modules.Newsfeed
         }
 
         /// <summary>
-        /// IsCached is true only when the file loader served the feed from its cache, which lets
+        /// isCache is true only when the file loader served the feed from its cache, which lets
         /// callers show that the feed may be stale.
         /// </summary>
-        async Task<(SyndicationFeed Feed, bool IsCached)> INewsfeedDownloader.DownloadFeed(string feedName)
+        async Task<(SyndicationFeed feed, bool isCache)> INewsfeedDownloader.DownloadFeed(string feedName)
         {
             // The status message is removed when the using block ends, even if the download or
             // parsing throws.

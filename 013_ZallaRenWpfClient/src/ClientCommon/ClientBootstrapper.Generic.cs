@@ -1,0 +1,96 @@
+using Prism.Modularity;
+using Unity;
+using Unity.Injection;
+using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Activities;
+using ZallaRen.WpfClient.Composite;
+using ZallaRen.WpfClient.Modules;
+using ZallaRen.WpfClient.Modules.CalendarRelease;
+using ZallaRen.WpfClient.Modules.DynamicText;
+using ZallaRen.WpfClient.Modules.EntityBookmarks;
+using ZallaRen.WpfClient.Modules.EntityBrowser;
+using ZallaRen.WpfClient.Modules.EntityFavorites;
+using ZallaRen.WpfClient.Modules.EntityHighlighting;
+using ZallaRen.WpfClient.Modules.FileStore;
+using ZallaRen.WpfClient.Modules.Newsfeed;
+using ZallaRen.WpfClient.Modules.ProfileManagement;
+using ZallaRen.WpfClient.Modules.ProgressTracker;
+using ZallaRen.WpfClient.Modules.RecentSearches;
+using ZallaRen.WpfClient.Modules.SeriesTableLayout;
+using ZallaRen.WpfClient.Modules.SettingsDialog;
+using ZallaRen.WpfClient.Modules.StyleSheet;
+using ZallaRen.WpfClient.Modules.ToastNotifications;
+using ZallaRen.WpfClient.Modules.UsageStatistics;
+using ZallaRen.WpfClient.Modules.AutoRecovery;
+
+namespace ZallaRen.WpfClient.ClientCommon
+{
+	/// <summary>
+	/// Bootstrapper of a stand-alone client program (the main application), started by its
+	/// <c>ClientApplication</c> with the command line: the client setup of <see cref="ClientBootstrapper"/>
+	/// with the registrations of <see cref="CompositeBootstrapper{TApplicationInformation, TApplicationCapabilities, TConfigurator}"/>
+	/// under the <see cref="ClientConfigurator"/>, and the modules that the program's own modules
+	/// name as dependencies.
+	/// </summary>
+	public abstract class ClientBootstrapper<TApplicationInformation, TApplicationCapabilities> : ClientBootstrapper, IClientBootstrapper
+		where TApplicationInformation : IApplicationInformation
+		where TApplicationCapabilities : IApplicationCapabilities
+	{
+		protected ClientBootstrapper(CommandLineHandler commandLineHandler)
+			: base(commandLineHandler)
+		{
+		}
+
+		/// <summary>
+		/// Whether the main view shows the command bar at first.
+		/// </summary>
+		protected virtual bool DefaultCommandBarVisible => false;
+
+		/// <summary>
+		/// The name of the activity that shows the news, if the program has one.
+		/// </summary>
+		protected virtual string? NewsActivityName => null;
+
+		IUnityContainer IClientBootstrapper.Container => Container!;
+
+		protected override void ConfigureContainer()
+		{
+			base.ConfigureContainer();
+
+			Container!.RegisterSingleton<IMainViewProperties, MainViewProperties>(new InjectionConstructor(DefaultCommandBarVisible));
+			CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, ClientConfigurator>.ConfigureClientContainer(Container, ConfigureSettings);
+		}
+
+		protected virtual void ConfigureSettings(ISettingsRepository settings, ClientConfigurator configurator)
+		{
+			CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, ClientConfigurator>.ConfigureClientSettings(settings, configurator);
+		}
+
+		/// <summary>
+		/// The shared modules; the program adds its own, naming these as dependencies.
+		/// </summary>
+		protected override IModuleCatalog GetModuleCatalog()
+		{
+			return new ModuleCatalog()
+				.AddModule(typeof(ProgressTrackerModule))
+				.AddModule(typeof(SettingsDialogModule))
+				.AddModule(typeof(ProfileManagementModule))
+				.AddModule(typeof(CommunicationModule))
+				.AddModule(typeof(SeriesModule))
+				.AddModule(typeof(UsageStatisticsModule))
+				.AddModule(typeof(NewsfeedModule))
+				.AddModule(typeof(StyleSheetModule))
+				.AddModule(typeof(FileStoreModule))
+				.AddModule(typeof(SeriesTableLayoutModule))
+				.AddModule(typeof(EntityBookmarksModule))
+				.AddModule(typeof(DynamicTextModule))
+				.AddModule(typeof(AutoRecoveryModule))
+				.AddModule(typeof(EntityBrowserModule))
+				.AddModule(typeof(RecentSearchesModule))
+				.AddModule(typeof(EntityHighlightModule))
+				.AddModule(typeof(EntityFavoritesModule))
+				.AddModule(typeof(CalendarReleaseModule))
+				.AddModule(typeof(ToastNotificationsModule));
+		}
+	}
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Runtime.InteropServices;
+using ZallaRen.Analytics;
+using ZallaRen.Analytics.Analyses;
+using ZallaRen.Analytics.Analyses.AnalysisCache;
+using ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13;
+using ZallaRen.Analytics.Analyses.SeriesList;
+using ZallaRen.Analytics.CalculatedSeries;
+using ZallaRen.Analytics.Document;
+using ZallaRen.Analytics.Lists;
+using ZallaRen.Analytics.Providers.CentralDatabase;
+using ZallaRen.Analytics.Providers.Excel;
+using ZallaRen.Analytics.Providers.Macro;
+using ZallaRen.Analytics.Providers.Talrotro;
+using ZallaRen.DataSeries;
+using ZallaRen.RecentSearches;
+using ZallaRen.Settings2;
+using ZallaRen.Unity;
+using Unity;
+
+namespace ZallaRen.WpfClient.Composite
+{
+	/// <summary>
+	/// Composite bootstrapper of a program on the framework: the application information, the
+	/// program's capabilities and its settings configurator are registered, then the framework,
+	/// analytics and WPF analysis registrations, then the settings through
+	/// <see cref="ConfigureSettings"/>. The program supplies the shell and the module catalog.
+	/// </summary>
+	public abstract class CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, TConfigurator> : CompositeBootstrapper
+		where TApplicationInformation : IApplicationInformation
+		where TApplicationCapabilities : IApplicationCapabilities
+		where TConfigurator : IWpfClientConfigurator
+	{
+		protected override void ConfigureContainer()
+		{
+			base.ConfigureContainer();
+
+			ConfigureClientContainer(Container!, ConfigureSettings);
+		}
+
+		/// <summary>
+		/// Registers the settings of the framework, the analytics and the WPF client from the
+		/// sources the configurator names.
+		/// </summary>
+		protected virtual void ConfigureSettings(ISettingsRepository settings, TConfigurator configurator)
+		{
+			ConfigureClientSettings(settings, configurator);
+		}
+
+		/// <summary>
+		/// The registrations every client program makes, shared with <c>ClientBootstrapper&lt;,&gt;</c>
+		/// (which derives from the non-generic <see cref="CompositeBootstrapper"/> through
+		/// <c>ClientBootstrapper</c>). Settings are configured last, when the repository and the
+		/// configurator resolve.
+		/// </summary>
+		internal static void ConfigureClientContainer(IUnityContainer container, Action<ISettingsRepository, TConfigurator> configureSettings)
+		{
+			container.RegisterSingleton<IApplicationInformation, TApplicationInformation>();
+			container.RegisterSingleton<IApplicationCapabilities, TApplicationCapabilities>();
+			container.RegisterSingleton<TConfigurator>();
+			container.RegisterFactory<IWpfClientConfigurator>(c => c.Resolve<TConfigurator>());
+			container.RegisterFactory<IAnalyticsConfigurator>(c => c.Resolve<TConfigurator>());
+			container.RegisterFactory<IFrameworkConfigurator>(c => c.Resolve<TConfigurator>());
+
+			DefaultFrameworkRegistration.Register(container);
+
+			// The analytics registrations, as AnalyticsBootstrapper makes them.
+			container.RegisterSingleton<ISeriesProviderManager, ClientSeriesProviderManager>();
+			DefaultListsRegistration.Register(container);
+			DefaultCalculatedSeriesRegistration.Register(container);
+			DefaultMacroProviderRegistration.Register(container);
+			DefaultDocumentRegistration.Register(container);
+			DefaultCentralDatabaseRegistration.Register(container);
+			if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+				DefaultExcelProviderRegistration.Register(container);
+			DefaultTalrotroSeriesProviderRegistration.Register(container);
+			container.RegisterSingleton<IX13Invoker, X13Invoker>();
+			container.RegisterType<IResolveRelativeReferences, RelativeReferenceHelper>();
+			container.RegisterSingleton<IRecentSearchPhraseSettingsManager, RecentSearchPhraseSettingsManager>();
+
+			// The analyses with their chart kinds (this registers the analytics' own analyses too).
+			ZallaRen.WpfClient.Analyses.DefaultWpfAnalysisRegistration.Register(container);
+
+			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
+		}
+
+		internal static void ConfigureClientSettings(ISettingsRepository settings, TConfigurator configurator)
+		{
+			DefaultFrameworkRegistration.RegisterSettings(settings, configurator);
+
+			settings.RegisterSetting<IExcelDefinitionConfiguration, ExcelDefinitionConfiguration>(null, configurator.ConfigureExcelDefinitionConfiguration(), null);
+			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
+			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
+		}
+	}
+}
