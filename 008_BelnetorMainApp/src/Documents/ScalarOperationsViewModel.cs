@@ -276,7 +276,6 @@ namespace Belnetor.MainApp.Documents
         public object ViewProperties { get; }
 
         [ObservableProperty]
-        [property: System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
         private bool scrollToSelectedItem;
         public void UpdateOperationsCollection(ScalarOperations operations, bool canChangeOrder)
         {

@@ -29,6 +29,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
         /// <param name="enableDuplication">
         /// If true, duplicate versions of all the source series will be created <see cref="BaseChangeKeyMetaViewModel{T}.Duplicate"/>
         /// </param>
-        void Show(IManuscriptViewModel view, IReadOnlyCollection<(string, string)> seriesIds, bool enableDuplication);
+        void Show(IManuscriptViewModel view, IReadOnlyCollection<(string region, string journal)> seriesIds, bool enableDuplication);
     }
 }

@@ -10,7 +10,7 @@ using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient.Activities;
 using Belnetor.MainApp.Modules.AnalyticsActivity.Views;
 using Prism.Regions;
-using ZallaRen.WpfClient.CommonCommands;
+using static ZallaRen.WpfClient.CommonCommands;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels

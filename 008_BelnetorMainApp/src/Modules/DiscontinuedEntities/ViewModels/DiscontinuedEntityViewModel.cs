@@ -42,28 +42,24 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities.ViewModels
       this.m_entityCatalog = entityCatalog;
     }
 
-    [NotifyPropertyChangedInvocator]
     public bool NotifyNeedsUserSelection
     {
       get => this.m_notifyNeedsUserSelection;
       private set => this.UpdateProperty(ref this.m_notifyNeedsUserSelection, value);
     }
 
-    [NotifyPropertyChangedInvocator]
     public bool HasOptions
     {
       get => this.m_hasOptions;
       private set => this.UpdateProperty(ref this.m_hasOptions, value);
     }
 
-    [NotifyPropertyChangedInvocator]
     public bool ShowSeparatorBeneath
     {
       get => this.m_showSeparatorBeneath;
       set => this.UpdateProperty(ref this.m_showSeparatorBeneath, value);
     }
 
-    [NotifyPropertyChangedInvocator]
     public bool IsBusy
     {
       get => this.m_isBusy;

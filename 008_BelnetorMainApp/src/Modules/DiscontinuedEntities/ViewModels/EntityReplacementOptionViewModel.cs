@@ -24,7 +24,6 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities.ViewModels
       this.IsPlaceholder = string.IsNullOrEmpty(primaryName);
     }
 
-    [NotifyPropertyChangedInvocator]
     public bool IsSelected
     {
       get => this.m_isSelected;

@@ -21,7 +21,7 @@ using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Account;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Activities.ViewModel;
-using ZallaRen.WpfClient.CommonCommands;
+using static ZallaRen.WpfClient.CommonCommands;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Controls.AccountControls;
 using ZallaRen.WpfClient.Extensions;
