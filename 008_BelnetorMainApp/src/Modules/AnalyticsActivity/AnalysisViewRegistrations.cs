@@ -50,6 +50,7 @@ public static class AnalysisViewRegistrations
         container.RegisterType<IAnalysisViewModel, SeasonalAdjustmentX13ViewProperties>("SeasonalAdjustmentX13", new PartialInjectionConstructor(CreateViewPropertiesState<SeasonalAdjustmentX13ViewProperties>(container)));
         container.RegisterType<IAnalysisViewModel, LagViewProperties>("Lag", new PartialInjectionConstructor(CreateViewPropertiesState<LagViewProperties>(container)));
         container.RegisterType<IAnalysisViewModel, RebaseViewProperties>("Rebase", new PartialInjectionConstructor(CreateViewPropertiesState<RebaseViewProperties>(container)));
+        container.RegisterType<IAnalysisViewModel, ArimaViewProperties>("ARIMA", new PartialInjectionConstructor(CreateViewPropertiesState<ArimaViewProperties>(container)));
 
 
         // Both chart names resolve to the same view model type, so the name the view is requested
