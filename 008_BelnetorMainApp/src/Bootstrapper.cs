@@ -310,6 +310,7 @@ namespace Belnetor.MainApp
 			Container.RegisterSingleton<IApplicationCapabilities, ApplicationCapabilities>();
 			Container.RegisterSingleton<IBinderWindowConfiguration, MainAppBinderWindowConfiguration>();
 			Container.RegisterType<IDiscontinuedEntityPreviewer, DiscontinuedEntityPreviewer>();
+			Container.RegisterSingleton<IHelpUriProvider, MainAppHelpUriProvider>();
 		}
 
 		protected override void ConfigureSettings(ISettingsRepository settings, ClientConfigurator configurator)
