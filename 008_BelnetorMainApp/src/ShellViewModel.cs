@@ -24,7 +24,6 @@ using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
-using Belnetor.MainApp.Infrastructure;
 using Prism.Commands;
 using Prism.Events;
 using System;

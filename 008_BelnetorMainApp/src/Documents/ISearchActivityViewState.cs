@@ -1,5 +1,3 @@
-using ZallaRen.Options;
-using Belnetor.MainApp.Framework.Services.DataBus;
 using System.Collections.Generic;
 
 namespace Belnetor.MainApp.Documents

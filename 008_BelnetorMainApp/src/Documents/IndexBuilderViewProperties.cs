@@ -22,7 +22,6 @@ using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
-using Belnetor.MainApp.Format;
 using Prism.Commands;
 using Telerik.Windows.Controls;
 

@@ -2,9 +2,6 @@ using ZallaRen;
 using ZallaRen.Analytics.Analyses.Statistics2;
 using ZallaRen.WpfClient.Helpers;
 using ZallaRen.WpfClient.ViewModels;
-using Belnetor.Infrastructure;
-using Belnetor.MainApp.Framework.Services.DataBus;
-using Belnetor.MainApp.Framework.ViewModels.Interfaces;
 using Prism.Commands;
 using Prism.Mvvm;
 

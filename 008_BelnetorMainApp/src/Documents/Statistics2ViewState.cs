@@ -1,16 +1,8 @@
 using System.Collections.ObjectModel;
 using ZallaRen;
-using ZallaRen.Binding;
 using ZallaRen.WpfClient.ViewModels;
-using Belnetor.Infrastructure;
-using Belnetor.MainApp.Framework;
-using Belnetor.MainApp.Framework.Services.DataBus;
-using Belnetor.MainApp.Framework.Services.Menu;
-using Belnetor.MainApp.Framework.ViewModels.Interfaces;
-using Belnetor.MainApp.UserControls;
 using Prism.Commands;
 using Prism.Mvvm;
-using ZallaRen.Analytics.Analyses.Parsing;
 
 namespace Belnetor.MainApp.Documents
 {

@@ -50,8 +50,6 @@ using ZallaRen.WpfClient.OLE;
 using ZallaRen.WpfClient.Resources;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
-using Belnetor.MainApp.Documents.Infrastructure;
-using Belnetor.MainApp.Modules.Analysis;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using JetBrains.Annotations;

@@ -9,7 +9,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 	/// <summary>
 	/// Dialog window view model for the data terms feature.
 	/// </summary>
-	public partial class CheckDataTermsViewModel : WindowViewModelBase<IDialogView<CheckDataTermsViewModel>>, IWeakEventListener
+	public partial class CheckDataTermsViewModel : WindowViewModelBase<IDialogView<CheckDataTermsViewModel>>
 	{
 		/// <summary>
 		/// Creates a new data terms dialog window view model.

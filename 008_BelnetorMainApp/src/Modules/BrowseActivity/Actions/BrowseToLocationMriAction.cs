@@ -16,8 +16,6 @@ using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.Windows;
 using Belnetor.MainApp.Activities;
-using Belnetor.MainApp.Modules.BrowseActivity.Infrastructure;
-using Belnetor.MainApp.Modules.ChannelMappingActivity.Resources;
 using Prism.Events;
 
 namespace Belnetor.MainApp.Modules.BrowseActivity.Actions

@@ -25,7 +25,6 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
   using ZallaRen.WpfClient.ViewModels;
   using ZallaRen.WpfClient.Views;
   using Belnetor.MainApp.Documents;
-  using Belnetor.MainApp.Modules.MruBrowser.ViewModels;
   using Prism.Events;
   using Prism.Regions;
 

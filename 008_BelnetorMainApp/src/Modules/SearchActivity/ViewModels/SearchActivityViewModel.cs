@@ -55,10 +55,8 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 	using ZallaRen.WpfClient.Modules.SeriesRevisionHistory;
 	using ZallaRen.WpfClient.Utilities;
 	using ZallaRen.WpfClient.ViewModels;
-	using Belnetor.MainApp.Infrastructure;
 	using Belnetor.MainApp.Modules.AnalyticsActivity;
 	using Belnetor.MainApp.Properties;
-	using Belnetor.MainApp.Resources;
 
 	public sealed partial class SearchActivityViewModel : ViewModelBase, IWeakEventListener, ICommandTarget
 	{
