@@ -33,6 +33,7 @@ using ZallaRen.WpfClient.Modules.StyleSheet;
 // ReSharper disable once RedundantUsingDirective - Keep for .NET framework targets
 using CommunityToolkit.Mvvm.Input;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using Prism.Commands;
 using Utilities;
 using IResolver = ZallaRen.IResolver;

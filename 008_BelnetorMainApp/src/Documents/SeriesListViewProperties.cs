@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Windows.Input;
+using ZallaRen;
+using ZallaRen.Analytics.Analyses;
+using ZallaRen.Analytics.Analyses.SeriesList;
+using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
+using ZallaRen.Common;
+using ZallaRen.UsageStatistics;
+using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Modules.CommonDialogs;
+using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WpfClient.ViewModels;
+using AP = ZallaRen.AnalyticsProperties.Analyses.SeriesList;
+
+namespace Belnetor.MainApp.Documents
+{
+  /// <summary>
+  /// View model of the series list analysis. Its channels follow the document's calculation
+  /// result; the input view properties, the series information panel and the command bar reach the
+  /// analysis through it.
+  /// </summary>
+  public sealed class SeriesListViewProperties : SeriesListProperties, IAnalysisViewModel, ICommandBarSource, ICommandTarget
+  {
+    private readonly IConverter m_converter;
+    private readonly IUsageCounter m_usageCounter;
+    private readonly Lazy<ICommonDialogController> m_dialogController;
+    private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
+    private readonly SeriesListCommandBar m_commandBar = new SeriesListCommandBar();
+    private IManuscriptDataViewModel m_document;
+    private Guid m_analysisId;
+    private bool m_isInitializedWithData;
+    private int m_selectedTabIndex;
+    private string m_commonTitle;
+
+    public SeriesListViewProperties(
+      IViewPropertiesState state,
+      IConverter converter,
+      RecordFactory recordFactory,
+      IUsageCounter usageCounter,
+      Lazy<ICommonDialogController> dialogController,
+      IShowHelpTopic showHelp,
+      SeriesListSeriesInfoViewProperties seriesInfo)
+    {
+      State = state;
+      m_converter = converter;
+      m_usageCounter = usageCounter;
+      m_dialogController = dialogController;
+      SeriesInfo = seriesInfo;
+
+      m_routedCommandHelper.AddHandler(ApplicationCommands.Help, _ => showHelp.Show("serieslistanalysis"));
+
+      // The input view properties are created by the document's record factory; each gets this
+      // analysis, which it tells about forecast edits.
+      recordFactory.RegisterCreatedCallback<IRequiresObject<SeriesListViewProperties>>(x => x.Requirement = this);
+    }
+
+    public IViewPropertiesState State { get; }
+
+    [ManuscriptChannelsProperty]
+    public ObservableCollection<SeriesListChannelViewProperties> Channels { get; } = new ObservableCollection<SeriesListChannelViewProperties>();
+
+    public SeriesListSeriesInfoViewProperties SeriesInfo { get; }
+
+    /// <summary>
+    /// The title shared by all series of the list, as the last calculation made it.
+    /// </summary>
+    public string CommonTitle
+    {
+      get => m_commonTitle;
+      private set => UpdateProperty(ref m_commonTitle, value);
+    }
+
+    /// <summary>
+    /// The tab shown in the series list view (the series, or the series information).
+    /// </summary>
+    public int SelectedTabIndex
+    {
+      get => m_selectedTabIndex;
+      set => UpdateProperty(ref m_selectedTabIndex, value);
+    }
+
+    public IReadOnlyList<ICommandBar> CommandBars => new ICommandBar[] { m_commandBar };
+
+    /// <summary>
+    /// Lets the user type a description for one series; a cancelled dialog changes nothing.
+    /// </summary>
+    public void EditCustomDescription(SeriesListChannelViewProperties channel)
+    {
+      if (channel == null || channel.IsNewItem)
+        return;
+
+      m_usageCounter.Increment("MainApp.AnalyticsActivity.SeriesList.EditDescription");
+      var description = m_dialogController.Value.ShowTextDialog("Custom description", "Enter new custom description", "customdescriptiondialog", (channel.Description ?? string.Empty).Replace("\r\n", " ").Replace("\n", " "));
+      if (description != null)
+      {
+        using var undoTransaction = new ManuscriptViewModelUndoTransaction(m_document, "Edit description");
+        channel.CustomDescription = description;
+        channel.ExpressionDescriptionMode = AP.ExpressionDescriptionMode.Custom;
+        undoTransaction.Commit();
+      }
+    }
+
+    /// <summary>
+    /// Called by the input view properties once the forecasts of one input series are replaced, so
+    /// that the document records the change once.
+    /// </summary>
+    public void NotifyForecastsChanged(SeriesListInputChannelProperties channel)
+    {
+      m_document.PropertiesChanged(m_analysisId, channel, nameof(SeriesListInputChannelProperties.Forecast), "Edit forecast");
+    }
+
+    #region Implementation of IAnalysisViewModel
+
+    public void Initialize(Guid analysisId, IManuscriptDataViewModel document, bool isBackgroundRender)
+    {
+      m_analysisId = analysisId;
+      m_document = document ?? throw new ArgumentNullException(nameof(document));
+      ManuscriptDataChangedEventManager.AddHandler(m_document, ManuscriptChanged);
+
+      UpdateChannels(m_document.GetCalculationResult(m_analysisId));
+      // Set after the first channel load, so the handlers attached while loading do not report
+      // those changes back to the document.
+      IsInitializedWithData = true;
+    }
+
+    public bool IsBusyDuringCalculate => false;
+
+    public bool IsInitializedWithData
+    {
+      get => m_isInitializedWithData;
+      private set => UpdateProperty(ref m_isInitializedWithData, value);
+    }
+
+    public AnalysisViewModelCapabilities Capabilities => AnalysisViewModelCapabilities.None;
+
+    #endregion
+
+    private void ManuscriptChanged(object sender, PartialCalculationResult e)
+    {
+      // A finished result refreshes titles and the series information; a prepared result for this
+      // analysis rebuilds the channels. Results for other analyses are ignored.
+      if (e.IsReadyFor(m_analysisId))
+      {
+        AnalysisViewHelper.UpdateTitlesAfterCalculate(e.Result, Channels);
+        UpdateFromInternalData(e.Result);
+      }
+      else if (e.IsFor(m_analysisId))
+      {
+        UpdateChannels(e.Result);
+      }
+    }
+
+    /// <summary>
+    /// Does nothing when the result or its analysis properties are null.
+    /// </summary>
+    private void UpdateChannels(ReadOnlyCalculationResult calculationResult)
+    {
+      if (calculationResult?.AnalysisProperties == null)
+        return;
+
+      AnalysisViewHelper.UpdateChannelsFromPreparedResult(calculationResult, Channels, ChannelPropertiesChanged, m_converter);
+      foreach (var channel in Channels)
+      {
+        channel.Manuscript = m_document;
+        channel.SeriesListViewProperties = this;
+      }
+
+      UpdateFromInternalData(calculationResult);
+    }
+
+    private void UpdateFromInternalData(ReadOnlyCalculationResult calculationResult)
+    {
+      if (calculationResult?.InternalSettings is not SeriesListInternalData data)
+        return;
+
+      CommonTitle = data.CommonTitle;
+      foreach (var channel in Channels)
+      {
+        channel.EntityReferences = channel.AnalysisChannelId != null && data.ChannelIdToEntityReferences?.TryGetValue(channel.AnalysisChannelId, out var references) == true
+          ? references
+          : null;
+      }
+
+      if (m_document is IManuscriptViewModel manuscript && InputProperties != null)
+        SeriesInfo.UpdateFromChannels(manuscript, this, InputProperties.Channels.OfType<SeriesListInputChannelViewProperties>(), CancellationToken.None);
+    }
+
+    private void ChannelPropertiesChanged(object sender, PropertyChangedEventArgs e)
+    {
+      if (m_isInitializedWithData)
+      {
+        m_document.ChannelPropertiesChanged(m_analysisId, this, (IStandardChannelView)sender, e.PropertyName);
+      }
+    }
+
+    #region Implementation of ICommandTarget
+
+    void ICommandTarget.PreviewExecute(ExecutedRoutedEventArgs e)
+    {
+      m_routedCommandHelper.PreviewExecute(e);
+    }
+
+    void ICommandTarget.Execute(ExecutedRoutedEventArgs e)
+    {
+      m_routedCommandHelper.Execute(e);
+    }
+
+    void ICommandTarget.CanExecute(CanExecuteRoutedEventArgs e)
+    {
+      m_routedCommandHelper.CanExecute(e);
+    }
+
+    #endregion
+  }
+}
