@@ -30,7 +30,6 @@ using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Modules.Binder;
 using ZallaRen.WpfClient.Modules.CalendarRelease;
-using ZallaRen.WpfClient.Modules.DiscontinuedEntities;
 using ZallaRen.WpfClient.Modules.DocumentTemplates;
 using ZallaRen.WpfClient.Modules.DynamicText;
 using ZallaRen.WpfClient.Modules.EntityHighlighting;

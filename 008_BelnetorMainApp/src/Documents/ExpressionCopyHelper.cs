@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows;
 using ZallaRen;
 using ZallaRen.Browse;
+using ZallaRen.Common;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Utilities;
 

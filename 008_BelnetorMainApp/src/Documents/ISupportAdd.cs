@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 
 namespace Belnetor.MainApp.Documents

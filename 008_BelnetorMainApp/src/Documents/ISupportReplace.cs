@@ -1,3 +1,4 @@
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using System.Collections.Generic;
 

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using ZallaRen;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 using ZallaRen.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;

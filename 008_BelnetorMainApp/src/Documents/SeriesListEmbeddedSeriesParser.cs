@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Documents;
 using ZallaRen;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;

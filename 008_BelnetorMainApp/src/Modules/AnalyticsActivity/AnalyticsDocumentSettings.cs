@@ -1,3 +1,5 @@
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.Logging;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ZallaRen;
 using ZallaRen.Analytics.Document;
+using ZallaRen.Common.Logging;
 using ZallaRen.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient;

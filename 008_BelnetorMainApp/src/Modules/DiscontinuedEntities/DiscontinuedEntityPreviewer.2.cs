@@ -49,7 +49,7 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities
                 {
                     // Each replacement creates its own chart plotting the discontinued key and its
                     // replacement value together.
-                    browseResolver.Resolve<CreateOrReplaceCommand>(template, new[] { replacement.Key, replacement.Value }).Execute();
+                    browseResolver.Resolve<CreateOrReplaceCommand>(template, new[] { replacement.Key, replacement.Value }).Execute(ZallaRen.Browse.Actions.ActionTarget.Current);
                 }
             }
             catch(Exception ex)

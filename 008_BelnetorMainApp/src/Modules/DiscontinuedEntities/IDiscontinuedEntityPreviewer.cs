@@ -7,6 +7,8 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities
   /// </summary>
   public interface IDiscontinuedEntityPreviewer
   {
+    bool CanPreview { get; }
+
     void ShowPreview(DiscontinuationEntityResult result);
   }
 

@@ -20,6 +20,7 @@ using ZallaRen.FileStorage;
 using ZallaRen.Security;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Analytics;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen;
+using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.PublishDocument;
 using ZallaRen.Settings2;

@@ -1,4 +1,6 @@
 using ZallaRen;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.EntityLocations;
 using ZallaRen.Communication.Entity;

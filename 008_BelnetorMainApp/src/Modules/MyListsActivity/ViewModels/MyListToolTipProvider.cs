@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using ZallaRen.Analytics.Charts.Backup;
 using ZallaRen.Analytics.PropertyPanel;
 using ZallaRen.AnalyticsProperties.Commands.Documents;
+using ZallaRen.Common;
 using ZallaRen.Common.Colors;
 using ZallaRen.Common.Logging;
 using ZallaRen.FileStorage;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Events;

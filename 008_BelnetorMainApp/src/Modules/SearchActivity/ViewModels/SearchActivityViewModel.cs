@@ -19,6 +19,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 	using ZallaRen.Analytics;
 	using ZallaRen.AnalyticsProperties;
 	using ZallaRen.Common;
+	using ZallaRen.Common.Collections;
 	using ZallaRen.Common.Entities;
 	using ZallaRen.Common.Extensions;
 	using ZallaRen.Common.Logging;
