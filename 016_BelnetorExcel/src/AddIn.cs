@@ -19,7 +19,6 @@ using System.Windows.Threading;
 using Belnetor.Excel.Core;
 using Belnetor.Excel.Core.Extensibility;
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.NativeMethods;
 using Belnetor.Excel.Core.Utilities;
 using Belnetor.Excel.EmbeddedDataStore;
 using Belnetor.Excel.Modules.Overview;

@@ -7,7 +7,6 @@ using Belnetor.Excel.Core;
 using Belnetor.Excel.Core.EmbeddedDataStore;
 using Belnetor.Excel.Core.Modules.InHouse;
 using Belnetor.Excel.Core.Modules.OutputSettings;
-using Belnetor.Excel.Core.ProgressStatistics;
 using Belnetor.Excel.Core.Utilities;
 using Belnetor.Excel.EmbeddedDataStore;
 using Belnetor.Excel.Modules.AboutBox;

@@ -8,5 +8,7 @@ namespace Belnetor.Excel
     public interface IExcelEntityInformationController
     {
         void ShowInformation(MetaAttributeCollection meta);
+
+        void Close();
     }
 }

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 using ZallaRen.Common.Entities;
 
-namespace Belnetor.Excel
+namespace Belnetor.Excel.Rtd
 {
   /// <summary>
   /// Turns point-in-time text into an absolute calendar index, not a zero-based position. The text

@@ -33,7 +33,7 @@ namespace Belnetor.Excel.Rtd
             var series = (Series)entity;
             try
             {
-                var value = Excel.PointInTime.GetValue(series, m_pointInTime);
+                var value = PointInTime.GetValue(series, m_pointInTime);
 
                 // NaN from the series maps to #N/A, while a bad point in time maps to #VALUE!.
                 Value = double.IsNaN(value) ? CvErr(Core.CvErrEnum.ErrNA) : (object)value;

@@ -32,7 +32,7 @@ namespace Belnetor.Excel.Rtd
 
             try
             {
-                Value = Excel.PointInTime.GetDate(series, m_pointInTime);
+                Value = PointInTime.GetDate(series, m_pointInTime);
             }
             catch (ArgumentException)
             {

@@ -14,8 +14,6 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 	using ZallaRen.DataSeries;
 	using ZallaRen.WpfClient.ViewModels;
 	using Utilities;
-	using Utilities.Helpers;
-    using ViewModels;
 
     /// <summary>
     /// Data object that contains the presentation settings of a data series

@@ -80,7 +80,7 @@ public sealed class CreateInHouseTemplateController : ICreateInHouseTemplateCont
                 m_excelApplicationSource.ExcelApplication.Workbooks.Add();
             }
 
-            Excel.Range activeCell = m_excelApplicationSource.ExcelApplication.ActiveCell;
+            Microsoft.Office.Interop.Excel.Range activeCell = m_excelApplicationSource.ExcelApplication.ActiveCell;
             int row = activeCell.Row;
             int column = activeCell.Column;
 
@@ -180,7 +180,7 @@ public sealed class CreateInHouseTemplateController : ICreateInHouseTemplateCont
                 return;
             }
 
-            Excel.Range activeCell = m_excelApplicationSource.ExcelApplication.ActiveCell;
+            Microsoft.Office.Interop.Excel.Range activeCell = m_excelApplicationSource.ExcelApplication.ActiveCell;
             int column = activeCell.Column;
 
             if (!m_inHouseTemplate.IsInHouseDataRange(activeCell))

@@ -52,7 +52,7 @@ public sealed class InHouseLoaderController : IInHouseLoaderController
     /// <summary>
     /// Query the excel data for the currently selected range and update the managed data source.
     /// </summary>
-    void IInHouseLoaderController.LoadSelectedExcelData(Excel.Range selectedRange)
+    void IInHouseLoaderController.LoadSelectedExcelData(Microsoft.Office.Interop.Excel.Range selectedRange)
     {
         InHouseUpdater updater = m_container.Resolve<InHouseUpdater>();
         // The range must be given before the tracker runs the updater; without it the updater

@@ -4,6 +4,7 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.OLE;
+using ExcelEmbeddedDataStore = ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ZallaRen.WpfClient.ViewModels;
 
 namespace Belnetor.Excel.Core.Modules.OutputSettings;
@@ -22,28 +23,28 @@ public sealed class OutputFormatSettings : AutoSaveSettingsViewModel, IOutputSet
     {
     }
 
-    [Setting(ExcelEmbeddedDataStore.ExcelPeriodDateType.Default)]
+    [Setting(ExcelEmbeddedDataStore.ExcelPeriodDateType.First)]
     public ExcelEmbeddedDataStore.ExcelPeriodDateType PeriodDateType
     {
         get => (ExcelEmbeddedDataStore.ExcelPeriodDateType)GetValue();
         set => SetValue(value);
     }
 
-    [Setting(ExcelEmbeddedDataStore.ExcelOutputOrder.Column)]
+    [Setting(ExcelEmbeddedDataStore.ExcelOutputOrder.OldValuesFirst)]
     public ExcelEmbeddedDataStore.ExcelOutputOrder OutputOrder
     {
         get => (ExcelEmbeddedDataStore.ExcelOutputOrder)GetValue();
         set => SetValue(value);
     }
 
-    [Setting(ExcelEmbeddedDataStore.ExcelOutputOrientation.Portrait)]
+    [Setting(ExcelEmbeddedDataStore.ExcelOutputOrientation.Column)]
     public ExcelEmbeddedDataStore.ExcelOutputOrientation OutputOrientation
     {
         get => (ExcelEmbeddedDataStore.ExcelOutputOrientation)GetValue();
         set => SetValue(value);
     }
 
-    [Setting(ExcelEmbeddedDataStore.ExcelMissingValueOutput.Value)]
+    [Setting(ExcelEmbeddedDataStore.ExcelMissingValueOutput.Empty)]
     public ExcelEmbeddedDataStore.ExcelMissingValueOutput MissingValueOutput
     {
         get => (ExcelEmbeddedDataStore.ExcelMissingValueOutput)GetValue();

@@ -9,8 +9,6 @@ using Belnetor.Excel.EmbeddedDataStore.Reports;
 using Belnetor.Excel.Core;
 using Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters;
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.HiddenSheets;
-using Belnetor.Excel.Core.Helpers;
 using Belnetor.Excel.Core.Utilities;
 using ZallaRen;
 using ZallaRen.Analytics.Analyses.Report;

@@ -8,7 +8,6 @@ using System.Xml.Linq;
 
 using Belnetor.Excel.Core.EmbeddedDataStore;
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.Localization;
 using Belnetor.Excel.Core.Modules.OutputSettings;
 using ZallaRen;
 using ZallaRen.Common.Entities;

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ZallaRen;
+using ZallaRen.Common;
 using ZallaRen.Analytics.Document;
 
 namespace Belnetor.Excel.Modules.Document
@@ -10,6 +11,8 @@ namespace Belnetor.Excel.Modules.Document
     /// </summary>
     public interface IManuscriptDataLoader
     {
+        Task<ManuscriptDataModel.ManuscriptLoadData> LoadDocument(Mri path);
+
         Task<XDocument> LoadDocumentXml(Mri path);
 
         Task<ManuscriptDataModel> LoadFromXml(XDocument document);

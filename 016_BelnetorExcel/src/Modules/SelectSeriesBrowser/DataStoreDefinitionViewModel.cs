@@ -2,7 +2,6 @@ using Belnetor.Excel.Core.EmbeddedDataStore.SeriesData;
 using Belnetor.Excel.Core.Utilities;
 using Belnetor.Excel.Modules.Common;
 using Belnetor.Excel.Core;
-using Belnetor.Excel.UI.Framework;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;

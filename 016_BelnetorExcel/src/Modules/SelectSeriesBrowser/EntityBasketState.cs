@@ -1,5 +1,4 @@
 using Belnetor.Excel.Core.EmbeddedDataStore;
-using Belnetor.Excel.UI.Framework;
 using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Controls;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Belnetor.Excel.Core.EmbeddedDataStore.SeriesData;
 using Belnetor.Excel.Modules.Common;
 using Belnetor.Excel.Core;
-using Belnetor.Excel.UI.Framework;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.Controls;
 using Point = System.Windows.Point;

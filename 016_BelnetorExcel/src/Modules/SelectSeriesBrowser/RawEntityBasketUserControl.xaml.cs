@@ -1,4 +1,3 @@
-using Belnetor.Excel.Core.Util;
 using ZallaRen.Common;
 using ZallaRen.WpfClient;
 

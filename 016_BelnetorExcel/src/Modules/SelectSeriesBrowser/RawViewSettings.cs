@@ -6,7 +6,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using Belnetor.Excel.Core.EmbeddedDataStore;
 using Belnetor.Excel.Core.EmbeddedDataStore.SeriesData;
-using Belnetor.Excel.Core.Util;
 using ZallaRen.Common;
 using ZallaRen.WpfClient.Controls.Grids;
 using ZallaRen.WpfClient.Logging;

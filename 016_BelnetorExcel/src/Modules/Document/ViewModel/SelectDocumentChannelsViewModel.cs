@@ -1,5 +1,4 @@
 using Belnetor.Excel.Core.Facades;
-using Belnetor.Excel.Core.Infrastructure;
 using Belnetor.Excel.Core.Modules.OutputSettings;
 using Belnetor.Excel.Core.Utilities;
 using Belnetor.Excel.Modules.Common;

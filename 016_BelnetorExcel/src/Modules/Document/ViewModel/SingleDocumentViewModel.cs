@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Belnetor.Excel.Modules.Document.Tools;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.Formula;
 using ZallaRen.Analytics.Analyses.SeriesList;
