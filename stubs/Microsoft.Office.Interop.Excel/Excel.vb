@@ -3,7 +3,10 @@
 ' (stubs/ExcelHost) implements them and keeps workbooks, sheets and cells in memory. The
 ' interfaces are marked ComImport, as interop interfaces are, so that C# callers may use their
 ' parameterized properties and leave out optional arguments; the GUIDs are this stand-in's own.
+' Members that return a VARIANT (Object) carry DynamicAttribute, so that C# sees them as dynamic,
+' as it does when it embeds the real interop types into the add-in.
 Imports System.Collections
+Imports System.Runtime.CompilerServices
 Imports System.Runtime.InteropServices
 Imports Microsoft.Office.Core
 
@@ -18,10 +21,10 @@ Namespace Microsoft.Office.Interop.Excel
         Property DisplayAlerts As Boolean
         ReadOnly Property Workbooks As Workbooks
         ReadOnly Property ActiveWorkbook As Workbook
-        ReadOnly Property ActiveSheet As Object
+        <Dynamic> ReadOnly Property ActiveSheet As Object
         ReadOnly Property ActiveCell As Range
         ReadOnly Property ActiveWindow As Window
-        ReadOnly Property Selection As Object
+        <Dynamic> ReadOnly Property Selection As Object
         ReadOnly Property Worksheets As Sheets
         ReadOnly Property Sheets As Sheets
         ReadOnly Property Rows As Range
@@ -53,7 +56,7 @@ Namespace Microsoft.Office.Interop.Excel
         ReadOnly Property Application As Application
         ReadOnly Property Worksheets As Sheets
         ReadOnly Property Sheets As Sheets
-        ReadOnly Property ActiveSheet As Object
+        <Dynamic> ReadOnly Property ActiveSheet As Object
         ReadOnly Property Names As Names
         Property Saved As Boolean
         Sub Activate()
@@ -68,8 +71,8 @@ Namespace Microsoft.Office.Interop.Excel
     Public Interface Sheets
         Inherits IEnumerable
         ReadOnly Property Count As Integer
-        Default ReadOnly Property Item(Index As Object) As Object
-        Function Add(<[Optional]> Before As Object, <[Optional]> After As Object, <[Optional]> Count As Object, <[Optional]> Type As Object) As Object
+        <Dynamic> Default ReadOnly Property Item(Index As Object) As Object
+        Function Add(<[Optional]> Before As Object, <[Optional]> After As Object, <[Optional]> Count As Object, <[Optional]> Type As Object) As <Dynamic> Object
     End Interface
 
     <ComImport, Guid("1f00f046-d720-420d-a48a-314271a702d9")>
@@ -77,7 +80,7 @@ Namespace Microsoft.Office.Interop.Excel
         Property Name As String
         ReadOnly Property Index As Integer
         ReadOnly Property Application As Application
-        ReadOnly Property Parent As Object
+        <Dynamic> ReadOnly Property Parent As Object
         ReadOnly Property Cells As Range
         ReadOnly Property Rows As Range
         ReadOnly Property Columns As Range
@@ -85,7 +88,7 @@ Namespace Microsoft.Office.Interop.Excel
         ReadOnly Property Names As Names
         ReadOnly Property Shapes As Shapes
         ReadOnly Property Range(Cell1 As Object, <[Optional]> Cell2 As Object) As Range
-        Function OLEObjects(<[Optional]> Index As Object) As Object
+        Function OLEObjects(<[Optional]> Index As Object) As <Dynamic> Object
         Sub Activate()
         Sub [Select](<[Optional]> Replace As Object)
         Sub Calculate()
@@ -109,34 +112,34 @@ Namespace Microsoft.Office.Interop.Excel
         ReadOnly Property Cells As Range
         ReadOnly Property EntireColumn As Range
         ReadOnly Property EntireRow As Range
-        ReadOnly Property Left As Object
-        ReadOnly Property Top As Object
+        <Dynamic> ReadOnly Property Left As Object
+        <Dynamic> ReadOnly Property Top As Object
         ReadOnly Property Address(<[Optional]> RowAbsolute As Object, <[Optional]> ColumnAbsolute As Object, <[Optional]> ReferenceStyle As Object, <[Optional]> External As Object, <[Optional]> RelativeTo As Object) As String
-        Default Property Item(RowIndex As Object, <[Optional]> ColumnIndex As Object) As Object
-        Property Value(<[Optional]> RangeValueDataType As Object) As Object
-        Property Value2 As Object
-        Property Formula As Object
-        Property NumberFormat As Object
-        ReadOnly Property Text As Object
+        <Dynamic> Default Property Item(RowIndex As Object, <[Optional]> ColumnIndex As Object) As Object
+        <Dynamic> Property Value(<[Optional]> RangeValueDataType As Object) As Object
+        <Dynamic> Property Value2 As Object
+        <Dynamic> Property Formula As Object
+        <Dynamic> Property NumberFormat As Object
+        <Dynamic> ReadOnly Property Text As Object
         ReadOnly Property Hyperlinks As Hyperlinks
         ReadOnly Property Comment As Comment
         ReadOnly Property Font As Font
         ReadOnly Property Interior As Interior
         ReadOnly Property Borders As Borders
-        ReadOnly Property MergeCells As Object
-        Function AutoFit() As Object
-        Function ClearContents() As Object
-        Function Clear() As Object
+        <Dynamic> ReadOnly Property MergeCells As Object
+        Function AutoFit() As <Dynamic> Object
+        Function ClearContents() As <Dynamic> Object
+        Function Clear() As <Dynamic> Object
         Sub UnMerge()
-        Function [Select]() As Object
-        Function Activate() As Object
+        Function [Select]() As <Dynamic> Object
+        Function Activate() As <Dynamic> Object
         Function AddComment(<[Optional]> Text As Object) As Comment
         Function Offset(<[Optional]> RowOffset As Object, <[Optional]> ColumnOffset As Object) As Range
         Function Resize(<[Optional]> RowSize As Object, <[Optional]> ColumnSize As Object) As Range
         Function Find(What As Object, <[Optional]> After As Object, <[Optional]> LookIn As Object, <[Optional]> LookAt As Object, <[Optional]> SearchOrder As Object, <[Optional]> SearchDirection As Object, <[Optional]> MatchCase As Object, <[Optional]> MatchByte As Object, <[Optional]> SearchFormat As Object) As Range
         Function FindNext(<[Optional]> After As Object) As Range
         Sub Dirty()
-        Function Calculate() As Object
+        Function Calculate() As <Dynamic> Object
     End Interface
 
     <ComImport, Guid("a1904635-7c2f-40aa-8e1d-a9cdf7d2cc9b")>
@@ -158,14 +161,14 @@ Namespace Microsoft.Office.Interop.Excel
     Public Interface _OLEObject
         Property Name As String
         ReadOnly Property Application As Application
-        ReadOnly Property Parent As Object
-        ReadOnly Property [Object] As Object
-        ReadOnly Property OLEType As Object
+        <Dynamic> ReadOnly Property Parent As Object
+        <Dynamic> ReadOnly Property [Object] As Object
+        <Dynamic> ReadOnly Property OLEType As Object
         ReadOnly Property progID As String
         ReadOnly Property TopLeftCell As Range
         ReadOnly Property BottomRightCell As Range
-        Function Verb(<[Optional]> Verb1 As Object) As Object
-        Function Delete() As Object
+        Function Verb(<[Optional]> Verb1 As Object) As <Dynamic> Object
+        Function Delete() As <Dynamic> Object
     End Interface
 
     <ComImport, Guid("2f3d4bfa-90a4-44fd-802f-dfa63c12bad2")>
@@ -175,9 +178,9 @@ Namespace Microsoft.Office.Interop.Excel
 
     <ComImport, Guid("ddfa9fd0-cb09-4850-9e16-d8ce89d7ce11")>
     Public Interface Window
-        ReadOnly Property ActiveSheet As Object
+        <Dynamic> ReadOnly Property ActiveSheet As Object
         ReadOnly Property ActiveCell As Range
-        Function Activate() As Object
+        Function Activate() As <Dynamic> Object
     End Interface
 
     <ComImport, Guid("b934bf5e-4283-49f0-99e0-899dcc69a6c6")>
@@ -201,13 +204,13 @@ Namespace Microsoft.Office.Interop.Excel
 
     <ComImport, Guid("002e6ed2-3896-4018-924b-06cc93d29598")>
     Public Interface OLEFormat
-        ReadOnly Property [Object] As Object
+        <Dynamic> ReadOnly Property [Object] As Object
         ReadOnly Property progID As String
     End Interface
 
     <ComImport, Guid("48c70eed-db68-4a0e-be53-7e6f22250e42")>
     Public Interface Hyperlinks
-        Function Add(Anchor As Object, Address As String, <[Optional]> SubAddress As Object, <[Optional]> ScreenTip As Object, <[Optional]> TextToDisplay As Object) As Object
+        Function Add(Anchor As Object, Address As String, <[Optional]> SubAddress As Object, <[Optional]> ScreenTip As Object, <[Optional]> TextToDisplay As Object) As <Dynamic> Object
         Sub Delete()
     End Interface
 
@@ -230,28 +233,28 @@ Namespace Microsoft.Office.Interop.Excel
 
     <ComImport, Guid("cd675cc3-7b65-4817-8b9c-dc44f4d4ab02")>
     Public Interface Font
-        Property Bold As Object
-        Property Color As Object
-        Property Name As Object
-        Property Size As Object
+        <Dynamic> Property Bold As Object
+        <Dynamic> Property Color As Object
+        <Dynamic> Property Name As Object
+        <Dynamic> Property Size As Object
     End Interface
 
     <ComImport, Guid("00020855-0000-0000-C000-000000000046")>
     Public Interface Borders
-        Property Color As Object
-        Property LineStyle As Object
+        <Dynamic> Property Color As Object
+        <Dynamic> Property LineStyle As Object
     End Interface
 
     <ComImport, Guid("9097d1f7-ed57-4aae-ac60-3b6542efc078")>
     Public Interface Interior
-        Property Color As Object
+        <Dynamic> Property Color As Object
     End Interface
 
     ''' <summary>The real-time data server that Excel starts for =RTD(...) formulas.</summary>
     <ComImport, Guid("900c7493-a2e0-4cde-90d3-d32155145760")>
     Public Interface IRtdServer
         Function ServerStart(CallbackObject As IRtdUpdateEvent) As Integer
-        Function ConnectData(TopicID As Integer, ByRef Strings As Array, ByRef GetNewValues As Boolean) As Object
+        Function ConnectData(TopicID As Integer, ByRef Strings As Array, ByRef GetNewValues As Boolean) As <Dynamic> Object
         Function RefreshData(ByRef TopicCount As Integer) As Array
         Sub DisconnectData(TopicID As Integer)
         Function Heartbeat() As Integer

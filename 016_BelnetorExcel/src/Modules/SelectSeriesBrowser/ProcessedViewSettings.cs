@@ -266,7 +266,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
     ZallaRen.WpfClient.Modules.ExcelProvider.IClipboardConfigurationHandler ClipboardConfigurationHandler,
     ZallaRen.Settings2.ISettingsRepository SettingsRepository,
     IResolver Resolver,
-    Excel.Core.Facades.IAccountRoleSourceFacade AccountRoleSource,
+    IAccountRoleSourceFacade AccountRoleSource,
     ZallaRen.WpfClient.ViewModels.AddSeriesWithRevisionsProviderViewModel AddSeriesWithRevisionsProviderViewModel
     );
 }
