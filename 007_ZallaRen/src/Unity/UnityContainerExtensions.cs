@@ -27,12 +27,17 @@ namespace ZallaRen.Unity
 				: container.RegisterType<TFrom, TTo>(injectionMembers);
 		}
 
+		/// <summary>
+		/// One instance of TTo serves TFrom (and every other interface mapped to it this way).
+		/// </summary>
 		public static IUnityContainer RegisterSingletonIfMissing<TFrom, TTo>(this IUnityContainer container, params InjectionMember[] injectionMembers)
 			where TTo : TFrom
 		{
-			return container.IsRegistered<TFrom>()
-				? container
-				: container.RegisterSingleton<TFrom, TTo>(injectionMembers);
+			if (container.IsRegistered<TFrom>())
+				return container;
+			if (!container.IsRegistered<TTo>())
+				container.RegisterSingleton<TTo>(injectionMembers);
+			return container.RegisterType<TFrom, TTo>();
 		}
 
 		/// <summary>

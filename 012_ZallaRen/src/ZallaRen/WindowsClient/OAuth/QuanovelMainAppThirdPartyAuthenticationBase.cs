@@ -134,7 +134,7 @@ public abstract class QuanovelMainAppThirdPartyAuthenticationBase :
         catch (Exception e) when (e is MsalUiRequiredException or NoMsalAccountException)
         {
             throw new AuthenticationIssueException(
-                AuthenticationIssueHint.NoHintWasReceived,
+                AuthenticationIssueHint.Account,
                 "Interactive authentication required",
                 e);
         }
