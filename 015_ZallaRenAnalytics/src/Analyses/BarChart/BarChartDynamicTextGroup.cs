@@ -6,6 +6,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Utilities;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

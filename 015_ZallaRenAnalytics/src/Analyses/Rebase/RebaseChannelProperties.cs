@@ -1,10 +1,9 @@
 using ZallaRen.Utilities;
-using ZallaRen.Forecast;
-using Belnetor.Data;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.Rebase;
 
 namespace ZallaRen.Analytics.Analyses.Rebase
 {

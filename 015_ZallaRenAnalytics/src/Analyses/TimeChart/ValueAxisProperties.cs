@@ -4,6 +4,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Common.Extensions;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ZallaRen;
+using ZallaRen.Common;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Common;
 
@@ -11,6 +12,8 @@ namespace Belnetor.Excel.Modules.Document
     /// </summary>
     public interface IManuscriptDataLoader
     {
+        Task<ManuscriptDataModel.ManuscriptLoadData> LoadDocument(Mri path);
+
         Task<XDocument> LoadDocumentXml(Mri path);
 
         Task<ManuscriptDataModel> LoadFromXml(XDocument document);

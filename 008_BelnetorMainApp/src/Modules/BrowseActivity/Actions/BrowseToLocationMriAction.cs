@@ -1,4 +1,6 @@
 using ZallaRen;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.EntityLocations;
 using ZallaRen.Communication.Entity;
@@ -16,8 +18,6 @@ using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.Windows;
 using Belnetor.MainApp.Activities;
-using Belnetor.MainApp.Modules.BrowseActivity.Infrastructure;
-using Belnetor.MainApp.Modules.ChannelMappingActivity.Resources;
 using Prism.Events;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;

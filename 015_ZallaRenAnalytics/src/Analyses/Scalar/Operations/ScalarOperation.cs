@@ -6,8 +6,8 @@ namespace ZallaRen.Analytics.Analyses.Scalar.Operations
 
   using ZallaRen.Analytics.Analyses.Performance;
   using ZallaRen.Analytics.Document;
-  using ZallaRen.Attributes.Catalog;
   using ZallaRen.Utilities;
+  using ZallaRen.Common.Entities;
 
   ///<summary>A scalar operation.</summary>
   public sealed class ScalarOperation : ZallaRen.Utilities.PropertyChangedBase, IPropertyDefault
