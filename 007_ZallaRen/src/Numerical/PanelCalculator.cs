@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Numerical.Estimators;
 using ZallaRen.DataSeries;
-using ZallaRen.Extensions.System;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Utilities;
 

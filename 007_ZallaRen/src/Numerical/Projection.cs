@@ -1,7 +1,7 @@
 using System;
 using ZallaRen.Common.Entities;
 using System.Linq;
-using ZallaRen.Extensions.System;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Numerical
 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.Numerical.Matrices;
 using Tuple=System.Tuple;
-using ZallaRen.Extensions.System;
-using ZallaRen.Numerical.Extensions.Numerical;
+using ZallaRen.Common.Extensions;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Numerical
 {

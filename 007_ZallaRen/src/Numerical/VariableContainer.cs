@@ -1,8 +1,8 @@
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Utilities.Extensions;
+using ZallaRen.Common.Extensions;
 using ZallaRen.DataSeries;
 using ZallaRen.Numerical.Matrices;
-using ZallaRen.Extensions.System;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Numerical
 {

@@ -37,4 +37,14 @@ public class DistributionTests
         var v = new Vector(new[] { 1.0, 2, 3 });
         Assert.Equal(6, Mathematics.Sum(0, int.MaxValue, i => v[i]));
     }
+
+    [Fact]
+    public void NaturalCubicSplinePassesThroughThePoints()
+    {
+        // Through (0, 0), (1, 1), (2, 0) the second derivative is -3 at 1 and 0 at both ends.
+        var spline = new CubicSpline(new Vector(new[] { 2.0, 0, 1 }), new Vector(new[] { 0.0, 0, 1 }));
+        Assert.Equal(1, spline.CalculateY(1), 12);
+        Assert.Equal(0.6875, spline.CalculateY(0.5), 12);
+        Assert.Equal(0.6875, spline.CalculateY(1.5), 12);
+    }
 }

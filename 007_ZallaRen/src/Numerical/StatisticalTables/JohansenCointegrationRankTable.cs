@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using ZallaRen.DataMatrix;
-using ZallaRen.DataMatrix.Mathematical;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.Numerical.StatisticalTables;

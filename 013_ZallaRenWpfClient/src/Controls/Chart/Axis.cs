@@ -98,7 +98,7 @@ public interface ISeries : IRequireSeriesHost
 
 	ObservableCollection<ValueLabelViewModel> ValueLabels { get; }
 
-	Framework.Common.Entities.PointInTime FindSelectedDate();
+	ZallaRen.Common.Entities.PointInTime FindSelectedDate();
 
 	bool SelectFirstGraph(ZallaRen.Common.Entities.PointInTime pointInTime);
 

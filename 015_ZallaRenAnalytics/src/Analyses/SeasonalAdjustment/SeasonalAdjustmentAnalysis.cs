@@ -15,9 +15,9 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using Framework.AnalyticsProperties.Analyses;
     using Framework.AnalyticsProperties.Analyses.SeasonalAdjustment;
     using Framework.Common;
-    using Framework.Common.Entities;
-    using Framework.Common.Logging;
-    using Framework.Common.Utilities;
+    using ZallaRen.Common.Entities;
+    using ZallaRen.Common.Logging;
+    using ZallaRen.Common.Utilities;
     using Framework.DataSeries;
     using Framework.UsageStatistics;
 

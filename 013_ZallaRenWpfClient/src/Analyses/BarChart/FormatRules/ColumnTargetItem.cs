@@ -2,7 +2,7 @@ namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules;
 
 public class ColumnTargetItem : RuleTargetItem
 {
-    public ColumnTargetItem(ColumnProperties column, Framework.DataSeries.Series series)
+    public ColumnTargetItem(ColumnProperties column, ZallaRen.Common.Entities.Series series)
         : base(column, series)
     {
     }
@@ -79,7 +79,7 @@ public class ColumnTargetItem : RuleTargetItem
             {
                 AnalysisChannelId = Analytics.Document.ManuscriptPropertiesBase.CreateChannelPropertiesId(),
                 Index = index,
-                PointInTime = new Framework.DataSeries.PointInTime(this.Series.Calendar, index),
+                PointInTime = new ZallaRen.Common.Entities.PointInTime(this.Series.Calendar, index),
             };
             // Inserting at listIndex keeps that order; e.g. indexes 1 and 4 with index 3 puts the
             // new cell at position 1.

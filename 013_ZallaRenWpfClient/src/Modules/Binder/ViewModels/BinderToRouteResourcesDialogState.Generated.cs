@@ -41,7 +41,7 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 			get { return this.GetValue<PublishProfileSetting>("SelectedWidthProfile"); }
 			set { this.SetValue(value, "SelectedWidthProfile"); } 
 		}
-		public Framework.Common.Mri SelectedDirectory
+		public ZallaRen.Common.Mri SelectedDirectory
 		{
 		    get
 		    {
@@ -52,7 +52,7 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 		        }
 		        else
 		        {
-		            return new Framework.Common.Mri(path);
+		            return new ZallaRen.Common.Mri(path);
 		        }
 		    }
 		    set { SelectedPath = value?.ToString(); }
