@@ -100,6 +100,36 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
     }
 
     [Fact]
+    public void A_search_query_gives_the_union_of_its_sets()
+    {
+        var controller = new SearchDownloadController(m_connector, m_cache, new Clock(), null, NullLogger.Instance, null);
+        var loader = new SearchResultLoader(controller, m_connector);
+        var region = new DictionaryAttributeDefinition(null, 1, "Region", TypeCode.String, "Region", null);
+        var swedish = new QuerySet(new EntityDefinition(WellKnownEntityTypeNames.TimeSeries, "1", "Series", []));
+        swedish.IncludedAttributeValues.Add([new DictionaryAttributeValue(null, region, "SE", 1, "Sweden", null, null)]);
+        var query = new SearchQuery { Sets = { swedish, new QuerySet(new EntityDefinition("Concept", "2", "Concept", [])) } };
+
+        var result = loader.Search([query], CachePreference.AvoidCache).Single().Result();
+
+        Assert.Equal(["secpi", "segdp", "sepop", "seunemp", "CPI", "GDP", "Population", "Unemployment"], result.Select(e => e.PrimaryName));
+        Assert.False(result.IsTruncated);
+    }
+
+    [Fact]
+    public async Task A_stored_file_is_loaded_back_and_a_missing_one_is_an_error()
+    {
+        var loader = new FileLoader(new DownloadAndDeserialize(m_connector, m_cache, null, NullLogger.Instance), m_connector, m_cache);
+        await m_connector.CallWithoutResponse("ClientsFile?a=put&path=" + Uri.EscapeDataString("/client/test/keys.xml"), XmlRequestData.Post(new XElement("keys", new XElement("key", "US"))));
+
+        var stored = await loader.DownloadXmlFileAsync("/client/test/keys.xml", CachePreference.AvoidCache, WellKnownCachePolicyNames.Config, CancellationToken.None);
+        var missing = await loader.DownloadXmlFileAsync("/client/test/none.xml", CachePreference.AvoidCache, WellKnownCachePolicyNames.Config, CancellationToken.None);
+
+        Assert.Equal("US", stored.Result().Root.Element("key").Value);
+        Assert.False(missing.Result(out _, out DownloadException error));
+        Assert.Contains("/client/test/none.xml", error.Message);
+    }
+
+    [Fact]
     public async Task Sign_in_needs_a_user_of_the_server_and_a_session()
     {
         var wrongPassword = DataServerFixture.CreateConnector(m_server.Configuration(password: "wrong"));

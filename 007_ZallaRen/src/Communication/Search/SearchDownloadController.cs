@@ -90,7 +90,10 @@ namespace ZallaRen.Communication.Search
             {
                 throw new DownloadException(error.Value);
             }
-            return new SearchResultCollection(receivedData.Descendants("result").Select(e => (IEntity)EntityData.LoadFromXml(e)));
+            return new SearchResultCollection(receivedData.Descendants("result").Select(e => (IEntity)EntityData.LoadFromXml(e)))
+            {
+                IsTruncated = (string)receivedData.Root?.Attribute("truncated") == "1",
+            };
         }
 
         protected override void CacheStoreProcessor(DownloadItemInformation id, XDocument receivedData, System.IO.Stream outputCacheStore)

@@ -16,5 +16,10 @@ namespace ZallaRen.Communication.Search
             : base(entities)
         {
         }
+
+        /// <summary>
+        /// True when the server found more entities than it sent.
+        /// </summary>
+        public bool IsTruncated { get; set; }
     }
 }
