@@ -1,5 +1,7 @@
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Documents
 {

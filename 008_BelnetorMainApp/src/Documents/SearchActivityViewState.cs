@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using ZallaRen;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 using ZallaRen.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Documents
 {

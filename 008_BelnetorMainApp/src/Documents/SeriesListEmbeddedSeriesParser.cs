@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Documents;
 using ZallaRen;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
@@ -9,6 +10,7 @@ using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Modules.SeriesEditor;
 using ZallaRen.WpfClient.Utilities;
 using JetBrains.Annotations;
+using ZallaRen.Common.Entities;
 using Prim = ZallaRen.Communication.Entity.Prim;
 
 namespace Belnetor.MainApp.Documents;

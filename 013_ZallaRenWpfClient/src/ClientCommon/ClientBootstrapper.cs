@@ -3,27 +3,21 @@ using System.Reflection;
 using System.Windows;
 using ZallaRen.Communication;
 using ZallaRen.Logging;
-using ZallaRen.Logging.Reporting;
 using ZallaRen.Settings2;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Communication;
 using ZallaRen.WpfClient.Composite;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Localization;
-using ZallaRen.WpfClient.Modules.AccountSettings;
-using ZallaRen.WpfClient.Modules.EmailSettings;
-using ZallaRen.WpfClient.Resources;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
 using Prism.Events;
 using ZallaRen.Utilities.Async;
-using ZallaRen.WpfClient.Themes;
-using ZallaRen.WpfClient.Ribbons;
 using ZallaRen.Unity;
 using Unity;
 using Unity.Resolution;
 using Prism.Logging;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.ClientCommon
 {

@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using ZallaRen;
+using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.PublishDocument;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.Common;
 
 namespace Belnetor.MainApp.Modules.PublishWebActivity
 {

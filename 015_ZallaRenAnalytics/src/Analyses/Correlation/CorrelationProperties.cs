@@ -1,8 +1,10 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.Correlation
 {
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Correlation settings: the estimation range and the lag span.

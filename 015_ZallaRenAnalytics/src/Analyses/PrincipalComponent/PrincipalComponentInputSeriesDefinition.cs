@@ -1,9 +1,7 @@
 using ZallaRen.Utilities;
-using ZallaRen.Forecast;
 using System.Collections.ObjectModel;
-using Belnetor.Data;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
+using ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent;
 
 namespace ZallaRen.Analytics.Analyses.PrincipalComponent
 {

@@ -1,4 +1,8 @@
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
+using ZallaRen.UsageStatistics;
 namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using System;
     using System.Collections.Generic;
@@ -22,7 +26,10 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using Diagnostics;
     using Document;
     using JetBrains.Annotations;
+    using NotNull = JetBrains.Annotations.NotNullAttribute;
     using Globalization;
+    using ZallaRen.Common.Entities;
+    using ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment;
 
     /// <summary>
     /// Turns one input series into a seasonally adjusted series and, when a second output is

@@ -4,6 +4,8 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries.FormulaLanguage;
 using System;
 using System.ComponentModel;
+using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
 {

@@ -3,6 +3,8 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
+using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
 
 namespace ZallaRen.Analytics.Analyses.UnitRootTest
 {

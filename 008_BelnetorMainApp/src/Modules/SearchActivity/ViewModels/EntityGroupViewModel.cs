@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Events;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 {
