@@ -1098,7 +1098,7 @@ namespace ZallaRen.AnalyticsProperties
         /// </summary>
         private static T GetManuscriptAttribute<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.NonPublicConstructors)] T>(PropertyInfo propertyInfo)
             where T : Attribute
-            => (T)ManuscriptAttributeCache.GetOrAdd((propertyInfo, typeof(T)), tuple => Attribute.GetCustomAttribute(tuple.propertyInfo, tuple.type, true)!);
+            => (T)ManuscriptAttributeCache.GetOrAdd((propertyInfo, typeof(T)), tuple => Attribute.GetCustomAttribute(tuple.pi, tuple.tsf, true)!);
 
         /// <summary>
         /// The default instance of the variable factory.

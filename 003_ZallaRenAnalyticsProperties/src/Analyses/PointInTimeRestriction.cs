@@ -90,10 +90,10 @@ public sealed partial class PointInTimeRestriction : VariableRestriction
         get => new List<ValueDescription<SeriesCalendarFrequency>>(8)
         {
             new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Annual, "Annual"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Semiannual, "Semiannual"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Quadmonthly, "Quadmonthly"),
+            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.SemiAnnual, "Semiannual"),
+            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.QuadMonthly, "Quadmonthly"),
             new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Quarterly, "Quarterly"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Bimonthly, "Bimonthly"),
+            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.BiMonthly, "Bimonthly"),
             new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Monthly, "Monthly"),
             new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Weekly, "Weekly"),
             new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Daily, "Daily")
@@ -272,6 +272,6 @@ public sealed partial class PointInTimeRestriction : VariableRestriction
     {
         // Without a set Calendar, a new one is built from Frequency and the current time on every
         // call, so results from empty or relative points can shift between calls.
-        return Calendar ?? new SeriesCalendar(Frequency, Weekdays.Noninformational, DateTime.Now);
+        return Calendar ?? new SeriesCalendar(Frequency, Weekdays.None, DateTime.Now, 0, 0);
     }
 }

@@ -115,11 +115,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MacroOutputPresentation
                     Description = __v;
                 else Description = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Description)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Description)) ?? false))
             {
                 // A null default sets Description to null, although the declared fallback is
                 // empty.
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Description));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Description));
                 if (__default is string __defaultT)
                     Description = __defaultT;
                 else if (__default != null)
@@ -136,10 +136,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MacroOutputPresentation
                     IsResult = __v;
                 else IsResult = ConverterExtensions.ChangeType<bool>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(IsResult)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(IsResult)) ?? false))
             {
                 // A null default leaves IsResult unchanged.
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(IsResult));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(IsResult));
                 if (__default is bool __defaultT)
                     IsResult = __defaultT;
                 else if (__default != null)
@@ -154,9 +154,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MacroOutputPresentation
                     Meta = __v;
                 else Meta = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Meta)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Meta)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Meta));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Meta));
                 if (__default is string __defaultT)
                     Meta = __defaultT;
                 else if (__default != null)

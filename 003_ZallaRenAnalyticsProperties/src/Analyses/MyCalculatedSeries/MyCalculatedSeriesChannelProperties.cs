@@ -298,9 +298,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     IsPublished = __v;
                 else IsPublished = ConverterExtensions.ChangeType<bool>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(IsPublished)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(IsPublished)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(IsPublished));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(IsPublished));
                 if (__default is bool __defaultT)
                     IsPublished = __defaultT;
                 else if (__default != null)
@@ -315,9 +315,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     ChannelName = __v;
                 else ChannelName = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(ChannelName)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(ChannelName)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(ChannelName));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(ChannelName));
                 // For strings a null default sets null, not empty; callers reading these
                 // properties must allow null after a load.
                 if (__default is string __defaultT)
@@ -336,9 +336,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     SeriesDescription = __v;
                 else SeriesDescription = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(SeriesDescription)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(SeriesDescription)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(SeriesDescription));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(SeriesDescription));
                 if (__default is string __defaultT)
                     SeriesDescription = __defaultT;
                 else if (__default != null)
@@ -355,9 +355,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     Region = __v;
                 else Region = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Region)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Region)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Region));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Region));
                 if (__default is string __defaultT)
                     Region = __defaultT;
                 else if (__default != null)
@@ -374,9 +374,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     Category = __v;
                 else Category = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Category)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Category)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Category));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Category));
                 if (__default is string __defaultT)
                     Category = __defaultT;
                 else if (__default != null)
@@ -393,9 +393,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     Class = __v;
                 else Class = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Class)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Class)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Class));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Class));
                 if (__default is string __defaultT)
                     Class = __defaultT;
                 else if (__default != null)
@@ -414,9 +414,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     Unit = __v;
                 else Unit = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Unit)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Unit)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Unit));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Unit));
                 if (__default is string __defaultT)
                     Unit = __defaultT;
                 else if (__default != null)
@@ -433,9 +433,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     Comment = __v;
                 else Comment = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Comment)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Comment)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Comment));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Comment));
                 if (__default is string __defaultT)
                     Comment = __defaultT;
                 else if (__default != null)
@@ -452,9 +452,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     Currency = __v;
                 else Currency = ConverterExtensions.ChangeType<string>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(Currency)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(Currency)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(Currency));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(Currency));
                 if (__default is string __defaultT)
                     Currency = __defaultT;
                 else if (__default != null)
@@ -471,9 +471,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     UseTargetFrequency = __v;
                 else UseTargetFrequency = ConverterExtensions.ChangeType<bool>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(UseTargetFrequency)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(UseTargetFrequency)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(UseTargetFrequency));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(UseTargetFrequency));
                 if (__default is bool __defaultT)
                     UseTargetFrequency = __defaultT;
                 else if (__default != null)
@@ -488,9 +488,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
                     UseTargetCurrency = __v;
                 else UseTargetCurrency = ConverterExtensions.ChangeType<bool>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(UseTargetCurrency)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(UseTargetCurrency)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(UseTargetCurrency));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(UseTargetCurrency));
                 if (__default is bool __defaultT)
                     UseTargetCurrency = __defaultT;
                 else if (__default != null)

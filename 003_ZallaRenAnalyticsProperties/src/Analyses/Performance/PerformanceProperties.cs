@@ -127,11 +127,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
                     ChangePeriod = __v;
                 else ChangePeriod = ConverterExtensions.ChangeType<ChangePeriod>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(ChangePeriod)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(ChangePeriod)) ?? false))
             {
                 // A default that resolves to null leaves ChangePeriod unchanged, since a value
                 // type cannot take null here.
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(ChangePeriod));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(ChangePeriod));
                 if (__default is ChangePeriod __defaultT)
                     ChangePeriod = __defaultT;
                 else if (__default != null)
@@ -148,9 +148,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
                     NumberOfPeriods = __v;
                 else NumberOfPeriods = ConverterExtensions.ChangeType<int>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(NumberOfPeriods)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(NumberOfPeriods)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(NumberOfPeriods));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(NumberOfPeriods));
                 if (__default is int __defaultT)
                     NumberOfPeriods = __defaultT;
                 else if (__default != null)
@@ -166,9 +166,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
                     SpecificTime = __v;
                 else SpecificTime = ConverterExtensions.ChangeType<PointInTime>(__converter, __value);
             }
-            else if ((((object)(this) as global::ZallaRen.Entities.IPropertyDefault)?.HasDefaultValue(nameof(SpecificTime)) ?? false))
+            else if ((((object)(this) as global::ZallaRen.AnalyticsProperties.IPropertyDefault)?.HasDefaultValue(nameof(SpecificTime)) ?? false))
             {
-                object __default = global::ZallaRen.Entities.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.Entities.IPropertyDefault), nameof(SpecificTime));
+                object __default = global::ZallaRen.AnalyticsProperties.IPropertyDefaultExtensions.GetDefaultValue((this as global::ZallaRen.AnalyticsProperties.IPropertyDefault), nameof(SpecificTime));
                 if (__default is PointInTime __defaultT)
                     SpecificTime = __defaultT;
                 else if (__default != null)
