@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ZallaRen.Analytics.DynamicText;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.WpfClient.Analyses.PieChart
 {

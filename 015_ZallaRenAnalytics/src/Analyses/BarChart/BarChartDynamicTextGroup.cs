@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Analytics.DynamicText;
+using ZallaRen.AnalyticsProperties;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
@@ -627,7 +628,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
                 }
             }
 
-            public bool TryGetValue(string propertyName, out (string, string, object) value)
+            public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
             {
                 // Property lookup is case-insensitive: "label", "Label" and "LABEL" all resolve
                 // here, matching the upper-case key used in AllProperties.

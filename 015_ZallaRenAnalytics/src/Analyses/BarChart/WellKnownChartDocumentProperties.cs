@@ -1,4 +1,5 @@
 using ZallaRen.Analytics.DynamicText;
+using ZallaRen.AnalyticsProperties;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

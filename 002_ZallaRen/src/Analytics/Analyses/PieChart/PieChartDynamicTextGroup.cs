@@ -464,7 +464,7 @@ internal sealed class PieChartDynamicTextGroup : IDynamicTextGroup
       }
     }
 
-    public bool TryGetValue(string propertyName, out (string Name, string Description, object Value) value)
+    public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
     {
       // The match ignores case, so "label", "Label" and "LABEL" all resolve here.
       if (propertyName.ToUpperInvariant() == LabelPropertyName)

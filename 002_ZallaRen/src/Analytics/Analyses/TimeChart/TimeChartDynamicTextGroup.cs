@@ -2708,7 +2708,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             /// <param name="propertyName">The property name.</param>
             /// <param name="value">The value.</param>
             /// <returns>True if the provider knows about the given property and the value has been successfully retrieved, otherwise false.</returns>
-            public bool TryGetValue(string propertyName, out (string propertyIdentifier, string propertyComment, object value) value)
+            public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
             {
                 // Names are matched upper-invariant, so placeholders are case-insensitive. The
                 // keys of AllProperties use the same casing rule.
@@ -2792,7 +2792,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             /// <param name="propertyName">The property name.</param>
             /// <param name="value">The value.</param>
             /// <returns>True if the provider knows about the given property and the value has been successfully retrieved, otherwise false.</returns>
-            public bool TryGetValue(string propertyName, out (string propertyIdentifier, string propertyComment, object value) value)
+            public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
             {
                 switch (propertyName.ToUpperInvariant())
                 {
@@ -2979,7 +2979,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             /// <param name="propertyName">The property name.</param>
             /// <param name="value">The value.</param>
             /// <returns>True if the provider knows about the given property and the value has been successfully retrieved, otherwise false.</returns>
-            public bool TryGetValue(string propertyName, out (string propertyIdentifier, string propertyComment, object value) value)
+            public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
             {
                 switch (propertyName.ToUpperInvariant())
                 {
