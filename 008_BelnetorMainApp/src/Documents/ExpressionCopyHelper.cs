@@ -5,8 +5,11 @@ using System.Text;
 using System.Windows;
 using ZallaRen;
 using ZallaRen.Browse;
+using ZallaRen.Common;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.Common;
+using ZallaRen.Common.Utilities;
 
 namespace Belnetor.MainApp.Documents
 {

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Documents
 {

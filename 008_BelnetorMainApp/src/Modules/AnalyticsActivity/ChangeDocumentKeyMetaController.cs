@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using ZallaRen;
 using ZallaRen.Analytics.Document;
+using ZallaRen.Common.Logging;
 using ZallaRen.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.Views;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity
 {

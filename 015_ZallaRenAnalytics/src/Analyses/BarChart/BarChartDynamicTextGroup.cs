@@ -5,6 +5,8 @@ using ZallaRen.Analytics.DynamicText;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Utilities;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart

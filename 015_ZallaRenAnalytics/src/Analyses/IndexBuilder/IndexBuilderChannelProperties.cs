@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
 using System.Collections.ObjectModel;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Analyses.IndexBuilder
 {

@@ -31,7 +31,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
     private StandardLengthUnit m_windowUnit;
 
     /// <summary>The series frequency.</summary>
-    private ZallaRen.DataSeries.SeriesCalendarFrequency m_frequency;
+    private ZallaRen.Common.Entities.SeriesCalendarFrequency m_frequency;
 
     #endregion Private Fields
 
@@ -39,7 +39,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
 
     /// <summary>Gets or sets the series frequency.</summary>
     [PresentationProperty]
-    public ZallaRen.DataSeries.SeriesCalendarFrequency Frequency
+    public ZallaRen.Common.Entities.SeriesCalendarFrequency Frequency
     {
       get
       {

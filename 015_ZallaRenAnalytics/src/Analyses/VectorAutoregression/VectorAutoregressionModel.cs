@@ -3,6 +3,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Numerical;
 using ZallaRen.Utilities;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Enums;
 
 namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 {

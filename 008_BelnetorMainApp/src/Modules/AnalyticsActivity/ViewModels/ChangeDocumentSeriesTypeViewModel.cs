@@ -8,6 +8,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using ZallaRen;
 using ZallaRen.Analytics.Document;
+using ZallaRen.Common;
+using ZallaRen.Common.Collections;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
@@ -21,6 +24,8 @@ using ZallaRen.WpfClient.Collections;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 {
