@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using ZallaRen.Communication;
+using JetBrains.Annotations;
 
 namespace ZallaRen.Analytics.Providers.Excel
 {

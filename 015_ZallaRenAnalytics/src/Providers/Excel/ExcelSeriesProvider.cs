@@ -18,6 +18,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.Providers;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities.Async;
+using JetBrains.Annotations;
 
 namespace ZallaRen.Analytics.Providers.Excel
 {

@@ -4,6 +4,7 @@ using System.Xml.Linq;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Entities;
 using ZallaRen.DataSeries;
+using JetBrains.Annotations;
 
 namespace ZallaRen.Analytics.Providers.Excel
 {
