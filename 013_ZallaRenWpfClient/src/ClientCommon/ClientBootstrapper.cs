@@ -178,16 +178,16 @@ namespace ZallaRen.WpfClient.ClientCommon
 
 					var dlgResult = Container.Resolve<IMessageBoxFacade>()
 						.ShowDialog(
-							message: ex.UnwrapIfSingle().Message,
+							text: ex.UnwrapIfSingle().Message,
 							caption: "Communication error",
-							options: new (string content, string result)[] {
-								("Settings...", "Settings"),
-								("Report...", "Report"),
+							buttons: new (string name, string content)[] {
+								("Settings", "Settings..."),
+								("Report", "Report..."),
 								("Continue", "Continue"),
 								("Exit", "Exit"),
 							},
-							positiveResult: "Settings",
-							negativeResult: "Continue",
+							defaultButtonName: "Settings",
+							cancelButtonName: "Continue",
 							icon: TaskDialogIcon.Error
 						);
 

@@ -11,6 +11,7 @@ using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Chart;
 using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Modules.ErrorNotification;
 using ZallaRen.WpfClient.Modules.ProgressTracker;
 using ZallaRen.WpfClient.Modules.ProgressTracker.View;
 using ZallaRen.WpfClient.Utilities;
@@ -152,10 +153,13 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IChartPermissions, DefaultChartPermissions>(new ContainerControlledLifetimeManager());
 			Container.RegisterSingleton<CuratedRegionsSource>();
 
-			// Dialogs and the progress tracker; a program that hosts them otherwise registers its own.
+			// Dialogs, the progress tracker and the errors dialog; a program that hosts them otherwise
+			// registers its own.
 			Container.RegisterTypeIfMissing<IModalDialogHost, ModalDialogHost>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<IProgressTrackerView, ProgressTrackerView>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<IProgressTrackerController, ProgressTrackerController>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<IErrorsDialogView, ErrorsDialogView>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<IErrorNotificationController, ErrorNotificationController>(new ContainerControlledLifetimeManager());
 		}
 
 		/// <summary>

@@ -1,12 +1,6 @@
 using System.Windows;
 using System.Windows.Interop;
 
-
-
-using ZallaRen.WpfClient.Common.Interop;
-using ZallaRen.WpfClient.Common.Interop.DataStructs;
-using static ZallaRen.WpfClient.Common.Interop.UnsafeNativeMethods.TaskDialogResult;
-
 namespace ZallaRen.WpfClient.Controls;
 
 /// <summary>

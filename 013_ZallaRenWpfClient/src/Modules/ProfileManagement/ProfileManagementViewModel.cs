@@ -1,6 +1,4 @@
-using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Communication.ProfileManagement;
 using ZallaRen.WindowsClient.Profile;
 using ZallaRen.WpfClient.ViewModels;
 using CommunityToolkit.Mvvm.ComponentModel;

@@ -6,8 +6,6 @@ namespace ZallaRen.WpfClient.Modules.SettingsDialog
 	public interface ISettingsView : IWindowView
 	{
 		SettingsViewModel? Model { get; set; }
-
-		void Close(bool result);
 	}
 
 	/// <summary>
