@@ -17,6 +17,7 @@ using ZallaRen.Unity;
 using Unity;
 using Unity.Resolution;
 using Prism.Logging;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.ClientCommon
 {

@@ -1,4 +1,5 @@
 using ZallaRen;
+using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Logging;
@@ -6,6 +7,7 @@ using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using ZallaRen.Common.Logging;
 
 namespace Belnetor.MainApp.Modules.MyListsActivity
 {

@@ -13,6 +13,10 @@ using ZallaRen.Analytics.LineStyles;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.DataManagement;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Enums;
+using ZallaRen.AnalyticsProperties.Analyses.BarChart;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {

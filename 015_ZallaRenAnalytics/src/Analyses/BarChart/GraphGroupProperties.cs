@@ -1,8 +1,8 @@
+using ZallaRen.Common.Extensions;
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
     using System.Collections.ObjectModel;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Diagnostics;
     using ZallaRen.Utilities;
 
     /// <summary>

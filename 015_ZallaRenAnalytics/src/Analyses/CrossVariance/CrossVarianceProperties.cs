@@ -1,8 +1,10 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.CrossVariance
 {
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Analysis-wide settings for cross variance. An empty start or end leaves that side of the

@@ -1,10 +1,9 @@
 using System;
-using ZallaRen.Forecast;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Data;
 using ZallaRen.Collections;
 using ZallaRen.Utilities;
 using System.Collections.ObjectModel;
+using ZallaRen.Common.Collections;
 
 namespace ZallaRen.Analytics.Analyses.IndexBuilder
 {

@@ -1,8 +1,10 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.Statistics
 {
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// Properties for the statistics element.

@@ -6,6 +6,8 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -8,6 +8,9 @@ using ZallaRen.ComponentModel;
 using ZallaRen.DataSeries;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.Analytics.Analyses.TimeChart
 {

@@ -1,9 +1,11 @@
+using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.ZeroRate
 {
     using System.Collections.ObjectModel;
     using ZallaRen.Analytics.Document;
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
+    using ZallaRen.Common.Entities;
 
     /// <summary>
     /// One epoch of a zero-coupon curve, holding its own segments as channels.

@@ -19,6 +19,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 	using ZallaRen.Analytics;
 	using ZallaRen.AnalyticsProperties;
 	using ZallaRen.Common;
+	using ZallaRen.Common.Collections;
 	using ZallaRen.Common.Entities;
 	using ZallaRen.Common.Extensions;
 	using ZallaRen.Common.Logging;
@@ -55,10 +56,8 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 	using ZallaRen.WpfClient.Modules.SeriesRevisionHistory;
 	using ZallaRen.WpfClient.Utilities;
 	using ZallaRen.WpfClient.ViewModels;
-	using Belnetor.MainApp.Infrastructure;
 	using Belnetor.MainApp.Modules.AnalyticsActivity;
 	using Belnetor.MainApp.Properties;
-	using Belnetor.MainApp.Resources;
 
 	public sealed partial class SearchActivityViewModel : ViewModelBase, IWeakEventListener, ICommandTarget
 	{
