@@ -5,7 +5,6 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Translations;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Collections;
-using TimeSeriesPeriod = ZallaRen.Common.Entities.TimeSeriesPeriod;
 
 #nullable enable
 

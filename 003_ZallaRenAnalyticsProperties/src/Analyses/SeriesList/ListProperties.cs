@@ -7,8 +7,6 @@ using ZallaRen.Common.Translations;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Collections;
 using System.Security.Cryptography;
-using Calendar = ZallaRen.Common.TimeSeries.Calendars.Calendar;
-using CalendarCollection = ZallaRen.Common.TimeSeries.Calendars.CalendarCollection;
 
 
 #nullable enable
