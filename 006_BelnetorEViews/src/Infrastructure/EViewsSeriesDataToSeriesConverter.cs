@@ -175,7 +175,7 @@ namespace Belnetor.EViews.Infrastructure
             // because the first TryGetValue already succeeded.
             if ((attributes.TryGetValue("UNIT", out var unit) ||
                  attributes.TryGetValue("UNITS", out unit)) &&
-                m_attributeDescriptInterpreter.TryInterpretDescription(WellKnownAttributeNames.Unit, unit,
+                m_attributeDescriptInterpreter.TryInterpretDescription(WellKnownAttributeNames.SeriesUnit, unit,
                     out var interpretedUnit))
             {
                 meta.Add(WellKnownMetaAttributeSeriesNames.Unit, interpretedUnit);

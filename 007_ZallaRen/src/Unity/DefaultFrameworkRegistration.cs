@@ -2,6 +2,8 @@ using Unity;
 using ZallaRen.Logging;
 using ZallaRen.Services.Events;
 using ZallaRen.Settings2;
+using ZallaRen.DataRelease;
+using ZallaRen.UsageStatistics;
 using ZallaRen.WindowsClient.Profile;
 
 namespace ZallaRen.Unity
@@ -14,6 +16,12 @@ namespace ZallaRen.Unity
 	{
 		public static void Register(IUnityContainer container)
 		{
+			container.RegisterSingleton<IResetManager, ResetManager>();
+			DefaultReleaseRegistration.Register(container);
+			container.RegisterSingleton<UsageCounterContainer>();
+			container.RegisterFactory<IUsageCounter>(c => c.Resolve<UsageCounterContainer>());
+			container.RegisterFactory<IUsageCounterContainer>(c => c.Resolve<UsageCounterContainer>());
+
 			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
 			DefaultEventAgencyRegistration.Register(container);
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
@@ -21,6 +29,8 @@ namespace ZallaRen.Unity
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
 		{
+			settings.RegisterSetting<IUsageStatisticsConfiguration, UsageStatisticsConfiguration>(null!, configurator.ConfigureUsageStatisticsConfiguration(), null!);
+
 			settings.RegisterSetting<IErrorConfiguration, ErrorConfiguration>(null!, configurator.ConfigureErrorConfiguration(), null!);
 			settings.AddTypeMapping<IErrorSettings, ErrorConfiguration>();
 		}

@@ -40,6 +40,14 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
         this.Count = values.Length;
     }
 
+    /// <summary>
+    /// The values from index 0, as an ordinal series (a histogram's counts) has them.
+    /// </summary>
+    public ObservationValueCollection(ObservationValue[] values)
+        : this(values, 0)
+    {
+    }
+
     public ObservationValueCollection(ObservationValue[] values, int startIndex, int count)
     {
         ArgumentNullExceptionEx.ThrowIfNull(values, nameof(values));

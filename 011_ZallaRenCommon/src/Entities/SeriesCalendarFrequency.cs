@@ -12,6 +12,12 @@ public enum SeriesCalendarFrequency
   Ordinal = 0,
 
   /// <summary>
+  /// No calendar frequency: the same value as <see cref="Ordinal"/>, under the name that the chart,
+  /// aggregate and index code use.
+  /// </summary>
+  None = Ordinal,
+
+  /// <summary>
   /// Yearly
   /// </summary>
   Annual = 1,
