@@ -1,5 +1,6 @@
 #nullable enable
 using System.Collections.Generic;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using ZallaRen.Common.Extensions;
@@ -28,7 +29,7 @@ namespace ZallaRen.AccountSettings
             // The cache is avoided so that edits to the role file show up on the next call; a
             // failed load is turned into an error carrying the given message.
             return (await m_fileLoader.DownloadXmlFileAndDeserializeAsync<RoleList>("client/config/UserRoles.xml",
-                CachePreference.AvoidCache, loadContext: "config.general").ConfigureAwait(false)).Result("Failed to load user roles.");
+                CachePreference.AvoidCache, null, "config.general", CancellationToken.None).ConfigureAwait(false)).Result("Failed to load user roles.");
         }
 
         private sealed class RoleList : List<(string, UserRole)>, IXmlLoadSave
