@@ -181,7 +181,7 @@ namespace ZallaRen.Numerical
         /// <summary>
         /// Q(a, x) = Γ(a, x) / Γ(a): by its series below a + 1, by its continued fraction above.
         /// </summary>
-        private static double UpperIncompleteGammaRegularized(double a, double x)
+        internal static double UpperIncompleteGammaRegularized(double a, double x)
         {
             if (x <= 0)
             {

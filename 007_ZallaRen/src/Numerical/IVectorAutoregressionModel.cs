@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading;
 using ZallaRen.Numerical.Estimators;
-using ZallaRen.Series;
 using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Analytics.Econometrics;
 namespace ZallaRen.Numerical
@@ -187,11 +186,24 @@ namespace ZallaRen.Numerical
     void ComputeEigenvalues();
   }
 
+  /// <summary>
+  /// LongRun, ShortRun and None place a deterministic term of the Johansen tables; the members
+  /// after them are the names that the vector error correction and autoregression calculators of
+  /// part 015 use (a term in levels or in differences; a series integrated of order zero or one).
+  /// </summary>
   public enum IntegrationOrder
   {
     LongRun,
     ShortRun,
     None,
+    Level,
+    Difference,
+    Zero,
+    First,
+    Second,
+    I0,
+    I1,
+    Unset,
   }
 
   public enum Order

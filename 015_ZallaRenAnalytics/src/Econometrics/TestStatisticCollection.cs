@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using ZallaRen.Common.Enums;
 using ZallaRen.Numerical;
 
 namespace ZallaRen.Analytics.Econometrics
