@@ -91,13 +91,13 @@ public class AutoregressiveMovingAverageCalculator
     /// Estimate and Residuals unset.
     /// </summary>
     public ARIMAModel ComputeModel(int autoregressiveLags, int difference, int movingAverageLags,
-        int seasonalAutoregressiveLags, int seasonalDifference, int seasonalMovingAverageLags, DistributionFamily distribution = DistributionFamily.Gaussian)
+        int seasonalAutoregressiveLags, int seasonalDifference, int seasonalMovingAverageLags, int periodicity, bool constant, DistributionFamily distribution = DistributionFamily.Gaussian)
     {
         ARIMAEstimator arima;
         if (distribution != DistributionFamily.Laplacian)
-            arima = new SARIMAEstimator(OriginalEndogenousVariables, autoregressiveLags, difference, movingAverageLags, seasonalAutoregressiveLags, seasonalDifference, seasonalMovingAverageLags);
+            arima = new SARIMAEstimator(OriginalEndogenousVariables, autoregressiveLags, difference, movingAverageLags, seasonalAutoregressiveLags, seasonalDifference, seasonalMovingAverageLags, periodicity, constant);
         else
-            arima = new ARIMALaplacianEstimator(OriginalEndogenousVariables, autoregressiveLags, difference, movingAverageLags);
+            arima = new ARIMALaplacianEstimator(OriginalEndogenousVariables, autoregressiveLags, difference, movingAverageLags, constant);
 
         arima.Fit();
 

@@ -49,6 +49,11 @@ namespace ZallaRen.Numerical
         public Matrix Phi => m_rows.GetSubMatrix(0, Offset, RowCount, Offset + RowCount);
 
         /// <summary>
+        /// The equation rows, over all columns.
+        /// </summary>
+        public Matrix FullMatrix => m_rows;
+
+        /// <summary>
         /// The whole square companion matrix.
         /// </summary>
         public Matrix ToDense()

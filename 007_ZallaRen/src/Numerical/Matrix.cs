@@ -52,6 +52,22 @@ namespace ZallaRen.Numerical
         {
         }
 
+        /// <summary>
+        /// A matrix of the columns; the values are always copied, whatever the flag asks.
+        /// </summary>
+        public Matrix(IEnumerable<Vector> columns, bool copy)
+            : this(columns)
+        {
+        }
+
+        /// <summary>
+        /// A square matrix of zeros.
+        /// </summary>
+        public Matrix(int dimension)
+            : this(dimension, dimension)
+        {
+        }
+
         public Matrix(double[][] columns)
             : this(columns.Cast<IReadOnlyList<double>>())
         {
@@ -408,7 +424,7 @@ namespace ZallaRen.Numerical
             var pivots = new int[RowCount];
             if (lu.DecomposeLowerUpper(pivots) == 0)
             {
-                throw new InvalidOperationException("The matrix is singular");
+                throw new SingularException("The matrix is singular");
             }
 
             int n = RowCount;
@@ -503,6 +519,164 @@ namespace ZallaRen.Numerical
             }
 
             return sign;
+        }
+
+        /// <summary>
+        /// Multiplies every element by the factor, in place.
+        /// </summary>
+        public void Multiply(double factor) => Map(this, a => a * factor, this);
+
+        /// <summary>
+        /// Subtracts the matrix from this one, in place.
+        /// </summary>
+        public void Subtract(Matrix matrix) => Combine(this, matrix, (a, b) => a - b, this);
+
+        /// <summary>
+        /// This matrix plus its transpose.
+        /// </summary>
+        public Matrix AddTranspose() => this + Transpose();
+
+        /// <summary>
+        /// The product with the transpose of the argument, A B'.
+        /// </summary>
+        public Matrix MultiplyWithImplicitTranspose(Matrix matrix) => Multiply(matrix.Transpose());
+
+        /// <summary>
+        /// The product, known to be symmetric (such as X' W X).
+        /// </summary>
+        public SymmetricMatrix MultiplyToSymmetric(Matrix matrix)
+        {
+            var product = Multiply(matrix);
+            var result = new SymmetricMatrix(product.RowCount);
+            for (int row = 0; row < product.RowCount; row++)
+            {
+                for (int column = 0; column <= row; column++)
+                {
+                    result[row, column] = (product[row, column] + product[column, row]) / 2;
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The diagonal of A B', without the rest of the product.
+        /// </summary>
+        public Vector DiagonalOfProductWithImplicitTranspose(Matrix matrix) =>
+            new Vector(RowCount, row => Enumerable.Range(0, ColumnCount).Sum(k => this[row, k] * matrix[row, k]));
+
+        /// <summary>
+        /// The columns from start up to, not including, end.
+        /// </summary>
+        public Matrix GetVerticalSlice(int start, int end) => GetSubMatrix(0, start, RowCount, end);
+
+        /// <summary>
+        /// The rows from start up to, not including, end.
+        /// </summary>
+        public Matrix GetHorizontalSlice(int start, int end) => GetSubMatrix(start, 0, end, ColumnCount);
+
+        /// <summary>
+        /// The block from (row, column) to the last row and column.
+        /// </summary>
+        public Matrix GetSubMatrixFrom(int row, int column) => GetSubMatrix(row, column, RowCount, ColumnCount);
+
+        /// <summary>
+        /// The columns stacked one after the other.
+        /// </summary>
+        public Vector Vec => new Vector((double[])m_data.Clone());
+
+        /// <summary>
+        /// The Kronecker product: each element of this matrix times the whole argument.
+        /// </summary>
+        public Matrix Kron(Matrix matrix)
+        {
+            var result = new Matrix(RowCount * matrix.RowCount, ColumnCount * matrix.ColumnCount);
+            for (int row = 0; row < RowCount; row++)
+            {
+                for (int column = 0; column < ColumnCount; column++)
+                {
+                    for (int r = 0; r < matrix.RowCount; r++)
+                    {
+                        for (int c = 0; c < matrix.ColumnCount; c++)
+                        {
+                            result[row * matrix.RowCount + r, column * matrix.ColumnCount + c] = this[row, column] * matrix[r, c];
+                        }
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Subtracts from each column its mean, in place.
+        /// </summary>
+        public void CenterColumns()
+        {
+            for (int column = 0; column < ColumnCount; column++)
+            {
+                var mean = GetColumn(column).Mean();
+                for (int row = 0; row < RowCount; row++)
+                {
+                    this[row, column] -= mean;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The correlation matrix of the columns.
+        /// </summary>
+        public SymmetricMatrix Correlation()
+        {
+            var centered = new Matrix(this);
+            centered.CenterColumns();
+            var products = centered.Selfproject();
+            var result = new SymmetricMatrix(ColumnCount);
+            for (int row = 0; row < ColumnCount; row++)
+            {
+                for (int column = 0; column <= row; column++)
+                {
+                    result[row, column] = products[row, column] / Math.Sqrt(products[row, row] * products[column, column]);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Replaces each row by the sum of the rows up to it, in place.
+        /// </summary>
+        public void AccumulateRows()
+        {
+            for (int row = 1; row < RowCount; row++)
+            {
+                for (int column = 0; column < ColumnCount; column++)
+                {
+                    this[row, column] += this[row - 1, column];
+                }
+            }
+        }
+
+        /// <summary>
+        /// The autocovariance matrix at the lag of the rows of this matrix (one observation a row):
+        /// the sum of u(t) u(t - lag)' divided by the row count. The parameter count of the model
+        /// that made the rows does not enter it.
+        /// </summary>
+        public Matrix AutoCovarianceMatrix(int lag, int parameterCount)
+        {
+            var result = new Matrix(ColumnCount, ColumnCount);
+            for (int t = lag; t < RowCount; t++)
+            {
+                for (int i = 0; i < ColumnCount; i++)
+                {
+                    for (int j = 0; j < ColumnCount; j++)
+                    {
+                        result[i, j] += this[t, i] * this[t - lag, j];
+                    }
+                }
+            }
+
+            return result / RowCount;
         }
 
         private void CheckSquare()

@@ -40,6 +40,21 @@ namespace ZallaRen.Numerical
         {
         }
 
+        /// <summary>
+        /// A copy of a matrix that is symmetric by construction; the lower triangle is taken.
+        /// </summary>
+        public SymmetricMatrix(Matrix matrix)
+            : this(matrix.RowCount)
+        {
+            for (int row = 0; row < RowCount; row++)
+            {
+                for (int column = 0; column <= row; column++)
+                {
+                    this[row, column] = matrix[row, column];
+                }
+            }
+        }
+
         public new double this[int row, int column]
         {
             get => base[row, column];
@@ -102,6 +117,30 @@ namespace ZallaRen.Numerical
 
             return result;
         }
+
+        /// <summary>
+        /// Takes the outer product x x' away, in place: the cross products without the row x.
+        /// </summary>
+        public void Downdate(Vector x)
+        {
+            for (int row = 0; row < RowCount; row++)
+            {
+                for (int column = 0; column <= row; column++)
+                {
+                    this[row, column] -= x[row] * x[column];
+                }
+            }
+        }
+
+        /// <summary>
+        /// The matrix without the row and the column of the index.
+        /// </summary>
+        public SymmetricMatrix RemoveColumn(int index) => ToSymmetric(DeleteRow(index).DeleteColumn(index));
+
+        /// <summary>
+        /// The Kronecker product, symmetric as both factors are.
+        /// </summary>
+        public SymmetricMatrix Kron(SymmetricMatrix matrix) => ToSymmetric(base.Kron(matrix));
 
         public new SymmetricMatrix Inverse() => ToSymmetric(base.Inverse());
 

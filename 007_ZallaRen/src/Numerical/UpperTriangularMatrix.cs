@@ -18,6 +18,11 @@ namespace ZallaRen.Numerical
         }
 
         /// <summary>
+        /// The transpose, a lower triangular matrix.
+        /// </summary>
+        public Matrix Transposed => Transpose();
+
+        /// <summary>
         /// Solves U' X = M, overwriting M with X.
         /// </summary>
         public void SolveLeft(Matrix matrix)

@@ -42,6 +42,14 @@ namespace ZallaRen.Numerical
             m_data = values.ToArray();
         }
 
+        /// <summary>
+        /// The vectors stacked one after the other.
+        /// </summary>
+        public Vector(IEnumerable<Vector> vectors)
+        {
+            m_data = vectors.SelectMany(v => v).ToArray();
+        }
+
         public int Count => m_data.Length;
 
         public int Length => m_data.Length;
@@ -198,6 +206,11 @@ namespace ZallaRen.Numerical
         public static Vector operator *(double factor, Vector vector) => Map(vector, a => a * factor);
 
         public static Vector operator /(Vector vector, double divisor) => Map(vector, a => a / divisor);
+
+        /// <summary>
+        /// Divides element by element.
+        /// </summary>
+        public static Vector operator /(Vector left, Vector right) => Combine(left, right, (a, b) => a / b);
 
         /// <summary>
         /// Divides value by each element, so 1.0 / v gives the reciprocals.

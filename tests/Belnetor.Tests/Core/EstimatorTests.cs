@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using ZallaRen.Common.Entities;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Estimators;
 using Xunit;
@@ -50,6 +52,30 @@ public class EstimatorTests
         Assert.Equal(expected[1, 0], product[1, 0], 12);
         Assert.Equal(expected[1, 1], product[1, 1], 12);
 
-        Assert.Throws<System.InvalidOperationException>(() => new Matrix(new[] { new[] { 1.0, 2 }, new[] { 2.0, 4 } }).Inverse());
+        Assert.Throws<SingularException>(() => new Matrix(new[] { new[] { 1.0, 2 }, new[] { 2.0, 4 } }).Inverse());
+    }
+
+    [Fact]
+    public void YuleWalkerArimaFitsAnAutoregressionOfOrderOne()
+    {
+        // x(t) = 2 + 0.6 x(t-1) + e(t), the mean being 5.
+        var random = new Random(7);
+        var values = new ObservationValue[400];
+        var previous = 5.0;
+        for (int t = 0; t < values.Length; t++)
+        {
+            previous = 2 + 0.6 * previous + (random.NextDouble() - 0.5);
+            values[t] = new ObservationValue(previous);
+        }
+
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(1990, 1, 1), 0, values.Length);
+        var model = new AutoregressiveMovingAverageCalculator(new ObservationValueCollection(values, 0), calendar, PointInTime.Empty, PointInTime.Empty)
+            .ComputeModel(1, 0, 0, true, DistributionFamily.YuleWalker);
+
+        var coefficients = model.Estimator.Coefficients;
+        Assert.Equal(0.6, coefficients[1], 1);
+        Assert.Equal(2.0, coefficients[0], 0);
+        Assert.Equal(values.Length - 1, model.Estimator.Residuals.Count);
+        Assert.Throws<InvalidOperationException>(() => new YuleWalker(new Vector(values.Select(v => v.Value)), 0, 0, true));
     }
 }

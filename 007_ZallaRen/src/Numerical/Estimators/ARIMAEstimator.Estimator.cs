@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics;
 using ZallaRen.Analytics.Econometrics.Estimators;
 
 namespace ZallaRen.Numerical.Estimators

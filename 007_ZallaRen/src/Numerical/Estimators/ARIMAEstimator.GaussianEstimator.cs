@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics;
 
 namespace ZallaRen.Numerical.Estimators
 {
@@ -27,7 +28,7 @@ namespace ZallaRen.Numerical.Estimators
             if (P == 0)
             {
                 Int32 numberOfIterations = 10;
-                LaggedMatrix xx = new LaggedMatrix(DependentVariable, P);
+                LaggedMatrix xx = new LaggedMatrix(new List<Vector> { DependentVariable }, new List<Int32[]> { Enumerable.Range(1, P).ToArray() }, false);
                 Vector gamma = x.Autocovarianses(numberOfIterations, 0);
 
                 // v[0] is 0 and is used as a divisor later in the loop.

@@ -37,7 +37,7 @@ public class YuleWalker : ARIMAEstimator
         var length  =   DependentVariable.Count;
         // With an offset, only the last offset observations are used; for length 100 and offset
         // 20, the first 80 are skipped. Without an offset, the whole series is used.
-        var denom   =   OutOfSampleOffset        is null ? null as int?
+        var denom   =   OutOfSampleOffset        is null or 0 ? null as int?
                                                                 : length - OutOfSampleOffset.Value;
         
         // Only the AR order P is estimated here; the MA order was fixed at zero in the

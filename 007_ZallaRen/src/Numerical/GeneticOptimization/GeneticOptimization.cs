@@ -474,7 +474,7 @@ namespace ZallaRen.Numerical.GeneticOptimization
             }
         }
 
-        public void StartMonogamousEvolution(int generations, int siblings)
+        public void StartMonogamousEvolution(int generations, int siblings = 2)
         {
             // Stops once one or no individual remains, since selection and pairing need at least
             // two.

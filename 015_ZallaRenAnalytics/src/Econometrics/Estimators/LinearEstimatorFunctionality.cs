@@ -1,6 +1,8 @@
 namespace ZallaRen.Analytics.Econometrics.Estimators
 {
     using System;
+    using System.Collections.Generic;
+    using System.Linq;
     using Numerical;
     using Numerical.Matrices;
     using static Numerical.Vectors.ParallelVectorFunctions;
@@ -34,6 +36,16 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             DesignMatrix = designMatrix.ToDense();
             SampleSize = designMatrix.RowCount;
             DegreesOfFreedom = SampleSize - designMatrix.ColumnCount;
+        }
+
+        /// <summary>
+        /// The design matrix of the independent variables as columns, after a column of ones when
+        /// there is an intercept.
+        /// </summary>
+        protected LinearEstimatorFunctionality(Vector dependentVariable, IList<Vector> independentVariables, bool intercept, int? outOfSampleOffset = null)
+            : this(dependentVariable, new Matrix(intercept ? independentVariables.Prepend(new Vector(dependentVariable.Count, 1.0)) : independentVariables), outOfSampleOffset)
+        {
+            Constant = intercept;
         }
 
         #region Properties

@@ -35,7 +35,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             SampleSize = DesignMatrix.RowCount;
         }
 
-        protected SingleEquationOrdinaryLeastSquaresEstimator(Vector dependentVariable, IList<Vector> independentVariables, bool intercept, int? outOfSampleOffset)
+        protected SingleEquationOrdinaryLeastSquaresEstimator(Vector dependentVariable, IList<Vector> independentVariables, bool intercept, int? outOfSampleOffset = null)
             : base(dependentVariable, independentVariables, intercept, outOfSampleOffset)
         {
             SquaredDesignMatrix = DesignMatrix.Selfproject();
