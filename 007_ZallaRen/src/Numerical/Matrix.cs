@@ -522,6 +522,20 @@ namespace ZallaRen.Numerical
         }
 
         /// <summary>
+        /// The singular value decomposition, the singular values in the given order.
+        /// </summary>
+        public static SingularValueDecomposition SingularValueDecompose(Matrix matrix, Order order) => MatrixSpectra.SingularValueDecompose(matrix, order);
+
+        /// <summary>
+        /// The eigenvalues of this square matrix, complex in general.
+        /// </summary>
+        public System.Numerics.Complex[] ComplexEigenvalues()
+        {
+            CheckSquare();
+            return MatrixSpectra.ComplexEigenvalues(this);
+        }
+
+        /// <summary>
         /// Multiplies every element by the factor, in place.
         /// </summary>
         public void Multiply(double factor) => Map(this, a => a * factor, this);
@@ -723,6 +737,11 @@ namespace ZallaRen.Numerical
         public static Matrix operator -(Matrix matrix) => Map(matrix, a => -a, new Matrix(matrix.RowCount, matrix.ColumnCount));
 
         public static Matrix operator *(Matrix left, Matrix right) => left.Multiply(right);
+
+        /// <summary>
+        /// Scales each column by the matching diagonal element.
+        /// </summary>
+        public static Matrix operator *(Matrix left, DiagonalMatrix right) => left.Multiply(right.ToDense());
 
         public static Vector operator *(Matrix left, Vector right) => left.RightMultiply(right);
 

@@ -142,6 +142,11 @@ namespace ZallaRen.Numerical
         /// </summary>
         public SymmetricMatrix Kron(SymmetricMatrix matrix) => ToSymmetric(base.Kron(matrix));
 
+        /// <summary>
+        /// The matrix to a real power (-0.5 gives the inverse square root), through its eigenvalues.
+        /// </summary>
+        public static SymmetricMatrix operator ^(SymmetricMatrix matrix, double power) => MatrixSpectra.Power(matrix, power);
+
         public new SymmetricMatrix Inverse() => ToSymmetric(base.Inverse());
 
         public SymmetricMatrix GetInverse() => Inverse();

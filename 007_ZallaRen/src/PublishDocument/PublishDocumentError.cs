@@ -2,6 +2,7 @@ using System;
 using System.Xml.Linq;
 using ZallaRen.Communication;
 using ZallaRen.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.PublishDocument;
 

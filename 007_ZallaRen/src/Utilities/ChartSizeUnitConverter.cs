@@ -1,4 +1,5 @@
 using ZallaRen.Common.Enums;
+using ZallaRen.Common.Numerics;
 namespace ZallaRen.Utilities
 {
     public static class ChartSizeUnitConverter

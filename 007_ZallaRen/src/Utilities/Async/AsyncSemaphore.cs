@@ -116,7 +116,7 @@ namespace ZallaRen.Utilities.Async
                 if (m_currentCount > 0)
                 {
                     --m_currentCount;
-                    return CompletedTask.Default;
+                    return Task.CompletedTask;
                 }
 
                 var waitingTask = new TaskCompletionSource<object?>();
