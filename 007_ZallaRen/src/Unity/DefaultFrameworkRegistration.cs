@@ -17,6 +17,7 @@ namespace ZallaRen.Unity
 			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
 			DefaultEventAgencyRegistration.Register(container);
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
+			DataSeries.DefaultDataSeriesRegistration.Register(container);
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)

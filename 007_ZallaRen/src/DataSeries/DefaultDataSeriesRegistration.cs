@@ -1,0 +1,22 @@
+using Unity;
+using ZallaRen.DataSeries.FormulaLanguage;
+
+namespace ZallaRen.DataSeries
+{
+    /// <summary>
+    /// The series of the server and the formula language's built-in functions, as every program
+    /// registers them (through DefaultFrameworkRegistration): one series catalog serves the series
+    /// and their revision histories.
+    /// </summary>
+    public static class DefaultDataSeriesRegistration
+    {
+        public static void Register(IUnityContainer container)
+        {
+            container.RegisterSingleton<IEntityDataToSeriesConverter, EntityDataToSeriesConverter>();
+            container.RegisterSingleton<SeriesCatalog>();
+            container.RegisterType<ISeriesCatalog, SeriesCatalog>();
+            container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
+            container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
+        }
+    }
+}
