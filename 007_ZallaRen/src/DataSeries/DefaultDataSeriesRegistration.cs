@@ -16,6 +16,7 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<SeriesCatalog>();
             container.RegisterType<ISeriesCatalog, SeriesCatalog>();
             container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
+            container.RegisterSingleton<IEntityCatalog, EntityCatalog>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
         }
     }

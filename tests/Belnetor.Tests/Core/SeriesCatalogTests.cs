@@ -20,12 +20,15 @@ public sealed class SeriesCatalogTests : IClassFixture<DataServerFixture>
 {
     private readonly SeriesCatalog m_catalog;
 
+    private readonly EntityCatalog m_entities;
+
     public SeriesCatalogTests(DataServerFixture server)
     {
         var connector = DataServerFixture.CreateConnector(server.Configuration());
         var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
         var loader = new EntityLoader(connector, cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null);
         m_catalog = new SeriesCatalog(loader, new EntityDataToSeriesConverter());
+        m_entities = new EntityCatalog(loader);
     }
 
     private static ItemRequest Request(string name, int? release = null) => new(new ItemIdentifier(name, release is { } r ? new Revision(r) : null));
@@ -60,5 +63,14 @@ public sealed class SeriesCatalogTests : IClassFixture<DataServerFixture>
         Assert.Equal(20953.2, releases[^1].Series.Observations.First().Value);
         var values = await history.GetObservationHistory(releases[^1].Series.Observations.StartIndex);
         Assert.Equal(new[] { 20871.8, 20953.2 }, values.Select(v => v.Value.Value));
+    }
+
+    [Fact]
+    public async Task EntitiesOfAnyTypeComeByName()
+    {
+        var results = await Task.WhenAll(m_entities.LoadEntitiesAsync(new[] { "g7gdp", "usgdp", "nosuchentity" }, CalculationContext.RootInstance));
+
+        Assert.Equal(new[] { "List", "TimeSeries" }, results.Take(2).Select(r => ((IEntityContent)r.Result()).EntityType));
+        Assert.NotNull(results[2].DownloadError);
     }
 }
