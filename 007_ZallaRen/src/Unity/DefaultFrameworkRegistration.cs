@@ -1,4 +1,5 @@
 using Unity;
+using ZallaRen.Communication;
 using ZallaRen.Logging;
 using ZallaRen.Services.Events;
 using ZallaRen.Settings2;
@@ -17,12 +18,14 @@ namespace ZallaRen.Unity
 			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
 			DefaultEventAgencyRegistration.Register(container);
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
+			DefaultCommunicationRegistration.Register(container);
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
 		{
 			settings.RegisterSetting<IErrorConfiguration, ErrorConfiguration>(null!, configurator.ConfigureErrorConfiguration(), null!);
 			settings.AddTypeMapping<IErrorSettings, ErrorConfiguration>();
+			DefaultCommunicationRegistration.RegisterConfiguration(settings);
 		}
 	}
 }

@@ -105,7 +105,7 @@ namespace Belnetor.Tests.Core
         /// <summary>
         /// The registry of the test: keys of values in memory.
         /// </summary>
-        private sealed class MemoryRegistry : IRegistryAccessor
+        internal sealed class MemoryRegistry : IRegistryAccessor
         {
             public MemoryRegistry(string name) => Name = name;
 

@@ -1,0 +1,58 @@
+using Unity;
+using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.Download;
+using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.Search;
+using ZallaRen.Settings2;
+
+namespace ZallaRen.Communication
+{
+	/// <summary>
+	/// The client side of the conversation with the data server, as every program registers it
+	/// (through DefaultFrameworkRegistration): the connector settings, the connector that signs in
+	/// with the configured user name and password (a program that signs in through an account
+	/// provider puts the facade connector over it, OAuthConnectorConfiguration), the cache and its
+	/// policies, and the loaders of entities, search results and files.
+	/// </summary>
+	public static class DefaultCommunicationRegistration
+	{
+		public static void Register(IUnityContainer container)
+		{
+			// Read on each use, so that a saved change or another profile applies at once.
+			container.RegisterFactory<IConnectorConfiguration>(c => c.Resolve<ISettingsRepository>().Load<IConnectorConfiguration>().Result);
+
+			container.RegisterSingleton<WebConnectorRequestor>();
+			container.RegisterType<IWebConnectorRequestor, WebConnectorRequestor>();
+			container.RegisterSingleton<WebConnector>();
+			container.RegisterType<IWebConnector, WebConnector>();
+			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
+
+			container.RegisterSingleton<ICachePolicyManager, CachePolicyManager>();
+			container.RegisterSingleton<IDataCache, DataCache>();
+			container.RegisterSingleton<IEntityLoader, EntityLoader>();
+			container.RegisterSingleton<IDownloadController<SearchResultCollection, DownloadItemInformation>, SearchDownloadController>();
+			container.RegisterSingleton<ISearchResultLoader, SearchResultLoader>();
+			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
+			container.RegisterSingleton<IFileLoader, FileLoader>();
+		}
+
+		/// <summary>
+		/// The communication settings, from the sources that the program's configurator gives.
+		/// </summary>
+		public static void RegisterConfiguration(ISettingsRepository settings)
+		{
+			var configurator = settings.Resolver.Resolve<IFrameworkConfigurator>();
+
+			settings.RegisterSetting<IConnectorConfiguration, ConnectorConfiguration>(null!, configurator.ConfigureConnectorConfiguration(), null!);
+			settings.AddTypeMapping<IEditableConnectorConfiguration, ConnectorConfiguration>();
+			settings.RegisterSetting<IOnDiskCacheConfiguration, OnDiskCacheConfiguration>(null!, configurator.ConfigureOnDiskCacheConfiguration(), null!);
+			settings.RegisterSetting<IDictionaryAttributeCollectionConfiguration, DictionaryAttributeCollectionConfiguration>(null!,
+				configurator.ConfigureDictionaryAttributeCollectionConfiguration(), configurator.OverrideDictionaryAttributeCollectionConfigurationDefaults());
+		}
+
+		public static void ScavengeCaches(IUnityContainer container)
+		{
+			_ = container.Resolve<IDataCache>().ScavengeCache();
+		}
+	}
+}
