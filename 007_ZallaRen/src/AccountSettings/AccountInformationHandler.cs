@@ -55,6 +55,15 @@ public sealed class AccountInformationHandler : IAccountInformationHandler
         }
     }
 
+    /// <summary>
+    /// True for a user who signs in through an external account provider; an unknown status is
+    /// not.
+    /// </summary>
+    public static bool IsThirdParty(AccountLoginStatus? status)
+    {
+        return status is AccountLoginStatus.ThirdParty or AccountLoginStatus.ThirdPartyLoggedIn or AccountLoginStatus.ThirdPartyLoggedInButNeedsRefresh;
+    }
+
     private async Task<T> Download<T>(string pathAndQuery, CancellationToken cancellationToken)
     {
         using var response = await m_webConnector.DownloadWithoutLoginAsync(pathAndQuery, JsonRequestData.Get(), null, cancellationToken).ConfigureAwait(false);

@@ -1,4 +1,5 @@
 using Unity;
+using ZallaRen.AccountSettings;
 using ZallaRen.Communication.Cache;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
@@ -26,6 +27,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<WebConnector>();
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
+			container.RegisterSingleton<IAccountInformationHandler, AccountInformationHandler>();
 
 			container.RegisterSingleton<ICachePolicyManager, CachePolicyManager>();
 			container.RegisterSingleton<IDataCache, DataCache>();
@@ -45,6 +47,7 @@ namespace ZallaRen.Communication
 
 			settings.RegisterSetting<IConnectorConfiguration, ConnectorConfiguration>(null!, configurator.ConfigureConnectorConfiguration(), null!);
 			settings.AddTypeMapping<IEditableConnectorConfiguration, ConnectorConfiguration>();
+			settings.RegisterSetting<ICommunicationState, CommunicationState>(null!, configurator.ConfigureCommunicationState(), null!);
 			settings.RegisterSetting<IOnDiskCacheConfiguration, OnDiskCacheConfiguration>(null!, configurator.ConfigureOnDiskCacheConfiguration(), null!);
 			settings.RegisterSetting<IDictionaryAttributeCollectionConfiguration, DictionaryAttributeCollectionConfiguration>(null!,
 				configurator.ConfigureDictionaryAttributeCollectionConfiguration(), configurator.OverrideDictionaryAttributeCollectionConfigurationDefaults());

@@ -3,7 +3,7 @@ namespace ZallaRen.Communication
 	/// <summary>
 	/// The configuration for the connector
 	/// </summary>
-	public interface IEditableConnectorConfiguration
+	public interface IEditableConnectorConfiguration : IConnectorConfiguration
 	{
 		/// <summary>
 		/// Gets a value indicating whether this configuration is dirty (and should be saved/applied).
