@@ -14,7 +14,10 @@
 //   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result
 //   ClientsFile?a=get|put|del&path=/client/...  the user's files (put stores the request body, del
 //                                removes the path and what lies under it); get falls back on the
-//                                data file's shared files; an unknown path is not found
+//                                data file's shared files; an unknown path is not found.
+//                                put&version=V stores a new version of an XML file that revises
+//                                version V (empty: a new file), stamping its own tag into the
+//                                root's Version attribute; another V is a conflict
 //   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&max=N]  the entities that
 //                                match, as XML, at most N (100); truncated="1" when there were more
 using System.Collections.Concurrent;
@@ -120,6 +123,21 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
             return data.Files != null && data.Files.TryGetValue(path, out var shared)
                 ? Results.Text(shared, path.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) ? "text/xml" : "application/json")
                 : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
+        case "put" when context.Request.Query.ContainsKey("version"):
+            // A new version of an XML file: refused unless it revises the one stored (an empty
+            // version: none is stored yet); the server stamps the new version into its root.
+            string? stored = files.TryGetValue((user, path), out var current)
+                ? XDocument.Load(new MemoryStream(current.Content)).Root?.Attribute("Version")?.Value ?? string.Empty
+                : string.Empty;
+            if (stored != context.Request.Query["version"])
+            {
+                return Results.Text("The file " + path + " was changed meanwhile.", statusCode: StatusCodes.Status409Conflict);
+            }
+            var document = await XDocument.LoadAsync(context.Request.Body, LoadOptions.None, context.RequestAborted);
+            var version = Guid.NewGuid().ToString("N");
+            document.Root!.SetAttributeValue("Version", version);
+            files[(user, path)] = (System.Text.Encoding.UTF8.GetBytes(document.ToString(SaveOptions.DisableFormatting)), "text/xml", DateTimeOffset.UtcNow);
+            return Results.Text(new XElement("result", new XAttribute("version", version)).ToString(), "text/xml");
         case "put":
             using (var body = new MemoryStream())
             {

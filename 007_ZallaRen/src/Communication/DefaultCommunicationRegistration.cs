@@ -36,6 +36,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<ISearchResultLoader, SearchResultLoader>();
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
 			container.RegisterSingleton<IFileLoader, FileLoader>();
+			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
 		}
 
 		/// <summary>

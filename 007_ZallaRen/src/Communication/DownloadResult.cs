@@ -69,6 +69,11 @@ namespace ZallaRen.Communication
             return Data;
         }
 
+        /// <summary>
+        /// The data, or throws a download error that says what failed, with the error as its cause.
+        /// </summary>
+        public T Result(string message) => Result(error => new DownloadException(message + " " + error.Message, error));
+
         public override string ToString() => DownloadError != null ? "Error: " + DownloadError.Message : $"{CacheStatus}: {Data}";
     }
 }

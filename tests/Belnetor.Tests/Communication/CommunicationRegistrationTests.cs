@@ -6,6 +6,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.Utilities;
@@ -24,10 +25,11 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
 
     public CommunicationRegistrationTests(DataServerFixture server) => m_server = server;
 
-    [Fact]
-    public async Task The_registered_connector_reaches_the_server_that_the_saved_settings_name()
+    /// <summary>
+    /// The container as the bootstrappers fill it, over a registry in memory.
+    /// </summary>
+    private static IUnityContainer CreateContainer(MemoryRegistry user)
     {
-        var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
         var container = new UnityContainer();
         container.RegisterType<IResolver, UnityContainerAdapter>(new ContainerControlledLifetimeManager());
         container.RegisterInstance<ZallaRen.Common.Logging.ILogger>(ZallaRen.Common.Logging.NullLogger.Instance);
@@ -38,8 +40,26 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
         container.RegisterInstance<IForeground>(NoForeground.Instance);
         container.RegisterSingleton<IFrameworkConfigurator, DefaultFrameworkConfigurator>();
         DefaultFrameworkRegistration.Register(container);
+        DefaultFrameworkRegistration.RegisterSettings(container.Resolve<ISettingsRepository>(), container.Resolve<IFrameworkConfigurator>());
+        return container;
+    }
+
+    private IUnityContainer SignedInClient()
+    {
+        var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
+        user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server.Url };
+        var container = CreateContainer(user);
+        container.RegisterSingleton<IRecentSearchPhraseSettingsManager, RecentSearchPhraseSettingsManager>();
+        container.Resolve<ISettingsRepository>().RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
+        return container;
+    }
+
+    [Fact]
+    public async Task The_registered_connector_reaches_the_server_that_the_saved_settings_name()
+    {
+        var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
+        var container = CreateContainer(user);
         var settings = container.Resolve<ISettingsRepository>();
-        DefaultFrameworkRegistration.RegisterSettings(settings, container.Resolve<IFrameworkConfigurator>());
 
         // As the client bootstrapper stores the credentials that the command line gives.
         var configuration = await settings.Load<IEditableConnectorConfiguration>();
@@ -57,5 +77,18 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
         var results = await Task.WhenAll(container.Resolve<IEntityLoader>().DownloadEntitiesAndDeserializeAsync(
             ["usgdp"], WellKnownEntityTypeNames.TimeSeries, false, CachePreference.AvoidCache, CancellationToken.None));
         Assert.Equal("usgdp", results[0].Result().PrimaryName);
+    }
+
+    [Fact]
+    public async Task Recent_searches_are_kept_on_the_server_for_each_client_of_the_user()
+    {
+        var first = SignedInClient().Resolve<IRecentSearchPhraseSettingsManager>();
+        var second = SignedInClient().Resolve<IRecentSearchPhraseSettingsManager>();
+
+        await first.AddSearchTerm("gdp");
+        await first.AddSearchTerm("cpi");
+        await second.AddSearchTerm("gdp ");
+
+        Assert.Equal(["gdp", "cpi"], await first.GetRecentSearches());
     }
 }
