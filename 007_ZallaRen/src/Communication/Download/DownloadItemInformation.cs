@@ -23,6 +23,17 @@ namespace ZallaRen.Communication.Download
 
         public WebRequestContext RequestContext { get; }
 
+        /// <summary>
+        /// The time of the copy that the client holds, when it asks the server to send the item
+        /// only if it changed since; null asks unconditionally.
+        /// </summary>
+        public System.DateTime? ConditionalTime { get; set; }
+
+        /// <summary>
+        /// <see cref="ConditionalTime"/> in seconds since 1970 (UTC), as the server takes it.
+        /// </summary>
+        public long? ToUnixTimeStamp() => ConditionalTime is System.DateTime time ? new System.DateTimeOffset(time.ToUniversalTime()).ToUnixTimeSeconds() : null;
+
         public override string ToString() => Id;
     }
 }
