@@ -64,7 +64,13 @@ public sealed record DataEntity(string Name, string Type, DateTime? LastModified
     }
 }
 
-public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files)
+/// <summary>
+/// The terms under which the series of a source may be used: passed on to other systems
+/// (feedable), derived from (derivable).
+/// </summary>
+public sealed record DataTerms(string Source, bool Feedable, bool Derivable, string Text);
+
+public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms)
 {
     public static DataFile Load(string path)
     {

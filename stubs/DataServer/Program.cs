@@ -18,6 +18,8 @@
 //                                put&version=V stores a new version of an XML file that revises
 //                                version V (empty: a new file), stamping its own tag into the
 //                                root's Version attribute; another V is a conflict
+//   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
+//   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
 //   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&max=N]  the entities that
 //                                match, as XML, at most N (100); truncated="1" when there were more
 using System.Collections.Concurrent;
@@ -152,6 +154,41 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
         default:
             return Results.Text("Unknown action " + a, statusCode: StatusCodes.Status400BadRequest);
     }
+});
+
+app.MapGet("/GetEntityRestrictions", (string? ids) =>
+{
+    // Per series the terms of its source; the summary allows what every series allows.
+    var entities = new XElement("entities");
+    var terms = new List<DataTerms?>();
+    foreach (var id in (ids ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString))
+    {
+        var entity = data.Find(id);
+        var term = entity?.Values("Source").Select(source => data.Terms?.FirstOrDefault(t => t.Source == source)).FirstOrDefault(t => t != null);
+        terms.Add(term);
+        var element = new XElement("entity", new XAttribute("requested_name", id), new XAttribute("accessible", entity != null));
+        if (entity != null)
+        {
+            element.Add(new XAttribute("actual_primname", entity.Name));
+        }
+        if (term != null)
+        {
+            element.Add(new XAttribute("feedable", term.Feedable), new XAttribute("derivable", term.Derivable), new XAttribute("terms_conditions", term.Text));
+        }
+        entities.Add(element);
+    }
+    var summary = new XElement("summary",
+        new XAttribute("feedable", terms.Count > 0 && terms.All(t => t?.Feedable == true)),
+        new XAttribute("derivable", terms.Count > 0 && terms.All(t => t?.Derivable == true)),
+        new XElement("terms_conditions_list", terms.OfType<DataTerms>().Select(t => t.Text).Distinct().Select(text => new XElement("terms_conditions", text))));
+    return Results.Text(new XElement("restrictions", summary, entities).ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+app.MapGet("/GetRegionsForRegionKey", (string? avi) =>
+{
+    // The region key is the concept that series of several regions share.
+    var series = data.Entities.Where(e => e.Type == "TimeSeries" && e.Values("Concept").Contains(avi, StringComparer.OrdinalIgnoreCase));
+    return Results.Json(series.Select(e => new { region = e.Values("Region").ToList(), series_code = e.Name }));
 });
 
 app.MapGet("/Search", (HttpRequest request) =>

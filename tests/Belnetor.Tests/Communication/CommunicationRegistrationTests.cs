@@ -91,4 +91,23 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
 
         Assert.Equal(["gdp", "cpi"], await first.GetRecentSearches());
     }
+
+    [Fact]
+    public async Task The_settings_dialog_checks_the_edited_account_before_it_is_saved()
+    {
+        var container = CreateContainer(new MemoryRegistry(SettingsUtilities.UserRegistryName));
+        var edited = await container.Resolve<ISettingsRepository>().Load<IEditableConnectorConfiguration>();
+        edited.UserName = "demo";
+        edited.Password = "wrong";
+        edited.DefaultServer = m_server.Url;
+        var context = new ZallaRen.WpfClient.SavableContext(edited);
+        var verifier = container.Resolve<AccountVerifier>();
+
+        await verifier.VerifyAsync(context, CancellationToken.None);
+        Assert.NotNull(context.ServerValidationException);
+
+        edited.Password = "demo";
+        await verifier.VerifyAsync(context, CancellationToken.None);
+        Assert.Null(context.ServerValidationException);
+    }
 }
