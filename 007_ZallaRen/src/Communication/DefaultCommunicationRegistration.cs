@@ -32,6 +32,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<ICachePolicyManager, CachePolicyManager>();
 			container.RegisterSingleton<IDataCache, DataCache>();
 			container.RegisterSingleton<IEntityLoader, EntityLoader>();
+			container.RegisterSingleton<IEntityDefinitionCollectionSource, EntityDefinitionCollectionSource>();
 			container.RegisterSingleton<IDownloadController<SearchResultCollection, DownloadItemInformation>, SearchDownloadController>();
 			container.RegisterSingleton<ISearchResultLoader, SearchResultLoader>();
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();

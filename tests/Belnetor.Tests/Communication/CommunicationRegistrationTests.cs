@@ -110,4 +110,16 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
         await verifier.VerifyAsync(context, CancellationToken.None);
         Assert.Null(context.ServerValidationException);
     }
+
+    [Fact]
+    public async Task The_entity_dictionary_comes_from_the_servers_file()
+    {
+        var source = SignedInClient().Resolve<IEntityDefinitionCollectionSource>();
+
+        var definitions = await source.EntityDefinitionCollectionAsync;
+
+        Assert.Equal(["Region", "Concept", "Unit"], definitions["TimeSeries"].TitleAttributes);
+        Assert.Contains("Items", definitions["List"].HiddenAttributes);
+        Assert.Contains("Company", Assert.Throws<KeyNotFoundException>(() => definitions["Company"]).Message);
+    }
 }

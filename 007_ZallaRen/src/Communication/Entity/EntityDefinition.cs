@@ -8,8 +8,11 @@ namespace ZallaRen.Communication.Entity
     /// </summary>
     public sealed class EntityDefinition
     {
-        public EntityDefinition(string typeName, string serverId, string description, IReadOnlyList<string> titleAttributes, IReadOnlyCollection<string> hiddenAttributes = null, IReadOnlyCollection<string> calculationAttributes = null, bool isClientSide = false)
+        public EntityDefinition(string typeName, string serverId, string description, IReadOnlyList<string> titleAttributes, IReadOnlyCollection<string> hiddenAttributes = null, IReadOnlyCollection<string> calculationAttributes = null, bool isClientSide = false,
+            bool isHiddenFromUser = false, string defaultPresentationTemplate = null)
         {
+            IsHiddenFromUser = isHiddenFromUser;
+            DefaultPresentationTemplate = defaultPresentationTemplate;
             TypeName = typeName;
             ServerId = serverId;
             Description = description;
@@ -34,6 +37,16 @@ namespace ZallaRen.Communication.Entity
         public IReadOnlySet<string> CalculationAttributes { get; }
 
         public bool IsClientSide { get; }
+
+        /// <summary>
+        /// An entity type that users do not see by name (in macros, for one).
+        /// </summary>
+        public bool IsHiddenFromUser { get; }
+
+        /// <summary>
+        /// The template that presents an entity of this type when no other is named.
+        /// </summary>
+        public string DefaultPresentationTemplate { get; }
 
         public override string ToString() => TypeName;
     }
