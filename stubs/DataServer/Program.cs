@@ -114,6 +114,8 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
     {
         return Results.Text("No path given.", statusCode: StatusCodes.Status400BadRequest);
     }
+    // The client names a file with or without the leading '/'.
+    path = "/" + path.TrimStart('/');
     switch (a)
     {
         case "get":
