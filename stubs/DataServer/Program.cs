@@ -160,7 +160,8 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
 
 app.MapGet("/GetEntityRestrictions", (string? ids) =>
 {
-    // Per series the terms of its source; the summary allows what every series allows.
+    // Per series the terms of its source; the summary allows what every series allows. The data
+    // file has no rules that hold for every entity, so universal=1 changes nothing here.
     var entities = new XElement("entities");
     var terms = new List<DataTerms?>();
     foreach (var id in (ids ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString))

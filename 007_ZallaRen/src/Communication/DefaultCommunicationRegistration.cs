@@ -3,6 +3,7 @@ using ZallaRen.AccountSettings;
 using ZallaRen.Communication.Cache;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.EntityRestrictions;
 using ZallaRen.Communication.Search;
 using ZallaRen.Settings2;
 
@@ -38,6 +39,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
 			container.RegisterSingleton<IFileLoader, FileLoader>();
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
+			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
 		}
 
 		/// <summary>
