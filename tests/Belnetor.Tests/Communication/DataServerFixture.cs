@@ -67,8 +67,12 @@ public sealed class DataServerFixture : IAsyncLifetime
         return Task.CompletedTask;
     }
 
+    /// <summary>
+    /// The connector settings as the settings repository gives them, at this server, retrying
+    /// once without delay.
+    /// </summary>
     public IConnectorConfiguration Configuration(string userName = "demo", string password = "demo") =>
-        new ConnectorConfiguration { DefaultServer = Url, UserName = userName, Password = password };
+        new ConnectorConfiguration { DefaultServer = Url, UserName = userName, Password = password, ProxyUsage = ProxyUsage.Bypass, RetryDelay = 0, MaxRetries = 1 };
 
     /// <summary>
     /// The connector as the programs put it together (OAuthConnectorConfiguration): the facade
@@ -90,40 +94,5 @@ public sealed class DataServerFixture : IAsyncLifetime
         public Task<(string authHeader, string sessionId)> FindToken() => Task.FromResult<(string, string)>((null, null));
 
         public bool InvalidateToken(string token) => false;
-    }
-
-    /// <summary>
-    /// The settings that the settings repository would give.
-    /// </summary>
-    private sealed class ConnectorConfiguration : IConnectorConfiguration
-    {
-        public string UserName { get; init; }
-        public string Password { get; init; }
-        public ProxyUsage ProxyUsage => ProxyUsage.Bypass;
-        public string ProxyServerAddress => null;
-        public string ProxyUserName => null;
-        public string ProxyPassword => null;
-        public bool UseWindowsCredentials => false;
-        public int RequestTimeout => 30;
-        public int LoginRequestTimeout => 30;
-        public int ResponseTimeout => 30;
-        public int RetryDelay => 0;
-        public int SecondRetryDelay => 0;
-        public int MaxRetries => 1;
-        public int MaxTooManyRetries => 1;
-        public int MaxConnections => 4;
-        public int MaxConcurrentPerType => 2;
-        public int MaxUrlLength => 2000;
-        public bool DisablePersistentCommunicationSession => false;
-        public bool DisableCompression => false;
-        public bool DisablePostCompression => false;
-        public bool Expect100Continue => false;
-        public string UserAgent => "Belnetor.Tests";
-        public string DefaultServer { get; init; }
-        public bool IsDefaultServerAssigned() => true;
-        public IPTypeUsage IPTypeUsage => default;
-        public bool TestForServerOrder => false;
-        public bool VerifyServerCertificate => true;
-        public int SecurityProtocols => 0;
     }
 }
