@@ -1,4 +1,5 @@
 using Unity;
+using ZallaRen.Communication;
 using ZallaRen.Logging;
 using ZallaRen.Services.Events;
 using ZallaRen.Settings2;
@@ -26,6 +27,7 @@ namespace ZallaRen.Unity
 			DefaultEventAgencyRegistration.Register(container);
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
 			DataSeries.DefaultDataSeriesRegistration.Register(container);
+			DefaultCommunicationRegistration.Register(container);
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
@@ -34,6 +36,7 @@ namespace ZallaRen.Unity
 
 			settings.RegisterSetting<IErrorConfiguration, ErrorConfiguration>(null!, configurator.ConfigureErrorConfiguration(), null!);
 			settings.AddTypeMapping<IErrorSettings, ErrorConfiguration>();
+			DefaultCommunicationRegistration.RegisterConfiguration(settings);
 		}
 	}
 }
