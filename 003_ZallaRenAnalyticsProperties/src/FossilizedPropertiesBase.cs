@@ -46,7 +46,7 @@ namespace ZallaRen.AnalyticsProperties
     /// </summary>
     public interface IRecordFactory
     {
-        object Create(Type targetType, string propertyName, object source);
+        object Create(Type targetType, string propertyName = null, object source = null);
 
         Func<object, bool> BlockChannelReuse {get;set;}
 

@@ -54,7 +54,7 @@ namespace ZallaRen.AnalyticsProperties
         /// <param name="name">Name of the property.</param>
         /// <param name="converter">Converter to convert the object if it's needed. Can be <c>null</c>.</param>
         /// <returns>The property.</returns>
-        public T GetProperty<T>(string name, IConverter? converter)
+        public T GetProperty<T>(string name, IConverter? converter = null)
         {
             if (!ManuscriptPropertyStore.TryGetValue(name, out var result))
             {

@@ -23,8 +23,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         private static readonly IReadOnlyCollection<ValueDescription<ArrowStyle>> ArrowStyleDescriptions =
             new List<ValueDescription<ArrowStyle>>
                 {
-                    new ValueDescription<ArrowStyle>(ArrowStyle.ArrowHead, "Arrow"),
-                    new ValueDescription<ArrowStyle>(ArrowStyle.FilledArrowHead, "Filled arrow"),
+                    new ValueDescription<ArrowStyle>(ArrowStyle.Arrow, "Arrow"),
+                    new ValueDescription<ArrowStyle>(ArrowStyle.FilledArrow, "Filled arrow"),
                     new ValueDescription<ArrowStyle>(ArrowStyle.Diamond, "Diamond")
                 };
         /// <summary>

@@ -9,14 +9,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses
     public class AxisLocationVariable : EnumVariable<AxisLocation>
     {
         /// <summary>
-        /// Primary and Secondary are shown as "Header" and "Footer"; the list order sets the order
-        /// of the choices.
+        /// The list order sets the order of the choices.
         /// </summary>
         private static readonly IReadOnlyCollection<ValueDescription<AxisLocation>> AxisLocationDescriptions =
             new List<ValueDescription<AxisLocation>>
                 {
-                    new ValueDescription<AxisLocation>(AxisLocation.Primary, "Header"),
-                    new ValueDescription<AxisLocation>(AxisLocation.Secondary, "Footer"),
+                    new ValueDescription<AxisLocation>(AxisLocation.Header, "Header"),
+                    new ValueDescription<AxisLocation>(AxisLocation.Footer, "Footer"),
                     new ValueDescription<AxisLocation>(AxisLocation.Both, "Both"),
                     new ValueDescription<AxisLocation>(AxisLocation.None, "None"),
                 };

@@ -11,7 +11,7 @@ public abstract partial class DocumentVariable : ChannelIdPropertiesBase, IDataE
 {
     public const string VariablePrefix = "Variable\\";
 
-    public abstract object ValueFromField(Type type, string field);
+    public abstract object ValueFromField(Type type, string field = null);
     public abstract void UpdateValue(DocumentVariable variable);
     public abstract void AddUpdateCallback(Action action);
     public abstract string TypeName { get; }

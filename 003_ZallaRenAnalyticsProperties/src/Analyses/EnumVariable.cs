@@ -161,8 +161,8 @@ public class AxisMinimumDetailVariable : EnumVariable<TimeAxisMinimumDetail>
     /// </summary>
     private static readonly IReadOnlyCollection<ValueDescription<TimeAxisMinimumDetail>> AllMinimumDetailValues =
         [
-            new ValueDescription<TimeAxisMinimumDetail>(TimeAxisMinimumDetail.YearMonthDay, "Year, month and day"),
-            new ValueDescription<TimeAxisMinimumDetail>(TimeAxisMinimumDetail.YearMonth, "Year and month"),
+            new ValueDescription<TimeAxisMinimumDetail>(TimeAxisMinimumDetail.Day, "Year, month and day"),
+            new ValueDescription<TimeAxisMinimumDetail>(TimeAxisMinimumDetail.Month, "Year and month"),
             new ValueDescription<TimeAxisMinimumDetail>(TimeAxisMinimumDetail.Year, "Year")
         ];
 
@@ -265,10 +265,10 @@ public class ScaleModeVariable : EnumVariable<ChartScaleMode>
         [
             new ValueDescription<ChartScaleMode>(ChartScaleMode.Automatic, "Automatic"),
             new ValueDescription<ChartScaleMode>(ChartScaleMode.None, "None"),
-            new ValueDescription<ChartScaleMode>(ChartScaleMode.Thousand, "Thousand"),
-            new ValueDescription<ChartScaleMode>(ChartScaleMode.Million, "Million"),
-            new ValueDescription<ChartScaleMode>(ChartScaleMode.Billion, "Billion"),
-            new ValueDescription<ChartScaleMode>(ChartScaleMode.Trillion, "Trillion"),
+            new ValueDescription<ChartScaleMode>(ChartScaleMode.Thousands, "Thousand"),
+            new ValueDescription<ChartScaleMode>(ChartScaleMode.Millions, "Million"),
+            new ValueDescription<ChartScaleMode>(ChartScaleMode.Billions, "Billion"),
+            new ValueDescription<ChartScaleMode>(ChartScaleMode.Trillions, "Trillion"),
         ];
 
     public override string TypeName => "Scale mode";

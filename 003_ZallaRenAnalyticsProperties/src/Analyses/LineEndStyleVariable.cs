@@ -14,8 +14,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             new List<ValueDescription<LineEndStyle>>
                 {
                     new ValueDescription<LineEndStyle>(LineEndStyle.None, "None"),
-                    new ValueDescription<LineEndStyle>(LineEndStyle.ArrowHead, "Arrow"),
-                    new ValueDescription<LineEndStyle>(LineEndStyle.FilledArrowHead, "Filled arrow"),
+                    new ValueDescription<LineEndStyle>(LineEndStyle.Arrow, "Arrow"),
+                    new ValueDescription<LineEndStyle>(LineEndStyle.FilledArrow, "Filled arrow"),
                     new ValueDescription<LineEndStyle>(LineEndStyle.Diamond, "Diamond"),
                 };
         public override string TypeName

@@ -166,7 +166,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
         /// </summary>
         static MyListPropertiesBase()
 	    {
-            ZallaRen.Common.ManuscriptUtilities.RegisterApplyVariables<MyListPropertiesBase>((__store,__variables,__converter) => MyListPropertiesBase.ApplyVariablesGenerated(__store,__variables,__converter));
+            ManuscriptUtilities.RegisterApplyVariables<MyListPropertiesBase>((__store,__variables,__converter) => MyListPropertiesBase.ApplyVariablesGenerated(__store,__variables,__converter));
 	    }
 	    /// <summary>
 	    /// The direct cast throws InvalidCastException for a target of any other type. A null
@@ -301,7 +301,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
                 // Only reached when the store has no value. A type that implements
                 // IPropertyDefault but has no default for this name still falls through to the
                 // attribute default.
-                if ((object)this is ZallaRen.Common.IPropertyDefault identifierDefaults && identifierDefaults.HasDefaultValue("Identifier"))
+                if ((object)this is IPropertyDefault identifierDefaults && identifierDefaults.HasDefaultValue("Identifier"))
                 {
                     var identifierDefault = identifierDefaults.GetDefaultValue("Identifier");
                     if (identifierDefault is string identifierDefaultText)
@@ -341,7 +341,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault nameDefaults && nameDefaults.HasDefaultValue("Name"))
+                if ((object)this is IPropertyDefault nameDefaults && nameDefaults.HasDefaultValue("Name"))
                 {
                     var nameDefault = nameDefaults.GetDefaultValue("Name");
                     if (nameDefault is string nameDefaultText)
@@ -378,7 +378,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault descriptionDefaults && descriptionDefaults.HasDefaultValue("Description"))
+                if ((object)this is IPropertyDefault descriptionDefaults && descriptionDefaults.HasDefaultValue("Description"))
                 {
                     var descriptionDefault = descriptionDefaults.GetDefaultValue("Description");
                     if (descriptionDefault is string descriptionDefaultText)
@@ -416,7 +416,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault commentDefaults && commentDefaults.HasDefaultValue("Comment"))
+                if ((object)this is IPropertyDefault commentDefaults && commentDefaults.HasDefaultValue("Comment"))
                 {
                     var commentDefault = commentDefaults.GetDefaultValue("Comment");
                     if (commentDefault is string commentDefaultText)
@@ -454,7 +454,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault sourceDefaults && sourceDefaults.HasDefaultValue("Source"))
+                if ((object)this is IPropertyDefault sourceDefaults && sourceDefaults.HasDefaultValue("Source"))
                 {
                     var sourceDefault = sourceDefaults.GetDefaultValue("Source");
                     if (sourceDefault is ZallaRen.Common.Mri sourceDefaultMri)
@@ -490,7 +490,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault sourceIdDefaults && sourceIdDefaults.HasDefaultValue("SourceId"))
+                if ((object)this is IPropertyDefault sourceIdDefaults && sourceIdDefaults.HasDefaultValue("SourceId"))
                 {
                     var sourceIdDefault = sourceIdDefaults.GetDefaultValue("SourceId");
                     if (sourceIdDefault is string sourceIdDefaultText)
@@ -526,7 +526,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault parentDefaults && parentDefaults.HasDefaultValue("Parent"))
+                if ((object)this is IPropertyDefault parentDefaults && parentDefaults.HasDefaultValue("Parent"))
                 {
                     var parentDefault = parentDefaults.GetDefaultValue("Parent");
                     if (parentDefault is ZallaRen.Common.Mri parentDefaultMri)
@@ -562,7 +562,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault parentSourceIdDefaults && parentSourceIdDefaults.HasDefaultValue("ParentSourceId"))
+                if ((object)this is IPropertyDefault parentSourceIdDefaults && parentSourceIdDefaults.HasDefaultValue("ParentSourceId"))
                 {
                     var parentSourceIdDefault = parentSourceIdDefaults.GetDefaultValue("ParentSourceId");
                     if (parentSourceIdDefault is string parentSourceIdDefaultText)
@@ -598,7 +598,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault keyTypeDefaults && keyTypeDefaults.HasDefaultValue("KeyType"))
+                if ((object)this is IPropertyDefault keyTypeDefaults && keyTypeDefaults.HasDefaultValue("KeyType"))
                 {
                     var keyTypeDefault = keyTypeDefaults.GetDefaultValue("KeyType");
                     if (keyTypeDefault is string keyTypeDefaultText)
@@ -634,7 +634,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault listTypeDefaults && listTypeDefaults.HasDefaultValue("ListType"))
+                if ((object)this is IPropertyDefault listTypeDefaults && listTypeDefaults.HasDefaultValue("ListType"))
                 {
                     var listTypeDefault = listTypeDefaults.GetDefaultValue("ListType");
                     if (listTypeDefault is string listTypeDefaultText)
@@ -670,7 +670,7 @@ public MultipleChangeObservableCollection<ListChannelProperties> Channels { get;
             }
             else
             {
-                if ((object)this is ZallaRen.Common.IPropertyDefault regionKeyDefaults && regionKeyDefaults.HasDefaultValue("RegionKey"))
+                if ((object)this is IPropertyDefault regionKeyDefaults && regionKeyDefaults.HasDefaultValue("RegionKey"))
                 {
                     var regionKeyDefault = regionKeyDefaults.GetDefaultValue("RegionKey");
                     if (regionKeyDefault is string regionKeyDefaultText)

@@ -29,5 +29,6 @@ namespace ZallaRen.AnalyticsProperties.PublishedAssets
         Grid4,
         Grid9,
         Grid16,
+        Section,
     }
 }

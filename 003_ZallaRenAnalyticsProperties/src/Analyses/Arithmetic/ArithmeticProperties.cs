@@ -78,27 +78,27 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Arithmetic
             var __obj_SelectedMissingInputMode = __store.GetPropertyObject("SelectedMissingInputMode");
             if (__obj_SelectedMissingInputMode != null)
             {
-                if (__obj_SelectedMissingInputMode is global::ZallaRen.AnalyticsProperties.Analyses.Arithmetic.MissingInputMode)
+                if (__obj_SelectedMissingInputMode is global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)
                 {
-                    var __typedValue = (global::ZallaRen.AnalyticsProperties.Analyses.Arithmetic.MissingInputMode)__obj_SelectedMissingInputMode;
+                    var __typedValue = (global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)__obj_SelectedMissingInputMode;
                     this.SelectedMissingInputMode = __typedValue;
                 }
                 else
                 {
-                    this.SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.Arithmetic.MissingInputMode>(__obj_SelectedMissingInputMode);
+                    this.SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(__obj_SelectedMissingInputMode);
                 }
             }
             else if (!(this as ZallaRen.AnalyticsProperties.IPropertyDefault is null) && ((ZallaRen.AnalyticsProperties.IPropertyDefault)this).HasDefaultValue("SelectedMissingInputMode"))
             {
                 var __defaultValue = ((ZallaRen.AnalyticsProperties.IPropertyDefault)this).GetDefaultValue("SelectedMissingInputMode");
-                if (__defaultValue is global::ZallaRen.AnalyticsProperties.Analyses.Arithmetic.MissingInputMode)
+                if (__defaultValue is global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)
                 {
-                    var __typedDefault = (global::ZallaRen.AnalyticsProperties.Analyses.Arithmetic.MissingInputMode)__defaultValue;
+                    var __typedDefault = (global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)__defaultValue;
                     this.SelectedMissingInputMode = __typedDefault;
                 }
                 else if (__defaultValue != null)
                 {
-                    this.SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.Arithmetic.MissingInputMode>(__defaultValue);
+                    this.SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(__defaultValue);
                 }
             }
             else

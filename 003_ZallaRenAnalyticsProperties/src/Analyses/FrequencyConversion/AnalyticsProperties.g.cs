@@ -51,7 +51,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
 
       if (filter == null || filter(this, nameof(TimeRanges)))
       {
-        var __sourceCollection0 = TimeRanges as IReadOnlyList<FrequencyConversionTimeRangeDefinition> ?? throw new ArgumentException("Channel source list 'TimeRanges' must not be null.");
+        var __sourceCollection0 = TimeRanges as IList<FrequencyConversionTimeRangeDefinition> ?? throw new ArgumentException("Channel source list 'TimeRanges' must not be null.");
         var __targetCollection0 = target.TimeRanges as IList<FrequencyConversionTimeRangeDefinition> ?? throw new ArgumentException("Channel target list 'TimeRanges' must not be null.");
         ManuscriptUtilities.ForEach(__sourceCollection0, __targetCollection0, recordFactory, filter);
       }

@@ -151,7 +151,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.IndexBuilder
 		{
 			if (__store.TryGetNestedProperty("CustomWeightProperties", out var __nestedStore0))
 			{
-				__nestedStore0.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.CustomWeights.CustomWeightsProperties), __variables, __converter);
+				__nestedStore0.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.IndexBuilder.CustomWeightsProperties), __variables, __converter);
 				__store.StoreProperty("CustomWeightProperties", __nestedStore0.ManuscriptPropertyStore);
 			}
 		}
@@ -326,30 +326,30 @@ namespace ZallaRen.AnalyticsProperties.Analyses.IndexBuilder
 			var __value8 = __store.GetPropertyObject("SelectedMissingInputMode");
 			if (__value8 != null)
 			{
-				if (__value8 is global::ZallaRen.AnalyticsProperties.Analyses.IndexBuilder.MissingInputMode __parsedValue10)
+				if (__value8 is global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode __parsedValue10)
 				{
 					this.SelectedMissingInputMode = __parsedValue10;
 				}
 				else
 				{
-					this.SelectedMissingInputMode = ConverterExtensions.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.IndexBuilder.MissingInputMode>(__converter, __value8);
+					this.SelectedMissingInputMode = ConverterExtensions.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(__converter, __value8);
 				}
 			}
 			else if (this is IPropertyDefault __default8 && __default8.HasDefaultValue("SelectedMissingInputMode"))
 			{
 				var __default8Value = __default8.GetDefaultValue("SelectedMissingInputMode");
-				if (__default8Value is global::ZallaRen.AnalyticsProperties.Analyses.IndexBuilder.MissingInputMode __parsedValue11)
+				if (__default8Value is global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode __parsedValue11)
 				{
 					this.SelectedMissingInputMode = __parsedValue11;
 				}
 				else if(__default8Value != null)
 				{
-					this.SelectedMissingInputMode = ConverterExtensions.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.IndexBuilder.MissingInputMode>(__converter, __default8Value);
+					this.SelectedMissingInputMode = ConverterExtensions.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(__converter, __default8Value);
 				}
 			}
 			else
 			{
-				this.SelectedMissingInputMode = global::ZallaRen.AnalyticsProperties.Analyses.IndexBuilder.MissingInputMode.Error;
+				this.SelectedMissingInputMode = global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode.Error;
 			}
 			var __value9 = __store.GetPropertyObject("StartValue");
 			if (__value9 != null)

@@ -279,7 +279,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries
         {
             // Passes ListChannelBase as the type so the base type's registered handling runs for
             // this store.
-            Manuscript.ManuscriptUtilities.ApplyVariables(typeof(ListChannelBase), __store, __variables, __converter);
+            ManuscriptUtilities.ApplyVariables(typeof(ListChannelBase), __store, __variables, __converter);
         }
 
 

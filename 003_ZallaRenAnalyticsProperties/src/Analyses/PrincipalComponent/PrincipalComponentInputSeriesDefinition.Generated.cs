@@ -67,19 +67,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
             var __value_IsIncluded = __store.GetPropertyObject("IsIncluded");
             if (__value_IsIncluded != null)
             {
-                if (__value_IsIncluded is global::ZallaRen.AnalyticsProperties.IncludeState)
+                if (__value_IsIncluded is global::ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.IncludeState)
                 {
-                    var __casted_IsIncluded = (global::ZallaRen.AnalyticsProperties.IncludeState)__value_IsIncluded;
+                    var __casted_IsIncluded = (global::ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.IncludeState)__value_IsIncluded;
                     IsIncluded = __casted_IsIncluded;
                 }
                 else
                 {
-                    IsIncluded = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.IncludeState>(__value_IsIncluded);
+                    IsIncluded = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.IncludeState>(__value_IsIncluded);
                 }
             }
             else
             {
-                IsIncluded = global::ZallaRen.AnalyticsProperties.IncludeState.Default;
+                IsIncluded = global::ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.IncludeState.Default;
             }
         }
     }

@@ -80,10 +80,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
                 bool methodSupportsMode;
                 switch (Method)
                 {
-                    case RateOfChangeMethod.Change:
-                    case RateOfChangeMethod.PercentChange:
-                    case RateOfChangeMethod.LogChange:
-                    case RateOfChangeMethod.LogPercentChange:
+                    case RateOfChangeMethod.ChangeOverPeriodValue:
+                    case RateOfChangeMethod.ChangeOverPeriodPercentage:
+                    case RateOfChangeMethod.LogChangeOverPeriod:
                         methodSupportsMode = true;
                         break;
                     default:
@@ -188,13 +187,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
                 }
                 else
                 {
-                    var __propertyValue = variable.ValueFromField(typeof(global::ZallaRen.Common.Entities.StandardLengthUnit));
+                    var __propertyValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit));
 
                     if (__propertyValue != null)
                     {
-                        if (!(__propertyValue is global::ZallaRen.Common.Entities.StandardLengthUnit))
+                        if (!(__propertyValue is global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit))
                         {
-                            __propertyValue = __converter.ChangeType(typeof(global::ZallaRen.Common.Entities.StandardLengthUnit), __propertyValue);
+                            __propertyValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit), __propertyValue);
                         }
 
                         __store.StoreProperty("Unit", __propertyValue);
@@ -389,14 +388,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
             var __value_Unit = __store.GetPropertyObject("Unit");
             if (__value_Unit != null)
             {
-                if (__value_Unit is global::ZallaRen.Common.Entities.StandardLengthUnit)
+                if (__value_Unit is global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit)
                 {
-                    var __casted_Unit = (global::ZallaRen.Common.Entities.StandardLengthUnit)__value_Unit;
+                    var __casted_Unit = (global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit)__value_Unit;
                     Unit = __casted_Unit;
                 }
                 else
                 {
-                    Unit = __converter.ChangeType<global::ZallaRen.Common.Entities.StandardLengthUnit>(__value_Unit);
+                    Unit = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit>(__value_Unit);
                 }
             }
             else
@@ -404,19 +403,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.RateOfChange
                 if (this is IPropertyDefault __default_Unit && __default_Unit.HasDefaultValue("Unit"))
                 {
                     var __defaultValue_Unit = __default_Unit.GetDefaultValue("Unit");
-                    if (__defaultValue_Unit is global::ZallaRen.Common.Entities.StandardLengthUnit)
+                    if (__defaultValue_Unit is global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit)
                     {
-                        var __defaultCasted_Unit = (global::ZallaRen.Common.Entities.StandardLengthUnit)__defaultValue_Unit;
+                        var __defaultCasted_Unit = (global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit)__defaultValue_Unit;
                         Unit = __defaultCasted_Unit;
                     }
                     else if (__defaultValue_Unit != null)
                     {
-                        Unit = __converter.ChangeType<global::ZallaRen.Common.Entities.StandardLengthUnit>(__defaultValue_Unit);
+                        Unit = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit>(__defaultValue_Unit);
                     }
                 }
                 else
                 {
-                    Unit = global::ZallaRen.Common.Entities.StandardLengthUnit.Year;
+                    Unit = global::ZallaRen.AnalyticsProperties.Analyses.StandardLengthUnit.Year;
                 }
             }
 

@@ -75,14 +75,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Rebase
             var __value_SelectedMissingInputMode = __store.GetPropertyObject("SelectedMissingInputMode");
             if (__value_SelectedMissingInputMode != null)
             {
-                if (__value_SelectedMissingInputMode is global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode)
+                if (__value_SelectedMissingInputMode is global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)
                 {
-                    var __casted_SelectedMissingInputMode = (global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode)__value_SelectedMissingInputMode;
+                    var __casted_SelectedMissingInputMode = (global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)__value_SelectedMissingInputMode;
                     SelectedMissingInputMode = __casted_SelectedMissingInputMode;
                 }
                 else
                 {
-                    SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode>(__value_SelectedMissingInputMode);
+                    SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(__value_SelectedMissingInputMode);
                 }
             }
             else
@@ -90,19 +90,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Rebase
                 if (this is IPropertyDefault __default_SelectedMissingInputMode && __default_SelectedMissingInputMode.HasDefaultValue("SelectedMissingInputMode"))
                 {
                     var __defaultValue_SelectedMissingInputMode = __default_SelectedMissingInputMode.GetDefaultValue("SelectedMissingInputMode");
-                    if (__defaultValue_SelectedMissingInputMode is global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode)
+                    if (__defaultValue_SelectedMissingInputMode is global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)
                     {
-                        var __defaultCasted_SelectedMissingInputMode = (global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode)__defaultValue_SelectedMissingInputMode;
+                        var __defaultCasted_SelectedMissingInputMode = (global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode)__defaultValue_SelectedMissingInputMode;
                         SelectedMissingInputMode = __defaultCasted_SelectedMissingInputMode;
                     }
                     else if (__defaultValue_SelectedMissingInputMode != null)
                     {
-                        SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode>(__defaultValue_SelectedMissingInputMode);
+                        SelectedMissingInputMode = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(__defaultValue_SelectedMissingInputMode);
                     }
                 }
                 else
                 {
-                    SelectedMissingInputMode = global::ZallaRen.AnalyticsProperties.Analyses.Rebase.MissingInputMode.Error;
+                    SelectedMissingInputMode = global::ZallaRen.AnalyticsProperties.Analyses.MissingInputMode.Error;
                 }
             }
 

@@ -304,10 +304,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
                 // Load property.
                 if (objValueSelectedMissingInputMode != null)
                 {
-                    if (objValueSelectedMissingInputMode is ZallaRen.AnalyticsProperties.MissingInputMode typedValueSelectedMissingInputMode)
+                    if (objValueSelectedMissingInputMode is ZallaRen.AnalyticsProperties.Analyses.MissingInputMode typedValueSelectedMissingInputMode)
                         SelectedMissingInputMode = typedValueSelectedMissingInputMode;
                     else
-                        SelectedMissingInputMode = __converter.ChangeType<ZallaRen.AnalyticsProperties.MissingInputMode>(objValueSelectedMissingInputMode);
+                        SelectedMissingInputMode = __converter.ChangeType<ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(objValueSelectedMissingInputMode);
                 }
                 else
                 { // Set to default value if exists.
@@ -317,10 +317,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
                     {
                         object objDefaultValueSelectedMissingInputMode = propDefault.GetDefaultValue("SelectedMissingInputMode");
 
-                        if (objDefaultValueSelectedMissingInputMode is ZallaRen.AnalyticsProperties.MissingInputMode typedDefaultValueSelectedMissingInputMode)
+                        if (objDefaultValueSelectedMissingInputMode is ZallaRen.AnalyticsProperties.Analyses.MissingInputMode typedDefaultValueSelectedMissingInputMode)
                             SelectedMissingInputMode = typedDefaultValueSelectedMissingInputMode;
                         else if(objDefaultValueSelectedMissingInputMode != null)
-                            SelectedMissingInputMode = __converter.ChangeType<ZallaRen.AnalyticsProperties.MissingInputMode>(objDefaultValueSelectedMissingInputMode);
+                            SelectedMissingInputMode = __converter.ChangeType<ZallaRen.AnalyticsProperties.Analyses.MissingInputMode>(objDefaultValueSelectedMissingInputMode);
                     }
                     else
                     { // No default value. Set to null value.

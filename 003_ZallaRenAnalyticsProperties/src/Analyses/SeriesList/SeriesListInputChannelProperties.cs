@@ -636,7 +636,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
                 {
                     // Wraps the subtree in a temporary property store keyed "Forecast" and loads
                     // it into the existing Forecast instance in place.
-                    var nestedPropertyStore = new AnalysisChannelProperties("Forecast", nested ?? Common.Collections.ImmutableSearchTree<string, object>.Empty);
+                    var nestedPropertyStore = new AnalysisChannelProperties("Forecast", nested ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty);
                     nestedPropertyStore.LoadRecord(propertyValue, __converter, __factory);
                 }
             }

@@ -1754,7 +1754,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
 
     private FrequencyMode m_frequencyMode;
 
-    private ZallaRen.Common.Entities.Weekdays m_dayMask = Weekdays.Business;
+    private ZallaRen.Common.Entities.Weekdays m_dayMask = Weekdays.MondayToFriday;
 
     private ZallaRen.Common.Entities.SeriesCalendarMergeMode m_mergeMode;
 

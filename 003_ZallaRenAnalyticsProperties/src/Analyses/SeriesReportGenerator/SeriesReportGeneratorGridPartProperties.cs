@@ -229,11 +229,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator
             object __obj_Cells = __store.GetPropertyObject("Cells");
             // When no Cells record is stored, an empty tree is loaded, so items are matched
             // against nothing.
-            var Cells_origStore = (__obj_Cells as Common.Collections.ImmutableSearchTree<string, object>);
+            var Cells_origStore = (__obj_Cells as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>);
             var __nestedProp_Cells = this.Cells;
             if (__nestedProp_Cells != null)
             {
-                var pcb = new AnalysisChannelProperties("Cells", Cells_origStore ?? Common.Collections.ImmutableSearchTree<string, object>.Empty);
+                var pcb = new AnalysisChannelProperties("Cells", Cells_origStore ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty);
                 pcb.LoadRecord(__nestedProp_Cells, __converter, __factory);
             }
             (this as IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();

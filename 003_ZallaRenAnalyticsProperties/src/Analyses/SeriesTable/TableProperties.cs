@@ -714,7 +714,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesTable
 		    }
 
 
-		    (this as Manuscript.IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();
+		    (this as IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();
 	    }
 
         /// <summary>

@@ -305,13 +305,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Smoothing {
 		protected virtual void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, IConverter __converter, IRecordFactory __factory) {
 			// A missing or differently typed store entry loads from an empty tree, so the nested
 			// collection still runs its reconciliation.
-			var __backingImmutable0 = __store.GetPropertyObject("Methods") as Common.Collections.ImmutableSearchTree<string, object>;
+			var __backingImmutable0 = __store.GetPropertyObject("Methods") as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
 			if (this.Methods is SmoothingMethodCollection __nested0) {
-				var __store2 = new AnalysisChannelProperties("Methods", __backingImmutable0 ?? Common.Collections.ImmutableSearchTree<string, object>.Empty);
+				var __store2 = new AnalysisChannelProperties("Methods", __backingImmutable0 ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty);
 				__store2.LoadRecord(__nested0, __converter, __factory);
 			}
 			else {
-				var __store0 = new AnalysisChannelProperties("Methods", __backingImmutable0 ?? Common.Collections.ImmutableSearchTree<string, object>.Empty);
+				var __store0 = new AnalysisChannelProperties("Methods", __backingImmutable0 ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty);
 				// When Methods is null and the factory returns null, Methods stays null.
 				var __created = (SmoothingMethodCollection)__factory.Create(typeof(SmoothingMethodCollection), "Methods", __store0);
 				if (__created != null) {

@@ -14,7 +14,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
         Version = "1.25.109.0")]
     [CreateVariable(0, VariableTypeEnum.Boolean, null)]
     [CreateVariable(1, VariableTypeEnum.Integer, null)]
-    public sealed class SimpleVecmLagDefinition : ChannelIdPropertiesBase
+    public sealed partial class SimpleVecmLagDefinition : ChannelIdPropertiesBase
     {
         /// <summary>
         /// Each new record gets a fresh channel id from Manuscript, so two records created this way

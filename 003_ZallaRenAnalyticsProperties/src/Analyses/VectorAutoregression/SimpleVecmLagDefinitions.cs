@@ -19,7 +19,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
         RecordPropertyName = nameof(Lags))]
     [CreateVariable(0, VariableTypeEnum.Boolean, null)]
     [CreateVariable(1, VariableTypeEnum.Integer, null)]
-    public sealed class SimpleVecmLagDefinitions : PropertyChangedBase
+    public sealed partial class SimpleVecmLagDefinitions : PropertyChangedBase
     {
         /// <summary>
         /// Get-only, so the collection instance and its listeners live as long as this object.

@@ -17,7 +17,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
     [CreateVariable(1, VariableTypeEnum.Boolean, null)]
     [CreateVariable(2, VariableTypeEnum.Boolean, null)]
     [CreateVariable(3, VariableTypeEnum.Integer, null)]
-    public sealed class VectorAutoregressionLagDefinition : ChannelIdPropertiesBase
+    public sealed partial class VectorAutoregressionLagDefinition : ChannelIdPropertiesBase
     {
         public VectorAutoregressionLagDefinition()
         {

@@ -21,7 +21,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
     [CreateVariable(1, VariableTypeEnum.Boolean, null)]
     [CreateVariable(2, VariableTypeEnum.Boolean, null)]
     [CreateVariable(3, VariableTypeEnum.Integer, null)]
-    public class VectorAutoregressionLagDefinitions : PropertyChangedBase
+    public partial class VectorAutoregressionLagDefinitions : PropertyChangedBase
     {
         /// <summary>
         /// Get-only; callers change the contents and never swap the instance, so listeners bound to

@@ -250,9 +250,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
             }
         }
 
-        private InformationCriteriaType m_informationCriteriaType = InformationCriteriaType.Min;
+        private InformationCriteriaType m_informationCriteriaType = InformationCriteriaType.Schwarz;
 
-        [ManuscriptProperty("Endogenous lag information model", Default = InformationCriteriaType.Min)]
+        [ManuscriptProperty("Endogenous lag information model", Default = InformationCriteriaType.Schwarz)]
         public InformationCriteriaType InformationCriteriaType
         {
             get
@@ -265,9 +265,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
             }
         }
 
-        private ImpulseResponseApproach m_impulseResponseMethod = ImpulseResponseApproach.Order;
+        private ImpulseResponseApproach m_impulseResponseMethod = ImpulseResponseApproach.ResidualUnitary;
 
-        [ManuscriptProperty("Impulse response method", Default = ImpulseResponseApproach.Order)]
+        [ManuscriptProperty("Impulse response method", Default = ImpulseResponseApproach.ResidualUnitary)]
         public ImpulseResponseApproach ImpulseResponseMethod
         {
             get
@@ -417,9 +417,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
             }
         }
 
-        private AutomaticVarMethod m_automaticVarMethod = AutomaticVarMethod.Iterative;
+        private AutomaticVarMethod m_automaticVarMethod = AutomaticVarMethod.RegularLags;
 
-        [ManuscriptProperty("Calculation method for finding best model", Default = AutomaticVarMethod.Iterative)]
+        [ManuscriptProperty("Calculation method for finding best model", Default = AutomaticVarMethod.RegularLags)]
         public AutomaticVarMethod AutomaticVarMethod
         {
             get
@@ -486,9 +486,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
             }
         }
 
-        private VectorErrorCorrectionModelApproach m_vecmApproach = VectorErrorCorrectionModelApproach.Model1;
+        private VectorErrorCorrectionModelApproach m_vecmApproach = VectorErrorCorrectionModelApproach.Johansen;
 
-        [ManuscriptProperty("VECM approach", Default = VectorErrorCorrectionModelApproach.Model1)]
+        [ManuscriptProperty("VECM approach", Default = VectorErrorCorrectionModelApproach.Johansen)]
         public VectorErrorCorrectionModelApproach VecmApproach
         {
             get
@@ -516,9 +516,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
             }
         }
 
-        private CointegrationRankPerspective m_cointegrationTestRankPerspectiveType = CointegrationRankPerspective.Lag;
+        private CointegrationRankPerspective m_cointegrationTestRankPerspectiveType = CointegrationRankPerspective.MaximumEigenvalue;
 
-        [ManuscriptProperty("Cointegration rank test approach", Default = CointegrationRankPerspective.Lag)]
+        [ManuscriptProperty("Cointegration rank test approach", Default = CointegrationRankPerspective.MaximumEigenvalue)]
         public CointegrationRankPerspective CointegrationTestRankPerspectiveType
         {
             get
@@ -1488,7 +1488,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     }
                     else
                     {
-                        this.InformationCriteriaType = InformationCriteriaType.Min;
+                        this.InformationCriteriaType = InformationCriteriaType.Schwarz;
                     }
                 }
             }
@@ -1521,7 +1521,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     }
                     else
                     {
-                        this.ImpulseResponseMethod = ImpulseResponseApproach.Order;
+                        this.ImpulseResponseMethod = ImpulseResponseApproach.ResidualUnitary;
                     }
                 }
             }
@@ -1824,7 +1824,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     }
                     else
                     {
-                        this.AutomaticVarMethod = AutomaticVarMethod.Iterative;
+                        this.AutomaticVarMethod = AutomaticVarMethod.RegularLags;
                     }
                 }
             }
@@ -1956,7 +1956,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     }
                     else
                     {
-                        this.VecmApproach = VectorErrorCorrectionModelApproach.Model1;
+                        this.VecmApproach = VectorErrorCorrectionModelApproach.Johansen;
                     }
                 }
             }
@@ -2022,7 +2022,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     }
                     else
                     {
-                        this.CointegrationTestRankPerspectiveType = CointegrationRankPerspective.Lag;
+                        this.CointegrationTestRankPerspectiveType = CointegrationRankPerspective.MaximumEigenvalue;
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using ZallaRen.AnalyticsProperties;
 using System;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
 {

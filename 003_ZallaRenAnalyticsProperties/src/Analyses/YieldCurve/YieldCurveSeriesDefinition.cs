@@ -14,7 +14,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
         NamespaceResourceId = @"ZallaRen.AnalyticsProperties.Analyses.YieldCurve.Documentation.YieldCurveSeriesDefinition.xhtml",
         Version = "1.25.109.0")]
     [CreateVariable(0, VariableTypeEnum.Boolean, null)]
-    public sealed class YieldCurveSeriesDefinition : ChannelIdPropertiesBase
+    public sealed partial class YieldCurveSeriesDefinition : ChannelIdPropertiesBase
     {
 
         /// <summary>

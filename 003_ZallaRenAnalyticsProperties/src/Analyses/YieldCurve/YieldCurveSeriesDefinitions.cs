@@ -18,7 +18,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.YieldCurve
         RecordSetType = typeof(ObservableCollection<YieldCurveSeriesDefinition>),
         RecordPropertyName = nameof(Definitions))]
     [CreateVariable(0, VariableTypeEnum.Boolean, null)]
-    public class YieldCurveSeriesDefinitions : PropertyChangedBase
+    public partial class YieldCurveSeriesDefinitions : PropertyChangedBase
     {
         /// <summary>
         /// Read-only reference; callers add and remove items and can't replace the collection, so

@@ -6,10 +6,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 /// application and loading always run the base step first, then handle GraphArea.
 /// </summary>
 public class BarChartTemplateProperties : global::ZallaRen.AnalyticsProperties.Analyses.ChartPropertiesBase {
-	private global::ZallaRen.AnalyticsProperties.GraphAreaProperties m_graphArea;
+	private global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties m_graphArea;
 
 	[global::ZallaRen.AnalyticsProperties.ManuscriptNestedPropertyAttribute]
-	public global::ZallaRen.AnalyticsProperties.GraphAreaProperties GraphArea {
+	public global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties GraphArea {
 		get => m_graphArea;
 		set => UpdateProperty(ref m_graphArea, value);
 	}
@@ -60,7 +60,7 @@ public class BarChartTemplateProperties : global::ZallaRen.AnalyticsProperties.A
 				// A target without a graph area gets one from the factory, seeded with the source.
 				// If the factory returns null, a default instance is used so the copy below always
 				// has a destination.
-				dst=(global::ZallaRen.AnalyticsProperties.GraphAreaProperties)recordFactory.Create(typeof(global::ZallaRen.AnalyticsProperties.GraphAreaProperties), "GraphArea", src) ?? new global::ZallaRen.AnalyticsProperties.GraphAreaProperties();
+				dst=(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties)recordFactory.Create(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties), "GraphArea", src) ?? new global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties();
 				o.GraphArea=dst;
 			}
 			// Copies into the existing or newly created instance, so a target's graph area keeps
@@ -79,7 +79,7 @@ public class BarChartTemplateProperties : global::ZallaRen.AnalyticsProperties.A
 		global::ZallaRen.AnalyticsProperties.ManuscriptUtilities.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ChartPropertiesBase), __store, __variables, __converter);
 		if(__store.TryGetNestedProperty("GraphArea", out var __nestedGraphArea))
 		{
-			__nestedGraphArea.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.GraphAreaProperties), __variables, __converter);
+			__nestedGraphArea.ApplyVariables(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties), __variables, __converter);
 			// The nested store is written back after variables are applied; without this the
 			// resolved values would stay in the nested copy only.
 			__store.StoreProperty("GraphArea", __nestedGraphArea.ManuscriptPropertyStore);
@@ -106,7 +106,7 @@ public class BarChartTemplateProperties : global::ZallaRen.AnalyticsProperties.A
 		else
 		{
 			var __storeA=new global::ZallaRen.AnalyticsProperties.AnalysisChannelProperties("GraphArea", __rawA ?? global::ZallaRen.Common.Collections.ImmutableSearchTree<string, object?>.Empty);
-			var __instA=(global::ZallaRen.AnalyticsProperties.GraphAreaProperties)__factory.Create(typeof(global::ZallaRen.AnalyticsProperties.GraphAreaProperties), "GraphArea", __storeA);
+			var __instA=(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties)__factory.Create(typeof(global::ZallaRen.AnalyticsProperties.Analyses.BarChart.GraphAreaProperties), "GraphArea", __storeA);
 			// If the factory returns null, GraphArea stays null and no error is raised.
 			if(__instA!=null)
 			{

@@ -14,7 +14,7 @@ using ZallaRen.Common.Extensions;
 using Unity;
 using ZallaRen.ClientContract;
 using System.Security.Cryptography;
-using ZallaRen.Common.Extensions.GuidExtensions;
+using static ZallaRen.Common.Extensions.GuidExtensions;
 using System.Collections.Generic;
 using System.CodeDom.Compiler;
 using ZallaRen.AnalyticsProperties.Analyses;

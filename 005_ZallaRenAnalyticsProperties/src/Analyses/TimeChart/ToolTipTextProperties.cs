@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Media;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.Common;
+using ZallaRen.AnalyticsProperties.Analyses.PersistenceInfrastructure.Generator;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 

@@ -23,29 +23,29 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> IEnumerableValueDescriptionDocking
+        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> IEnumerableValueDescriptionDocking
         {
-            get => _IEnumerableValueDescriptionDocking ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>));
+            get => _IEnumerableValueDescriptionDocking ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>));
         }
 
-        private JsonTypeInfo<IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> Create_IEnumerableValueDescriptionDocking(JsonSerializerOptions options)
+        private JsonTypeInfo<IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> Create_IEnumerableValueDescriptionDocking(JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> jsonTypeInfo))
             {
-                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>>
+                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>>
                 {
                     ObjectCreator = null,
                     SerializeHandler = IEnumerableValueDescriptionDockingSerializeHandler
                 };
 
-                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>, global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>(options, collectionInfo);
+                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>, global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>(options, collectionInfo);
                 jsonTypeInfo.NumberHandling = null;
             }
 
             jsonTypeInfo.OriginatingResolver = this;
             return jsonTypeInfo;
         }
-        private void IEnumerableValueDescriptionDockingSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>? value)
+        private void IEnumerableValueDescriptionDockingSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking>>? value)
         {
             if (value == null)
             {
@@ -53,7 +53,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 return;
             }
             writer.WriteStartArray();
-            foreach (global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking> elementValue in value)
+            foreach (global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.DockVariable.Docking> elementValue in value)
             {
                 ValueDescriptionDockingSerializeHandler(writer, elementValue);
             }
@@ -64,29 +64,29 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> IEnumerableValueDescriptionContentAlignment
+        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> IEnumerableValueDescriptionContentAlignment
         {
-            get => _IEnumerableValueDescriptionContentAlignment ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>));
+            get => _IEnumerableValueDescriptionContentAlignment ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>));
         }
 
-        private JsonTypeInfo<IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> Create_IEnumerableValueDescriptionContentAlignment(JsonSerializerOptions options)
+        private JsonTypeInfo<IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> Create_IEnumerableValueDescriptionContentAlignment(JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> jsonTypeInfo))
             {
-                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>>
+                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>>
                 {
                     ObjectCreator = null,
                     SerializeHandler = IEnumerableValueDescriptionContentAlignmentSerializeHandler
                 };
 
-                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>, global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>(options, collectionInfo);
+                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>, global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>(options, collectionInfo);
                 jsonTypeInfo.NumberHandling = null;
             }
 
             jsonTypeInfo.OriginatingResolver = this;
             return jsonTypeInfo;
         }
-        private void IEnumerableValueDescriptionContentAlignmentSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>? value)
+        private void IEnumerableValueDescriptionContentAlignmentSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment>>? value)
         {
             if (value == null)
             {
@@ -94,7 +94,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 return;
             }
             writer.WriteStartArray();
-            foreach (global::ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment> elementValue in value)
+            foreach (global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ContentAlignment> elementValue in value)
             {
                 ValueDescriptionContentAlignmentSerializeHandler(writer, elementValue);
             }
@@ -105,29 +105,29 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> IEnumerableValueDescriptionAxisTickMode
+        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> IEnumerableValueDescriptionAxisTickMode
         {
-            get => _IEnumerableValueDescriptionAxisTickMode ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>));
+            get => _IEnumerableValueDescriptionAxisTickMode ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>));
         }
 
-        private JsonTypeInfo<IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> Create_IEnumerableValueDescriptionAxisTickMode(JsonSerializerOptions options)
+        private JsonTypeInfo<IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> Create_IEnumerableValueDescriptionAxisTickMode(JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> jsonTypeInfo))
             {
-                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>
+                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>
                 {
                     ObjectCreator = null,
                     SerializeHandler = IEnumerableValueDescriptionAxisTickModeSerializeHandler
                 };
 
-                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>, global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>(options, collectionInfo);
+                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>, global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>(options, collectionInfo);
                 jsonTypeInfo.NumberHandling = null;
             }
 
             jsonTypeInfo.OriginatingResolver = this;
             return jsonTypeInfo;
         }
-        private void IEnumerableValueDescriptionAxisTickModeSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>? value)
+        private void IEnumerableValueDescriptionAxisTickModeSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>? value)
         {
             if (value == null)
             {
@@ -135,7 +135,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 return;
             }
             writer.WriteStartArray();
-            foreach (global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode> elementValue in value)
+            foreach (global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode> elementValue in value)
             {
                 ValueDescriptionAxisTickModeSerializeHandler(writer, elementValue);
             }
@@ -146,29 +146,29 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> IEnumerableValueDescriptionChartScaleMode
+        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> IEnumerableValueDescriptionChartScaleMode
         {
-            get => _IEnumerableValueDescriptionChartScaleMode ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>));
+            get => _IEnumerableValueDescriptionChartScaleMode ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>));
         }
 
-        private JsonTypeInfo<IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> Create_IEnumerableValueDescriptionChartScaleMode(JsonSerializerOptions options)
+        private JsonTypeInfo<IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> Create_IEnumerableValueDescriptionChartScaleMode(JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> jsonTypeInfo))
             {
-                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>>
+                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>>
                 {
                     ObjectCreator = null,
                     SerializeHandler = IEnumerableValueDescriptionChartScaleModeSerializeHandler
                 };
 
-                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>, global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>(options, collectionInfo);
+                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>, global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>(options, collectionInfo);
                 jsonTypeInfo.NumberHandling = null;
             }
 
             jsonTypeInfo.OriginatingResolver = this;
             return jsonTypeInfo;
         }
-        private void IEnumerableValueDescriptionChartScaleModeSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>? value)
+        private void IEnumerableValueDescriptionChartScaleModeSerializeHandler(Utf8JsonWriter writer, global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode>>? value)
         {
             if (value == null)
             {
@@ -176,7 +176,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 return;
             }
             writer.WriteStartArray();
-            foreach (global::ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode> elementValue in value)
+            foreach (global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.ChartScaleMode> elementValue in value)
             {
                 ValueDescriptionChartScaleModeSerializeHandler(writer, elementValue);
             }
@@ -187,22 +187,22 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> IEnumerableValueDescriptionSyncScaleMode
+        public JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> IEnumerableValueDescriptionSyncScaleMode
         {
-            get => _IEnumerableValueDescriptionSyncScaleMode ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>));
+            get => _IEnumerableValueDescriptionSyncScaleMode ??= (JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>>)Options.GetTypeInfo(typeof(global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>));
         }
 
-        private JsonTypeInfo<IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> Create_IEnumerableValueDescriptionSyncScaleMode(JsonSerializerOptions options)
+        private JsonTypeInfo<IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> Create_IEnumerableValueDescriptionSyncScaleMode(JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>>(options, out JsonTypeInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> jsonTypeInfo))
             {
-                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>>
+                JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>> collectionInfo = new JsonCollectionInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>>
                 {
                     ObjectCreator = null,
                     SerializeHandler = IEnumerableValueDescriptionSyncScaleModeSerializeHandler
                 };
 
-                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>, global::ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>(options, collectionInfo);
+                jsonTypeInfo = JsonMetadataServices.CreateIEnumerableInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>, global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>>(options, collectionInfo);
                 jsonTypeInfo.NumberHandling = null;
             }
 

@@ -11,9 +11,9 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     IsProperty = true,
                     IsPublic = true,
                     IsVirtual = false,
-                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>),
+                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>),
                     Converter = null,
-                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).Value,
+                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).Value,
                     Setter = null,
                     IgnoreCondition = null,
                     HasJsonInclude = false,
@@ -21,41 +21,41 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     NumberHandling = null,
                     PropertyName = "Value",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("Value", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.Common.Enums.SyncScaleMode), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("Value", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.Common.Enums.SyncScaleMode), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
                 global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string?>
                 {
                     IsProperty = true,
                     IsPublic = true,
                     IsVirtual = false,
-                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>),
+                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>),
                     Converter = null,
-                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).Description,
-                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).Description = value,
+                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).Description,
+                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).Description = value,
                     IgnoreCondition = null,
                     HasJsonInclude = false,
                     IsExtensionData = false,
                     NumberHandling = null,
                     PropertyName = "Description",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
                 global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText?>
                 {
                     IsProperty = true,
                     IsPublic = true,
                     IsVirtual = false,
-                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>),
+                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>),
                     Converter = null,
-                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).DescriptionWithHelpText,
-                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).DescriptionWithHelpText = value,
+                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).DescriptionWithHelpText,
+                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>)obj).DescriptionWithHelpText = value,
                     IgnoreCondition = null,
                     HasJsonInclude = false,
                     IsExtensionData = false,
                     NumberHandling = null,
                     PropertyName = "DescriptionWithHelpText",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
             };
 
@@ -67,7 +67,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             return properties;
         }
 
-        private void ValueDescriptionSyncScaleModeSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode> value)
+        private void ValueDescriptionSyncScaleModeSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode> value)
         {
             if (value is null)
             {
@@ -118,19 +118,19 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         /// <summary>
         /// Defines the source generated JSON serialization contract metadata for a given type.
         /// </summary>
-        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>> ValueDescriptionTimeAxisManualStepUnit => _ValueDescriptionTimeAxisManualStepUnit ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>)Options.GetTypeInfo(typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>));
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>> ValueDescriptionTimeAxisManualStepUnit => _ValueDescriptionTimeAxisManualStepUnit ??= (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>)Options.GetTypeInfo(typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>));
 
-        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>> Create_ValueDescriptionTimeAxisManualStepUnit(global::System.Text.Json.JsonSerializerOptions options)
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>> Create_ValueDescriptionTimeAxisManualStepUnit(global::System.Text.Json.JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>? jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>? jsonTypeInfo))
             {
-                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>>
                 {
                     ObjectCreator = null,
-                    ObjectWithParameterizedConstructorCreator = static args => new global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>((global::ZallaRen.Common.Enums.TimeAxisManualStepUnit)args[0], (string?)args[1], (string?)args[2]),
+                    ObjectWithParameterizedConstructorCreator = static args => new global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>((global::ZallaRen.Common.Enums.TimeAxisManualStepUnit)args[0], (string?)args[1], (string?)args[2]),
                     PropertyMetadataInitializer = _ => ValueDescriptionTimeAxisManualStepUnitPropInit(options),
                     ConstructorParameterMetadataInitializer = ValueDescriptionTimeAxisManualStepUnitCtorParamInit,
-                    ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, [typeof(global::ZallaRen.Common.Enums.TimeAxisManualStepUnit), typeof(string), typeof(string)], modifiers: null),
+                    ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, [typeof(global::ZallaRen.Common.Enums.TimeAxisManualStepUnit), typeof(string), typeof(string)], modifiers: null),
                     SerializeHandler = ValueDescriptionTimeAxisManualStepUnitSerializeHandler,
                 };
 
@@ -151,9 +151,9 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     IsProperty = true,
                     IsPublic = true,
                     IsVirtual = false,
-                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>),
+                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>),
                     Converter = null,
-                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).Value,
+                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).Value,
                     Setter = null,
                     IgnoreCondition = null,
                     HasJsonInclude = false,
@@ -161,41 +161,41 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     NumberHandling = null,
                     PropertyName = "Value",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("Value", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.Common.Enums.TimeAxisManualStepUnit), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("Value", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.Common.Enums.TimeAxisManualStepUnit), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
                 global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<string?>
                 {
                     IsProperty = true,
                     IsPublic = true,
                     IsVirtual = false,
-                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>),
+                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>),
                     Converter = null,
-                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).Description,
-                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).Description = value,
+                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).Description,
+                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).Description = value,
                     IgnoreCondition = null,
                     HasJsonInclude = false,
                     IsExtensionData = false,
                     NumberHandling = null,
                     PropertyName = "Description",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
                 global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText?>
                 {
                     IsProperty = true,
                     IsPublic = true,
                     IsVirtual = false,
-                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>),
+                    DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>),
                     Converter = null,
-                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).DescriptionWithHelpText,
-                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).DescriptionWithHelpText = value,
+                    Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).DescriptionWithHelpText,
+                    Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>)obj).DescriptionWithHelpText = value,
                     IgnoreCondition = null,
                     HasJsonInclude = false,
                     IsExtensionData = false,
                     NumberHandling = null,
                     PropertyName = "DescriptionWithHelpText",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Common.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
             };
 

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using Xunit;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.Lag;
+using ZallaRen.AnalyticsProperties.Analyses.Rebase;
+using ZallaRen.AnalyticsProperties.Analyses.Sort;
+using ZallaRen.AnalyticsProperties.Services.JsonConverters;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
+
+namespace Belnetor.Tests.AnalyticsProperties
+{
+    public class AnalysisPropertiesTests
+    {
+        private static readonly IConverter Converter = new Converter(NullLogger.Instance);
+
+        [Fact]
+        public void StoresOnlyValuesOtherThanTheirDefaultsAndLoadsDefaultsBack()
+        {
+            var store = new AnalysisChannelProperties("#ch1");
+            var channel = new RebaseChannelProperties { Method = RebaseMethod.Absolute, BaseValue = 100 };
+
+            Assert.True(store.StoreRecord(channel, Converter));
+            Assert.Equal(RebaseMethod.Absolute, store.GetPropertyObject("Method"));
+            Assert.Null(store.GetPropertyObject("BaseValue"));
+
+            // Going back to the default takes the value out of the store.
+            channel.Method = RebaseMethod.None;
+            Assert.True(store.StoreRecord(channel, Converter));
+            Assert.Null(store.GetPropertyObject("Method"));
+
+            var loaded = new RebaseChannelProperties { Method = RebaseMethod.Relative, BaseValue = 5 };
+            store.LoadRecord(loaded, Converter);
+            Assert.Equal(RebaseMethod.None, loaded.Method);
+            Assert.Equal(100d, loaded.BaseValue);
+        }
+
+        [Fact]
+        public void DocumentVariableDrivesTheValueThatItsSourceNames()
+        {
+            var store = new AnalysisChannelProperties("#ch1");
+            store.StoreRecord(new LagChannelProperties { Length = 1, LengthSource = DocumentVariable.VariablePrefix + "lag" }, Converter);
+            var variables = new Dictionary<string, DocumentVariable>
+            {
+                [DocumentVariable.VariablePrefix + "lag"] = new IntegerVariable { Name = "lag", Value = 4 },
+            };
+
+            store.ApplyVariables(typeof(LagChannelProperties), variables, Converter);
+
+            var loaded = store.LoadRecord<LagChannelProperties>(Converter);
+            Assert.Equal(4, loaded.Length);
+            Assert.Equal(DocumentVariable.VariablePrefix + "lag", loaded.LengthSource);
+        }
+
+        [Fact]
+        public void SourceNamingAMissingVariableIsDroppedAndTheStoredValueKept()
+        {
+            var store = new AnalysisChannelProperties("#ch1");
+            store.StoreRecord(new LagChannelProperties { Length = 3, LengthSource = DocumentVariable.VariablePrefix + "gone" }, Converter);
+
+            store.ApplyVariables(typeof(LagChannelProperties), new Dictionary<string, DocumentVariable>(), Converter);
+
+            var loaded = store.LoadRecord<LagChannelProperties>(Converter);
+            Assert.Equal(3, loaded.Length);
+            Assert.Null(loaded.LengthSource);
+        }
+
+        [Fact]
+        public void DocumentPropertiesComeBackFromTheirJsonForm()
+        {
+            var properties = new AnalysisProperties(Guid.NewGuid());
+            properties.StoreRecord(new SortProperties { ExcludeMissingRelativeObservations = true }, Converter);
+            var channel = properties.GetOrCreateChannelProperties("#ch1");
+            channel.StoreRecord(new RebaseChannelProperties { Method = RebaseMethod.Relative, BaseValue = 1.5, RelativeChannel = "#ch2" }, Converter);
+            properties.StoreChannelProperties(channel);
+            var options = new JsonSerializerOptions();
+            options.Converters.Add(new AnalysisPropertiesJsonConverter(Converter));
+
+            var json = JsonSerializer.Serialize(properties, options);
+            var read = JsonSerializer.Deserialize<AnalysisProperties>(json, options);
+
+            Assert.Equal(properties.Id, read.Id);
+            Assert.True(read.LoadRecord<SortProperties>(Converter).ExcludeMissingRelativeObservations);
+            var readChannel = read.GetChannelProperties("#ch1").LoadRecord<RebaseChannelProperties>(Converter);
+            Assert.Equal(RebaseMethod.Relative, readChannel.Method);
+            Assert.Equal(1.5, readChannel.BaseValue);
+            Assert.Equal("#ch2", readChannel.RelativeChannel);
+        }
+    }
+}
