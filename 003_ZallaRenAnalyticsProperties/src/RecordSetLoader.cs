@@ -21,6 +21,32 @@ namespace ZallaRen.AnalyticsProperties
         }
 
         /// <summary>
+        /// Applies the document variable that a source property names ("Variable\name") to the
+        /// stored target value; a source naming no variable is cleared, and a variable without a
+        /// value leaves the stored target as it is.
+        /// </summary>
+        public static void ApplyVariable<T>(ManuscriptPropertiesBase store, IReadOnlyDictionary<string, Analyses.DocumentVariable> variables, IConverter converter, string sourceName, string targetName)
+        {
+            var source = store.GetProperty<string>(sourceName);
+            if (source?.StartsWith(Analyses.DocumentVariable.VariablePrefix, System.StringComparison.Ordinal) != true)
+            {
+                return;
+            }
+
+            if (!variables.TryGetValue(source, out var variable))
+            {
+                store.StoreProperty(sourceName, null);
+                return;
+            }
+
+            var value = variable.ValueFromField(typeof(T), null);
+            if (value != null)
+            {
+                store.StoreProperty(targetName, value is T ? value : converter.ChangeType(typeof(T), value));
+            }
+        }
+
+        /// <summary>
         /// Reconciles the records with the stored channels by channel id: a matched record is
         /// loaded in place, a stored channel without one gets a record from the factory (if
         /// ShouldAdd allows), and a record without a stored channel is removed (if ShouldDelete

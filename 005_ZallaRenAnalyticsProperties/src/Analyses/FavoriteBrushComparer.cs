@@ -38,7 +38,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             {
                 case ColorDrawingStyle.Solid:
                     return x.StartColor == y.StartColor;
-                case ColorDrawingStyle.LinearGradient:
+                case ColorDrawingStyle.Gradient:
                     // Doubles are compared approximately so that round-tripped gradient stops and
                     // angles still match.
                     return
@@ -47,7 +47,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                         && NumericalUtilities.AreValuesApproximatelyEqual(x.GradientStopStart, y.GradientStopStart)
                         && NumericalUtilities.AreValuesApproximatelyEqual(x.GradientStopEnd, y.GradientStopEnd)
                         && NumericalUtilities.AreValuesApproximatelyEqual(x.Angle, y.Angle);
-                case ColorDrawingStyle.RadialGradient:
+                case ColorDrawingStyle.Radial:
                     return
                         x.StartColor == y.StartColor
                         && x.EndColor == y.EndColor
@@ -70,18 +70,18 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             int result = obj.StartColor.GetHashCode() ^ obj.DrawingStyle.GetHashCode();
             result ^= obj.Pattern.GetHashCode();
 
-            if (obj.DrawingStyle == ColorDrawingStyle.LinearGradient
-                || obj.DrawingStyle == ColorDrawingStyle.RadialGradient)
+            if (obj.DrawingStyle == ColorDrawingStyle.Gradient
+                || obj.DrawingStyle == ColorDrawingStyle.Radial)
             {
                 result ^= obj.EndColor.GetHashCode() ^ obj.GradientStopStart.GetHashCode() ^ obj.GradientStopEnd.GetHashCode();
             }
 
-            if (obj.DrawingStyle == ColorDrawingStyle.LinearGradient)
+            if (obj.DrawingStyle == ColorDrawingStyle.Gradient)
             {
                 result ^= obj.Angle.GetHashCode();
             }
 
-            if (obj.DrawingStyle == ColorDrawingStyle.RadialGradient)
+            if (obj.DrawingStyle == ColorDrawingStyle.Radial)
             {
                 result ^= obj.PointX.GetHashCode() ^ obj.PointY.GetHashCode();
             }

@@ -135,7 +135,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// </summary>
         public override string ToString()
         {
-            if (Pattern != GlyphPattern.Undefined)
+            if (Pattern != GlyphPattern.None)
             {
                 return Invariant($"{StartColor} Pattern: {GlyphPatternToString.Convert(Pattern)}");
             }
@@ -144,9 +144,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             {
                 case ColorDrawingStyle.Solid:
                     return Invariant($"{StartColor}");
-                case ColorDrawingStyle.LinearGradient:
+                case ColorDrawingStyle.Gradient:
                     return Invariant($"{StartColor} {EndColor} {Angle}⁰");
-                case ColorDrawingStyle.RadialGradient:
+                case ColorDrawingStyle.Radial:
                     return Invariant($"{StartColor} {EndColor} X:{PointX} Y:{PointY}");
                 default:
                     // An unknown Style falls back to the type name.
@@ -207,7 +207,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                 // Doubles are compared with a tolerance, while the hash below uses their exact
                 // bits. Two values inside the tolerance but with different bits are equal yet may
                 // hash differently.
-                case ColorDrawingStyle.LinearGradient:
+                case ColorDrawingStyle.Gradient:
                     return StartColor.Equals(other.StartColor)
                         && EndColor.Equals(other.EndColor)
                         && NumericalUtilities.AreValuesApproximatelyEqual(Angle, other.Angle)
@@ -216,7 +216,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
 
                 // Angle is ignored for radial fills, and PointX and PointY are ignored for linear
                 // ones.
-                case ColorDrawingStyle.RadialGradient:
+                case ColorDrawingStyle.Radial:
                     return StartColor.Equals(other.StartColor)
                         && EndColor.Equals(other.EndColor)
                         && NumericalUtilities.AreValuesApproximatelyEqual(GradientStopStart, other.GradientStopStart)
@@ -245,19 +245,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             hashCode = (hashCode*397) ^ (int)Style;
             // EndColor and the stops only count for gradients, so solid fills that differ in those
             // fields still hash alike, as Equals requires.
-            if (Style == ColorDrawingStyle.RadialGradient || Style == ColorDrawingStyle.LinearGradient)
+            if (Style == ColorDrawingStyle.Radial || Style == ColorDrawingStyle.Gradient)
             {
                 hashCode = (hashCode*397) ^ EndColor.GetHashCode();
                 hashCode = (hashCode*397) ^ GradientStopStart.GetHashCode();
                 hashCode = (hashCode*397) ^ GradientStopEnd.GetHashCode();
             }
 
-            if (Style == ColorDrawingStyle.LinearGradient)
+            if (Style == ColorDrawingStyle.Gradient)
             {
                 hashCode = (hashCode*397) ^ Angle.GetHashCode();
             }
 
-            if (Style == ColorDrawingStyle.RadialGradient)
+            if (Style == ColorDrawingStyle.Radial)
             {
                 hashCode = (hashCode*397) ^ PointX.GetHashCode();
                 hashCode = (hashCode*397) ^ PointY.GetHashCode();
@@ -510,7 +510,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             }
             else
             {
-                this.Pattern = GlyphPattern.Undefined;
+                this.Pattern = GlyphPattern.None;
             }
 
         }

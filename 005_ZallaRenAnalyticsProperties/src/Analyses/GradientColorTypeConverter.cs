@@ -53,25 +53,25 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                         return new GradientColor(
                             (Color) converter.ConvertFrom(context, culture, parts[0])!,
                             (Color) converter.ConvertFrom(context, culture, parts[1])!,
-                            ColorDrawingStyle.LinearGradient,
+                            ColorDrawingStyle.Gradient,
                             double.Parse(parts[2], culture),
                             double.Parse(parts[3], culture),
                             double.Parse(parts[4], culture),
                             0,
                             0,
-                            GlyphPattern.Undefined);
+                            GlyphPattern.None);
                     // Angle is set to 0 because the radial form does not carry it.
                     case 6:
                         return new GradientColor(
                             (Color) converter.ConvertFrom(context, culture, parts[0])!,
                             (Color) converter.ConvertFrom(context, culture, parts[1])!,
-                            ColorDrawingStyle.RadialGradient,
+                            ColorDrawingStyle.Radial,
                             0,
                             double.Parse(parts[2], culture),
                             double.Parse(parts[3], culture),
                             double.Parse(parts[4], culture),
                             double.Parse(parts[5], culture),
-                            GlyphPattern.Undefined);
+                            GlyphPattern.None);
                     // Any other part count, including 2 to 4, throws instead of guessing.
                     default:
                         throw new NotSupportedException();
@@ -94,7 +94,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                 {
                     // Patterns have no text form, so patterned fills throw instead of silently
                     // losing the pattern.
-                    if (col.Pattern != GlyphPattern.Undefined)
+                    if (col.Pattern != GlyphPattern.None)
                     {
                         throw new NotSupportedException();
                     }
@@ -103,11 +103,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                     {
                         case ColorDrawingStyle.Solid:
                             return col.StartColor.ToString(culture!);
-                        case ColorDrawingStyle.LinearGradient:
+                        case ColorDrawingStyle.Gradient:
                             // The field order here must match the part order parsed in
                             // ConvertFrom, or values swap on a round trip.
                             return string.Format(culture!, "{0}:{1}:{2}:{3}:{4}", col.StartColor, col.EndColor, col.Angle, col.GradientStopStart, col.GradientStopEnd);
-                        case ColorDrawingStyle.RadialGradient:
+                        case ColorDrawingStyle.Radial:
                             return string.Format(culture!, "{0}:{1}:{2}:{3}:{4}:{5}", col.StartColor, col.EndColor, col.GradientStopStart, col.GradientStopEnd, col.PointX, col.PointY);
                         default:
                             throw new NotSupportedException();

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.PersistenceInfrastructure.Generator;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using System.Diagnostics.CodeAnalysis;
@@ -65,7 +66,7 @@ namespace ZallaRen.AnalyticsProperties.Variables
         }
     }
 
-	[GenerateApplyVariables(GenerateOnlyNonDefaultProperties = false)]
+	[GenerateApplyVariablesMethod(GenerateOnlyNonDefaultProperties = false)]
 	public partial class ColorVariable : DocumentVariable
 	{
 		public ColorVariable()

@@ -7,6 +7,7 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Lag;
 using ZallaRen.AnalyticsProperties.Analyses.Rebase;
 using ZallaRen.AnalyticsProperties.Analyses.Sort;
+using ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression;
 using ZallaRen.AnalyticsProperties.Services.JsonConverters;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
@@ -66,6 +67,30 @@ namespace Belnetor.Tests.AnalyticsProperties
             var loaded = store.LoadRecord<LagChannelProperties>(Converter);
             Assert.Equal(3, loaded.Length);
             Assert.Null(loaded.LengthSource);
+        }
+
+        [Fact]
+        public void RecordSetIsMatchedToItsStoredChannelsById()
+        {
+            var lags = new VectorAutoregressionLagDefinitions();
+            lags.Lags.Add(new VectorAutoregressionLagDefinition { Index = 1 });
+            lags.Lags.Add(new VectorAutoregressionLagDefinition { Index = 2, IsLagged = false });
+            var store = new AnalysisChannelProperties("EndogenousLags");
+            store.StoreNestedRecord(lags, Converter);
+
+            // The first record is kept (and updated), the stale one goes, the missing one is made.
+            var target = new VectorAutoregressionLagDefinitions();
+            var kept = new VectorAutoregressionLagDefinition { ChannelId = lags.Lags[0].ChannelId, Index = 9 };
+            target.Lags.Add(kept);
+            target.Lags.Add(new VectorAutoregressionLagDefinition { Index = 5 });
+            store.LoadRecord(target, Converter);
+
+            Assert.Equal(2, target.Lags.Count);
+            Assert.Same(kept, target.Lags[0]);
+            Assert.Equal(1, kept.Index);
+            Assert.Equal(lags.Lags[1].ChannelId, target.Lags[1].ChannelId);
+            Assert.Equal(2, target.Lags[1].Index);
+            Assert.False(target.Lags[1].IsLagged);
         }
 
         [Fact]

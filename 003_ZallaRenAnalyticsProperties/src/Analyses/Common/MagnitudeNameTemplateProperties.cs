@@ -6,7 +6,7 @@ using System;
 namespace ZallaRen.AnalyticsProperties.Analyses.Common {
   [ManuscriptGenerator]
   [CLSCompliant(false)]
-  public class MagnitudeNameTemplateProperties : PropertyChangedBase, IScaleMagnitudeNameProvider {
+  public partial class MagnitudeNameTemplateProperties : PropertyChangedBase, IScaleMagnitudeNameProvider {
     /// <summary>
     /// Maps a power-of-ten exponent to its display name. Only multiples of three from -24 to 24
     /// have configurable names here. For example, 2,500,000 shown as 2.5 with scale 6 gives the

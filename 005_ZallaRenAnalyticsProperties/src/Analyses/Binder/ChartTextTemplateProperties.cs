@@ -1,3 +1,4 @@
+using ZallaRen.Common.Extensions;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System;
 using System.Collections.Generic;
@@ -202,12 +203,12 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         // Position is read as a ChartTextMode, not a double, and is converted the
                         // same way when its type differs.
-                        object value = __var.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode), null);
+                        object value = __var.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode), null);
                         if (value != null)
                         {
-                            if (!(value is global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode))
+                            if (!(value is global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode))
                             {
-                                value = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode), value);
+                                value = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode), value);
                             }
                             __store.StoreProperty("Position", value);
                         }
@@ -346,14 +347,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 object __v = __store.GetPropertyObject("Position");
                 if (__v != null)
                 {
-                    if (__v is global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode)
+                    if (__v is global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)
                     {
-                        var value = (global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode)__v;
+                        var value = (global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)__v;
                         Position = value;
                     }
                     else
                     {
-                        Position = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode>(__v);
+                        Position = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode>(__v);
                     }
                 }
                 else
@@ -361,19 +362,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     if (this is IPropertyDefault && ((IPropertyDefault)this).HasDefaultValue("Position"))
                     {
                         object tmp = ((IPropertyDefault)this).GetDefaultValue("Position");
-                        if (tmp is global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode)
+                        if (tmp is global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)
                         {
-                            var value = (global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode)tmp;
+                            var value = (global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)tmp;
                             Position = value;
                         }
                         else if (tmp != null)
                         {
-                            Position = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode>(tmp);
+                            Position = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode>(tmp);
                         }
                     }
                     else
                     {
-                        Position = (global::ZallaRen.AnalyticsProperties.Analyses.Binder.ChartTextMode)(ChartTextMode.Auto);
+                        Position = (global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)(ChartTextMode.Auto);
                     }
                 }
             }

@@ -231,7 +231,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is int) { var __typedValue = (int)__value; ColumnSpan = __typedValue; }
-                    else { ColumnSpan = Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value); }
+                    else { ColumnSpan = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value); }
                 }
                 else
                 {
@@ -241,7 +241,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("ColumnSpan");
                         if (__value2 is int) { var __typedValue = (int)__value2; ColumnSpan = __typedValue; }
-                        else if (__value2 != null) { ColumnSpan = Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value2); }
+                        else if (__value2 != null) { ColumnSpan = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value2); }
                     }
                     else { ColumnSpan = 0; }
                 }
@@ -253,7 +253,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is int) { var __typedValue = (int)__value; RowSpan = __typedValue; }
-                    else { RowSpan = Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value); }
+                    else { RowSpan = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value); }
                 }
                 else
                 {
@@ -261,7 +261,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("RowSpan");
                         if (__value2 is int) { var __typedValue = (int)__value2; RowSpan = __typedValue; }
-                        else if (__value2 != null) { RowSpan = Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value2); }
+                        else if (__value2 != null) { RowSpan = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<int>(__converter, __value2); }
                     }
                     else { RowSpan = 0; }
                 }
@@ -273,7 +273,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is bool) { var __typedValue = (bool)__value; UseCustomTextAlignment = __typedValue; }
-                    else { UseCustomTextAlignment = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
+                    else { UseCustomTextAlignment = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
                 }
                 else
                 {
@@ -281,7 +281,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("UseCustomTextAlignment");
                         if (__value2 is bool) { var __typedValue = (bool)__value2; UseCustomTextAlignment = __typedValue; }
-                        else if (__value2 != null) { UseCustomTextAlignment = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
+                        else if (__value2 != null) { UseCustomTextAlignment = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
                     }
                     else { UseCustomTextAlignment = false; }
                 }
@@ -293,7 +293,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is TextAlignment) { var __typedValue = (TextAlignment)__value; TextAlignment = __typedValue; }
-                    else { TextAlignment = Common.Extensions.ConverterExtensions.ChangeType<TextAlignment>(__converter, __value); }
+                    else { TextAlignment = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<TextAlignment>(__converter, __value); }
                 }
                 else
                 {
@@ -301,7 +301,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("TextAlignment");
                         if (__value2 is TextAlignment) { var __typedValue = (TextAlignment)__value2; TextAlignment = __typedValue; }
-                        else if (__value2 != null) { TextAlignment = Common.Extensions.ConverterExtensions.ChangeType<TextAlignment>(__converter, __value2); }
+                        else if (__value2 != null) { TextAlignment = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<TextAlignment>(__converter, __value2); }
                     }
                     else { TextAlignment = TextAlignment.Left; }
                 }
@@ -313,7 +313,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is bool) { var __typedValue = (bool)__value; UseCustomMargin = __typedValue; }
-                    else { UseCustomMargin = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
+                    else { UseCustomMargin = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
                 }
                 else
                 {
@@ -321,7 +321,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("UseCustomMargin");
                         if (__value2 is bool) { var __typedValue = (bool)__value2; UseCustomMargin = __typedValue; }
-                        else if (__value2 != null) { UseCustomMargin = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
+                        else if (__value2 != null) { UseCustomMargin = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
                     }
                     else { UseCustomMargin = false; }
                 }
@@ -333,7 +333,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is Thickness) { var __typedValue = (Thickness)__value; Margin = __typedValue; }
-                    else { Margin = Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value); }
+                    else { Margin = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value); }
                 }
                 else
                 {
@@ -341,7 +341,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("Margin");
                         if (__value2 is Thickness) { var __typedValue = (Thickness)__value2; Margin = __typedValue; }
-                        else if (__value2 != null) { Margin = Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value2); }
+                        else if (__value2 != null) { Margin = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value2); }
                     }
                     else { Margin = (Thickness)__converter.CreateType(typeof(Thickness)); }
                 }
@@ -353,7 +353,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is bool) { var __typedValue = (bool)__value; UseCustomPadding = __typedValue; }
-                    else { UseCustomPadding = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
+                    else { UseCustomPadding = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
                 }
                 else
                 {
@@ -361,7 +361,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("UseCustomPadding");
                         if (__value2 is bool) { var __typedValue = (bool)__value2; UseCustomPadding = __typedValue; }
-                        else if (__value2 != null) { UseCustomPadding = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
+                        else if (__value2 != null) { UseCustomPadding = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
                     }
                     else { UseCustomPadding = false; }
                 }
@@ -373,7 +373,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is Thickness) { var __typedValue = (Thickness)__value; Padding = __typedValue; }
-                    else { Padding = Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value); }
+                    else { Padding = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value); }
                 }
                 else
                 {
@@ -381,7 +381,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("Padding");
                         if (__value2 is Thickness) { var __typedValue = (Thickness)__value2; Padding = __typedValue; }
-                        else if (__value2 != null) { Padding = Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value2); }
+                        else if (__value2 != null) { Padding = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value2); }
                     }
                     else { Padding = (Thickness)__converter.CreateType(typeof(Thickness)); }
                 }
@@ -393,7 +393,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is bool) { var __typedValue = (bool)__value; UseCustomBorderThickness = __typedValue; }
-                    else { UseCustomBorderThickness = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
+                    else { UseCustomBorderThickness = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
                 }
                 else
                 {
@@ -401,7 +401,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("UseCustomBorderThickness");
                         if (__value2 is bool) { var __typedValue = (bool)__value2; UseCustomBorderThickness = __typedValue; }
-                        else if (__value2 != null) { UseCustomBorderThickness = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
+                        else if (__value2 != null) { UseCustomBorderThickness = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
                     }
                     else { UseCustomBorderThickness = false; }
                 }
@@ -413,7 +413,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is Thickness) { var __typedValue = (Thickness)__value; BorderThickness = __typedValue; }
-                    else { BorderThickness = Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value); }
+                    else { BorderThickness = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value); }
                 }
                 else
                 {
@@ -421,7 +421,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("BorderThickness");
                         if (__value2 is Thickness) { var __typedValue = (Thickness)__value2; BorderThickness = __typedValue; }
-                        else if (__value2 != null) { BorderThickness = Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value2); }
+                        else if (__value2 != null) { BorderThickness = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Thickness>(__converter, __value2); }
                     }
                     else { BorderThickness = (Thickness)__converter.CreateType(typeof(Thickness)); }
                 }
@@ -433,7 +433,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is bool) { var __typedValue = (bool)__value; UseCustomBorderColor = __typedValue; }
-                    else { UseCustomBorderColor = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
+                    else { UseCustomBorderColor = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value); }
                 }
                 else
                 {
@@ -441,7 +441,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("UseCustomBorderColor");
                         if (__value2 is bool) { var __typedValue = (bool)__value2; UseCustomBorderColor = __typedValue; }
-                        else if (__value2 != null) { UseCustomBorderColor = Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
+                        else if (__value2 != null) { UseCustomBorderColor = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<bool>(__converter, __value2); }
                     }
                     else { UseCustomBorderColor = false; }
                 }
@@ -453,7 +453,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is Color) { var __typedValue = (Color)__value; BorderColor = __typedValue; }
-                    else { BorderColor = Common.Extensions.ConverterExtensions.ChangeType<Color>(__converter, __value); }
+                    else { BorderColor = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Color>(__converter, __value); }
                 }
                 else
                 {
@@ -461,9 +461,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("BorderColor");
                         if (__value2 is Color) { var __typedValue = (Color)__value2; BorderColor = __typedValue; }
-                        else if (__value2 != null) { BorderColor = Common.Extensions.ConverterExtensions.ChangeType<Color>(__converter, __value2); }
+                        else if (__value2 != null) { BorderColor = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Color>(__converter, __value2); }
                     }
-                    else { BorderColor = Common.Extensions.ConverterExtensions.ChangeType<Color>(__converter, "Black"); }
+                    else { BorderColor = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<Color>(__converter, "Black"); }
                 }
             }
 

@@ -70,7 +70,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                 if (__value != null)
                 {
                     if (__value is GridLength) { var __typedValue = (GridLength)__value; Width = __typedValue; }
-                    else { Width = Common.Extensions.ConverterExtensions.ChangeType<GridLength>(__converter, __value); }
+                    else { Width = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<GridLength>(__converter, __value); }
                 }
                 else
                 {
@@ -78,9 +78,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     {
                         var __value2 = __props.GetDefaultValue("Width");
                         if (__value2 is GridLength) { var __typedValue = (GridLength)__value2; Width = __typedValue; }
-                        else if (__value2 != null) { Width = Common.Extensions.ConverterExtensions.ChangeType<GridLength>(__converter, __value2); }
+                        else if (__value2 != null) { Width = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<GridLength>(__converter, __value2); }
                     }
-                    else { Width = Common.Extensions.ConverterExtensions.ChangeType<GridLength>(__converter, "auto"); }
+                    else { Width = ZallaRen.Common.Extensions.ConverterExtensions.ChangeType<GridLength>(__converter, "auto"); }
                 }
             }
 

@@ -109,7 +109,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 				SliceDefaults.ApplyVariables(typeof(SliceProperties), __variables, __converter);
 				// The nested store is written back because ApplyVariables on it yields a new
 				// immutable tree. Without this, resolved nested values would be lost.
-				__store.StoreProperty("SliceDefaults", ((Common.Collections.ImmutableSearchTree<string, object>)SliceDefaults.ManuscriptPropertyStore));
+				__store.StoreProperty("SliceDefaults", ((ZallaRen.Common.Collections.ImmutableSearchTree<string, object>)SliceDefaults.ManuscriptPropertyStore));
 			}
 			string sourceUseCustomStartAngleDegrees = __store.GetProperty<string>("UseCustomStartAngleDegreesSource", null);
 			// Only sources with the ordinal prefix "Variable\" are treated as variable bindings.
@@ -213,14 +213,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart {
 				} else FixedRadius = double.NaN;
 			}
 			{
-				Common.Collections.ImmutableSearchTree<string, object>? propertyTreeSliceDefaults = __store.GetPropertyObject("SliceDefaults") as Common.Collections.ImmutableSearchTree<string, object>;
+				ZallaRen.Common.Collections.ImmutableSearchTree<string, object>? propertyTreeSliceDefaults = __store.GetPropertyObject("SliceDefaults") as ZallaRen.Common.Collections.ImmutableSearchTree<string, object>;
 				var nestedPropertySliceDefaults = this.SliceDefaults;
 				// An existing SliceDefaults record is loaded in place. An empty tree is used when
 				// nothing is stored, which resets the nested values to their defaults.
 				if (nestedPropertySliceDefaults != null) {
-					new AnalysisChannelProperties(nameof(SliceDefaults), (propertyTreeSliceDefaults ?? Common.Collections.ImmutableSearchTree<string, object>.Empty)).LoadRecord(nestedPropertySliceDefaults, __converter, __factory);
+					new AnalysisChannelProperties(nameof(SliceDefaults), (propertyTreeSliceDefaults ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty)).LoadRecord(nestedPropertySliceDefaults, __converter, __factory);
 				} else {
-					var __sliceDefaultsProperties = new AnalysisChannelProperties(nameof(SliceDefaults), (propertyTreeSliceDefaults ?? Common.Collections.ImmutableSearchTree<string, object>.Empty));
+					var __sliceDefaultsProperties = new AnalysisChannelProperties(nameof(SliceDefaults), (propertyTreeSliceDefaults ?? ZallaRen.Common.Collections.ImmutableSearchTree<string, object>.Empty));
 					var __sliceDefaultsRecord = (SliceProperties)__factory.Create(typeof(SliceProperties), nameof(SliceDefaults), __sliceDefaultsProperties);
 					// If the factory declines to create a record, SliceDefaults stays null.
 					if (__sliceDefaultsRecord != null) {

@@ -733,11 +733,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
                 }
                 else
                 {
-                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource));
+                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource));
                     if (variableValue != null)
                     {
-                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource))
-                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource), variableValue);
+                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource))
+                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource), variableValue);
                         __store.StoreProperty("GraphStyleSource", variableValue);
                     }
                 }
@@ -755,11 +755,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
                 }
                 else
                 {
-                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GradientColor));
+                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.GradientColor));
                     if (variableValue != null)
                     {
-                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GradientColor))
-                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GradientColor), variableValue);
+                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.GradientColor))
+                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.GradientColor), variableValue);
                         // An existing nested store is reused, so fields the variable record does
                         // not set keep their earlier values.
                         var store = __store.GetOrCreateNestedProperty("GradientColor");
@@ -784,11 +784,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
                 }
                 else
                 {
-                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GradientColor));
+                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.GradientColor));
                     if (variableValue != null)
                     {
-                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GradientColor))
-                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GradientColor), variableValue);
+                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.GradientColor))
+                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.GradientColor), variableValue);
                         // The store is reused, or created if absent, under the
                         // "ForecastGradientColor" key.
                         var store = __store.GetOrCreateNestedProperty("ForecastGradientColor");
@@ -918,11 +918,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
                 {
                     // Values that are not a LineDashStyle are converted, which covers names and
                     // numbers.
-                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle));
+                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle));
                     if (variableValue != null)
                     {
-                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle))
-                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle), variableValue);
+                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle))
+                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle), variableValue);
                         __store.StoreProperty("BorderDashStyle", variableValue);
                     }
                 }
@@ -1038,11 +1038,11 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
                 }
                 else
                 {
-                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle));
+                    var variableValue = variable.ValueFromField(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle));
                     if (variableValue != null)
                     {
-                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle))
-                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle), variableValue);
+                        if (!(variableValue is global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle))
+                            variableValue = __converter.ChangeType(typeof(global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle), variableValue);
                         __store.StoreProperty("ForecastBorderDashStyle", variableValue);
                     }
                 }
@@ -1234,26 +1234,26 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var GraphStyleSourceStore4 = __store.GetPropertyObject("GraphStyleSource");
             if (GraphStyleSourceStore4 != null)
             {
-                if (GraphStyleSourceStore4 is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource)
+                if (GraphStyleSourceStore4 is global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource)
                 {
-                    var result = (global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource)GraphStyleSourceStore4;
+                    var result = (global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource)GraphStyleSourceStore4;
                     this.GraphStyleSource = result;
                 }
                 else
-                    this.GraphStyleSource = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource>(GraphStyleSourceStore4);
+                    this.GraphStyleSource = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource>(GraphStyleSourceStore4);
             }
             else if (this is IPropertyDefault propertyDefaults && propertyDefaults.HasDefaultValue("GraphStyleSource"))
             {
                 // A null default keeps the current value.
                 var value = propertyDefaults.GetDefaultValue("GraphStyleSource");
-                if (value is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource result)
+                if (value is global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource result)
                     this.GraphStyleSource = result;
                 else if (value != null)
-                    this.GraphStyleSource = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource>(value);
+                    this.GraphStyleSource = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource>(value);
             }
             else
             {
-                this.GraphStyleSource = global::ZallaRen.AnalyticsProperties.Analyses.PieChart.GraphStyleSource.Default;
+                this.GraphStyleSource = global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Default;
             }
             // The flag is read as a bool, and any other stored type goes through the converter.
             // Absent with no default means false.
@@ -1384,25 +1384,25 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var BorderDashStyleStore10 = __store.GetPropertyObject("BorderDashStyle");
             if (BorderDashStyleStore10 != null)
             {
-                if (BorderDashStyleStore10 is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle)
+                if (BorderDashStyleStore10 is global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle)
                 {
-                    var result = (global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle)BorderDashStyleStore10;
+                    var result = (global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle)BorderDashStyleStore10;
                     this.BorderDashStyle = result;
                 }
                 else
-                    this.BorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle>(BorderDashStyleStore10);
+                    this.BorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle>(BorderDashStyleStore10);
             }
             else if (this is IPropertyDefault propertyDefaults && propertyDefaults.HasDefaultValue("BorderDashStyle"))
             {
                 var value = propertyDefaults.GetDefaultValue("BorderDashStyle");
-                if (value is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle result)
+                if (value is global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle result)
                     this.BorderDashStyle = result;
                 else if (value != null)
-                    this.BorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle>(value);
+                    this.BorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle>(value);
             }
             else
             {
-                this.BorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle.SolidColor;
+                this.BorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle.SolidColor;
             }
             // The forecast border colour flag falls back to false.
             var UseCustomForecastBorderColorStore11 = __store.GetPropertyObject("UseCustomForecastBorderColor");
@@ -1529,25 +1529,25 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             var ForecastBorderDashStyleStore16 = __store.GetPropertyObject("ForecastBorderDashStyle");
             if (ForecastBorderDashStyleStore16 != null)
             {
-                if (ForecastBorderDashStyleStore16 is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle)
+                if (ForecastBorderDashStyleStore16 is global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle)
                 {
-                    var result = (global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle)ForecastBorderDashStyleStore16;
+                    var result = (global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle)ForecastBorderDashStyleStore16;
                     this.ForecastBorderDashStyle = result;
                 }
                 else
-                    this.ForecastBorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle>(ForecastBorderDashStyleStore16);
+                    this.ForecastBorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle>(ForecastBorderDashStyleStore16);
             }
             else if (this is IPropertyDefault propertyDefaults && propertyDefaults.HasDefaultValue("ForecastBorderDashStyle"))
             {
                 var value = propertyDefaults.GetDefaultValue("ForecastBorderDashStyle");
-                if (value is global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle result)
+                if (value is global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle result)
                     this.ForecastBorderDashStyle = result;
                 else if (value != null)
-                    this.ForecastBorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle>(value);
+                    this.ForecastBorderDashStyle = __converter.ChangeType<global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle>(value);
             }
             else
             {
-                this.ForecastBorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.PieChart.LineDashStyle.SolidColor;
+                this.ForecastBorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle.SolidColor;
             }
             // The flag falls back to false.
             var UseCustomOffsetStore17 = __store.GetPropertyObject("UseCustomOffset");

@@ -1,3 +1,4 @@
+using ZallaRen.Common.Extensions;
 using System;
 using System.Windows.Controls;
 

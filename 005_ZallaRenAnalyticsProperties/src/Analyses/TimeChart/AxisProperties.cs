@@ -1,3 +1,4 @@
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Enums;
 using System;
 using System.Windows;

@@ -325,7 +325,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             // under Background holds the variable's fields.
             ManuscriptPropertiesBase __nestedStore = __store.GetOrCreateNestedProperty(nameof(Background));
             __nestedStore.StoreRecord(__backgroundSourceVariableValue, __converter);
-            __store.StoreProperty(nameof(Background), (Common.Collections.ImmutableSearchTree<string, object>)__nestedStore.ManuscriptPropertyStore);
+            __store.StoreProperty(nameof(Background), (ZallaRen.Common.Collections.ImmutableSearchTree<string, object>)__nestedStore.ManuscriptPropertyStore);
           }
         }
       }

@@ -20,7 +20,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 
             // Skipped indices come out of the observation string, so the calendar can only be
             // built after parsing.
-            var (observations, skippedIndices) = ObservationValueCollection.Parse(serialized.Observations, serialized.CalendarStartIndex);
+            var (observations, skippedIndices) = ObservationValueCollection.Parse(serialized.Observations, serialized.CalendarStartIndex, 1);
             // This first calendar exists only to turn skipped indices into dates, and it must
             // cover every parsed observation.
             SeriesCalendar calendar = new(serialized.Frequency, serialized.DayMask, serialized.StartDate, serialized.CalendarStartIndex,

@@ -10,5 +10,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PersistenceInfrastructure.Genera
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class GenerateApplyVariablesMethodAttribute : Attribute
     {
+        /// <summary>
+        /// Whether the generated method leaves out the properties that hold their default value.
+        /// </summary>
+        public bool GenerateOnlyNonDefaultProperties { get; set; } = true;
     }
 }
