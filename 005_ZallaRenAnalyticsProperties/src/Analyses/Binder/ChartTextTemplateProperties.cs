@@ -374,7 +374,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
                     }
                     else
                     {
-                        Position = (global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)(ChartTextMode.Auto);
+                        Position = (global::ZallaRen.AnalyticsProperties.Analyses.ChartTextMode)(ChartTextMode.Hidden);
                     }
                 }
             }

@@ -21,6 +21,16 @@ public partial class ToolTipTextProperties : TextProperties
         : this(string.Empty, "Arial")
     {
     }
+
+    /// <summary>
+    /// Text falls back to <paramref name="defaultValue"/> and the font family to
+    /// <paramref name="defaultFontFamily"/>.
+    /// </summary>
+    public ToolTipTextProperties(string defaultValue, string defaultFontFamily)
+        : base(new ToolTipFontProperties(defaultFontFamily), null)
+    {
+        this.defaultValue = defaultValue;
+    }
     
     /// <summary>
     /// Only Text gets a default here; other names defer to the base class.
