@@ -19,7 +19,7 @@ namespace ZallaRen.AnalyticsProperties.Variables {
         private FontStretch m_stretch = FontStretches.Medium;
         /// <summary>
         /// Left at the enum's default value until loaded; the load path falls back to
-        /// FontUnit.Points when the store and any IPropertyDefault give nothing.
+        /// FontUnit.Point when the store and any IPropertyDefault give nothing.
         /// </summary>
         private FontUnit m_unit;
 
@@ -300,7 +300,7 @@ Stretch = __converter.ChangeType<System.Windows.FontStretch>("Medium");
 				Unit = __converter.ChangeType<ZallaRen.AnalyticsProperties.Analyses.FontUnit>(__value_Unit);
 			}
                     } else {
-Unit = ZallaRen.AnalyticsProperties.Analyses.FontUnit.Points;
+Unit = ZallaRen.AnalyticsProperties.Analyses.FontUnit.Point;
                     }
                 }
             }
