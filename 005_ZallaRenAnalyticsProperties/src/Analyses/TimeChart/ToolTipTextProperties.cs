@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Media;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.Common;
+using ZallaRen.AnalyticsProperties.Analyses.PersistenceInfrastructure.Generator;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
@@ -19,6 +20,16 @@ public partial class ToolTipTextProperties : TextProperties
     public ToolTipTextProperties()
         : this(string.Empty, "Arial")
     {
+    }
+
+    /// <summary>
+    /// Text falls back to <paramref name="defaultValue"/> and the font family to
+    /// <paramref name="defaultFontFamily"/>.
+    /// </summary>
+    public ToolTipTextProperties(string defaultValue, string defaultFontFamily)
+        : base(new ToolTipFontProperties(defaultFontFamily), null)
+    {
+        this.defaultValue = defaultValue;
     }
     
     /// <summary>
