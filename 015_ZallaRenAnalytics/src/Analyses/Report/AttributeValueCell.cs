@@ -267,7 +267,7 @@ namespace ZallaRen.Analytics.Analyses.Report
                 references.Add(relativeReference);
         }
 
-        async Task IGatherRelativeReferencesToResolve.ResolveRelativeReferencesRequests(IDictionary<(ItemIdentifier itemIdentifier, IDictionary<string, string?>? parameters), DownloadResult<IEntity>> references)
+        async Task IGatherRelativeReferencesToResolve.ResolveRelativeReferencesRequests(IDictionary<(ItemIdentifier Identifier, IDictionary<string, string?>? Parameters), DownloadResult<IEntity>> references)
         {
             // Without a relative reference there is nothing to resolve. After one pass the
             // reference is cleared, so calling this again does nothing.

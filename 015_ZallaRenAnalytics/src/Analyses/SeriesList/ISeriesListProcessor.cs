@@ -28,7 +28,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         /// Each entity is paired with a string, matching the (IEntity, string) pairs used elsewhere
         /// for entity lookups.
         /// </summary>
-        IReadOnlyCollection<(IEntity, string)> ExchangeRateEntities { get; }
+        IReadOnlyCollection<(IEntity Entity, string Title)> ExchangeRateEntities { get; }
         IReadOnlyDictionary<string, Series> ExchangeRateSeries { get; }
         IReadOnlyCollection<ProcessorResult> Results { get; }
     }
