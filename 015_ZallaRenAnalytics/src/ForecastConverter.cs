@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
-using ZallaRen.Common.Entities.Primitives;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
 using ZallaRen.Utilities;

@@ -12,7 +12,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Lists;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Entities.TimeSeries;
 using ZallaRen.Common.Extensions;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.Utilities;

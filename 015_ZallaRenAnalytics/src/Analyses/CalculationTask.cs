@@ -14,11 +14,9 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
-using ZallaRen.AnalyticsProperties.AnalysisProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.Document.AnalysisPropertiesTree;
 using ZallaRen.UsageStatistics;
-using ZallaRen.Diagnostics.Diagnostics;
 
 namespace ZallaRen.Analytics.Analyses
 {

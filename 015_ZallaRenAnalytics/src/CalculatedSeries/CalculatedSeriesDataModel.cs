@@ -11,19 +11,15 @@ namespace ZallaRen.Analytics.CalculatedSeries
     using ZallaRen.AccountSettings;
     using ZallaRen.Analytics.Analyses;
     using ZallaRen.Analytics.Document;
-    using ZallaRen.Analytics.Symbols;
     using ZallaRen.AnalyticsProperties;
     using ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries;
     using ZallaRen.Common;
     using ZallaRen.Common.Collections;
     using ZallaRen.Common.Entities;
     using ZallaRen.Common.Extensions;
-    using ZallaRen.Common.Helpers;
     using ZallaRen.Common.Logging;
-    using ZallaRen.Common.Memory;
     using ZallaRen.Communication;
     using ZallaRen.Communication.Entity;
-    using ZallaRen.Communication.Entity.Metadata;
     using ZallaRen.DataSeries;
 
     using XNamespace = System.Xml.Linq.XNamespace;

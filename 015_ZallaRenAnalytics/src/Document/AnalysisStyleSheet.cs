@@ -6,7 +6,6 @@ using ZallaRen.Analytics.Analyses.BarChart;
 using ZallaRen.Analytics.Analyses.Binder;
 using ZallaRen.Collections;
 using ZallaRen.Communication;
-using ZallaRen.General;
 using ZallaRen.Utilities;
 using ZallaRen.Common;
 using ZallaRen.Common.Utilities;

@@ -5,10 +5,8 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-using ZallaRen.Analytics.Analyses.ModelEstimationMethods;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.ModelEstimationMethods;
 using ZallaRen.AnalyticsProperties.Analyses.Regression;
 using ZallaRen.AnalyticsProperties.Analyses.Report;
 using ZallaRen.AnalyticsProperties.Analyses.RollingRegression;
@@ -16,7 +14,6 @@ using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator;
 using ZallaRen.AnalyticsProperties.Analyses.Smoothing;
 using ZallaRen.AnalyticsProperties.Analyses.Statistics2;
-using ZallaRen.AnalyticsProperties.Analyses.DataPrep;
 using ZallaRen.AnalyticsProperties.Analyses.Slice;
 using ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent;
 using ZallaRen.Common;
@@ -28,7 +25,6 @@ using ZallaRen.Common.Extensions;
 
 using ExponentialSmoothingMethod = ZallaRen.Analytics.Analyses.ModelEstimationMethods.ExponentialSmoothingMethod;
 using ZallaRen.AnalyticsProperties.Analyses.Aggregate;
-using ZallaRen.AnalyticsProperties.Analyses.DataSlicer;
 
 namespace ZallaRen.Analytics.Document
 {

@@ -4,7 +4,6 @@ using ZallaRen.Common.AntlrHelpers;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication.Entity;
-using ZallaRen.CustomExtensions;
 using ZallaRen.DataSeries;
 using Antlr4.Runtime;
 using Antlr4.Runtime.Misc;

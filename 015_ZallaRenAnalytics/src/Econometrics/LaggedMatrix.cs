@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ZallaRen.Common.Numerics;
-using ZallaRen.Common.Sorting;
 using ZallaRen.Common.Utilities;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Matrices;

@@ -4,7 +4,6 @@ using System.Linq;
 using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Matrices;
-using ZallaRen.Extensions;
 
 namespace ZallaRen.Analytics.Econometrics {
  

@@ -6,12 +6,10 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using ZallaRen.Analytics.Workers;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.Models.Utilities;
 using ZallaRen.Common.Translations;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;

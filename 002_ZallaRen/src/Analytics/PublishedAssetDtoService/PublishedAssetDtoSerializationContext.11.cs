@@ -10,14 +10,10 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
     using System.Text.Json.Serialization.Metadata;
 
     using ZallaRen.Analytics;
-    using ZallaRen.Analytics.Actions;
-    using ZallaRen.Analytics.Assets;
     using ZallaRen.AnalyticsProperties.Analyses;
     using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
-    using ZallaRen.AnalyticsProperties.Analyses.TargetRecalculation;
     using ZallaRen.AnalyticsProperties.PublishedAssets;
 
-    using XmlExporter;
 
     /// <summary>
     /// JSON serialization context for parsing JSON manuscript for the UI.

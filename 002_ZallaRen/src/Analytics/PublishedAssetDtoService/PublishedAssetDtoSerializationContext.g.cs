@@ -12,7 +12,6 @@ using ZallaRen.Common;
 
 namespace ZallaRen.Analytics.PublishedAssetDtoService;
 
-using DataTypes.AssetCharts;
 using ZallaRen.AnalyticsProperties.PublishedAssets;
 
 #pragma warning disable CS0162 // Unreachable code

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Covariation;
-using ZallaRen.AnalyticsProperties.Analyses.Financial;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;

@@ -1,7 +1,5 @@
-using ZallaRen.Analytics.Analyses.Shared;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.CrossSection;
-using ZallaRen.AnalyticsProperties.Common.Operations;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.IndexBuilder;
-using ZallaRen.Calendar;
 using ZallaRen.Collections;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;

@@ -10,7 +10,6 @@ using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.DataSeries;
-using ZallaRen.Tasks;
 using ZallaRen.UsageStatistics;
 
 namespace ZallaRen.Analytics.Analyses.Performance

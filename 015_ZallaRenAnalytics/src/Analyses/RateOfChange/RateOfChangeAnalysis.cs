@@ -10,7 +10,6 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.Common.Numerics;
 using ZallaRen.DataSeries;
-using ZallaRen.DataSeries.MovingBaseIndex;
 using ZallaRen.UsageStatistics;
 
 namespace ZallaRen.Analytics.Analyses.RateOfChange {

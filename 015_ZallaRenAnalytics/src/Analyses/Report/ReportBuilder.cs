@@ -6,7 +6,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using System.Globalization;
 using System.Linq;
-using ZallaRen.Common.Interop;
 using ZallaRen.Common.Numerics;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Estimators;

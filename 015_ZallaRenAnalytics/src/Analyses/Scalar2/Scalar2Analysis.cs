@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
-using ZallaRen.Analytics.Analyses.Calc;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities.Async;
 using ZallaRen.AnalyticsProperties;
@@ -17,8 +16,6 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar.Operations;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar2;
-using ZallaRen.AnalyticsProperties.General;
-using ZallaRen.AnalyticsProperties.Utilities;
 using ZallaRen.Analytics.Analyses.Scalar;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
@@ -27,7 +24,6 @@ using ZallaRen.Common.Translations;
 using ZallaRen.Common.Utilities;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries.FormulaLanguage;
-using ZallaRen.Formatting;
 using ZallaRen.Logging;
 
 namespace ZallaRen.Analytics.Analyses.Scalar2

@@ -11,23 +11,21 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     using System.Threading;
     using System.Threading.Tasks;
 
-    using Framework.AnalyticsProperties;
-    using Framework.AnalyticsProperties.Analyses;
-    using Framework.AnalyticsProperties.Analyses.SeasonalAdjustment;
-    using Framework.Common;
+    using ZallaRen.AnalyticsProperties;
+    using ZallaRen.AnalyticsProperties.Analyses;
+    using ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment;
+    using ZallaRen.Common;
     using ZallaRen.Common.Entities;
     using ZallaRen.Common.Logging;
     using ZallaRen.Common.Utilities;
-    using Framework.DataSeries;
-    using Framework.UsageStatistics;
+    using ZallaRen.DataSeries;
+    using ZallaRen.UsageStatistics;
 
     using Models;
 
-    using Diagnostics;
     using Document;
     using JetBrains.Annotations;
     using NotNull = JetBrains.Annotations.NotNullAttribute;
-    using Globalization;
     using ZallaRen.Common.Entities;
     using ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Analytics;
-using ZallaRen.Analytics.Analyses.Correlations;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Smoothing;
 using ZallaRen.Common.Entities;

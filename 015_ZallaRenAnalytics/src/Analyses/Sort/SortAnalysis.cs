@@ -1,7 +1,5 @@
 namespace ZallaRen.Analytics.Analyses.Sort;
 
-using ZallaRen.Analytics.Analyses.ListOperator;
-using ZallaRen.Analytics.Analyses.ListSelect;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Sort;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
 using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;

@@ -1,7 +1,6 @@
 using System;
 
 using ZallaRen.AnalyticsProperties.Analyses.YieldCurve;
-using ZallaRen.Common.Analytics;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Numerics;

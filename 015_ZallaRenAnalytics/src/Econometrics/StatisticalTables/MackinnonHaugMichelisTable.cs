@@ -1,6 +1,5 @@
 using ZallaRen.Numerical;
 using ZallaRen.Common.Enums;
-using ZallaRen.TimeSeries;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,12 +6,9 @@ using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Exceptions;
-using ZallaRen.Analytics.Providers.Excel.Configuration;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Logging;
 using ZallaRen.Settings2;
-using ZallaRen.Web;
 using JetBrains.Annotations;
 
 namespace ZallaRen.Analytics.Providers.Excel

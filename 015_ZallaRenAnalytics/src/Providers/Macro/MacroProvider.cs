@@ -9,7 +9,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Text;
 using ZallaRen.Browse.Actions;
-using ZallaRen.Cache;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Communication;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Analytics.Providers.Macro.Instances;
-using ZallaRen.Analytics.Providers.Macro.Providers;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Entities.Macro;

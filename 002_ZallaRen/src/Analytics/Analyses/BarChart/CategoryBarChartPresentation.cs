@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using ZallaRen.Analytics.Analyses.BarChartDataCompositions;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;

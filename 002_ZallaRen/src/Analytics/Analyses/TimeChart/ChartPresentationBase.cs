@@ -10,7 +10,6 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 	using ZallaRen.AnalyticsProperties;
 	using ZallaRen.AnalyticsProperties.Analyses;
 	using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
-	using ZallaRen.AnalyticsProperties.Utilities;
 	using ZallaRen.AnalyticsProperties.Variables;
 	using ZallaRen.Collections;
 	using ZallaRen.Common;

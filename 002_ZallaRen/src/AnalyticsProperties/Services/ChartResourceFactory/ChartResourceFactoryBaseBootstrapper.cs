@@ -7,17 +7,13 @@ using Unity.Injection;
 using Unity.Lifetime;
 
 using ZallaRen.Common;
-using ZallaRen.Common.Events;
-using ZallaRen.Common.FileLocations;
 using ZallaRen.Analytics.Lists;
 using ZallaRen.Analytics;
 using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.AccountSettings;
-using ZallaRen.Applications;
 using ZallaRen.Communication.Download;
 using ZallaRen.UsageStatistics;
-using ZallaRen.DataSeries.Communication.Handlers;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Unity;
 using ZallaRen.Translations;

@@ -6,17 +6,11 @@ using System.Text.Json;
 using ZallaRen.AnalyticsProperties.Analyses;
 using System.Text.Json.Serialization;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Selections;
 using System.Linq.Expressions;
 using System.Text.Unicode;
 using System.Text.Encodings.Web;
-using ZallaRen.AnalyticsProperties.Objects;
-using ZallaRen.AnalyticsProperties.Strings;
 using ZallaRen.AnalyticsProperties.Variables;
-using ZallaRen.AnalyticsProperties.Filters;
-using ZallaRen.AnalyticsProperties.CustomProperties;
 using ZallaRen.Common;
-using ZallaRen.ClientContract.ServerCallbacks;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {

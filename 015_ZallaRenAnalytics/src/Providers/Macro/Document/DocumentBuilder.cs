@@ -17,7 +17,6 @@ namespace ZallaRen.Analytics.Providers.Macro.Document
    using ZallaRen.DataSeries.FormulaLanguage;
    using ZallaRen.Analytics.Analyses.SeriesList;
    using ZallaRen.Common.Collections;
-   using ZallaRen.AnalyticsProperties.Analyses.MacroOutput;
 
    [MacroType("System", "Document", NestedName = "FrequencyMode", UnderlyingType = typeof(AnalyticsProperties.Analyses.SeriesList.FrequencyMode))]
    [MacroType("System", "Document", NestedName = "ConversionMode", UnderlyingType = typeof(SeriesListConversionMode))]
