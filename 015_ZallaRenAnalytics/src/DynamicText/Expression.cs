@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ZallaRen.Communication;
 
 namespace ZallaRen.Analytics.DynamicText
 {
@@ -67,8 +68,8 @@ namespace ZallaRen.Analytics.DynamicText
         public string FormatGroupName { get; set; }
         public int? FormatGroupDigits { get; set; }
 
-        protected abstract Task PrepareOverride(IExpressionContext context, CalculationContext calculationContext, CancellationToken cancellationToken);
-        public Task Prepare(IExpressionContext context, CalculationContext calculationContext, CancellationToken cancellationToken) => PrepareOverride(context, calculationContext, cancellationToken);
+        protected abstract Task PrepareOverride(IExpressionContext context, CachePreference cachePreference, CancellationToken cancellationToken);
+        public Task Prepare(IExpressionContext context, CachePreference cachePreference, CancellationToken cancellationToken) => PrepareOverride(context, cachePreference, cancellationToken);
 
         public Task<string> Evaluate(IExpressionContext context, CancellationToken cancellationToken)
         {

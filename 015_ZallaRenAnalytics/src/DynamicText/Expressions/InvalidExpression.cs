@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using ZallaRen.Analytics.DynamicText.PropertyValues;
 using ZallaRen.Communication;
 using Antlr4.Runtime.Tree;
 
@@ -14,5 +17,10 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
             : base(ExpressionType.Invalid, new Dictionary<IRuleNode, Annotation>())
         {
         }
+
+        // Text that could not be parsed has nothing to prepare and no value.
+        protected override Task PrepareOverride(IExpressionContext context, CachePreference cachePreference, CancellationToken cancellationToken) => Task.CompletedTask;
+
+        internal override PropertyValue EvaluateCore(IExpressionContext context) => null;
     }
 }

@@ -6,6 +6,7 @@ using ZallaRen.Analytics.DynamicText.PropertyValues;
 using Antlr4.Runtime.Tree;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
 using DateValue = ZallaRen.Analytics.DynamicText.PropertyValues.DateValue;
 using IntValue = ZallaRen.Analytics.DynamicText.PropertyValues.IntValue;
 using DoubleValue = ZallaRen.Analytics.DynamicText.PropertyValues.DoubleValue;
@@ -56,9 +57,9 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
         /// Prepares the expression for evaluation.
         /// </summary>
         /// <param name="context">The context used to resolve the expression.</param>
-        /// <param name="calculationContext">The calculation context.</param>
+        /// <param name="cachePreference">The cache preference.</param>
         /// <param name="cancellationToken">The cancellation token.</param>
-        protected override async Task PrepareOverride(IExpressionContext context, CalculationContext calculationContext,
+        protected override async Task PrepareOverride(IExpressionContext context, CachePreference cachePreference,
             CancellationToken cancellationToken)
         {
             // Skip
