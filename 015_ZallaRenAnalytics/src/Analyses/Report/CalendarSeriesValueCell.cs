@@ -1,3 +1,4 @@
+using System.Globalization;
 using ZallaRen.AnalyticsProperties.Analyses.Report;
 using ZallaRen.Common.Entities;
 
@@ -24,8 +25,7 @@ namespace ZallaRen.Analytics.Analyses.Report
 
             int calendarIndex = pointInTime.GetCalendarIndex(series.Calendar, true);
             // The same calendar-index mapping as CalendarDateCell is used, so a date cell and a
-            // value cell built with the same point line up. m_format is stored but not read by the
-            // members shown.
+            // value cell built with the same point line up.
             m_value = series.Observations[calendarIndex];
         }
 
@@ -37,6 +37,12 @@ namespace ZallaRen.Analytics.Analyses.Report
 
         /// <inheritdoc/>
         public override ReportCellAlignment CellAlignment { get; }
+
+        /// <summary>The value in the cell's numerical format.</summary>
+        public override object Content => m_value.ToString(m_format, CultureInfo.CurrentCulture);
+
+        /// <summary>The value at full precision.</summary>
+        public override string ToolTip => m_value.ToString("r", CultureInfo.CurrentCulture);
 
         /// <inheritdoc/>
         public override object Value => m_value;

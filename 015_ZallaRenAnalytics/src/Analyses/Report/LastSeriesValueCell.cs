@@ -1,3 +1,4 @@
+using System.Globalization;
 using ZallaRen.AnalyticsProperties.Analyses.Report;
 using ZallaRen.Common.Entities;
 
@@ -34,6 +35,12 @@ namespace ZallaRen.Analytics.Analyses.Report
 
         /// <inheritdoc/>
         public override ReportCellAlignment CellAlignment { get; }
+
+        /// <summary>The value in the cell's numerical format.</summary>
+        public override object Content => m_value.ToString(m_format, CultureInfo.CurrentCulture);
+
+        /// <summary>The value at full precision.</summary>
+        public override string ToolTip => m_value.ToString("r", CultureInfo.CurrentCulture);
 
         /// <inheritdoc/>
         public override object Value => m_value;

@@ -39,6 +39,11 @@ namespace ZallaRen.Analytics.Analyses.Report
 
         public override ReportCellAlignment CellAlignment { get; }
 
+        /// <summary>
+        /// The value in the cell's numerical format.
+        /// </summary>
+        public override object Content => this.m_number.ToString(this.m_format, CultureInfo.CurrentCulture);
+
         public override string ToolTip => this.m_toolTip ?? Content as string;
 
         /// <summary>
