@@ -27,7 +27,7 @@ namespace ZallaRen.Analytics.Providers.Macro {
 		/// The call stays pushed across the await and is popped in finally, so the context's call
 		/// stack stays balanced when InvokeOverride throws or is cancelled.
 		/// </summary>
-		public async Task<MacroInstance> Invoke(IMacroExecutionContext context, MacroInstance instance, IReadOnlyList<MacroInstance> arguments) {
+		public async Task<MacroInstance> Invoke(IMacroExecutionContext context, MacroInstance instance, params IReadOnlyList<MacroInstance> arguments) {
 			context.PushCall(this);
 			try {
 				return await InvokeOverride(context, instance, arguments).ConfigureAwait(false);
