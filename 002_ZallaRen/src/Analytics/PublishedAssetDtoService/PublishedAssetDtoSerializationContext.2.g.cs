@@ -12,16 +12,6 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
     /// Type-specific metadata source for the <see cref="global::System.Text.Json.Serialization.JsonSerializer.Serialize{TValue}(TValue, global::System.Text.Json.JsonSerializerOptions)"/> and related
     /// methods in <see cref="global::System.Text.Json.JsonSerializer"/>.
     /// </summary>
-    [global::System.Text.Json.Serialization.JsonSourceGenerationOptions(
-        PreferredObjectCreationHandling = global::System.Text.Json.Serialization.JsonObjectCreationHandling.Replace,
-        NumberHandling = global::System.Text.Json.Serialization.JsonNumberHandling.AllowReadingFromString,
-        PropertyNameCaseInsensitive = true)]
-
-    [global::System.Text.Json.Serialization.JsonSerializable(typeof(PublishedAsset))]
-    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ResourceReferencesDto))]
-    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::System.Text.Json.JsonDocument[]))]
-    [global::System.Text.Json.Serialization.JsonSerializable(typeof(global::System.Collections.Generic.Dictionary<string, string>))]
-    [global::System.CodeDom.Compiler.GeneratedCode("System.Text.Json.SourceGeneration", "10.0.15.504")]
     public partial class PublishedAssetDtoSerializationContext : global::System.Text.Json.Serialization.JsonSerializerContext, global::System.Text.Json.Serialization.Metadata.IJsonTypeInfoResolver
     {
         private static global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] DocumentVariablePropInit(global::System.Text.Json.JsonSerializerOptions options)

@@ -5,13 +5,6 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
     using System.Collections.Generic;
     using System.Text.Json.Serialization;
 
-    [JsonSourceGenerationOptions(PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals, PropertyNameCaseInsensitive = true)]
-    [JsonSerializable(typeof(PublishedAsset))]
-    [JsonSerializable(typeof(ResourceReferencesDto))]
-    [JsonSerializable(typeof(JsonDocument[]))]
-    [JsonSerializable(typeof(Dictionary<string, string>))]
-
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Text.Json.SourceGeneration", "10.0.15.504")]
     public partial class PublishedAssetDtoSerializationContext : System.Text.Json.Serialization.JsonSerializerContext
     {
         private System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::System.Text.Json.JsonDocument[]> Create_JsonDocumentArray(System.Text.Json.JsonSerializerOptions options)

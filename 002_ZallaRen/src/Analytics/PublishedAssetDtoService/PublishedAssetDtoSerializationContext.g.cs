@@ -19,13 +19,6 @@ using ZallaRen.AnalyticsProperties.PublishedAssets;
 #pragma warning disable CS8600 // Dereference of a possibly null reference.
 #pragma warning disable CS8619 // Nullability of reference types in value doesn't match target type.
 #pragma warning disable SYSLIB1104 // The type or member mutates state on a JsonSerializerContext instance and may result in unexpected behavior.
-[JsonSourceGenerationOptions(PreferredObjectCreationHandling = JsonObjectCreationHandling.Populate,
-    NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals, PropertyNameCaseInsensitive = true)]
-[JsonSerializable(typeof(PublishedAsset))]
-[JsonSerializable(typeof(ResourceReferencesDto))]
-[JsonSerializable(typeof(JsonDocument[]))]
-[JsonSerializable(typeof(Dictionary<string, string?>))]
-[System.CodeDom.Compiler.GeneratedCode("System.Text.Json.SourceGeneration", "10.0.15.504")]
 public partial class PublishedAssetDtoSerializationContext : global::System.Text.Json.Serialization.JsonSerializerContext, global::System.Text.Json.Serialization.Metadata.IJsonTypeInfoResolver
 {
     private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource> Create_ChartResource(global::System.Text.Json.JsonSerializerOptions options)
