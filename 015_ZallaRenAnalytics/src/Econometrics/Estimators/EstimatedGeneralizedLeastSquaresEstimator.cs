@@ -599,7 +599,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         {
             PvaluesList = TvaluesList.Zip(
                 DesignMatrices,
-                (tVector, matrix) => new Vector(tVector.Select(t => FDistribution.Right(1, DegreesOfFreedom, t*t)))).ToArray();
+                (tVector, matrix) => new Vector(tVector.Select(t => Distributions.FDistributionRight(1, DegreesOfFreedom, t*t)))).ToArray();
         }
         public void ComputeStatistics()
         {
