@@ -3,7 +3,6 @@ namespace ZallaRen.Analytics.CalculatedSeries
     using System;
     using System.Collections.Generic;
     using System.Globalization;
-    using System.IO.Hashing;
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
