@@ -15,6 +15,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.Utilities;
+using DocumentVariable = ZallaRen.AnalyticsProperties.Analyses.DocumentVariable;
 
 namespace ZallaRen.Analytics.Analyses {
 public sealed class CalculationResult {

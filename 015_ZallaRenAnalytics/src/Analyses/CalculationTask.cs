@@ -15,7 +15,7 @@ using ZallaRen.Communication;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Document.AnalysisPropertiesTree;
+using static ZallaRen.Analytics.Document.AnalysisPropertiesTree;
 using ZallaRen.UsageStatistics;
 
 namespace ZallaRen.Analytics.Analyses

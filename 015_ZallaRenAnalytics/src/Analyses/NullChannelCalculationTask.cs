@@ -9,7 +9,7 @@ namespace ZallaRen.Analytics.Analyses
 		/// <summary>
 		/// Gives no description for any channel.
 		/// </summary>
-		protected override string GetChannelAnalysisDescription(TChannelProperties properties, ChannelCalculationResult result)
+		public override string GetChannelAnalysisDescription(TChannelProperties properties, ChannelCalculationResult result)
 		{
 			return null;
 		}

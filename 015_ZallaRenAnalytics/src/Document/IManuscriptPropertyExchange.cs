@@ -1,6 +1,7 @@
 using System;
 using ZallaRen.Utilities;
 using ZallaRen.Common;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Document
 {

@@ -10,7 +10,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Lists;
-using ZallaRen.AnalyticsProperties.Manuscript;
+using static ZallaRen.AnalyticsProperties.Manuscript;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;

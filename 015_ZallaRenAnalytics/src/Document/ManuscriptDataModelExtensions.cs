@@ -9,7 +9,6 @@ using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Analytics.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
 namespace ZallaRen.Analytics.Document
 {

@@ -3,7 +3,6 @@ using ZallaRen.EntityList;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZallaRen.AnalyticsProperties.Analyses.Binder;
 
 namespace ZallaRen.Analytics.Lists
 {

@@ -14,7 +14,7 @@ namespace ZallaRen.Analytics.Analyses.Forecast
         /// <param name="properties">The properties.</param>
         /// <param name="result">The result.</param>
         /// <returns>Always <c>null</c>.</returns>
-        protected override string GetChannelAnalysisDescription(ForecastChannelProperties properties, ChannelCalculationResult result)
+        public override string GetChannelAnalysisDescription(ForecastChannelProperties properties, ChannelCalculationResult result)
         {
             // This task provides no per-channel description, whatever the properties or result.
             return null;

@@ -34,7 +34,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
         public Task<bool> DoAnnounce(
             ICalculationCoordinator coordinator,
             object taskId,
-            Document.AnalysisProperties analysisProperties,
+            AnalyticsProperties.AnalysisProperties analysisProperties,
             CalculationResult inputData,
             CalculationResult result)
         {
@@ -50,7 +50,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
         public Task<bool> DoCalculate(
             ICalculationCoordinator coordinator,
             object taskId,
-            Document.AnalysisProperties analysisProperties,
+            AnalyticsProperties.AnalysisProperties analysisProperties,
             CalculationResult inputData,
             CalculationResult result)
         {

@@ -4,12 +4,13 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
 using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.UnitRootTest
 {
 	public sealed class UnitRootTestCalculationTask : ChannelCalculationTask<UnitRootTestProperties, UnitRootTestChannelProperties>
 	{
-		protected override string GetChannelAnalysisDescription(UnitRootTestChannelProperties properties, ChannelCalculationResult result)
+		public override string GetChannelAnalysisDescription(UnitRootTestChannelProperties properties, ChannelCalculationResult result)
 		{
 			// Returns an empty description, not null as the null task does.
 			return string.Empty;
