@@ -124,7 +124,7 @@ namespace ZallaRen.Analytics
         {
             var result = new List<(int calendarIndex, ObservationValue value)>();
 
-            if (dateMethod == ForecastDateMethod.Date)
+            if (dateMethod == ForecastDateMethod.PointInTime)
             {
                 // Forecasts are processed in date order so each difference or percent value can
                 // build on the forecast just before it in the result list.
@@ -163,7 +163,7 @@ namespace ZallaRen.Analytics
 
         /// <summary>
         /// Shifts the base date by a count of years, quarters, months or weeks and maps the result
-        /// onto the calendar. Example: Quarter with offset 2 adds 6 months.
+        /// onto the calendar. Example: RelativeQuarterly with offset 2 adds 6 months.
         /// </summary>
         public static int GetRelativeObservationIndex(DateTime baseDate, int relativeDate, SeriesCalendar outputCalendar, ForecastDateMethod dateMethod)
         {
@@ -171,20 +171,20 @@ namespace ZallaRen.Analytics
 
             switch (dateMethod)
             {
-                case ForecastDateMethod.Year:
+                case ForecastDateMethod.RelativeYearly:
                     targetDate = baseDate.AddYears(relativeDate);
                     break;
-                case ForecastDateMethod.Quarter:
+                case ForecastDateMethod.RelativeQuarterly:
                     targetDate = baseDate.AddMonths(relativeDate * 3);
                     break;
-                case ForecastDateMethod.Month:
+                case ForecastDateMethod.RelativeMonthly:
                     targetDate = baseDate.AddMonths(relativeDate);
                     break;
-                case ForecastDateMethod.Week:
+                case ForecastDateMethod.RelativeWeekly:
                     targetDate = baseDate.AddDays(relativeDate * 7);
                     break;
                 default:
-                    // Date is handled by the caller; any method without a relative meaning is
+                    // PointInTime is handled by the caller; any method without a relative meaning is
                     // rejected.
                     throw new ArgumentOutOfRangeException(nameof(dateMethod));
             }
@@ -270,9 +270,9 @@ namespace ZallaRen.Analytics
         {
             switch (valueMethod)
             {
-                case ForecastValueMethod.Index:
+                case ForecastValueMethod.AbsoluteValue:
                     return new ObservationValue(value, ObservationProperties.Forecast);
-                case ForecastValueMethod.Difference:
+                case ForecastValueMethod.AbsoluteChange:
 
                     // Without an explicit base date, the difference is taken from the previous
                     // known or forecast value. If there is none, the result is missing.
@@ -288,7 +288,7 @@ namespace ZallaRen.Analytics
                     return changeSinceDate != null && !changeSinceDate.IsEmpty
                         ? GetRelativeValue(changeSinceDate, calendar, observations, forecasts) + new ObservationValue(value, ObservationProperties.Forecast)
                         : ObservationValue.Missing;
-                case ForecastValueMethod.Percent:
+                case ForecastValueMethod.RelativeChange:
 
                     if (changeSinceDate == null || changeSinceDate.IsEmpty)
                     {
