@@ -23,7 +23,6 @@ using ZallaRen.Common.Entities;
 using Antlr4.Runtime.Misc;
 using ZallaRen.Common.Extensions;
 
-using ExponentialSmoothingMethod = ZallaRen.Analytics.Analyses.ModelEstimationMethods.ExponentialSmoothingMethod;
 using ZallaRen.AnalyticsProperties.Analyses.Aggregate;
 
 namespace ZallaRen.Analytics.Document

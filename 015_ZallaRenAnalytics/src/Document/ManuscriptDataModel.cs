@@ -190,7 +190,7 @@ public sealed class ManuscriptDataModel: DataModel
         m_calculationController.NodeCalculated += NodeCalculatedNotification;
     }
 
-    [Unity.OptionalDependency]
+    [global::Unity.OptionalDependency]
     public IForeground? ForegroundTaskScheduler { get; set; }
 
     public ITemplateCurrentLanguageSetter? LanguageSetter { get; set; }

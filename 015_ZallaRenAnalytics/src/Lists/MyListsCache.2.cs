@@ -22,7 +22,7 @@ public sealed class MyListsCache : ItemCacheBase<MyListProperties>
     {
     }
 
-    [Unity.OptionalDependency]
+    [global::Unity.OptionalDependency]
     public IResetManager ResetManager
     {
         get { return m_resetManager; }

@@ -30,7 +30,7 @@ namespace ZallaRen.Analytics.Lists
 
         }
 
-        [Unity.OptionalDependency]
+        [global::Unity.OptionalDependency]
         public IResetManager ResetManager
         {
             get { return m_resetManager; }
