@@ -12,10 +12,10 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Lists;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Entities.TimeSeries;
 using ZallaRen.Common.Extensions;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.Utilities;
+using DocumentVariable = ZallaRen.AnalyticsProperties.Analyses.DocumentVariable;
 
 namespace ZallaRen.Analytics.Analyses {
 public sealed class CalculationResult {

@@ -10,17 +10,14 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Lists;
-using ZallaRen.AnalyticsProperties.Manuscript;
+using static ZallaRen.AnalyticsProperties.Manuscript;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
-using ZallaRen.Common.Services;
 using ZallaRen.Communication;
 using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.FileStorage;
-using ZallaRen.Serialization;
-using ZallaRen.Service.SecurityFilters;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.Common;
@@ -193,7 +190,7 @@ public sealed class ManuscriptDataModel: DataModel
         m_calculationController.NodeCalculated += NodeCalculatedNotification;
     }
 
-    [Unity.OptionalDependency]
+    [global::Unity.OptionalDependency]
     public IForeground? ForegroundTaskScheduler { get; set; }
 
     public ITemplateCurrentLanguageSetter? LanguageSetter { get; set; }

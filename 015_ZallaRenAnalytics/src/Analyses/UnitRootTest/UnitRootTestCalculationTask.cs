@@ -1,16 +1,16 @@
 using System.Collections.Generic;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Communication.Metadata.Implementation;
 using ZallaRen.DataSeries;
 using ZallaRen.Common.Entities;
 using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.Analytics.Analyses.UnitRootTest
 {
 	public sealed class UnitRootTestCalculationTask : ChannelCalculationTask<UnitRootTestProperties, UnitRootTestChannelProperties>
 	{
-		protected override string GetChannelAnalysisDescription(UnitRootTestChannelProperties properties, ChannelCalculationResult result)
+		public override string GetChannelAnalysisDescription(UnitRootTestChannelProperties properties, ChannelCalculationResult result)
 		{
 			// Returns an empty description, not null as the null task does.
 			return string.Empty;
