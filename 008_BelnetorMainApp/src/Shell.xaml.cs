@@ -58,10 +58,10 @@ namespace Belnetor.MainApp
             ShowDebugMenu();
         }
 
-        protected override void AddDebugMenuItems(Action<string, RoutedEventHandler> addAction, Action<string, (string Header, RoutedEventHandler Command)[]> addGroup)
+        protected override void AddDebugMenuItems(Action<string, string, RoutedEventHandler> addAction, Action<string, string, (string header, RoutedEventHandler action)[]> addGroup)
         {
             base.AddDebugMenuItems(addAction, addGroup);
-            addAction("Attributes...", (s, a) =>
+            addAction("Data & series", "Attributes...", (s, a) =>
             {
                 var dialog = Model.Resolver.Resolve<MainApp.DebugToys.AttributeDebugDialog>();
                 // Owning the dialog keeps it centred over and above the shell.
@@ -69,7 +69,7 @@ namespace Belnetor.MainApp
                 dialog.ShowDialog();
             });
 
-            addAction("Show watchlist toast", async (s, a) =>
+            addAction("Notifications", "Show watchlist toast", async (s, a) =>
             {
                 // Single throws when no activity, or more than one, is named "WatchlistActivity",
                 // so the menu item fails unless exactly one is registered.
@@ -93,7 +93,7 @@ namespace Belnetor.MainApp
                 MessageBox.Show("No watchlist items found");
             });
 
-            addAction("Trigger watchlist actions", async (s, a) =>
+            addAction("Notifications", "Trigger watchlist actions", async (s, a) =>
             {
                 var activity = Model.Resolver.Resolve<MainApp.Activities.IActivityManager>().Activities.Single(f => f.Name == "WatchlistActivity");
                 var actionsAggregator = activity.Resolver.Resolve<WatchlistActionsAggregator>();

@@ -1,4 +1,3 @@
-using ZallaRen.MovieMaker.Helpers;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.Analytics;

@@ -9,6 +9,8 @@ namespace ZallaRen.WpfClient {
 		None,
 		Analytics,
 		Library,
+		Viewing,
+		ModifyingOnlyToCreateCharts,
 	}
 
 	public interface IActiveDocumentProvider {

@@ -18,6 +18,7 @@ using Unity;
 using Unity.Resolution;
 using Prism.Logging;
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.WpfClient.ClientCommon
 {

@@ -1,6 +1,6 @@
 using System;
 using Prism;
-using ZallaRen.Utilities;
+using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.WpfClient.ViewModels
 {

@@ -127,8 +127,33 @@ namespace Prism.Modularity
             catch (Exception ex) when (ex is not ModularityException)
             {
                 m_logger.Log($"Module '{moduleInfo.ModuleName}' failed to initialize: {ex}", Category.Exception, Priority.High);
-                throw new ModularityException(moduleInfo.ModuleName, $"An exception occurred while initializing module '{moduleInfo.ModuleName}': {ex.Message}", ex);
+                throw new ModularityException(moduleInfo.ModuleName, $"An exception occurred while initializing module '{moduleInfo.ModuleName}': {ExceptionExtensions.GetRootException(ex).Message}", ex);
             }
+        }
+    }
+
+    /// <summary>
+    /// Exception types of the framework (such as a container's activation failure) that only wrap
+    /// the exception that caused them; a module failure reports the first exception that is not one.
+    /// </summary>
+    public static class ExceptionExtensions
+    {
+        private static readonly HashSet<Type> s_frameworkExceptionTypes = new();
+
+        public static void RegisterFrameworkExceptionType(Type frameworkExceptionType)
+        {
+            lock (s_frameworkExceptionTypes)
+                s_frameworkExceptionTypes.Add(frameworkExceptionType);
+        }
+
+        public static Exception GetRootException(Exception exception)
+        {
+            lock (s_frameworkExceptionTypes)
+            {
+                while (exception.InnerException != null && s_frameworkExceptionTypes.Contains(exception.GetType()))
+                    exception = exception.InnerException;
+            }
+            return exception;
         }
     }
 

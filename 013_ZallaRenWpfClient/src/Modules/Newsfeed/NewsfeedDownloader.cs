@@ -27,7 +27,7 @@ namespace ZallaRen.WpfClient.Modules.Newsfeed
             using (m_statusMessageManager.PushStatusMessage("Downloading newsfeed..."))
             {
                 var newsFeedRequest = await m_fileLoader
-                    .DownloadXmlFileAsync(feedName, CachePreference.DownloadIfExpired, "news.feed")
+                    .DownloadXmlFileAsync(feedName, CachePreference.DownloadIfExpired, "news.feed", CancellationToken.None)
                     .ConfigureAwait(false);
 
                 // Throws with this message when the download produced no document, so nothing
@@ -43,7 +43,7 @@ namespace ZallaRen.WpfClient.Modules.Newsfeed
                 }
 
                 return (formatter.Feed,
-                    newsFeedRequest.CacheStatus == DownloadItemCacheStatus.Hit);
+                    newsFeedRequest.CacheStatus is DownloadItemCacheStatus.FromCache or DownloadItemCacheStatus.FromCacheButStale);
             }
         }
     }

@@ -28,7 +28,7 @@ public sealed class SettingsController : ISettingsController
         m_container = container;
         m_regionManager = regionManager;
         m_host = host;
-        events.GetEvent<ErrorEvent, object?>().Subscribe(this.HandleErrorsChanged, ThreadingMethod.Current);
+        events.GetEvent<ErrorEvent, object?>().Subscribe(this.HandleErrorsChanged, ThreadingMethod.Foreground);
         m_errorsService = errorsService;
     }
 

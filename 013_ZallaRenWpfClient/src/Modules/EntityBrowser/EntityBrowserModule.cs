@@ -1,0 +1,18 @@
+using Prism.Ioc;
+using Prism.Modularity;
+
+namespace ZallaRen.WpfClient.Modules.EntityBrowser;
+
+/// <summary>
+/// The module that the module catalogs name as EntityBrowserModule.
+/// </summary>
+public sealed class EntityBrowserModule : IModule
+{
+    public void RegisterTypes(IContainerRegistry containerRegistry)
+    {
+    }
+
+    public void OnInitialized(IContainerProvider containerProvider)
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using Prism.Ioc;
+using Prism.Modularity;
+
+namespace ZallaRen.WpfClient.Modules.FileStore;
+
+/// <summary>
+/// The module that the module catalogs name as FileStoreModule.
+/// </summary>
+public sealed class FileStoreModule : IModule
+{
+    public void RegisterTypes(IContainerRegistry containerRegistry)
+    {
+    }
+
+    public void OnInitialized(IContainerProvider containerProvider)
+    {
+    }
+}
