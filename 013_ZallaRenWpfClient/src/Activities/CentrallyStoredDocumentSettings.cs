@@ -28,7 +28,7 @@ namespace ZallaRen.WpfClient.Activities
 		/// <param name="metadata">Meta data to be used when managing settings.</param>
 		/// <param name="settingsSource">The setting location.</param>
 		public CentrallyStoredDocumentSettings(ILogger logger, IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource)
-			: base(logger, errorSink, metadata, settingsSource, lazyInitialization: false)
+			: base(logger, errorSink, metadata, settingsSource, loadImmediately: true)
 		{
 		}
 

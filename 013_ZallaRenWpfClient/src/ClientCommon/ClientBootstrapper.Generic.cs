@@ -4,6 +4,7 @@ using Unity.Injection;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Composite;
+using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.CalendarRelease;
 using ZallaRen.WpfClient.Modules.DynamicText;
@@ -58,6 +59,11 @@ namespace ZallaRen.WpfClient.ClientCommon
 			base.ConfigureContainer();
 
 			Container!.RegisterSingleton<IMainViewProperties, MainViewProperties>(new InjectionConstructor(DefaultCommandBarVisible));
+			// One set of document factories for the program: the activity modules register theirs,
+			// the activities create documents through it.
+			Container.RegisterSingleton<DocumentFactoryContainer>();
+			Container.RegisterType<IDocumentFactoryContainer, DocumentFactoryContainer>();
+			Container.RegisterType<IDocumentFactory, DocumentFactoryContainer>();
 			CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, ClientConfigurator>.ConfigureClientContainer(Container, ConfigureSettings);
 		}
 

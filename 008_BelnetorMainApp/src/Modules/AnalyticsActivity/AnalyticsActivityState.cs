@@ -8,7 +8,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
 	public sealed class AnalyticsActivityState : AutoSaveSettingsViewModel, IActivityTabControlState
 	{
 		public AnalyticsActivityState(ILogger logger, IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource)
-			: base(logger, errorSink, metadata, settingsSource, updateOnlyIfMonitoring: true)
+			: base(logger, errorSink, metadata, settingsSource, loadImmediately: true)
 		{ }
 
 		/// <summary>

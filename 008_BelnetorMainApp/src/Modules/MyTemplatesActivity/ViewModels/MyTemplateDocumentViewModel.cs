@@ -98,7 +98,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
             {
                 OnPropertyChanged(nameof(HeaderInfo));
             }
-            if (e.PropertyName == nameof(IDocument.Path))
+            if (e.PropertyName == nameof(IFileDocument.Path))
             {
                 OnPropertyChanged(nameof(HeaderInfo));
             }

@@ -1,0 +1,10 @@
+namespace ZallaRen.WpfClient.Documents
+{
+	public enum DocumentState
+	{
+		Default,
+		Loading,
+		Ready,
+		Error,
+	}
+}
