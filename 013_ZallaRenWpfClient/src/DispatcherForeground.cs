@@ -75,15 +75,15 @@ namespace ZallaRen.WpfClient
 		{
 			switch (priority)
 			{
-				// Idle runs after input and rendering work, while Critical maps to Send, the
+				// Background runs after input and rendering work, while Highest maps to Send, the
 				// highest dispatcher priority.
-				case ForegroundPriority.Idle:
+				case ForegroundPriority.Background:
 					return DispatcherPriority.Background;
 
 				case ForegroundPriority.Normal:
 					return DispatcherPriority.Normal;
 
-				case ForegroundPriority.Critical:
+				case ForegroundPriority.Highest:
 					return DispatcherPriority.Send;
 
 				default:

@@ -89,8 +89,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesEditor
                 // list is sorted by description.
                 var sortedValues =
                     await GetExcelSpecificValues(definition).ConfigureAwait(false) ??
-                    (await definition.GetValueList(CancellationToken.None)
-                         .ConfigureAwait(false))
+                    definition.GetValueList()
                     .OrderBy(a => a.Description);
 
                 results.AddRange(sortedValues.Select(v => new AttributeValueViewModel(v.Description, v.Value)));
@@ -219,7 +218,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesEditor
             if ((await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false)).TryGetValue(definition,
                     out attributeDefinition))
             {
-                return await attributeDefinition.GetValueList(CancellationToken.None).ConfigureAwait(false);
+                return attributeDefinition.GetValueList();
             }
 
             return null;

@@ -33,7 +33,7 @@ namespace ZallaRen.Utilities
         public async Task<List<AttributeValueViewModel>> LoadAllRegions()
         {
             // Takes the "Region" attribute's value list and sorts it by description for display.
-            var results = (await (await m_attributes.AttributeCollectionAsync.ConfigureAwait(false))["Region"].GetValueList(CancellationToken.None).ConfigureAwait(false)).OrderBy(r => r.Description);
+            var results = (await m_attributes.AttributeCollectionAsync.ConfigureAwait(false))["Region"].GetValueList().OrderBy(r => r.Description);
             var regions = results.Select(r => new AttributeValueViewModel(r.Description, r.Value)).ToList();
             return regions;
         }
