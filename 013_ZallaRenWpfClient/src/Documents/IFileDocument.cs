@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Common;
 using ZallaRen.WpfClient.Activities;
+using ZallaRen.WpfClient.Infrastructure;
 
 namespace ZallaRen.WpfClient.Documents
 {

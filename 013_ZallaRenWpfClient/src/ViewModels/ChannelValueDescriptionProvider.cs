@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Utilities;

@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WindowsClient.Profile;
 using ZallaRen.Communication.ProfileManagement;

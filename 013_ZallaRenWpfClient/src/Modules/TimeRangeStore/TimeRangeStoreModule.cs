@@ -4,6 +4,7 @@ using Unity;
 using Unity.Lifetime;
 using ZallaRen.Analytics.TimeRange;
 using ZallaRen.Unity;
+using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.Modules.TimeRangeStore.ViewModel;
 using ZallaRen.WpfClient.Modules.TimeRangeStore.Views;
 

@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties;
 using System;
 using System.Collections;
 using System.Collections.Generic;

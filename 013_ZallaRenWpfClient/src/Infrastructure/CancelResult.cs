@@ -1,4 +1,4 @@
-namespace ZallaRen.WpfClient.Documents
+namespace ZallaRen.WpfClient.Infrastructure
 {
 	/// <summary>
 	/// Whether the user cancelled an operation (a save, a close). The other names stand for the
