@@ -246,7 +246,7 @@ public class SettingsViewModel : ViewModel<ISettingsView>, IAppSettingsHost
                 if (m_resetManager.IsInitializationCompleted)
                     m_resetManager.Reset(true, true, null);
                 else
-                    m_resetManager.Clear();
+                    m_resetManager.Clear(ClearCacheReason.Full);
             }
             else if ((resetType & ResetType.Reload) == ResetType.Reload)
             {
@@ -290,7 +290,7 @@ public class SettingsViewModel : ViewModel<ISettingsView>, IAppSettingsHost
 
         var childContainer = m_parentUnityContainer.CreateChildContainer();
         childContainer.RegisterType<IResolver, UnityContainerAdapter>(TypeLifetime.Singleton);
-        IConnectorConfiguration configuration = m_configuration!;
+        IConnectorConfiguration configuration = (IConnectorConfiguration)m_configuration!;
         var repository = new AccountVerifier.ValidationSettingsRepository(new AccountVerifier.ValidationCommunicationState(), configuration);
         childContainer.RegisterInstance<ISettingsRepository>(repository, new ContainerControlledLifetimeManager());
 
