@@ -1,11 +1,5 @@
-using ZallaRen.Analytics.ChartFully;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Correlation;
-using ZallaRen.AnalyticsProperties.Analyses.InlineGraph;
-using ZallaRen.AnalyticsProperties.Analyses.Table;
-using ZallaRen.AnalyticsProperties.Analyses.Watchlist;
-using ZallaRen.AnalyticsProperties.Analyses.TimeChart.Seasonal;
-using ZallaRen.AnalyticsProperties.DataSource;
 using ZallaRen.Common;
 using System.Collections.ObjectModel;
 using ZallaRen.WpfClient.Utilities;
