@@ -8,6 +8,13 @@ namespace ZallaRen.WpfClient.Activities
         /// Forced asks a target to close without letting the user cancel.
         /// </summary>
         Normal,
-        Forced
+        Forced,
+        CloseAllDocuments,
+
+        // The names that the callers use for the same modes.
+        CanCancel = Normal,
+        Default = Normal,
+        CloseDocument = Normal,
+        Force = Forced,
     }
 }
