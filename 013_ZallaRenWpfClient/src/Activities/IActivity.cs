@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.Browse.Actions;
-using ZallaRen.WpfClient.Modules.View;
 
 namespace ZallaRen.WpfClient.Activities {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Common;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Modules.View;
 
 namespace ZallaRen.WpfClient.Activities {
     public interface ILinkTarget {
