@@ -11,7 +11,6 @@ using ZallaRen.WpfClient.Modules.SeriesEditor;
 using ZallaRen.WpfClient.Utilities;
 using JetBrains.Annotations;
 using ZallaRen.Common.Entities;
-using Prim = ZallaRen.Communication.Entity.Prim;
 
 namespace Belnetor.MainApp.Documents;
 

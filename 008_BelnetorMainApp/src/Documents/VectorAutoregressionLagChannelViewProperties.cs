@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen;
 using ZallaRen.Utilities;
 using ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression;
 
@@ -13,7 +14,7 @@ namespace Belnetor.MainApp.Documents
     /// One row of the lag grid, pairing a channel with the correlated channel in m_parent; it also
     /// validates that at least one endogenous lag is ticked.
     /// </summary>
-    public sealed class VectorAutoregressionLagChannelViewProperties : PropertyChangedBase, IWeakEventListener, IDataErrorInfo
+    public sealed class VectorAutoregressionLagChannelViewProperties : ZallaRen.AnalyticsProperties.PropertyChangedBase, IWeakEventListener, IDataErrorInfo
     {
         private readonly VectorAutoregressionChannelViewProperties m_channel;
         private readonly VectorAutoregressionChannelViewProperties m_parent;

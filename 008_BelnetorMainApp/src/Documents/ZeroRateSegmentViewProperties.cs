@@ -17,7 +17,7 @@ namespace Belnetor.MainApp.Documents
     /// <summary>
     /// ViewProperties for ZeroRate segments.
     /// </summary>
-    public sealed class ZeroRateSegmentViewProperties : PropertyChangedBase, IDropTransactionProvider
+    public sealed class ZeroRateSegmentViewProperties : ZallaRen.AnalyticsProperties.PropertyChangedBase, IDropTransactionProvider
     {
         private readonly ZeroCouponEpochSetting m_epoch;
         private readonly IManuscriptDataViewModel m_document;

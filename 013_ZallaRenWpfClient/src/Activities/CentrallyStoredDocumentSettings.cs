@@ -5,6 +5,7 @@ using ZallaRen.FileStorage;
 using ZallaRen.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.Utilities.Async;
+using ZallaRen.WpfClient.Modules.MruBrowser;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
@@ -58,6 +59,15 @@ namespace ZallaRen.WpfClient.Activities
 		/// <value>The recently opened files.</value>
 		[Setting(UseDefault = false)]
 		public IDictionary<Mri, DateTime> RecentlyUsedFiles
+		{
+			get => (IDictionary<Mri, DateTime>)GetValue();
+		}
+
+		/// <summary>
+		/// Gets the recently used templates.
+		/// </summary>
+		[Setting(UseDefault = false)]
+		public IDictionary<Mri, DateTime> RecentlyUsedTemplates
 		{
 			get => (IDictionary<Mri, DateTime>)GetValue();
 		}

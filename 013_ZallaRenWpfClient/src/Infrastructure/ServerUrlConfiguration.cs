@@ -9,6 +9,7 @@ using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.Analyses;
 using ZallaRen.Providers.CyveLia;
 using ZallaRen.Common.Logging;
+using ZallaRen.WpfClient.Settings;
 
 namespace ZallaRen.WpfClient.Infrastructure
 {

@@ -15,6 +15,7 @@ namespace ZallaRen.WpfClient.Utilities
     using ZallaRen.Utilities;
     using ZallaRen.Utilities.Async;
     using ZallaRen.WpfClient.Activities;
+    using ZallaRen.WpfClient.Modules.MruBrowser;
     using Prism.Events;
 
     /// <summary>

@@ -66,11 +66,13 @@ namespace ZallaRen.WpfClient.ViewModels
         ReadOnlyListCalculationResult GetInputListCalculationResult(Guid analysisId);
 
         /// <summary>
-        /// Variables are optional and default to null when the caller has none to pass.
+        /// Variables are optional and default to null when the caller has none to pass. The sender is
+        /// the view properties of the analysis that holds the channel.
         /// </summary>
         void ChannelPropertiesChanged(
             Guid analysisId,
-            IStandardChannelView channelProperties,
+            object sender,
+            IStandardChannelView channel,
             string propertyName,
             IReadOnlyDictionary<string, AnalyticsProperties.Analyses.DocumentVariable>? variables = null);
 

@@ -8,9 +8,10 @@ namespace ZallaRen.WpfClient.ViewModels
 {
     /// <summary>
     /// View model of a window: it holds its view, the state that IModalDialogHost loads and saves
-    /// under ConfigurationName, and the help topic of the window.
+    /// under ConfigurationName, and the help topic of the window. It stands on part 003's
+    /// PropertyChangedBase, an ObservableObject, as the view models' [ObservableProperty] members need.
     /// </summary>
-    public abstract class WindowViewModelBase<TView, TState> : PropertyChangedBase, IWindowViewModel<TView, TState>
+    public abstract class WindowViewModelBase<TView, TState> : ZallaRen.AnalyticsProperties.PropertyChangedBase, IWindowViewModel<TView, TState>
         where TView : IWindowView
     {
         private readonly IShowHelpTopic m_showHelp;

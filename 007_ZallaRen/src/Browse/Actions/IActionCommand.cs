@@ -14,6 +14,26 @@ public enum ActionTarget
     ///     Create a new revision.
     /// </summary>
     CreateNew = 1,
+
+    /// <summary>
+    ///     Put the result into a new document rather than the active one.
+    /// </summary>
+    Create = 2,
+
+    /// <summary>
+    ///     The secondary form of the action (such as adding to a report by a chosen template).
+    /// </summary>
+    Secondary = 3,
+
+    /// <summary>
+    ///     Keep the entities already shown (a search started into the current tab).
+    /// </summary>
+    RetainEntities = 4,
+
+    /// <summary>
+    ///     Open the result in a new tab.
+    /// </summary>
+    NewTab = 5,
 }
 
 /// <summary>

@@ -100,7 +100,7 @@ public sealed class MacroActivityModule : IModule
 
         m_settingsRepository.RegisterRegistrySetting<IAutoRecoverySettings, AutoRecoverySettings>(
             "MacroActivity",
-            addSceneLoadSave: true,
+            removeIfDefault: true,
             RegistryHelper.FormatApplicationStateRegistryKey("MainApp", "MacroActivity"),
             new Dictionary<string, object>()
             {
@@ -184,7 +184,7 @@ public sealed class MacroActivityModule : IModule
         // Default size of the save-as dialog when no saved window position exists.
         m_settingsRepository.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
             nameof(MacroSaveAsViewModel),
-            addSceneLoadSave: true,
+            removeIfDefault: true,
             GetRegistryKey("MacroSaveAsView"),
             new Dictionary<string, object>()
             {
@@ -196,7 +196,7 @@ public sealed class MacroActivityModule : IModule
 
         m_settingsRepository.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
             nameof(MacroOpenViewModel),
-            addSceneLoadSave: true,
+            removeIfDefault: true,
             GetRegistryKey("MacroOpenView"),
             new Dictionary<string, object>()
             {

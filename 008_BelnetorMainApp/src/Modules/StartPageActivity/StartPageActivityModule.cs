@@ -66,7 +66,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
             // saves are throttled by the state itself.
             m_container.RegisterRegistrySettings<StartPageState>(
                 new ContainerControlledLifetimeManager(),
-                immutable: true,
+                removeIfDefault: true,
                 RegistryHelper.FormatApplicationStateRegistryKey(applicationName, @"StartPageActivity\StartPageState"));
 
             // These key names are how links find their action; renaming one breaks links that use

@@ -1,5 +1,6 @@
 using ZallaRen.Common.Extensions;
 using ZallaRen.WindowsClient.Profile;
+using ZallaRen.AnalyticsProperties;
 using ZallaRen.WpfClient.ViewModels;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;

@@ -6,6 +6,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
   using ZallaRen.Common.Entities;
   using ZallaRen.EntityList;
   using ZallaRen.FileStorage;
+  using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
   using ZallaRen.WpfClient.Utilities;
   using ZallaRen.WpfClient.ViewModels;
 

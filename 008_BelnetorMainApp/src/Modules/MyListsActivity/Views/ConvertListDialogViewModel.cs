@@ -184,7 +184,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.Views
             CreateCommand.RaiseCanExecuteChanged();
         }
 
-        public sealed class ChildName : PropertyChangedBase, IDataErrorInfo
+        public sealed class ChildName : ZallaRen.AnalyticsProperties.PropertyChangedBase, IDataErrorInfo
         {
             private readonly ConvertListDialogViewModel m_viewModel;
             private string m_name;
