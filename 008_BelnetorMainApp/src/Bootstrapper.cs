@@ -45,6 +45,7 @@ using ZallaRen.WpfClient.Modules.StyleSheet;
 using ZallaRen.WpfClient.Modules.TimeRangeStore;
 using ZallaRen.WpfClient.Modules.UsageStatistics;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WindowsClient.OAuth;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.AnalyticsActivity;
 using Belnetor.MainApp.Modules.BrowseActivity;
@@ -310,6 +311,9 @@ namespace Belnetor.MainApp
 			Container.RegisterSingleton<IBinderWindowConfiguration, MainAppBinderWindowConfiguration>();
 			Container.RegisterType<IDiscontinuedEntityPreviewer, DiscontinuedEntityPreviewer>();
 			Container.RegisterSingleton<IHelpUriProvider, MainAppHelpUriProvider>();
+
+			// The web connector that RunCore signs in with, as the other programs register it.
+			OAuthConnectorConfiguration.RegisterFacadeWebConnector(Container);
 		}
 
 		protected override void ConfigureSettings(ISettingsRepository settings, ClientConfigurator configurator)

@@ -3,6 +3,6 @@ namespace ZallaRen.Utilities
 {
   public interface IOpenLinkInBrowser
   {
-    void BrowseTo(Uri uri, bool allowBackgroundDownload);
+    void BrowseTo(Uri uri, bool allowBackgroundDownload = false);
   }
 }

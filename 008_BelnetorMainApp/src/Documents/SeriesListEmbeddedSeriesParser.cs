@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Documents;
 using ZallaRen;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
