@@ -34,6 +34,14 @@ namespace Belnetor.MainApp.Modules.SearchActivity.Actions
         public bool CanExecute(ActionTarget target) => true;
 
         /// <summary>
+        /// While the user points at the command, the activity that will run the search is
+        /// highlighted, as the other activities' commands do.
+        /// </summary>
+        public void BeginHighlight(ActionTarget target) => ActivityManager.BeginHighlight(m_activity);
+
+        public void EndHighlight() => ActivityManager.EndHighlight(m_activity);
+
+        /// <summary>
         /// The activity that runs the search.
         /// </summary>
         protected IActivity CurrentTarget() => m_activity;
