@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Documents;
 using ZallaRen;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
@@ -11,7 +12,6 @@ using ZallaRen.WpfClient.Modules.SeriesEditor;
 using ZallaRen.WpfClient.Utilities;
 using JetBrains.Annotations;
 using ZallaRen.Common.Entities;
-using Prim = ZallaRen.Communication.Entity.Prim;
 
 namespace Belnetor.MainApp.Documents;
 
