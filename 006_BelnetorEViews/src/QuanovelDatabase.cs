@@ -110,7 +110,7 @@ namespace Belnetor.EViews
 
             try
             {
-                var task = m_seriesLoader.LoadSeries(objectId, destFreqInfo, false, EntityDownloadReason.EViewsReadObjectAttributeAndValue);
+                var task = m_seriesLoader.LoadSeries(objectId, destFreqInfo, false, EntityDownloadReason.EViewsObjectRead);
                 // The call blocks until the load finishes, because results go back only through
                 // the out parameters.
                 WaitWithDispatcher.Wait(task);
@@ -172,7 +172,7 @@ namespace Belnetor.EViews
 
                 // This makes the same load and download reason as ReadObject, but only the
                 // attributes are handed back.
-                var task = m_seriesLoader.LoadSeries(objectId, destFreqInfo, false, EntityDownloadReason.EViewsReadObjectAttributeAndValue);
+                var task = m_seriesLoader.LoadSeries(objectId, destFreqInfo, false, EntityDownloadReason.EViewsObjectRead);
                 WaitWithDispatcher.Wait(task);
 
                 var data = task.Result ?? throw new COMException("Record name is invalid", (int)ErrorCode.EFWRONGRECORD);
@@ -327,7 +327,7 @@ namespace Belnetor.EViews
                 // "end" (case-sensitive). For example, "name freq.end" gives name, freq, end, so
                 // the value is true.
                 var endOnly = attrNames.Split(new[] { '.', ' ' }, StringSplitOptions.RemoveEmptyEntries).Any(x => x == "end");
-                var task = m_seriesLoader.LoadSeries(searchExpression, string.Empty, endOnly, EntityDownloadReason.EViewsGetObjectList);
+                var task = m_seriesLoader.LoadSeries(searchExpression, string.Empty, endOnly, EntityDownloadReason.EViewsObjectSearch);
                 WaitWithDispatcher.Wait(task);
 
                 var result = task.Result;

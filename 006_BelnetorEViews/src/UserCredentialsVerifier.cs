@@ -10,7 +10,6 @@ using ZallaRen.Communication.Download;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Modules.AccountSettings;
 
 namespace Belnetor.EViews
 {

@@ -33,16 +33,12 @@ using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
-using ZallaRen.IO;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
-using ZallaRen.Usage;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
-using ZallaRen.Utilities.AssertionUtilities;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Modules.AccountSettings;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WindowsClient;
@@ -53,6 +49,7 @@ using Application = Microsoft.Office.Interop.Excel.Application;
 using System.Runtime.ExceptionServices;
 using Range = Microsoft.Office.Interop.Excel.Range;
 using Window = Microsoft.Office.Interop.Excel.Window;
+using IHelpUriProvider = ZallaRen.Utilities.IHelpUriProvider;
 using Action = System.Action;
 using IRibbonControl = Belnetor.Excel.Core.Extensibility.IRibbonControl;
 using IRibbonExtensibility = Belnetor.Excel.Core.Extensibility.IRibbonExtensibility;
@@ -2340,9 +2337,9 @@ namespace Belnetor.Excel
                         case LoginType.Quanovel:
                             return !string.IsNullOrEmpty(cfg.Password);
                         case LoginType.ThirdParty:
-                            // A true executed flag from the early token renewal makes this branch
-                            // return false.
-                            bool failedTokenAcquisition = (await m_tokenProviderStatus.EarlyRenewalOfTokenIfNeeded().ConfigureAwait(false)).executed;
+                            // A true first flag from the early token renewal (no usable token is
+                            // left) makes this branch return false.
+                            bool failedTokenAcquisition = (await m_tokenProviderStatus.EarlyRenewalOfTokenIfNeeded().ConfigureAwait(false)).Item1;
                             return !failedTokenAcquisition;
                         default:
                             return false;

@@ -117,7 +117,7 @@ namespace Belnetor.EViews.Infrastructure
 
             // The download reason is fixed here, whereas the single-id overload takes it from the
             // caller.
-            CalculationContext calculationContext = new(cachePreference: null, downloadReason: EntityDownloadReason.RProcessorQuery | EntityDownloadReason.EProcessorQuery);
+            CalculationContext calculationContext = new(cachePreference: null, downloadReason: EntityDownloadReason.EViewsObjectRead);
             var seriesResults = await Task.WhenAll(m_seriesCatalog.LoadSeriesAsync(
                 cleanedSeriesIds,
                 calculationContext,

@@ -5,8 +5,8 @@ using ZallaRen.Communication.Entity;
 namespace Belnetor.EViews.Infrastructure
 {
     /// <summary>
-    /// The single-id overload defaults its download reason to a combination of four flags rather
-    /// than one. The batch overload takes no reason and returns an array of download results.
+    /// The single-id overload defaults its download reason to an EViews object read. The batch
+    /// overload takes no reason and returns an array of download results.
     /// </summary>
     public interface IEViewsSeriesLoader
     {
@@ -17,7 +17,7 @@ namespace Belnetor.EViews.Infrastructure
         /// <param name="destFreqInfo">The destination frequency (based on the current workfile settings).</param>
         /// <param name="includeEnd">Include end observation.</param>
         /// <param name="downloadReason">The reason for this download request.</param>
-        Task<IEViewsSeriesData> LoadSeries(string objectId, string destFreqInfo, bool includeEnd, EntityDownloadReason downloadReason = EntityDownloadReason.FileOpening | EntityDownloadReason.Undefined | EntityDownloadReason.SeriesProperties | EntityDownloadReason.SeriesList);
+        Task<IEViewsSeriesData> LoadSeries(string objectId, string destFreqInfo, bool includeEnd, EntityDownloadReason downloadReason = EntityDownloadReason.EViewsObjectRead);
 
         /// <summary>
         /// Loads the specified series from the remote data source.

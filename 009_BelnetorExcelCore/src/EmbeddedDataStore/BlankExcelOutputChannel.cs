@@ -1,7 +1,6 @@
 using Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Entities;
-using ZallaRen.Common.Validation;
 
 using System;
 

@@ -18,7 +18,6 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.Search;
-using ZallaRen.Ole.ExcelEmbeddedDataStore;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Controls;

@@ -6,8 +6,6 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using Belnetor.Excel.Core.EmbeddedDataStore;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.Communication.Serialization;
-using ZallaRen.Communication.Storage;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 
 namespace Belnetor.Excel.EmbeddedDataStore

@@ -258,7 +258,7 @@ namespace Belnetor.Excel.Udf
             // Only one descriptor goes in, so Single expects exactly one result and throws
             // otherwise.
             var descriptor = (identifier: (ItemIdentifier)primaryName, attributes: default(IDictionary<string, string>));
-            var context = new CalculationContext(null, EntityDownloadReason.Udf);
+            var context = new CalculationContext(null, EntityDownloadReason.ExcelUdf);
             var seriesResult = await m_relativeReferenceResolver.ResolveRelativeReferences(new[] { descriptor }, context, CancellationToken.None).ConfigureAwait(false);
             var seriesResultAsEnumerable = seriesResult.Single();
             return seriesResultAsEnumerable.Result("Failed to load " + primaryName);
@@ -271,7 +271,7 @@ namespace Belnetor.Excel.Udf
         private async Task<Series> TryLoadSeries(string primaryName)
         {
             var entity = await TryLoadEntity(primaryName).ConfigureAwait(false);
-            var context = new CalculationContext(null, EntityDownloadReason.Udf);
+            var context = new CalculationContext(null, EntityDownloadReason.ExcelUdf);
             var seriesResultAsEnumerable = await m_seriesCatalog.LoadSeriesAsync(new[] { entity.PrimaryName }, context, CancellationToken.None).Single().ConfigureAwait(false);
             return seriesResultAsEnumerable.Result("Failed to load " + primaryName);
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZallaRen.Collections;
-using ZallaRen.Collections.Adapters;
 
 namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
 {

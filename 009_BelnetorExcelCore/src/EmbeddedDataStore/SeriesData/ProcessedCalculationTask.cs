@@ -12,9 +12,7 @@ using Belnetor.Excel.Core.Facades;
 using ZallaRen;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Language.Parsing;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Transformation;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
@@ -28,7 +26,6 @@ using System.Globalization;
 
 namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 {
-    using ZallaRen.AnalyticsProperties.Analyses.DynamicSeriesList;
 
     public sealed class ProcessedCalculationTask : CalculationTask
     {

@@ -9,15 +9,11 @@ using Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters;
 using Belnetor.Excel.Core.Facades;
 using ZallaRen;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
-using ZallaRen.Arithmetic.Conversion;
 using ZallaRen.Communication;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Communication.Entity.Schema;
-using ZallaRen.Communication.Formatters.Text;
-using ZallaRen.Converters;
 using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.CurrencyConversion;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
@@ -176,7 +172,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                     // A null revision means no definition-wide vintage. It is checked again when
                     // deciding whether to add revision notes.
                     var revision = Revision.FromVintage(m_definition.Vintage);
-                    var calculationContext = new CalculationContext(new CalculationContext(null, EntityDownloadReason.ExcelSoftCalc), revision);
+                    var calculationContext = new CalculationContext(new CalculationContext(null, EntityDownloadReason.ExcelEmbeddedDataCalculation), revision);
 
                     var downloadRequest = new List<ItemRequest>();
                     var itemIdentifiers = new List<ItemIdentifier>();

@@ -1,5 +1,4 @@
 using System.Xml.Linq;
-using ZallaRen.AnalyticsProperties.Graphing;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Communication;
 using ZallaRen.WpfClient.ViewModels;

@@ -3,8 +3,6 @@ using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Common;
-using ZallaRen.Common.Analytics;
-using ZallaRen.Common.Analytics.Properties;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Logging;

@@ -1,4 +1,3 @@
-using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 
 namespace Belnetor.Excel.Core.Modules.OutputSettings

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
-using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.OLE;
 using ExcelEmbeddedDataStore = ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ZallaRen.WpfClient.ViewModels;

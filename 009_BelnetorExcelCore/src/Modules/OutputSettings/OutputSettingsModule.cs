@@ -1,7 +1,6 @@
 using ZallaRen;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Utilities;
-using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using Unity;
 using Prism.Ioc;
 using Prism.Modularity;

@@ -15,12 +15,10 @@ using ZallaRen.Analytics.Analyses.Report;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
-using ZallaRen.Common.Resources;
 using ZallaRen.Communication.Entity;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
-using ZallaRen.WpfClient.OLE.Standard;
 using Microsoft.Office.Interop.Excel;
 
 using ExcelApplication = Microsoft.Office.Interop.Excel.Application;

@@ -1,5 +1,4 @@
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Modules.AboutBox;
 using Prism.Ioc;
 using Prism.Modularity;
 using Unity;

@@ -1,6 +1,5 @@
 using System.Windows;
 using ZallaRen.WpfClient;
-using ZallaRen.WpfClient.Modules.AboutBox;
 
 namespace Belnetor.Excel.Modules.AboutBox
 {

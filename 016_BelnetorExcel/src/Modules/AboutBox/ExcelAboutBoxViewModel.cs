@@ -13,7 +13,6 @@ using ZallaRen.Settings2;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Account;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Modules.AboutBox;
 using ILogger = ZallaRen.Common.Logging.ILogger;
 
 namespace Belnetor.Excel.Modules.AboutBox

@@ -5,7 +5,6 @@ using Belnetor.Excel.Core.Facades;
 using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
-using ZallaRen.Communication.Client;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.ViewModels;

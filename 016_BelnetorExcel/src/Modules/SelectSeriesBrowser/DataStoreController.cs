@@ -9,9 +9,7 @@ using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
-using ZallaRen.Communication.Client;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Communication.Utilities;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using log4net;
 

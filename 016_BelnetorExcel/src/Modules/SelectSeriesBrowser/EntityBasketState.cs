@@ -4,7 +4,6 @@ using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Settings;
 using System.Collections.Generic;
-using ZallaRen.Idempotent;
 
 namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 {

@@ -8,7 +8,6 @@ using ZallaRen.WpfClient.Controls;
 using Point = System.Windows.Point;
 using Clipboard = System.Windows.Clipboard;
 using MessageBox = System.Windows.MessageBox;
-using ZallaRen.Common.ExtensionDelegates;
 using System.Windows.Threading;
 using ZallaRen.WpfClient.Utilities;
 using Telerik.Windows.Controls;

@@ -5,7 +5,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
-using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.OLE;
 using Prism.Commands;
 using System;

@@ -7,9 +7,6 @@ using System.Linq;
 using Belnetor.Excel.Core.EmbeddedDataStore;
 using Belnetor.Excel.Core.EmbeddedDataStore.SeriesData;
 using ZallaRen.Common;
-using ZallaRen.WpfClient.Controls.Grids;
-using ZallaRen.WpfClient.Logging;
-using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ZallaRen.WpfClient.ViewModels;
 

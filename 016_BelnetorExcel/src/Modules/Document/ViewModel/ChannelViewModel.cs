@@ -5,7 +5,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Entities;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.Views;
 using Belnetor.Excel.Modules.SeriesAnalysisEditor;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using ZallaRen.WpfClient;
-using ZallaRen.WpfClient.Interop.ComTypes;
 using Prism.Commands;
 using System;
 using System.Runtime.InteropServices;
