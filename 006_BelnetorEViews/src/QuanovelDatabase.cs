@@ -260,7 +260,7 @@ namespace Belnetor.EViews
                     // and its values and ids stay null.
                     if (seriesData.Data == null)
                     {
-                        m_logger.LogError(seriesData.DownloadError!);
+                        m_logger.LogError(seriesData.DownloadError!, seriesData.DownloadError!.Message);
                         attrList[a] = new ErrorWrapper((int)ErrorCode.EFWRONGRECORD);
                         valsList[a] = null!;
                         idsList[a] = null!;
@@ -416,7 +416,7 @@ namespace Belnetor.EViews
 
         private void LogUnhandledException(object? sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            m_logger.LogError(e.Exception);
+            m_logger.LogError(e.Exception, e.Exception.Message);
         }
 
         /// <summary>

@@ -16,6 +16,18 @@ namespace Belnetor.ComApi
         private string m_name;
         private object m_vintage;
 
+        public SeriesExpression()
+        {
+        }
+
+        /// <summary>
+        /// A series request adds its series by name this way.
+        /// </summary>
+        public SeriesExpression(string name)
+        {
+            m_name = name;
+        }
+
         string ISeriesExpression.Name
         {
             get => m_name;

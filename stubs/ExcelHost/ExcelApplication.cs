@@ -233,6 +233,19 @@ namespace ExcelHost
 
         public string Version => "16.0";
 
+        /// <summary>
+        /// International settings by their XlApplicationInternational number; this Excel is an
+        /// English one: row and column letters R and C (6, 7), r and c in lower case (8, 9).
+        /// </summary>
+        public object get_International(object Index) => Convert.ToInt32(Index) switch
+        {
+            6 => "R",
+            7 => "C",
+            8 => "r",
+            9 => "c",
+            _ => null,
+        };
+
         public bool Ready => true;
 
         public bool ScreenUpdating { get; set; } = true;

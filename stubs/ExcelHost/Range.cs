@@ -282,7 +282,7 @@ namespace ExcelHost
             return cell.Comment;
         }
 
-        public Range Offset(object RowOffset, object ColumnOffset)
+        public Range get_Offset(object RowOffset, object ColumnOffset)
         {
             var rows = RowOffset is int r ? r : 0;
             var columns = ColumnOffset is int c ? c : 0;

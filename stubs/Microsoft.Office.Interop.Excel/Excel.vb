@@ -15,6 +15,7 @@ Namespace Microsoft.Office.Interop.Excel
     <ComImport, Guid("9a8a35bb-87be-4781-b1c3-57a8ebc9cd00")>
     Public Interface _Application
         ReadOnly Property Version As String
+        <Dynamic> Default ReadOnly Property International(Index As Object) As Object
         ReadOnly Property Ready As Boolean
         Property ScreenUpdating As Boolean
         Property Calculation As XlCalculation
@@ -134,7 +135,7 @@ Namespace Microsoft.Office.Interop.Excel
         Function [Select]() As <Dynamic> Object
         Function Activate() As <Dynamic> Object
         Function AddComment(<[Optional]> Text As Object) As Comment
-        Function Offset(<[Optional]> RowOffset As Object, <[Optional]> ColumnOffset As Object) As Range
+        ReadOnly Property Offset(<[Optional]> RowOffset As Object, <[Optional]> ColumnOffset As Object) As Range
         Function Resize(<[Optional]> RowSize As Object, <[Optional]> ColumnSize As Object) As Range
         Function Find(What As Object, <[Optional]> After As Object, <[Optional]> LookIn As Object, <[Optional]> LookAt As Object, <[Optional]> SearchOrder As Object, <[Optional]> SearchDirection As Object, <[Optional]> MatchCase As Object, <[Optional]> MatchByte As Object, <[Optional]> SearchFormat As Object) As Range
         Function FindNext(<[Optional]> After As Object) As Range

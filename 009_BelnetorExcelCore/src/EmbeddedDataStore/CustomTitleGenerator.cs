@@ -61,7 +61,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 return new TitleGeneratorResult(string.Empty, columnTitles);
             }
 
-            if (definition.TitleMode == TitleMode.Standard)
+            if (definition.TitleMode == TitleMode.Long)
             {
                 for (int index = 0; index < numberOfResults; index++)
                 {

@@ -134,7 +134,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                         Logger.LogDebug($"Output:{m_outputDefinition.OutputOrientation} StartColumn={layoutDefinition.StartColumnIndex}, StartRow={layoutDefinition.StartRowIndex}");
                     }
 
-                    if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Rows)
+                    if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Row)
                     {
                         CreateRowOutput(array, titleGeneratorResult, layoutDefinition, calendar, titleMode);
                     }
@@ -143,7 +143,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                         CreateColumnOutput(array, titleGeneratorResult, layoutDefinition, calendar, titleMode);
                     }
                 }
-                else if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Rows)
+                else if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Row)
                 {
                     CreateRawRowOutput(array, titleGeneratorResult, layoutDefinition, titleMode);
                 }
@@ -266,7 +266,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
 
                                 var range1 = CreateRange(sheet, sheet.Cells[row, col], sheet.Cells[row, col + count]);
 
-                                var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.Reverse;
+                                var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
                                 var valueArray = new object[2, count + 1];
                                 for (var obsIndex = 0; obsIndex < count + 1; obsIndex++)
                                 {
@@ -275,7 +275,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                                     // output is chosen; otherwise it is null, which leaves the
                                     // cell empty.
                                     var value = observation.IsMissing
-                                        ? m_outputDefinition.ExcelMissingValueOutput == ExcelMissingValueOutput.Na ? CvErr(CvErrEnum.ErrNA) : (object)null
+                                        ? m_outputDefinition.ExcelMissingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : (object)null
                                         : observation.Value;
 
                                     // Reverse order mirrors the index. With count 4, observation 0
@@ -409,12 +409,12 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
 
                                 var range1 = CreateRange(sheet, sheet.Cells[row, maxExcelColumn + 1], sheet.Cells[row + count, maxExcelColumn + 1]);
                                 var valueArray = new object[count + 1, 2];
-                                var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.Reverse;
+                                var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
                                 for (var obsIndex = 0; obsIndex < count + 1; obsIndex++)
                                 {
                                     var observation = series.Observations[obsIndex + start];
                                     var value = observation.IsMissing
-                                        ? m_outputDefinition.ExcelMissingValueOutput == ExcelMissingValueOutput.Na ? CvErr(CvErrEnum.ErrNA) : (object)null
+                                        ? m_outputDefinition.ExcelMissingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : (object)null
                                         : observation.Value;
 
                                     if (outputReverse)
@@ -798,7 +798,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 return;
             }
 
-            var rows = m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Rows;
+            var rows = m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Row;
             var maxRow = startRow + 2;
             var maxColumn = startColumn;
 
@@ -855,7 +855,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 return false;
             }
 
-            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.Reverse;
+            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
             // Labels come from the first channel whose series has labels. If no channel has them,
             // the calendar index itself is written.
             var firstChannel = channels.FirstOrDefault(a => a.Series?.Labels is not null);
@@ -974,13 +974,13 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
         private object[,] GetValuesForSeries(Series series, int length, int startIndex, ExcelMissingValueOutput missingValueOutput)
         {
             var values = new object[length + 1, 1];
-            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.Reverse;
+            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
 
             for (var i = 0; i < length + 1; i++)
             {
                 var observation = series.Observations[i + startIndex];
                 var value = observation.IsMissing
-                    ? missingValueOutput == ExcelMissingValueOutput.Na ? CvErr(CvErrEnum.ErrNA) : null
+                    ? missingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : null
                     : observation.Value;
 
                 if (outputReverse)
@@ -1004,7 +1004,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
 
             // A pivot (extra) row below the date header is requested unless both fixed indices are
             // set and titles are shown.
-            var showPivot = m_outputDefinition.FixedColumnIndex == null || m_outputDefinition.FixedRowIndex == null || titleMode == TitleMode.None;
+            var showPivot = m_outputDefinition.FixedColumnIndex == null || m_outputDefinition.FixedRowIndex == null || titleMode == TitleMode.Hidden;
             var start = GetCalendarIndexFromPointInTime(calendar, actualStart, endOfInterval: false);
             var end = GetCalendarIndexFromPointInTime(calendar, actualEnd, endOfInterval: true);
             var count = end - start;
@@ -1224,13 +1224,13 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
         private object[] GetRowValuesForSeries(Series series, int obsCount, int startIndex, ExcelMissingValueOutput missingValueOutput)
         {
             var values = new object[obsCount + 1];
-            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.Reverse;
+            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
 
             for (var channelIndex = 0; channelIndex < obsCount + 1; ++channelIndex)
             {
                 var observation = series.Observations[channelIndex + startIndex];
                 var value = observation.IsMissing
-                    ? missingValueOutput == ExcelMissingValueOutput.Na ? CvErr(CvErrEnum.ErrNA) : null
+                    ? missingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : null
                     : observation.Value;
 
                 if (outputReverse)
@@ -1265,13 +1265,13 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
             }
 
             var dateOutputType = m_outputDefinition.PeriodDateType;
-            // Auto is treated as the start of each period.
-            if (dateOutputType == ExcelPeriodDateType.Auto)
+            // AsDisplayed is treated as the start of each period.
+            if (dateOutputType == ExcelPeriodDateType.AsDisplayed)
             {
-                dateOutputType = ExcelPeriodDateType.Start;
+                dateOutputType = ExcelPeriodDateType.First;
             }
 
-            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.Reverse;
+            var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
             IExcelRangeFacade range;
             object values;
             if (rows)
@@ -1281,7 +1281,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 var valueArray = new object[count + 1];
                 for (var i = 0; i < count + 1; i++)
                 {
-                    var time = dateOutputType == ExcelPeriodDateType.Start ? calendar.GetTimeFromIndex(i + startIndex) : calendar.GetEndTimeFromIndex(i + startIndex);
+                    var time = dateOutputType == ExcelPeriodDateType.First ? calendar.GetTimeFromIndex(i + startIndex) : calendar.GetEndTimeFromIndex(i + startIndex);
                     var value = GetValidExcelDate(time);
                     if (outputReverse)
                     {
@@ -1302,7 +1302,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 var valueArray = new object[count + 1, 2];
                 for (var i = 0; i < count + 1; i++)
                 {
-                    var time = dateOutputType == ExcelPeriodDateType.Start ? calendar.GetTimeFromIndex(i + startIndex) : calendar.GetEndTimeFromIndex(i + startIndex);
+                    var time = dateOutputType == ExcelPeriodDateType.First ? calendar.GetTimeFromIndex(i + startIndex) : calendar.GetEndTimeFromIndex(i + startIndex);
                     var value = GetValidExcelDate(time);
 
                     if (outputReverse)
@@ -1398,7 +1398,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                         {
                             // A missing attribute gives #N/A or an empty cell, following the
                             // missing-value setting.
-                            value = m_outputDefinition.ExcelMissingValueOutput == ExcelMissingValueOutput.Na ? CvErr(CvErrEnum.ErrNA) : null;
+                            value = m_outputDefinition.ExcelMissingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : null;
                         }
                         else
                         {

@@ -32,12 +32,12 @@ namespace Belnetor.Excel.EmbeddedDataStore
             // only.
             var channels = outputChannels.Where(a => !a.IsBlank).ToArray();
             var titles = new List<string>();
-            if (titleMode == TitleMode.NoTitles)
+            if (titleMode == TitleMode.Hidden)
             {
                 return new TitleGeneratorResult(string.Empty, titles);
             }
-            // In AllSame mode each channel gets its own full title and there is no common title.
-            if (titleMode == TitleMode.AllSame)
+            // In Long mode each channel gets its own full title and there is no common title.
+            if (titleMode == TitleMode.Long)
             {
                 foreach (var channel in channels)
                 {

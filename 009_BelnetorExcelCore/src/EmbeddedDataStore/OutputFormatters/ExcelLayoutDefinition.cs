@@ -35,8 +35,8 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
                 
                 // PrintCommonTitle and PrintUniqueTitles must be set before SetIndexPositions,
                 // which reads them to decide how many rows to skip.
-                PrintCommonTitle = titleMode == TitleMode.CommonTitlesSeperatedByColumn;
-                PrintUniqueTitles = titleMode != TitleMode.MergeTitles;
+                PrintCommonTitle = titleMode == TitleMode.Automatic;
+                PrintUniqueTitles = titleMode != TitleMode.Hidden;
                     
                 var rowIndex = outputDefinition.FixedRowIndex.Value;
                 var columnIndex = outputDefinition.FixedColumnIndex.Value;
@@ -99,7 +99,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
     
             // In vertical output the label sits above the value, and unique titles share the value
             // row, so titles take columns to the left instead of rows.
-            if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.VerticalWithLabelAboveValue)
+            if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Row)
             {
                 CommonTitleRowIndex = rowIndex + rowOffset;
                 if (PrintCommonTitle)

@@ -74,11 +74,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
             var ident = string.Empty;
             // A unique title is prefixed to every header, for example "GDP, r0"; a common title is
             // written once above the block instead.
-            if (m_titleMode == TitleMode.UniqueTitle)
+            if (m_titleMode == TitleMode.Long)
             {
                 ident = heading + ", ";
             }
-            else if (m_titleMode == TitleMode.CommonTitle)
+            else if (m_titleMode == TitleMode.Automatic)
             {
                 excelApp.Cells[layout.CommonTitleRowIndex, columnOffset].Value = heading;
             }
@@ -90,7 +90,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
             // Horizontal output puts matrix columns across the sheet and matrix rows down it;
             // vertical output swaps the two. So "maxRows" counts sheet columns and "maxColumns"
             // counts sheet rows.
-            if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Horizontal)
+            if (m_outputDefinition.OutputOrientation == ExcelOutputOrientation.Column)
             {
                 columnLabels = GetColumnLabels(result.ColumnLabels);
                 maxRows = columnLabels.Count;
@@ -109,7 +109,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
             // Shifts value columns one to the right when unique titles are printed, leaving the
             // first column for the row headers.
             var offset = layout.PrintUniqueTitles ? 1 : 0;
-            var printValueHeader = m_titleMode != TitleMode.NoTitle;
+            var printValueHeader = m_titleMode != TitleMode.Hidden;
             if (printValueHeader)
             {
                 for (var i = 0; i < rowLabels.Count; i++)
@@ -119,7 +119,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
             }
 
             var printAsNa = m_outputDefinition.ExcelMissingValueOutput
-                                              == ExcelMissingValueOutput.OutputAsNotAvailable;
+                                              == ExcelMissingValueOutput.NotAvailable;
             // Each pass writes one sheet column of values. Example: three selected labels and no
             // unique titles fill columns columnOffset to columnOffset + 2.
             for (var i = 0; i < maxRows; i++)

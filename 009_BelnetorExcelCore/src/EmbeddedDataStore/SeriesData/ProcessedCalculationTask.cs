@@ -134,9 +134,9 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             // definition.
             IEnumerable<IExcelOutputChannel> outputChannels = this.MatchDataStoreDefinitionWithChannelResult(this.m_definition, reducedCalculationResults);
 
-            // With TitleMode.None an empty title result is passed, so the formatter still receives
+            // With TitleMode.Hidden an empty title result is passed, so the formatter still receives
             // a non-null value.
-            var titles = m_definition.TitleMode == TitleMode.None 
+            var titles = m_definition.TitleMode == TitleMode.Hidden 
                 ? new TitleGeneratorResult(string.Empty, new List<string>()) 
                 : CustomTitle.GetTitles(this.m_definition);
             return this.m_formatter.Format(titles, outputChannels, this.m_definition.TitleMode, window);

@@ -235,7 +235,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                     var customTitleGenerator = args.Argument as ICustomTitleGenerator;
                     // NoTitle gives an empty title with no lines. Without NoTitle or a generator,
                     // the titles stay null.
-                    if (m_definition.TitleMode == TitleMode.NoTitle)
+                    if (m_definition.TitleMode == TitleMode.Hidden)
                     {
                         titleGeneratorResult = new TitleGeneratorResult(string.Empty, new List<string>());
                     }

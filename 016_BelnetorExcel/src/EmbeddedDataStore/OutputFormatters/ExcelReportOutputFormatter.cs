@@ -92,7 +92,7 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
                 }
                 catch (COMException exception)
                 {
-                    Logger.LogError(exception);
+                    Logger.LogError(exception, exception.Message);
 
                     const string excelOutOfMemroyErrorMessage =
                         "Out of memory error occurred while attempting to write values into Excel.";

@@ -35,7 +35,7 @@ namespace Belnetor.Excel.EmbeddedDataStore.Overview {
 			OutputOrientation = outputSettings.OutputOrientation;
 			OutputOrder = outputSettings.OutputOrder;
 			PeriodDateType = outputSettings.PeriodDateType;
-			TitleMode = TitleMode.Title1;
+			TitleMode = TitleMode.Automatic;
 			CanSelectTarget = true;
 			ExcelMissingValueOutput = outputSettings.MissingValueOutput;
 			TitlesAsLink = outputSettings.TitleAsLink;

@@ -13,6 +13,7 @@ namespace Belnetor.Excel.Modules.Common
         private readonly int m_maxRows;
         private readonly int m_maxColumns;
         private IOutputDefinition m_outputDefinition;
+        private IExcelWindowFacade m_window;
 
         /// <summary>
         /// Excel's row and column limits are read once here and reused for every validation and

@@ -126,7 +126,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
         public bool IsCustomTitles
         {
-            get { return m_dataStoreDefinition.TitleMode == TitleMode.CUSTOM_TITLES; }
+            get { return m_dataStoreDefinition.TitleMode == TitleMode.Custom; }
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         private readonly ValueDescription<ExcelMissingValueOutput>[] m_excelMissingValueOutput =
         {
             new ValueDescription<ExcelMissingValueOutput>(ExcelMissingValueOutput.Empty, "Empty", "Missing values will be represented with an empty cell"),
-            new ValueDescription<ExcelMissingValueOutput>(ExcelMissingValueOutput.NA, "#N/A", "Missing values will be represented with #N/A")
+            new ValueDescription<ExcelMissingValueOutput>(ExcelMissingValueOutput.NotAvailable, "#N/A", "Missing values will be represented with #N/A")
         };
 
         /// <summary>

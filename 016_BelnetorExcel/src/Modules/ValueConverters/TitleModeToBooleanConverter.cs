@@ -22,8 +22,8 @@ namespace Belnetor.Excel.Modules.ValueConverters
         /// <param name="culture">The culture to use in the converter.</param>
         object IValueConverter.Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Only TitleMode.None maps to false; null and values of any other type map to true.
-            if (value is TitleMode && (TitleMode)value == TitleMode.None)
+            // Only TitleMode.Hidden maps to false; null and values of any other type map to true.
+            if (value is TitleMode && (TitleMode)value == TitleMode.Hidden)
             {
                 return false;
             }

@@ -575,7 +575,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         {
             get
             {
-                return TitleModes.Where(titleMode => titleMode.Value != TitleMode.UseAlternativePerSeriesFallBackSeriesDescription);
+                return TitleModes.Where(titleMode => titleMode.Value != TitleMode.Custom);
             }
         }
 
