@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Belnetor.EViews.Infrastructure;
+using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.DataSeries.FrequencyConversion;
@@ -10,7 +13,8 @@ namespace Belnetor.Tests.EViews
 {
     /// <summary>
     /// What the database does to a series before EViews gets it (EViews has no quad-monthly
-    /// frequency), and to the attributes EViews hands in with a series to write.
+    /// frequency), and to what EViews hands in with a series to write: its attributes and the
+    /// central database it goes to.
     /// </summary>
     public class EViewsSeriesShapeTests
     {
@@ -48,6 +52,29 @@ namespace Belnetor.Tests.EViews
             Assert.Null(pairs[1]);
             Assert.Equal(("SOURCE", "IMF"), (pairs[2].First, pairs[2].Second));
             Assert.Empty(resolver.Resolve(new string[1, 1] { { "x" } }));
+        }
+
+        private sealed class CentralDatabases : ICentralDatabaseDefinitionCollectionSource
+        {
+            public ICollection<CentralDatabaseDefinition> Collection { get; } = new List<CentralDatabaseDefinition>
+            {
+                new CentralDatabaseDefinition("1", "Main", "Main database", false),
+                new CentralDatabaseDefinition("2", "Archive", "Read-only archive", true),
+            };
+
+            public Task<ICollection<CentralDatabaseDefinition>> LoadDefinitions() => Task.FromResult(Collection);
+        }
+
+        [Fact]
+        public void A_series_is_written_only_to_a_writable_central_database_named_with_the_mb_prefix()
+        {
+            ICentralDatabaseLocationInterpreter interpreter = new CentralDatabaseLocationInterpreter(NullLogger.Instance, new CentralDatabases());
+
+            Assert.True(interpreter.TryInterpretLocation(" MB:main ", out var actual));
+            Assert.Equal("mb:Main", actual);
+            Assert.False(interpreter.TryInterpretLocation("mb:Archive", out actual));
+            Assert.Null(actual);
+            Assert.False(interpreter.TryInterpretLocation("Main", out _));
         }
     }
 }
