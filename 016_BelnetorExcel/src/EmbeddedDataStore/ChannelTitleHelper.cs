@@ -6,8 +6,6 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using Belnetor.Excel.Core.EmbeddedDataStore;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.Communication.Serialization;
-using ZallaRen.Communication.Storage;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 
 namespace Belnetor.Excel.EmbeddedDataStore
@@ -34,12 +32,12 @@ namespace Belnetor.Excel.EmbeddedDataStore
             // only.
             var channels = outputChannels.Where(a => !a.IsBlank).ToArray();
             var titles = new List<string>();
-            if (titleMode == TitleMode.NoTitles)
+            if (titleMode == TitleMode.Hidden)
             {
                 return new TitleGeneratorResult(string.Empty, titles);
             }
-            // In AllSame mode each channel gets its own full title and there is no common title.
-            if (titleMode == TitleMode.AllSame)
+            // In Long mode each channel gets its own full title and there is no common title.
+            if (titleMode == TitleMode.Long)
             {
                 foreach (var channel in channels)
                 {
