@@ -17,6 +17,7 @@ namespace ZallaRen.DataSeries
             container.RegisterType<ISeriesCatalog, SeriesCatalog>();
             container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
             container.RegisterSingleton<IEntityCatalog, EntityCatalog>();
+            container.RegisterSingleton<ISeriesSerializer, SeriesSerializer>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
         }
     }
