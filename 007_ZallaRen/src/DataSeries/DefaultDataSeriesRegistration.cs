@@ -18,6 +18,8 @@ namespace ZallaRen.DataSeries
             container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
             container.RegisterSingleton<IEntityCatalog, EntityCatalog>();
             container.RegisterSingleton<ISeriesSerializer, SeriesSerializer>();
+            container.RegisterSingleton<IExchangeRateCurrencyInformationDownloader, ExchangeRateCurrencyInformationDownloader>();
+            container.RegisterSingleton<IExchangeRateProvider, ExchangeRateProvider>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
         }
     }
