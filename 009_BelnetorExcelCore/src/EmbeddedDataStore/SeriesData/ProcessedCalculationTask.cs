@@ -12,9 +12,7 @@ using Belnetor.Excel.Core.Facades;
 using ZallaRen;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Language.Parsing;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Analyses.Transformation;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
@@ -28,7 +26,6 @@ using System.Globalization;
 
 namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 {
-    using ZallaRen.AnalyticsProperties.Analyses.DynamicSeriesList;
 
     public sealed class ProcessedCalculationTask : CalculationTask
     {
@@ -137,9 +134,9 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             // definition.
             IEnumerable<IExcelOutputChannel> outputChannels = this.MatchDataStoreDefinitionWithChannelResult(this.m_definition, reducedCalculationResults);
 
-            // With TitleMode.None an empty title result is passed, so the formatter still receives
+            // With TitleMode.Hidden an empty title result is passed, so the formatter still receives
             // a non-null value.
-            var titles = m_definition.TitleMode == TitleMode.None 
+            var titles = m_definition.TitleMode == TitleMode.Hidden 
                 ? new TitleGeneratorResult(string.Empty, new List<string>()) 
                 : CustomTitle.GetTitles(this.m_definition);
             return this.m_formatter.Format(titles, outputChannels, this.m_definition.TitleMode, window);

@@ -11,21 +11,14 @@ using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Common.GenericUri;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
-using ZallaRen.Interaction;
 using ZallaRen.Settings2;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
-using ZallaRen.WindowsClient.Utilities;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
-using ZallaRen.WpfClient.Controls.MultiSelectionCombo;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Interop;
-using ZallaRen.WpfClient.Interop.ComTypes;
-using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.Modules.DiscontinuedEntities;
 using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
@@ -582,7 +575,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         {
             get
             {
-                return TitleModes.Where(titleMode => titleMode.Value != TitleMode.UseAlternativePerSeriesFallBackSeriesDescription);
+                return TitleModes.Where(titleMode => titleMode.Value != TitleMode.Custom);
             }
         }
 
