@@ -17,6 +17,9 @@ namespace ZallaRen.DataSeries
             container.RegisterType<ISeriesCatalog, SeriesCatalog>();
             container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
             container.RegisterSingleton<IEntityCatalog, EntityCatalog>();
+            container.RegisterSingleton<ISeriesSerializer, SeriesSerializer>();
+            container.RegisterSingleton<IExchangeRateCurrencyInformationDownloader, ExchangeRateCurrencyInformationDownloader>();
+            container.RegisterSingleton<IExchangeRateProvider, ExchangeRateProvider>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
         }
     }
