@@ -1,6 +1,7 @@
 using System;
 using Xunit;
 using ZallaRen.Analytics.Analyses.Regression;
+using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Numerical;
 
 namespace Belnetor.Tests.Analytics
@@ -67,6 +68,23 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(6.8, statistics.SumOfSquaredErrors, 10);
             Assert.Equal(1 - 6.8 / 86, statistics.R2, 10);
             Assert.Equal(4 * (86 - 6.8) / 6.8, statistics.F, 10);
+        }
+
+        [Fact]
+        public void TheLeastSquaresEstimatorGivesTheSameFitAndItsPValues()
+        {
+            var design = new Matrix(new[] { new Vector(5, 1.0), Vectors[1] });
+            var ols = new OrdinaryLeastSquares(new Matrix(new[] { Vectors[0] }), design);
+
+            ols.Solve(full: true);
+            ols.ComputeStatistics();
+
+            Assert.Equal(2.2, ols.CoefficientsList[0][0], 10);
+            Assert.Equal(0.6, ols.CoefficientsList[0][1], 10);
+            Assert.Equal(0.8, ols.ResidualCovarianceMatrix[0, 0], 10);
+            Assert.Equal(Math.Sqrt(0.8 * 0.1), ols.StandardErrorsList[0][1], 10);
+            // t = 0.6 / sqrt(0.08) = 2.1213 on 3 degrees of freedom: two-sided p 0.124027.
+            Assert.Equal(0.124027, ols.PvaluesList[0][1], 5);
         }
     }
 }

@@ -10,6 +10,8 @@ using ZallaRen.Common.Numerics;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Estimators;
 using ZallaRen.Numerical.Matrices;
+using ZallaRen.Analytics.Econometrics;
+using ZallaRen.Analytics.Econometrics.Estimators;
 
 namespace ZallaRen.Analytics.Analyses.Report
 {
