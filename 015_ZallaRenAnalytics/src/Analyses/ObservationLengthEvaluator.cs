@@ -10,24 +10,24 @@ namespace ZallaRen.Analytics.Analyses
     {
         /// <summary>
         /// Returns a function that maps an observation index to the index one length back.
-        /// ObservationLength is plain subtraction, e.g. 100 with length 5 gives 95. The other units
+        /// Observation is plain subtraction, e.g. 100 with length 5 gives 95. The other units
         /// step back in calendar time and convert that time back to an index.
         /// </summary>
         public static Func<int, int> GetObservationLengthFunction(SeriesCalendar calendar, int length, StandardLengthUnit unit)
         {
             switch (unit)
             {
-                case StandardLengthUnit.ObservationLength:
+                case StandardLengthUnit.Observation:
                     return a => a - length;
-                case StandardLengthUnit.Years:
+                case StandardLengthUnit.Year:
                     return a => calendar.GetIndexFromTime(calendar.GetTimeFromIndex(a).AddYears(-1 * length));
-                case StandardLengthUnit.Quarters:
+                case StandardLengthUnit.Quarter:
                     // A quarter is treated as three months, so 2 quarters step back 6 months.
                     return a => calendar.GetIndexFromTime(calendar.GetTimeFromIndex(a).AddMonths(-1 * 3 *
                                                                                                  length));
-                case StandardLengthUnit.Months:
+                case StandardLengthUnit.Month:
                     return a => calendar.GetIndexFromTime(calendar.GetTimeFromIndex(a).AddMonths(-1 * length));
-                case StandardLengthUnit.Weeks:
+                case StandardLengthUnit.Week:
                     return a => calendar.GetIndexFromTime(calendar.GetTimeFromIndex(a).AddDays(-1 * 7 *
                                                                                                length));
                 default:
@@ -47,18 +47,18 @@ namespace ZallaRen.Analytics.Analyses
             double d;
             switch (unit)
             {
-                case StandardLengthUnit.ObservationLength:
+                case StandardLengthUnit.Observation:
                     return length;
-                case StandardLengthUnit.Years:
+                case StandardLengthUnit.Year:
                     d = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Annual);
                     break;
-                case StandardLengthUnit.Quarters:
+                case StandardLengthUnit.Quarter:
                     d = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Quarterly);
                     break;
-                case StandardLengthUnit.Months:
+                case StandardLengthUnit.Month:
                     d = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Monthly);
                     break;
-                case StandardLengthUnit.Weeks:
+                case StandardLengthUnit.Week:
                     d = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Weekly);
                     break;
                 default:
@@ -76,12 +76,12 @@ namespace ZallaRen.Analytics.Analyses
         }
 
         /// <summary>
-        /// Plural only when count is not 1 or -1, e.g. "months". ObservationLength always gives
+        /// Plural only when count is not 1 or -1, e.g. "months". Observation always gives
         /// "obs", whatever the count.
         /// </summary>
         public static string GetUnitAnalysisPresentationText(StandardLengthUnit lengthUnit, int count)
         {
-            if (lengthUnit != StandardLengthUnit.ObservationLength)
+            if (lengthUnit != StandardLengthUnit.Observation)
             {
                 string lowerLengthUnitString = lengthUnit.ToString().ToLower(CultureInfo.InvariantCulture);
                 return count == 1 || count == -1 ? lowerLengthUnitString : lowerLengthUnitString + "s";
