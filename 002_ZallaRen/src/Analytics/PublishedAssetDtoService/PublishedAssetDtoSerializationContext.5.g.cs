@@ -7,15 +7,10 @@
 namespace ZallaRen.Analytics.PublishedAssetDtoService
 {
     using global::ZallaRen.AnalyticsProperties.Analyses;
-    using global::ZallaRen.AnalyticsProperties.Analyses.Index;
     using global::ZallaRen.AnalyticsProperties.Analyses.Regression;
     using global::ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment;
-    using global::ZallaRen.AnalyticsProperties.Analyses.Timing;
-    using global::ZallaRen.AnalyticsProperties.Analyses.Translation;
     using global::ZallaRen.AnalyticsProperties.PublishedAssets;
-    using global::ZallaRen.AnalyticsProperties.TargetedComponents;
     using global::ZallaRen.Common.Entities;
-    using global::ZallaRen.Topics;
     using global::System;
     using global::System.Collections;
     using global::System.Collections.Generic;

@@ -6,7 +6,6 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
     using System.Reflection;
     using System.Text.Json;
     using System.Text.Json.Serialization;
-    using System.Text.Json.Serialization.Converters;
     using System.Text.Json.Serialization.Metadata;
 
     using Analyses = ZallaRen.AnalyticsProperties.Analyses;
