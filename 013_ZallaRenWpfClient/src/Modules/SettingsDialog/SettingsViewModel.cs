@@ -15,7 +15,6 @@ using ZallaRen.Unity;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WindowsClient.OAuth;
-using ZallaRen.WpfClient.Modules.AccountSettings;
 using ZallaRen.WpfClient.Modules.ThirdPartyLogin;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
@@ -290,7 +289,7 @@ public class SettingsViewModel : ViewModel<ISettingsView>, IAppSettingsHost
 
         var childContainer = m_parentUnityContainer.CreateChildContainer();
         childContainer.RegisterType<IResolver, UnityContainerAdapter>(TypeLifetime.Singleton);
-        IConnectorConfiguration configuration = (IConnectorConfiguration)m_configuration!;
+        IConnectorConfiguration configuration = m_configuration!;
         var repository = new AccountVerifier.ValidationSettingsRepository(new AccountVerifier.ValidationCommunicationState(), configuration);
         childContainer.RegisterInstance<ISettingsRepository>(repository, new ContainerControlledLifetimeManager());
 
