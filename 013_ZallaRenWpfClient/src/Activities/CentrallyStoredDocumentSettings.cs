@@ -8,6 +8,7 @@ using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Modules.MruBrowser;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 
 namespace ZallaRen.WpfClient.Activities
