@@ -1,7 +1,6 @@
 using ZallaRen;
 using ZallaRen.AccountSettings;
 using ZallaRen.Analytics;
-using ZallaRen.Analytics.AnalyticsProperties;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
@@ -18,8 +17,6 @@ using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.AccountSettings;
 using ZallaRen.WpfClient.Modules.Watchlist.Service;
-using ZallaRen.WpfClient.Modules.Watchlist.Validation;
-using ZallaRen.WpfClient.Payloads;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
