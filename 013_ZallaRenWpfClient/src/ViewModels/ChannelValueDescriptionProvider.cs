@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Utilities;
 using ZallaRen.Analytics.Analyses;
-using ZallaRen.AnalyticsProperties;
 
 namespace ZallaRen.WpfClient.ViewModels
 {
