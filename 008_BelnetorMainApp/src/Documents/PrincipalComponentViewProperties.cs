@@ -1,3 +1,4 @@
+using ZallaRen;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent;

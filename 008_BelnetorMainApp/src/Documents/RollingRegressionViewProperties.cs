@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using ZallaRen;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.Regression;
 using ZallaRen.Analytics.Document;

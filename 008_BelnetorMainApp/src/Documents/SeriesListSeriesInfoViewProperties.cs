@@ -36,6 +36,7 @@ namespace Belnetor.MainApp.Documents
     using global::Prism.Commands;
     using global::Prism.Events;
     using global::Telerik.Windows.Controls;
+    using ZallaRen;
     using ZallaRen.Common.Extensions;
     using ZallaRen.Utilities.Async;
     using System.Threading;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using ZallaRen;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.Smoothing;
 using ZallaRen.Analytics.Document;

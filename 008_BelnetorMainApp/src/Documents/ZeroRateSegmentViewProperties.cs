@@ -1,3 +1,4 @@
+using ZallaRen;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.ZeroRate;
 using ZallaRen.AnalyticsProperties.Utilities;

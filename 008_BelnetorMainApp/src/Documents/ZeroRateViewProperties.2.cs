@@ -10,6 +10,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.ZeroRate;

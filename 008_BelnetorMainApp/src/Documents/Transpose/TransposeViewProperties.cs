@@ -1,3 +1,4 @@
+using ZallaRen;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
