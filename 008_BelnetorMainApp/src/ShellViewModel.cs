@@ -15,7 +15,6 @@ using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.ClientCommon;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules;
-using ZallaRen.WpfClient.Modules.AccountSettings;
 using ZallaRen.WpfClient.Modules.Watchlist.Service;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;

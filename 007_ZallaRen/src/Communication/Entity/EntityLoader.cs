@@ -132,7 +132,7 @@ namespace ZallaRen.Communication.Entity
 
         private static XElement FindResult(EntityItemInformation id, XDocument receivedData)
         {
-            return receivedData.Descendants("result").FirstOrDefault(e => (string)e.Attribute("identifier") == id.Id)
+            return receivedData.Descendants("result").FirstOrDefault(e => string.Equals((string)e.Attribute("identifier"), id.Id, StringComparison.OrdinalIgnoreCase))
                 ?? throw new DownloadException($"Could not find identifier '{id.Id}' in received data");
         }
     }
