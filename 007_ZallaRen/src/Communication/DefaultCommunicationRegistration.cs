@@ -5,6 +5,7 @@ using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.EntityRestrictions;
 using ZallaRen.Communication.Search;
+using ZallaRen.DataSeries;
 using ZallaRen.Settings2;
 
 namespace ZallaRen.Communication
@@ -53,6 +54,7 @@ namespace ZallaRen.Communication
 			settings.AddTypeMapping<IEditableConnectorConfiguration, ConnectorConfiguration>();
 			settings.RegisterSetting<ICommunicationState, CommunicationState>(null!, configurator.ConfigureCommunicationState(), null!);
 			settings.RegisterSetting<IOnDiskCacheConfiguration, OnDiskCacheConfiguration>(null!, configurator.ConfigureOnDiskCacheConfiguration(), null!);
+			settings.RegisterSetting<IItemMemoryCacheConfiguration, ItemMemoryCacheConfiguration>(null!, configurator.ConfigureSeriesMemoryCacheConfiguration(), null!);
 			settings.RegisterSetting<IDictionaryAttributeCollectionConfiguration, DictionaryAttributeCollectionConfiguration>(null!,
 				configurator.ConfigureDictionaryAttributeCollectionConfiguration(), configurator.OverrideDictionaryAttributeCollectionConfigurationDefaults());
 		}
