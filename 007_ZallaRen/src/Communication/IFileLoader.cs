@@ -20,7 +20,7 @@ namespace ZallaRen.Communication
 		/// Downloads an Xml file asynchronously.
 		/// </summary>
 		Task<DownloadResult<XDocument>> DownloadXmlFileAsync(string fileId, CachePreference cachePreference, string cachePolicyName,
-			CancellationToken cancellationToken);
+			CancellationToken cancellationToken = default);
 
 		/// <summary>
 		/// Downloads an Xml file and deserializes the requested part of it.

@@ -1,4 +1,5 @@
 using ZallaRen;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
