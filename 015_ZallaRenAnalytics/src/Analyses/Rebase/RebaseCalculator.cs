@@ -172,7 +172,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
             SeriesCalendarFrequency frequency = calendar.Frequency;
             if (pointInTime.HasYear && !pointInTime.HasDate)
             {
-                if (!pointInTime.HasMonth && frequency > SeriesCalendarFrequency.Yearly ||
+                if (!pointInTime.HasMonth && frequency > SeriesCalendarFrequency.Annual ||
                     pointInTime.HasMonth && frequency > SeriesCalendarFrequency.Monthly)
                     return true;
             }
