@@ -405,6 +405,21 @@ namespace ZallaRen.Numerical
         }
 
         /// <summary>
+        /// Replaces the values of this matrix with the inverse of the given matrix, which keeps
+        /// its values.
+        /// </summary>
+        public void InvertSubstitution(Matrix matrix)
+        {
+            var inverse = matrix.Inverse();
+            SetSubMatrix(0, 0, inverse);
+        }
+
+        /// <summary>
+        /// v' A v.
+        /// </summary>
+        public double LeftRightMultiply(Vector vector) => LeftMultiply(vector).DotProduct(vector);
+
+        /// <summary>
         /// The x for which A x = b.
         /// </summary>
         public Vector Solve(Vector vector) => Solve(new Matrix(new[] { vector })).GetColumn(0);

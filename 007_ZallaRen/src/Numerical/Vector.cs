@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.Numerical
 {
@@ -67,6 +68,11 @@ namespace ZallaRen.Numerical
         public double[] ToArray() => (double[])m_data.Clone();
 
         public Vector Clone() => new Vector(m_data);
+
+        /// <summary>
+        /// The values as observations from startIndex, each with the given properties.
+        /// </summary>
+        public ObservationValueCollection AsObservations(int startIndex, ObservationProperties properties = ObservationProperties.None) => m_data.ToObservationValueCollection(startIndex, properties);
 
         public Span<double> AsSpan() => m_data;
 
