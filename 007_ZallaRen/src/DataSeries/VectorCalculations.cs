@@ -123,6 +123,83 @@ public static class VectorCalculations
         return valid == 0 ? ObservationValue.Missing : new ObservationValue(sum.Sum / valid);
     }
 
+    public static ObservationValue Median(ObservationValueCollection values, int startIndex, int count) => FormulaFunctions.Median(values, startIndex, count);
+
+    /// <summary>
+    /// Smallest valid value among count observations from startIndex; missing when there are none.
+    /// </summary>
+    public static ObservationValue Min(ObservationValueCollection values, int startIndex, int count) => Extreme(values, startIndex, count, (value, best) => value < best);
+
+    public static ObservationValue Max(ObservationValueCollection values, int startIndex, int count) => Extreme(values, startIndex, count, (value, best) => value > best);
+
+    /// <summary>
+    /// function of each of count values read from sourceStartIndex, placed from resultStartIndex;
+    /// a missing value stays missing.
+    /// </summary>
+    public static ObservationValueCollection CalculateForEach(ObservationValueCollection values, Func<double, double> function, int sourceStartIndex, int resultStartIndex, int count)
+    {
+        var result = new ObservationValue[Math.Max(0, count)];
+        for (int i = 0; i < result.Length; i++)
+        {
+            var value = values[sourceStartIndex + i];
+            result[i] = value.IsMissing ? value : new ObservationValue(function(value.Value), value.Properties);
+        }
+        return new ObservationValueCollection(result, resultStartIndex);
+    }
+
+    /// <summary>
+    /// Least squares line through the valid values among count observations from startIndex,
+    /// with x counted from startIndex.
+    /// </summary>
+    public static LinearEquation CalculateLinearRegression(ObservationValueCollection values, int startIndex, int count)
+    {
+        double sumX = 0, sumY = 0, sumXX = 0, sumXY = 0;
+        int n = 0;
+        for (int i = 0; i < count; i++)
+        {
+            var value = values[startIndex + i];
+            if (!value.IsMissing)
+            {
+                sumX += i;
+                sumY += value.Value;
+                sumXX += (double)i * i;
+                sumXY += i * value.Value;
+                n++;
+            }
+        }
+        var slope = (n * sumXY - sumX * sumY) / (n * sumXX - sumX * sumX);
+        var intercept = (sumY - slope * sumX) / n;
+        return new LinearEquation(intercept, slope);
+    }
+
+    public static ObservationValueCollection ToObservationValueCollection(IObservationValueResultVector vector)
+    {
+        if (vector is ObservationValueCollection collection)
+        {
+            return collection;
+        }
+        var result = new ObservationValue[vector.Count];
+        for (int i = 0; i < result.Length; i++)
+        {
+            result[i] = vector[vector.StartIndex + i];
+        }
+        return new ObservationValueCollection(result, vector.StartIndex);
+    }
+
+    private static ObservationValue Extreme(ObservationValueCollection values, int startIndex, int count, Func<ObservationValue, ObservationValue, bool> isBetter)
+    {
+        var best = ObservationValue.Missing;
+        for (int i = startIndex; i < startIndex + count; i++)
+        {
+            var value = values[i];
+            if (!value.IsMissing && (best.IsMissing || isBetter(value, best)))
+            {
+                best = value;
+            }
+        }
+        return best;
+    }
+
     private static ObservationValueCollection ForEach(ObservationValueCollection values, Func<ObservationValue, ObservationValue> function)
     {
         var result = new ObservationValue[values.Count];
@@ -167,5 +244,34 @@ public static class VectorCalculations
             result[i - first] = function(values[i], values[previous], i - previous);
         }
         return new ObservationValueCollection(result, first);
+    }
+}
+
+/// <summary>
+/// The line y = Intercept + Slope * x.
+/// </summary>
+public sealed class LinearEquation
+{
+    public LinearEquation(double intercept, double slope)
+    {
+        this.Intercept = intercept;
+        this.Slope = slope;
+    }
+
+    public double Intercept { get; }
+
+    public double Slope { get; }
+
+    /// <summary>
+    /// The line at x = firstX, firstX + 1, ... for count values, from index 0.
+    /// </summary>
+    public ObservationValueCollection CalculateObservations(int firstX, int count)
+    {
+        var result = new ObservationValue[count];
+        for (int i = 0; i < count; i++)
+        {
+            result[i] = new ObservationValue(this.Intercept + this.Slope * (firstX + i));
+        }
+        return new ObservationValueCollection(result, 0);
     }
 }
