@@ -1,8 +1,10 @@
 namespace ZallaRen.DataSeries;
 
 using System;
+using System.Linq;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Numerics;
+using ZallaRen.Numerical;
 
 /// <summary>
 /// Calculations on observation value collections. Indexes are calendar indexes, as in the
@@ -184,6 +186,114 @@ public static class VectorCalculations
             result[i] = vector[vector.StartIndex + i];
         }
         return new ObservationValueCollection(result, vector.StartIndex);
+    }
+
+    /// <summary>
+    /// The standard normal quantile that leaves confidencePercent percent of the distribution
+    /// between minus and plus it: 68.3 gives about 1, 95 about 1.96.
+    /// </summary>
+    public static double StandardNormInvPercentile(double confidencePercent) => Distributions.NormDistributionInverse(0.5 + confidencePercent / 200d);
+
+    /// <summary>
+    /// The sample standard deviation of the valid values; missing with fewer than two.
+    /// </summary>
+    public static ObservationValue StandardDeviation(ObservationValueCollection values)
+    {
+        var mean = Mean(values, values.StartIndex, values.Count);
+        var (sum, count) = SumAndCountValid(Multiply(Subtract(values, mean), Subtract(values, mean)));
+        return count < 2 ? ObservationValue.Missing : new ObservationValue(Math.Sqrt(sum.Value / (count - 1)));
+    }
+
+    /// <summary>
+    /// The standard deviation of values about fitted: the root of the sum of squared differences
+    /// over one less than their count, as the smoothing bands take it; missing with fewer than two.
+    /// </summary>
+    public static ObservationValue StandardDeviation(ObservationValueCollection values, ObservationValueCollection fitted)
+    {
+        var differences = Subtract(values, fitted);
+        var (sum, count) = SumAndCountValid(Multiply(differences, differences));
+        return count < 2 ? ObservationValue.Missing : new ObservationValue(Math.Sqrt(sum.Value / (count - 1)));
+    }
+
+    /// <summary>
+    /// The sum and the number of the valid values; the sum is missing when there are none.
+    /// </summary>
+    public static (ObservationValue Sum, int Count) SumAndCountValid(ObservationValueCollection values)
+    {
+        var sum = new SumKahan();
+        int count = 0;
+        foreach (var value in values)
+        {
+            if (!value.IsMissing)
+            {
+                sum.Add(value.Value);
+                count++;
+            }
+        }
+        return (count == 0 ? ObservationValue.Missing : new ObservationValue(sum.Sum), count);
+    }
+
+    /// <summary>
+    /// The mean of each value and the length - 1 before it; the result starts at the first full
+    /// window, and a missing value in a window makes that mean missing.
+    /// </summary>
+    public static ObservationValueCollection CalculateMovingAverage(ObservationValueCollection values, int length) =>
+        Window(values, length - 1, 0, Enumerable.Repeat(1d / length, length).ToArray());
+
+    /// <summary>
+    /// The mean of a window centred on each value. An even length takes length + 1 values with
+    /// half weight at both ends (the 2 x length average), so the window stays centred.
+    /// </summary>
+    public static ObservationValueCollection CalculateCenteredMovingAverage(ObservationValueCollection values, int length)
+    {
+        var half = length / 2;
+        var weights = Enumerable.Repeat(1d / length, 2 * half + 1).ToArray();
+        if (length % 2 == 0)
+        {
+            weights[0] = weights[weights.Length - 1] = 0.5 / length;
+        }
+        return Window(values, half, half, weights);
+    }
+
+    /// <summary>
+    /// s = alpha * v[i] + (1 - alpha) * s, starting from the first valid value. A missing value
+    /// gives a missing result and leaves s as it was.
+    /// </summary>
+    public static ObservationValueCollection CalculateExponentialWeightMovingAverage(ObservationValueCollection values, double alpha)
+    {
+        var result = new ObservationValue[values.Count];
+        double? smoothed = null;
+        for (int i = 0; i < result.Length; i++)
+        {
+            var value = values[values.StartIndex + i];
+            if (value.IsMissing)
+            {
+                result[i] = value;
+                continue;
+            }
+            smoothed = smoothed is null ? value.Value : alpha * value.Value + (1 - alpha) * smoothed.Value;
+            result[i] = new ObservationValue(smoothed.Value, value.Properties);
+        }
+        return new ObservationValueCollection(result, values.StartIndex);
+    }
+
+    /// <summary>
+    /// The weighted sum of v[i - before .. i + after] for each i whose window lies in the collection.
+    /// </summary>
+    private static ObservationValueCollection Window(ObservationValueCollection values, int before, int after, double[] weights)
+    {
+        var result = new ObservationValue[Math.Max(0, values.Count - before - after)];
+        for (int i = 0; i < result.Length; i++)
+        {
+            var first = values.StartIndex + i;
+            var sum = ObservationValue.Zero;
+            for (int j = 0; j < weights.Length; j++)
+            {
+                sum += values[first + j] * new ObservationValue(weights[j]);
+            }
+            result[i] = sum;
+        }
+        return new ObservationValueCollection(result, values.StartIndex + before);
     }
 
     private static ObservationValue Extreme(ObservationValueCollection values, int startIndex, int count, Func<ObservationValue, ObservationValue, bool> isBetter)
