@@ -278,6 +278,114 @@ public static class VectorCalculations
     }
 
     /// <summary>
+    /// The Hodrick-Prescott trend of count values from startIndex: the tau minimising
+    /// sum (v - tau)^2 + lambda * sum (second difference of tau)^2. A missing value in the range
+    /// is refused with an ArgumentException.
+    /// </summary>
+    public static ObservationValueCollection CalculateHodrickPrescottFilter(ObservationValueCollection values, ObservationValue lambda, int startIndex, int count)
+    {
+        var trend = HodrickPrescottTrend(ValidRange(values, startIndex, count), lambda.Value);
+        return new ObservationValueCollection(trend, startIndex);
+    }
+
+    /// <summary>
+    /// The one-sided Hodrick-Prescott trend: each value is the last value of the two-sided trend
+    /// of the values up to and including it, so no later value is used.
+    /// </summary>
+    public static ObservationValueCollection CalculateOneSidedHodrickPrescottFilter(ObservationValueCollection values, ObservationValue lambda, int startIndex, int count)
+    {
+        var data = ValidRange(values, startIndex, count);
+        var result = new double[count];
+        for (int i = 0; i < count; i++)
+        {
+            var trend = HodrickPrescottTrend(data.AsSpan(0, i + 1).ToArray(), lambda.Value);
+            result[i] = trend[i];
+        }
+        return new ObservationValueCollection(result, startIndex);
+    }
+
+    private static double[] ValidRange(ObservationValueCollection values, int startIndex, int count)
+    {
+        var data = new double[count];
+        for (int i = 0; i < count; i++)
+        {
+            var value = values[startIndex + i];
+            if (value.IsMissing)
+            {
+                throw new ArgumentException("The filter needs a value for every observation in the range");
+            }
+            data[i] = value.Value;
+        }
+        return data;
+    }
+
+    /// <summary>
+    /// Solves (I + lambda D'D) tau = y, D the second difference, by a Cholesky decomposition of
+    /// the five-band matrix.
+    /// </summary>
+    private static double[] HodrickPrescottTrend(double[] y, double lambda)
+    {
+        int n = y.Length;
+        if (n < 3 || lambda == 0)
+        {
+            return (double[])y.Clone();
+        }
+        // a0[i] = A[i, i], a1[i] = A[i, i + 1], a2[i] = A[i, i + 2].
+        var a0 = new double[n];
+        var a1 = new double[n];
+        var a2 = new double[n];
+        double[] c = { 1, -2, 1 };
+        for (int i = 0; i < n; i++)
+        {
+            a0[i] = 1;
+        }
+        for (int r = 0; r < n - 2; r++)
+        {
+            for (int a = 0; a < 3; a++)
+            {
+                a0[r + a] += lambda * c[a] * c[a];
+                for (int b = a + 1; b < 3; b++)
+                {
+                    if (b - a == 1)
+                    {
+                        a1[r + a] += lambda * c[a] * c[b];
+                    }
+                    else
+                    {
+                        a2[r + a] += lambda * c[a] * c[b];
+                    }
+                }
+            }
+        }
+        // l0[i] = L[i, i], l1[i] = L[i, i - 1], l2[i] = L[i, i - 2].
+        var l0 = new double[n];
+        var l1 = new double[n];
+        var l2 = new double[n];
+        for (int i = 0; i < n; i++)
+        {
+            l2[i] = i >= 2 ? a2[i - 2] / l0[i - 2] : 0;
+            l1[i] = i >= 1 ? (a1[i - 1] - (i >= 2 ? l2[i] * l1[i - 1] : 0)) / l0[i - 1] : 0;
+            var d = a0[i] - l1[i] * l1[i] - l2[i] * l2[i];
+            if (!(d > 0))
+            {
+                throw new ArgumentException("The filter equations cannot be solved for these values");
+            }
+            l0[i] = Math.Sqrt(d);
+        }
+        var z = new double[n];
+        for (int i = 0; i < n; i++)
+        {
+            z[i] = (y[i] - (i >= 1 ? l1[i] * z[i - 1] : 0) - (i >= 2 ? l2[i] * z[i - 2] : 0)) / l0[i];
+        }
+        var x = new double[n];
+        for (int i = n - 1; i >= 0; i--)
+        {
+            x[i] = (z[i] - (i + 1 < n ? l1[i + 1] * x[i + 1] : 0) - (i + 2 < n ? l2[i + 2] * x[i + 2] : 0)) / l0[i];
+        }
+        return x;
+    }
+
+    /// <summary>
     /// The weighted sum of v[i - before .. i + after] for each i whose window lies in the collection.
     /// </summary>
     private static ObservationValueCollection Window(ObservationValueCollection values, int before, int after, double[] weights)
