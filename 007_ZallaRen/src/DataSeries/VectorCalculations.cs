@@ -2,6 +2,7 @@ namespace ZallaRen.DataSeries;
 
 using System;
 using System.Linq;
+using System.Threading;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Numerics;
 using ZallaRen.Numerical;
@@ -302,6 +303,119 @@ public static class VectorCalculations
             result[i] = trend[i];
         }
         return new ObservationValueCollection(result, startIndex);
+    }
+
+    /// <summary>
+    /// The Baxter-King band-pass filter keeping cycles of shortPeriod to longPeriod observations:
+    /// the ideal weights truncated at k on both sides and shifted to sum to zero. The result
+    /// starts k observations after startIndex and ends k before the range does.
+    /// </summary>
+    public static ObservationValueCollection CalculateBaxterKingFilter(ObservationValueCollection values, int shortPeriod, int longPeriod, int k, int startIndex, int count, CancellationToken cancellationToken)
+    {
+        var data = ValidRange(values, startIndex, count);
+        var ideal = BandPassWeights(shortPeriod, longPeriod, k);
+        if (2 * k + 1 > count)
+        {
+            throw new ArgumentException("The filter needs more observations than twice its window");
+        }
+        var shift = -(ideal[0] + 2 * ideal.Skip(1).Sum()) / (2 * k + 1);
+        var result = new double[count - 2 * k];
+        for (int t = 0; t < result.Length; t++)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var centre = t + k;
+            var sum = (ideal[0] + shift) * data[centre];
+            for (int j = 1; j <= k; j++)
+            {
+                sum += (ideal[j] + shift) * (data[centre - j] + data[centre + j]);
+            }
+            result[t] = sum;
+        }
+        return new ObservationValueCollection(result, startIndex + k);
+    }
+
+    /// <summary>
+    /// The Christiano-Fitzgerald band-pass filter for a stationary series: the mean is removed and
+    /// each value takes the ideal weights over all the values the range has on either side of it.
+    /// </summary>
+    public static ObservationValueCollection CalculateStationaryChristianoFitzgerald(ObservationValueCollection values, int shortPeriod, int longPeriod, int startIndex, int count, CancellationToken cancellationToken)
+    {
+        var data = ValidRange(values, startIndex, count);
+        var ideal = BandPassWeights(shortPeriod, longPeriod, count);
+        var mean = data.Average();
+        var result = new double[count];
+        for (int t = 0; t < count; t++)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var sum = 0d;
+            for (int i = 0; i < count; i++)
+            {
+                sum += ideal[Math.Abs(i - t)] * (data[i] - mean);
+            }
+            result[t] = sum;
+        }
+        return new ObservationValueCollection(result, startIndex);
+    }
+
+    /// <summary>
+    /// The Christiano-Fitzgerald band-pass filter for a random walk: each value takes the ideal
+    /// weights over the values between the ends of the range, and the first and last values take
+    /// -B0 / 2 less the weights used on their side, so that the weights sum to zero.
+    /// </summary>
+    public static ObservationValueCollection CalculateRandomWalkChristianoFitzgerald(ObservationValueCollection values, int shortPeriod, int longPeriod, int startIndex, int count, CancellationToken cancellationToken)
+    {
+        var data = ValidRange(values, startIndex, count);
+        var ideal = BandPassWeights(shortPeriod, longPeriod, count);
+        var result = new double[count];
+        for (int t = 0; t < count; t++)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var weights = new double[count];
+            weights[t] += ideal[0];
+            var after = -ideal[0] / 2;
+            for (int j = 1; j < count - 1 - t; j++)
+            {
+                weights[t + j] += ideal[j];
+                after -= ideal[j];
+            }
+            weights[count - 1] += after;
+            var before = -ideal[0] / 2;
+            for (int j = 1; j < t; j++)
+            {
+                weights[t - j] += ideal[j];
+                before -= ideal[j];
+            }
+            weights[0] += before;
+            var sum = 0d;
+            for (int i = 0; i < count; i++)
+            {
+                sum += weights[i] * data[i];
+            }
+            result[t] = sum;
+        }
+        return new ObservationValueCollection(result, startIndex);
+    }
+
+    /// <summary>
+    /// The weights B0 .. Bn of the ideal filter passing periods of shortPeriod to longPeriod:
+    /// B0 = (b - a) / pi, Bj = (sin jb - sin ja) / (pi j), with a = 2 pi / longPeriod and
+    /// b = 2 pi / shortPeriod.
+    /// </summary>
+    private static double[] BandPassWeights(int shortPeriod, int longPeriod, int n)
+    {
+        if (shortPeriod < 2 || longPeriod <= shortPeriod)
+        {
+            throw new ArgumentException("The short period must be at least 2 and shorter than the long period");
+        }
+        var a = 2 * Math.PI / longPeriod;
+        var b = 2 * Math.PI / shortPeriod;
+        var weights = new double[n + 1];
+        weights[0] = (b - a) / Math.PI;
+        for (int j = 1; j <= n; j++)
+        {
+            weights[j] = (Math.Sin(j * b) - Math.Sin(j * a)) / (Math.PI * j);
+        }
+        return weights;
     }
 
     private static double[] ValidRange(ObservationValueCollection values, int startIndex, int count)
