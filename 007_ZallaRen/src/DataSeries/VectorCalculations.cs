@@ -418,6 +418,54 @@ public static class VectorCalculations
         return weights;
     }
 
+    /// <summary>
+    /// Classical seasonal adjustment. The trend is the centred moving average over a year; the
+    /// factor of each season is the mean, over startIndex..endIndex, of value / trend
+    /// (multiplicative) or value - trend (additive), scaled to mean 1 or shifted to mean 0. Each
+    /// value is then divided by or reduced by its season's factor. For frequencies without a whole
+    /// number of seasons in a year the values come back unchanged with no factors.
+    /// </summary>
+    public static (ObservationValueCollection Observations, ObservationValue[]? SeasonalComponent) CalculateSimpleSeasonalAdjustment(ObservationValueCollection values, SeriesCalendar calendar, int startIndex, int endIndex, bool isAdditive)
+    {
+        var perYear = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Annual);
+        var seasons = (int)Math.Round(perYear);
+        if (calendar.Frequency == SeriesCalendarFrequency.Ordinal || calendar.Frequency > SeriesCalendarFrequency.Monthly || seasons < 2 || Math.Abs(perYear - seasons) > 1e-9)
+        {
+            return (values, null);
+        }
+        int Season(int index) => (calendar.GetTimeFromIndex(index).Month - 1) * seasons / 12;
+        var trend = CalculateCenteredMovingAverage(values, seasons);
+        var sums = new double[seasons];
+        var counts = new int[seasons];
+        for (int i = startIndex; i <= endIndex; i++)
+        {
+            var ratio = isAdditive ? values[i] - trend[i] : values[i] / trend[i];
+            if (!ratio.IsMissing && !double.IsInfinity(ratio.Value))
+            {
+                sums[Season(i)] += ratio.Value;
+                counts[Season(i)]++;
+            }
+        }
+        var factors = new double[seasons];
+        for (int season = 0; season < seasons; season++)
+        {
+            factors[season] = counts[season] == 0 ? double.NaN : sums[season] / counts[season];
+        }
+        var mean = factors.Average();
+        var component = new ObservationValue[seasons];
+        for (int season = 0; season < seasons; season++)
+        {
+            component[season] = new ObservationValue(isAdditive ? factors[season] - mean : factors[season] / mean);
+        }
+        var adjusted = new ObservationValue[values.Count];
+        for (int i = 0; i < adjusted.Length; i++)
+        {
+            var index = values.StartIndex + i;
+            adjusted[i] = isAdditive ? values[index] - component[Season(index)] : values[index] / component[Season(index)];
+        }
+        return (new ObservationValueCollection(adjusted, values.StartIndex), component);
+    }
+
     private static double[] ValidRange(ObservationValueCollection values, int startIndex, int count)
     {
         var data = new double[count];
