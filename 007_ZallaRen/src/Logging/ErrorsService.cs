@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Common;
 using ZallaRen.Common.AntlrHelpers;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
+using ZallaRen.Services.Events;
 
 namespace ZallaRen.Logging
 {
@@ -15,10 +17,12 @@ namespace ZallaRen.Logging
 		private readonly object m_lock = new object();
 		private readonly List<(ErrorData Error, bool IsUserProblem, bool IsOld)> m_errors = new();
 		private readonly ILogger m_logger;
+		private readonly IEventAgency m_events;
 
-		public ErrorsService(ILogger logger)
+		public ErrorsService(ILogger logger, IEventAgency events)
 		{
 			m_logger = logger;
+			m_events = events;
 		}
 
 		public bool HasLogonError { get; private set; }
@@ -34,6 +38,7 @@ namespace ZallaRen.Logging
 			var remove = new HashSet<ErrorData>(toRemove);
 			lock (m_lock)
 				m_errors.RemoveAll(e => remove.Contains(e.Error));
+			PublishChange();
 		}
 
 		public void MarkAllUserErrorsAsOld()
@@ -42,6 +47,7 @@ namespace ZallaRen.Logging
 				for (var i = 0; i < m_errors.Count; i++)
 					if (m_errors[i].IsUserProblem)
 						m_errors[i] = (m_errors[i].Error, true, true);
+			PublishChange();
 		}
 
 		public void AddError(bool userProblem, ErrorKind kind, Exception exception, string message)
@@ -55,7 +61,10 @@ namespace ZallaRen.Logging
 
 			lock (m_lock)
 				m_errors.Add((new ErrorData(0, 0, message ?? exception?.Message ?? string.Empty, null, null, exception), userProblem, false));
+			PublishChange();
 		}
+
+		private void PublishChange() => m_events.GetEvent<ErrorEvent, object?>().Publish(null).IgnoreExceptionsAndResult();
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics.CodeAnalysis;
 using Unity;
 using Unity.Injection;
 using Unity.Lifetime;
@@ -48,6 +49,23 @@ namespace ZallaRen.Unity
 			return container.IsRegistered<T>()
 				? container
 				: container.RegisterInstance<T>(createInstance());
+		}
+
+		/// <summary>
+		/// Resolves T, or gives false (and null) where the container can't build it.
+		/// </summary>
+		public static bool TryResolve<T>(this IUnityContainer container, [NotNullWhen(true)] out T? instance)
+		{
+			try
+			{
+				instance = container.Resolve<T>();
+				return instance != null;
+			}
+			catch (ResolutionFailedException)
+			{
+				instance = default;
+				return false;
+			}
 		}
 	}
 }

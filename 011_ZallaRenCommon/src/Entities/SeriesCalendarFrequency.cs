@@ -23,6 +23,12 @@ public enum SeriesCalendarFrequency
   Annual = 1,
 
   /// <summary>
+  /// The same value as <see cref="Annual"/>, under the name that the maturity, seasonal adjustment
+  /// and COM code use for "per year".
+  /// </summary>
+  Year = Annual,
+
+  /// <summary>
   /// Semi-annual
   /// </summary>
   SemiAnnual = 2,
@@ -56,4 +62,10 @@ public enum SeriesCalendarFrequency
   /// Every day
   /// </summary>
   Daily = 8,
+
+  /// <summary>
+  /// Observations at dates of their own, such as the release dates of one observation's
+  /// revisions: the same value as <see cref="Daily"/>, so each date keeps its own day.
+  /// </summary>
+  Custom = Daily,
 }
