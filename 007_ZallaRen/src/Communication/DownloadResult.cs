@@ -20,6 +20,11 @@ namespace ZallaRen.Communication
         {
         }
 
+        public DownloadResult(T data, DownloadException downloadError)
+            : this(data, downloadError, DownloadItemCacheStatus.Unknown, null)
+        {
+        }
+
         public DownloadResult(T data, DownloadItemCacheStatus cacheStatus, DateTime? lastModified)
             : this(data, null, cacheStatus, lastModified)
         {
