@@ -59,7 +59,7 @@ public class EmptyDictionaryAttributeCollection : IDictionaryAttributeCollection
         throw new NotImplementedException();
     }
 
-    public IEnumerable<(int parentId, int childId)> FindParentChildValues()
+    public IEnumerable<(int ChildValueId, int ParentValueId)> FindParentChildValues()
     {
         throw new NotImplementedException();
     }
