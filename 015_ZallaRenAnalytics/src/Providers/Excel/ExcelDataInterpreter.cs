@@ -192,7 +192,7 @@ namespace ZallaRen.Analytics.Providers.Excel
           var value = reader.GetValue(i: 0);
 
           var foundKind = m_dateInterpreter.TryFigureOutExcelDate(value, out startDate);
-          if (foundKind != ExcelDateKind.NotDateTime)
+          if (foundKind != ExcelDateKind.NoDate)
           {
             kind = foundKind;
             return true;
