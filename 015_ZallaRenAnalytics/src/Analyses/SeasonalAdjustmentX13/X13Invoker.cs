@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 
 using ZallaRen.Common.Logging;
 using ZallaRen.Utilities;
