@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Common.Entities;
 using System.Xml.Linq;
@@ -24,8 +25,8 @@ namespace ZallaRen.Analytics.CalculatedSeries
         /// running.
         /// </summary>
         Task WaitForCalculations(CalculationContext calculationContext);
-        (Series, string) GetCalculatedSeries(string name);
-        (IEntity, string) GetEntity(string name);
+        (Series? Series, string? UserFriendlyErrorMessage) GetCalculatedSeries(string name, CalculationResultSnapshot snapshot);
+        (IEntity? Entity, string? UserFriendlyErrorMessage) GetEntity(string name, CalculationResultSnapshot snapshot);
         /// <summary>
         /// Returns the stored entity, without the extra string that GetEntity pairs with it.
         /// </summary>
