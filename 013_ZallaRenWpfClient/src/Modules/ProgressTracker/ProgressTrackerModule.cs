@@ -8,7 +8,7 @@ namespace ZallaRen.WpfClient.Modules.ProgressTracker
 	/// <summary>
 	/// Registers the modal progress tracker: a new view each time, one controller.
 	/// </summary>
-	public sealed class ProgressTrackerModule : IModule
+	public class ProgressTrackerModule : IModule
 	{
 		public void RegisterTypes(IContainerRegistry containerRegistry)
 		{
