@@ -29,7 +29,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         /// Color subtraction works per channel, so taking 128 off alpha turns an opaque colour
         /// (alpha 255) into one with alpha 127.
         /// </summary>
-        public static Color MakeHalfTransparent(Color color)
+        public static Color MakeHalfTransparent(this Color color)
         {
             return color - HalfTransparent;
         }

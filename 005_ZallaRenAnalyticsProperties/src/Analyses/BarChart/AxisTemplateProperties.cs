@@ -592,7 +592,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
                         this.TickMode = __converter.ChangeType<Enums.AxisTickMode>(__def);
                     }
                 }
-                else this.TickMode = Enums.AxisTickMode.Positions;
+                else this.TickMode = Enums.AxisTickMode.Outside;
             }           
             {
                 var __value = __store.GetPropertyObject("ShowMinorTickMarks");
@@ -737,7 +737,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
                         this.AxisLocation = __converter.ChangeType<Enums.AxisLocation>(__def);
                     }
                 }
-                else this.AxisLocation = Enums.AxisLocation.Low;
+                else this.AxisLocation = Enums.AxisLocation.Footer;
             }           
             {
                 // A missing or non-tree nested store falls back to the empty tree, so the nested

@@ -70,13 +70,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
 
             // Only Grouped columns report a default, and only for GroupMargin. A column with no
             // TemplateColumnType reports none, so every value falls back to its attribute default.
-            return this.TemplateColumnType.Value == ColumnType.Grouped && propertyName == nameof(GroupMargin);
+            return this.TemplateColumnType.Value == ColumnType.Graph && propertyName == nameof(GroupMargin);
         }
 
         /// <inheritdoc />
         public object GetDefaultValue(string propertyName)
         {
-            if (this.TemplateColumnType == ColumnType.Grouped && propertyName == nameof(GroupMargin))
+            if (this.TemplateColumnType == ColumnType.Graph && propertyName == nameof(GroupMargin))
             {
                 // For Grouped columns this overrides GroupMargin's attribute default of 0 with 2.
                 // Keep it in step with HasDefaultValue, because the loader calls this only after

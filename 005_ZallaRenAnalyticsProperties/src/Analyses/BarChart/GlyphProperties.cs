@@ -46,7 +46,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
         private double m_borderWidth = 0d;
         private LineDashStyle m_lineDashStyle = LineDashStyle.Solid;
         private bool m_useCustomMarkerStyle = false;
-        private MarkerStyle m_markerStyle = MarkerStyle.Default;
+        private MarkerStyle m_markerStyle = MarkerStyle.Square;
         private double m_markerSize;
         private bool m_useCustomMarkerColor = false;
         private Color m_markerColor;
@@ -69,7 +69,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
         private bool m_useCustomForecastMarkerColor = false;
         private Color m_forecastMarkerColor;
         private bool m_useCustomForecastMarkerStyle = false;
-        private MarkerStyle m_forecastMarkerStyle = MarkerStyle.Default;
+        private MarkerStyle m_forecastMarkerStyle = MarkerStyle.Square;
         private double m_forecastMarkerSize;
         PointInTime m_pointInTime = PointInTime.Empty;
         private string m_sourceId = null;
@@ -1965,7 +1965,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
                 }
                 else
                 {
-                    this.MarkerStyle = MarkerStyle.Default;
+                    this.MarkerStyle = MarkerStyle.Square;
                 }
             }
 
@@ -2445,7 +2445,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
                 }
                 else
                 {
-                    this.ForecastMarkerStyle = MarkerStyle.Default;
+                    this.ForecastMarkerStyle = MarkerStyle.Square;
                 }
             }
 

@@ -136,7 +136,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
                 }
                 else
                 {
-                    GraphType = BarChartGraphGroupType.GroupedBarChart;
+                    GraphType = BarChartGraphGroupType.Bar;
                 }
             }
             {

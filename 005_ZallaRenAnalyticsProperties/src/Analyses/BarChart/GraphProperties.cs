@@ -2054,7 +2054,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 					this.GraphStyleSource = __converter.ChangeType<ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource>(rawDefaultValueGraphStyleSource);
 				}
 			} else {
-				this.GraphStyleSource = ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Graph;
+				this.GraphStyleSource = ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Automatic;
 			}
 			rawPropertyValue = __store.GetPropertyObject("UseCustomHeight");
 			if ((rawPropertyValue != null)) {
@@ -2332,7 +2332,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 					this.MarkerStyle = __converter.ChangeType<ZallaRen.Common.Enums.MarkerStyle>(rawDefaultValueMarkerStyle);
 				}
 			} else {
-				this.MarkerStyle = ZallaRen.Common.Enums.MarkerStyle.None;
+				this.MarkerStyle = ZallaRen.Common.Enums.MarkerStyle.Square;
 			}
 			rawPropertyValue = __store.GetPropertyObject("MarkerColor");
 			if ((rawPropertyValue != null)) {
@@ -2468,7 +2468,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 					this.ForecastMarkerStyle = __converter.ChangeType<ZallaRen.Common.Enums.MarkerStyle>(rawDefaultValueForecastMarkerStyle);
 				}
 			} else {
-				this.ForecastMarkerStyle = ZallaRen.Common.Enums.MarkerStyle.None;
+				this.ForecastMarkerStyle = ZallaRen.Common.Enums.MarkerStyle.Square;
 			}
 			rawPropertyValue = __store.GetPropertyObject("ForecastMarkerColor");
 			if ((rawPropertyValue != null)) {

@@ -33,7 +33,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
         /// The optional border properties.
         /// </param>
         protected LabelProperties(Analyses.Common.FontProperties fontProperties, Analyses.Common.BorderProperties borderProperties)
-            : base(fontProperties)
+            : base(fontProperties, null)
         {
             // Border has no setter, so the instance given here is the one kept for the object's
             // lifetime. ApplyTo and loading write into it rather than replacing it.

@@ -1253,7 +1253,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             }
             else
             {
-                this.GraphStyleSource = global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Default;
+                this.GraphStyleSource = global::ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource.Automatic;
             }
             // The flag is read as a bool, and any other stored type goes through the converter.
             // Absent with no default means false.
@@ -1402,7 +1402,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             }
             else
             {
-                this.BorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle.SolidColor;
+                this.BorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle.Solid;
             }
             // The forecast border colour flag falls back to false.
             var UseCustomForecastBorderColorStore11 = __store.GetPropertyObject("UseCustomForecastBorderColor");
@@ -1547,7 +1547,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PieChart
             }
             else
             {
-                this.ForecastBorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle.SolidColor;
+                this.ForecastBorderDashStyle = global::ZallaRen.AnalyticsProperties.Analyses.LineDashStyle.Solid;
             }
             // The flag falls back to false.
             var UseCustomOffsetStore17 = __store.GetPropertyObject("UseCustomOffset");

@@ -43,7 +43,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         private readonly double m_defaultSpacing;
         private readonly double m_defaultDistance;
 
-        private AxisTickMode m_tickMode = AxisTickMode.Automatic;
+        private AxisTickMode m_tickMode = AxisTickMode.Outside;
 
         private bool m_showLabels = true;
 
@@ -378,7 +378,7 @@ TickMode = __converter.ChangeType<global::ZallaRen.Common.Enums.AxisTickMode>(v)
 else
 {
 // TickMode has no default of its own here, so it relies on the base reporting one. Otherwise the
-// literal Automatic applies.
+// attribute default (Outside) applies.
 if (this is AnalyticsProperties.IPropertyDefault __d && __d.HasDefaultValue("TickMode"))
 {
 var v2 = __d.GetDefaultValue("TickMode");
@@ -393,7 +393,7 @@ TickMode = __converter.ChangeType<global::ZallaRen.Common.Enums.AxisTickMode>(v2
 }
 else
 {
-TickMode = global::ZallaRen.Common.Enums.AxisTickMode.Automatic;
+TickMode = global::ZallaRen.Common.Enums.AxisTickMode.Outside;
 }
 }
 }

@@ -698,7 +698,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 							StyleSource = __converter.ChangeType<GraphStyleSource>(defaultValue);
 					}
 					else
-						StyleSource = GraphStyleSource.Theme;
+						StyleSource = GraphStyleSource.Automatic;
 				}
 			}
 			{
@@ -1236,7 +1236,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 		}
 
 		/// <summary>
-		/// A new instance starts with the enum's zero value. GraphStyleSource.Theme is assigned by
+		/// A new instance starts with the enum's zero value. The attribute default (Automatic) is assigned by
 		/// load when nothing is stored.
 		/// </summary>
 		private GraphStyleSource m_styleSource;

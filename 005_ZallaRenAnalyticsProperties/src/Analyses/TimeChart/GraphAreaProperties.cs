@@ -534,7 +534,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                         BorderSides = __converter.ChangeType<Analyses.TimeChart.GraphAreaBorderSide>(__defaultValue);
                 }
                 else
-                    BorderSides = Analyses.TimeChart.GraphAreaBorderSide.None;
+                    BorderSides = Analyses.TimeChart.GraphAreaBorderSide.All;
                 var __value7 = __store.GetPropertyObject("DisablePixelMargin");
                 if (__value7 != null)
                 {

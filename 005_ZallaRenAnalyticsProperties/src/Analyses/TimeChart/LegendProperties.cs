@@ -1432,7 +1432,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
       }
       else
       {
-        LayoutMode = LegendLayoutMode.Optimal;
+        LayoutMode = LegendLayoutMode.MultipleColumns;
       }
 
       var __Left = __store.GetPropertyObject("Left");

@@ -102,8 +102,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         private double m_borderWidth = 1.0;
         private bool m_borderRounding = true;
         private string m_text = string.Empty;
-        private ContentAlignment m_horizontalAlignment = ContentAlignment.MiddleCenter;
-        private ContentAlignment m_verticalAlignment = ContentAlignment.MiddleCenter;
+        private ContentAlignment m_horizontalAlignment = ContentAlignment.CenterMiddle;
+        private ContentAlignment m_verticalAlignment = ContentAlignment.CenterMiddle;
         private bool m_isForeground = true;
         /// <summary>
         /// Background and BackgroundColor start from the same colour, the one encoded in both
@@ -1747,7 +1747,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 						HorizontalAlignment = __converter.ChangeType<ContentAlignment>(__defaultValue);
                 }
                 else
-                    HorizontalAlignment = ContentAlignment.MiddleCenter;
+                    HorizontalAlignment = ContentAlignment.CenterMiddle;
             }
             
             {
@@ -1766,7 +1766,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 						VerticalAlignment = __converter.ChangeType<ContentAlignment>(__defaultValue);
                 }
                 else
-                    VerticalAlignment = ContentAlignment.MiddleCenter;
+                    VerticalAlignment = ContentAlignment.CenterMiddle;
             }
             
             {
@@ -1785,7 +1785,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 						LineDirection = __converter.ChangeType<LineDirection>(__defaultValue);
                 }
                 else
-                    LineDirection = LineDirection.Horizontal;
+                    LineDirection = LineDirection.Southeast;
             }
             
             {
@@ -1861,7 +1861,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 						ArrowStyle = __converter.ChangeType<ArrowStyle>(__defaultValue);
                 }
                 else
-                    ArrowStyle = ArrowStyle.Default;
+                    ArrowStyle = ArrowStyle.Arrow;
             }
             
             {

@@ -86,23 +86,23 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         [ManuscriptProperty("Observation label anchor line width", Default = 1, IsStyle = true)]
         public double AnchorLineWidth { get => m_anchorLineWidth; set => UpdateProperty(ref m_anchorLineWidth, value); }
 
-        private BalloonStyle m_balloonStyle = BalloonStyle.Square;
+        private BalloonStyle m_balloonStyle = BalloonStyle.Balloon;
         /// <summary>
         /// Gets or sets the style of the balloon.
         /// </summary>
         [ManuscriptProperty("The style of the text box border", Default = BalloonStyle.Balloon, IsStyle = true)]
         public BalloonStyle BalloonStyle { get => m_balloonStyle; set => UpdateProperty(ref m_balloonStyle, value); }
 
-        private LineEndStyle m_anchorLineEndStyle = LineEndStyle.LineCap;
+        private LineEndStyle m_anchorLineEndStyle = LineEndStyle.None;
         /// <summary>
-        /// The style of the line ending, the default is (<see cref="LineEndStyle.LineCap"/>).
+        /// The style of the line ending, the default is (<see cref="LineEndStyle.None"/>).
         /// </summary>
         [ManuscriptProperty("The style of the line ending", Default = LineEndStyle.None, IsStyle = true)]
         public LineEndStyle AnchorLineEndStyle { get => m_anchorLineEndStyle; set => UpdateProperty(ref m_anchorLineEndStyle, value); }
 
-        private AnchorStyle m_anchorStyle = AnchorStyle.Triangle;
+        private AnchorStyle m_anchorStyle = AnchorStyle.None;
         /// <summary>
-        /// The style of the anchor, the default is (<see cref="AnchorStyle.Triangle"/>).
+        /// The style of the anchor, the default is (<see cref="AnchorStyle.None"/>).
         /// </summary>
         [ManuscriptProperty("The style of the anchor shape", Default = AnchorStyle.None, IsStyle = true)]
         public AnchorStyle AnchorStyle { get => m_anchorStyle; set => UpdateProperty(ref m_anchorStyle, value); }
@@ -520,8 +520,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                 }
                 else
                 {
-                    // The fallback is the enum's zero value, not the field initializer
-                    // BalloonStyle.Square.
+                    // The fallback is the enum's zero value, the attribute default
+                    // BalloonStyle.Balloon.
                     BalloonStyle = default(BalloonStyle);
                 }
             }
@@ -554,8 +554,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                 }
                 else
                 {
-                    // The fallback is the enum's zero value, not the field initializer
-                    // LineEndStyle.LineCap.
+                    // The fallback is the enum's zero value, the attribute default
+                    // LineEndStyle.None.
                     AnchorLineEndStyle = default(LineEndStyle);
                 }
             }
@@ -588,7 +588,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                 }
                 else
                 {
-                    AnchorStyle = AnchorStyle.Triangle;
+                    AnchorStyle = AnchorStyle.None;
                 }
             }
 

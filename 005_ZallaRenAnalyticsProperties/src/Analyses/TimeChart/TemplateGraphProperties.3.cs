@@ -109,7 +109,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 							    // Already-typed values skip the converter. Anything else must be
 							    // convertible to Color, and a failing ChangeType throws out of the
 							    // whole method, leaving earlier settings already applied.
-							    if(_fromUpColorColor is not Color)
+							    if(_fromUpColorColor is not System.Windows.Media.Color)
    	    						    _fromUpColorColor = __converter.ChangeType(typeof(Color), _fromUpColorColor)!;
 						    
 						    // Unlike the gradient blocks, a value equal to a default is still
@@ -127,7 +127,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromDownColorColor = fromDownColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromDownColorColor is not null)
 					    {
-							    if(_fromDownColorColor is not Color)
+							    if(_fromDownColorColor is not System.Windows.Media.Color)
    	    						    _fromDownColorColor = __converter.ChangeType(typeof(Color), _fromDownColorColor)!;
 						    
 						    __store.StoreProperty("DownColor", _fromDownColorColor);
@@ -143,7 +143,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromBorderColorColor = fromBorderColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromBorderColorColor is not null)
 					    {
-							    if(_fromBorderColorColor is not Color)
+							    if(_fromBorderColorColor is not System.Windows.Media.Color)
    	    						    _fromBorderColorColor = __converter.ChangeType(typeof(Color), _fromBorderColorColor)!;
 						    
 						    __store.StoreProperty("BorderColor", _fromBorderColorColor);
@@ -211,7 +211,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromMarkerStyleColor = fromMarkerStyleColor.ValueFromField(typeof(MarkerStyle), null);
 					    if(_fromMarkerStyleColor is not null)
 					    {
-							    if(_fromMarkerStyleColor is not MarkerStyle)
+							    if(_fromMarkerStyleColor is not ZallaRen.Common.Enums.MarkerStyle)
    	    						    _fromMarkerStyleColor = __converter.ChangeType(typeof(MarkerStyle), _fromMarkerStyleColor)!;
 						    
 						    __store.StoreProperty("MarkerStyle", _fromMarkerStyleColor);
@@ -227,7 +227,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromMarkerColorColor = fromMarkerColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromMarkerColorColor is not null)
 					    {
-							    if(_fromMarkerColorColor is not Color)
+							    if(_fromMarkerColorColor is not System.Windows.Media.Color)
    	    						    _fromMarkerColorColor = __converter.ChangeType(typeof(Color), _fromMarkerColorColor)!;
 						    
 						    __store.StoreProperty("MarkerColor", _fromMarkerColorColor);
@@ -298,7 +298,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromForecastUpColorColor = fromForecastUpColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromForecastUpColorColor is not null)
 					    {
-							    if(_fromForecastUpColorColor is not Color)
+							    if(_fromForecastUpColorColor is not System.Windows.Media.Color)
    	    						    _fromForecastUpColorColor = __converter.ChangeType(typeof(Color), _fromForecastUpColorColor)!;
 						    
 						    __store.StoreProperty("ForecastUpColor", _fromForecastUpColorColor);
@@ -314,7 +314,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromForecastDownColorColor = fromForecastDownColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromForecastDownColorColor is not null)
 					    {
-							    if(_fromForecastDownColorColor is not Color)
+							    if(_fromForecastDownColorColor is not System.Windows.Media.Color)
    	    						    _fromForecastDownColorColor = __converter.ChangeType(typeof(Color), _fromForecastDownColorColor)!;
 						    
 						    __store.StoreProperty("ForecastDownColor", _fromForecastDownColorColor);
@@ -330,7 +330,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromForecastBorderColorColor = fromForecastBorderColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromForecastBorderColorColor is not null)
 					    {
-							    if(_fromForecastBorderColorColor is not Color)
+							    if(_fromForecastBorderColorColor is not System.Windows.Media.Color)
    	    						    _fromForecastBorderColorColor = __converter.ChangeType(typeof(Color), _fromForecastBorderColorColor)!;
 						    
 						    __store.StoreProperty("ForecastBorderColor", _fromForecastBorderColorColor);
@@ -394,7 +394,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromForecastMarkerStyleColor = fromForecastMarkerStyleColor.ValueFromField(typeof(MarkerStyle), null);
 					    if(_fromForecastMarkerStyleColor is not null)
 					    {
-							    if(_fromForecastMarkerStyleColor is not MarkerStyle)
+							    if(_fromForecastMarkerStyleColor is not ZallaRen.Common.Enums.MarkerStyle)
    	    						    _fromForecastMarkerStyleColor = __converter.ChangeType(typeof(MarkerStyle), _fromForecastMarkerStyleColor)!;
 						    
 						    __store.StoreProperty("ForecastMarkerStyle", _fromForecastMarkerStyleColor);
@@ -410,7 +410,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromForecastMarkerColorColor = fromForecastMarkerColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromForecastMarkerColorColor is not null)
 					    {
-							    if(_fromForecastMarkerColorColor is not Color)
+							    if(_fromForecastMarkerColorColor is not System.Windows.Media.Color)
    	    						    _fromForecastMarkerColorColor = __converter.ChangeType(typeof(Color), _fromForecastMarkerColorColor)!;
 						    
 						    __store.StoreProperty("ForecastMarkerColor", _fromForecastMarkerColorColor);
@@ -478,7 +478,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromLegendLabelTextColorColor = fromLegendLabelTextColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromLegendLabelTextColorColor is not null)
 					    {
-							    if(_fromLegendLabelTextColorColor is not Color)
+							    if(_fromLegendLabelTextColorColor is not System.Windows.Media.Color)
    	    						    _fromLegendLabelTextColorColor = __converter.ChangeType(typeof(Color), _fromLegendLabelTextColorColor)!;
 						    
 						    __store.StoreProperty("LegendLabelTextColor", _fromLegendLabelTextColorColor);
@@ -569,7 +569,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromLegendLabelBorderColorColor = fromLegendLabelBorderColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromLegendLabelBorderColorColor is not null)
 					    {
-							    if(_fromLegendLabelBorderColorColor is not Color)
+							    if(_fromLegendLabelBorderColorColor is not System.Windows.Media.Color)
    	    						    _fromLegendLabelBorderColorColor = __converter.ChangeType(typeof(Color), _fromLegendLabelBorderColorColor)!;
 						    
 						    __store.StoreProperty("LegendLabelBorderColor", _fromLegendLabelBorderColorColor);
@@ -670,7 +670,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromValueLabelTextColorColor = fromValueLabelTextColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromValueLabelTextColorColor is not null)
 					    {
-							    if(_fromValueLabelTextColorColor is not Color)
+							    if(_fromValueLabelTextColorColor is not System.Windows.Media.Color)
    	    						    _fromValueLabelTextColorColor = __converter.ChangeType(typeof(Color), _fromValueLabelTextColorColor)!;
 						    
 						    __store.StoreProperty("ValueLabelTextColor", _fromValueLabelTextColorColor);
@@ -755,7 +755,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromValueLabelBorderColorColor = fromValueLabelBorderColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromValueLabelBorderColorColor is not null)
 					    {
-							    if(_fromValueLabelBorderColorColor is not Color)
+							    if(_fromValueLabelBorderColorColor is not System.Windows.Media.Color)
    	    						    _fromValueLabelBorderColorColor = __converter.ChangeType(typeof(Color), _fromValueLabelBorderColorColor)!;
 						    
 						    __store.StoreProperty("ValueLabelBorderColor", _fromValueLabelBorderColorColor);
@@ -855,7 +855,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromAxisValueLabelTextColorColor = fromAxisValueLabelTextColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromAxisValueLabelTextColorColor is not null)
 					    {
-							    if(_fromAxisValueLabelTextColorColor is not Color)
+							    if(_fromAxisValueLabelTextColorColor is not System.Windows.Media.Color)
    	    						    _fromAxisValueLabelTextColorColor = __converter.ChangeType(typeof(Color), _fromAxisValueLabelTextColorColor)!;
 						    
 						    __store.StoreProperty("AxisValueLabelTextColor", _fromAxisValueLabelTextColorColor);
@@ -956,7 +956,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 					    var _fromAxisValueLabelBorderColorColor = fromAxisValueLabelBorderColorColor.ValueFromField(typeof(Color), null);
 					    if(_fromAxisValueLabelBorderColorColor is not null)
 					    {
-							    if(_fromAxisValueLabelBorderColorColor is not Color)
+							    if(_fromAxisValueLabelBorderColorColor is not System.Windows.Media.Color)
    	    						    _fromAxisValueLabelBorderColorColor = __converter.ChangeType(typeof(Color), _fromAxisValueLabelBorderColorColor)!;
 						    
 						    __store.StoreProperty("AxisValueLabelBorderColor", _fromAxisValueLabelBorderColorColor);

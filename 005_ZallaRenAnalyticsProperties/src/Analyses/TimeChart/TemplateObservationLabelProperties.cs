@@ -108,7 +108,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// <summary> 
         /// Storage for AnchorLineEndStyle2 property. See AnchorLineEndStyle2 property for description.
         /// </summary>
-        private ZallaRen.Common.Enums.LineEndStyle m_anchorLineEndStyle2 = ZallaRen.Common.Enums.LineEndStyle.Needle;
+        private ZallaRen.Common.Enums.LineEndStyle m_anchorLineEndStyle2 = ZallaRen.Common.Enums.LineEndStyle.None;
         /// <summary>
         /// The style of the line ending.
         /// </summary>
@@ -120,9 +120,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
         
    		/// <summary>
-   		/// Default Projection, repeated in the attribute and in the load fallback.
+   		/// Default Balloon, repeated in the attribute and in the load fallback.
    		/// </summary>
-   		private ZallaRen.Common.Enums.BalloonStyle m_balloonStyle = ZallaRen.Common.Enums.BalloonStyle.Projection;
+   		private ZallaRen.Common.Enums.BalloonStyle m_balloonStyle = ZallaRen.Common.Enums.BalloonStyle.Balloon;
         [ManuscriptProperty("Observation label style", Default = ZallaRen.Common.Enums.BalloonStyle.Balloon)]
         public ZallaRen.Common.Enums.BalloonStyle BalloonStyle
         {
@@ -756,7 +756,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                 }
                 else
                 {
-                    AnchorLineEndStyle2 = ZallaRen.Common.Enums.LineEndStyle.Needle;
+                    AnchorLineEndStyle2 = ZallaRen.Common.Enums.LineEndStyle.None;
                 }
             }
 
@@ -789,7 +789,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                 }
                 else
                 {
-                    BalloonStyle = ZallaRen.Common.Enums.BalloonStyle.Projection;
+                    BalloonStyle = ZallaRen.Common.Enums.BalloonStyle.Balloon;
                 }
             }
 

@@ -40,9 +40,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
     Color m_borderColor = Colors.LightBlue;
     double m_borderWidth = 1;
     bool m_borderRounding = true;
-    ContentAlignment m_horizontalAlignment = ContentAlignment.TopCenter;
-    ContentAlignment m_verticalAlignment = ContentAlignment.TopCenter;
-    ArrowStyle m_arrowStyle = ArrowStyle.RightAngle;
+    ContentAlignment m_horizontalAlignment = ContentAlignment.LeftTop;
+    ContentAlignment m_verticalAlignment = ContentAlignment.LeftTop;
+    ArrowStyle m_arrowStyle = ArrowStyle.Arrow;
     /// <summary>
     /// One constant feeds the field, the attribute default and the load fallback, so the three
     /// cannot drift apart.
@@ -470,7 +470,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
           if (__arrowstyleSourceVariableValue is not null)
           {
             // For compatibility with how values are stored, a converter might be needed
-            if (__arrowstyleSourceVariableValue is not ArrowStyle)
+            if (__arrowstyleSourceVariableValue is not global::ZallaRen.AnalyticsProperties.Analyses.TimeChart.ArrowStyle)
               __arrowstyleSourceVariableValue = __converter.ChangeType(typeof(ArrowStyle), __arrowstyleSourceVariableValue);
             __store.StoreProperty(nameof(ArrowStyle), __arrowstyleSourceVariableValue);
           }
@@ -671,7 +671,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
         else
         {
-          HorizontalAlignment = ContentAlignment.TopCenter;
+          HorizontalAlignment = ContentAlignment.LeftTop;
         }
       }
       object? _Stored_VerticalAlignment = __store.GetPropertyObject("VerticalAlignment");
@@ -694,7 +694,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
         else
         {
-          VerticalAlignment = ContentAlignment.TopCenter;
+          VerticalAlignment = ContentAlignment.LeftTop;
         }
       }
       object? _Stored_ArrowStyle = __store.GetPropertyObject("ArrowStyle");
@@ -717,7 +717,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
         else
         {
-          ArrowStyle = ArrowStyle.RightAngle;
+          ArrowStyle = ArrowStyle.Arrow;
         }
       }
       object? _Stored_ArrowHeadSize = __store.GetPropertyObject("ArrowHeadSize");

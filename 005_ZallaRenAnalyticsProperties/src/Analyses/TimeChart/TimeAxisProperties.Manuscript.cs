@@ -679,7 +679,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
                 }
                 else
                 {
-                    MinimumDetail = (ZallaRen.Common.Enums.TimeAxisMinimumDetail)ZallaRen.Common.Enums.TimeAxisMinimumDetail.None;
+                    MinimumDetail = (ZallaRen.Common.Enums.TimeAxisMinimumDetail)ZallaRen.Common.Enums.TimeAxisMinimumDetail.Day;
                 }
             }
             {

@@ -172,16 +172,16 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
 
         /// <summary>
-        /// A true bool maps to All and false to Some; document variables for AbbreviationLevel are
+        /// A true bool maps to All and false to Short; document variables for AbbreviationLevel are
         /// boolean and pass through this conversion.
         /// </summary>
         public static TimeAxisAbbreviationLevel ConvertAbbrevationLevel(bool value)
         {
-            return value ? TimeAxisAbbreviationLevel.All : TimeAxisAbbreviationLevel.Some;
+            return value ? TimeAxisAbbreviationLevel.All : TimeAxisAbbreviationLevel.Short;
         }
 
         /// <summary>
-        /// A bool view of AbbreviationLevel. Setting false stores Some, so any level other than All
+        /// A bool view of AbbreviationLevel. Setting false stores Short, so any level other than All
         /// reads back as false.
         /// </summary>
         public bool AllowMonthInitials

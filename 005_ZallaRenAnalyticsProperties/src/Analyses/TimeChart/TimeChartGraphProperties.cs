@@ -255,7 +255,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         public double RelativeValue
         {
             get { return m_relativeValue; }
-            set { UpdateProperty(ref m_relativeValue, value, IsEqualValue, nameof(RelativeValue)); }
+            set { UpdateProperty(ref m_relativeValue, value, DoubleExtension.IsEqualValue, nameof(RelativeValue)); }
         }
 
         /// <summary>Gets or sets a point in time to start display graph from. </summary>
@@ -1444,7 +1444,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             }
             else
             {
-                this.MarkerStyle = MarkerStyle.None;
+                this.MarkerStyle = MarkerStyle.Square;
             }
             var __value_MarkerColor = __store.GetPropertyObject(nameof(MarkerColor));
             if (__value_MarkerColor != null)
@@ -1754,7 +1754,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             }
             else
             {
-                this.ForecastMarkerStyle = MarkerStyle.None;
+                this.ForecastMarkerStyle = MarkerStyle.Square;
             }
             var __value_ForecastMarkerColor = __store.GetPropertyObject(nameof(ForecastMarkerColor));
             if (__value_ForecastMarkerColor != null)

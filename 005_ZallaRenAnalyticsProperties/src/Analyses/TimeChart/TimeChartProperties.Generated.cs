@@ -31,7 +31,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             {
                 // The activated-variable list is resolved as an ordered collection of
                 // ActivatableVariable items, not as a single group.
-                __ActivatedVariableIds.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.OrderedObservableNestedItems<ZallaRen.AnalyticsProperties.Variables.ActivatableVariable>), __variables, __converter);
+                __ActivatedVariableIds.ApplyVariables(typeof(ZallaRen.AnalyticsProperties.NestedItems<ZallaRen.AnalyticsProperties.Variables.ActivatableVariable>), __variables, __converter);
                 // The nested store must be an ImmutableSearchTree<string, object>, otherwise this
                 // cast throws. Without this StoreProperty call the parent entry is not replaced
                 // with the updated group.

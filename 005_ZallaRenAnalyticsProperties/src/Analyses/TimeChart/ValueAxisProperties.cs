@@ -1026,7 +1026,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
 			}
 			else
 			{
-				this.ScaleMode = ZallaRen.Common.Enums.ChartScaleMode.Default;
+				this.ScaleMode = ZallaRen.Common.Enums.ChartScaleMode.Automatic;
 			}
 			var ShowScaleInTitleObject = __store.GetPropertyObject("ShowScaleInTitle");
 			if (ShowScaleInTitleObject != null)
