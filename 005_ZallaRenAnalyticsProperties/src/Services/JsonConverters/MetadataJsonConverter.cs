@@ -135,7 +135,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 			// SerializableMetaAttributeValue. That is what makes the serializer write the
 			// "attr-type" tag for each item. Select is lazy, so an unsupported value throws during
 			// Serialize, after the opening bracket may already be in the writer.
-			var serializable = value.EnumerateRaw().Select(t => SerializableMetaAttributeValue.ToSerializable(t.name, t.value, true));
+			var serializable = value.EnumerateRaw().Select(t => SerializableMetaAttributeValue.ToSerializable(t.Item1, t.Item2, true));
 			JsonSerializer.Serialize(writer, serializable, options);
 		}
 	}

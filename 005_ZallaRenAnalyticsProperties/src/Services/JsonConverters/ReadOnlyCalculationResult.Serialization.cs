@@ -38,7 +38,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteString(PropName_BaseName, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).BaseName);
             // ChannelId is read through ChannelIdPropertiesBase while the other members come from
             // DocumentVariable, so the variable must derive from both for these casts to succeed.
-            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.Analyses.ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
             writer.WriteEndObject();
         }
 

@@ -37,7 +37,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteString(PropName_Error, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).Error);
             writer.WriteString(PropName_BaseName, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).BaseName);
             // ChannelId comes from ChannelIdPropertiesBase, not from DocumentVariable.
-            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.Analyses.ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
             writer.WriteEndObject();
         }
 

@@ -26,7 +26,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteBoolean(PropName_SupportsRestrictions, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).SupportsRestrictions);
             writer.WriteString(PropName_Error, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).Error);
             writer.WriteString(PropName_BaseName, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).BaseName);
-            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
             writer.WriteEndObject();
         }
 

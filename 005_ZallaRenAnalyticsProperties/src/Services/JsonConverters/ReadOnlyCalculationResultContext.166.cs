@@ -8,6 +8,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {
     using System;
     using System.Text.Json;
+    using ZallaRen.Utilities.ValueDescription;
     using System.Text.Json.Serialization;
     using System.Text.Json.Serialization.Metadata;
 

@@ -1,6 +1,7 @@
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {
     using System.Text.Json;
+    using ZallaRen.Utilities.ValueDescription;
     using System;
     using System.Reflection;
     using System.Text.Json.Serialization;

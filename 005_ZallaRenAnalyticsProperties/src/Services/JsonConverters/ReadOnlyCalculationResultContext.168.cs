@@ -80,7 +80,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
                 NumberHandling = null,
                 PropertyName = "Id",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Id", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(string), indexParameters: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Id", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
             };
             properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info0);
             
@@ -101,7 +101,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
                 NumberHandling = null,
                 PropertyName = "Dummy",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Dummy", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(bool), indexParameters: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Dummy", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(bool), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
             };
             properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info1);
             
@@ -120,7 +120,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
                 NumberHandling = null,
                 PropertyName = "Enabled",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Enabled", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(bool), indexParameters: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Enabled", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(bool), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
             };
             properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<bool>(options, info2);
             
@@ -141,7 +141,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
                 NumberHandling = null,
                 PropertyName = "Index",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Index", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(int), indexParameters: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Index", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(int), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
             };
             properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<int>(options, info3);
             
@@ -163,7 +163,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
                 NumberHandling = null,
                 PropertyName = "Variable",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Variable", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable), indexParameters: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Variables.ActivatableVariable).GetProperty("Variable", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
             };
             properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable>(options, info4);
             // Variable is marked non-nullable for both get and set. When nullable annotations are

@@ -25,7 +25,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
             writer.WriteBoolean(PropName_SupportsRestrictions, value.SupportsRestrictions);
             writer.WriteString(PropName_Error, value.Error);
             writer.WriteString(PropName_BaseName, value.BaseName);
-            writer.WriteString(PropName_ChannelId, ((ZallaRen.AnalyticsProperties.Analyses.ChannelIdPropertiesBase)(value)).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)(value)).ChannelId);
             writer.WriteEndObject();
         }
         

@@ -67,7 +67,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(bool),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -99,7 +99,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(object),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -129,7 +129,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(ZallaRen.Common.Collections.ImmutableSearchTree<string, object>),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -163,7 +163,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(ZallaRen.Common.Collections.ImmutableSearchTree<string, object>),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -198,7 +198,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(string),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -231,7 +231,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(IEnumerable<string>),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -263,7 +263,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(IEnumerable<object>),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 
@@ -295,7 +295,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     System.Reflection.BindingFlags.NonPublic, 
                     binder: null,
                     returnType: typeof(IEnumerable<System.Collections.Generic.KeyValuePair<string, object>>),
-                    indexParameters: System.Array.Empty<System.Type>(),
+                    types: System.Array.Empty<System.Type>(),
                     modifiers: null),
             };
 

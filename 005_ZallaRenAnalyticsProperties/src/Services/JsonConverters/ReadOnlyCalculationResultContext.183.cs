@@ -9,6 +9,9 @@ using ZallaRen.AnalyticsProperties.Services.JsonConverters;
 using ZallaRen.AnalyticsProperties.Variables;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
+using Smoothing = ZallaRen.AnalyticsProperties.Analyses.Smoothing;
+using Statistics2 = ZallaRen.AnalyticsProperties.Analyses.Statistics2;
+using TimeChart = ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 {

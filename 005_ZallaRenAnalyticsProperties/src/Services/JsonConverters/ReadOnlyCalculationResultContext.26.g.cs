@@ -206,28 +206,28 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         };
 
         /// <summary>
-        /// The <see cref="global::System.Text.Json.Serialization.Metadata.JsonTypeInfo"/> for <see cref="global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText"/>.
+        /// The <see cref="global::System.Text.Json.Serialization.Metadata.JsonTypeInfo"/> for <see cref="global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText"/>.
         /// </summary>
-        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText> DescriptionWithHelpText
+        public global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText> DescriptionWithHelpText
         {
-            get => _DescriptionWithHelpText ?? (_DescriptionWithHelpText = (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText>)Options.GetTypeInfo(typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText)));
+            get => _DescriptionWithHelpText ?? (_DescriptionWithHelpText = (global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText>)Options.GetTypeInfo(typeof(global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText)));
         }
 
-        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText> Create_DescriptionWithHelpText(global::System.Text.Json.JsonSerializerOptions options)
+        private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText> Create_DescriptionWithHelpText(global::System.Text.Json.JsonSerializerOptions options)
         {
-            if (!TryGetTypeInfoForRuntimeCustomConverter<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText> jsonTypeInfo))
             {
-                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText>
+                var objectInfo = new global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText>
                 {
                     ObjectCreator = null,
-                    ObjectWithParameterizedConstructorCreator = static args => new global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText((string)args[0], (string)args[1]),
+                    ObjectWithParameterizedConstructorCreator = static args => new global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText((string)args[0], (string)args[1]),
                     PropertyMetadataInitializer = _ => DescriptionWithHelpTextPropInit(options),
                     ConstructorParameterMetadataInitializer = DescriptionWithHelpTextCtorParamInit,
-                    ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, [typeof(string), typeof(string)], null),
+                    ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText).GetConstructor(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, [typeof(string), typeof(string)], null),
                     SerializeHandler = DescriptionWithHelpTextSerializeHandler
                 };
 
-                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText>(options, objectInfo);
+                jsonTypeInfo = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreateObjectInfo<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText>(options, objectInfo);
                 jsonTypeInfo.NumberHandling = null;
             }
 

@@ -36,7 +36,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteString(PropName_BaseName, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).BaseName);
             // ChannelId is declared on a base type in the global namespace, so it is cast to that
             // type rather than to DocumentVariable.
-            writer.WriteString(PropName_ChannelId, ((global::ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
             writer.WriteEndObject();
         }
 

@@ -89,17 +89,17 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ChannelPropertiesBase),
+                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ChannelPropertiesBase),
                 Converter = null,
-                Getter = static obj => ((global::ChannelPropertiesBase)obj).AnalysisChannelId,
-                Setter = static (obj, value) => ((global::ChannelPropertiesBase)obj).AnalysisChannelId = value!,
+                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ChannelPropertiesBase)obj).AnalysisChannelId,
+                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ChannelPropertiesBase)obj).AnalysisChannelId = value!,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "AnalysisChannelId",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ChannelPropertiesBase).GetProperty("AnalysisChannelId", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ChannelPropertiesBase).GetProperty("AnalysisChannelId", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
             };
             properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<string>(options, info4);
     

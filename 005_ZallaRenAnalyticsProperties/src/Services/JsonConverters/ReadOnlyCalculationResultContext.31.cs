@@ -127,7 +127,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteNumber(PropName_Index, value.Index);
             // AnalysisChannelId is read through a cast to ChannelPropertiesBase, so the base class
             // member is written even if GraphProperties hides it with a member of the same name.
-            writer.WriteString(PropName_AnalysisChannelId, ((global::ZallaRen.AnalyticsProperties.Analyses.ChannelPropertiesBase)value).AnalysisChannelId);
+            writer.WriteString(PropName_AnalysisChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelPropertiesBase)value).AnalysisChannelId);
 
             writer.WriteEndObject();
         }

@@ -347,17 +347,17 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ChannelIdPropertiesBase),
+                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase),
                 Converter = null,
-                Getter = static obj => ((global::ChannelIdPropertiesBase)obj).ChannelId,
-                Setter = static (obj, value) => ((global::ChannelIdPropertiesBase)obj).ChannelId = value,
+                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId,
+                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId = value,
                 IgnoreCondition = null,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = null,
                 PropertyName = "ChannelId",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ChannelIdPropertiesBase).GetProperty("ChannelId", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic, null, typeof(string), global::System.Array.Empty<Type>(), null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase).GetProperty("ChannelId", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic, null, typeof(string), global::System.Array.Empty<Type>(), null),
             };
             // Every AttributeProviderFactory above looks up its property by exact name and type
             // through reflection. Renaming a member or changing its type without updating the

@@ -116,17 +116,17 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ReadOnlyCalculationResultJsonConverter.ChannelIdPropertiesBase),
+                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ReadOnlyCalculationResultJsonConverter.ChannelIdPropertiesBase)obj).ChannelId,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ReadOnlyCalculationResultJsonConverter.ChannelIdPropertiesBase)obj).ChannelId = value!,
+                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId,
+                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId = value!,
                 IgnoreCondition = null,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = null,
                 PropertyName = "ChannelId",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ReadOnlyCalculationResultJsonConverter.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::System.String), global::System.Array.Empty<global::System.Type>(), null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::System.String), global::System.Array.Empty<global::System.Type>(), null),
             };
             properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info4);
 
@@ -163,7 +163,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             // The explicit cast reaches ChannelId through ChannelIdPropertiesBase, the type that
             // declares it according to the metadata above; this keeps the fast-path output in line
             // with the metadata-driven path.
-            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ReadOnlyCalculationResultJsonConverter.ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
             writer.WriteEndObject();
         }
 

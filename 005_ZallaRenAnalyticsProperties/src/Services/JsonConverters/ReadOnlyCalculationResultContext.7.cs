@@ -82,7 +82,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 				properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::ZallaRen.AnalyticsProperties.Analyses.VariableType>(options, info1);
 				// TickModes has a getter and no setter, so it is written out but never assigned
 				// from JSON.
-				var info2 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>
+				var info2 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>
 				{
 					IsProperty = true,
 					IsPublic = true,
@@ -98,9 +98,9 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 					PropertyName = "TickModes",
 					JsonPropertyName = null,
 					AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.AxisTickModeVariable)
-						.GetProperty("TickModes", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>), global::System.Array.Empty<global::System.Type>(), null)
+						.GetProperty("TickModes", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>), global::System.Array.Empty<global::System.Type>(), null)
 				};
-				properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.Collections.Generic.IEnumerable<global::ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>(options, info2);
+				properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::System.Collections.Generic.IEnumerable<global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.AxisTickMode>>>(options, info2);
 				// A null TickModes collection is reported as non-nullable in the same way as the
 				// strings.
 				properties[2].IsGetNullable = false;

@@ -330,17 +330,17 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase),
+                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase)obj).ChannelId,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase)obj).ChannelId = value,
+                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId,
+                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId = value,
                 IgnoreCondition = null,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = null,
                 PropertyName = "ChannelId",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
             };
 
             // ChannelId is left with the default nullability, unlike the other strings, so a null

@@ -28,7 +28,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             global::System.Text.Json.JsonSerializer.Serialize(writer, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).Restriction, VariableRestriction);
             writer.WriteBoolean(PropName_SupportsRestrictions, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).SupportsRestrictions);
             writer.WriteString(PropName_Error, ((global::ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)value).Error);
-            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.Analyses.ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
             writer.WriteEndObject();
         }
 
@@ -154,7 +154,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         {
             global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[] properties = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfo[2];
 
-            global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.AnalyticsProperties.Analyses.NestedItems<global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem>> info0 = new()
+            global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.AnalyticsProperties.NestedItems<global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem>> info0 = new()
             {
                 IsProperty = true,
                 IsPublic = true,
@@ -167,9 +167,9 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IsExtensionData = false,
                 NumberHandling = null,
                 PropertyName = "Lists",
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestriction).GetProperty("Lists", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.NestedItems<global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem>), global::System.Array.Empty<global::System.Type>(), null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestriction).GetProperty("Lists", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::ZallaRen.AnalyticsProperties.NestedItems<global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem>), global::System.Array.Empty<global::System.Type>(), null),
             };
-            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::ZallaRen.AnalyticsProperties.Analyses.NestedItems<global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem>>(options, info0);
+            properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo<global::ZallaRen.AnalyticsProperties.NestedItems<global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem>>(options, info0);
             properties[0].IsGetNullable = false;
 
             global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<bool> info1 = new()

@@ -72,7 +72,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IgnoreCondition = null,
                 NumberHandling = null,
                 Converter = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("AnalysisChannelId", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(global::System.String), indexParameters: global::System.Type.EmptyTypes, modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("AnalysisChannelId", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(global::System.String), types: global::System.Type.EmptyTypes, modifiers: null),
             };
             properties[0] = JsonMetadataServices.CreatePropertyInfo(options, info0);
 
@@ -89,7 +89,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IgnoreCondition = null,
                 NumberHandling = null,
                 Converter = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("Identifier", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(global::System.String), indexParameters: global::System.Type.EmptyTypes, modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("Identifier", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(global::System.String), types: global::System.Type.EmptyTypes, modifiers: null),
             };
             properties[1] = JsonMetadataServices.CreatePropertyInfo(options, info1);
 
@@ -106,7 +106,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IgnoreCondition = null,
                 NumberHandling = null,
                 Converter = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(global::System.String), indexParameters: global::System.Type.EmptyTypes, modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(global::System.String), types: global::System.Type.EmptyTypes, modifiers: null),
             };
             properties[2] = JsonMetadataServices.CreatePropertyInfo(options, info2);
             properties[2].IsGetNullable = false;
@@ -125,7 +125,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IgnoreCondition = null,
                 NumberHandling = null,
                 Converter = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("Error", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, propertyType: typeof(global::System.String), indexParameters: global::System.Type.EmptyTypes, modifiers: null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Analyses.ListRestrictionItem).GetProperty("Error", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, returnType: typeof(global::System.String), types: global::System.Type.EmptyTypes, modifiers: null),
             };
             properties[3] = JsonMetadataServices.CreatePropertyInfo(options, info3);
 

@@ -292,17 +292,17 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         IsProperty = true,
         IsPublic = true,
         IsVirtual = false,
-        DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase),
+        DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase),
         Converter = null,
-        Getter = static obj => ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase)obj).ChannelId,
-        Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase)obj).ChannelId = value,
+        Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId,
+        Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId = value,
         IgnoreCondition = default,
         HasJsonInclude = false,
         IsExtensionData = false,
         NumberHandling = default,
         PropertyName = "ChannelId",
         JsonPropertyName = null,
-        AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.Services.JsonConverters.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::System.String), global::System.Array.Empty<global::System.Type>(), null),
+        AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, null, typeof(global::System.String), global::System.Array.Empty<global::System.Type>(), null),
       };
       // ChannelId is read-write, and unlike Name no nullability flags are set, so a null channel
       // identifier is accepted in both directions.

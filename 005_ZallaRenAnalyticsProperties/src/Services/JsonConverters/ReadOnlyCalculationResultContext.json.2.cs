@@ -113,17 +113,17 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ChannelIdPropertiesBase),
+                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase),
                 Converter = null,
-                Getter = static obj => ((global::ChannelIdPropertiesBase)obj).ChannelId,
-                Setter = static (obj, value) => ((global::ChannelIdPropertiesBase)obj).ChannelId = value,
+                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId,
+                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)obj).ChannelId = value,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "ChannelId",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase).GetProperty("ChannelId", global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic, null, typeof(string), global::System.Array.Empty<global::System.Type>(), null),
             };
             properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info4);
             // The returned array becomes the type's property list. It is built once per options
@@ -160,7 +160,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
             writer.WriteBoolean(PropName_Enabled, value.Enabled);
             // ChannelId is reached through the base type, mirroring the declaring type used in the
             // metadata.
-            writer.WriteString(PropName_ChannelId, ((global::ChannelIdPropertiesBase)value).ChannelId);
+            writer.WriteString(PropName_ChannelId, ((global::ZallaRen.AnalyticsProperties.ChannelIdPropertiesBase)value).ChannelId);
 
             writer.WriteEndObject();
         }

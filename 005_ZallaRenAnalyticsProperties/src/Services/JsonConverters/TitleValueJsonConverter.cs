@@ -20,6 +20,6 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         }
 
         public override void Write(Utf8JsonWriter writer, TitleValue value, JsonSerializerOptions options) =>
-            JsonSerializer.Serialize(writer, SerializableMetaAttributeValue.ToSerializable(value.Name, value.Value), options);
+            JsonSerializer.Serialize(writer, SerializableMetaAttributeValue.ToSerializable(value.Name, value.Value, true), options);
     }
 }

@@ -40,7 +40,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     JsonPropertyName = null,
                     AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
-                global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText?>
+                global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText?>
                 {
                     IsProperty = true,
                     IsPublic = true,
@@ -55,7 +55,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     NumberHandling = null,
                     PropertyName = "DescriptionWithHelpText",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.SyncScaleMode>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
             };
 
@@ -180,7 +180,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     JsonPropertyName = null,
                     AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("Description", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
-                global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText?>
+                global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText?>
                 {
                     IsProperty = true,
                     IsPublic = true,
@@ -195,7 +195,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                     NumberHandling = null,
                     PropertyName = "DescriptionWithHelpText",
                     JsonPropertyName = null,
-                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.AnalyticsProperties.Analyses.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+                    AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.ValueDescription<global::ZallaRen.Common.Enums.TimeAxisManualStepUnit>).GetProperty("DescriptionWithHelpText", global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.NonPublic | global::System.Reflection.BindingFlags.Instance, binder: null, typeof(global::ZallaRen.Utilities.ValueDescription.DescriptionWithHelpText), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
                 }),
             };
 
