@@ -11,6 +11,13 @@ namespace ZallaRen.AnalyticsProperties
     public static class VariableFactory
     {
         /// <summary>
+        /// The kinds whose variables stand in the Variables namespace (colour, gradient, pattern,
+        /// font, text alignment, margin, size) are registered by VariableSetup before the factory
+        /// is first used.
+        /// </summary>
+        static VariableFactory() => Variables.VariableSetup.Setup();
+
+        /// <summary>
         /// Maps each VariableType to a factory that takes a name. Each call makes a fresh channel
         /// id, so every variable built gets its own id, never one shared from the table. Types with
         /// value rules get their matching restriction, List gets an enabled ListRestriction, and

@@ -42,7 +42,7 @@ namespace ZallaRen.AnalyticsProperties.Variables
                     Restriction = new NullRestriction()
                 };
             });
-            VariableFactory.RegisterType(VariableType.FontInfo, name =>
+            VariableFactory.RegisterType(VariableType.Font, name =>
             {
                 return new FontVariable
                 {
