@@ -6,6 +6,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Lag;
 using ZallaRen.AnalyticsProperties.Analyses.Rebase;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesMatrix;
 using ZallaRen.AnalyticsProperties.Analyses.Sort;
 using ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression;
 using ZallaRen.AnalyticsProperties.Services.JsonConverters;
@@ -91,6 +92,28 @@ namespace Belnetor.Tests.AnalyticsProperties
             Assert.Equal(lags.Lags[1].ChannelId, target.Lags[1].ChannelId);
             Assert.Equal(2, target.Lags[1].Index);
             Assert.False(target.Lags[1].IsLagged);
+        }
+
+        [Fact]
+        public void MatrixOrderComesBackByChannelIdWithItsDefaults()
+        {
+            var order = new SeriesMatrixOrderDefinitions();
+            order.Order.Add(new SeriesMatrixOrderDefinition { MatrixIndex = 2, DisplayIndex = 0 });
+            order.Order.Add(new SeriesMatrixOrderDefinition { MatrixIndex = -1, DisplayIndex = 1 });
+            var store = new AnalysisChannelProperties("ColumnOrder");
+            store.StoreNestedRecord(order, Converter);
+
+            var target = new SeriesMatrixOrderDefinitions();
+            var kept = new SeriesMatrixOrderDefinition { ChannelId = order.Order[1].ChannelId, MatrixIndex = 7 };
+            target.Order.Add(new SeriesMatrixOrderDefinition());
+            target.Order.Add(kept);
+            store.LoadRecord(target, Converter);
+
+            Assert.Equal(2, target.Order.Count);
+            Assert.Same(kept, target.Order[0]);
+            Assert.Equal(-1, kept.MatrixIndex);
+            Assert.Equal(order.Order[0].ChannelId, target.Order[1].ChannelId);
+            Assert.Equal(2, target.Order[1].MatrixIndex);
         }
 
         [Fact]
