@@ -68,7 +68,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
                 return false;
             }
 
-            // Only Grouped columns report a default, and only for GroupMargin. A column with no
+            // Only Graph columns report a default, and only for GroupMargin. A column with no
             // TemplateColumnType reports none, so every value falls back to its attribute default.
             return this.TemplateColumnType.Value == ColumnType.Graph && propertyName == nameof(GroupMargin);
         }
@@ -78,7 +78,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
         {
             if (this.TemplateColumnType == ColumnType.Graph && propertyName == nameof(GroupMargin))
             {
-                // For Grouped columns this overrides GroupMargin's attribute default of 0 with 2.
+                // For Graph columns this overrides GroupMargin's attribute default of 0 with 2.
                 // Keep it in step with HasDefaultValue, because the loader calls this only after
                 // HasDefaultValue returns true.
                 return 2d;
@@ -1295,7 +1295,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart
             else
             {
                 // The load falls back in a fixed order: the stored value, then IPropertyDefault,
-                // then the attribute literal. For a Grouped column with no stored GroupMargin,
+                // then the attribute literal. For a Graph column with no stored GroupMargin,
                 // this yields 2 rather than 0.
                 if (this is IPropertyDefault def && def.HasDefaultValue(nameof(GroupMargin)))
                 {
