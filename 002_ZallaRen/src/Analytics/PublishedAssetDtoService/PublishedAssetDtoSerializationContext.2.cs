@@ -28,17 +28,17 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity),
+                DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowAnimation,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowAnimation = value,
+                Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowAnimation,
+                Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowAnimation = value,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "AllowAnimation",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity).GetProperty("AllowAnimation", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity).GetProperty("AllowAnimation", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
             };
             properties[0] = JsonMetadataServices.CreatePropertyInfo(options, info0);
             var info1 = new JsonPropertyInfoValues<bool>
@@ -46,17 +46,17 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity),
+                DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowRuler,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowRuler = value,
+                Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowRuler,
+                Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowRuler = value,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "AllowRuler",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity).GetProperty("AllowRuler", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity).GetProperty("AllowRuler", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
             };
             properties[1] = JsonMetadataServices.CreatePropertyInfo(options, info1);
             var info2 = new JsonPropertyInfoValues<bool>
@@ -64,17 +64,17 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity),
+                DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowVariables,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowVariables = value,
+                Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowVariables,
+                Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowVariables = value,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "AllowVariables",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity).GetProperty("AllowVariables", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity).GetProperty("AllowVariables", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
             };
             properties[2] = JsonMetadataServices.CreatePropertyInfo(options, info2);
             var info3 = new JsonPropertyInfoValues<bool>
@@ -82,17 +82,17 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity),
+                DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowOpenInAnalysis,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowOpenInAnalysis = value,
+                Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowOpenInAnalysis,
+                Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowOpenInAnalysis = value,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "AllowOpenInAnalysis",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity).GetProperty("AllowOpenInAnalysis", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity).GetProperty("AllowOpenInAnalysis", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
             };
             properties[3] = JsonMetadataServices.CreatePropertyInfo(options, info3);
             var info4 = new JsonPropertyInfoValues<bool>
@@ -100,17 +100,17 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 IsProperty = true,
                 IsPublic = true,
                 IsVirtual = false,
-                DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity),
+                DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity),
                 Converter = null,
-                Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowAxisZoom,
-                Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity)obj).AllowAxisZoom = value,
+                Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowAxisZoom,
+                Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)obj).AllowAxisZoom = value,
                 IgnoreCondition = default,
                 HasJsonInclude = false,
                 IsExtensionData = false,
                 NumberHandling = default,
                 PropertyName = "AllowAxisZoom",
                 JsonPropertyName = null,
-                AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity).GetProperty("AllowAxisZoom", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
+                AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity).GetProperty("AllowAxisZoom", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, typeof(bool), Type.EmptyTypes, null),
             };
             properties[4] = JsonMetadataServices.CreatePropertyInfo(options, info4);
             return properties;
@@ -120,7 +120,7 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
         /// they hold their default, so a reader never has to fall back to a default for a document
         /// written here.
         /// </summary>
-        private void AssetInteractivitySerializeHandler(Utf8JsonWriter writer, global::ZallaRen.AnalyticsProperties.PublishedAssets.AssetInteractivity value)
+        private void AssetInteractivitySerializeHandler(Utf8JsonWriter writer, global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity value)
         {
             // A null instance becomes a JSON null literal instead of an empty object. Reading that
             // back gives null, not an instance with every flag set.

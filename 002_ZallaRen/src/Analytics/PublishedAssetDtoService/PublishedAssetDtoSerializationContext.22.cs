@@ -44,37 +44,37 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 return this.Create_Double(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetInteractivity))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity))
             {
                 return this.Create_AssetInteractivity(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetLayout))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetLayout))
             {
                 return this.Create_AssetLayout(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetPage))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetPage))
             {
                 return this.Create_AssetPage(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetPageLayout))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetPageLayout))
             {
                 return this.Create_AssetPageLayout(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.ChartResource))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource))
             {
                 return this.Create_ChartResource(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.LegacyAssetChart))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart))
             {
                 return this.Create_LegacyAssetChart(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.PublishedAsset))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.PublishedAsset))
             {
                 return this.Create_PublishedAsset(options);
             }
@@ -490,12 +490,12 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
             // Collection of T entries match only the exact Collection type, not
             // ObservableCollection or other subclasses. ObservableCollection of
             // ListRestrictionItem is listed separately for that reason.
-            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.AssetPage>))
+            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.PublishedAssetDtoService.AssetPage>))
             {
                 return this.Create_CollectionAssetPage(options);
             }
 
-            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.ChartResource>))
+            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource>))
             {
                 return this.Create_CollectionChartResource(options);
             }

@@ -232,7 +232,7 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
         {
             // A converter for this enum in the options takes precedence over the default enum
             // handling.
-            if (!this.TryGetTypeInfoForRuntimeCustomConverter<Analyses.RateOfChange.RateOfChangeMethod>(options, out JsonTypeInfo<Analyses.RateOfChange.RateOfChangeMethod> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<Analyses.RateOfChange.RateOfChangeMethod>(options, out JsonTypeInfo<Analyses.RateOfChange.RateOfChangeMethod> jsonTypeInfo))
             {
                 // Without such a converter, the enum is read and written as its underlying number.
                 // Changing a member's numeric value would change what saved assets load back as.
@@ -257,7 +257,7 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
             // As with RateOfChangeMethod, a converter for this enum in the options wins. Otherwise
             // the default numeric enum handling applies, so member values must stay stable for
             // saved assets.
-            if (!this.TryGetTypeInfoForRuntimeCustomConverter<Analyses.RateOfChange.RateOfChangeMode>(options, out JsonTypeInfo<Analyses.RateOfChange.RateOfChangeMode> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<Analyses.RateOfChange.RateOfChangeMode>(options, out JsonTypeInfo<Analyses.RateOfChange.RateOfChangeMode> jsonTypeInfo))
             {
                 jsonTypeInfo = JsonMetadataServices.CreateValueInfo<Analyses.RateOfChange.RateOfChangeMode>(options, JsonMetadataServices.GetEnumConverter<Analyses.RateOfChange.RateOfChangeMode>(options));
             }
@@ -276,7 +276,7 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
         private JsonTypeInfo<Analyses.RateOfChangeMethodRestriction> Create_RateOfChangeMethodRestriction(JsonSerializerOptions options)
         {
             // Object metadata is built only when the options carry no converter for this type.
-            if (!this.TryGetTypeInfoForRuntimeCustomConverter<Analyses.RateOfChangeMethodRestriction>(options, out JsonTypeInfo<Analyses.RateOfChangeMethodRestriction> jsonTypeInfo))
+            if (!TryGetTypeInfoForRuntimeCustomConverter<Analyses.RateOfChangeMethodRestriction>(options, out JsonTypeInfo<Analyses.RateOfChangeMethodRestriction> jsonTypeInfo))
             {
                 // Deserialization creates the restriction through its parameterless constructor
                 // and then sets properties one by one; no constructor parameters are bound.

@@ -20,17 +20,17 @@ using ZallaRen.AnalyticsProperties.PublishedAssets;
 #pragma warning disable SYSLIB1104 // The type or member mutates state on a JsonSerializerContext instance and may result in unexpected behavior.
 public partial class PublishedAssetDtoSerializationContext : global::System.Text.Json.Serialization.JsonSerializerContext, global::System.Text.Json.Serialization.Metadata.IJsonTypeInfoResolver
 {
-    private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource> Create_ChartResource(global::System.Text.Json.JsonSerializerOptions options)
+    private global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource> Create_ChartResource(global::System.Text.Json.JsonSerializerOptions options)
     {
-        if (!TryGetTypeInfoForRuntimeCustomConverter<global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource> jsonTypeInfo))
+        if (!TryGetTypeInfoForRuntimeCustomConverter<global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource>(options, out global::System.Text.Json.Serialization.Metadata.JsonTypeInfo<global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource> jsonTypeInfo))
         {
-            global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource> objectInfo = new()
+            global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource> objectInfo = new()
             {
                 ObjectCreator = null,
-                ObjectWithParameterizedConstructorCreator = static args => { return new global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource((string)args[0], (string)args[1], (string)args[2], (string)args[3], (global::System.Collections.ObjectModel.Collection<string>)args[4], (string[])args[5], (global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity)args[6], (global::ZallaRen.Common.Mri)args[7]); },
+                ObjectWithParameterizedConstructorCreator = static args => { return new global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource((string)args[0], (string)args[1], (string)args[2], (string)args[3], (global::System.Collections.ObjectModel.Collection<string>)args[4], (string[])args[5], (global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity)args[6], (global::ZallaRen.Common.Mri)args[7]); },
                 PropertyMetadataInitializer = _ => ChartResourcePropInit(options),
                 ConstructorParameterMetadataInitializer = ChartResourceCtorParamInit,
-                ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(global::System.Collections.ObjectModel.Collection<string>), typeof(string[]), typeof(global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity), typeof(global::ZallaRen.Common.Mri) }, modifiers: null),
+                ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, new[] { typeof(string), typeof(string), typeof(string), typeof(string), typeof(global::System.Collections.ObjectModel.Collection<string>), typeof(string[]), typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity), typeof(global::ZallaRen.Common.Mri) }, modifiers: null),
                 SerializeHandler = ChartResourceSerializeHandler
             };
 
@@ -51,17 +51,17 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Id,
-            Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Id = value!,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Id,
+            Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Id = value!,
             IgnoreCondition = default,
             HasJsonInclude = false,
             IsExtensionData = false,
             NumberHandling = default,
             PropertyName = "Id",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Id", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Id", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[0] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info0);
         properties[0].IsGetNullable = false;
@@ -72,17 +72,17 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Title,
-            Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Title = value!,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Title,
+            Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Title = value!,
             IgnoreCondition = default,
             HasJsonInclude = false,
             IsExtensionData = false,
             NumberHandling = default,
             PropertyName = "Title",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Title", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Title", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[1] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info1);
         properties[1].IsGetNullable = false;
@@ -93,17 +93,17 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Comment,
-            Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Comment = value!,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Comment,
+            Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Comment = value!,
             IgnoreCondition = default,
             HasJsonInclude = false,
             IsExtensionData = false,
             NumberHandling = default,
             PropertyName = "Comment",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Comment", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Comment", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[2] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info2);
         properties[2].IsGetNullable = false;
@@ -114,9 +114,9 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).OriginalComment,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).OriginalComment,
             Setter = null,
             IgnoreCondition = default,
             HasJsonInclude = false,
@@ -124,7 +124,7 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             NumberHandling = default,
             PropertyName = "OriginalComment",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("OriginalComment", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("OriginalComment", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info3);
 
@@ -133,9 +133,9 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).UsedSeriesNames,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).UsedSeriesNames,
             Setter = null,
             IgnoreCondition = default,
             HasJsonInclude = false,
@@ -143,7 +143,7 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             NumberHandling = default,
             PropertyName = "UsedSeriesNames",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("UsedSeriesNames", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string[]), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("UsedSeriesNames", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string[]), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[4] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info4);
         properties[4].IsGetNullable = false;
@@ -153,9 +153,9 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Tags,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Tags,
             Setter = null,
             IgnoreCondition = default,
             HasJsonInclude = false,
@@ -163,19 +163,19 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             NumberHandling = default,
             PropertyName = "Tags",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Tags", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::System.Collections.ObjectModel.Collection<string>), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Tags", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::System.Collections.ObjectModel.Collection<string>), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[5] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info5);
         properties[5].IsGetNullable = false;
 
-        global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity> info6 = new()
+        global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity> info6 = new()
         {
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Interactivity,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Interactivity,
             Setter = null,
             IgnoreCondition = default,
             HasJsonInclude = false,
@@ -183,7 +183,7 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             NumberHandling = default,
             PropertyName = "Interactivity",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Interactivity", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Interactivity", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[6] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info6);
         properties[6].IsGetNullable = false;
@@ -193,9 +193,9 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).DocumentLink,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).DocumentLink,
             Setter = null,
             IgnoreCondition = default,
             HasJsonInclude = false,
@@ -203,7 +203,7 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             NumberHandling = default,
             PropertyName = "DocumentLink",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("DocumentLink", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::ZallaRen.Common.Mri), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("DocumentLink", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::ZallaRen.Common.Mri), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[7] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info7);
 
@@ -212,17 +212,17 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Author,
-            Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Author = value!,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Author,
+            Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Author = value!,
             IgnoreCondition = default,
             HasJsonInclude = false,
             IsExtensionData = false,
             NumberHandling = default,
             PropertyName = "Author",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Author", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Author", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(string), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[8] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info8);
 
@@ -231,24 +231,24 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             IsProperty = true,
             IsPublic = true,
             IsVirtual = false,
-            DeclaringType = typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource),
+            DeclaringType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource),
             Converter = null,
-            Getter = static obj => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Created,
-            Setter = static (obj, value) => ((global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource)obj).Created = value,
+            Getter = static obj => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Created,
+            Setter = static (obj, value) => ((global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource)obj).Created = value,
             IgnoreCondition = default,
             HasJsonInclude = false,
             IsExtensionData = false,
             NumberHandling = default,
             PropertyName = "Created",
             JsonPropertyName = null,
-            AttributeProviderFactory = static () => typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource).GetProperty("Created", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::System.DateTimeOffset?), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
+            AttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource).GetProperty("Created", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, returnType: typeof(global::System.DateTimeOffset?), types: global::System.Array.Empty<global::System.Type>(), modifiers: null),
         };
         properties[9] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info9);
 
         return properties;
     }
 
-    private void ChartResourceSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::ZallaRen.AnalyticsProperties.PublishedAssets.ChartResource? value)
+    private void ChartResourceSerializeHandler(global::System.Text.Json.Utf8JsonWriter writer, global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource? value)
     {
         if (value == null)
         {
@@ -336,7 +336,7 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
         new()
         {
             Name = "interactivity",
-            ParameterType = typeof(global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity),
+            ParameterType = typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity),
             Position = 6,
             HasDefaultValue = false,
             DefaultValue = null,
@@ -365,10 +365,10 @@ public partial class PublishedAssetDtoSerializationContext : global::System.Text
             global::System.Text.Json.Serialization.Metadata.JsonObjectInfoValues<global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart> objectInfo = new()
             {
                 ObjectCreator = null,
-                ObjectWithParameterizedConstructorCreator = static args => { return new global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart((string)args[0], (string)args[1], (global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity?)args[2], (string?)args[3], (string?)args[4], (global::System.DateTimeOffset)args[5], (global::System.Guid)args[6], (int)args[7], (global::ZallaRen.AnalyticsProperties.Analyses.ReadOnlyCalculationResult?)args[8]); },
+                ObjectWithParameterizedConstructorCreator = static args => { return new global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart((string)args[0], (string)args[1], (global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity?)args[2], (string?)args[3], (string?)args[4], (global::System.DateTimeOffset)args[5], (global::System.Guid)args[6], (int)args[7], (global::ZallaRen.AnalyticsProperties.Analyses.ReadOnlyCalculationResult?)args[8]); },
                 PropertyMetadataInitializer = _ => LegacyAssetChartPropInit(options),
                 ConstructorParameterMetadataInitializer = LegacyAssetChartCtorParamInit,
-                ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart).GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, new[] { typeof(string), typeof(string), typeof(global::ZallaRen.DataTypes.AssetCharts.AssetInteractivity), typeof(string), typeof(string), typeof(global::System.DateTimeOffset), typeof(global::System.Guid), typeof(int), typeof(global::ZallaRen.AnalyticsProperties.Analyses.ReadOnlyCalculationResult) }, modifiers: null),
+                ConstructorAttributeProviderFactory = static () => typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart).GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, binder: null, new[] { typeof(string), typeof(string), typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity), typeof(string), typeof(string), typeof(global::System.DateTimeOffset), typeof(global::System.Guid), typeof(int), typeof(global::ZallaRen.AnalyticsProperties.Analyses.ReadOnlyCalculationResult) }, modifiers: null),
                 SerializeHandler = LegacyAssetChartSerializeHandler
             };
 
