@@ -297,6 +297,11 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 return this.Create_ImmutableSearchTreeStringObject(options);
             }
 
+            if (type == typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ResourceReferencesDto))
+            {
+                return this.Create_ResourceReferencesDto(options);
+            }
+
             if (type == typeof(global::ZallaRen.Common.Collections.ObservableItemCollection<global::ZallaRen.AnalyticsProperties.Analyses.EnumEntry<global::ZallaRen.AnalyticsProperties.Analyses.RateOfChange.RateOfChangeMethod>>))
             {
                 return this.Create_ObservableItemCollectionEnumEntryRateOfChangeMethod(options);
@@ -485,6 +490,11 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
             if (type == typeof(global::System.Collections.Generic.List<global::System.Object>))
             {
                 return this.Create_ListObject(options);
+            }
+
+            if (type == typeof(global::System.Collections.Generic.List<global::System.String>))
+            {
+                return this.Create_ListString(options);
             }
 
             // Collection of T entries match only the exact Collection type, not
