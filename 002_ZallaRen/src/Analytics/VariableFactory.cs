@@ -156,7 +156,7 @@ namespace ZallaRen.Analytics
                 ChannelId = Manuscript.CreateChannelId()
             },
 
-            [VariableType.LegendLayout] = (name) => new LegendLayoutModeVariable()
+            [VariableType.LegendLayoutMode] = (name) => new LegendLayoutModeVariable()
             {
                 Name = name,
                 ChannelId = Manuscript.CreateChannelId()

@@ -33,7 +33,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             };
 
         /// <summary>
-        /// True when filter is a title-mode path and the current mode is Default. The main title is
+        /// True when filter is a title-mode path and the current mode is Automatic. The main title is
         /// checked only for SeriesChart and ScatterChart, and axis paths only for AxisTitleTargets.
         /// Filters are matched case-sensitively.
         /// </summary>
@@ -46,7 +46,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             if (target == StyleSheetTarget.SeriesChart || target == StyleSheetTarget.ScatterChart)
             {
                 if (MainTitleTitleModeFilterPaths.Contains(filter)
-                    && IsMainTitleMode(properties, converter, ChartTitleMode.Default))
+                    && IsMainTitleMode(properties, converter, ChartTitleMode.Automatic))
                 {
                     return true;
                 }
@@ -54,7 +54,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
 
             if (TitleRelatedConstants.AxisTitleTargets.Contains(target)
                 && AxisTitleModeFilterPathToScaleName.TryGetValue(filter, out var scaleName)
-                && IsAxisTitleMode(properties, scaleName, converter, ChartTitleMode.Default))
+                && IsAxisTitleMode(properties, scaleName, converter, ChartTitleMode.Automatic))
             {
                 return true;
             }
@@ -63,7 +63,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
         }
 
         /// <summary>
-        /// True only for style sheets whose Template\MainTitle TextMode is Hidden. A missing value
+        /// True only for style sheets whose Template\MainTitle TextMode is None (hidden). A missing value
         /// reads as Default, so it gives false.
         /// </summary>
         public static bool IsUsingUpgradedMainTitleTextModeLogic(
@@ -78,7 +78,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
                                         TitleRelatedConstants.TextModePropertyName, 
                                         TextMode.Default, 
                                         converter) 
-                         == TextMode.Hidden
+                         == TextMode.None
                 )
             {
                 return true;
@@ -89,7 +89,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
 
         /// <summary>
         /// Checks MainTitle first, then each scale in AxisScaleNames, stopping at the first Hidden.
-        /// A missing mode reads as Default, never Hidden.
+        /// A missing mode reads as Automatic, never Hidden.
         /// </summary>
         public static bool IsAnyTitleModeHidden(
             AnalysisProperties analysisProperties,
@@ -112,7 +112,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
         }
 
         /// <summary>
-        /// A missing TitleMode reads as Default, so asking for Default also matches an absent
+        /// A missing TitleMode reads as Automatic, so asking for Automatic also matches an absent
         /// value.
         /// </summary>
         private static bool IsMainTitleMode(
@@ -123,7 +123,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             return properties.GetOrCreateNestedProperty("MainTitle")
                              .GetProperty(
                                  TitleRelatedConstants.TitleModePropertyName,
-                                 ChartTitleMode.Default,
+                                 ChartTitleMode.Automatic,
                                  converter) == chartTitleMode;
         }
 
@@ -136,7 +136,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             return properties.GetOrCreateNestedProperty(scaleName)
                              .GetProperty(
                                  TitleRelatedConstants.TitleModePropertyName,
-                                 ChartTitleMode.Default,
+                                 ChartTitleMode.Automatic,
                                  converter) == chartTitleMode;
         }
     }

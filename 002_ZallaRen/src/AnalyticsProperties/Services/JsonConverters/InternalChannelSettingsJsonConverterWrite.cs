@@ -47,8 +47,8 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 
                 // Hack: Remove unnecessary and useless data to make persisting
                 // less verbose.
-                metaAttributes: value.Series != null ? null : value.MetaAttributes,
-                series: value.Series
+                MetaAttributes: value.Series != null ? null : value.MetaAttributes,
+                Series: value.Series
             );
 
             // Serializing the concrete record rather than the interface keeps this converter from
