@@ -9,8 +9,9 @@ using ZallaRen.Common.Collections;
 namespace ZallaRen.AnalyticsProperties.Stylesheet
 {
     /// <summary>
-    /// Rewrites Custom title and text modes to Default in extracted style-sheet data. It also
-    /// supplies placeholder titles when an automatic mode has no usable title text.
+    /// Rewrites Custom title modes to Automatic and Custom text modes to Default in extracted
+    /// style-sheet data. It also supplies placeholder titles when an automatic mode has no usable
+    /// title text.
     /// </summary>
     public static class AnalysisStyleSheetNormalizer
     {
@@ -37,7 +38,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
                 TitleRelatedConstants.AxisScaleNames,
                 TitleRelatedConstants.TitleModePropertyName,
                 ChartTitleMode.Custom,
-                ChartTitleMode.Default);
+                ChartTitleMode.Automatic);
         }
 
         private static void NormalizeCustomChartTitleModeMainTitles(IDictionary<StyleSheetTarget, (ImmutableSearchTree<string, object>, IEnumerable<string>)> extractedData, IConverter converter)
@@ -49,7 +50,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
                 new[] { "MainTitle" },
                 TitleRelatedConstants.TitleModePropertyName,
                 ChartTitleMode.Custom,
-                ChartTitleMode.Default);
+                ChartTitleMode.Automatic);
         }
 
         private static void NormalizeCustomTextModeMainTitles(IDictionary<StyleSheetTarget, (ImmutableSearchTree<string, object>, IEnumerable<string>)> extractedData, IConverter converter)
@@ -179,7 +180,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
         /// </summary>
         private static bool TryApplyDefaultAutomaticMainTitleFallback(string title, ChartTitleMode titleMode, out string fallbackTitle)
         {
-            if (titleMode == ChartTitleMode.Default && string.IsNullOrWhiteSpace(title))
+            if (titleMode == ChartTitleMode.Automatic && string.IsNullOrWhiteSpace(title))
             {
                 fallbackTitle = DefaultAutomaticMainTitle;
                 return true;
@@ -195,7 +196,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
         /// </summary>
         private static bool TryApplyDefaultAutomaticAxisTitleFallback(string title, ChartTitleMode titleMode, out string fallbackTitle)
         {
-            if (titleMode == ChartTitleMode.Default && string.IsNullOrWhiteSpace(title))
+            if (titleMode == ChartTitleMode.Automatic && string.IsNullOrWhiteSpace(title))
             {
                 fallbackTitle = DefaultAutomaticAxisTitle;
                 return true;

@@ -34,7 +34,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
     /// <summary>
     /// The mean and threshold are computed once per series, so Evaluate only compares. The standard
     /// deviation is computed only for the deviation cases. Example: mean 10 and deviation 2 with
-    /// TwoStandardDeviationAboveAverage marks values above 14.
+    /// AboveSecond marks values above 14.
     /// </summary>
     public override void Prepare( RuleTargetItem target )
     {
@@ -50,39 +50,39 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
       // Evaluate then does nothing.
       switch( Rule.AverageType )
       {
-        case AverageType.AboveAverage:
+        case AverageType.Above:
           m_eval = v => v > mean.Value;
           break;
-        case AverageType.BelowAverage:
+        case AverageType.Below:
           m_eval = v => v < mean.Value;
           break;
-        case AverageType.AboveOrAtAverage:
+        case AverageType.AboveOrEqual:
           m_eval = v => v >= mean.Value;
           break;
-        case AverageType.BelowOrAtAverage:
+        case AverageType.BelowOrEqual:
           m_eval = v => v <= mean.Value;
           break;
-        case AverageType.OneStandardDeviationAboveAverage:
+        case AverageType.AboveFirst:
           var m_upper = mean.Value + GetSTdDev();
           m_eval = v => v > m_upper;
           break;
-        case AverageType.OneStandardDeviationBelowAverage:
+        case AverageType.BelowFirst:
           var m_lower = mean.Value - GetSTdDev();
           m_eval = v => v < m_lower;
           break;
-        case AverageType.TwoStandardDeviationAboveAverage:
+        case AverageType.AboveSecond:
           var m_doubleUpper = mean.Value + GetSTdDev() * 2;
           m_eval = v => v > m_doubleUpper;
           break;
-        case AverageType.TwoStandardDeviationBelowAverage:
+        case AverageType.BelowSecond:
           var m_doubleLower = mean.Value - GetSTdDev() * 2;
           m_eval = v => v < m_doubleLower;
           break;
-        case AverageType.ThreeStandardDeviationAboveAverage:
+        case AverageType.AboveThird:
           var m_tripleUpper = mean.Value + GetSTdDev() * 3;
           m_eval = v => v > m_tripleUpper;
           break;
-        case AverageType.ThreeStandardDeviationBelowAverage:
+        case AverageType.BelowThird:
           var m_tripleLower = mean.Value - GetSTdDev() * 3;
           m_eval = v => v < m_tripleLower;
           break;

@@ -27,28 +27,28 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
       switch( m_rule.Condition )
       {
         // Both bounds are inclusive: with 5 and 10, values from 5 through 10 pass.
-        case ValueCondition.BetweenIncl:
+        case ValueCondition.Between:
           success = !value.IsMissing && value.Value >= m_rule.Minimum && value.Value <= m_rule.Maximum;
           break;
         case ValueCondition.NotBetween:
           success = !value.IsMissing && value.Value < m_rule.Minimum || value.Value > m_rule.Maximum;
           break;
-        case ValueCondition.EqualTo:
+        case ValueCondition.Equal:
           success = value.Value == m_rule.Minimum;
           break;
-        case ValueCondition.NotEqualTo:
+        case ValueCondition.NotEqual:
           success = value.Value != m_rule.Minimum;
           break;
-        case ValueCondition.LessThan:
+        case ValueCondition.Less:
           success = value.Value < m_rule.Minimum;
           break;
-        case ValueCondition.LessThanIncl:
+        case ValueCondition.LessEqual:
           success = value.Value <= m_rule.Minimum;
           break;
-        case ValueCondition.GreaterThan:
+        case ValueCondition.Greater:
           success = value.Value > m_rule.Minimum;
           break;
-        case ValueCondition.GreaterThanIncl:
+        case ValueCondition.GreaterEqual:
           success = value.Value >= m_rule.Minimum;
           break;
         case ValueCondition.IsForecast:

@@ -128,7 +128,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
     {
       switch( m_rule.MinimumType )
       {
-        case RangeValueType.Minimum:
+        case RangeValueType.Values:
           return m_values( series ).Aggregate( double.MaxValue, ( c, v ) => v.IsMissing ? c : Math.Min( c, v.Value ) );
         case RangeValueType.Percent:
           return GetPercentValue( m_values( series ), m_rule.Minimum );
@@ -143,7 +143,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
     {
       switch( m_rule.MaximumType )
       {
-        case RangeValueType.Maximum:
+        case RangeValueType.Values:
           return m_values( series ).Aggregate( double.MinValue, ( c, v ) => v.IsMissing ? c : Math.Max( c, v.Value ) );
         case RangeValueType.Percent:
           return GetPercentValue( m_values( series ), m_rule.Maximum );
