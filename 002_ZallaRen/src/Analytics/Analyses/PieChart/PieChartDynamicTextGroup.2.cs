@@ -65,7 +65,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                 var fallbackLegendItem = new FallbackLegendDynamicTextItem(m_sliceProperties);
                 // A slice whose legend is hidden gets no LegendDynamicTextItem. The fallback
                 // legend is still produced in both cases.
-                if (m_sliceProperties.LegendMode != TextMode.Hide)
+                if (m_sliceProperties.LegendMode != TextMode.None)
                 {
                     Items = new List<IDynamicTextItem>
                     {
@@ -116,10 +116,10 @@ namespace ZallaRen.Analytics.Analyses.PieChart
             // the legend. When shown, the analysis description is wrapped as " [" ... "]".
             indexContext.SetDefaultText("MainTitleSuffix", showAnalysisInLegend ? "{s .AnalysesDescription -p \" [\" -s ] -m}" : null);
 
-            // Slice labels in ApplyTemplateRule mode fall back to the template's slice default
+            // Slice labels in Default mode fall back to the template's slice default
             // text; any other mode uses the chart's own slice default text. LabelDynamicTextItem
             // reads this default under the key "LabelText".
-            if (m_properties.SliceDefaults.Label.TextMode == TextMode.ApplyTemplateRule)
+            if (m_properties.SliceDefaults.Label.TextMode == TextMode.Default)
             {
                 indexContext.SetDefaultText("LabelText", m_properties.Template.SliceDefaults.Label.Text);
             }
@@ -128,7 +128,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                 indexContext.SetDefaultText("LabelText", m_properties.SliceDefaults.Label.Text);
             }
 
-            if (m_properties.SliceDefaults.InsideLabel.TextMode == TextMode.ApplyTemplateRule)
+            if (m_properties.SliceDefaults.InsideLabel.TextMode == TextMode.Default)
             {
                 indexContext.SetDefaultText("InsideLabelText", m_properties.Template.SliceDefaults.InsideLabel.Text);
             }
@@ -166,12 +166,12 @@ namespace ZallaRen.Analytics.Analyses.PieChart
 
             public string GetText(IExpressionContext context)
             {
-                // ApplyTemplateRule takes the "LegendText" default set on the chart context. Any
+                // Default takes the "LegendText" default set on the chart context. Any
                 // mode other than the two handled yields an empty legend.
                 return m_sliceProperties.LegendMode switch
                 {
-                    TextMode.ApplyTemplateRule => context.DefaultTexts["LegendText"],
-                    TextMode.CustomExpression => m_sliceProperties.CustomLegendText,
+                    TextMode.Default => context.DefaultTexts["LegendText"],
+                    TextMode.Custom => m_sliceProperties.CustomLegendText,
                     _ => string.Empty
                 };
             }
@@ -193,7 +193,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
 
         /// <summary>
         /// Always evaluates "{s .Label}", so every slice gets a legend text from its value label,
-        /// ordinal or date, even when LegendMode is Hide.
+        /// ordinal or date, even when LegendMode is None.
         /// </summary>
         private sealed class FallbackLegendDynamicTextItem : IDynamicTextItem
         {
@@ -235,11 +235,11 @@ namespace ZallaRen.Analytics.Analyses.PieChart
             public string GetText(IExpressionContext context)
             {
                 // m_defaultName must match a key set in the chart context, "LabelText" or
-                // "InsideLabelText", or the lookup in ApplyTemplateRule mode fails.
+                // "InsideLabelText", or the lookup in Default mode fails.
                 return m_labelProperties.TextMode switch
                 {
-                    TextMode.ApplyTemplateRule => context.DefaultTexts[m_defaultName],
-                    TextMode.CustomExpression => m_labelProperties.Text,
+                    TextMode.Default => context.DefaultTexts[m_defaultName],
+                    TextMode.Custom => m_labelProperties.Text,
                     _ => string.Empty
                 };
             }
@@ -277,14 +277,14 @@ namespace ZallaRen.Analytics.Analyses.PieChart
 
             public string GetText(IExpressionContext context)
             {
-                if (m_textProperties.TextMode == TextMode.ApplyTemplateRule)
+                if (m_textProperties.TextMode == TextMode.Default)
                 {
                     // Items built without a default name, which are the subtitles, evaluate to
-                    // empty text in ApplyTemplateRule mode.
+                    // empty text in Default mode.
                     return m_defaultName == null ? string.Empty : context.DefaultTexts[m_defaultName]!;
                 }
 
-                if (m_textProperties.TextMode == TextMode.CustomExpression)
+                if (m_textProperties.TextMode == TextMode.Custom)
                 {
                     return m_textProperties.Text;
                 }
@@ -346,7 +346,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
 
             public string GetText(IExpressionContext context)
             {
-                if (m_textProperties.TextMode != TextMode.ApplyTemplateRule)
+                if (m_textProperties.TextMode != TextMode.Default)
                 {
                     return m_textProperties.Text;
                 }
@@ -420,7 +420,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                 }
             }
 
-            public bool TryGetValue(string propertyName, out (string Description, string HelpText, object? Value) value)
+            public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
             {
                 if (propertyName.ToUpperInvariant() == "LABEL".ToUpperInvariant())
                 {

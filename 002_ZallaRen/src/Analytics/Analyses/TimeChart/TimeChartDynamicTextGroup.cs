@@ -198,7 +198,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
         /// <param name="seriesUnit">The series worksheet unit metadata attribute definition.</param>
         /// <param name="language">The language in which to format the display unit.</param>
         /// <returns>A <see cref="Task"/> that contains the display unit.</returns>
-        private static async Task<string> GetDisplayUnit(Series series, DictionaryAttributeDefinition seriesDisplayUnit, DictionaryAttributeDefinition seriesCurrency, DictionaryAttributeDefinition seriesUnit, Translations.Language language)
+        private static async Task<string> GetDisplayUnit(Series series, DictionaryAttributeDefinition seriesDisplayUnit, DictionaryAttributeDefinition seriesCurrency, DictionaryAttributeDefinition seriesUnit, ZallaRen.Common.Translations.Language language)
         {
             // A subgraph without a series contributes an empty unit. This still counts in the
             // consensus, so one empty series mixed with "%" gives "".
@@ -640,7 +640,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             /// <param name="language">The data language to format with.</param>
             /// <param name="syncValues">True if all values should use the same scale, false to use wherever the individual values are mapped.</param>
             /// <returns>True if the series suffix displaying the active scale should be added, else false.</returns>
-            private bool DetermineUnitsAndScaleUse(DictionaryAttributeDefinition unitAttributeDefinition, DictionaryAttributeDefinition currencyAttributeDefinition, DictionaryAttributeDefinition seriesUnit, Translations.Language language, bool syncValues)
+            private bool DetermineUnitsAndScaleUse(DictionaryAttributeDefinition unitAttributeDefinition, DictionaryAttributeDefinition currencyAttributeDefinition, DictionaryAttributeDefinition seriesUnit, ZallaRen.Common.Translations.Language language, bool syncValues)
             {
                 string mainUnit = null;
                 string alternateUnit = null;
