@@ -165,7 +165,7 @@ namespace ZallaRen.AnalyticsProperties.Services
         {
             // Null when the entry is missing, loading failed, or the stored value is not a T.
             var value = await Load(key).ConfigureAwait(false);
-            return value?.Value as T;
+            return value?.Settings as T;
         }
     }
 }
