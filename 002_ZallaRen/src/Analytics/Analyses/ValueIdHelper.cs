@@ -52,7 +52,7 @@ namespace ZallaRen.Analytics.Analyses
                 {
                     // Channels without an identifier are placed by their point in time and then
                     // take the identifier at that index, or null if none.
-                    channel.Index = channel.PointInTime.GetCalendarIndex(calendar, lower: true);
+                    channel.Index = channel.PointInTime.GetCalendarIndex(calendar, endOfInterval: true);
                     channel.ValueId = indices.TryGetValue(channel.Index, out var v) ? v : null;
                 }
 
