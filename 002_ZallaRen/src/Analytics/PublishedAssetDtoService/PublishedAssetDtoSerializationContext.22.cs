@@ -44,37 +44,37 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 return this.Create_Double(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetInteractivity))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetInteractivity))
             {
                 return this.Create_AssetInteractivity(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetLayout))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetLayout))
             {
                 return this.Create_AssetLayout(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetPage))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetPage))
             {
                 return this.Create_AssetPage(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.AssetPageLayout))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.AssetPageLayout))
             {
                 return this.Create_AssetPageLayout(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.ChartResource))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource))
             {
                 return this.Create_ChartResource(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.LegacyAssetChart))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.LegacyAssetChart))
             {
                 return this.Create_LegacyAssetChart(options);
             }
 
-            if (type == typeof(global::ZallaRen.Analytics.PublishedAsset))
+            if (type == typeof(global::ZallaRen.Analytics.PublishedAssetDtoService.PublishedAsset))
             {
                 return this.Create_PublishedAsset(options);
             }
@@ -297,6 +297,11 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 return this.Create_ImmutableSearchTreeStringObject(options);
             }
 
+            if (type == typeof(global::ZallaRen.AnalyticsProperties.PublishedAssets.ResourceReferencesDto))
+            {
+                return this.Create_ResourceReferencesDto(options);
+            }
+
             if (type == typeof(global::ZallaRen.Common.Collections.ObservableItemCollection<global::ZallaRen.AnalyticsProperties.Analyses.EnumEntry<global::ZallaRen.AnalyticsProperties.Analyses.RateOfChange.RateOfChangeMethod>>))
             {
                 return this.Create_ObservableItemCollectionEnumEntryRateOfChangeMethod(options);
@@ -487,15 +492,20 @@ namespace ZallaRen.Analytics.PublishedAssetDtoService
                 return this.Create_ListObject(options);
             }
 
+            if (type == typeof(global::System.Collections.Generic.List<global::System.String>))
+            {
+                return this.Create_ListString(options);
+            }
+
             // Collection of T entries match only the exact Collection type, not
             // ObservableCollection or other subclasses. ObservableCollection of
             // ListRestrictionItem is listed separately for that reason.
-            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.AssetPage>))
+            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.PublishedAssetDtoService.AssetPage>))
             {
                 return this.Create_CollectionAssetPage(options);
             }
 
-            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.ChartResource>))
+            if (type == typeof(global::System.Collections.ObjectModel.Collection<global::ZallaRen.Analytics.PublishedAssetDtoService.ChartResource>))
             {
                 return this.Create_CollectionChartResource(options);
             }
