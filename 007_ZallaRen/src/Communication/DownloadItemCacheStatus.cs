@@ -27,6 +27,33 @@ namespace ZallaRen.Communication
 		/// <summary>
 		/// Used when return data from cache is still relevant as data is not-modified
 		/// </summary>
-		NotModified = 4
+		NotModified = 4,
+
+        /// <summary>
+        /// Not found in any cache: loaded by the provider itself (a file, a macro, a calculation).
+        /// </summary>
+        Miss = 5,
+
+        /// <summary>
+        /// The provider's own cache did not hold it, so the provider made it.
+        /// </summary>
+        CacheMissInProvider = 6,
+
+        /// <summary>
+        /// Made for this request only and never cached.
+        /// </summary>
+        NoCaching = 7,
+
+        /// <summary>
+        /// Sent to the server and stored there.
+        /// </summary>
+        Updated = 8,
+
+        /// <summary>
+        /// The names that the providers use for Unknown and FromServer.
+        /// </summary>
+        None = Unknown,
+        Download = FromServer,
+        Downloaded = FromServer
 	}
 }

@@ -25,9 +25,28 @@ namespace ZallaRen.Communication
         {
         }
 
+        public DownloadResult(T data, DownloadItemCacheStatus cacheStatus)
+            : this(data, null, cacheStatus, null)
+        {
+        }
+
         public DownloadResult(T data, DownloadItemCacheStatus cacheStatus, DateTime? lastModified)
             : this(data, null, cacheStatus, lastModified)
         {
+        }
+
+        /// <summary>
+        /// A result that a cache may keep only when isCachingCapable is true.
+        /// </summary>
+        public DownloadResult(T data, DownloadItemCacheStatus cacheStatus, DateTime? lastModified, bool isCachingCapable)
+            : this(data, null, cacheStatus, lastModified, isCachingCapable)
+        {
+        }
+
+        public DownloadResult(T data, DownloadException downloadError, DownloadItemCacheStatus cacheStatus, DateTime? lastModified, bool isCachingCapable)
+            : this(data, downloadError, cacheStatus, lastModified)
+        {
+            IsCachingCapable = isCachingCapable;
         }
 
         public DownloadResult(T data, DownloadException downloadError, DownloadItemCacheStatus cacheStatus, DateTime? lastModified)
@@ -45,6 +64,16 @@ namespace ZallaRen.Communication
         public DownloadItemCacheStatus CacheStatus { get; }
 
         public DateTime? LastModified { get; }
+
+        public bool IsCachingCapable { get; } = true;
+
+        /// <summary>
+        /// The same outcome with the data converted; an error stays the error.
+        /// </summary>
+        public DownloadResult<TResult> With<TResult>(Func<T, TResult> convert) =>
+            DownloadError != null
+                ? new DownloadResult<TResult>(DownloadError)
+                : new DownloadResult<TResult>(convert(Data), CacheStatus, LastModified, IsCachingCapable);
 
         /// <summary>
         /// True when the download succeeded; gives the data or the error.
@@ -80,5 +109,32 @@ namespace ZallaRen.Communication
         public T Result(string message) => Result(error => new DownloadException(message + " " + error.Message, error));
 
         public override string ToString() => DownloadError != null ? "Error: " + DownloadError.Message : $"{CacheStatus}: {Data}";
+    }
+
+    /// <summary>
+    /// Makes download results with the data's type inferred, and converts results that are still
+    /// downloading.
+    /// </summary>
+    public static class DownloadResult
+    {
+        public static DownloadResult<T> Create<T>(T data) => new(data);
+
+        public static DownloadResult<T> Create<T>(T data, DownloadItemCacheStatus cacheStatus) => new(data, cacheStatus);
+
+        public static DownloadResult<T> Create<T>(T data, DownloadItemCacheStatus cacheStatus, DateTime? lastModified, bool isCachingCapable) =>
+            new(data, cacheStatus, lastModified, isCachingCapable);
+
+        public static async System.Threading.Tasks.Task<DownloadResult<TResult>> WithAsync<T, TResult>(this System.Threading.Tasks.Task<DownloadResult<T>> download, Func<T, TResult> convert) =>
+            (await download.ConfigureAwait(false)).With(convert);
+
+        /// <summary>
+        /// The downloaded data, or a task that fails with the download error.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<T> UnwrapDownloadResult<T>(this System.Threading.Tasks.Task<DownloadResult<T>> download) =>
+            (await download.ConfigureAwait(false)).Result();
+
+        public static async System.Threading.Tasks.Task<TResult> UnwrapDownloadResult<T, TResult>(this System.Threading.Tasks.Task<DownloadResult<T>> download)
+            where T : TResult =>
+            (await download.ConfigureAwait(false)).Result();
     }
 }

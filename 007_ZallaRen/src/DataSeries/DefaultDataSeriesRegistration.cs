@@ -21,6 +21,7 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<IExchangeRateCurrencyInformationDownloader, ExchangeRateCurrencyInformationDownloader>();
             container.RegisterSingleton<IExchangeRateProvider, ExchangeRateProvider>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
+            container.RegisterSingleton<ISeriesProviderManagerConfiguration, SeriesProviderManagerConfiguration>();
         }
     }
 }

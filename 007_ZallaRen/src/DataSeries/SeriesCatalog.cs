@@ -44,6 +44,33 @@ namespace ZallaRen.DataSeries
                 .Select((task, i) => ToSeriesWithRevisions(task, requests[i].Name));
         }
 
+        /// <summary>
+        /// The full name of a provider's series: "ih:" and the provider's prefix before the name
+        /// ("ih:mb:db:x"); a macro call ("#f(...)") is its own full name, and a name that already
+        /// has the prefix stays as it is.
+        /// </summary>
+        public static string MakeSeriesNameWithPrefix(string name, ISeriesProvider provider)
+        {
+            var prefix = provider.Descriptor.Prefix;
+            if (name.StartsWith('#') || name.StartsWith(InHousePrefix(prefix), System.StringComparison.OrdinalIgnoreCase))
+            {
+                return name;
+            }
+
+            return InHousePrefix(prefix) + name;
+        }
+
+        /// <summary>
+        /// The name without "ih:" and the provider's prefix; a name without them stays as it is.
+        /// </summary>
+        public static string RemovePrefixFromSeriesName(string name, ISeriesProvider provider)
+        {
+            var prefix = InHousePrefix(provider.Descriptor.Prefix);
+            return name.StartsWith(prefix, System.StringComparison.OrdinalIgnoreCase) ? name.Substring(prefix.Length) : name;
+        }
+
+        private static string InHousePrefix(string providerPrefix) => "ih:" + providerPrefix + ":";
+
         private IEnumerable<Task<DownloadResult<EntityData>>> Download(IReadOnlyList<ItemRequest> requests, CalculationContext calculationContext, bool includeRevisionHistory, CancellationToken cancellationToken) =>
             m_entityLoader.DownloadEntitiesAndDeserializeAsync(requests, TimeSeries, includeRevisionHistory, calculationContext.CachePreference ?? CachePreference.DownloadIfExpired, cancellationToken);
 
