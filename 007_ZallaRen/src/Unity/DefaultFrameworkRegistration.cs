@@ -18,6 +18,7 @@ namespace ZallaRen.Unity
 		public static void Register(IUnityContainer container)
 		{
 			container.RegisterSingleton<IResetManager, ResetManager>();
+			container.RegisterSingleton<IRuntimeInformation, OperatingSystemInformationProvider>();
 			DefaultReleaseRegistration.Register(container);
 			container.RegisterSingleton<UsageCounterContainer>();
 			container.RegisterFactory<IUsageCounter>(c => c.Resolve<UsageCounterContainer>());
