@@ -6,6 +6,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using Unity;
 
 namespace ZallaRen.DataSeries
 {
@@ -13,7 +14,9 @@ namespace ZallaRen.DataSeries
     /// The series of the server: downloads the time series entities by name (with their revision
     /// history when a name asks for a revision, or when the revisions are wanted) and makes series
     /// of them. A name with a release or vintage gives that revision of the series; a name the
-    /// server does not know, or a revision it does not have, gives the download error.
+    /// server does not know, or a revision it does not have, gives the download error. A name with
+    /// the prefix of a series provider ("ih:mb:...", "#macro(...)") goes to that provider when the
+    /// program has a provider manager.
     /// </summary>
     public sealed class SeriesCatalog : ISeriesCatalog, ISeriesWithRevisionsCatalog
     {
@@ -29,20 +32,23 @@ namespace ZallaRen.DataSeries
             m_converter = converter;
         }
 
-        public IEnumerable<Task<DownloadResult<Series>>> LoadSeriesAsync(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken)
-        {
-            var requests = names.ToList();
-            var withRevisions = requests.Any(r => r.Name.HasRevision);
-            return Download(requests, calculationContext, withRevisions, cancellationToken)
-                .Select((task, i) => ToSeries(task, requests[i].Name));
-        }
+        /// <summary>
+        /// The series providers of the program, when it has them.
+        /// </summary>
+        [OptionalDependency]
+        public ISeriesProviderManager? Providers { get; set; }
 
-        IEnumerable<Task<DownloadResult<ISeriesWithRevisions>>> ISeriesWithRevisionsCatalog.LoadSeriesAsync(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken)
-        {
-            var requests = names.ToList();
-            return Download(requests, calculationContext, true, cancellationToken)
-                .Select((task, i) => ToSeriesWithRevisions(task, requests[i].Name));
-        }
+        public IEnumerable<Task<DownloadResult<Series>>> LoadSeriesAsync(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
+            SeriesProviderRouting.Route(Providers, names,
+                (provider, requests) => provider.LoadSeriesAsync(requests, calculationContext, cancellationToken),
+                requests => Download(requests, calculationContext, requests.Any(r => r.Name.HasRevision), cancellationToken)
+                    .Select((task, i) => ToSeries(task, requests[i].Name)));
+
+        IEnumerable<Task<DownloadResult<ISeriesWithRevisions>>> ISeriesWithRevisionsCatalog.LoadSeriesAsync(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
+            SeriesProviderRouting.Route(Providers, names,
+                (provider, requests) => provider.LoadSeriesWithRevisionsAsync(requests, calculationContext, cancellationToken),
+                requests => Download(requests, calculationContext, true, cancellationToken)
+                    .Select((task, i) => ToSeriesWithRevisions(task, requests[i].Name)));
 
         /// <summary>
         /// The full name of a provider's series: "ih:" and the provider's prefix before the name

@@ -24,6 +24,11 @@ public interface ILogger
   void LogWarning(Exception exception, string message);
 
   /// <summary>
+  /// Logs the exception as a warning, with its message as the text.
+  /// </summary>
+  void LogWarning(Exception exception) => LogWarning(exception, exception.Message);
+
+  /// <summary>
   /// Lets callers skip building costly messages when a level is disabled.
   /// </summary>
   bool IsDebugEnabled { get; }
