@@ -25,6 +25,7 @@ namespace ZallaRen.Unity
 			container.RegisterFactory<IUsageCounterContainer>(c => c.Resolve<UsageCounterContainer>());
 
 			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
+			container.RegisterSingleton<IDataProtector, ProtectedDataProtector>();
 			DefaultEventAgencyRegistration.Register(container);
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
 			DataSeries.DefaultDataSeriesRegistration.Register(container);
