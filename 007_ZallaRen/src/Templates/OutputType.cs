@@ -6,6 +6,8 @@ namespace ZallaRen.Templates
 
     Table,
 
-    Report
+    Report,
+
+    Excel
   }
 }

@@ -1,0 +1,43 @@
+using System.Linq;
+using System.Threading.Tasks;
+using ZallaRen.Common.Logging;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.Download;
+using ZallaRen.Communication.Entity;
+using ZallaRen.DataSeries;
+using ZallaRen.Templates;
+using ZallaRen.Utilities;
+using Xunit;
+
+namespace Belnetor.Tests.Communication;
+
+// The templates of the server's inventory, as the browse activity looks them up by name with the
+// selected series.
+public sealed class TemplateTests : IClassFixture<DataServerFixture>
+{
+    private readonly TemplateReferenceCollectionSource m_source;
+
+    public TemplateTests(DataServerFixture server)
+    {
+        var connector = DataServerFixture.CreateConnector(server.Configuration());
+        var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
+        var files = new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache);
+        var entities = new EntityCatalog(new EntityLoader(connector, cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null));
+        m_source = new TemplateReferenceCollectionSource(new TemplateInventoryLoader("client/templates/templateinventory.xml", files), entities);
+    }
+
+    [Fact]
+    public async Task A_template_comes_by_name_with_the_entities_that_it_applies_to()
+    {
+        var (reference, matching) = await m_source.GetTemplateByName("line chart", new[] { "usgdp", "g7gdp", "nosuchseries" });
+        var (unknown, _) = await m_source.GetTemplateByName("No such template");
+
+        Assert.Equal("client/templates/linechart.xml", reference!.Source);
+        Assert.True(reference.Definition.Parameter.Multiple);
+        Assert.Equal(IntendedUsages.Analysis | IntendedUsages.PresentationSource, reference.Definition.IntendedUsages);
+        Assert.Equal(new[] { "usgdp" }, matching.Select(e => e.PrimaryName));
+        Assert.Null(unknown);
+        Assert.Equal(2, (await m_source.TemplateReferencesAsync).Count);
+    }
+}
