@@ -53,6 +53,8 @@ namespace ZallaRen.Communication
 			settings.RegisterSetting<IConnectorConfiguration, ConnectorConfiguration>(null!, configurator.ConfigureConnectorConfiguration(), null!);
 			settings.AddTypeMapping<IEditableConnectorConfiguration, ConnectorConfiguration>();
 			settings.RegisterSetting<ICommunicationState, CommunicationState>(null!, configurator.ConfigureCommunicationState(), null!);
+			settings.RegisterSetting<IAccountProfileConfiguration, AccountProfileConfiguration>(null!, configurator.AccountProfileConfiguration(), null!);
+			settings.AddTypeMapping<IEditableAccountProfileConfiguration, AccountProfileConfiguration>();
 			settings.RegisterSetting<ProfileManagement.ICommunicationProfiles, ProfileManagement.CommunicationProfiles>(null!, configurator.ConfigureCommunicationProfiles(), null!);
 			settings.RegisterSetting<IOnDiskCacheConfiguration, OnDiskCacheConfiguration>(null!, configurator.ConfigureOnDiskCacheConfiguration(), null!);
 			settings.RegisterSetting<IItemMemoryCacheConfiguration, ItemMemoryCacheConfiguration>(null!, configurator.ConfigureSeriesMemoryCacheConfiguration(), null!);

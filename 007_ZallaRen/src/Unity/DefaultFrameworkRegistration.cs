@@ -19,6 +19,7 @@ namespace ZallaRen.Unity
 		{
 			container.RegisterSingleton<IResetManager, ResetManager>();
 			container.RegisterSingleton<IRuntimeInformation, OperatingSystemInformationProvider>();
+			container.RegisterSingleton<Utilities.IDefaultBrowser, Utilities.DefaultBrowser>();
 			DefaultReleaseRegistration.Register(container);
 			container.RegisterSingleton<UsageCounterContainer>();
 			container.RegisterFactory<IUsageCounter>(c => c.Resolve<UsageCounterContainer>());
