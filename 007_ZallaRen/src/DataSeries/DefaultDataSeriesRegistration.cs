@@ -16,6 +16,7 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<SeriesCatalog>();
             container.RegisterType<ISeriesCatalog, SeriesCatalog>();
             container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
+            container.RegisterType<ISeriesSourceIdCatalog, SeriesCatalog>();
             container.RegisterSingleton<IEntityCatalog, EntityCatalog>();
             container.RegisterSingleton<ISeriesSerializer, SeriesSerializer>();
             container.RegisterSingleton<IExchangeRateCurrencyInformationDownloader, ExchangeRateCurrencyInformationDownloader>();

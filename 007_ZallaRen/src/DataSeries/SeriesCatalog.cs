@@ -18,7 +18,7 @@ namespace ZallaRen.DataSeries
     /// the prefix of a series provider ("ih:mb:...", "#macro(...)") goes to that provider when the
     /// program has a provider manager.
     /// </summary>
-    public sealed class SeriesCatalog : ISeriesCatalog, ISeriesWithRevisionsCatalog
+    public sealed class SeriesCatalog : ISeriesCatalog, ISeriesWithRevisionsCatalog, ISeriesSourceIdCatalog
     {
         private const string TimeSeries = "TimeSeries";
 
@@ -49,6 +49,15 @@ namespace ZallaRen.DataSeries
                 (provider, requests) => provider.LoadSeriesWithRevisionsAsync(requests, calculationContext, cancellationToken),
                 requests => Download(requests, calculationContext, true, cancellationToken)
                     .Select((task, i) => ToSeriesWithRevisions(task, requests[i].Name)));
+
+        /// <summary>
+        /// The source ids that the providers of the names give; a name of the server, or of a
+        /// provider that the program lacks, has none (NotFound).
+        /// </summary>
+        public IEnumerable<Task<DownloadResult<ProviderSourceIdResult>>> LoadSeriesSourceIds(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
+            SeriesProviderRouting.Route(Providers, names,
+                (provider, requests) => provider.LoadSeriesSourceIds(requests, calculationContext, cancellationToken),
+                requests => requests.Select(_ => Task.FromResult(new DownloadResult<ProviderSourceIdResult>(ProviderSourceIdResult.NotFound, DownloadItemCacheStatus.None, null, false))));
 
         /// <summary>
         /// The full name of a provider's series: "ih:" and the provider's prefix before the name
