@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using ZallaRen.Browse.Actions;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Cache;
@@ -18,12 +19,15 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
 {
     private readonly TemplateReferenceCollectionSource m_source;
 
+    private readonly ActionGroupsSource m_groups;
+
     public TemplateTests(DataServerFixture server)
     {
         var connector = DataServerFixture.CreateConnector(server.Configuration());
         var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
         var files = new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache);
         var entities = new EntityCatalog(new EntityLoader(connector, cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null));
+        m_groups = new ActionGroupsSource(new ActionGroupsLoader(files));
         m_source = new TemplateReferenceCollectionSource(new TemplateInventoryLoader("client/templates/templateinventory.xml", files), entities);
     }
 
@@ -39,5 +43,14 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
         Assert.Equal(new[] { "usgdp" }, matching.Select(e => e.PrimaryName));
         Assert.Null(unknown);
         Assert.Equal(2, (await m_source.TemplateReferencesAsync).Count);
+    }
+
+    [Fact]
+    public async Task Each_template_is_offered_under_an_action_group_of_the_server()
+    {
+        var groups = (await m_groups.ActionGroups).ToDictionary(g => g.Id);
+
+        Assert.All(await m_source.TemplateReferencesAsync, t => Assert.True(groups.ContainsKey(t.Definition.Group)));
+        Assert.Equal("Presentations", groups["presentation"].DescriptionAsDataSource);
     }
 }
