@@ -26,6 +26,7 @@ namespace ZallaRen.Communication
 
 			container.RegisterSingleton<WebConnectorRequestor>();
 			container.RegisterType<IWebConnectorRequestor, WebConnectorRequestor>();
+			container.RegisterSingleton<IWebConnectorProxySelector, WebConnectorProxySelector>();
 			container.RegisterSingleton<WebConnector>();
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();

@@ -122,4 +122,23 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
         Assert.Contains("Items", definitions["List"].HiddenAttributes);
         Assert.Contains("Company", Assert.Throws<KeyNotFoundException>(() => definitions["Company"]).Message);
     }
+
+    [Fact]
+    public async Task Requests_outside_the_connector_take_the_proxy_of_the_connector_settings()
+    {
+        var container = CreateContainer(new MemoryRegistry(SettingsUtilities.UserRegistryName));
+        var settings = container.Resolve<ISettingsRepository>();
+        var configuration = await settings.Load<IEditableConnectorConfiguration>();
+        configuration.ProxyUsage = ProxyUsage.Specified;
+        configuration.ProxyServerAddress = "http://127.0.0.1:3128";
+        await settings.Save(configuration);
+
+        var selector = container.Resolve<IWebConnectorProxySelector>();
+        Assert.Equal(new Uri("http://127.0.0.1:3128/"), selector.WebProxy.GetProxy(new Uri("http://example.test/")));
+
+        configuration.ProxyUsage = ProxyUsage.Bypass;
+        await settings.Save(configuration);
+        selector.ReInitializeProxy();
+        Assert.Null(selector.WebProxy);
+    }
 }
