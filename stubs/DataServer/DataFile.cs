@@ -18,7 +18,7 @@ public sealed record DataCachePolicy(string Name, int MaxAgeMinutes);
 public sealed record DataRevision(DateTime Time, Dictionary<string, double> Observations);
 
 public sealed record DataEntity(string Name, string Type, DateTime? LastModified, string? LastModifiedBy,
-    Dictionary<string, JsonElement> Meta, Dictionary<string, double>? Observations, List<DataRevision>? Revisions)
+    Dictionary<string, JsonElement> Meta, Dictionary<string, double>? Observations, List<DataRevision>? Revisions, List<string>? Comments = null)
 {
     /// <summary>
     /// The values of a meta attribute: a string, or each string of an array.

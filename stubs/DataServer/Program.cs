@@ -18,6 +18,7 @@
 //                                put&version=V stores a new version of an XML file that revises
 //                                version V (empty: a new file), stamping its own tag into the
 //                                root's Version attribute; another V is a conflict
+//   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
 //   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&max=N]  the entities that
@@ -156,6 +157,18 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
         default:
             return Results.Text("Unknown action " + a, statusCode: StatusCodes.Status400BadRequest);
     }
+});
+
+app.MapGet("/EntityComments", (string? ids) =>
+{
+    var comments = new XElement("comments");
+    foreach (var id in (ids ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString))
+    {
+        comments.Add(data.Find(id) is { } entity
+            ? new XElement("entity", new XAttribute("name", id), (entity.Comments ?? []).Select(c => new XElement("comment", c)))
+            : new XElement("entity", new XAttribute("name", id), new XAttribute("error", "Not found: " + id)));
+    }
+    return Results.Text(comments.ToString(SaveOptions.DisableFormatting), "text/xml");
 });
 
 app.MapGet("/GetEntityRestrictions", (string? ids) =>

@@ -42,6 +42,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IFileLoader, FileLoader>();
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
+			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
 		}
 
 		/// <summary>

@@ -116,6 +116,19 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
     }
 
     [Fact]
+    public async Task The_comments_on_entities_come_per_name_and_an_unknown_name_is_an_error()
+    {
+        var loader = new EntityCommentLoader(new DownloadAndDeserialize(m_connector, m_cache, null, NullLogger.Instance));
+
+        var results = await Task.WhenAll(loader.DownloadEntityComments(["usgdp", "uscpi", "nosuchseries"], CachePreference.AvoidCache, CancellationToken.None));
+
+        Assert.Equal(2, results[0].Result().Comments.Count);
+        Assert.StartsWith("Seasonally adjusted", results[0].Result().ToString());
+        Assert.Empty(results[1].Result().Comments);
+        Assert.Contains("nosuchseries", results[2].DownloadError.Message);
+    }
+
+    [Fact]
     public async Task A_stored_file_is_loaded_back_and_a_missing_one_is_an_error()
     {
         var loader = new FileLoader(new DownloadAndDeserialize(m_connector, m_cache, null, NullLogger.Instance), m_connector, m_cache);
