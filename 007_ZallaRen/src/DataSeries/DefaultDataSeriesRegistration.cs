@@ -23,6 +23,8 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<IExchangeRateProvider, ExchangeRateProvider>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
             container.RegisterSingleton<ISeriesProviderManagerConfiguration, SeriesProviderManagerConfiguration>();
+            container.RegisterSingleton<IHolidayRegressorInformationDownloader, HolidayRegressorInformationDownloader>();
+            container.RegisterSingleton<IHolidayRegressorInformationProvider, HolidayRegressorInformationProvider>();
         }
     }
 }

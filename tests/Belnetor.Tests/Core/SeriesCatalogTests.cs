@@ -8,6 +8,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
@@ -22,6 +23,8 @@ public sealed class SeriesCatalogTests : IClassFixture<DataServerFixture>
 
     private readonly EntityCatalog m_entities;
 
+    private readonly HolidayRegressorInformationProvider m_holidays;
+
     public SeriesCatalogTests(DataServerFixture server)
     {
         var connector = DataServerFixture.CreateConnector(server.Configuration());
@@ -29,6 +32,8 @@ public sealed class SeriesCatalogTests : IClassFixture<DataServerFixture>
         var loader = new EntityLoader(connector, cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null);
         m_catalog = new SeriesCatalog(loader, new EntityDataToSeriesConverter());
         m_entities = new EntityCatalog(loader);
+        var files = new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache);
+        m_holidays = new HolidayRegressorInformationProvider(new HolidayRegressorInformationDownloader(files), new ZallaRen.AnalyticsProperties.Services.ErrorSink());
     }
 
     private static ItemRequest Request(string name, int? release = null) => new(new ItemIdentifier(name, release is { } r ? new Revision(r) : null));
@@ -72,5 +77,16 @@ public sealed class SeriesCatalogTests : IClassFixture<DataServerFixture>
 
         Assert.Equal(new[] { "List", "TimeSeries" }, results.Take(2).Select(r => ((IEntityContent)r.Result()).EntityType));
         Assert.NotNull(results[2].DownloadError);
+    }
+
+    [Fact]
+    public async Task The_holiday_regressors_of_seasonal_adjustment_name_series_of_the_server()
+    {
+        var regressor = Assert.Single(await m_holidays.HolidayRegressors);
+        var series = await Assert.Single(m_catalog.LoadSeriesAsync(regressor.Series.Select(s => new ItemRequest(s)), CalculationContext.RootInstance, CancellationToken.None));
+
+        Assert.Equal(("easter", "Easter (United States)"), (regressor.Id, regressor.Name));
+        Assert.Equal(SeriesCalendarFrequency.Monthly, series.Result().Calendar.Frequency);
+        Assert.Equal(4.0, series.Result().Observations.Sum(v => v.Value));
     }
 }
