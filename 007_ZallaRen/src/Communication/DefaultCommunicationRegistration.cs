@@ -26,6 +26,7 @@ namespace ZallaRen.Communication
 
 			container.RegisterSingleton<WebConnectorRequestor>();
 			container.RegisterType<IWebConnectorRequestor, WebConnectorRequestor>();
+			container.RegisterSingleton<IWebConnectorProxySelector, WebConnectorProxySelector>();
 			container.RegisterSingleton<WebConnector>();
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
@@ -41,6 +42,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IFileLoader, FileLoader>();
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
+			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
 		}
 
 		/// <summary>
@@ -53,6 +55,9 @@ namespace ZallaRen.Communication
 			settings.RegisterSetting<IConnectorConfiguration, ConnectorConfiguration>(null!, configurator.ConfigureConnectorConfiguration(), null!);
 			settings.AddTypeMapping<IEditableConnectorConfiguration, ConnectorConfiguration>();
 			settings.RegisterSetting<ICommunicationState, CommunicationState>(null!, configurator.ConfigureCommunicationState(), null!);
+			settings.RegisterSetting<IAccountProfileConfiguration, AccountProfileConfiguration>(null!, configurator.AccountProfileConfiguration(), null!);
+			settings.AddTypeMapping<IEditableAccountProfileConfiguration, AccountProfileConfiguration>();
+			settings.RegisterSetting<ProfileManagement.ICommunicationProfiles, ProfileManagement.CommunicationProfiles>(null!, configurator.ConfigureCommunicationProfiles(), null!);
 			settings.RegisterSetting<IOnDiskCacheConfiguration, OnDiskCacheConfiguration>(null!, configurator.ConfigureOnDiskCacheConfiguration(), null!);
 			settings.RegisterSetting<IItemMemoryCacheConfiguration, ItemMemoryCacheConfiguration>(null!, configurator.ConfigureSeriesMemoryCacheConfiguration(), null!);
 			settings.RegisterSetting<IDictionaryAttributeCollectionConfiguration, DictionaryAttributeCollectionConfiguration>(null!,

@@ -16,11 +16,15 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<SeriesCatalog>();
             container.RegisterType<ISeriesCatalog, SeriesCatalog>();
             container.RegisterType<ISeriesWithRevisionsCatalog, SeriesCatalog>();
+            container.RegisterType<ISeriesSourceIdCatalog, SeriesCatalog>();
             container.RegisterSingleton<IEntityCatalog, EntityCatalog>();
             container.RegisterSingleton<ISeriesSerializer, SeriesSerializer>();
             container.RegisterSingleton<IExchangeRateCurrencyInformationDownloader, ExchangeRateCurrencyInformationDownloader>();
             container.RegisterSingleton<IExchangeRateProvider, ExchangeRateProvider>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
+            container.RegisterSingleton<ISeriesProviderManagerConfiguration, SeriesProviderManagerConfiguration>();
+            container.RegisterSingleton<IHolidayRegressorInformationDownloader, HolidayRegressorInformationDownloader>();
+            container.RegisterSingleton<IHolidayRegressorInformationProvider, HolidayRegressorInformationProvider>();
         }
     }
 }

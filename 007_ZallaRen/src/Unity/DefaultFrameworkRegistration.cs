@@ -18,12 +18,17 @@ namespace ZallaRen.Unity
 		public static void Register(IUnityContainer container)
 		{
 			container.RegisterSingleton<IResetManager, ResetManager>();
+			container.RegisterSingleton<IRuntimeInformation, OperatingSystemInformationProvider>();
+			container.RegisterSingleton<Utilities.IDefaultBrowser, Utilities.DefaultBrowser>();
+			container.RegisterSingleton<Browse.Actions.IActionGroupsLoader, Browse.Actions.ActionGroupsLoader>();
+			container.RegisterSingleton<Browse.Actions.IActionGroupsSource, Browse.Actions.ActionGroupsSource>();
 			DefaultReleaseRegistration.Register(container);
 			container.RegisterSingleton<UsageCounterContainer>();
 			container.RegisterFactory<IUsageCounter>(c => c.Resolve<UsageCounterContainer>());
 			container.RegisterFactory<IUsageCounterContainer>(c => c.Resolve<UsageCounterContainer>());
 
 			container.RegisterSingleton<ISettingsRepository, SettingsRepository>();
+			container.RegisterSingleton<IDataProtector, ProtectedDataProtector>();
 			DefaultEventAgencyRegistration.Register(container);
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
 			DataSeries.DefaultDataSeriesRegistration.Register(container);
