@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using ZallaRen;
 using ZallaRen.Common;
+using ZallaRen.Logging;
 using ZallaRen.Logging.Log4Net;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.ClientCommon;

@@ -10,7 +10,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
     public sealed partial class AddMultipleOperationsViewModel : WindowViewModelBase<IDialogView<AddMultipleOperationsViewModel>>
     {
         public AddMultipleOperationsViewModel(IDialogView<AddMultipleOperationsViewModel> view)
-            : base(view)
+            : base(view, nameof(AddMultipleOperationsViewModel))
         {
             // Each change to Start, Stop or Step also raises a change for IsValid, so bindings
             // re-run the validation.

@@ -57,5 +57,5 @@ public sealed class MacroActivityViewModel : ViewModel<IView<MacroActivityViewMo
         m_routedCommandHelper.CanExecute(e);
     }
 
-    private readonly ICommandTarget m_routedCommandHelper;
+    private readonly RoutedCommandHelper m_routedCommandHelper;
 }
