@@ -24,14 +24,14 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
 
         public Task Open(Mri link)
         {
-            // This counter name is built from nameof, so renaming the namespace or StartPage
-            // changes the recorded key.
+            // This counter name is built from nameof: it is this file's namespace, so renaming the
+            // namespace changes the recorded key.
             m_usageCounter.Increment($"{nameof(Belnetor)}.{nameof(Belnetor.MainApp)}."+
-                                     $"{nameof(Belnetor.MainApp.Modules)}.{nameof(StartPage)}."+
+                                     $"{nameof(Belnetor.MainApp.Modules)}.{nameof(StartPageActivity)}."+
                                      "LoginAction");
 
             m_logger.LogInfo($"{nameof(Belnetor)}.{nameof(Belnetor.MainApp)}." +
-                             $"{nameof(Belnetor.MainApp.Modules)}.{nameof(StartPage)}." +
+                             $"{nameof(Belnetor.MainApp.Modules)}.{nameof(StartPageActivity)}." +
                              "LoginAction");
 
             return Task.CompletedTask;

@@ -1,5 +1,6 @@
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Communication;
 using ZallaRen.FileStorage;
 using ZallaRen.Utilities.Async;
@@ -8,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
@@ -48,9 +50,9 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             try
             {
                 var files = new List<IFileItem>();
-                foreach (var dir in await m_storageRepository.ListDirectories(StorageGroup.Template, m_cachePreference).ConfigureAwait(true))
+                foreach (var dir in await m_storageRepository.ListDirectories(StorageGroup.Templates, m_cachePreference).ConfigureAwait(true))
                 {
-                    files.AddRange(await dir.ListFiles(m_cachePreference).ConfigureAwait(true));
+                    files.AddRange(await dir.ListFiles(m_cachePreference, CancellationToken.None).ConfigureAwait(true));
                 }
                 // Clearing only after all listings succeed means a failed load leaves the previous
                 // groups visible.

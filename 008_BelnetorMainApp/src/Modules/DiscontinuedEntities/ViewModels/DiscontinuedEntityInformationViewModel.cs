@@ -196,8 +196,7 @@ public sealed class DiscontinuedEntityInformationViewModel : WindowViewModelBase
 
             DownloadResult<IEntity>[] entitiesAsync =
                 await Task.WhenAll(m_entityCatalog.LoadEntitiesAsync(discontinuedEntities.Select(d => d.Primary),
-                                                                     CachePreference.DownloadIfExpired,
-                                                                     null,
+                                                                     new CalculationContext(CachePreference.DownloadIfExpired),
                                                                      token)).ConfigureAwait(true);
 
             // Results pair with ids by position, which relies on WhenAll keeping input order.

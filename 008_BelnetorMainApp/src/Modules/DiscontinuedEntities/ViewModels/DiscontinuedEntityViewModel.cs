@@ -5,6 +5,7 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities.ViewModels
   using System.Linq;
   using System.Threading;
   using System.Threading.Tasks;
+  using ZallaRen;
   using ZallaRen.Common.Entities;
   using ZallaRen.Common.Extensions;
   using ZallaRen.Communication;
@@ -133,7 +134,7 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities.ViewModels
 
       // ConfigureAwait(true) keeps the continuation on the UI thread, which the observable
       // collection and property updates require.
-      var entities = await Task.WhenAll(this.m_entityCatalog.LoadEntitiesAsync(options, CachePreference.DownloadIfExpired, null, token)).ConfigureAwait(true);
+      var entities = await Task.WhenAll(this.m_entityCatalog.LoadEntitiesAsync(options, new CalculationContext(CachePreference.DownloadIfExpired), token)).ConfigureAwait(true);
 
       int seriesOptions = 0;
       foreach (var entityResult in entities)
