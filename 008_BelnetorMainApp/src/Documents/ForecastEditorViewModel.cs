@@ -189,20 +189,20 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
                 AdjustValues(m_scale);
                 // Absolute values have no base date, so the value-relative-date column is locked
                 // and cleared; switching back restores each row's saved date.
-                ReadOnlyValueRelativeDates = m_valueMethod == ForecastValueMethod.AbsoluteValues;
+                ReadOnlyValueRelativeDates = m_valueMethod == ForecastValueMethod.AbsoluteValue;
                 UpdateAllValueRelativeDates(ReadOnlyValueRelativeDates);
 
                 switch (value)
                 {
-                    case ForecastValueMethod.AbsoluteValues:
+                    case ForecastValueMethod.AbsoluteValue:
                         ForecastColumnHeader = "Forecast value";
                         break;
 
-                    case ForecastValueMethod.Differences:
+                    case ForecastValueMethod.AbsoluteChange:
                         ForecastColumnHeader = "Forecast difference";
                         break;
 
-                    case ForecastValueMethod.PercentChange:
+                    case ForecastValueMethod.RelativeChange:
                         ForecastColumnHeader = "Forecast percent";
                         break;
                 }
@@ -251,19 +251,19 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
 
                     switch (value)
                     {
-                        case ForecastDateMethod.RelativeYears:
+                        case ForecastDateMethod.RelativeYearly:
                             RelativeDateColumnHeader = "Years ahead";
                             break;
 
-                        case ForecastDateMethod.RelativeQuarters:
+                        case ForecastDateMethod.RelativeQuarterly:
                             RelativeDateColumnHeader = "Quarters ahead";
                             break;
 
-                        case ForecastDateMethod.RelativeMonths:
+                        case ForecastDateMethod.RelativeMonthly:
                             RelativeDateColumnHeader = "Months ahead";
                             break;
 
-                        case ForecastDateMethod.RelativeWeeks:
+                        case ForecastDateMethod.RelativeWeekly:
                             RelativeDateColumnHeader = "Weeks ahead";
                             break;
                     }
@@ -558,7 +558,7 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
         }
     }
 
-    public bool CanSetScale => ValueMethod != ForecastValueMethod.PercentChange;
+    public bool CanSetScale => ValueMethod != ForecastValueMethod.RelativeChange;
 
     protected override void OnPropertyChanged(PropertyChangedEventArgs e)
     {
@@ -590,7 +590,7 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
 
     // Real data is shown unscaled, so this is only needed as an extra check for relative changes,
     // e.g. 0.5 - 0.2 shouldn't have 100% change.
-    private bool IsRelativeAndScaleLess => ValueMethod == ForecastValueMethod.PercentChange && m_scale is null;
+    private bool IsRelativeAndScaleLess => ValueMethod == ForecastValueMethod.RelativeChange && m_scale is null;
 
     public IEnumerable<ValueDescription<ForecastValueMethod>> ForecastValueMethods => AllForecastValueMethods.Wrap();
 
@@ -598,28 +598,28 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
 
     private static readonly ValueDescription<ForecastValueMethod>[] AllForecastValueMethods =
     [
-        new(ForecastValueMethod.AbsoluteValues, "Absolute values", "Enter forecasts as absolute values"),
-        new(ForecastValueMethod.Differences, "Differences", "Enter forecasts as absolute differences relative other values"),
-        new(ForecastValueMethod.PercentChange, "Percentages", "Enter forecasts as percent changes relative other values")
+        new(ForecastValueMethod.AbsoluteValue, "Absolute values", "Enter forecasts as absolute values"),
+        new(ForecastValueMethod.AbsoluteChange, "Differences", "Enter forecasts as absolute differences relative other values"),
+        new(ForecastValueMethod.RelativeChange, "Percentages", "Enter forecasts as percent changes relative other values")
     ];
 
     private static readonly ValueDescription<ForecastDateMethod>[] AllForecastDateMethods =
     [
         new(ForecastDateMethod.PointInTime, "Point in time", "Observation dates for forecasts are absolute points in time"),
 
-        new(ForecastDateMethod.RelativeYears, "Relative yearly",
+        new(ForecastDateMethod.RelativeYearly, "Relative yearly",
             "Observation dates for forecasts are number of years since " +
             "previous forecast or value"),
 
-        new(ForecastDateMethod.RelativeQuarters, "Relative quarterly",
+        new(ForecastDateMethod.RelativeQuarterly, "Relative quarterly",
             "Observation dates for forecasts are number of quarters since " +
             "previous forecast or value"),
 
-        new(ForecastDateMethod.RelativeMonths, "Relative monthly",
+        new(ForecastDateMethod.RelativeMonthly, "Relative monthly",
             "Observation dates for forecasts are number of months since " +
             "previous forecast or value"),
 
-        new(ForecastDateMethod.RelativeWeeks, "Relative weekly",
+        new(ForecastDateMethod.RelativeWeekly, "Relative weekly",
             "Observation dates for forecasts are number of weeks since " +
             "previous forecast or value"),
     ];
@@ -631,10 +631,10 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
         return dateMethod switch
         {
             ForecastDateMethod.PointInTime => true,
-            ForecastDateMethod.RelativeYears => frequency >= SeriesCalendarFrequency.Annual,
-            ForecastDateMethod.RelativeQuarters => frequency >= SeriesCalendarFrequency.Quarterly,
-            ForecastDateMethod.RelativeMonths => frequency >= SeriesCalendarFrequency.Monthly,
-            ForecastDateMethod.RelativeWeeks => frequency >= SeriesCalendarFrequency.Weekly,
+            ForecastDateMethod.RelativeYearly => frequency >= SeriesCalendarFrequency.Annual,
+            ForecastDateMethod.RelativeQuarterly => frequency >= SeriesCalendarFrequency.Quarterly,
+            ForecastDateMethod.RelativeMonthly => frequency >= SeriesCalendarFrequency.Monthly,
+            ForecastDateMethod.RelativeWeekly => frequency >= SeriesCalendarFrequency.Weekly,
             _ => false
         };
     }

@@ -345,7 +345,7 @@ namespace Belnetor.MainApp.Documents
                     {
                         switch (this.Parent.DateMethod)
                         {
-                            case ForecastDateMethod.Years:
+                            case ForecastDateMethod.RelativeYearly:
 
                                 // Each limit covers about a hundred years in that unit: 100 years,
                                 // 400 quarters, 1200 months, 5200 weeks. Other methods have no
@@ -356,21 +356,21 @@ namespace Belnetor.MainApp.Documents
                                 }
 
                                 break;
-                            case ForecastDateMethod.Quarters:
+                            case ForecastDateMethod.RelativeQuarterly:
                                 if (Math.Abs(this.RelativeObservationDate) > 400)
                                 {
                                     return "Quarters must be between +- 400";
                                 }
 
                                 break;
-                            case ForecastDateMethod.Months:
+                            case ForecastDateMethod.RelativeMonthly:
                                 if (Math.Abs(this.RelativeObservationDate) > 1200)
                                 {
                                     return "Months must be between +- 1200";
                                 }
 
                                 break;
-                            case ForecastDateMethod.Weeks:
+                            case ForecastDateMethod.RelativeWeekly:
                                 if (Math.Abs(this.RelativeObservationDate) > 5200)
                                 {
                                     return "Weeks must be between +- 5200";
@@ -382,7 +382,7 @@ namespace Belnetor.MainApp.Documents
                     
                 
 
-                if (this.Parent.DateMethod != ForecastDateMethod.Absolute)
+                if (this.Parent.DateMethod != ForecastDateMethod.PointInTime)
                 {
                     if (columnName == "ValueRelativeDate" && this.RelativeObservationDate != int.MinValue &&
                         this.ValueRelativeDate != null && !this.ValueRelativeDate.IsEmpty)

@@ -18,13 +18,13 @@ namespace Belnetor.MainApp.Documents
         {
             new ValueDescription<SmoothingMethod>(SmoothingMethod.None, "None"),
             new ValueDescription<SmoothingMethod>(SmoothingMethod.MovingAverage, "Moving average"),
-            new ValueDescription<SmoothingMethod>(SmoothingMethod.MovingAverageCentered, "Moving average, centered"),
-            new ValueDescription<SmoothingMethod>(SmoothingMethod.MovingAverageExponential, "Moving average, exponential"),
-            new ValueDescription<SmoothingMethod>(SmoothingMethod.HPFilter, "HP filter"),
-            new ValueDescription<SmoothingMethod>(SmoothingMethod.HPFilterOneSided, "HP filter, one-sided"),
-            new ValueDescription<SmoothingMethod>(SmoothingMethod.ChristianoFitzgeraldStationary, "CF filter, stationary"),
+            new ValueDescription<SmoothingMethod>(SmoothingMethod.CenteredMovingAverage, "Moving average, centered"),
+            new ValueDescription<SmoothingMethod>(SmoothingMethod.Exponential, "Moving average, exponential"),
+            new ValueDescription<SmoothingMethod>(SmoothingMethod.HodrickPrescottFilter, "HP filter"),
+            new ValueDescription<SmoothingMethod>(SmoothingMethod.OneSidedHodrickPrescottFilter, "HP filter, one-sided"),
+            new ValueDescription<SmoothingMethod>(SmoothingMethod.ChristianoFitzgeralStationary, "CF filter, stationary"),
             new ValueDescription<SmoothingMethod>(SmoothingMethod.ChristianoFitzgeraldRandomWalk, "CF filter, random walk"),
-            new ValueDescription<SmoothingMethod>(SmoothingMethod.BaxterKing, "BK filter"),
+            new ValueDescription<SmoothingMethod>(SmoothingMethod.BaxterKingFilter, "BK filter"),
         };
 
         public static IEnumerable<ValueDescription<SmoothingMethod>> SmoothingMethods

@@ -21,9 +21,9 @@ namespace Belnetor.MainApp.Documents
             new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.None, "None"),
             new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Mean, "Mean"),
             new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Median, "Median"),
-            new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Minimum, "Min"),
-            new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Maximum, "Max"),
-            new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.LinearTrend, "Linear trend"),
+            new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Min, "Min"),
+            new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Max, "Max"),
+            new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Trend, "Linear trend"),
             new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.ExponentialTrend, "Exponential trend"),
             new ValueDescription<StatisticsCalculationMethod>(StatisticsCalculationMethod.Percentile, "Percentile")
         };
@@ -35,7 +35,7 @@ namespace Belnetor.MainApp.Documents
         private static readonly ValueDescription<DisplayMethod>[] DisplayMethodValuesLimited =
         {
             new ValueDescription<DisplayMethod>(DisplayMethod.Both, "Both", "Output both the original series and the statistics"),
-            new ValueDescription<DisplayMethod>(DisplayMethod.RemovedAdd, "Removed", "Subtract the statistics from the series"),
+            new ValueDescription<DisplayMethod>(DisplayMethod.RemovedAdditive, "Removed", "Subtract the statistics from the series"),
         };
 
         /// <summary>
@@ -45,8 +45,8 @@ namespace Belnetor.MainApp.Documents
         private static readonly ValueDescription<DisplayMethod>[] DisplayMethodValuesComplete =
         {
             new ValueDescription<DisplayMethod>(DisplayMethod.Both, "Both", "Output both the original series and the statistics"),
-            new ValueDescription<DisplayMethod>(DisplayMethod.RemovedAdd, "Removed add.", "Subtract the statistics from the series"),
-            new ValueDescription<DisplayMethod>(DisplayMethod.RemovedMult, "Removed mult.", "Divide the series with the statistics"),
+            new ValueDescription<DisplayMethod>(DisplayMethod.RemovedAdditive, "Removed add.", "Subtract the statistics from the series"),
+            new ValueDescription<DisplayMethod>(DisplayMethod.RemovedMultiplicative, "Removed mult.", "Divide the series with the statistics"),
         };
 
         private string m_description;
@@ -79,7 +79,7 @@ namespace Belnetor.MainApp.Documents
                 switch (CalculationMethod)
                 {
                     case StatisticsCalculationMethod.ExponentialTrend:
-                    case StatisticsCalculationMethod.LinearTrend:
+                    case StatisticsCalculationMethod.Trend:
                         return DisplayMethodValuesComplete.Wrap();
 
                     default:
@@ -100,13 +100,13 @@ namespace Belnetor.MainApp.Documents
                 switch (CalculationMethod)
                 {
                     case StatisticsCalculationMethod.ExponentialTrend:
-                    case StatisticsCalculationMethod.LinearTrend:
+                    case StatisticsCalculationMethod.Trend:
                         return DisplayMethod;
 
                     default:
                         // Example: switching from LinearTrend with RemovedMult to Mean shows
                         // RemovedAdd, and switching back to LinearTrend shows RemovedMult again.
-                        return DisplayMethod == DisplayMethod.RemovedMult ? DisplayMethod.RemovedAdd : DisplayMethod;
+                        return DisplayMethod == DisplayMethod.RemovedMultiplicative ? DisplayMethod.RemovedAdditive : DisplayMethod;
                 }
             }
             set { DisplayMethod = value; }

@@ -17,7 +17,7 @@ namespace Belnetor.MainApp.Documents
             new[]
             {
                 new ValueDescription<AdditionalMetric>(AdditionalMetric.None, "None"),
-                new ValueDescription<AdditionalMetric>(AdditionalMetric.Intercept, "Intercept"),
+                new ValueDescription<AdditionalMetric>(AdditionalMetric.InterceptOnly, "Intercept"),
                 new ValueDescription<AdditionalMetric>(AdditionalMetric.TrendAndIntercept, "Trend and intercept"),
             };
 
@@ -26,8 +26,8 @@ namespace Belnetor.MainApp.Documents
         public bool HasInputError { get; set; }
 
         /// <summary>
-        /// Checkbox view of Method: checked means Test. Setting the current value does nothing, so
-        /// a method other than Test that is already active is not overwritten.
+        /// Checkbox view of Method: checked means AugmentedDickeyFuller. Setting the current value does nothing,
+        /// so a method other than AugmentedDickeyFuller that is already active is not overwritten.
         /// </summary>
         public bool IsIncluded
         {
@@ -38,14 +38,14 @@ namespace Belnetor.MainApp.Documents
                 {
                     Method =
                         value
-                        ? UnitRootTestMethod.Test
+                        ? UnitRootTestMethod.AugmentedDickeyFuller
                         : UnitRootTestMethod.None;
                 }
             }
         }
 
         /// <summary>
-        /// Checkbox view of DifferentialMethod: checking selects Pairwise, unchecking selects None.
+        /// Checkbox view of DifferentialMethod: checking selects FirstOrder, unchecking selects None.
         /// Setting the current value does nothing.
         /// </summary>
         public bool CalculateDiff
@@ -57,7 +57,7 @@ namespace Belnetor.MainApp.Documents
                 {
                     DifferentialMethod =
                         value
-                        ? DifferentialCalculationMethod.Pairwise
+                        ? DifferentialCalculationMethod.FirstOrder
                         : DifferentialCalculationMethod.None;
                 }
             }
