@@ -34,8 +34,8 @@ namespace Belnetor.MainApp.Documents
 
         /// <summary>
         /// Options for converting to a lower frequency. Only the Auto entry is rebuilt, with its
-        /// resolved method appended (for example "Auto (sum)" when AutomaticToLowerFrequencyMethod
-        /// is Sum), and it keeps its value and help text. Every other entry passes through as
+        /// resolved method appended (for example "Auto (flow)" when AutomaticToLowerFrequencyMethod
+        /// is Flow), and it keeps its value and help text. Every other entry passes through as
         /// given, in the same order.
         /// </summary>
         public System.Collections.Generic.IEnumerable<ZallaRen.AnalyticsProperties.ValueDescription<ZallaRen.AnalyticsProperties.Analyses.SeriesList.ToLowerFrequencyConversionMethod>> ChannelToLowerFrequencyConversionMethods
@@ -83,10 +83,10 @@ namespace Belnetor.MainApp.Documents
                 case ToLowerFrequencyConversionMethod.Auto:
                     throw new ArgumentException("Auto should be replaced.", nameof(method));
 
-                case ToLowerFrequencyConversionMethod.Sum:
+                case ToLowerFrequencyConversionMethod.Flow:
                 case ToLowerFrequencyConversionMethod.Average:
-                case ToLowerFrequencyConversionMethod.Minimum:
-                case ToLowerFrequencyConversionMethod.Maximum:
+                case ToLowerFrequencyConversionMethod.Lowest:
+                case ToLowerFrequencyConversionMethod.Highest:
                 case ToLowerFrequencyConversionMethod.First:
                 case ToLowerFrequencyConversionMethod.Last:
                     // For these members the label is the enum name in lowercase, so renaming one
@@ -151,13 +151,13 @@ namespace Belnetor.MainApp.Documents
                 case PartialPeriodsToLowerMethod.None:
                     return "do not extend";
 
-                case PartialPeriodsToLowerMethod.Repeat:
+                case PartialPeriodsToLowerMethod.RepeatLastValue:
                     return "repeat";
 
-                case PartialPeriodsToLowerMethod.Flow:
+                case PartialPeriodsToLowerMethod.FlowCurrentSum:
                     return "flow";
 
-                case PartialPeriodsToLowerMethod.RateOfChange:
+                case PartialPeriodsToLowerMethod.PastRateOfChange:
                     return "rate of change";
 
                 case PartialPeriodsToLowerMethod.Zero:
@@ -212,25 +212,25 @@ namespace Belnetor.MainApp.Documents
                 case ToHigherFrequencyConversionMethod.Auto:
                     throw new ArgumentException("Auto should be replaced.", nameof(method));
 
-                case ToHigherFrequencyConversionMethod.Simple:
+                case ToHigherFrequencyConversionMethod.Same:
                     return "same";
 
-                case ToHigherFrequencyConversionMethod.Distributed:
+                case ToHigherFrequencyConversionMethod.Distribute:
                     return "distribute";
 
                 case ToHigherFrequencyConversionMethod.PercentageChange:
                     return "percentage change";
 
-                case ToHigherFrequencyConversionMethod.InterpolatedPercentage:
+                case ToHigherFrequencyConversionMethod.LinearInterpolation:
                     return "linear interpolation";
 
                 case ToHigherFrequencyConversionMethod.Pulse:
                     return "pulse";
 
-                case ToHigherFrequencyConversionMethod.QuadraticInterpolatedPercentage:
+                case ToHigherFrequencyConversionMethod.QuadraticInterpolation:
                     return "quadratic interpolation";
 
-                case ToHigherFrequencyConversionMethod.CubicInterpolatedPercentage:
+                case ToHigherFrequencyConversionMethod.CubicInterpolation:
                     return "cubic interpolation";
 
                 case ToHigherFrequencyConversionMethod.ConditionalPercentageChange:
