@@ -42,7 +42,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity
             var actualCachePreference = cachePreference ?? CachePreference.DownloadIfExpired;
             // Each directory is listed and turned into a tree concurrently. The cross-directory
             // parent linking below runs only after every tree is complete.
-            var repos = await Task.WhenAll((await m_storageRepository.ListDirectories(StorageGroup.MyLists, actualCachePreference).ConfigureAwait(false))
+            var repos = await Task.WhenAll((await m_storageRepository.ListDirectories(StorageGroup.Lists, actualCachePreference).ConfigureAwait(false))
                 .Select(async directory =>
                 {
                     // Keeps bundle files, and keeps region files only when their single keyword is
