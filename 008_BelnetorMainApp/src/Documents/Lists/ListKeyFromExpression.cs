@@ -69,7 +69,7 @@ namespace Belnetor.MainApp.Documents.Lists
                 var itemId = m_formulaProvider.Parse(parseConfiguration, expression).Identifiers.Single().Item2;
 
                 //Download result with no date to get latest data request.
-                var result = await m_entityCatalog.LoadEntitiesAsync(new[] { new ZallaRen.ItemRequest(itemId, (DateTime?) null) }).First().ConfigureAwait(false);
+                var result = await m_entityCatalog.LoadEntitiesAsync(new[] { new ZallaRen.Communication.ItemRequest(itemId, (DateTime?) null) }, new ZallaRen.CalculationContext(), System.Threading.CancellationToken.None).First().ConfigureAwait(false);
                 if (!result.Result(out var entity, out var _))
                 {
                     return String.Empty;
