@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using ZallaRen.Common;
 using Belnetor.MainApp.Modules.AnalyticsActivity;
-using ZallaRen.WpfClient.Modules.Importing;
 using ZallaRen.WpfClient.Documents;
 
 namespace Belnetor.MainApp.Activities;

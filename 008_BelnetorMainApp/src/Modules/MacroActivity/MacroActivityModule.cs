@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Belnetor.Analytics.Wpf.Macro.Control;
 using ZallaRen;
 using ZallaRen.AccountSettings;
 using ZallaRen.Analytics.Providers.Macro;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using ZallaRen;
 using ZallaRen.AccountSettings;
 using ZallaRen.Analytics;
-using ZallaRen.Analytics.Wpf;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;

@@ -2,6 +2,7 @@ using ZallaRen;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Utilities;
 using ZallaRen.PublishDocument;
+using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using CommunityToolkit.Mvvm.ComponentModel;

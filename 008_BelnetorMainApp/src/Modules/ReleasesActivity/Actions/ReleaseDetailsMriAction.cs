@@ -12,7 +12,6 @@ using Prism.Events;
 
 using Belnetor.MainApp.Activities;
 using ZallaRen.Common;
-using ZallaRen.WpfClient.ComponentModel;
 
 namespace Belnetor.MainApp.Modules.ReleasesActivity.Actions
 {

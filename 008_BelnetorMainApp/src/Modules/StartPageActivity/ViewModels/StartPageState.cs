@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows;
-using ZallaRen.Cloud;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
