@@ -1,12 +1,8 @@
 using System.ComponentModel;
-using ZallaRen.Analytics.Model.Families;
 using ZallaRen.Common;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.CrossSection;
-using ZallaRen.AnalyticsProperties.ExpressionLanguage;
-using ZallaRen.MarketInfo;
 using ZallaRen.WpfClient.ViewModels;
-using Metadata = ZallaRen.MarketInfo.Metadata;
 
 namespace Belnetor.MainApp.Documents
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using ZallaRen.Common;
-using ZallaRen.Common.DataContracts;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Documents;

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.XPath;
+using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
@@ -14,7 +16,6 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.UserControls;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 
@@ -122,7 +123,7 @@ public class CheckDataTermsController : ICheckDataTermsController
 		}
 
 		// Distinct means each source entity is loaded once even when many series share it.
-		var tasks = m_entityCatalog.LoadEntitiesAsync(seriesSources.Select(x => x.source).Distinct());
+		var tasks = m_entityCatalog.LoadEntitiesAsync(seriesSources.Select(x => x.source).Distinct(), new CalculationContext(), CancellationToken.None);
 		foreach (var task in tasks)
 		{
 			var result = await task.ConfigureAwait(false);
@@ -156,7 +157,7 @@ public class CheckDataTermsController : ICheckDataTermsController
 		// Generate the titles
 		var titles = await m_titleGenerator
 			.GetCommonAndUniqueTitlesForEntities(
-				"TimeSeries", seriesMetaAttributes)
+				"TimeSeries", seriesMetaAttributes, null, default(EmptyTitleTreatment), CancellationToken.None)
 			.ConfigureAwait(false);
 
 		if (!string.IsNullOrEmpty(titles.CommonTitle))
@@ -184,7 +185,7 @@ public class CheckDataTermsController : ICheckDataTermsController
 	/// </summary>
 	private async Task<IEnumerable<DownloadResult<Series>>> DownloadSeries(IEnumerable<string> names)
 	{
-		var tasks = m_seriesCatalog.LoadSeriesAsync(names);
+		var tasks = m_seriesCatalog.LoadSeriesAsync(names, new CalculationContext());
 
 		var results = new List<DownloadResult<Series>>();
 		// Awaited in sequence, so results keep the order of the input tasks.

@@ -1,15 +1,12 @@
 using System.Security;
 using System.Threading;
 using System.Windows;
-using ZallaRen.Analytics.Properties;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Extensions;
 using ZallaRen.Browse.Actions;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
-using ZallaRen.WpfClient.Actions;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Modules.MruBrowser;
 using Belnetor.MainApp.Activities;

@@ -9,7 +9,6 @@ using ZallaRen.WpfClient.Communication;
 using ZallaRen.WpfClient.Controls;
 using System.Threading.Tasks;
 using ZallaRen.Common;
-using ZallaRen.Entities.EntityList;
 using ZallaRen.EntityList;
 using ZallaRen.Translations;
 
