@@ -175,6 +175,12 @@ public sealed class MacroActivityModule : IModule
 
         m_container.RegisterType<IMacroFileStoreController, MacroFileStoreController>();
 
+        // The open and save-as dialogs share the last selected repository.
+        m_container.RegisterRegistrySettings<IMacroActivityViewState, MacroActivityViewState>(
+            new ContainerControlledLifetimeManager(),
+            true,
+            GetRegistryKey("MacroActivityViewState"));
+
         m_container.RegisterRegistrySettings<IMacroDocumentViewState, MacroDocumentViewState>(
             new ContainerControlledLifetimeManager(),
             true,
