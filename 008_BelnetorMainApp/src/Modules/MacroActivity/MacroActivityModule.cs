@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Belnetor.Analytics.Wpf.Macro.Control;
 using ZallaRen;
 using ZallaRen.AccountSettings;
 using ZallaRen.Analytics.Providers.Macro;
@@ -175,6 +174,12 @@ public sealed class MacroActivityModule : IModule
         m_documentFactory.Register(new MacroDocumentFactory(m_container));
 
         m_container.RegisterType<IMacroFileStoreController, MacroFileStoreController>();
+
+        // The open and save-as dialogs share the last selected repository.
+        m_container.RegisterRegistrySettings<IMacroActivityViewState, MacroActivityViewState>(
+            new ContainerControlledLifetimeManager(),
+            true,
+            GetRegistryKey("MacroActivityViewState"));
 
         m_container.RegisterRegistrySettings<IMacroDocumentViewState, MacroDocumentViewState>(
             new ContainerControlledLifetimeManager(),
