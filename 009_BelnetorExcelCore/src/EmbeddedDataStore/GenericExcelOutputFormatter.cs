@@ -1415,7 +1415,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                             else
                             {
                                 // This blocks on the asynchronous presentation text.
-                                value = definition.GetValuePresentationText(attributeValue, CancellationToken.None).AsTask().Result;
+                                value = definition.GetValuePresentationText(attributeValue, CancellationToken.None).Result;
                             }
                         }
                     }

@@ -394,7 +394,7 @@ namespace Belnetor.Excel.Rtd
                 // Blocks on .Result. The pairing below relies on results coming back in the same
                 // order as verifiedNames, one per name.
                 IEnumerable<ZallaRen.Communication.DownloadResult<EntityData>> data =
-                    Task.WhenAll(m_loader.DownloadEntitiesAndDeserializeAsync(verifiedNames)).Result;
+                    Task.WhenAll(m_loader.DownloadEntitiesAndDeserializeAsync(verifiedNames, null, false, CachePreference.DownloadIfExpired, System.Threading.CancellationToken.None)).Result;
 
                 //m_rtdRequestCache has higher numbers of values than the names (entities) and data (the actual entities)
                 //as we have another array for series.

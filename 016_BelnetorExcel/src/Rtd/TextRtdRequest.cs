@@ -66,7 +66,7 @@ namespace Belnetor.Excel.Rtd
                     if (attributeCollection.TryGetValue(m_attribute, out attributeDefinition) &&
                         !attributeDefinition.IsHiddenFromUser &&
                         entityData.MetaAttributes.TryGetFirstValue(m_attribute, out value))
-                        Value = attributeDefinition.GetValuePresentationText(value, System.Threading.CancellationToken.None).AsTask().Result;
+                        Value = attributeDefinition.GetValuePresentationText(value, System.Threading.CancellationToken.None).Result;
                 }
             }
             catch (Exception)

@@ -61,7 +61,7 @@ namespace Belnetor.Excel.Udf
                 // and completes normally.
                 try
                 {
-                    using (var response = await m_requestor.SendRequestAsync(new Uri(server), null, XmlRequestData.PostAcceptPlain(postData)).ConfigureAwait(false))
+                    using (var response = await m_requestor.SendRequestAsync(new Uri(server), null, XmlRequestData.PostAcceptPlain(postData), SendRequestOptions.None, null, null, CancellationToken.None).ConfigureAwait(false))
                     {
                         using (var reader = new System.IO.StreamReader(response.ResponseStream()))
                         {

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
 using Unity;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace Belnetor.Excel.Udf
 {

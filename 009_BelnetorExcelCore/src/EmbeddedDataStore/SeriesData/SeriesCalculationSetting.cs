@@ -221,7 +221,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 						return null;
 					}
 
-					return attributeToLookUp.GetValuePresentationText(parentReference, CancellationToken.None).AsTask().Result;
+					return attributeToLookUp.GetValuePresentationText(parentReference, CancellationToken.None).Result;
 				}
 
 				if (name == "Revision")
