@@ -16,7 +16,7 @@ namespace Belnetor.Tests.Excel
     /// </summary>
     public class ContributionFormatterTests
     {
-        private sealed class InstalledProduct : IWindowsInstallerProductInformation
+        internal sealed class InstalledProduct : IWindowsInstallerProductInformation
         {
             public string ProductName => "Quanovel";
             public bool IsAuthorizedLimitedUserAccessApplication => false;
