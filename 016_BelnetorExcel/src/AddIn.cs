@@ -1730,7 +1730,7 @@ namespace Belnetor.Excel
                     return;
                 }
 
-                var range = sheet[name.Name];
+                var range = sheet.Range[name.Name];
                 if(range == null)
                 {
                     return;
@@ -1788,7 +1788,7 @@ namespace Belnetor.Excel
                 if(EntityDataStore.IsEmbeddedDataStoreOverview(dataStore))
                 {
                     m_usageCounter.Increment("Excel.Overview.Edit");
-                    return () => Container.Resolve<IOverviewController>().ShowOverview(oleObject, window);
+                    return () => Container.Resolve<IOverviewController>().ShowOverview(new OleObjectFacade(oleObject), window);
                 }
                 if(EntityDataStore.IsEmbeddedDataStoreDocument(dataStore))
                 {
@@ -1800,7 +1800,7 @@ namespace Belnetor.Excel
                     m_usageCounter.Increment("Excel.Report.Edit");
                     // Each returned lambda resolves its controller only when invoked, not when the
                     // action is chosen.
-                    return () => Container.Resolve<IReportBrowserController>().ShowDialog(oleObject, window);
+                    return () => Container.Resolve<IReportBrowserController>().ShowDialog(new OleObjectFacade(oleObject), window);
                 }
                 if(EntityDataStore.IsEmbeddedDataStoreTimeSeries(dataStore))
                 {

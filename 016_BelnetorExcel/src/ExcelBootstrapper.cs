@@ -62,6 +62,8 @@ namespace Belnetor.Excel
 {
 	public partial class ExcelBootstrapper : ApplicationBootstrapper<ApplicationInformation, ExcelAddInApplicationCapabilities, DefaultWpfClientConfigurator>
 	{
+		private readonly ExcelApplicationSource m_application;
+
 		/// <summary>
 		/// The application source is kept and registered as IExcelApplicationSource when the
 		/// container is configured.
