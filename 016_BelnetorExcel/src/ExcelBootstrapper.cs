@@ -221,6 +221,9 @@ namespace Belnetor.Excel
 				.RegisterType<IExcelSeriesWithRevisionsCatalog, ExcelSeriesWithRevisionsCatalog>(new ContainerControlledLifetimeManager())
 
 				.RegisterType<IExcelEntityInformationController, ExcelEntityInformationController>(new ContainerControlledLifetimeManager())
+				// The discontinued check of the data sets picks its detector by the data's XML root name.
+				.RegisterType<IEmbeddedDataDiscontinuedDetector, SeriesDataStoreEmbeddedDataDiscontinuedDetector>("DataStoreDefinition")
+				.RegisterType<IEmbeddedDataDiscontinuedDetector, DocumentDataStoreEmbeddedDataDiscontinuedDetector>("DocumentDataStoreDefinition")
 				
 				.RegisterType<IFileSystemItemNameController, FileSystemItemNameController>()
 				.RegisterSingleton<IApplicationCapabilities, ExcelAddInApplicationCapabilities>()
