@@ -217,7 +217,7 @@ namespace Belnetor.Excel.Udf
                 {
                     // Attributes restricted to "date" are returned as stored. Other DateTime
                     // values are converted to local time first.
-                    if (((DictionaryAttributeDefinitionData)result[0].Definition).Restriction == "date")
+                    if (result[0].Definition.Restriction == "date")
                     {
                         return ExcelDateHelper.GetValidExcelDate(dt, m_cultureChanger);
                     }
