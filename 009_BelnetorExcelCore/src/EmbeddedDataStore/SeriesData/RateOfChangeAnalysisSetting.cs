@@ -59,20 +59,20 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
                 switch (this.Method)
                 {
-                    case RateOfChangeMethod.PeriodOverPeriod:
+                    case RateOfChangeMethod.ChangeOverPeriodValue:
                         return string.Format(CultureInfo.CurrentCulture, "c.o.p. val {0} {1}", this.Length, unitToString);
-                    case RateOfChangeMethod.CurrentToPrevious:
+                    case RateOfChangeMethod.ChangeOverPeriodPercentage:
                         // A MoveBase attribute with the value chgytdpy100 switches the wording to
                         // year-to-date; without meta the period form is used.
                         var chgytdpy100 = this.m_meta != null && this.m_meta.ContainsAny("MoveBase", "chgytdpy100");
                         return chgytdpy100
                             ? string.Format(CultureInfo.CurrentCulture, "c.y.t.d. {0} {1}", this.Length, unitToString)
                             : string.Format(CultureInfo.CurrentCulture, "c.o.p. {0} {1}", this.Length, unitToString);
-                    case RateOfChangeMethod.Percentage:
+                    case RateOfChangeMethod.AnnualRateValue:
                         return string.Format(CultureInfo.CurrentCulture, "a.r. val {0} {1}", this.Length, unitToString);
-                    case RateOfChangeMethod.PercentageInverse:
+                    case RateOfChangeMethod.AnnualRatePercentage:
                         return string.Format(CultureInfo.CurrentCulture, "a.r. {0} {1}", this.Length, unitToString);
-                    case RateOfChangeMethod.Logarithmic:
+                    case RateOfChangeMethod.LogChangeOverPeriod:
                         var chgytdpy100Log = this.m_meta != null && this.m_meta.ContainsAny("MoveBase", "chgytdpy100");
                         return chgytdpy100Log
                             ? string.Format(CultureInfo.CurrentCulture, "log c.y.t.d. {0} {1}", this.Length, unitToString)

@@ -19,11 +19,11 @@ namespace Belnetor.Excel.Modules.ValueConverters
             : base(new Dictionary<RateOfChangeMethod, object>
             {
                 { RateOfChangeMethod.None, "None" },
-                { RateOfChangeMethod.ChangeOverPeriodLevel, "Change over period value" },
-                { RateOfChangeMethod.ChangeOverPeriodPercent, "Change over period %" },
-                { RateOfChangeMethod.AnnualRateLevel, "Annual rate value" },
-                { RateOfChangeMethod.AnnualRatePercent, "Annual rate %" },
-                { RateOfChangeMethod.LogarithmicChangeOverPeriod, "Logarithmic change over period %" },
+                { RateOfChangeMethod.ChangeOverPeriodValue, "Change over period value" },
+                { RateOfChangeMethod.ChangeOverPeriodPercentage, "Change over period %" },
+                { RateOfChangeMethod.AnnualRateValue, "Annual rate value" },
+                { RateOfChangeMethod.AnnualRatePercentage, "Annual rate %" },
+                { RateOfChangeMethod.LogChangeOverPeriod, "Logarithmic change over period %" },
             })
         {
         }
