@@ -72,17 +72,17 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         /// </summary>
         private static readonly ValueDescription<MissingValueMethod>[] AllMissingValueMethods =
         {
-            new ValueDescription<MissingValueMethod>(MissingValueMethod.SeriesMethod, "Automatic", "Automatically select method based on series properties"),
+            new ValueDescription<MissingValueMethod>(MissingValueMethod.Auto, "Automatic", "Automatically select method based on series properties"),
             new ValueDescription<MissingValueMethod>(MissingValueMethod.None, "Do not fill in", "Leave missing values as null values"),
-            new ValueDescription<MissingValueMethod>(MissingValueMethod.Previous, "Previous value", "Replace missing values with the previous value"),
-            new ValueDescription<MissingValueMethod>(MissingValueMethod.Next, "Next value", "Replace missing values with the next value"),
-            new ValueDescription<MissingValueMethod>(MissingValueMethod.Interpolate, "Linear interpolation", "Replace missing values with a liniear interpolation of the previous and next valid value"),
-            new ValueDescription<MissingValueMethod>(MissingValueMethod.Zero, "Zero value", "Replace missing values with zero")
+            new ValueDescription<MissingValueMethod>(MissingValueMethod.PreviousValue, "Previous value", "Replace missing values with the previous value"),
+            new ValueDescription<MissingValueMethod>(MissingValueMethod.NextValue, "Next value", "Replace missing values with the next value"),
+            new ValueDescription<MissingValueMethod>(MissingValueMethod.LinearInterpolation, "Linear interpolation", "Replace missing values with a liniear interpolation of the previous and next valid value"),
+            new ValueDescription<MissingValueMethod>(MissingValueMethod.ZeroValue, "Zero value", "Replace missing values with zero")
         };
 
         private static readonly ValueDescription<ToLowerFrequencyConversionMethod>[] AllToLowerFrequencyConversionMethods =
         {
-            new ValueDescription<ToLowerFrequencyConversionMethod>(ToLowerFrequencyConversionMethod.SeriesMethod, "Automatic", "Automatically select method based on series properties"),
+            new ValueDescription<ToLowerFrequencyConversionMethod>(ToLowerFrequencyConversionMethod.Auto, "Automatic", "Automatically select method based on series properties"),
             new ValueDescription<ToLowerFrequencyConversionMethod>(ToLowerFrequencyConversionMethod.Average, "Average", "Use the average value of the period"),
             new ValueDescription<ToLowerFrequencyConversionMethod>(ToLowerFrequencyConversionMethod.First, "First", "Use the first value of the period"),
             new ValueDescription<ToLowerFrequencyConversionMethod>(ToLowerFrequencyConversionMethod.Flow, "Flow", "Aggregate the value of the period"),
@@ -94,13 +94,13 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
         private static readonly ValueDescription<ToHigherFrequencyConversionMethod>[] AllToHigherFrequencyConversionMethods =
         {
-            new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.SeriesMethod, "Automatic", "Automatically select method based on series properties"),
+            new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.Auto, "Automatic", "Automatically select method based on series properties"),
             new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.CubicInterpolation, "Cubic interpolation", "Use cubic interpolation over the period"),
             new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.Distribute, "Distribute", "Distribute the value over the period"),
             new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.LinearInterpolation, "Linear interpolation", "Use linear interpolation over the period"),
             new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.PercentageChange, "Percentage change", "Distribute percentage change over the period"),
             new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.Pulse, "Pulse", "Sets only the value for the first observation in the period"),
-            new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.QuadraticDistribution, "Quadratic distribution", "Use quadratic interpolation to distribute the value over the period"),
+            new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.QuadraticInterpolation, "Quadratic distribution", "Use quadratic interpolation to distribute the value over the period"),
             new ValueDescription<ToHigherFrequencyConversionMethod>(ToHigherFrequencyConversionMethod.Same, "Same", "Use the original value for all periods")
         };
 
@@ -110,22 +110,22 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         /// </summary>
         private static readonly ValueDescription<PartialPeriodsToLowerMethod>[] AllPartialPeriodsToLowerMethods =
         {
-            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.DoNotIncludeIncompletePeriods, "Do not extend", "Only include full periods of the lower frequency"),
-            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.SeriesMethod, "Automatic", "Automatically select method based on series properties"),
-            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.Repeat, "Repeat", "Use the last (or first) value to extend incomplete periods"),
-            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.Flow, "Flow", "Use the last (or first) partial average to extend incomplete periods"),
-            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.RateOfChange, "Rate of change", "Use the previous (or next) year's rate of change to extend incomplete periods"),
+            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.None, "Do not extend", "Only include full periods of the lower frequency"),
+            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.Auto, "Automatic", "Automatically select method based on series properties"),
+            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.RepeatLastValue, "Repeat", "Use the last (or first) value to extend incomplete periods"),
+            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.FlowCurrentSum, "Flow", "Use the last (or first) partial average to extend incomplete periods"),
+            new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.PastRateOfChange, "Rate of change", "Use the previous (or next) year's rate of change to extend incomplete periods"),
             new ValueDescription<PartialPeriodsToLowerMethod>(PartialPeriodsToLowerMethod.Zero, "Zero", "Extend incomplete periods with zeroes")
         };
 
         private static readonly ValueDescription<CurrencyConversionMethod>[] AllCurrencyConversionMethods =
         {
-            new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.SeriesMethod, "Automatic", "Automatically select method based on series properties"),
+            new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.Auto, "Automatic", "Automatically select method based on series properties"),
             new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.Legacy, "Legacy", "Use old behavior"),
             new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.First, "First", "Use first value in exchange period"),
-            new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.First5dMedian, "First 5d median", "Use median of first 5 values in exchange period"),
+            new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.First5DayMedian, "First 5d median", "Use median of first 5 values in exchange period"),
             new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.Last, "Last", "Use last value in exchange period"),
-            new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.Last5dMedian, "Last 5d median", "Use median of last 5 values in exchange period"),
+            new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.Last5DayMedian, "Last 5d median", "Use median of last 5 values in exchange period"),
             new ValueDescription<CurrencyConversionMethod>(CurrencyConversionMethod.Average, "Average", "Use the average of the exchange period")
         };
 
