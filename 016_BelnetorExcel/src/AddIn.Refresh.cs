@@ -34,7 +34,7 @@ namespace Belnetor.Excel
         {
             using(EnableErrors())
             {
-                if(IsExcelIsInEditingMode(CellEditingErrorTextDataSet) || !EnsurePrerequisite())
+                if(!EnsurePrerequisite())
                 {
                     return;
                 }
