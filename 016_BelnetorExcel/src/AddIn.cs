@@ -1793,7 +1793,7 @@ namespace Belnetor.Excel
                 if(EntityDataStore.IsEmbeddedDataStoreDocument(dataStore))
                 {
                     m_usageCounter.Increment("Excel.Document.Edit");
-                    return () => Container.Resolve<IEditDocumentController>().Edit(oleObject, window);
+                    return () => Container.Resolve<IImportDocumentController>().Import(new OleObjectFacade(oleObject), window);
                 }
                 if(EntityDataStore.IsEmbeddedDataStoreReport(dataStore))
                 {
