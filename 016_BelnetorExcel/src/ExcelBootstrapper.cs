@@ -62,6 +62,8 @@ namespace Belnetor.Excel
 {
 	public partial class ExcelBootstrapper : ApplicationBootstrapper<ApplicationInformation, ExcelAddInApplicationCapabilities, DefaultWpfClientConfigurator>
 	{
+		private readonly ExcelApplicationSource m_application;
+
 		/// <summary>
 		/// The application source is kept and registered as IExcelApplicationSource when the
 		/// container is configured.
@@ -219,6 +221,9 @@ namespace Belnetor.Excel
 				.RegisterType<IExcelSeriesWithRevisionsCatalog, ExcelSeriesWithRevisionsCatalog>(new ContainerControlledLifetimeManager())
 
 				.RegisterType<IExcelEntityInformationController, ExcelEntityInformationController>(new ContainerControlledLifetimeManager())
+				// The discontinued check of the data sets picks its detector by the data's XML root name.
+				.RegisterType<IEmbeddedDataDiscontinuedDetector, SeriesDataStoreEmbeddedDataDiscontinuedDetector>("DataStoreDefinition")
+				.RegisterType<IEmbeddedDataDiscontinuedDetector, DocumentDataStoreEmbeddedDataDiscontinuedDetector>("DocumentDataStoreDefinition")
 				
 				.RegisterType<IFileSystemItemNameController, FileSystemItemNameController>()
 				.RegisterSingleton<IApplicationCapabilities, ExcelAddInApplicationCapabilities>()
