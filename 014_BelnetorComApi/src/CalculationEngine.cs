@@ -79,24 +79,24 @@ namespace Belnetor.ComApi
             model.AddRootAnalysis(root);
             SeriesListProperties seriesListProperties = new SeriesListProperties
             {
-                MergeMode = seriesRequest.CalendarMergeMode,
-                DayMask = seriesRequest.Weekdays,
-                FrequencyMode = FrequencyMode.CustomFrequency,
+                MergeMode = (SeriesCalendarMergeMode)seriesRequest.CalendarMergeMode,
+                DayMask = (Weekdays)seriesRequest.Weekdays,
+                FrequencyMode = FrequencyMode.Custom,
                 InputProperties = new SeriesListInputProperties
                 {
-                    ConversionMode = SeriesListConversionMode.SpecialConversions
+                    ConversionMode = SeriesListConversionMode.PerSeries
                 }
             };
             // Lowest and Highest pick the frequency from the input series; any other value is used
             // as a fixed target frequency.
             if (seriesRequest.Frequency == SeriesFrequency.Lowest)
-                seriesListProperties.FrequencyMode = FrequencyMode.LowestFrequency;
+                seriesListProperties.FrequencyMode = FrequencyMode.Lowest;
             else if (seriesRequest.Frequency == SeriesFrequency.Highest)
-                seriesListProperties.FrequencyMode = FrequencyMode.HighestFrequency;
+                seriesListProperties.FrequencyMode = FrequencyMode.Highest;
             else
             {
-                seriesListProperties.FrequencyMode = FrequencyMode.CustomFrequency;
-                seriesListProperties.Frequency = seriesRequest.Frequency;
+                seriesListProperties.FrequencyMode = FrequencyMode.Custom;
+                seriesListProperties.Frequency = (SeriesCalendarFrequency)seriesRequest.Frequency;
             }
 
             if (!string.IsNullOrWhiteSpace(seriesRequest.Currency))
@@ -130,10 +130,10 @@ namespace Belnetor.ComApi
                     ChannelId = Manuscript.CreateChannelId(),
                     PrimaryName = series.Name,
                     Revision = revision,
-                    MissingValueMethod = series.MissingValueMethod,
-                    ToLowerFrequencyConversionMethod = series.ToLowerFrequencyMethod,
-                    ToHigherFrequencyConversionMethod = series.ToHigherFrequencyMethod,
-                    PartialPeriodsMethod = series.PartialPeriodsMethod
+                    MissingValueMethod = (MissingValueMethod)series.MissingValueMethod,
+                    ToLowerFrequencyConversionMethod = (ToLowerFrequencyConversionMethod)series.ToLowerFrequencyMethod,
+                    ToHigherFrequencyConversionMethod = (ToHigherFrequencyConversionMethod)series.ToHigherFrequencyMethod,
+                    PartialPeriodsMethod = (PartialPeriodsToLowerMethod)series.PartialPeriodsMethod
                 };
                 seriesListProperties.InputProperties.Channels.Add(inputChannelProperties);
             }

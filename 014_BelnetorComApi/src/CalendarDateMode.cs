@@ -17,7 +17,12 @@ namespace Belnetor.ComApi
         /// <summary>
         /// Start/end date set by data in all series.
         /// </summary>
-        DataInAllSeries = 1
+        DataInAllSeries = 1,
+
+        /// <summary>
+        /// Start/end date set by the request's start/end date; an empty date leaves that side open.
+        /// </summary>
+        UserDefined = 2
     }
 
 }

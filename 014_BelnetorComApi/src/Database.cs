@@ -443,11 +443,11 @@ namespace Belnetor.ComApi
 			if (frequency == SeriesFrequency.Lowest)
 				frequency = SeriesFrequency.Annual;
 
-			SeriesCalendarFrequency calendarFrequency = frequency;
-			Weekdays calendarDayMask = dayMask;
+			SeriesCalendarFrequency calendarFrequency = (SeriesCalendarFrequency)frequency;
+			Weekdays calendarDayMask = (Weekdays)dayMask;
 			IEnumerable<ObservationValue> obs;
 			if (forecastFlagArray != null)
-				obs = observations.Select((x, i) => new ObservationValue(x, forecastFlagArray[i] ? ObservationProperties.ForecastValue : 0));
+				obs = observations.Select((x, i) => new ObservationValue(x, forecastFlagArray[i] ? ObservationProperties.Forecast : 0));
 			else
 				obs = observations.Select(x => new ObservationValue(x));
 
@@ -468,13 +468,13 @@ namespace Belnetor.ComApi
 			if (dates.Length == 1 && observations.Length > 1)
 			{
 				DateTime startDate = dates[0];
-				var calendar = new SeriesCalendar(calendarFrequency, dayMask, startDate, 0, observations.Length, null);
+				var calendar = new SeriesCalendar(calendarFrequency, calendarDayMask, startDate, 0, observations.Length, null);
 				DateTime firstDate = calendar.GetTimeFromIndex(0);
 				// If the start date is not a valid day for this frequency and day mask, the
 				// calendar is rebuilt from the first valid date. The StartDate stored in the
 				// metadata is still the date the caller passed in.
 				if (firstDate > startDate)
-					calendar = new SeriesCalendar(calendarFrequency, dayMask, firstDate, 0, observations.Length, null);
+					calendar = new SeriesCalendar(calendarFrequency, calendarDayMask, firstDate, 0, observations.Length, null);
 
 				var values = new ObservationValueCollection(obs.ToArray(), 0);
 				int lastIndex = calendar.Count - 1;
@@ -857,7 +857,7 @@ namespace Belnetor.ComApi
 				if (result.Data == null)
 					throw new InvalidOperationException("result.Data == null");
 
-				if (result.Data.ResponseType != CentralDatabaseResponseType.Success)
+				if (result.Data.ResponseType != CentralDatabaseResponseType.Ok)
 					builder.AppendLine(series1.Series.PrimaryName + " : " + result.Data.ServerMessage);
 			}
 
@@ -909,7 +909,7 @@ namespace Belnetor.ComApi
 				if (result1.Data == null)
 					throw new InvalidOperationException("result.Data == null");
 
-				if (result1.Data.ResponseType != CentralDatabaseResponseType.Success)
+				if (result1.Data.ResponseType != CentralDatabaseResponseType.Ok)
 					builder.AppendLine(name + " : " + result1.Data.ServerMessage);
 			}
 

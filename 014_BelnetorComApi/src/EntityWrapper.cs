@@ -50,7 +50,7 @@ namespace Belnetor.ComApi
         /// Builds an already-resolved entity: every task is completed and the error is null.
         /// </summary>
         public EntityWrapper(
-            IEntityData entity,
+            ZallaRen.Common.Entities.IEntity entity,
             IDictionaryAttributeCollectionSource attributeCollectionSource,
             ITitleGenerator titleGenerator,
             IConverter converter)

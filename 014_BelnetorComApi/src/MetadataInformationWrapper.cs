@@ -96,17 +96,17 @@ namespace Belnetor.ComApi
 
                 if (values.Count == 1)
                 {
-                    return m_attributeDefinition.GetValuePresentationText(values[0], CancellationToken.None).AsTask().GetAwaiter().GetResult();
+                    return m_attributeDefinition.GetValuePresentationText(values[0], CancellationToken.None).GetAwaiter().GetResult();
                 }
 
                 // Two or more values are sorted by the definition, then formatted and joined with
                 // ", ".
                 var valueArrangement = m_attributeDefinition.SortValues(values, CancellationToken.None).GetAwaiter().GetResult();
-                string[] presentationValues = System.Threading.Tasks.Task.WhenAll(valueArrangement.Select(v => m_attributeDefinition.GetValuePresentationText(v, CancellationToken.None).AsTask())).GetAwaiter().GetResult();
+                string[] presentationValues = System.Threading.Tasks.Task.WhenAll(valueArrangement.Select(v => m_attributeDefinition.GetValuePresentationText(v, CancellationToken.None))).GetAwaiter().GetResult();
                 return string.Join(", ", presentationValues);
             }
 
-            return m_attributeDefinition.GetValuePresentationText(value, CancellationToken.None).AsTask().GetAwaiter().GetResult();
+            return m_attributeDefinition.GetValuePresentationText(value, CancellationToken.None).GetAwaiter().GetResult();
         }
 
         MetadataValueType IMetadataInformation.ValueType

@@ -318,7 +318,7 @@ namespace Belnetor.ComApi
                 return string.Empty;
             }
 
-            return m_titleGenerator.GetTitleForEntity(entityType, m_metaAttributes).GetAwaiter().GetResult();
+            return m_titleGenerator.GetTitleForEntity(entityType, m_metaAttributes, null, CancellationToken.None).GetAwaiter().GetResult();
         }
     }
 }
