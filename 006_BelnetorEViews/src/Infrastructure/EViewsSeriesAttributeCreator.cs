@@ -148,7 +148,7 @@ namespace Belnetor.EViews.Infrastructure
                 && m_attributeCollectionSource.AttributeCollection.TryGetValue(definitionName, out DictionaryAttributeDefinition dictionaryAttribute))
             {
                 // convert value
-                string convertedValue = dictionaryAttribute.GetValuePresentationText(value, CancellationToken.None).AsTask().Result;
+                string convertedValue = dictionaryAttribute.GetValuePresentationText(value, CancellationToken.None).Result;
                 stringBuilder.AppendFormat("{0}={1},", attributeName, CsvFormat(convertedValue));
             }
         }

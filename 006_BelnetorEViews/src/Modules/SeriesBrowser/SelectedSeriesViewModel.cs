@@ -38,7 +38,7 @@ namespace Belnetor.EViews.Modules.SeriesBrowser
         {
             // Blocks on the presentation text lookup each time the property is read, turning the
             // stored frequency code into its display text.
-            get => m_attributeCollectionSource.AttributeCollection[nameof(Frequency)].GetValuePresentationText(m_frequency, CancellationToken.None).AsTask().Result;
+            get => m_attributeCollectionSource.AttributeCollection[nameof(Frequency)].GetValuePresentationText(m_frequency, CancellationToken.None).Result;
             private set
             {
                 if (value != m_frequency)

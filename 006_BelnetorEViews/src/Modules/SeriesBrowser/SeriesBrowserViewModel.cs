@@ -17,6 +17,7 @@ using EntityBrowserState = ZallaRen.WpfClient.Modules.EntityBrowser.IEntityBrows
 using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common;
+using ZallaRen;
 
 namespace Belnetor.EViews.Modules.SeriesBrowser
 {

@@ -111,7 +111,7 @@ namespace Belnetor.EViews.Modules.SeriesUploader
             CentralDatabaseResponse serverResponse = uploadResult.Data;
             // Client errors are shown as user errors because the server message describes what the
             // user sent; server errors go through the general error report.
-            if(serverResponse.ResponseType == CentralDatabaseResponseType.ClientError)
+            if(serverResponse.ResponseType == CentralDatabaseResponseType.UserError)
             {
                 m_errorSink.ReportUserError(serverResponse.ServerMessage);
                 return null;

@@ -51,7 +51,7 @@ namespace Belnetor.EViews.Modules.SeriesUploader
             m_settingsRepository.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
                 nameof(AdditionalDataRequiredViewModel), true,
                 RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, nameof(AdditionalDataRequiredView)),
-                defaultValueDictionary: new Dictionary<string, dynamic> { { "Height", 420.0 }, { "Width", 410.0 } }
+                defaultSettings: new Dictionary<string, dynamic> { { "Height", 420.0 }, { "Width", 410.0 } }
             );
             m_container.RegisterType<IAdditionalDataRequiredView, AdditionalDataRequiredView>();
 

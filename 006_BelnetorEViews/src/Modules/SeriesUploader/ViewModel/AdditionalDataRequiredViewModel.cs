@@ -15,6 +15,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Communication;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
@@ -57,7 +58,7 @@ namespace Belnetor.EViews.Modules.SeriesUploader.ViewModel
             IShowHelpTopic showHelpTopic,
             IAdditionalDataRequiredState state,
             IErrorSink errorSink
-        ) : base(view, nameof(AdditionalDataRequiredViewModel), showHelpTopic, helpTopicCode: "additionaldata")
+        ) : base(view, nameof(AdditionalDataRequiredViewModel), showHelpTopic, helpTopic: "additionaldata")
         {
             // The view binds to this model, so the view is wired up before any property is set.
             view.Model = this;
@@ -113,7 +114,7 @@ namespace Belnetor.EViews.Modules.SeriesUploader.ViewModel
 
             // ConfigureAwait(true) resumes on the UI thread, which the property change
             // notification below requires.
-            IReadOnlyList<AttributeValueViewModel> values = await m_attributeValueProvider.GetSortedValues("Region", hideKeywords: true, fallbackToAll: false).ConfigureAwait(true);
+            IReadOnlyList<AttributeValueViewModel> values = await m_attributeValueProvider.GetSortedValues("Region", includeDefault: false, includeAll: false).ConfigureAwait(true);
             m_regions = values;
             OnPropertyChanged(nameof(Regions));
         }
