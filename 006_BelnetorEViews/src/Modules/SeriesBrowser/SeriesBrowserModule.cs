@@ -1,5 +1,6 @@
 using Belnetor.EViews.Modules.SeriesBrowser.View;
 using ZallaRen;
+using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Utilities;
