@@ -5,6 +5,7 @@ using Belnetor.EViews.Modules.MemorySettings;
 using Belnetor.EViews.Modules.SeriesBrowser;
 using Belnetor.EViews.Modules.SeriesUploader;
 using ZallaRen.Analytics.AutomaticUpdates;
+using ZallaRen.Logging;
 using ZallaRen.Logging.Log4Net;
 using ZallaRen.Unity;
 using ZallaRen.Utilities;
