@@ -93,7 +93,7 @@ namespace Belnetor.ComApi
             // Events only start after a successful login; Dispose assumes this field is set, so it
             // relies on RunCore having completed.
             m_maintenanceEvents = new MaintenanceEvents();
-            m_maintenanceEvents.Hourly += (sender, e) => Container.Resolve<IDictionaryAttributeCollectionSource>().DoIncrementalUpdate(tryToGetSingleSeriesFirst: true);
+            m_maintenanceEvents.Hourly += (sender, e) => Container.Resolve<IDictionaryAttributeCollectionSource>().DoIncrementalUpdate(true);
             m_maintenanceEvents.Daily += (sender, e) => DefaultDataSeriesRegistration.ScavengeCaches(Container);
             m_maintenanceEvents.Daily += (sender, e) => DefaultListsRegistration.ScavengeCaches(Container);
             m_maintenanceEvents.Daily += (sender, e) => DefaultMacroProviderRegistration.ScavengeCaches(Container);

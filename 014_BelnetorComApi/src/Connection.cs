@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using ZallaRen.Logging;
 using ZallaRen.Logging.Log4Net;
 using ZallaRen.UsageStatistics;
 

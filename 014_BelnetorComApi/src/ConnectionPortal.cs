@@ -37,7 +37,7 @@ namespace Belnetor.ComApi
             }
             catch (Exception ex)
             {
-                LoggerFactory.CreateLogger(typeof(ConnectionPortal)).LogError(ex, "Failed to initialize ConnectionPortal");
+                UnityBootstrapper.CreateLogger(typeof(ConnectionPortal)).LogError(ex, "Failed to initialize ConnectionPortal");
                 throw;
             }
         }
