@@ -5,6 +5,7 @@ using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Composite;
 using ZallaRen.WpfClient.Documents;
+using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.CalendarRelease;
 using ZallaRen.WpfClient.Modules.DynamicText;
@@ -64,6 +65,7 @@ namespace ZallaRen.WpfClient.ClientCommon
 			Container.RegisterSingleton<DocumentFactoryContainer>();
 			Container.RegisterType<IDocumentFactoryContainer, DocumentFactoryContainer>();
 			Container.RegisterType<IDocumentFactory, DocumentFactoryContainer>();
+			Container.RegisterSingleton<INotificationService, NotificationService>();
 			CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, ClientConfigurator>.ConfigureClientContainer(Container, ConfigureSettings);
 		}
 

@@ -32,6 +32,7 @@ using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.ClientCommon;
 using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Interop;
 using ZallaRen.WpfClient.Modules.EventSubscriptions;
 using ZallaRen.WpfClient.Modules.ProgressTracker.View;
 using ZallaRen.WpfClient.Modules.Sharing;
@@ -546,17 +547,17 @@ public class ClientShellWindow<TViewModel, TView> : ShellWindow<TViewModel, TVie
 
                     CORRECTIVE_ACTION action = error.CorrectiveAction;
 
-                    if (action == CORRECTIVE_ACTION.CA_GET_SUGGESTIONS)
+                    if (action == CORRECTIVE_ACTION.GET_SUGGESTIONS)
                     {
                         string[] strings = checker.Suggest(word).EnumerateIEnumString().ToArray();
                         results.AppendFormat(CultureInfo.CurrentCulture, "Suggestion: spelling of '{0}' should be (one of) '{1}'\n", word, string.Join(", ", strings));
                     }
-                    else if (action == CORRECTIVE_ACTION.CA_REPLACE)
+                    else if (action == CORRECTIVE_ACTION.REPLACE)
                     {
                         string suggestion = error.Replacement;
                         results.AppendFormat(CultureInfo.CurrentCulture, "Suggestion: replace '{0}' with '{1}'\n", word, suggestion);
                     }
-                    else if (action == CORRECTIVE_ACTION.CA_DELETE)
+                    else if (action == CORRECTIVE_ACTION.DELETE)
                     {
                         results.AppendFormat(CultureInfo.CurrentCulture, "Suggestion: remove '{0}'\n", word);
                     }

@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.AnalysisProgress;
 using ZallaRen.Common;
-using ZallaRen.WpfClient.Analytics;
 
 namespace ZallaRen.WpfClient.ViewModels
 {
