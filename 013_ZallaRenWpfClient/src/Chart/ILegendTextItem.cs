@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using ZallaRen.WpfClient.Metadata.Style.Chart;
 using ZallaRen.Analytics.DynamicText;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen.Common.Entities;
 using ZallaRen.Analytics.DynamicText;
-using ZallaRen.Analytics.Documents;
 
 namespace ZallaRen.WpfClient.Chart;
 

@@ -3,7 +3,6 @@ namespace ZallaRen.WpfClient.ChartCommon
 {
 	using System;
 
-	using ZallaRen.Conversion;
 	using ZallaRen.DataSeries;
 
 	/// <summary>

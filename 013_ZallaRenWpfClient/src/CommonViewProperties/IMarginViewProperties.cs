@@ -1,4 +1,3 @@
-using ZallaRen.WpfClient.WindowsPlatform;
 using System.Windows;
 
 namespace ZallaRen.WpfClient.CommonViewProperties;

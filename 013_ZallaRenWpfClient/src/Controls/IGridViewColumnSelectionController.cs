@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using ZallaRen.WpfClient.Controls.Windows;
 
 namespace ZallaRen.WpfClient.Controls;
 

@@ -2,10 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using ZallaRen.Common;
-using ZallaRen.Common.Diagnostics;
-using ZallaRen.WpfClient.Common;
-using ZallaRen.WpfClient.Common.Platform;
-using ZallaRen.WpfClient.Controls.Windows;
 using ZallaRen.WpfClient.Settings;
 
 namespace ZallaRen.WpfClient.Controls;

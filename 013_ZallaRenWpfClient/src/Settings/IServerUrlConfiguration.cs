@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 
 namespace ZallaRen.WpfClient.Settings
 {
-    using ZallaRen.Shared;
 
     /// <summary>
     /// Server addresses for help, support and policy pages.

@@ -1,4 +1,3 @@
-using ZallaRen.Analytics.Analyses.Table;
 using ZallaRen.DataSeries;
 using System.Windows;
 

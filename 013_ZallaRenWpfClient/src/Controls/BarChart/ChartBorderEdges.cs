@@ -1,7 +1,5 @@
 using System;
 
-using ZallaRen.WpfClient.WindowsPlatform;
-using ZallaRen.WpfClient.Common;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 

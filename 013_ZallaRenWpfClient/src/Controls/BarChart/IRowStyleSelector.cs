@@ -1,7 +1,6 @@
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
-using ZallaRen.WpfClient.Metadata.Style.Chart;
 
 namespace ZallaRen.WpfClient.Controls.BarChart;
 

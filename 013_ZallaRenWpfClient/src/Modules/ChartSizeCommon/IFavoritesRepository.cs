@@ -1,4 +1,3 @@
-using ZallaRen.WpfClient.Communication.Locations;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

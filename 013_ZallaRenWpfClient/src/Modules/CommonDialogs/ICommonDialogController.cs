@@ -1,4 +1,3 @@
-using ZallaRen.WpfClient.Notifications;
 using System;
 
 namespace ZallaRen.WpfClient.Modules.CommonDialogs {

@@ -1,5 +1,3 @@
-using ZallaRen.JodaTimeJson;
-using ZallaRen.Threading;
 using ZallaRen.WpfClient.Modules.EventSubscriptions.ViewModels;
 using ZallaRen.WpfClient.ViewModels;
 

@@ -1,5 +1,4 @@
 using ZallaRen.Common.Entities;
-using ZallaRen.WpfClient.Utilities.VariableIdentifier;
 using System;
 using System.Windows;
 

@@ -1,4 +1,3 @@
-using ZallaRen.WpfClient.Modules.HandPickedData;
 
 namespace ZallaRen.WpfClient.Modules.InformationCampaign {
 	public interface IInformationCampaignService {

@@ -1,5 +1,3 @@
-using ZallaRen.Analytics.Items;
-using ZallaRen.Analytics.TerminologyServices;
 
 namespace ZallaRen.WpfClient.Modules.SocialMediaShareUtilities
 {

@@ -1,5 +1,3 @@
-using ZallaRen.ClientContract.Objects.Charting;
-using ZallaRen.ClientContract.Objects.Content;
 using CommunityToolkit.Mvvm.ComponentModel;
 using System.Collections.Generic;
 using System.Linq;
