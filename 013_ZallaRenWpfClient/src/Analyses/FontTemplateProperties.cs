@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Media;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Favorites;
 using ZallaRen.Utilities;
 using JetBrains.Annotations;
 using Unity;

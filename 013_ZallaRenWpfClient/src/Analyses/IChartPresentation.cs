@@ -1,7 +1,6 @@
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.WpfClient.Documents;
-using ZallaRen.WpfClient.Modules.StyleSheets;
 using ZallaRen.DataSeries;
 
 namespace ZallaRen.WpfClient.Analyses {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Properties;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart

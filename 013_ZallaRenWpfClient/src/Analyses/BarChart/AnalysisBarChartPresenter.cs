@@ -1,8 +1,6 @@
 using System.Windows;
 
 using ZallaRen.Analyses;
-using ZallaRen.Analyses.BarChart;
-using ZallaRen.Statistics;
 using ZallaRen.WpfClient.Analyses.Binder;
 
 using Telerik.Windows.Controls;

@@ -1,15 +1,7 @@
 using ZallaRen.WpfClient.Analyses.BarChart.FormatRules;
-using ZallaRen.WpfClient.Analyses.Table.GridTable;
-using ZallaRen.WpfClient.Analyses.Table.GridTable.Views;
-using ZallaRen.WpfClient.Analyses.Table.GridTable.Editors;
-using ZallaRen.WpfClient.Caches;
-using ZallaRen.WpfClient.Calendars;
-using ZallaRen.WpfClient.Plots;
-using ZallaRen.WpfClient.Printing;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.WpfClient.Documents;
-using ZallaRen.WpfClient.Modules.StyleSheets;
 using ZallaRen.DataSeries;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart

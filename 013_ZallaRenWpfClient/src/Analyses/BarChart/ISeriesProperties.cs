@@ -1,7 +1,6 @@
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 using ZallaRen.DataSeries;
-using ZallaRen.Analytics.Bundles;
 using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Analyses.BarChart

@@ -1,8 +1,5 @@
 using System.Windows;
 
-using ZallaRen.Analyses.Binder;
-using ZallaRen.Commands;
-using ZallaRen.Statistics;
 
 using Prism.Unity;
 

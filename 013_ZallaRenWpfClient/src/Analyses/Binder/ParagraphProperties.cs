@@ -1,7 +1,6 @@
 using System.Windows.Media;
 using System.Windows.Media.Converters;
 using ZallaRen.Analytics.Analyses;
-using ZallaRen.Analytics.Data;
 using System.Windows;
 using ZallaRen.Analytics.Document;
 using System.Collections.ObjectModel;

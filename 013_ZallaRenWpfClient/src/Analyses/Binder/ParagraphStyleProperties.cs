@@ -1,7 +1,6 @@
 using System.Security.Policy;
 using System.Windows;
 using System.Windows.Media.Converters;
-using ZallaRen.Analytics.Data;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
 

@@ -1,9 +1,6 @@
 using ZallaRen.Analytics.Document;
 using ZallaRen.Collections;
-using ZallaRen.Log;
-using ZallaRen.WpfClient.Extensions;
 using ZallaRen.Utilities;
-using ZallaRen.WpfClient.Commands;
 using ZallaRen.Common.Collections;
 
 namespace ZallaRen.WpfClient.Analyses.Binder

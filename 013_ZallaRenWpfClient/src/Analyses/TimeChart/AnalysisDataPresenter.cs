@@ -5,7 +5,6 @@ using System.Windows.Shapes;
 
 using ZallaRen.Analyses;
 using ZallaRen.Analyses.TimeChart;
-using ZallaRen.Statistics.TimeAxis;
 
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;

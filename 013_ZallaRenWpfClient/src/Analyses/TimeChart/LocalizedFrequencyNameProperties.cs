@@ -1,7 +1,6 @@
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.CommonProperties;
-using ZallaRen.Analytics.Localization;
 
 namespace ZallaRen.WpfClient.Analyses.TimeChart
 {
