@@ -3,6 +3,7 @@ using Prism.Modularity;
 using Unity;
 using Unity.Lifetime;
 using ZallaRen.Analytics.TimeRange;
+using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.Modules.TimeRangeStore.ViewModel;
