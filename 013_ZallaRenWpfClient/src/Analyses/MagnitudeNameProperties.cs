@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.Analytics.Analyses.CommonProperties;
 using ZallaRen.Analytics.Document;
 

@@ -1,3 +1,4 @@
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ZallaRen.Communication.Entity;

@@ -1,3 +1,4 @@
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,3 +1,4 @@
+using ZallaRen.AnalyticsProperties.ContainerUtilities;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using ZallaRen.WpfClient.Modules.SocialMediaShareUtilities;
 using ZallaRen.WpfClient.ViewModels;
 
 namespace ZallaRen.WpfClient.Modules.SendToTwitter

@@ -1,4 +1,5 @@
 namespace ZallaRen.WpfClient.Modules.SeriesEditor {
+    using ZallaRen.WpfClient.Modules.ExcelProvider;
     using System.Collections.Generic;
     using System.Threading.Tasks;
 

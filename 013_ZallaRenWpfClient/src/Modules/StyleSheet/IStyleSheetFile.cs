@@ -1,3 +1,4 @@
+using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
 using ZallaRen.Common;
 using ZallaRen.FileStorage;
 using ZallaRen.WpfClient.Utilities;

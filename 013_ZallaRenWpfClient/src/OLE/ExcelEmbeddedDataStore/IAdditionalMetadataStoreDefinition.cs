@@ -1,3 +1,4 @@
+using ZallaRen.Analytics.ExcelEmbeddedDataStore;
 using System.Collections.Generic;
 
 namespace ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore
