@@ -79,7 +79,7 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterSingleton<IRecentSearchPhraseSettingsManager, RecentSearchPhraseSettingsManager>();
 
 			// The analyses with their chart kinds (this registers the analytics' own analyses too).
-			ZallaRen.WpfClient.Analyses.DefaultWpfAnalysisRegistration.Register(container);
+			ZallaRen.Analytics.Analyses.DefaultWpfAnalysisRegistration.Register(container);
 
 			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
 		}
