@@ -7,5 +7,6 @@ public enum ClearCacheReason
 {
 	Full,
 	DocumentRefresh,
-	NoMeta
+	NoMeta,
+	ExcelClose
 }

@@ -166,7 +166,7 @@ public sealed class CalculationResult {
 		// Metadata is taken from the position in the list, not the position in listItems, so ids
 		// and metadata stay paired after reordering.
 		var reorderedItems = listItems
-			.Select(c => (c, Index: list.ChannelIds.IndexOf(c.Id)))
+			.Select(c => (c, Index: ReadOnlyListExtensions.IndexOf(list.ChannelIds, c.Id)))
 			.Select(t => (t.Item1, t.Index, list.ListMeta.Items[t.Index]))
 			.OrderBy(t => t.Index);
 
@@ -599,7 +599,7 @@ public sealed class CalculationResult {
 		return channels
 			.Select(c =>
 				(SortId: c.ListId ?? c.Id,
-					ListIndex: c.ListId != null ? Lists.ListFromListId(c.ListId).ChannelIds.IndexOf(c.Id) : (int?)null,
+					ListIndex: c.ListId != null ? ReadOnlyListExtensions.IndexOf(Lists.ListFromListId(c.ListId).ChannelIds, c.Id) : (int?)null,
 					Channel: c))
 			.OrderBy(t => t.SortId, StringComparer.Ordinal)
 			.ThenBy(t => t.ListIndex)
@@ -615,7 +615,7 @@ public sealed class CalculationResult {
 		return channels
 			.Select(c =>
 				(SortId: listId(c) ?? channelId(c),
-					ListIndex: listId(c) is string id ? Lists.ListFromListId(id).ChannelIds.IndexOf(channelId(c)) : (int?)null,
+					ListIndex: listId(c) is string id ? ReadOnlyListExtensions.IndexOf(Lists.ListFromListId(id).ChannelIds, channelId(c)) : (int?)null,
 					Channel: c))
 			.OrderBy(t => t.SortId, StringComparer.Ordinal)
 			.ThenBy(t => t.ListIndex)

@@ -98,7 +98,7 @@ namespace ZallaRen.Analytics.Analyses
         {
             // State is checked before read-only, so a finished analysis reports the announce
             // message.
-            if (m_parentCalculationResult.CalculationResultState != CalculationResultState.CollectingResults)
+            if (m_parentCalculationResult.CalculationResultState != CalculationResultState.Unannounced)
             {
                 throw new InvalidOperationException("Channel results cannot be modified after the data is announced.");
             }

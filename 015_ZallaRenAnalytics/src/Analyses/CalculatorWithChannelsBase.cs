@@ -407,7 +407,7 @@ namespace ZallaRen.Analytics.Analyses
                 var taskCaption = new StaticTextCell(
                     ct.OutputCalculationResult.Description,
                     null,
-                    AnalyticsProperties.Analyses.Report.ReportCellStyle.Bold,
+                    AnalyticsProperties.Analyses.Report.ReportCellStyle.Heading2,
                     ReportCellAlignment.Left) { SpanSubsequentCells = true };
                 reportRows.Add(MakeReportRow(columns, taskCaption));
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Xml.Linq;
+using ZallaRen.Common.Numerics;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.Analytics.Analyses

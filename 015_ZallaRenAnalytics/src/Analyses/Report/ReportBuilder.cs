@@ -42,8 +42,8 @@ namespace ZallaRen.Analytics.Analyses.Report
         public IList<ReportRow> GetCoefficientReportRows(LaggedMatrix matrix, IList<string> endogenousVariableNames, IList<string> exogenousVariableNames)
         {
             string currentVariable = string.Empty;
-            var rows = new List<ReportRow> {MakeReportRow(null, new StaticTextCell("Lag", null, ReportCellStyle.Header2, ReportCellAlignment.Right),
-                new StaticTextCell("Coeff.", null, ReportCellStyle.Header2, ReportCellAlignment.Right), new StaticTextCell("Std.err.", null, ReportCellStyle.Header2, ReportCellAlignment.Right), new StaticTextCell("t", null, ReportCellStyle.Header2, ReportCellAlignment.Right), new StaticTextCell("Prob.", null, ReportCellStyle.Header2, ReportCellAlignment.Right))};
+            var rows = new List<ReportRow> {MakeReportRow(null, new StaticTextCell("Lag", null, ReportCellStyle.Heading2, ReportCellAlignment.Right),
+                new StaticTextCell("Coeff.", null, ReportCellStyle.Heading2, ReportCellAlignment.Right), new StaticTextCell("Std.err.", null, ReportCellStyle.Heading2, ReportCellAlignment.Right), new StaticTextCell("t", null, ReportCellStyle.Heading2, ReportCellAlignment.Right), new StaticTextCell("Prob.", null, ReportCellStyle.Heading2, ReportCellAlignment.Right))};
             foreach (var data in matrix.ColumnData)
             {
                 var bareName = VarTypeToString(data);
@@ -57,7 +57,6 @@ namespace ZallaRen.Analytics.Analyses.Report
                             name = endogenousVariableNames[data.VariableIndex];
                             break;
                         case VariableType.Exogenous:
-                        case VariableType.Exogenous2:
                             name = exogenousVariableNames[data.VariableIndex];
                             break;
                     }
@@ -66,12 +65,12 @@ namespace ZallaRen.Analytics.Analyses.Report
 
                 // Only endogenous and exogenous columns get a lag value. Intercept, trend and
                 // seasonal rows leave the Lag cell empty.
-                var showLags = data.VariableType == VariableType.Exogenous || data.VariableType == VariableType.Endogenous || data.VariableType == VariableType.Exogenous2;
+                var showLags = data.VariableType == VariableType.Exogenous || data.VariableType == VariableType.Endogenous;
                 // The variable label appears only on the first of consecutive rows with the same
                 // bare name. This relies on ColumnData listing each variable's lags together. The
                 // looked-up name goes into the label's tooltip.
                 var row = MakeReportRow(
-                    (bareName != currentVariable) ? new StaticTextCell(bareName, name, ReportCellStyle.Header2, ReportCellAlignment.Right) : null,
+                    (bareName != currentVariable) ? new StaticTextCell(bareName, name, ReportCellStyle.Heading2, ReportCellAlignment.Right) : null,
                      showLags ? MakeStaticValueCell(data.Lag) : null,
                      MakeStaticValueCell(data.Coefficient.Value), MakeStaticValueCell(data.StandardDeviation), MakeStaticValueCell(data.TValue),
                     MakeStaticValueCell(data.PValue));
@@ -124,7 +123,7 @@ namespace ZallaRen.Analytics.Analyses.Report
                 {
                     var colTooltip = rowColumnHeaderTooltips?.Invoke(i);
                     var colValue = columnHeadersFunc(i);
-                    colHeaderCells[i + 2] = new StaticTextCell(colValue, colTooltip, ReportCellStyle.Header2, ReportCellAlignment.Right);
+                    colHeaderCells[i + 2] = new StaticTextCell(colValue, colTooltip, ReportCellStyle.Heading2, ReportCellAlignment.Right);
                 }
                 rows.Add(MakeReportRow(colHeaderCells));
             }
@@ -135,7 +134,7 @@ namespace ZallaRen.Analytics.Analyses.Report
                 var rowHeaderName = rowHeadersFunc(i);
                 // The row header sits in slot 1, next to the values. Slot 0 is left null and is
                 // filled as an empty cell.
-                cells[1] = new StaticTextCell(rowHeaderName, rowHeaderTooltip, ReportCellStyle.Header2, ReportCellAlignment.Left);
+                cells[1] = new StaticTextCell(rowHeaderName, rowHeaderTooltip, ReportCellStyle.Heading2, ReportCellAlignment.Left);
                 for (int j = 0; j < matrix.ColumnCount; j++)
                 {
                     double current = matrix[i, j];
@@ -155,21 +154,21 @@ namespace ZallaRen.Analytics.Analyses.Report
 
         internal ReportRow MakeReportRow(string header, string content)
         {
-            return this.MakeReportRow(new Cell[] { new StaticTextCell(header, null, ReportCellStyle.Header2, ReportCellAlignment.Left), new StaticTextCell(content, null, ReportCellStyle.Normal, ReportCellAlignment.Left) });
+            return this.MakeReportRow(new Cell[] { new StaticTextCell(header, null, ReportCellStyle.Heading2, ReportCellAlignment.Left), new StaticTextCell(content, null, ReportCellStyle.Normal, ReportCellAlignment.Left) });
         }
 
         internal ReportRow SimpleValueRow(string header, string format, ObservationValue value,
             ReportCellStyle cellStyle = ReportCellStyle.Normal)
         {
             var cells = new Cell[2];
-            cells[0] = new StaticTextCell(header, null, ReportCellStyle.Header2, ReportCellAlignment.Left);
+            cells[0] = new StaticTextCell(header, null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
             cells[1] = new StaticValueCell(value, format, NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, value.Value, 10), cellStyle: cellStyle,  alignment: ReportCellAlignment.Right);
             return this.MakeReportRow(cells);
         }
 
         internal ReportGridData CreateReport(string header, ReportGridData report)
         {
-            var topRow = MakeReportRow(new StaticTextCell(header, null, ReportCellStyle.Header1, ReportCellAlignment.Left)
+            var topRow = MakeReportRow(new StaticTextCell(header, null, ReportCellStyle.Heading1, ReportCellAlignment.Left)
             {
                 SpanSubsequentCells = true
             });
@@ -211,7 +210,7 @@ namespace ZallaRen.Analytics.Analyses.Report
         public IEnumerable<ReportRow> CreateMatrixReportRows(Matrix matrix, string header, Func<int, string> rowHeadersFunc,
             [AllowNull] Func<int, string> rowHeadersTooltips, [AllowNull] Func<int, string> columnHeadersFunc, [AllowNull] Func<int, string> rowColumnHeaderTooltips)
             => this.CreateMatrixReportRows(matrix, header, rowHeadersFunc, rowHeadersTooltips, columnHeadersFunc,
-                rowColumnHeaderTooltips, ReportCellStyle.Header2);
+                rowColumnHeaderTooltips, ReportCellStyle.Heading2);
         #region Static Tools
         /// <summary>
         /// Builds a one-based generic label from the variable type, index, differencing and
@@ -228,16 +227,13 @@ namespace ZallaRen.Analytics.Analyses.Report
                 case VariableType.Exogenous:
                     name += "ex" + (data.VariableIndex + 1);
                     break;
-                case VariableType.Exogenous2:
-                    name += "ex" + (data.VariableIndex + 1);
-                    break;
                 case VariableType.Intercept:
                     name += "intercept";
                     break;
-                case VariableType.Trend:
+                case VariableType.LinearTrend:
                     name += "trend";
                     break;
-                case VariableType.SeasonalDummy:
+                case VariableType.Deterministic:
                     name += "var";
                     break;
             }
@@ -251,27 +247,27 @@ namespace ZallaRen.Analytics.Analyses.Report
 
             // Intercept, trend and exogenous variables return here for the known integration
             // orders, so they never get the "diff " prefix below.
-            if ((data.VariableType == VariableType.Intercept || data.VariableType == VariableType.Trend || data.VariableType == VariableType.Exogenous))
+            if ((data.VariableType == VariableType.Intercept || data.VariableType == VariableType.LinearTrend || data.VariableType == VariableType.Exogenous))
             {
                 switch (data.IntegrationOrder)
                 {
-                    case IntegrationOrder.Stationary:
+                    case IntegrationOrder.Difference:
                         // Only stationary exogenous variables show their lag. For example, index 1
                         // with lag 3 gives "ex2(t-3)". Lag 0 adds nothing.
                         return name + ((data.VariableType == VariableType.Exogenous && data.Lag != 0) ? "(t-" + data.Lag + ")" : string.Empty);
                     case IntegrationOrder.I1:
-                    case IntegrationOrder.Higher:
+                    case IntegrationOrder.Level:
                         return name;
                 }
             }
             // For any other type that is stationary, the label gets the prefix "diff ".
-            return data.IntegrationOrder == IntegrationOrder.Stationary ? "diff " + name : name;
+            return data.IntegrationOrder == IntegrationOrder.Difference ? "diff " + name : name;
         }
         #endregion Static Tools
 
         public ReportRow GetHeader(string header)
         {
-            return this.GetText(header, ReportCellStyle.Header1, ReportCellAlignment.Center);
+            return this.GetText(header, ReportCellStyle.Heading1, ReportCellAlignment.Center);
         }
 
         public ReportRow GetText(string header, ReportCellStyle style = ReportCellStyle.Normal, ReportCellAlignment alignment = ReportCellAlignment.Left)
@@ -427,12 +423,12 @@ namespace ZallaRen.Analytics.Analyses.Report
                             sb.Append(content);
                             AppendElementEnd(sb, "td");
                             break;
-                        case ReportCellStyle.Header1:
+                        case ReportCellStyle.Heading1:
                             AppendElementStart(sb, "th", tooltip, colSpan, cell.CellAlignment, null);
                             sb.Append("<h1 align=\"" + GetAlignmentName(cell.CellAlignment) + "\">").Append(content).Append("</h1>");
                             AppendElementEnd(sb, "th");
                             break;
-                        case ReportCellStyle.Header2:
+                        case ReportCellStyle.Heading2:
                             AppendElementStart(sb, "th", tooltip, colSpan, cell.CellAlignment, null);
                             sb.Append("<h2 align=\"" + GetAlignmentName(cell.CellAlignment) + "\">").Append(content).Append("</h2>");
                             AppendElementEnd(sb, "th");
@@ -462,9 +458,7 @@ namespace ZallaRen.Analytics.Analyses.Report
 
         private static string FormatCellContent(string content, IReportCell cell) {
             switch (cell.CellType) {
-                case ReportCellType.Hyperlink:
-                case ReportCellType.StockHyperlink:
-                case ReportCellType.ShortStockHyperlink:
+                case ReportCellType.Url:
                     var link = cell.Content as SeriesReportGenerator.HyperlinkInformation;
                     if (link == null)
                         return content;
