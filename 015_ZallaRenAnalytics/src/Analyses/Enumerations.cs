@@ -45,8 +45,4 @@ namespace ZallaRen.Analytics.Analyses
     /// </summary>
     public enum GraphStyleSource { Automatic, Custom, TemplateStyle1, TemplateStyle2, TemplateStyle3, TemplateStyle4, TemplateStyle5, TemplateStyle6, TemplateStyle7, TemplateStyle8 }
 
-    /// <summary>
-    /// Standard length unit for chart bars.
-    /// </summary>
-    public enum StandardLengthUnit { Observation, Year, Quarter, Month, Week }
 }

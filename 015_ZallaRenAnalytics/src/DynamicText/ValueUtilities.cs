@@ -104,7 +104,7 @@ public static class ValueUtilities {
 					SeriesCalendarFormatter.FormatPointInTimeParts(
 						outputCulture,
 						frequencyLanguageProvider,
-						SeriesCalendarFrequency.Week,
+						SeriesCalendarFrequency.Weekly,
 						SeriesCalendarLabelMode.Year,
 						showWeek: true,
 						dateTime,
@@ -117,7 +117,7 @@ public static class ValueUtilities {
 					SeriesCalendarFormatter.FormatPointInTimeParts(
 						outputCulture,
 						frequencyLanguageProvider,
-						SeriesCalendarFrequency.Quarter,
+						SeriesCalendarFrequency.Quarterly,
 						SeriesCalendarLabelMode.YearThenFrequency,
 						showWeek,
 						dateTime,
@@ -134,14 +134,14 @@ public static class ValueUtilities {
 		switch (frequency) {
 			case SeriesCalendarFrequency.Year:
 				return "yyyy";
-			case SeriesCalendarFrequency.Quarter:
+			case SeriesCalendarFrequency.Quarterly:
 				return "Q";
-			case SeriesCalendarFrequency.Month:
+			case SeriesCalendarFrequency.Monthly:
 			case SeriesCalendarFrequency.SemiAnnual:
 			case SeriesCalendarFrequency.BiMonthly:
 			case SeriesCalendarFrequency.Tertile:
 				return PointInTime.GetYearMonthPattern(provider);
-			case SeriesCalendarFrequency.Week:
+			case SeriesCalendarFrequency.Weekly:
 				return "W";
 			case SeriesCalendarFrequency.Daily:
 			case SeriesCalendarFrequency.None:

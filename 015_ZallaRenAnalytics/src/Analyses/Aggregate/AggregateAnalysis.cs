@@ -58,7 +58,7 @@ public sealed class AggregateAnalysis : CalculatorWithChannelsBase<AggregateProp
         var inputSeries = calculationTask.InputCalculationResult.Series;
         var channelProperties = calculationTask.ChannelProperties;
 
-        if (channelProperties.Period == AggregatePeriod.AllPeriod)
+        if (channelProperties.Period == AggregatePeriod.All)
         {
             // Aggregation starts at whichever is later: the first observation or the configured
             // start date.

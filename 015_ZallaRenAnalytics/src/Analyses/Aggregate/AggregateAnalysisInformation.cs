@@ -11,7 +11,7 @@ public sealed class AggregateAnalysisInformation : AnalysisInformationBase
     public override string AnalysisName => "Aggregate";
 
     /// <inheritdoc/>
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformation;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
 
     /// <inheritdoc/>
     public override string DisplayName => "Aggregate";
@@ -20,11 +20,11 @@ public sealed class AggregateAnalysisInformation : AnalysisInformationBase
     public override string Description => "Aggregates time series";
 
     /// <inheritdoc/>
-    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.FrequencyFixed | AnalysisDataCapabilities.CalendarFixed;
+    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
     /// <inheritdoc/>
     public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 
     /// <inheritdoc/>
-    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.FrequencyFixed | AnalysisDataCapabilities.CalendarFixed;
+    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 }

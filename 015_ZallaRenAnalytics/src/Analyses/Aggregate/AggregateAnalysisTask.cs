@@ -45,7 +45,7 @@ public sealed class AggregateAnalysisTask : ChannelCalculationTask<AggregateProp
         // LegacyDoNotUpdateClass keeps the class unchanged.
         if (    metaAttributes is not null
                 && properties is not null
-                && properties.Period == AggregatePeriod.AllPeriod
+                && properties.Period == AggregatePeriod.All
                 && !properties.Percentage
                 && !properties.LegacyDoNotUpdateClass)
         {

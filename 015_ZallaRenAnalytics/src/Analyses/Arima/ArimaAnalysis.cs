@@ -118,12 +118,12 @@ namespace ZallaRen.Analytics.Analyses.Arima
 				if (rootsCount > 0)
 				{
 					List<StaticTextCell> fiRows = new List<StaticTextCell>();
-					fiRows.Add(new StaticTextCell("Fi-roots", string.Empty, ReportCellStyle.ColumnHeader, ReportCellAlignment.Left));
-					fiRows.Add(new StaticTextCell("Fi-modulus", string.Empty, ReportCellStyle.ColumnHeader, ReportCellAlignment.Left));
+					fiRows.Add(new StaticTextCell("Fi-roots", string.Empty, ReportCellStyle.Heading2, ReportCellAlignment.Left));
+					fiRows.Add(new StaticTextCell("Fi-modulus", string.Empty, ReportCellStyle.Heading2, ReportCellAlignment.Left));
 					// Pads the header row to the full grid width with empty cells.
 					while (maxColumns > fiRows.Count)
 					{
-						fiRows.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Default, ReportCellAlignment.Left));
+						fiRows.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left));
 					}
 					reportDetails.Add(new ReportRow(fiRows.ToArray()));
 
@@ -138,7 +138,7 @@ namespace ZallaRen.Analytics.Analyses.Arima
 						fiRootsList.Add(new StaticTextCell(modulus.ToString(CultureInfo.InvariantCulture), outsideUnitCircle ? "modulus" : "modulus less than 1", outsideUnitCircle ? ReportCellStyle.ValueHighlight : ReportCellStyle.ValueMarked, ReportCellAlignment.Left));
 						while (maxColumns > fiRootsList.Count)
 						{
-							fiRootsList.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Default, ReportCellAlignment.Left));
+							fiRootsList.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left));
 						}
 						reportDetails.Add(new ReportRow(fiRootsList));
 					}
@@ -154,11 +154,11 @@ namespace ZallaRen.Analytics.Analyses.Arima
 				if (thetaCount > 0)
 				{
 					List<StaticTextCell> thetaRows = new List<StaticTextCell>();
-					thetaRows.Add(new StaticTextCell("Theta-root", string.Empty, ReportCellStyle.ColumnHeader, ReportCellAlignment.Left));
-					thetaRows.Add(new StaticTextCell("Theta-modulus", string.Empty, ReportCellStyle.ColumnHeader, ReportCellAlignment.Left));
+					thetaRows.Add(new StaticTextCell("Theta-root", string.Empty, ReportCellStyle.Heading2, ReportCellAlignment.Left));
+					thetaRows.Add(new StaticTextCell("Theta-modulus", string.Empty, ReportCellStyle.Heading2, ReportCellAlignment.Left));
 					while (maxColumns > thetaRows.Count)
 					{
-						thetaRows.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Default, ReportCellAlignment.Left));
+						thetaRows.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left));
 					}
 					reportDetails.Add(new ReportRow(thetaRows.ToArray()));
 
@@ -171,7 +171,7 @@ namespace ZallaRen.Analytics.Analyses.Arima
 						fiRootsList.Add(new StaticTextCell(modulus.ToString(CultureInfo.InvariantCulture), outsideUnitCircle ? "modulus" : "modulus less than 1", outsideUnitCircle ? ReportCellStyle.ValueHighlight : ReportCellStyle.ValueMarked, ReportCellAlignment.Left));
 						while (maxColumns > fiRootsList.Count)
 						{
-							fiRootsList.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Default, ReportCellAlignment.Left));
+							fiRootsList.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left));
 						}
 						reportDetails.Add(new ReportRow(fiRootsList));
 					}

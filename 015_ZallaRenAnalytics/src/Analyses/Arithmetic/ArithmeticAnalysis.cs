@@ -105,8 +105,8 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
             }
 
             // For speed: When no arithmetic operations are specified, copy the original data unchanged.
-            if (calculationTask.ChannelProperties.SeriesOperation == ArithmeticOperation.Nothing &&
-                calculationTask.ChannelProperties.ValueOperation == ArithmeticOperation.Nothing)
+            if (calculationTask.ChannelProperties.SeriesOperation == ArithmeticOperation.None &&
+                calculationTask.ChannelProperties.ValueOperation == ArithmeticOperation.None)
             {
                 // The output shares the input series instance rather than a copy.
                 calculationTask.OutputCalculationResult.Series = calculationTask.InputCalculationResult.Series;
@@ -128,7 +128,7 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
                 Series? operand = null;
 
                 // Check if the series operation is not nothing
-                if (calculationTask.ChannelProperties.SeriesOperation != ArithmeticOperation.Nothing)
+                if (calculationTask.ChannelProperties.SeriesOperation != ArithmeticOperation.None)
                 {
                     //Set an error if the operand channel is not set
                     if (calculationTask.OperandCalculationResult == null)
@@ -156,7 +156,7 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
                 }
 
                 //Check if the value operation is not Nothing
-                if (calculationTask.ChannelProperties.ValueOperation != ArithmeticOperation.Nothing)
+                if (calculationTask.ChannelProperties.ValueOperation != ArithmeticOperation.None)
                 {
                     // The value operation is applied after the series operation. For example,
                     // input 10, operand 4, Subtract, then Multiply by 2 gives (10 - 4) * 2 = 12.

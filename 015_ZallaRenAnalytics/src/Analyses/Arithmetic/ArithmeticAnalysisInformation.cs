@@ -15,7 +15,7 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
         public override string AnalysisName => "Arithmetic";
 
         /// <inheritdoc />
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Analysis;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Calculus;
 
         /// <inheritdoc />
         public override string DisplayName => "Arithmetic";
@@ -24,12 +24,12 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
         public override string Description => "Arithmetic operation on time series";
 
         /// <inheritdoc />
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Data | AnalysisDataCapabilities.ListSeries;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
         /// <inheritdoc />
         public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 
         /// <inheritdoc />
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.Data | AnalysisDataCapabilities.ListSeries;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
     }
 }

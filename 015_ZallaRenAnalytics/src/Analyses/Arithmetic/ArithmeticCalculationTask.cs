@@ -54,7 +54,7 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
             // This holds the series part of the description, and later the whole combined
             // description.
             string? distance = null;
-            if (properties.SeriesOperation != ArithmeticOperation.Nothing)
+            if (properties.SeriesOperation != ArithmeticOperation.None)
             {
                 distance = CreateOperandDescription(properties.SeriesOperation, InputResult.FindRelativeChannelDescription(properties.OperandChannelId));
             }
@@ -91,7 +91,7 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
 
             // In Exclude mode, a list channel that needs an operand and has none gets no task at
             // all and is skipped rather than reported as an error.
-            if (ChannelProperties.SeriesOperation != ArithmeticOperation.Nothing
+            if (ChannelProperties.SeriesOperation != ArithmeticOperation.None
                 && CommonProperties.SelectedMissingInputMode == MissingInputMode.Exclude
                 && ChannelProperties.OperandChannelId == null
                 && ChannelProperties.ListId != null)
@@ -113,7 +113,7 @@ namespace ZallaRen.Analytics.Analyses.Arithmetic
         public override void ConfigureOutputCalculationResults(ArithmeticChannelProperties calculationProperties, IList<ChannelCalculationResult> outputCalculationResults)
         {
             // Check if the mode is series operation, then make sure there is an operand selected.
-            if (calculationProperties.SeriesOperation != ArithmeticOperation.Nothing
+            if (calculationProperties.SeriesOperation != ArithmeticOperation.None
                 && calculationProperties.OperandChannelId == null)
             {
                 // This is the same condition as in Setup, so a skipped list channel is not also

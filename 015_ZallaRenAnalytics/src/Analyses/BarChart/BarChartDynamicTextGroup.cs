@@ -616,7 +616,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
                 {
                     // The metadata mirrors the branch chosen in TryGetValue, so the description
                     // shown for LABEL matches the kind of value it will produce.
-                    if (m_calendar.Frequency == SeriesCalendarFrequency.Undefined)
+                    if (m_calendar.Frequency == SeriesCalendarFrequency.None)
                     {
                         return new Dictionary<string, DocumentPropertyMetadata>
                         {
@@ -641,7 +641,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
                         // An undefined calendar frequency means the axis has no dates, so the
                         // label falls back to value labels when present, otherwise to the plain
                         // ordinal index.
-                        if (m_calendar.Frequency == SeriesCalendarFrequency.Undefined)
+                        if (m_calendar.Frequency == SeriesCalendarFrequency.None)
                         {
                             if (m_valueLabels != null)
                             {

@@ -17,7 +17,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
         public abstract IEnumerable<ColumnInformation> ColumnTypes { get; }
 
         /// <inheritdoc />
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentation;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
 
         /// <inheritdoc />
         public override void SetupAnalysisProperties(AnalysisAddOperation operation, AnalysisProperties properties, Language language)

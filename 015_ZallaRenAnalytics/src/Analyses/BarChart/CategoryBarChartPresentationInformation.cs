@@ -19,10 +19,10 @@ namespace ZallaRen.Analytics.Analyses.BarChart
         public override string Description => "A bar chart";
 
         /// <inheritdoc />
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.ListSeries;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.OrdinalSeries;
 
         /// <inheritdoc />
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.CategorySeries | AnalysisDataCapabilities.Presentation | AnalysisDataCapabilities.InterestingInputInformation;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Chart | AnalysisDataCapabilities.Presentation | AnalysisDataCapabilities.InterestingInputInformation;
 
         /// <inheritdoc />
         public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;

@@ -225,16 +225,16 @@ namespace ZallaRen.Analytics.Analyses.Correlation
     {
         public override string AnalysisName => "Correlation";
 
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistics;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
         public override string DisplayName => "Correlation";
 
         public override string Description => "Correlate time series";
 
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.TimeSeriesLists;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeriesLists;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeriesLists;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries;
     }
 }

@@ -137,7 +137,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
                         inputSeries.Observations.Count);
                     break;
                     
-                case CovariationType.CoVariance:
+                case CovariationType.Covariance:
                     var covarianceSeries = calculationTask.ExplanatoryChannelResult.Series.Observations;
                     results = FormulaFunctions.CoVariance(null,
                         inputSeries.Observations,
@@ -157,7 +157,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
                     }
                     break;
                     
-                case CovariationType.Intercept:
+                case CovariationType.RegressionIntercept:
                     var interceptSeries = calculationTask.ExplanatoryChannelResult.Series.Observations;
                     results = FormulaFunctions.Intercept(null,
                         inputSeries.Observations,
@@ -170,7 +170,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
                 // The explanatory series is passed first and the input second, the reverse of the
                 // other types. Keep this order when changing the call, because swapping it changes
                 // which series is treated as the regressor.
-                case CovariationType.Beta:
+                case CovariationType.RegressionSlope:
                     var betaSeries = calculationTask.ExplanatoryChannelResult.Series.Observations;
                     results = FormulaFunctions.Beta(null,
                         betaSeries,
@@ -239,16 +239,16 @@ namespace ZallaRen.Analytics.Analyses.Covariation
     {
         public override string AnalysisName => "Covariation";
 
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistics;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
         public override string DisplayName => "Covariation";
 
         public override string Description => "Covariation of time series";
 
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.TimeSeriesLists;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
         public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.TimeSeriesLists;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries;
     }
 }

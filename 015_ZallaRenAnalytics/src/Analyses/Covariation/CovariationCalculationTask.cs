@@ -46,11 +46,11 @@ namespace ZallaRen.Analytics.Analyses.Covariation
                     return properties.Annualize ? "cov. stddev. annualized" : "cov. stddev.";
                 case CovariationType.Correlation:
                     return "cov. correlation";
-                case CovariationType.CoVariance:
+                case CovariationType.Covariance:
                     return "cov. covariance";
-                case CovariationType.Intercept:
+                case CovariationType.RegressionIntercept:
                     return "cov. intercept";
-                case CovariationType.Beta:
+                case CovariationType.RegressionSlope:
                     return "cov. slope";
                 default:
                     return null;

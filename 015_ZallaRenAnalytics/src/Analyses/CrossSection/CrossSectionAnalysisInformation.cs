@@ -12,13 +12,13 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 		/// <inheritdoc />
 		public override string AnalysisName => "CrossSection";
 		/// <inheritdoc />
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.SeriesOperation;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.SeriesOperations;
 		/// <inheritdoc />
 		public override string DisplayName => "Cross section";
 		/// <inheritdoc />
 		public override string Description => "Calculates cross sectional output series from a set of input series.";
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Time | AnalysisDataCapabilities.Series;
+		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 		/// <inheritdoc />
 		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 		/// <inheritdoc />

@@ -86,7 +86,7 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 					// Average correlation builds its own result over a series intersection, so it
 					// returns here instead of using the per-date calculator path.
 					return this.CalculateAverageCorrelation(operation, metaAttributes, calculationTracker, includeOnlyCommonValues, false);
-				case CrossSectionFunction.AverageCorrelationAbsolute:
+				case CrossSectionFunction.AverageAbsoluteCorrelation:
 					return this.CalculateAverageCorrelation(operation, metaAttributes, calculationTracker, includeOnlyCommonValues, true);
 				case CrossSectionFunction.LowerPercentileMean:
 					calculator = CalculateLowerPercentileMean;

@@ -10,7 +10,7 @@ public class CrossVarianceAnalysisInformation : AnalysisInformationBase {
   public override string AnalysisName => "CrossVariance";
 
   /// <inheritdoc />
-  public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistics;
+  public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
   /// <inheritdoc />
   public override string DisplayName => "Cross variance";
@@ -19,7 +19,7 @@ public class CrossVarianceAnalysisInformation : AnalysisInformationBase {
   public override string Description => "Calculates cross variance matrix from a set of input series.";
 
   /// <inheritdoc />
-  public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.SingleSeries;
+  public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
   /// <inheritdoc />
   public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Matrix;

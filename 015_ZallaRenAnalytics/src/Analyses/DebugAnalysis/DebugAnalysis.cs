@@ -56,7 +56,7 @@ public class DebugAnalysis : IAnalysis
             // A list is hidden only when a frequency exists but cannot be parsed; a missing
             // frequency keeps it visible.
             var skipHidden = frequency is not null
-                && WellKnownAttributeNames.ParseFrequency(frequency) == Common.Entities.SeriesCalendarFrequency.Undefined;
+                && WellKnownAttributeNames.ParseFrequency(frequency) == Common.Entities.SeriesCalendarFrequency.None;
 
             var channelProperties = ((ManuscriptPropertiesBase)analysisProperties).GetOrCreateChannelProperties(list.Id);
 

@@ -9,7 +9,7 @@ namespace ZallaRen.Analytics.Analyses.DebugAnalysis;
 public class DebugAnalysisInformation : AnalysisInformationBase
 {
     public override string AnalysisName => "Debug";
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Other;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
     public override string DisplayName => "Debug";
     public override string Description => "Displays debug information of Lists and TimeSeries";
     public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;

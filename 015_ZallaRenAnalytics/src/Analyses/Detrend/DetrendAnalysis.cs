@@ -47,7 +47,7 @@ public sealed class DetrendAnalysis : CalculatorWithChannelsBase<DetrendProperti
         }
 
         // Off passes the input series object through as is, skipping range validation entirely.
-        if (method == DetrendCalculationMethod.Off)
+        if (method == DetrendCalculationMethod.None)
         {
             calculationTask.OutputCalculationResult.Series = inputSeries;
             return true;
@@ -71,17 +71,17 @@ public sealed class DetrendAnalysis : CalculatorWithChannelsBase<DetrendProperti
         var displayMethod = calculationTask.ChannelProperties.DisplayMethod;
         // Ratio applies only to the regression methods; for mean, median, min and max a stored
         // Ratio is quietly treated as Difference.
-        if ((displayMethod == DisplayMethod.Ratio)
-            && (method != DetrendCalculationMethod.LinearRegression)
-            && (method != DetrendCalculationMethod.ExponentialRegression))
+        if ((displayMethod == DisplayMethod.RemovedMultiplicative)
+            && (method != DetrendCalculationMethod.Trend)
+            && (method != DetrendCalculationMethod.ExponentialTrend))
         {
             // Only linear and exp. regression has subtract/ratio mode
-            displayMethod = DisplayMethod.Difference;
+            displayMethod = DisplayMethod.RemovedAdditive;
         }
 
         switch (displayMethod)
         {
-            case DisplayMethod.Difference:
+            case DisplayMethod.RemovedAdditive:
                 if (series is not null)
                 {
                     // Difference removes the trend additively: for an input value of 10 and a
@@ -90,7 +90,7 @@ public sealed class DetrendAnalysis : CalculatorWithChannelsBase<DetrendProperti
                     calculationTask.OutputCalculationResult.Series = new Series(inputSeries.Name, inputSeries.PrimaryName, obs, inputSeries.Calendar, calculationTask.OutputCalculationResult.MetaAttributes, inputSeries.Labels);
                 }
                 break;
-            case DisplayMethod.Ratio:
+            case DisplayMethod.RemovedMultiplicative:
                 if (series is not null)
                 {
                     // Ratio removes the trend multiplicatively: for an input value of 10 and a
@@ -136,7 +136,7 @@ public sealed class DetrendAnalysis : CalculatorWithChannelsBase<DetrendProperti
         {
             // Only reachable if a caller skips the Off check in CalculateTask; returning the input
             // there would make Difference all zeros.
-            case DetrendCalculationMethod.Off:
+            case DetrendCalculationMethod.None:
                 calculatedSeries = inputSeries;
                 break;
             case DetrendCalculationMethod.Mean:
@@ -151,10 +151,10 @@ public sealed class DetrendAnalysis : CalculatorWithChannelsBase<DetrendProperti
             case DetrendCalculationMethod.Max:
                 calculatedSeries = StatisticsAnalysisHelper.CalculateMaxSeries(inputSeries, rangeStartIndex, rangeCount, metaAttributes);
                 break;
-            case DetrendCalculationMethod.LinearRegression:
+            case DetrendCalculationMethod.Trend:
                 calculatedSeries = StatisticsAnalysisHelper.CalculateLinearRegressionSeries(inputSeries, rangeStartIndex, rangeCount, metaAttributes);
                 break;
-            case DetrendCalculationMethod.ExponentialRegression:
+            case DetrendCalculationMethod.ExponentialTrend:
                 calculatedSeries = StatisticsAnalysisHelper.CalculateExponentialRegressionSeries(inputSeries, rangeStartIndex, rangeCount, metaAttributes);
                 break;
             default:

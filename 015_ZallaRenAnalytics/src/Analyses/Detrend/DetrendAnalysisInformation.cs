@@ -10,7 +10,7 @@ namespace ZallaRen.Analytics.Analyses.Detrend;
 public class DetrendAnalysisInformation : AnalysisInformationBase
 {
     public override string AnalysisName => "Detrend";
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.PostProcessing;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
     public override string DisplayName => "Detrend";
     public override string Description => "Detrends input data";
     public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;

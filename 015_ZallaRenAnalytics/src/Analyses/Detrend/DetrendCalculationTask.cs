@@ -13,7 +13,7 @@ public sealed class DetrendCalculationTask : ChannelCalculationTask<DetrendPrope
     /// </summary>
     public override string GetChannelAnalysisDescription(DetrendChannelProperties properties, ChannelCalculationResult result)
     {
-        if (properties.CalculationMethod == DetrendCalculationMethod.Off)
+        if (properties.CalculationMethod == DetrendCalculationMethod.None)
         {
             return null;
         }
@@ -46,11 +46,11 @@ public sealed class DetrendCalculationTask : ChannelCalculationTask<DetrendPrope
                 methodName = "max";
                 hasAdvancedMethodModes = false;
                 break;
-            case DetrendCalculationMethod.LinearRegression:
+            case DetrendCalculationMethod.Trend:
                 methodName = "linear";
                 hasAdvancedMethodModes = true;
                 break;
-            case DetrendCalculationMethod.ExponentialRegression:
+            case DetrendCalculationMethod.ExponentialTrend:
                 methodName = "exp.";
                 hasAdvancedMethodModes = true;
                 break;
@@ -64,10 +64,10 @@ public sealed class DetrendCalculationTask : ChannelCalculationTask<DetrendPrope
         {
             switch (properties.DisplayMethod)
             {
-                case DisplayMethod.Difference:
+                case DisplayMethod.RemovedAdditive:
                     methodModes = " sub.";
                     break;
-                case DisplayMethod.Ratio:
+                case DisplayMethod.RemovedMultiplicative:
                     methodModes = " div.";
                     break;
                 default:

@@ -115,30 +115,30 @@ namespace ZallaRen.Analytics.Analyses.Forecast
                 case MissingValueMethod.Auto:
                     // Auto treats series whose "Class" attribute contains "flow" as None, and
                     // everything else as Previous.
-                    if (GetMissingValueMethodForAuto(calculationTask.OutputCalculationResult.MetaAttributes) != MissingValueMethod.Previous)
+                    if (GetMissingValueMethodForAuto(calculationTask.OutputCalculationResult.MetaAttributes) != MissingValueMethod.PreviousValue)
                     {
                         goto case MissingValueMethod.None;
                     }
 
-                    goto case MissingValueMethod.Previous;
+                    goto case MissingValueMethod.PreviousValue;
 
                 case MissingValueMethod.None:
                     calculationTask.OutputCalculationResult.Series = seriesWithForecasts;
                     break;
 
-                case MissingValueMethod.Previous:
+                case MissingValueMethod.PreviousValue:
                     calculationTask.OutputCalculationResult.Series = new MissingToPreviousValueConverter(previousObservationIndex, futureCount).Convert(seriesWithForecasts, seriesWithForecasts.Calendar);
                     break;
 
-                case MissingValueMethod.Zero:
+                case MissingValueMethod.ZeroValue:
                     calculationTask.OutputCalculationResult.Series = new MissingToZeroValueConverter(previousObservationIndex, futureCount).Convert(seriesWithForecasts, seriesWithForecasts.Calendar);
                     break;
 
-                case MissingValueMethod.Linear:
+                case MissingValueMethod.LinearInterpolation:
                     calculationTask.OutputCalculationResult.Series = new MissingToLinearInterpolationValueConverter(previousObservationIndex, futureCount).Convert(seriesWithForecasts, seriesWithForecasts.Calendar);
                     break;
 
-                case MissingValueMethod.Next:
+                case MissingValueMethod.NextValue:
                     calculationTask.OutputCalculationResult.Series = new MissingToNextValueConverter(previousObservationIndex, futureCount).Convert(seriesWithForecasts, seriesWithForecasts.Calendar);
                     break;
 
@@ -236,7 +236,7 @@ namespace ZallaRen.Analytics.Analyses.Forecast
         {
             return metaAttributeCollection.ContainsAny("Class", "flow")
                 ? MissingValueMethod.None
-                : MissingValueMethod.Previous;
+                : MissingValueMethod.PreviousValue;
         }
     }
 
@@ -260,7 +260,7 @@ namespace ZallaRen.Analytics.Analyses.Forecast
         /// <value>
         /// The group.
         /// </value>
-        public override AnalysisGroupKind AnalysisGroup { get; } = AnalysisGroupKind.Create;
+        public override AnalysisGroupKind AnalysisGroup { get; } = AnalysisGroupKind.Statistical;
 
         /// <summary>
         /// Gets the name of the display.
@@ -284,7 +284,7 @@ namespace ZallaRen.Analytics.Analyses.Forecast
         /// <value>
         /// the input capabilities.
         /// </value>
-        public override AnalysisDataCapabilities InputCapabilities { get; } = AnalysisDataCapabilities.IsList;
+        public override AnalysisDataCapabilities InputCapabilities { get; } = AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         /// Gets the output capabilities.
@@ -292,7 +292,7 @@ namespace ZallaRen.Analytics.Analyses.Forecast
         /// <value>
         /// the output capabilities.
         /// </value>
-        public override AnalysisDataCapabilities OutputCapabilities { get; } = AnalysisDataCapabilities.IsList;
+        public override AnalysisDataCapabilities OutputCapabilities { get; } = AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         /// Gets the transitive capabilities.

@@ -969,7 +969,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                     }
 
                     // Validate description settings (since the UI is shared with RankList we lean on it for validation)
-                    if (error == null && channel.Properties.ExpressionDescriptionMode == ExpressionDescriptionMode.UseInputEntity)
+                    if (error == null && channel.Properties.ExpressionDescriptionMode == ExpressionDescriptionMode.Entity)
                     {
                         FormulaAliasChannel aliasChannel = null;
                         if (string.IsNullOrWhiteSpace(channel.Properties.DescriptionEntity))
@@ -1151,7 +1151,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                 string listDescription;
                 switch (channel.Properties.ExpressionDescriptionMode)
                 {
-                    case ExpressionDescriptionMode.Automatic:
+                    case ExpressionDescriptionMode.Auto:
                         listDescription =
                             isSingleIdentifier &&
                             !channel.ParsedFormula.ReferencesDocumentVariable
@@ -1168,7 +1168,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                         listDescription =
                             channel.Properties.SeriesExpression.Replace("\r\n", " ").Replace("\n", " ");
                         break;
-                    case ExpressionDescriptionMode.UseInputEntity:
+                    case ExpressionDescriptionMode.Entity:
                         listDescription =
                             isSingleIdentifier &&
                             !channel.ParsedFormula.ReferencesDocumentVariable
@@ -1300,7 +1300,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
             foreach (var ((formulaChannel, meta), title) in resultMetaPerChannel.Zip(titles.UniqueTitles, ValueTuple.Create))
             {
                 var computedTitle = title;
-                if (formulaChannel.Properties.ExpressionDescriptionMode == ExpressionDescriptionMode.UseInputEntity)
+                if (formulaChannel.Properties.ExpressionDescriptionMode == ExpressionDescriptionMode.Entity)
                 {
                     computedTitle = await m_titleGenerator.GetTitleForEntity("TimeSeries", meta, null, cancellationToken).ConfigureAwait(false);
                 }
@@ -1430,7 +1430,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                     mac.Add("FullDescription", (channel.Properties.SeriesExpression ?? string.Empty)
                         .Replace("\r\n", " ").Replace("\n", " "));
                     break;
-                case ExpressionDescriptionMode.UseInputEntity:
+                case ExpressionDescriptionMode.Entity:
                     // DescriptionEntityMetadata was set during validation; an AnalysisText value
                     // is added to any existing AnalysesDescription, separated by ", ".
                     mac = new MetaAttributeCollection(channel.DescriptionEntityMetadata, false);
@@ -1446,7 +1446,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                         mac.Add("AnalysesDescription", suffix);
                     }
                     break;
-                case ExpressionDescriptionMode.Automatic:
+                case ExpressionDescriptionMode.Auto:
                 default:
                     if (isSingleIdentifier &&
                         !channel.ParsedFormula.Annotations.Values.Any(a => a.FormulaDocumentVariable != null))

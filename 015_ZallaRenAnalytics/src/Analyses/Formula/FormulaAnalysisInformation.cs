@@ -10,15 +10,15 @@ namespace ZallaRen.Analytics.Analyses.Formula
     {
         public override string AnalysisName { get; } = "Formula";
 
-        public override AnalysisGroupKind AnalysisGroup { get; } = AnalysisGroupKind.Transform;
+        public override AnalysisGroupKind AnalysisGroup { get; } = AnalysisGroupKind.Transformations;
 
         public override string DisplayName { get; } = "Formula";
 
         public override string Description { get; } = "Perform calculations on series using the formula language.";
 
-        public override AnalysisDataCapabilities InputCapabilities { get; } = AnalysisDataCapabilities.IsList;
+        public override AnalysisDataCapabilities InputCapabilities { get; } = AnalysisDataCapabilities.TimeSeries;
 
-        public override AnalysisDataCapabilities OutputCapabilities { get; } = AnalysisDataCapabilities.IsList | AnalysisDataCapabilities.PublicSeriesNames;
+        public override AnalysisDataCapabilities OutputCapabilities { get; } = AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.ExposedSeries;
 
         public override AnalysisDataCapabilities TransitiveCapabilities { get; } = AnalysisDataCapabilities.None;
     }

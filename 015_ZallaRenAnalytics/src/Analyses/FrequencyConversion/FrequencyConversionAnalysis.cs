@@ -93,11 +93,11 @@ namespace ZallaRen.Analytics.Analyses.FrequencyConversion
                 SeriesCalendar calendar = input.InputCalculationResult.Series.Calendar;
                 // Channels whose input already failed are left out, and each calendar is trimmed
                 // to start at its series' first observation. The flag records whether partial
-                // periods are kept, that is, anything other than DiscardIncomplete.
+                // periods are kept, that is, anything other than None.
                 List<ValueTuple<SeriesCalendar, bool>> calendars = (from a in calculationTaskArray
                     where string.IsNullOrEmpty(a.InputCalculationResult.ErrorMessage)
                     select new
-                        { Series = a.InputCalculationResult.Series, PartialPeriod = a.ChannelProperties.PartialPeriodsMethod != PartialPeriodsToLowerMethod.DiscardIncomplete } into x
+                        { Series = a.InputCalculationResult.Series, PartialPeriod = a.ChannelProperties.PartialPeriodsMethod != PartialPeriodsToLowerMethod.None } into x
                     select new ValueTuple<SeriesCalendar, bool>(
                         new SeriesCalendar(x.Series.Calendar, x.Series.Observations.StartIndex - x.Series.Calendar.StartIndex, 0),
                         x.PartialPeriod)).ToList();
@@ -106,7 +106,7 @@ namespace ZallaRen.Analytics.Analyses.FrequencyConversion
                 SeriesCalendarMergeMode mergeMode = commonProperties.MergeMode;
                 SeriesCalendar mergedCalendarAll = new SeriesCalendar(frequency, calendar.DayMask, mergeMode, calendars);
 
-                if (commonProperties.MergeMode == SeriesCalendarMergeMode.Union)
+                if (commonProperties.MergeMode == SeriesCalendarMergeMode.AvailableInAny)
                 {
                     m_calendar = mergedCalendarAll;
                 }

@@ -9,19 +9,19 @@ namespace ZallaRen.Analytics.Analyses.FrequencyConversion
     {
         public override string AnalysisName => "FrequencyConversion";
 
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Data;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
 
         public override string DisplayName => "Frequency conversion";
 
         public override string Description => "Frequency converts the time series";
 
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Series;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Series;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         /// Undefined: no capability passes through unchanged.
         /// </summary>
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.Undefined;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
     }
 }

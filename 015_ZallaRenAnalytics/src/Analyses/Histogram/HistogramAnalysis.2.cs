@@ -304,7 +304,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
         {
             var result = new MetaAttributeCollection(parentMetaAttributes)
             {
-                { WellKnownAttributeNames.Frequency, WellKnownAttributeNames.FrequencyToString(SeriesCalendarFrequency.Unknown) },
+                { WellKnownAttributeNames.Frequency, WellKnownAttributeNames.FrequencyToString(SeriesCalendarFrequency.None) },
                 { WellKnownAttributeNames.AnalysesDescription, analysesDescription },
             };
 
@@ -956,7 +956,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             var rows = new List<ReportRow>();
 
             // Header
-            rows.Add(MakeReportRow(columns, new StaticTextCell("Histogram report", null, ReportCellStyle.Header, ReportCellAlignment.Left) { SpanSubsequentCells = true }));
+            rows.Add(MakeReportRow(columns, new StaticTextCell("Histogram report", null, ReportCellStyle.Heading1, ReportCellAlignment.Left) { SpanSubsequentCells = true }));
 
             // With no channels, only the title row is returned.
             if (length == 0)
@@ -966,30 +966,30 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 
             // Description row
             var row = new Cell[columns];
-            row[0] = new StaticTextCell("Time series", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            row[0] = new StaticTextCell("Time series", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
             // Second header
             var mean = new Cell[columns];
-            mean[0] = new StaticTextCell("Mean", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            mean[0] = new StaticTextCell("Mean", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
             // Third header
             var variance = new Cell[columns];
-            variance[0] = new StaticTextCell("Variance", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            variance[0] = new StaticTextCell("Variance", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
             // Fourth header
             var skewness = new Cell[columns];
-            skewness[0] = new StaticTextCell("Skewness", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            skewness[0] = new StaticTextCell("Skewness", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
             // Fifth header
             var kurtosis = new Cell[columns];
-            kurtosis[0] = new StaticTextCell("Excess kurtosis", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            kurtosis[0] = new StaticTextCell("Excess kurtosis", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
             // Median
             var medianColumn = new Cell[columns];
-            medianColumn[0] = new StaticTextCell("Median", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            medianColumn[0] = new StaticTextCell("Median", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
             // Count
             var countMession = new Cell[columns];
-            countMession[0] = new StaticTextCell("Nr of observations", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+            countMession[0] = new StaticTextCell("Nr of observations", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
             // Percentiles should be the same in all recipes - so create only once
             var percentilesDictionary = new Dictionary<string, Cell[]>();
@@ -1006,7 +1006,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 
                 if (!string.IsNullOrEmpty(reportContainer.ErrorMessage))
                 {
-                    row[j] = new StaticTextCell(reportContainer.Description, reportContainer.ErrorMessage, ReportCellStyle.ErrorHighlight, ReportCellAlignment.Left);
+                    row[j] = new StaticTextCell(reportContainer.Description, reportContainer.ErrorMessage, ReportCellStyle.Error, ReportCellAlignment.Left);
                 }
                 else
                 {
@@ -1024,7 +1024,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
                         if (!percentilesDictionary.TryGetValue(p.First, out var percentColumn))
                         {
                             percentColumn = new Cell[columns];
-                            percentColumn[0] = new StaticTextCell(p.First, null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+                            percentColumn[0] = new StaticTextCell(p.First, null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
                             percentilesDictionary.Add(p.First, percentColumn);
                         }
 
@@ -1046,14 +1046,14 @@ namespace ZallaRen.Analytics.Analyses.Histogram
                             int realIndex = tailIndex * 5;
                             if (matrixTails[realIndex][0] == null)
                             {
-                                matrixTails[realIndex][0] = new StaticTextCell("Tail " + calculation.Percentile + "%", null, ReportCellStyle.Header, ReportCellAlignment.Left);
-                                matrixTails[realIndex + 1][0] = new StaticTextCell("Lower tail", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+                                matrixTails[realIndex][0] = new StaticTextCell("Tail " + calculation.Percentile + "%", null, ReportCellStyle.Heading1, ReportCellAlignment.Left);
+                                matrixTails[realIndex + 1][0] = new StaticTextCell("Lower tail", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
-                                matrixTails[realIndex + 2][0] = new StaticTextCell("Lower tail expectation", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+                                matrixTails[realIndex + 2][0] = new StaticTextCell("Lower tail expectation", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
-                                matrixTails[realIndex + 3][0] = new StaticTextCell("Upper tail", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+                                matrixTails[realIndex + 3][0] = new StaticTextCell("Upper tail", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
 
-                                matrixTails[realIndex + 4][0] = new StaticTextCell("Upper tail expectation", null, ReportCellStyle.SubHeader, ReportCellAlignment.Left);
+                                matrixTails[realIndex + 4][0] = new StaticTextCell("Upper tail expectation", null, ReportCellStyle.Heading2, ReportCellAlignment.Left);
                             }
 
                             matrixTails[realIndex + 1][j] = new StaticValueCell(calculation.LowerTail, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculation.LowerTail.Value, 10));
@@ -1076,7 +1076,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
                 rows.Add(MakeReportRow(columns, skewness));
                 rows.Add(MakeReportRow(columns, kurtosis));
 
-                rows.Add(MakeReportRow(columns, new StaticTextCell("Percentile", null, ReportCellStyle.Header, ReportCellAlignment.Left) { SpanSubsequentCells = true }));
+                rows.Add(MakeReportRow(columns, new StaticTextCell("Percentile", null, ReportCellStyle.Heading1, ReportCellAlignment.Left) { SpanSubsequentCells = true }));
                 foreach (Cell[] percentCell in percentilesDictionary.Values)
                 {
                     rows.Add(MakeReportRow(columns, percentCell));

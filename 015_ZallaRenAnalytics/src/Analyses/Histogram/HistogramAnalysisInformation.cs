@@ -16,15 +16,15 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 	{
 		public override string AnalysisName => "Histogram";
 
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Other;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
 		public override string DisplayName => "Histogram";
 
 		public override string Description => "Performs a histogram of the series";
 
-		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.ObservationDate | AnalysisDataCapabilities.ObservationValue;
+		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
-		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.ObservationName | AnalysisDataCapabilities.ObservationValue;
+		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.OrdinalSeries;
 
 		public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
 

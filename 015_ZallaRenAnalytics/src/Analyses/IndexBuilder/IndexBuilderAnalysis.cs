@@ -542,7 +542,7 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
       {
          switch (commonProperties.Method)
          {
-            case IndexBuilderMethod.ConstantWeights:
+            case IndexBuilderMethod.IndexConstantWeights:
                var constantWeights = new ConstantWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexConstantWeights");
                return constantWeights;
@@ -550,11 +550,11 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
                var seriesWeights = new SeriesWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexSeriesWeights");
                return seriesWeights;            
-            case IndexBuilderMethod.CustomWeights:
+            case IndexBuilderMethod.IndexCustomWeights:
                var userWeights = new UserWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexCustomWeights");
                return userWeights;
-            case IndexBuilderMethod.MarketCapWeights:            
+            case IndexBuilderMethod.IndexMarketCapWeights:            
                var marketCapWeights = new MarketCapWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexMarketCapWeights");
                return marketCapWeights;
@@ -562,11 +562,11 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
                var seriesWeightAggregate = new SeriesWeightAggregateCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.AggregateSeriesWeights");
                return seriesWeightAggregate;
-            case IndexBuilderMethod.AggregatedCustomWeights:
+            case IndexBuilderMethod.AggregateCustomWeights:
                var userWeightAggregate = new UserWeightAggregateCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.AggregateCustomWeights");
                return userWeightAggregate;
-            case IndexBuilderMethod.CustomUnits:
+            case IndexBuilderMethod.IndexCustomUnits:
                var customUnits = new UserUnitIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexCustomUnits");
                return customUnits;

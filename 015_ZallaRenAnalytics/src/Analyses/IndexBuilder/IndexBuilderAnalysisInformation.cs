@@ -10,15 +10,15 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
    {
       public override string AnalysisName => "IndexBuilder";
 
-      public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.CrossSectional;
+      public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Calculus;
 
       public override string DisplayName => "Index builder";
 
       public override string Description => "Builds an index";
 
-      public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Regular;
+      public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
-      public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Regular;
+      public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
       public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
    }

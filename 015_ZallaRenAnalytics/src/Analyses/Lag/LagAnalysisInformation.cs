@@ -6,7 +6,7 @@ public sealed class LagAnalysisInformation : AnalysisInformationBase
 {
     public override string AnalysisName => "Lag";
 
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.BaseData;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
 
     public override string DisplayName => "Lag";
 

@@ -9,7 +9,7 @@ public sealed class MacroOutputAnalysisInformation : AnalysisInformationBase
 {
     public override string AnalysisName => "MacroOutputAnalysis";
 
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.None;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
 
     public override string DisplayName => "Calculation output";
 
@@ -31,7 +31,7 @@ public sealed class MacroOutputAnalysisInformation : AnalysisInformationBase
     /// <summary>
     /// The output is only returned and not usable afterwards.
     /// </summary>
-    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Return;
+    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 
     /// <summary>
     /// Nothing passes through, because this analysis runs last and its output is only returned.

@@ -24,7 +24,7 @@ namespace ZallaRen.Analytics.Analyses.MyCalculatedSeries
     public override AnalysisGroupKind AnalysisGroup
       {
       // Grouped as a presentation, so it comes after other analyses.
-      get { return AnalysisGroupKind.Presentation; }
+      get { return AnalysisGroupKind.Presentations; }
       }
 
     /// <inheritdoc/>
@@ -42,7 +42,7 @@ namespace ZallaRen.Analytics.Analyses.MyCalculatedSeries
     /// <inheritdoc/>
     public override AnalysisDataCapabilities InputCapabilities
       {
-      get { return AnalysisDataCapabilities.Series; }
+      get { return AnalysisDataCapabilities.TimeSeries; }
       }
 
     /// <inheritdoc/>

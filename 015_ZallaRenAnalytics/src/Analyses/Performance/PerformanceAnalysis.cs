@@ -74,7 +74,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
               // same as all data
               m_calendar = null;
               break;
-            case ChangePeriod.ToYear:
+            case ChangePeriod.YearToDate:
               // The period-to-date cases yield offsets relative to the input calendar: the start
               // offset counts from its StartIndex and the end offset is zero or negative from its
               // last index.
@@ -82,17 +82,17 @@ namespace ZallaRen.Analytics.Analyses.Performance
                                                 out Int32 sy, out Int32 ey);
               m_calendar = new SeriesCalendar(calendar, sy, ey);
               break;
-            case ChangePeriod.ToQuarter:
+            case ChangePeriod.QuarterToDate:
               CalculatePeriodToDateDeltaIndecies(properties.SpecificTime, calendar, PerformanceDateFunctions.FindQuarterForDate,
                                                 out Int32 sq, out Int32 eq);
               m_calendar = new SeriesCalendar(calendar, sq, eq);
               break;
-            case ChangePeriod.ToMonth:
+            case ChangePeriod.MonthToDate:
               CalculatePeriodToDateDeltaIndecies(properties.SpecificTime, calendar, PerformanceDateFunctions.FindMonthForDate,
                                                  out Int32 sm, out Int32 em);
               m_calendar = new SeriesCalendar(calendar, sm, em);
               break;
-            case ChangePeriod.ToWeek:
+            case ChangePeriod.WeekToDate:
               CalculatePeriodToDateDeltaIndecies(properties.SpecificTime, calendar, PerformanceDateFunctions.FindWeekForDate,
                                                 out Int32 sw, out Int32 ew);
               m_calendar = new SeriesCalendar(calendar, sw, ew);
@@ -119,7 +119,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
                                                 out Int32 qbw, out Int32 eqbw);
               m_calendar = new SeriesCalendar(calendar, qbw, eqbw);
               break;
-            case ChangePeriod.SinceDate:
+            case ChangePeriod.SpecificDate:
               // SinceDate starts at the calendar index of the chosen time, as an offset from the
               // calendar start, and runs to the series end. For example, StartIndex 100 with the
               // time at index 130 gives an offset of 30.
@@ -196,7 +196,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
       var baseValue = ObservationValue.Missing;
       // When the period starts at the very start of the series there is no earlier observation, so
       // the base is the first non-missing value inside the period.
-      if (calculationTask.CommonProperties.ChangePeriod == ChangePeriod.SinceDate
+      if (calculationTask.CommonProperties.ChangePeriod == ChangePeriod.SpecificDate
        && m_calendar.StartIndex == calendar.StartIndex)
         {
         // Handles case where the base value comes from the period itself. One example is 

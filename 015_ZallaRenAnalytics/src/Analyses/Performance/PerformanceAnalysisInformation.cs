@@ -21,7 +21,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
     public override AnalysisGroupKind AnalysisGroup
       {
       // Grouped as a sheet analysis, unlike the derived and presentation analyses.
-      get { return AnalysisGroupKind.Sheet; }
+      get { return AnalysisGroupKind.Transformations; }
       }
 
     /// <inheritdoc/>
@@ -40,13 +40,13 @@ namespace ZallaRen.Analytics.Analyses.Performance
     public override AnalysisDataCapabilities InputCapabilities
       {
       // Takes one series and returns one series.
-      get { return AnalysisDataCapabilities.Series; }
+      get { return AnalysisDataCapabilities.TimeSeries; }
       }
 
     /// <inheritdoc/>
     public override AnalysisDataCapabilities OutputCapabilities
       {
-      get { return AnalysisDataCapabilities.Series; }
+      get { return AnalysisDataCapabilities.TimeSeries; }
       }
 
     /// <inheritdoc/>

@@ -23,9 +23,9 @@ namespace ZallaRen.Analytics.Analyses.PieChart
     /// Takes distinct values as input and emits category series plus presentation data, so it sits
     /// after an analysis that produces distinct values.
     /// </summary>
-    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.DistinctValue;
+    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.OrdinalSeries;
 
-    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.CategorySeries | AnalysisDataCapabilities.PresentationData;
+    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Chart | AnalysisDataCapabilities.Presentation;
 
     public override AnalysisDataCapabilities TransitiveCapabilities { get { return AnalysisDataCapabilities.None; } }
     }

@@ -8,7 +8,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
   /// </summary>
   public abstract class PieChartPresentationInformationBase : AnalysisInformationBase
     {
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentation;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
 
     /// <summary>
     /// The base setup runs first, and then the language is stored under "DataLanguage" so the

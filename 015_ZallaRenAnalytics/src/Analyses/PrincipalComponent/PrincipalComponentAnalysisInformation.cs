@@ -23,7 +23,7 @@ namespace ZallaRen.Analytics.Analyses.PrincipalComponent
     /// <inheritdoc/>
     public override AnalysisGroupKind AnalysisGroup
       {
-      get { return AnalysisGroupKind.Derived; }
+      get { return AnalysisGroupKind.Statistical; }
       }
 
     /// <inheritdoc/>
@@ -41,7 +41,7 @@ namespace ZallaRen.Analytics.Analyses.PrincipalComponent
     /// <inheritdoc/>
     public override AnalysisDataCapabilities InputCapabilities
       {
-      get { return AnalysisDataCapabilities.Series; }
+      get { return AnalysisDataCapabilities.TimeSeries; }
       }
 
     /// <inheritdoc/>
@@ -49,7 +49,7 @@ namespace ZallaRen.Analytics.Analyses.PrincipalComponent
       {
       // Declares series input and series, distinct-value and model-value output, so the analysis
       // can feed both chart series and single-figure or model consumers.
-      get { return AnalysisDataCapabilities.Series | AnalysisDataCapabilities.DistinctValue | AnalysisDataCapabilities.ModelValue; }
+      get { return AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries | AnalysisDataCapabilities.ModelValue; }
       }
 
     /// <inheritdoc/>

@@ -57,10 +57,10 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 return true;
             }
             switch (calculationTask.ChannelProperties.Mode) {
-                case RateOfChangeMode.FixedLengthPeriod:
+                case RateOfChangeMode.FixedPeriod:
                     CalculateFixedLengthPeriod(calculationTask);
                     break;
-                case RateOfChangeMode.CalendarDatePeriod:
+                case RateOfChangeMode.CalendarDate:
                     CalculateCalendarDatePeriod(calculationTask);
                     break;
                 default:
@@ -84,19 +84,19 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 case RateOfChangeMethod.None:
                     series = calculationTask.InputCalculationResult.Series;
                     break;
-                case RateOfChangeMethod.ChangeValue:
+                case RateOfChangeMethod.ChangeOverPeriodValue:
                     series = CalculateChangeOverPeriodValue(calculationTask, GetObservationLength(calendar, calculationTask.ChannelProperties), attributes);
                     break;
-                case RateOfChangeMethod.LogChange:
+                case RateOfChangeMethod.LogChangeOverPeriod:
                     series = CalculateLogChangeOverPeriod(calculationTask, GetObservationLength(calendar, calculationTask.ChannelProperties), attributes);
                     break;
-                case RateOfChangeMethod.ChangePercent:
+                case RateOfChangeMethod.ChangeOverPeriodPercentage:
                     series = CalculateChangeOverPeriodPercentage(calculationTask, GetObservationLength(calendar, calculationTask.ChannelProperties), attributes);
                     break;
                 case RateOfChangeMethod.AnnualRateValue:
                     series = CalculateAnnualRateValue(calculationTask, GetObservationLength(calendar, calculationTask.ChannelProperties), attributes);
                     break;
-                case RateOfChangeMethod.AnnualRatePercent:
+                case RateOfChangeMethod.AnnualRatePercentage:
                     series = CalculateAnnualRatePercent(calculationTask, GetObservationLength(calendar, calculationTask.ChannelProperties), attributes);
                     break;
                 default:
@@ -120,13 +120,13 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 case RateOfChangeMethod.None:
                     series = calculationTask.InputCalculationResult.Series;
                     break;
-                case RateOfChangeMethod.ChangeValue:
+                case RateOfChangeMethod.ChangeOverPeriodValue:
                     series = CalculateChangeOverCalendarPeriodValue(calculationTask, GetObservationLengthFunction(calendar, calculationTask.ChannelProperties), attributes);
                     break;
-                case RateOfChangeMethod.LogChange:
+                case RateOfChangeMethod.LogChangeOverPeriod:
                     series = CalculateLogChangeOverCalendarPeriod(calculationTask, GetObservationLengthFunction(calendar, calculationTask.ChannelProperties), attributes);
                     break;
-                case RateOfChangeMethod.ChangePercent:
+                case RateOfChangeMethod.ChangeOverPeriodPercentage:
                     series = CalculateChangeOverCalendarPeriodPercentage(calculationTask, GetObservationLengthFunction(calendar, calculationTask.ChannelProperties), attributes);
                     break;
                 case RateOfChangeMethod.AnnualRateValue:
@@ -135,7 +135,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                     // function.
                     series = CalculateAnnualRateValue(calculationTask, GetObservationLength(calendar, calculationTask.ChannelProperties), attributes);
                     break;
-                case RateOfChangeMethod.AnnualRatePercent:
+                case RateOfChangeMethod.AnnualRatePercentage:
                     series = CalculateAnnualRatePercentCalendarPeriod(calculationTask, GetObservationLengthFunction(calendar, calculationTask.ChannelProperties), attributes);
                     break;
                 default:
@@ -272,11 +272,11 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 var dayMask = EntityDataToSeriesConverter.ParseDayMask(meta, frequency);
                 calendar = new SeriesCalendar(frequency, dayMask, SampleDate, 0, values.Length, (IEnumerable<DateTime>)null);
             }
-            if (method == RateOfChangeMethod.AnnualRatePercent) {
+            if (method == RateOfChangeMethod.AnnualRatePercentage) {
                 // When force is false, the percent-compatibility check runs with a length in
                 // years: 1 when annualRateFactor is approximately 1, otherwise 2. A length of 2
                 // can never satisfy the "one year" rules, so those meta combinations are rejected.
-                if (!force && !CanDoRateOfChange(meta, string.Empty, calendar.Frequency, method, StandardLengthUnit.Years, NumericalUtilities.AreValuesApproximatelyEqual(annualRateFactor, 1d) ? 1 : 2, out _)) {
+                if (!force && !CanDoRateOfChange(meta, string.Empty, calendar.Frequency, method, StandardLengthUnit.Year, NumericalUtilities.AreValuesApproximatelyEqual(annualRateFactor, 1d) ? 1 : 2, out _)) {
                     return ObservationValue.Missing;
                 }
                 var transformed = PerformMoveBaseTransformation(meta, new ObservationValueCollection(values, 0), calendar);
@@ -285,8 +285,8 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 // do not affect the result.
                 return (ObservationValue.Pow(transformed[values.Length - 1] / transformed[0], new ObservationValue(annualRateFactor)) - One) * OneHundred;
             }
-            if (method == RateOfChangeMethod.ChangePercent) {
-                if (!force && !CanDoRateOfChange(meta, string.Empty, calendar.Frequency, method, StandardLengthUnit.Observations, 1, out _)) {
+            if (method == RateOfChangeMethod.ChangeOverPeriodPercentage) {
+                if (!force && !CanDoRateOfChange(meta, string.Empty, calendar.Frequency, method, StandardLengthUnit.Observation, 1, out _)) {
                     return ObservationValue.Missing;
                 }
                 var changes = CalculateChangeOverPeriodPercentageFromMeta(meta, 1, new ObservationValueCollection(values, 0), calendar);
@@ -294,7 +294,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 // result, which may not start at 0.
                 return changes[changes.StartIndex + changes.Count - 1];
             }
-            if (method == RateOfChangeMethod.ChangeValue) {
+            if (method == RateOfChangeMethod.ChangeOverPeriodValue) {
                 // No compatibility check is made for change in value, even when force is false.
                 var changes = CalculateChangeOverCalendarPeriodValueFromMeta(1, new ObservationValueCollection(values, 0));
                 return changes[changes.StartIndex + changes.Count - 1];
@@ -311,7 +311,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 }
                 return sum * factor;
             }
-            if (method == RateOfChangeMethod.LogChange) {
+            if (method == RateOfChangeMethod.LogChangeOverPeriod) {
                 // At least two values are needed for one log change.
                 if (values.Length < 2) {
                     return ObservationValue.Missing;
@@ -341,7 +341,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 return true;
             }
             // Series with an unspecified frequency are never checked.
-            if (series.Calendar.Frequency == SeriesCalendarFrequency.NotSpecified) {
+            if (series.Calendar.Frequency == SeriesCalendarFrequency.None) {
                 return true;
             }
             var meta = series.MetaAttributes;
@@ -377,13 +377,13 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 if (meta.ContainsAny("MoveBase", "pp100", "cppy100", "chgytdpy100", "decpy100")) {
                     // "pp100" and "decpy100" are accepted for change percent and annual rate
                     // percent at any length, because they are rebuilt into an index first.
-                    if ((method == RateOfChangeMethod.ChangePercent || method == RateOfChangeMethod.AnnualRatePercent)
+                    if ((method == RateOfChangeMethod.ChangeOverPeriodPercentage || method == RateOfChangeMethod.AnnualRatePercentage)
                         && meta.ContainsAny("MoveBase", "pp100", "decpy100")) {
                         return true;
                     }
                     // "cppy100" and "chgytdpy100" are accepted only for a change percent whose
                     // length equals one year, matching the subtract-100 path.
-                    if (method == RateOfChangeMethod.ChangePercent && meta.ContainsAny("MoveBase", "cppy100", "chgytdpy100") && IsLengthOneYear(unit, length, frequency)) {
+                    if (method == RateOfChangeMethod.ChangeOverPeriodPercentage && meta.ContainsAny("MoveBase", "cppy100", "chgytdpy100") && IsLengthOneYear(unit, length, frequency)) {
                         return true;
                     }
                     errorMessage = string.Format(CultureInfo.InvariantCulture, "Cannot do c.o.p for channel '{0}'; its underlying observations are expressed as % rates that are not compatible with current c.o.p settings", description);
@@ -401,16 +401,16 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
                 }
                 // A year-on-year percent series may be asked again only for its own one-year
                 // percent change, which returns it unchanged.
-                if (method == RateOfChangeMethod.ChangePercent && meta.ContainsAny("Percent", "chgyy") && IsLengthOneYear(unit, length, frequency)) {
+                if (method == RateOfChangeMethod.ChangeOverPeriodPercentage && meta.ContainsAny("Percent", "chgyy") && IsLengthOneYear(unit, length, frequency)) {
                     return true;
                 }
                 // A period-on-period percent series is accepted only for a change percent of one
                 // step. That step can be one observation or one period of the series' own
                 // frequency.
-                if (meta.ContainsAny("Percent", "chgpp") && method == RateOfChangeMethod.ChangePercent && unit == StandardLengthUnit.Observations && length == 1) {
+                if (meta.ContainsAny("Percent", "chgpp") && method == RateOfChangeMethod.ChangeOverPeriodPercentage && unit == StandardLengthUnit.Observation && length == 1) {
                     return true;
                 }
-                if (meta.ContainsAny("Percent", "chgpp") && method == RateOfChangeMethod.ChangePercent && SamePeriodicity(frequency, unit) && length == 1) {
+                if (meta.ContainsAny("Percent", "chgpp") && method == RateOfChangeMethod.ChangeOverPeriodPercentage && SamePeriodicity(frequency, unit) && length == 1) {
                     return true;
                 }
                 errorMessage = string.Format(CultureInfo.InvariantCulture, "Cannot do c.o.p for channel '{0}'; its underlying observations are expressed as % rates that are not compatible with the current c.o.p settings", description);
@@ -424,11 +424,11 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
         /// only for annual series. Weeks count as one year at 52, so a 53-week year does not match.
         /// </summary>
         private static bool IsLengthOneYear(StandardLengthUnit unit, int length, SeriesCalendarFrequency frequency) {
-            return (unit == StandardLengthUnit.Years && length == 1)
-                || (unit == StandardLengthUnit.Quarters && length == 4)
-                || (unit == StandardLengthUnit.Months && length == 12)
-                || (unit == StandardLengthUnit.Weeks && length == 52)
-                || (frequency == SeriesCalendarFrequency.Annual && unit == StandardLengthUnit.Observations && length == 1);
+            return (unit == StandardLengthUnit.Year && length == 1)
+                || (unit == StandardLengthUnit.Quarter && length == 4)
+                || (unit == StandardLengthUnit.Month && length == 12)
+                || (unit == StandardLengthUnit.Week && length == 52)
+                || (frequency == SeriesCalendarFrequency.Annual && unit == StandardLengthUnit.Observation && length == 1);
         }
 
         private static Series PerformMoveBaseTransformation(Series inputSeries) {
@@ -485,15 +485,15 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange {
         /// </summary>
         private static bool SamePeriodicity(SeriesCalendarFrequency frequency, StandardLengthUnit unit) {
             switch (unit) {
-                case StandardLengthUnit.Observations:
-                    return frequency == SeriesCalendarFrequency.NotSpecified;
-                case StandardLengthUnit.Years:
+                case StandardLengthUnit.Observation:
+                    return frequency == SeriesCalendarFrequency.None;
+                case StandardLengthUnit.Year:
                     return frequency == SeriesCalendarFrequency.Annual;
-                case StandardLengthUnit.Quarters:
+                case StandardLengthUnit.Quarter:
                     return frequency == SeriesCalendarFrequency.Quarterly;
-                case StandardLengthUnit.Months:
+                case StandardLengthUnit.Month:
                     return frequency == SeriesCalendarFrequency.Monthly;
-                case StandardLengthUnit.Weeks:
+                case StandardLengthUnit.Week:
                     return frequency == SeriesCalendarFrequency.Weekly;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(unit));

@@ -15,7 +15,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange
 
         public override AnalysisGroupKind AnalysisGroup
         {
-            get { return AnalysisGroupKind.TimeSeriesBasedCalculation; }
+            get { return AnalysisGroupKind.Transformations; }
         }
 
         public override string DisplayName
@@ -32,7 +32,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange
         {
             get 
             { 
-                return AnalysisDataCapabilities.CashFlow | AnalysisDataCapabilities.YearFraction;
+                return AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
             }
         }
 
@@ -47,7 +47,7 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange
         /// </summary>
         public override AnalysisDataCapabilities TransitiveCapabilities
         {
-            get { return AnalysisDataCapabilities.CashFlow | AnalysisDataCapabilities.YearFraction; }
+            get { return AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries; }
         }
     }
 }

@@ -28,9 +28,9 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange
 
             switch (properties.Method)
             {
-                case RateOfChangeMethod.PartialDifference:
+                case RateOfChangeMethod.ChangeOverPeriodValue:
                     return String.Format(CultureInfo.CurrentCulture, "c.o.p. val {0} {1}", properties.Length, unitAnalysisPresentationText);
-                case RateOfChangeMethod.Percentage:
+                case RateOfChangeMethod.ChangeOverPeriodPercentage:
                     // A "MoveBase" attribute holding "chgytdpy100" switches the label from
                     // period-on-period to year-to-date; the null check keeps results without
                     // attributes on the c.o.p. label.
@@ -40,11 +40,11 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange
                     }
 
                     return String.Format(CultureInfo.CurrentCulture, "c.o.p. {0} {1}", properties.Length, unitAnalysisPresentationText);
-                case RateOfChangeMethod.ChangeRate:
+                case RateOfChangeMethod.AnnualRateValue:
                     return String.Format(CultureInfo.CurrentCulture, "a.r. val {0} {1}", properties.Length, unitAnalysisPresentationText);
-                case RateOfChangeMethod.PercentageChangeRate:
+                case RateOfChangeMethod.AnnualRatePercentage:
                     return String.Format(CultureInfo.CurrentCulture, "a.r. {0} {1}", properties.Length, unitAnalysisPresentationText);
-                case RateOfChangeMethod.ProportionalDifference:
+                case RateOfChangeMethod.LogChangeOverPeriod:
                     // Same year-to-date switch as the Percentage case, with a "log" prefix.
                     if (result.MetaAttributes != null && result.MetaAttributes.ContainsAny("MoveBase", (object)"chgytdpy100"))
                     {
@@ -63,9 +63,9 @@ namespace ZallaRen.Analytics.Analyses.RateOfChange
         /// </summary>
         protected override AnalysisUnits GetChannelAnalysisUnits(RateOfChangeChannelProperties properties, ChannelCalculationResult result)
         {
-            if (properties.Method == RateOfChangeMethod.PercentageChangeRate
-                || properties.Method == RateOfChangeMethod.Percentage
-                || properties.Method == RateOfChangeMethod.ProportionalDifference)
+            if (properties.Method == RateOfChangeMethod.AnnualRatePercentage
+                || properties.Method == RateOfChangeMethod.ChangeOverPeriodPercentage
+                || properties.Method == RateOfChangeMethod.LogChangeOverPeriod)
             {
                 return AnalysisUnits.PercentageSign;
             }

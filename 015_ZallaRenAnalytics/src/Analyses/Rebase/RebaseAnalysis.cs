@@ -50,7 +50,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
 
             // Only Remove mode prunes list channels at announce time. Other modes keep them, and
             // their missing inputs surface as error messages.
-            if (rebaseAnalysisProperties.SelectedMissingInputMode is MissingInputMode.Remove)
+            if (rebaseAnalysisProperties.SelectedMissingInputMode is MissingInputMode.Exclude)
                 this.RemoveExcludedListChannels(result);
 
             return true;
@@ -77,7 +77,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
             // In Remove mode, ConfigureOutputCalculationResults may skip creating an output. Such
             // a task succeeds with nothing to write. This check must stay ahead of the input
             // check.
-            if (calculationTask.OutputCalculationResult is null && calculationTask.CommonProperties.SelectedMissingInputMode is MissingInputMode.Remove)
+            if (calculationTask.OutputCalculationResult is null && calculationTask.CommonProperties.SelectedMissingInputMode is MissingInputMode.Exclude)
                 return true;
             if (calculationTask.InputCalculationResult is null)
                 throw new System.InvalidOperationException($"{nameof(calculationTask)}.{nameof(calculationTask.InputCalculationResult)} == null");

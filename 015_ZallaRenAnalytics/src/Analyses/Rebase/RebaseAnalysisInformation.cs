@@ -10,7 +10,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
     public sealed class RebaseAnalysisInformation : AnalysisInformationBase
     {
         public override string AnalysisName => "Rebase";
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Analysis;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
         public override string DisplayName => "Rebase";
         public override string Description => "Rebases time series";
         public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;

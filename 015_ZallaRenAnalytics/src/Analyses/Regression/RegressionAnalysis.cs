@@ -1136,7 +1136,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             }
             rows.AddRange(new[]
                 {
-                    MakeReportRow(columns, new StaticTextCell(reportName, null, ReportCellStyle.Header)),
+                    MakeReportRow(columns, new StaticTextCell(reportName, null, ReportCellStyle.Heading1)),
                     MakeReportRow(columns, new StaticTextCell(message))
                 });
         }
@@ -1156,79 +1156,79 @@ namespace ZallaRen.Analytics.Analyses.Regression
             var startDate = seriesIntersection.StartDateString;
             var endDate = seriesIntersection.EndDateString;
 
-            rows.Add(MakeReportRow(columns, new StaticTextCell(reportName, null, ReportCellStyle.Header)));
+            rows.Add(MakeReportRow(columns, new StaticTextCell(reportName, null, ReportCellStyle.Heading1)));
 
             input.Dependent.MetaAttributes.TryGetFirstValue("AnalysesDescription", out string dependentName);
             var dependentDescription = (input.Lists.ListFromListId(input.Dependent.ListId)?.Description).JoinNotEmptyWithComma(input.Dependent.Description).JoinNotEmptyWithComma(dependentName);
-            rows.Add(MakeReportRow(columns, new StaticTextCell(dependentDescription, null, ReportCellStyle.SubHeader) { SpanSubsequentCells = true }));
+            rows.Add(MakeReportRow(columns, new StaticTextCell(dependentDescription, null, ReportCellStyle.Heading2) { SpanSubsequentCells = true }));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Estimation sample range", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Estimation sample range", null, ReportCellStyle.Heading2),
                                    new StaticTextCell(startDate),
                                    new StaticTextCell(endDate)));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Observations", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Observations", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new(observationCount), "#")));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Degrees of freedom", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Degrees of freedom", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new(degreesOfFreedom), "#")));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell(noIntercept ? "R2 (no intercept)" : "R2", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell(noIntercept ? "R2 (no intercept)" : "R2", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.R2), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.R2))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell(noIntercept ? "Adjusted R2 (no intercept)" : "Adjusted R2", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell(noIntercept ? "Adjusted R2 (no intercept)" : "Adjusted R2", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new(calculations.AdjustedR2), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.AdjustedR2))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("F", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("F", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.F), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.F))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("P-value (F)", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("P-value (F)", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.P), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.P))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Sum of squared errors", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Sum of squared errors", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.SumOfSquaredErrors), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.SumOfSquaredErrors))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Standard error of regression", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Standard error of regression", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.StandardError), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.StandardError))));
 
             if (!double.IsNaN(standardErrorOfForecasts))
             {
                 rows.Add(MakeReportRow(columns,
-                                       new StaticTextCell("Standard error of forecasts", null, ReportCellStyle.SubHeader),
+                                       new StaticTextCell("Standard error of forecasts", null, ReportCellStyle.Heading2),
                                        new StaticValueCell(new (standardErrorOfForecasts), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, standardErrorOfForecasts))));
             }
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Durbin-Watson", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Durbin-Watson", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.DurbinWatson), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.DurbinWatson))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("AIC", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("AIC", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.Aic), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.Aic))));
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("HQ", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("HQ", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.HQ), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.HQ))));
 
 
             rows.Add(MakeReportRow(columns,
-                                   new StaticTextCell("Schwarz", null, ReportCellStyle.SubHeader),
+                                   new StaticTextCell("Schwarz", null, ReportCellStyle.Heading2),
                                    new StaticValueCell(new (calculations.Schwarz), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.Schwarz))));
 
             rows.Add(MakeReportRow(columns));
 
-            rows.Add(MakeReportRow(columns, StaticTextCell.Empty, new StaticTextCell("Coefficient", null, ReportCellStyle.SubHeader),
-                                            new StaticTextCell("Standard error", null, ReportCellStyle.SubHeader),
-                                            new StaticTextCell("t", null, ReportCellStyle.SubHeader),
-                                            new StaticTextCell("P-value", null, ReportCellStyle.SubHeader)));
+            rows.Add(MakeReportRow(columns, StaticTextCell.Empty, new StaticTextCell("Coefficient", null, ReportCellStyle.Heading2),
+                                            new StaticTextCell("Standard error", null, ReportCellStyle.Heading2),
+                                            new StaticTextCell("t", null, ReportCellStyle.Heading2),
+                                            new StaticTextCell("P-value", null, ReportCellStyle.Heading2)));
 
             var dependent = new List<string>();
             // These labels must line up with the order of betas and standardErrors. The intercept
@@ -1251,7 +1251,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 // statistic. Example: t = 2 with 16 degrees of freedom is evaluated as F = 4.
                 var p = Distributions.FDistributionRight(1, degreesOfFreedom, t * t);
                 rows.Add(MakeReportRow(columns,
-                                    new StaticTextCell(dependent[i], null, ReportCellStyle.SubHeader),
+                                    new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2),
                                     new StaticValueCell(betas[i], "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, betas[i])),
                                     new StaticValueCell(new (standardErrors[i]), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, standardErrors[i])),
                                     new StaticValueCell(new (t), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, t)),
@@ -1259,7 +1259,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             }
 
             rows.Add(MakeReportRow(columns));
-            rows.Add(MakeReportRow(columns, new StaticTextCell("Legend", null, ReportCellStyle.SubHeader)));
+            rows.Add(MakeReportRow(columns, new StaticTextCell("Legend", null, ReportCellStyle.Heading2)));
 
             // The returned legend becomes the row and column labels of the covariance matrix. It
             // must therefore have one entry per coefficient, in the same order as the labels
@@ -1272,7 +1272,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     var independent = input.Independents[i];
                     var name = (input.Lists.ListFromListId(independent.ListId)?.Description).JoinNotEmptyWithComma(independent.Description);
                     legend.Add(name);
-                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.SubHeader), new StaticTextCell(name) { SpanSubsequentCells = true }));
+                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2), new StaticTextCell(name) { SpanSubsequentCells = true }));
                 }
             }
             else
@@ -1286,7 +1286,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     var independent = input.Independents[i - 1];
                     var name = (input.Lists.ListFromListId(independent.ListId)?.Description).JoinNotEmptyWithComma(independent.Description);
                     legend.Add(name);
-                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.SubHeader), new StaticTextCell(name) { SpanSubsequentCells = true }));
+                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2), new StaticTextCell(name) { SpanSubsequentCells = true }));
                 }
             }
 

@@ -11,25 +11,25 @@ namespace ZallaRen.Analytics.Analyses.Regression
     {
         public override string AnalysisName => "Regression";
 
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Mathematical;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
         public override string DisplayName => "Regression";
 
         public override string Description => "Calculate linear regression analysis.";
 
         public override AnalysisDataCapabilities InputCapabilities => 
-            AnalysisDataCapabilities.Channels;
+            AnalysisDataCapabilities.TimeSeries;
 
         public override AnalysisDataCapabilities OutputCapabilities => 
-            AnalysisDataCapabilities.Channels
-                | AnalysisDataCapabilities.MultiApplicationStepOutput 
-                | AnalysisDataCapabilities.MultiChannelOutputPerApplicationStep;
+            AnalysisDataCapabilities.TimeSeries
+                | AnalysisDataCapabilities.Report 
+                | AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         /// Transitive behaviour is left as Unknown rather than claiming channels pass through
         /// unchanged.
         /// </summary>
         public override AnalysisDataCapabilities TransitiveCapabilities =>
-            AnalysisDataCapabilities.Unknown;
+            AnalysisDataCapabilities.None;
     }
 }

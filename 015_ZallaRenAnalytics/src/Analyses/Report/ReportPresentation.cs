@@ -34,15 +34,15 @@ namespace ZallaRen.Analytics.Analyses.Report
     public sealed class ReportPresentationInformation : AnalysisInformationBase
     {
         public override string AnalysisName => "Report";
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Other;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
         public override string DisplayName => "Report";
         public override string Description => "Presents a report";
         /// <summary>
         /// It accepts a report grid and advertises an HTML report, and carries no capabilities
         /// through transitively.
         /// </summary>
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.ReportGridData;
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.HtmlReport;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Report;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Report;
         public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
     }
 }

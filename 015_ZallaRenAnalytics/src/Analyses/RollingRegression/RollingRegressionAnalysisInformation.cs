@@ -22,7 +22,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
         {
             get
             {
-                return AnalysisGroupKind.Statistics;
+                return AnalysisGroupKind.Statistical;
             }
         }
 
@@ -46,7 +46,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
         {
             get
             {
-                return AnalysisDataCapabilities.Ordinal;
+                return AnalysisDataCapabilities.OrdinalSeries;
             }
         }
 
@@ -54,7 +54,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
         {
             get
             {
-                return AnalysisDataCapabilities.Ordinal;
+                return AnalysisDataCapabilities.OrdinalSeries;
             }
         }
 

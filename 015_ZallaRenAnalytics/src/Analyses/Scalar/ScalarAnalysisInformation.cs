@@ -11,12 +11,12 @@ namespace ZallaRen.Analytics.Analyses.Scalar
     public class ScalarAnalysisInformation : AnalysisInformationBase
     {
         public override String AnalysisName => "Scalar";
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Scalar;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
         public override String DisplayName => "Scalar (old)";
         public override String Description => "Combines multiple input series using one or more calculations and produces one output series for each. For new documents that use lists of series, you might want to use the Cross sampling analysis instead.";
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.ESingleTransformDataFlow;
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.ESingleStaticDataFlow;
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.ENoDataFlow;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.OrdinalSeries;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
 
         public override void SetupAnalysisProperties(AnalysisAddOperation operation, AnalysisProperties properties, Language language)
         {

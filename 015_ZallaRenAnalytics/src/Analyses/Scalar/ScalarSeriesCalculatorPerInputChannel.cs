@@ -66,7 +66,7 @@ public sealed class ScalarSeriesCalculatorPerInputChannel: IScalarSeriesCalculat
 
         // Calculators take a list of input channels; this one-slot list is refilled for every
         // operation.
-        var observationAndFrequencyArray = new List<InputChannelData> { new InputChannelData(null, SeriesCalendarFrequency.Unknown, null) };
+        var observationAndFrequencyArray = new List<InputChannelData> { new InputChannelData(null, SeriesCalendarFrequency.None, null) };
 
         for (int i = 0; i < m_operations.Count; i++)
         {

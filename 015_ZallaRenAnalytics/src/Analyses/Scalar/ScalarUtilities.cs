@@ -158,7 +158,7 @@ public class ScalarUtilities
         // before this check, because the local function runs only when called.
         if (series == null)
         {
-            return new InputChannelData(new ObservationValueCollection(Array.Empty<ObservationValue>(), 0), SeriesCalendarFrequency.Unknown, MetaAttributeCollection.Empty);
+            return new InputChannelData(new ObservationValueCollection(Array.Empty<ObservationValue>(), 0), SeriesCalendarFrequency.None, MetaAttributeCollection.Empty);
         }
 
         return new InputChannelData(series.Observations, GetFrequency(), series.MetaAttributes);

@@ -7,7 +7,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
     {
         public override string AnalysisName { get { return "Scalar2"; } }
 
-        public override AnalysisGroupKind AnalysisGroup { get { return AnalysisGroupKind.CrossSample; } }
+        public override AnalysisGroupKind AnalysisGroup { get { return AnalysisGroupKind.Statistical; } }
 
         public override string DisplayName { get { return "Cross sampling"; } }
         public override string Description { get { return "Combines multiple input series using one or more calculations and produces one output series for each. This analysis is very similar to Scalar, but has support for lists of series."; } }
@@ -17,7 +17,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
         /// Output capability is Unknown because the output type depends on the chosen calculations
         /// rather than on the numeric inputs.
         /// </summary>
-        public override AnalysisDataCapabilities OutputCapabilities { get { return AnalysisDataCapabilities.Unknown; } }
+        public override AnalysisDataCapabilities OutputCapabilities { get { return AnalysisDataCapabilities.None; } }
         /// <summary>
         /// None means no input capability is passed through to the output.
         /// </summary>

@@ -72,7 +72,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
 
             // A non-seasonal method passes the input series through unchanged and produces no
             // weights.
-            if (calculationTask.ChannelProperties.Method == SeasonalAdjustmentMethod.NotSeasonal) {
+            if (calculationTask.ChannelProperties.Method == SeasonalAdjustmentMethod.None) {
                 calculationTask.OutputCalculationResult.Series = calculationTask.InputCalculationResult.Series;
                 return true;
             }
@@ -85,11 +85,11 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
             }
 
             switch (calculationTask.ChannelProperties.Method) {
-                case SeasonalAdjustmentMethod.MovingAverageMultiplicative:
+                case SeasonalAdjustmentMethod.Multiplicative:
                     CalculateSeasonalAdjustment(calculationTask, false);
                     break;
 
-                case SeasonalAdjustmentMethod.MovingAverageAdditive:
+                case SeasonalAdjustmentMethod.Additive:
                     CalculateSeasonalAdjustment(calculationTask, true);
                     break;
 
@@ -121,14 +121,14 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
             var calendar = inputTask.InputCalculationResult.Series.Calendar;
             // Yearly and ordinal series have no within-year seasons, so the weights calendar is
             // empty.
-            if (calendar.Frequency is SeriesCalendarFrequency.Yearly or SeriesCalendarFrequency.Ordinal) {
+            if (calendar.Frequency is SeriesCalendarFrequency.Annual or SeriesCalendarFrequency.Ordinal) {
                 m_ordinalCalendar = new SeriesCalendar(0, 0);
                 return true;
             }
 
             // Observations per year, rounded up so a partial final period still gets a season
             // slot; a weekly calendar gives about 52.14, so 53 slots.
-            var observationCalendar = (int)Math.Ceiling(calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Yearly, calendar.DayMask));
+            var observationCalendar = (int)Math.Ceiling(calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Annual, calendar.DayMask));
             // Monthly data always gets exactly 12 seasons, whatever the day mask reports.
             var itemCount = calendar.Frequency == SeriesCalendarFrequency.Monthly
                 ? 12
@@ -219,9 +219,9 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
 
         public override string Description => "Seasonal adjusts time series using average values for each time period";
 
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.SingleSeries;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.SingleSeries | AnalysisDataCapabilities.VectorSeries;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
         public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
     }
@@ -237,10 +237,10 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
         /// <param name="result">An unused calculation-specific context object</param>
         /// <returns>A description, or <c>null</c> if no description is used by the analysis.</returns>
         public override string GetChannelAnalysisDescription(SeasonalAdjustmentChannelProperties properties, ChannelCalculationResult result) {
-            if (properties.Method == SeasonalAdjustmentMethod.MovingAverageMultiplicative)
+            if (properties.Method == SeasonalAdjustmentMethod.Multiplicative)
                 return "sa. *";
 
-            if (properties.Method == SeasonalAdjustmentMethod.MovingAverageAdditive)
+            if (properties.Method == SeasonalAdjustmentMethod.Additive)
                 return "sa. +";
 
             // Let the caller show the proper output description
@@ -274,12 +274,12 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
         }
 
         public override async ValueTask<IEnumerable<CalculationTaskInformation>> Setup(ChannelCalculationResult channel, CancellationToken cancellationToken) {
-            if (ChannelProperties.Method != SeasonalAdjustmentMethod.NotSeasonal) {
+            if (ChannelProperties.Method != SeasonalAdjustmentMethod.None) {
                 var seasonsMetaAttributes = CreateChannelMetaAttributes("sa. weights", AnalysisUnits.Default, ChannelProperties, channel);
                 if (seasonsMetaAttributes != null) {
                     // Multiplicative weights are ratios, so the input's unit would be misleading
                     // on them.
-                    if (ChannelProperties.Method == SeasonalAdjustmentMethod.MovingAverageMultiplicative) {
+                    if (ChannelProperties.Method == SeasonalAdjustmentMethod.Multiplicative) {
                         seasonsMetaAttributes.Hide("Unit");
                         seasonsMetaAttributes.Hide("DisplayUnit");
                     }

@@ -10,11 +10,11 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
     public class SeasonalAdjustmentX13AnalysisInformation : AnalysisInformationBase
     {
         public override string AnalysisName => nameof(SeasonalAdjustmentX13);
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.FlowAndConversion;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
         public override string DisplayName => "Seasonal adjustment Census X-13";
         public override string Description => "Seasonal adjusts time series using the US Census Bureau X-13 program";
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Float64;
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Float64 | AnalysisDataCapabilities.Text;
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.SameAsOutput;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.Report;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
     }
 }

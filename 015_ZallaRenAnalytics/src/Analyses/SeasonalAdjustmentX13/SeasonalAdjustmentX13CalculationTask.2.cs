@@ -207,10 +207,10 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
                 // true, and every other type gives false.
                 ChannelProperties.IsStockSeries = ChannelProperties.SeriesType switch
                 {
-                    SeasonalAdjustmentSeriesType.StockSeries
+                    SeasonalAdjustmentSeriesType.Stock
                     =>
                         ChannelProperties.IsStockSeriesByDefault,
-                    SeasonalAdjustmentSeriesType.FlowSeries
+                    SeasonalAdjustmentSeriesType.Flow
                     =>
                         true,
                     _

@@ -813,7 +813,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             
             // Only weighted conversion uses the series frequency. Every other method uses daily
             // rates.
-            return m_exchangeRateProvider.FindExchangeRateInformation(fromCurrency, currency, method == CurrencyConversionMethod.Weighted ? WellKnownAttributeNames.ParseFrequency(frequencyString) : SeriesCalendarFrequency.Day, cachePreference, cancellationToken);
+            return m_exchangeRateProvider.FindExchangeRateInformation(fromCurrency, currency, method == CurrencyConversionMethod.Weighted ? WellKnownAttributeNames.ParseFrequency(frequencyString) : SeriesCalendarFrequency.Daily, cachePreference, cancellationToken);
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
         public override string DisplayName => "Series list";
 
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Other;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.SeriesOperations;
 
         public override string Description => "The source of series";
 
@@ -19,13 +19,13 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         /// </summary>
         public override bool HideFromUserSelection => true;
 
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.SingleDataFrame;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         /// Emits several data frames and stops transitive capabilities from passing through to
         /// later steps.
         /// </summary>
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.MultiDataFrame | AnalysisDataCapabilities.TerminatesTransitiveCapabilities;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.None;
 
         public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
     }

@@ -193,7 +193,7 @@ public class SeriesListProcessor : ISeriesListProcessor
         if (data.Frequency == SeriesCalendarFrequency.Daily && data.DayMask != Weekdays.None)
         {
             weekdays = data.DayMask;
-            calendarMergeMode = SeriesCalendarMergeMode.Union;
+            calendarMergeMode = SeriesCalendarMergeMode.AvailableInAny;
         }
         else
         {
@@ -395,7 +395,7 @@ public class SeriesListProcessor : ISeriesListProcessor
             {
                 toLowerFrequencyConversionMethod = autoToLowerSuggestion;
             }
-            else if (toLowerFrequencyConversionMethod == ToLowerFrequencyConversionMethod.ConditionalPercentage)
+            else if (toLowerFrequencyConversionMethod == ToLowerFrequencyConversionMethod.ConditionalPercentageChange)
             {
                 toLowerFrequencyConversionMethod = SeriesListProcessorUtilities.GetToLowerFrequencyConversionMethodForConditionalPercentageChange(series.MetaAttributes);
             }
@@ -415,7 +415,7 @@ public class SeriesListProcessor : ISeriesListProcessor
             {
                 toHigherFrequencyConversionMethod = autoToHigherSuggestion;
             }
-            else if (toHigherFrequencyConversionMethod == ToHigherFrequencyConversionMethod.ConditionalPercentage)
+            else if (toHigherFrequencyConversionMethod == ToHigherFrequencyConversionMethod.ConditionalPercentageChange)
             {
                 toHigherFrequencyConversionMethod = SeriesListProcessorUtilities.GetToHigherFrequencyConversionMethodForConditionalPercentageChange(series.MetaAttributes);
             }
@@ -723,9 +723,9 @@ public class SeriesListProcessor : ISeriesListProcessor
                 "None currency converter should not even be created."),
             CurrencyConversionMethod.HistoricRate => new FirstValueCurrencyConverter(exchangeRateInfo),
             CurrencyConversionMethod.PreselectedRate => new FirstValueCurrencyConverter(exchangeRateInfo),
-            CurrencyConversionMethod.First5DayMedianValue => new First5DayMedianValueCurrencyConverter(exchangeRateInfo),
-            CurrencyConversionMethod.LastValue => new LastValueCurrencyConverter(exchangeRateInfo),
-            CurrencyConversionMethod.Last5DayMedianValue => new Last5DayMedianValueCurrencyConverter(exchangeRateInfo),
+            CurrencyConversionMethod.First5DayMedian => new First5DayMedianValueCurrencyConverter(exchangeRateInfo),
+            CurrencyConversionMethod.Last => new LastValueCurrencyConverter(exchangeRateInfo),
+            CurrencyConversionMethod.Last5DayMedian => new Last5DayMedianValueCurrencyConverter(exchangeRateInfo),
             CurrencyConversionMethod.Average => new AverageValueCurrencyConverter(exchangeRateInfo),
             _ => throw new ArgumentOutOfRangeException(nameof(method), method, null)
         };
@@ -740,7 +740,7 @@ public class SeriesListProcessor : ISeriesListProcessor
             MissingValueMethod.Auto => throw new ArgumentException("We cannot create a missing value converter of type Auto! Check the SeriesListProcessor code!"),
             MissingValueMethod.PreviousValue => new MissingToPreviousValueConverter(),
             MissingValueMethod.NextValue => new MissingToNextValueConverter(),
-            MissingValueMethod.Zero => new MissingToZeroValueConverter(),
+            MissingValueMethod.ZeroValue => new MissingToZeroValueConverter(),
             MissingValueMethod.LinearInterpolation => new MissingToLinearInterpolationValueConverter(),
             _ => throw new ArgumentOutOfRangeException(nameof(missingValueMethod), missingValueMethod, "Unknown missing value method")
         };

@@ -36,18 +36,18 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             // FirstValue.
             if (metaAttributeCollection.ContainsAny("SamplingPeriod", "bop"))
             {
-                return ToLowerFrequencyConversionMethod.FirstValue;
+                return ToLowerFrequencyConversionMethod.First;
             }
             if (metaAttributeCollection.ContainsAny("SamplingPeriod", "high"))
             {
-                return ToLowerFrequencyConversionMethod.HighestValue;
+                return ToLowerFrequencyConversionMethod.Highest;
             }
             if (metaAttributeCollection.ContainsAny("SamplingPeriod", "low"))
             {
-                return ToLowerFrequencyConversionMethod.LowestValue;
+                return ToLowerFrequencyConversionMethod.Lowest;
             }
 
-            return ToLowerFrequencyConversionMethod.LastValue;
+            return ToLowerFrequencyConversionMethod.Last;
         }
 
         /// <summary>
@@ -58,10 +58,10 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         {
             if (metaAttributeCollection.ContainsAny("Class", "flow"))
             {
-                return PartialPeriodsToLowerMethod.FlowScaleLastSum;
+                return PartialPeriodsToLowerMethod.FlowCurrentSum;
             }
 
-            return PartialPeriodsToLowerMethod.RateOfChange;
+            return PartialPeriodsToLowerMethod.PastRateOfChange;
         }
 
         public static CurrencyConversionMethod GetCurrencyConversionMethodForAuto(MetaAttributeCollection meta)
@@ -69,7 +69,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             // A Frequency attribute that is present but parses to Unknown takes priority over the
             // flow and sampling-period rules below. Without a Frequency attribute, the rules below
             // apply.
-            if (meta.TryGetFirstValue("Frequency", out string? frequency) && WellKnownAttributeNames.ParseFrequency(frequency) == SeriesCalendarFrequency.Unknown)
+            if (meta.TryGetFirstValue("Frequency", out string? frequency) && WellKnownAttributeNames.ParseFrequency(frequency) == SeriesCalendarFrequency.None)
             {
                 if (!meta.ContainsAny("SamplingPeriod", "bop"))
                 {
@@ -95,10 +95,10 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             // SamplingPeriod, gets FirstValue.
             if (meta.ContainsAny("SamplingPeriod", "bop"))
             {
-                return CurrencyConversionMethod.LastValue;
+                return CurrencyConversionMethod.Last;
             }
 
-            return CurrencyConversionMethod.FirstValue;
+            return CurrencyConversionMethod.First;
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 return ToHigherFrequencyConversionMethod.FlowInterpolation;
             }
 
-            return ToHigherFrequencyConversionMethod.Duplicate;
+            return ToHigherFrequencyConversionMethod.Same;
         }
 
         /// <summary>
@@ -150,11 +150,11 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             return frequencyConversionMethod switch
             {
                 ToLowerFrequencyConversionMethod.Auto => throw new ArgumentException("We cannot create a frequency converter of type Auto! Check the SeriesListProcessor code!"),
-                ToLowerFrequencyConversionMethod.LastValue => new LastValueToLowerFrequencyConverter(partialPeriodsExtender),
-                ToLowerFrequencyConversionMethod.FirstValue => new FirstValueToLowerFrequencyConverter(partialPeriodsExtender),
+                ToLowerFrequencyConversionMethod.Last => new LastValueToLowerFrequencyConverter(partialPeriodsExtender),
+                ToLowerFrequencyConversionMethod.First => new FirstValueToLowerFrequencyConverter(partialPeriodsExtender),
                 ToLowerFrequencyConversionMethod.Flow => new FlowToLowerFrequencyConverter(partialPeriodsExtender),
-                ToLowerFrequencyConversionMethod.HighestValue => new HighestValueToLowerFrequencyConverter(partialPeriodsExtender),
-                ToLowerFrequencyConversionMethod.LowestValue => new LowestValueToLowerFrequencyConverter(partialPeriodsExtender),
+                ToLowerFrequencyConversionMethod.Highest => new HighestValueToLowerFrequencyConverter(partialPeriodsExtender),
+                ToLowerFrequencyConversionMethod.Lowest => new LowestValueToLowerFrequencyConverter(partialPeriodsExtender),
                 ToLowerFrequencyConversionMethod.Average => new AverageValueToLowerFrequencyConverter(partialPeriodsExtender),
                 ToLowerFrequencyConversionMethod.PercentageChange => new PercentageChangeToLowerFrequencyConverter(partialPeriodsExtender),
                 _ => throw new ArgumentOutOfRangeException(nameof(frequencyConversionMethod)),
@@ -168,11 +168,11 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         {
             return method switch
             {
-                PartialPeriodsToLowerMethod.Nothing => null,
+                PartialPeriodsToLowerMethod.None => null,
                 PartialPeriodsToLowerMethod.Auto => throw new ArgumentException("Auto should have been resolved"),
                 PartialPeriodsToLowerMethod.RepeatLastValue => new RepeatLastValueSeriesExtender(),
-                PartialPeriodsToLowerMethod.FlowScaleLastSum => new FlowScaleLastSumSeriesExtender(),
-                PartialPeriodsToLowerMethod.RateOfChange => new RateOfChangeSeriesExtender(),
+                PartialPeriodsToLowerMethod.FlowCurrentSum => new FlowScaleLastSumSeriesExtender(),
+                PartialPeriodsToLowerMethod.PastRateOfChange => new RateOfChangeSeriesExtender(),
                 PartialPeriodsToLowerMethod.Zero => new ZeroSeriesExtender(),
                 _ => throw new ArgumentOutOfRangeException(nameof(method), method, null)
             };
@@ -188,12 +188,12 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             {
                 ToHigherFrequencyConversionMethod.Auto => throw new ArgumentException("We cannot create a frequency converter of type Auto! Check the SeriesListProcessor code!"),
                 ToHigherFrequencyConversionMethod.FlowInterpolation => new FlowToHigherFrequencyConverter(),
-                ToHigherFrequencyConversionMethod.Duplicate => new DuplicateToHigherFrequencyConverter(),
+                ToHigherFrequencyConversionMethod.Same => new DuplicateToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.PercentageChange => new PercentageChangeToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.LinearInterpolation => new LinearInterpolationToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.Pulse => new PulseToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.QuadraticInterpolation => new QuadraticInterpolationToHigherFrequencyConverter(),
-                ToHigherFrequencyConversionMethod.CubicSpline => new CubicInterpolationToHigherFrequencyConverter(),
+                ToHigherFrequencyConversionMethod.CubicInterpolation => new CubicInterpolationToHigherFrequencyConverter(),
                 _ => throw new ArgumentOutOfRangeException(nameof(frequencyConversionMethod)),
             };
         }
@@ -209,7 +209,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 return ToLowerFrequencyConversionMethod.PercentageChange;
             }
 
-            return ToLowerFrequencyConversionMethod.LastValue;
+            return ToLowerFrequencyConversionMethod.Last;
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 return ToHigherFrequencyConversionMethod.PercentageChange;
             }
 
-            return ToHigherFrequencyConversionMethod.Duplicate;
+            return ToHigherFrequencyConversionMethod.Same;
         }
     }
 }

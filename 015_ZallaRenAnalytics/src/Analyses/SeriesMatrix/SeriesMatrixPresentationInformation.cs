@@ -14,7 +14,7 @@ public sealed class SeriesMatrixPresentationInformation
   }
   public override AnalysisGroupKind AnalysisGroup
   {
-    get { return AnalysisGroupKind.Analysis; }
+    get { return AnalysisGroupKind.Presentations; }
   }
   public override string DisplayName
   {
@@ -32,7 +32,7 @@ public sealed class SeriesMatrixPresentationInformation
   {
     // Both flags are set, so downstream steps that need either a table or a table presentation can
     // follow this step.
-    get { return AnalysisDataCapabilities.TablePresentation | AnalysisDataCapabilities.Table; }
+    get { return AnalysisDataCapabilities.Table; }
   }
   public override AnalysisDataCapabilities TransitiveCapabilities
   {

@@ -15,7 +15,7 @@ public sealed class SeriesReportGeneratorAnalysisInformation
   }
   public override AnalysisGroupKind AnalysisGroup
   {
-    get { return AnalysisGroupKind.Analysis; }
+    get { return AnalysisGroupKind.Presentations; }
   }
   public override string DisplayName
   {
@@ -32,11 +32,11 @@ public sealed class SeriesReportGeneratorAnalysisInformation
   }
   public override AnalysisDataCapabilities InputCapabilities
   {
-    get { return AnalysisDataCapabilities.Series; }
+    get { return AnalysisDataCapabilities.TimeSeries; }
   }
   public override AnalysisDataCapabilities OutputCapabilities
   {
-    get { return AnalysisDataCapabilities.MatrixPresentation; }
+    get { return AnalysisDataCapabilities.Matrix; }
   }
   public override AnalysisDataCapabilities TransitiveCapabilities
   {

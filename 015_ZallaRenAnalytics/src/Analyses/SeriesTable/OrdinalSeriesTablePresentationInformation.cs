@@ -18,7 +18,7 @@ public sealed class OrdinalSeriesTablePresentationInformation : AnalysisInformat
 	/// <summary>
 	///     Gets the kind of group this analysis belongs to.
 	/// </summary>
-	public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Tables;
+	public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
 
 	/// <summary>
 	///     It return IO capabilities
@@ -29,7 +29,7 @@ public sealed class OrdinalSeriesTablePresentationInformation : AnalysisInformat
 	///     It return output capabilities
 	/// </summary>
 	public override AnalysisDataCapabilities OutputCapabilities
-		=> AnalysisDataCapabilities.Metadata | AnalysisDataCapabilities.ResponseOption;
+		=> AnalysisDataCapabilities.Table | AnalysisDataCapabilities.Presentation;
 
 	/// <summary>
 	///     Returns transitive capabilities.

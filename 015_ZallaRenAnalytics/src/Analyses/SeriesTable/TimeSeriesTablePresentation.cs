@@ -236,7 +236,7 @@ public sealed class TimeSeriesTablePresentation
 		{
 			// A time can only be mapped to an index if the calendar has a known frequency or the
 			// time already carries an index.
-			var allowSettingIndex = calendar.Frequency != SeriesCalendarFrequency.Unknown || startTime.HasIndex;
+			var allowSettingIndex = calendar.Frequency != SeriesCalendarFrequency.None || startTime.HasIndex;
 			if (!startTime.IsEmpty && allowSettingIndex)
 			{
 				startIndex = startTime.GetCalendarIndex(calendar);
@@ -265,7 +265,7 @@ public sealed class TimeSeriesTablePresentation
 		}
 		else
 		{
-			var allowSettingIndex = calendar.Frequency != SeriesCalendarFrequency.Unknown || endTime.HasIndex;
+			var allowSettingIndex = calendar.Frequency != SeriesCalendarFrequency.None || endTime.HasIndex;
 			if (!endTime.IsEmpty && allowSettingIndex)
 			{
 				// The end time maps to an inclusive index, so 1 is added to make the end exclusive

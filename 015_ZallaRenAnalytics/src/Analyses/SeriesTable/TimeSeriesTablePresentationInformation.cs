@@ -18,18 +18,18 @@ public sealed class TimeSeriesTablePresentationInformation : AnalysisInformation
 	/// <summary>
 	///     Gets the kind of group this analysis belongs to.
 	/// </summary>
-	public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Tables;
+	public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Presentations;
 
 	/// <summary>
 	///     It return IO capabilities
 	/// </summary>
-	public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Series;
+	public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
 	/// <summary>
 	///     It return output capabilities
 	/// </summary>
 	public override AnalysisDataCapabilities OutputCapabilities
-		=> AnalysisDataCapabilities.Metadata | AnalysisDataCapabilities.ResponseOption;
+		=> AnalysisDataCapabilities.Table | AnalysisDataCapabilities.Presentation;
 
 	/// <summary>
 	///     Returns transitive capabilities.

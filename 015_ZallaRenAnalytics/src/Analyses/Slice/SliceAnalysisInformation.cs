@@ -13,7 +13,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
     /// </summary>
     public override string AnalysisName => "Slice";
 
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformation;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
 
     public override string DisplayName => "Slice";
 

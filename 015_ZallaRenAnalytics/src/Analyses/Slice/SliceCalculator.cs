@@ -389,7 +389,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
       switch (slicePeriod)
       {
         case SlicePeriod.Year:
-          return Format(SeriesCalendarFrequency.Yearly);
+          return Format(SeriesCalendarFrequency.Annual);
         case SlicePeriod.CalendarQuarter:
         case SlicePeriod.Quarter:
           return Format(SeriesCalendarFrequency.Quarterly);

@@ -488,13 +488,13 @@ public sealed class SmoothingAnalysis : IAnalysis
                     break;
 
 
-                case SmoothingMethod.HodrickPrecottFilter:
+                case SmoothingMethod.HodrickPrescottFilter:
 
                 {
                     ObservationValue lambda;
 
                     if (calculationTask.ChannelProperties.FactorType ==
-                        HPFilterFactorType.StandardBusinessCycle && !isOrdinal)
+                        HPFilterFactorType.FrequencyAdjusted && !isOrdinal)
                     {
                         // Standard Business Cycle for 6:32 quarter frequency = 1600* (length of frequency per quarter) ^ factor                        
                         double seriesCalendarFrequency = CalculateObservationsPerQuarter(((GenesisCalendar)sourceSeries.Calendar).Frequency);
@@ -517,7 +517,7 @@ public sealed class SmoothingAnalysis : IAnalysis
                 {
                     ObservationValue lambda;
                     if (calculationTask.ChannelProperties.FactorType ==
-                        HPFilterFactorType.StandardBusinessCycle && !isOrdinal)
+                        HPFilterFactorType.FrequencyAdjusted && !isOrdinal)
                     {
                         // Standard Business Cycle for 6:32 quarter frequency = 1600* (length of frequency per quarter) ^ factor
                         var seriesCalendarFrequency =
@@ -556,7 +556,7 @@ public sealed class SmoothingAnalysis : IAnalysis
                 }
                 break;
 
-                case SmoothingMethod.StationaryChristianoFitzgeraldFilter:
+                case SmoothingMethod.ChristianoFitzgeralStationary:
                 {
                     var shortT = ObservationLengthEvaluator.GetObservationLength(sourceSeries.Calendar,
                         channelProperties.ShortPeriod,
@@ -571,7 +571,7 @@ public sealed class SmoothingAnalysis : IAnalysis
                 }
                 break;
 
-                case SmoothingMethod.RandomWalkChristianoFitzgeraldFilter:
+                case SmoothingMethod.ChristianoFitzgeraldRandomWalk:
                 {
                     var shortT = ObservationLengthEvaluator.GetObservationLength(sourceSeries.Calendar,
                         channelProperties.ShortPeriod,
@@ -723,9 +723,9 @@ public sealed class SmoothingAnalysis : IAnalysis
         {
             SeriesCalendarFrequency.None => 1,
             SeriesCalendarFrequency.Quarterly => 0.25,
-            SeriesCalendarFrequency.HalfYearly => 0.125,
-            SeriesCalendarFrequency.TriAnnual => 1.0 / 3.0, // frequency is fractional
-            SeriesCalendarFrequency.Yearly => 1,
+            SeriesCalendarFrequency.SemiAnnual => 0.125,
+            SeriesCalendarFrequency.QuadMonthly => 1.0 / 3.0, // frequency is fractional
+            SeriesCalendarFrequency.Annual => 1,
             SeriesCalendarFrequency.Regular => 1.5,
             SeriesCalendarFrequency.Weekly => 3,
             SeriesCalendarFrequency.AverageMonthly => 13,
@@ -742,7 +742,7 @@ public sealed class SmoothingAnalysis : IAnalysis
     {
         // HP filters use Lambda or Factor rather than Length and Unit, so only Factor is checked
         // for them.
-        if (task.ChannelProperties.Method == SmoothingMethod.HodrickPrecottFilter ||
+        if (task.ChannelProperties.Method == SmoothingMethod.HodrickPrescottFilter ||
             task.ChannelProperties.Method == SmoothingMethod.OneSidedHodrickPrescottFilter)
         {
             // lamda calculation does not request calendar details, so nothing to validate 
@@ -788,16 +788,16 @@ public sealed class SmoothingAnalysis : IAnalysis
                 return true;
 
             case SeriesCalendarFrequency.Quarterly:
-            case SeriesCalendarFrequency.HalfYearly:
-            case SeriesCalendarFrequency.TriAnnual:
-                return unit <= StandardLengthUnit.Quarters;
+            case SeriesCalendarFrequency.SemiAnnual:
+            case SeriesCalendarFrequency.QuadMonthly:
+                return unit <= StandardLengthUnit.Quarter;
 
-            case SeriesCalendarFrequency.Yearly:
+            case SeriesCalendarFrequency.Annual:
             case SeriesCalendarFrequency.Regular:
-                return unit <= StandardLengthUnit.Years;
+                return unit <= StandardLengthUnit.Year;
 
             case SeriesCalendarFrequency.Weekly:
-                return unit <= StandardLengthUnit.Weeks;
+                return unit <= StandardLengthUnit.Week;
 
             default:
                 return true;

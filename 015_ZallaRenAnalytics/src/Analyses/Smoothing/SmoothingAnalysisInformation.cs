@@ -9,15 +9,15 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
     public sealed class SmoothingAnalysisInformation : AnalysisInformationBase
     {
         public override string AnalysisName => "Smoothing";
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.MissingValueSmoothing;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
         public override string DisplayName => "Smoothing";
         public override string Description => "Smooth time series";
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.Scalar;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
         /// <summary>
         /// None here while the same kinds appear as transitive, so the input kinds flow through
         /// rather than being produced anew.
         /// </summary>
         public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
-        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.Scalar;
+        public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
     }
 }

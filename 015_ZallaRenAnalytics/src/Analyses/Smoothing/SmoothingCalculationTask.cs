@@ -34,20 +34,20 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
                 case SmoothingMethod.CenteredMovingAverage:
                     return string.Format(CultureInfo.CurrentCulture, "c.m.a. {0} {1}", length, unit);
 
-                case SmoothingMethod.SimpleExponentialSmoothing:
+                case SmoothingMethod.Exponential:
                     return string.Format(CultureInfo.CurrentCulture, "exp.sm. {0} {1}", length, unit);
 
                 case SmoothingMethod.HodrickPrescottFilter:
                     // The factor form is shown only for calendar input; ordinal input always shows
                     // lambda.
-                    if (properties.FactorType == HPFilterFactorType.Factor && !isOrdinal)
+                    if (properties.FactorType == HPFilterFactorType.Lambda && !isOrdinal)
                     {
                         return string.Format(CultureInfo.CurrentCulture, "h.p. f={0}", properties.Factor);
                     }
                     return string.Format(CultureInfo.CurrentCulture, "h.p. λ={0}", properties.Lambda);
 
-                case SmoothingMethod.HodrickPrescottOneSidedFilter:
-                    if (properties.FactorType == HPFilterFactorType.Factor && !isOrdinal)
+                case SmoothingMethod.OneSidedHodrickPrescottFilter:
+                    if (properties.FactorType == HPFilterFactorType.Lambda && !isOrdinal)
                     {
                         return string.Format(CultureInfo.CurrentCulture, "one-sided h.p. f={0}", properties.Factor);
                     }
@@ -91,7 +91,7 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
             ChannelProperties = method;
             var result = new List<ChannelCalculationResult>();
 
-            if (method.Method != SmoothingMethod.Undefined)
+            if (method.Method != SmoothingMethod.None)
             {
                 var analysisDescription = GetChannelAnalysisDescription(method, inputChannel.IsOrdinal);
                 // Falls back to the input's attributes when the input has none, since

@@ -23,7 +23,7 @@ public static class SeriesObservationValueSorter {
 
         Pair<ObservationValue, MetaAttributeCollection>[] result;
         switch (direction) {
-            case SortDirection.Original: {
+            case SortDirection.None: {
                 for (var i = 0; i < source.Length; i++) {
                     var pair = source[i];
                     values[i] = pair.First;
@@ -71,7 +71,7 @@ public static class SeriesObservationValueSorter {
         SeriesObservationSortInstruction[] result;
         switch (direction) {
             // Original emits the target values in input order without sorting.
-            case SortDirection.Original: {
+            case SortDirection.None: {
                 for (var i = 0; i < source.Length; i++) {
                     var instruction = source[i];
                     values[i] = instruction.TargetValue;

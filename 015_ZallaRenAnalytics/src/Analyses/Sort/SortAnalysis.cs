@@ -94,7 +94,7 @@ public class SortAnalysis : CalculatorWithChannelsBase<SortProperties, SortChann
         var sortChannelResult = calculationTask.RelativeSortChannel;
         // Original order without a referenced channel passes the input series through unchanged,
         // with no calendar change and no observation limit.
-        if (direction == SortDirection.Original && sortChannelResult == null) {
+        if (direction == SortDirection.None && sortChannelResult == null) {
             calculationTask.OutputCalculationResult.Series = calculationTask.InputCalculationResult.Series;
             return true;
         }
@@ -151,7 +151,7 @@ public class SortAnalysis : CalculatorWithChannelsBase<SortProperties, SortChann
             // The direction comes from the referenced channel's settings, not this channel's own,
             // so this channel is ordered the same way as the series it references.
             direction = sortChannelProperties.SortDirection;
-            if (direction == SortDirection.Original) {
+            if (direction == SortDirection.None) {
                 calculationTask.OutputCalculationResult.Series = null;
                 calculationTask.OutputCalculationResult.ErrorMessage = "Referenced series has no direction set";
                 return true;
@@ -231,7 +231,7 @@ public class SortAnalysis : CalculatorWithChannelsBase<SortProperties, SortChann
             var direction = task.ChannelProperties.SortDirection;
             var relativeChannelResult = task.RelativeSortChannel;
 
-            if (direction != SortDirection.Original || relativeChannelResult != null) {
+            if (direction != SortDirection.None || relativeChannelResult != null) {
                 if (task.ChannelProperties.OutputObservationLimit is { } limit) {
                     maxObservationLimit = Math.Max(maxObservationLimit, limit);
                     continue;

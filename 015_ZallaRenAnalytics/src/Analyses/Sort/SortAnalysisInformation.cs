@@ -11,13 +11,13 @@ public sealed class SortAnalysisInformation : AnalysisInformationBase {
 
     public override string DisplayName => "Sorting"; //NLOC
 
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Modify;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Transformations;
 
     public override string Description => "Sort series"; //NLOC
 
-    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.SingleSeriesResult | AnalysisDataCapabilities.List;
+    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
     public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 
-    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.SingleSeriesResult | AnalysisDataCapabilities.List;
+    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 }

@@ -25,7 +25,7 @@ public sealed class SortCalculationTask : ChannelCalculationTask<SortProperties,
 
     public override string GetChannelAnalysisDescription(SortChannelProperties properties, ChannelCalculationResult result) {
         switch (properties.SortDirection) {
-            case SortDirection.Original: {
+            case SortDirection.None: {
                 // For Original, a non-list channel whose sort reference names a list gets no
                 // description.
                 if (!properties.IsList && InputResult.Lists.ListFromListId(ChannelProperties.SortChannelId) is { }) {

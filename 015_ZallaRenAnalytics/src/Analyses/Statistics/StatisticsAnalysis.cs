@@ -21,9 +21,9 @@ namespace ZallaRen.Analytics.Analyses.Statistics
     /// task returns true, so failures are reported through ErrorMessage on the outputs instead of
     /// aborting the run.
     /// </summary>
-    public sealed class StatisticsAnalysis : CalculatorWithChannelsBase<Framework.AnalyticsProperties.Analyses.Statistics.StatisticsProperties, StatisticsChannelProperties, StatisticsCalculationTask>
+    public sealed class StatisticsAnalysis : CalculatorWithChannelsBase<AnalyticsProperties.Analyses.Statistics.StatisticsProperties, StatisticsChannelProperties, StatisticsCalculationTask>
     {
-        public override Framework.AnalyticsProperties.IAnalysisInformation AnalysisInformation
+        public override AnalyticsProperties.IAnalysisInformation AnalysisInformation
         {
             get
             {
@@ -43,7 +43,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 
         private const string NoStdDev = "Std. dev. could not be calculated.";
 
-        public StatisticsAnalysis(IConverter converter, ILogger logger, Framework.AnalyticsProperties.IRecordFactory recordFactory, IUsageCounter usageCounter)
+        public StatisticsAnalysis(IConverter converter, ILogger logger, AnalyticsProperties.IRecordFactory recordFactory, IUsageCounter usageCounter)
             : base(converter, logger, recordFactory, () => new StatisticsCalculationTask(), (a) => a.AllChannelCalculationResults, _ => true)
         {
             // Usage is counted each time an analysis instance is constructed, not per calculation.
@@ -95,26 +95,26 @@ namespace ZallaRen.Analytics.Analyses.Statistics
             // Difference series.
             switch (calculationOption)
             {
-                case StatisticsCalculationMethod.LinReg:
-                case StatisticsCalculationMethod.ExpReg:
+                case StatisticsCalculationMethod.Trend:
+                case StatisticsCalculationMethod.ExponentialTrend:
                     break;
                 default:
-                    if (displayMethod == DisplayMethod.Ratio)
+                    if (displayMethod == DisplayMethod.RemovedMultiplicative)
                     {
-                        displayMethod = DisplayMethod.Difference;
+                        displayMethod = DisplayMethod.RemovedAdditive;
                     }
                     break;
             }
             switch (displayMethod)
             {
-                case DisplayMethod.Raw:
+                case DisplayMethod.Both:
                     calculationTask.OutputCalculationResult.Series = inputSeries;
                     if (statisticsSeries != null)
                     {
                         calculationTask.OutputStatisticsCalculationResult.Series = statisticsSeries;
                     }
                     break;
-                case DisplayMethod.Difference:
+                case DisplayMethod.RemovedAdditive:
                     if (statisticsSeries != null)
                     {
                         //Calculate the difference
@@ -124,7 +124,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
                         calculationTask.OutputCalculationResult.Series = new Series(inputSeries.Name, inputSeries.PrimaryName, differenceObservations, inputSeries.Calendar, calculationTask.OutputCalculationResult.MetaAttributes, null);
                     }
                     break;
-                case DisplayMethod.Ratio:
+                case DisplayMethod.RemovedMultiplicative:
                     if (statisticsSeries != null)
                     {
                         //Calculate the ratio
@@ -209,12 +209,12 @@ namespace ZallaRen.Analytics.Analyses.Statistics
                         statisticsSeries = StatisticsAnalysisHelper.CalculateMaxSeries(inputSeries, calculationStartIndex, count, metaAttributes);
                         break;
                     }
-                case StatisticsCalculationMethod.LinReg:
+                case StatisticsCalculationMethod.Trend:
                     {
                         statisticsSeries = StatisticsAnalysisHelper.CalculateLinearRegressionSeries(inputSeries, calculationStartIndex, count, metaAttributes);
                         break;
                     }
-                case StatisticsCalculationMethod.ExpReg:
+                case StatisticsCalculationMethod.ExponentialTrend:
                     {
                         //Exponential Regression
                         statisticsSeries = StatisticsAnalysisHelper.CalculateExponentialRegressionSeries(inputSeries, calculationStartIndex, count, metaAttributes);
@@ -261,7 +261,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
                         // In Raw mode the spread is taken from the residuals between the input and
                         // the statistic over the range. The bands are then centred on the
                         // statistic series.
-                        if (method == DisplayMethod.Raw)
+                        if (method == DisplayMethod.Both)
                         {
                             //Calculate stdDev of difference between calcSeries and rawSeries
                             ObservationValueCollection obsValues = StatisticsAnalysisHelper.GetRange(calculationTask.InputCalculationResult.Series, calculationrangeStart, calculationrangeEnd);

@@ -10,10 +10,12 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 	/// </summary>
 	public class StatisticsAnalysisInformation : AnalysisInformationBase
 	{
+		private const AnalysisDataCapabilities DEFAULT_INPUT_CAPABILITIES = AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
+
 		#region Implementation of IAnalysisInformation
 
 		public override string AnalysisName => "Statistics";
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistics;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
 		public override string DisplayName => "Statistics (old)";
 

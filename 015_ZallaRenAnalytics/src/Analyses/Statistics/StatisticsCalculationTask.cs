@@ -42,7 +42,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 		{
 			// No description when no statistic is chosen or the statistic is ignored.
 			if (properties.CalculationMethod == StatisticsCalculationMethod.None
-				|| properties.DisplayMethod == DisplayMethod.Ignore)
+				|| properties.DisplayMethod == DisplayMethod.Both)
 			{
 				return null;
 			}
@@ -78,7 +78,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 			if (calculationProperties.CalculationMethod != StatisticsCalculationMethod.None)
 			{
 				int offset = 1;
-				if (calculationProperties.DisplayMethod == DisplayMethod.Ignore)
+				if (calculationProperties.DisplayMethod == DisplayMethod.Both)
 				{
 					// output series for statistic data
 					OutputStatisticsCalculationResult = outputCalculationResults[1];
@@ -119,10 +119,10 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 				case StatisticsCalculationMethod.Max:
 					displayDescription = "max";
 					break;
-				case StatisticsCalculationMethod.LinearRegression:
+				case StatisticsCalculationMethod.Trend:
 					displayDescription = "trend";
 					break;
-				case StatisticsCalculationMethod.ExponentialRegression:
+				case StatisticsCalculationMethod.ExponentialTrend:
 					displayDescription = "exp. trend";
 					break;
 				case StatisticsCalculationMethod.Percentile:
@@ -137,10 +137,10 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 			string outputDescription;
 			switch (properties.DisplayMethod)
 			{
-				case DisplayMethod.AlsoDisplay:
+				case DisplayMethod.RemovedAdditive:
 					outputDescription = "rem. add.";
 					break;
-				case DisplayMethod.AlsoDisplayAsPercentage:
+				case DisplayMethod.RemovedMultiplicative:
 					outputDescription = "rem. mult.";
 					break;
 				default:
@@ -164,7 +164,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
 			{
 				// The statistic gets its own output only when it is not combined into the main
 				// channel.
-				if (calculationProperties.DisplayMethod == DisplayMethod.Ignore)
+				if (calculationProperties.DisplayMethod == DisplayMethod.Both)
 				{
 					// output series for statistic data
 					var description = ChannelAnalysisDescription(calculationProperties);

@@ -9,17 +9,17 @@ using ZallaRen.AnalyticsProperties;
 public sealed class Statistics2AnalysisInformation : AnalysisInformationBase {
     public override string AnalysisName => "Statistics2";
 
-    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Calculate;
+    public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
     public override string DisplayName => "Statistics";
 
     public override string Description => "Calculate various statistics";
 
-    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.SingleSeriesResult | AnalysisDataCapabilities.List;
+    public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
  public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
 
-    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.SingleSeriesResult | AnalysisDataCapabilities.List;
+    public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
     /// <summary>
     /// Only a newly added instance gets the default flag, so settings already stored on copied or

@@ -8,15 +8,15 @@ namespace ZallaRen.Analytics.Analyses.Transpose
 	{
 		public override string AnalysisName => "Transpose";
 
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.TypeChanging;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.SeriesOperations;
 
 		public override string DisplayName => "Transpose";
 
 		public override string Description => "Transpose a set of ordinal data";
 
-		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Ordinal;
+		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.OrdinalSeries;
 
-    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Ordinal;
+    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.OrdinalSeries;
 
 		public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;
 

@@ -109,10 +109,10 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
                 bool hasTrend = false;
                 switch (calculationTask.ChannelProperties.IncludeInEquation)
                 {
-                    case AdditionalMetric.Constant:
+                    case AdditionalMetric.InterceptOnly:
                         hasConstant = true;
                         break;
-                    case AdditionalMetric.ConstantLinearTrend:
+                    case AdditionalMetric.TrendAndIntercept:
                         hasConstant = true;
                         hasTrend = true;
                         break;
@@ -228,7 +228,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
                 calculationTask.PartialReportResult = new ReportGridData(1,
                     new[] {
                         new ReportRow(new[] {
-                            new StaticTextCell(e.Message, null, ReportCellStyle.Regular, ReportCellAlignment.Left),
+                            new StaticTextCell(e.Message, null, ReportCellStyle.Normal, ReportCellAlignment.Left),
                         })
                     });
             }

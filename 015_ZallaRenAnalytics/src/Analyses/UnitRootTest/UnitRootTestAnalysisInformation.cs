@@ -12,7 +12,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
 		public override string AnalysisName => "UnitRootTest";
 
 		/// <inheritdoc />
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Econometrics;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
 		/// <inheritdoc />
 		public override string DisplayName => "Unit root test";
@@ -21,10 +21,10 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
 		public override string Description => "Perform unit root tests";
 
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Scalar;
+		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.ReportTable;
+		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Report;
 
 		/// <inheritdoc />
 		public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;

@@ -29,18 +29,18 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 			if (equationName != null)
 			{
 				// The cell id is built from the equation index.
-				cells.Add(new StaticTextCell("eq" + index, equationName, ReportCellStyle.Header, ReportCellAlignment.Right));
+				cells.Add(new StaticTextCell("eq" + index, equationName, ReportCellStyle.Heading1, ReportCellAlignment.Right));
 			}
 			cells.AddRange([
-				new StaticValueCell(diagnostic.Aic, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.Schwarz, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.RSquared, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.RSquaredAdjusted, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.SumOfSquaredResiduals, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.FStatistic, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.LogLikelihood, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.DependentMean, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
-				new StaticValueCell(diagnostic.DependentStandardDeviation, "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.Aic, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.Schwarz, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.RSquared, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.RSquaredAdjusted, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.SumOfSquaredResiduals, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.FStatistic, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.LogLikelihood, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.DependentMean, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
+				new StaticValueCell(diagnostic.DependentStandardDeviation, "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right),
 			]);
 			// Pads the row to the requested column count. If columns is smaller than the cell
 			// count, nothing is added and the row stays longer.
@@ -60,7 +60,7 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 		{
 			// A missing coefficient is shown as NaN rather than left out, so columns stay aligned
 			// with the variable headers.
-			List<IReportCell> cells = [.. diagnostic.MetaDataCoefficients.Select(x => new StaticValueCell(x.Coefficient.GetValueOrDefault(double.NaN), "0.00000", null, ReportCellStyle.Regular, ReportCellAlignment.Right))];
+			List<IReportCell> cells = [.. diagnostic.MetaDataCoefficients.Select(x => new StaticValueCell(x.Coefficient.GetValueOrDefault(double.NaN), "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right))];
 			// Padding assumes ten cells rather than counting coefficients. For example, 3
 			// coefficients with columns = 12 give a 5-cell row.
 			var emptyCells = columns - 10;
@@ -76,7 +76,7 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 		/// <returns>Report row that can be added to report template</returns>
 		public static IReportCell[] GetIndividualEquationsCategories(bool equation = true)
 		{
-			var cells = (equation ? EquationHeaders : Headers).Select(x => new StaticTextCell(x, null, ReportCellStyle.Header, ReportCellAlignment.Right)).ToArray();
+			var cells = (equation ? EquationHeaders : Headers).Select(x => new StaticTextCell(x, null, ReportCellStyle.Heading1, ReportCellAlignment.Right)).ToArray();
 			return cells;
 		}
 
@@ -92,12 +92,12 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 				var type = definition.VariableType.ToString().ToUpperInvariant();
 				// The header is the upper-cased variable type, then "_t-" and the lag, so lag 2
 				// reads TYPE_t-2.
-				cells[i++] = new StaticTextCell(type + "_t-" + definition.Lag, null, ReportCellStyle.Header, ReportCellAlignment.Right);
+				cells[i++] = new StaticTextCell(type + "_t-" + definition.Lag, null, ReportCellStyle.Heading1, ReportCellAlignment.Right);
 			}
 			for (var j = i; j < width; ++j)
 			{
 				// Filler cells use regular style and left alignment, unlike the headers.
-				cells[j] = new StaticTextCell(string.Empty, null, ReportCellStyle.Regular, ReportCellAlignment.Left);
+				cells[j] = new StaticTextCell(string.Empty, null, ReportCellStyle.Normal, ReportCellAlignment.Left);
 			}
 			return cells;
 		}

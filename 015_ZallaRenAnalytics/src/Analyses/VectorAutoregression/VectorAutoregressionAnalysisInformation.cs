@@ -11,7 +11,7 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 		public override string AnalysisName => "VectorAutoregression";
 
 		/// <inheritdoc />
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Econometrics;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.Statistical;
 
 		/// <inheritdoc />
 		public override string DisplayName => "Vector autoregression";
@@ -20,10 +20,10 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 		public override string Description => "The vector autoregression analysis estimates a linear dynamic system containing a number of equations.";
 
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Scalar;
+		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Scalar | AnalysisDataCapabilities.ReportTable;
+		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.Report;
 
 		/// <inheritdoc />
 		public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;

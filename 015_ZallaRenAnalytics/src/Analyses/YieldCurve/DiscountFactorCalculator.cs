@@ -20,7 +20,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
 
             // Only EffectiveRate uses the effective formula; every other rate type is treated as
             // simple.
-            if (outputRateType == YieldRateType.EffectiveRate)
+            if (outputRateType == YieldRateType.Effective)
                 return CalculateDiscountFactorsFromEffectiveRate(maturities, rates);
 
             return CalculateDiscountFactorsFromSimpleRate(maturities, rates);

@@ -37,7 +37,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
 
         public Tuple<ObservationValue[], ObservationValue[]> CalculateForwardRate(YieldRateType rateType, YieldCurveOutputUnitType outputUnit)
         {
-            return outputUnit == YieldCurveOutputUnitType.DiscountFactor ? CalculateDiscountFactors() : CalculateRate(rateType == YieldRateType.EffectiveRate);
+            return outputUnit == YieldCurveOutputUnitType.DiscountFactors ? CalculateDiscountFactors() : CalculateRate(rateType == YieldRateType.Effective);
         }
 
         public Tuple<ObservationValue[], ObservationValue[]> CalculateFixedForwardRate(YieldRateType rateType, YieldCurveOutputUnitType outputUnit)
@@ -67,7 +67,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
                 rXs.Add(new ObservationValue(fixedX, m_valuesX[index].Properties));
 
                 double yValue = yValueRaw / forwardYValue;
-                if (outputUnit == YieldCurveOutputUnitType.YieldRate)
+                if (outputUnit == YieldCurveOutputUnitType.Rate)
                     yValue = Math.Pow(yValue, -1 / fixedX) * 100 - 100;
 
                 rYs.Add(new ObservationValue(yValue, m_valuesY[index].Properties));

@@ -16,7 +16,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
         public static Tuple<double, SeriesCalendarFrequency> TranslateDaysToUnitAndCount(double maturityDays)
         {
             double count;
-            SeriesCalendarFrequency unit = SeriesCalendarFrequency.Day;
+            SeriesCalendarFrequency unit = SeriesCalendarFrequency.Daily;
             if (maturityDays < 360)
             {
                 if (maturityDays <= 6)
@@ -26,12 +26,12 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
                 else if (maturityDays >= 7 && maturityDays < 30)
                 {
                     count = maturityDays / 7;
-                    unit = SeriesCalendarFrequency.Week;
+                    unit = SeriesCalendarFrequency.Weekly;
                 }
                 else
                 {
                     count = maturityDays / 30;
-                    unit = SeriesCalendarFrequency.Month;
+                    unit = SeriesCalendarFrequency.Monthly;
                 }
             }
             else
@@ -50,7 +50,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
                 return Tuple.Create(count, unit);
             }
 
-            return Tuple.Create(maturityDays, SeriesCalendarFrequency.Day);
+            return Tuple.Create(maturityDays, SeriesCalendarFrequency.Daily);
         }
 
         /// <summary>
@@ -97,20 +97,20 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
             {
                 case SeriesCalendarFrequency.Year:
                     return 360;
-                case SeriesCalendarFrequency.HalfYear:
+                case SeriesCalendarFrequency.SemiAnnual:
                     return 360 / 2;
-                case SeriesCalendarFrequency.Quarter:
+                case SeriesCalendarFrequency.Quarterly:
                     return 360 / 3;
                 // Season is 90 days and LongMonth 60, both as whole fractions of the 360-day year.
                 case SeriesCalendarFrequency.Season:
                     return 360 / 4;
                 case SeriesCalendarFrequency.LongMonth:
                     return 360 / 6;
-                case SeriesCalendarFrequency.Month:
+                case SeriesCalendarFrequency.Monthly:
                     return 360 / 12;
-                case SeriesCalendarFrequency.Week:
+                case SeriesCalendarFrequency.Weekly:
                     return 7;
-                case SeriesCalendarFrequency.Day:
+                case SeriesCalendarFrequency.Daily:
                     return 1;
 
                 default:

@@ -11,7 +11,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
 		public override string AnalysisName => "YieldCurve";
 
 		/// <inheritdoc/>
-		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.EconomyIndicators;
+		public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.FixedIncome;
 
 		/// <inheritdoc/>
 		public override string DisplayName => "Yield curve";
@@ -20,10 +20,10 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
 		public override string Description => "Performs yield curve analysis.";
 
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.Metadata;
+		public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
 		/// <inheritdoc />
-		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Graph;
+		public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.Chart;
 
 		/// <inheritdoc />
 		public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.None;

@@ -76,7 +76,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
 						{
 							// A count read from meta is always taken as days, whatever unit the
 							// user setting holds.
-							maturity = MaturityHelper.GetMaturityLength(autoSetting.Count, SeriesCalendarFrequency.Day);
+							maturity = MaturityHelper.GetMaturityLength(autoSetting.Count, SeriesCalendarFrequency.Daily);
 						}
 					}
 					else

@@ -13,14 +13,14 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
             // is left out rather than failing.
             if (meta == null)
             {
-                return ZeroCouponSegmentType.NotSet;
+                return ZeroCouponSegmentType.None;
             }
 
             if (meta.TryGetFirstValue("RateType", out string rateType))
             {
                 if (string.Equals(rateType, "swap", StringComparison.Ordinal))
                 {
-                    return ZeroCouponSegmentType.SwapOrCDSMid;
+                    return ZeroCouponSegmentType.Swap;
                 }
 
                 // "fras" tagged series are placed in the deposit segment.
@@ -37,7 +37,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
                 }
             }
 
-            return ZeroCouponSegmentType.NotSet;
+            return ZeroCouponSegmentType.None;
         }
 
         public static ZeroCouponEpochSetting GetAutomaticZeroCouponEpochSetting(IEnumerable<ChannelCalculationResult> channels)
@@ -48,7 +48,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
             // Deposits is the only segment created with PreferBeforePrevious set to true; OIS and
             // swap segments leave it false.
             var depositsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.Deposit, PreferBeforePrevious = true };
-            var swapsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.SwapOrCDSMid, PreferBeforePrevious = false };
+            var swapsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.Swap, PreferBeforePrevious = false };
 
             foreach (var result in channels)
             {
@@ -63,7 +63,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
                
                 switch (resultSegmentType)
                 {
-                    case ZeroCouponSegmentType.NotSet:
+                    case ZeroCouponSegmentType.None:
                         break;
                     case ZeroCouponSegmentType.OIS:
                         oisSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition{ ChannelId = result.Id, IsIncluded = true });
@@ -71,7 +71,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
                     case ZeroCouponSegmentType.Deposit:
                         depositsSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition { ChannelId = result.Id, IsIncluded = true });
                         break;
-                    case ZeroCouponSegmentType.SwapOrCDSMid:
+                    case ZeroCouponSegmentType.Swap:
                         swapsSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition { ChannelId = result.Id, IsIncluded = true });
                         break;
                     default:

@@ -398,7 +398,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate {
                         tuple => new FraImmInstrument(tuple.Item1.Series.Observations, GetPosition(tuple), GetTradeDayOffset(tuple))), segment.PreferBeforePrevious);
                             break;
                         }
-                    case ZeroCouponSegmentType.InterestRate: {
+                    case ZeroCouponSegmentType.Interest: {
                             generator = new InterestRateCurveSegmentGenerator(InstrumentCreator(validChannels,
                         tuple => new InterestRateInstrument(tuple.Item1.Series.Observations, GetCalendarTimeSpan(tuple), GetYieldRate(tuple), GetTradeDayOffset(tuple))), segment.PreferBeforePrevious);
                             break;
@@ -407,7 +407,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate {
                             generator = new SwapCurveSegmentGenerator(InstrumentCreator(validChannels,
                         tuple =>
                         new SwapInstrument(tuple.Item1.Series.Observations,
-                        AnnualizeSwapTimeSpan(GetCalendarTimeSpan(tuple, SeriesCalendarFrequency.Yearly), tuple.Item2), GetTradeDayOffset(tuple))), segment.PreferBeforePrevious);
+                        AnnualizeSwapTimeSpan(GetCalendarTimeSpan(tuple, SeriesCalendarFrequency.Annual), tuple.Item2), GetTradeDayOffset(tuple))), segment.PreferBeforePrevious);
                             break;
                         }
                     default:
@@ -427,8 +427,8 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate {
         /// 1.5 years.
         /// </summary>
         private static CalendarTimeSpan AnnualizeSwapTimeSpan(CalendarTimeSpan calendarTimeSpan, ZeroRateChannelProperties properties) {
-            if (calendarTimeSpan.Unit != SeriesCalendarFrequency.Yearly) {
-                return new CalendarTimeSpan(SeriesCalendarFrequency.Yearly, properties.Count);  // Currently just overwriting
+            if (calendarTimeSpan.Unit != SeriesCalendarFrequency.Annual) {
+                return new CalendarTimeSpan(SeriesCalendarFrequency.Annual, properties.Count);  // Currently just overwriting
             }
             return calendarTimeSpan;
         }

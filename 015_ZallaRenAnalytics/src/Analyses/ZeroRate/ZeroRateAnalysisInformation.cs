@@ -19,7 +19,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
         /// <summary>
         ///     The analysis group to retrieve.
         /// </summary>
-        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.YieldCurves;
+        public override AnalysisGroupKind AnalysisGroup => AnalysisGroupKind.FixedIncome;
 
         /// <summary>
         ///     The nicely formatted, human readable name of the analysis
@@ -34,12 +34,12 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
         /// <summary>
         ///     The kind of input data accepted (or used) by the analysis
         /// </summary>
-        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.PrimarySeries;
+        public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         ///     The kind of output data produced by the analysis
         /// </summary>
-        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.PrimarySeries;
+        public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
         /// <summary>
         ///     The transitive capabilities for the analysis. Transitive data is input data passed through analyses. It do not

@@ -94,21 +94,21 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate.Calculations
 
             switch (span.Unit)
             {
-                case SeriesCalendarFrequency.Annually:
+                case SeriesCalendarFrequency.Annual:
                     // AddYears and AddMonths clamp to the last valid day, so 31 January plus one
                     // month gives 28 or 29 February, and subtracting the same span afterwards does
                     // not always restore the date.
                     return date.AddYears(span.Count);
-                case SeriesCalendarFrequency.SemiAnnually:
+                case SeriesCalendarFrequency.SemiAnnual:
                     // Multi-month units are expanded to months so they share the AddMonths day
                     // clamping; a large Count can overflow the multiplication silently, because
                     // this code is unchecked.
                     return date.AddMonths(span.Count * 6);
-                case SeriesCalendarFrequency.Trimester:
+                case SeriesCalendarFrequency.QuadMonthly:
                     return date.AddMonths(span.Count * 4);
                 case SeriesCalendarFrequency.Quarterly:
                     return date.AddMonths(span.Count * 3);
-                case SeriesCalendarFrequency.Bimonthly:
+                case SeriesCalendarFrequency.BiMonthly:
                     return date.AddMonths(span.Count * 2);
                 case SeriesCalendarFrequency.Monthly:
                     return date.AddMonths(span.Count);
@@ -140,17 +140,17 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate.Calculations
 
             switch (span.Unit)
             {
-                case SeriesCalendarFrequency.Annually:
+                case SeriesCalendarFrequency.Annual:
                     return date.AddYears(-span.Count);
-                case SeriesCalendarFrequency.SemiAnnually:
+                case SeriesCalendarFrequency.SemiAnnual:
                     // The sign is applied to the multiplier, so a negative Count moves the date
                     // forward, mirroring operator +.
                     return date.AddMonths(span.Count * -6);
-                case SeriesCalendarFrequency.Trimester:
+                case SeriesCalendarFrequency.QuadMonthly:
                     return date.AddMonths(span.Count * -4);
                 case SeriesCalendarFrequency.Quarterly:
                     return date.AddMonths(span.Count * -3);
-                case SeriesCalendarFrequency.Bimonthly:
+                case SeriesCalendarFrequency.BiMonthly:
                     return date.AddMonths(span.Count * -2);
                 case SeriesCalendarFrequency.Monthly:
                     return date.AddMonths(-span.Count);
@@ -321,15 +321,15 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate.Calculations
             {
                 switch (Unit)
                 {
-                    case SeriesCalendarFrequency.Annually:
+                    case SeriesCalendarFrequency.Annual:
                         return checked(Count * 360);
-                    case SeriesCalendarFrequency.SemiAnnually:
+                    case SeriesCalendarFrequency.SemiAnnual:
                         return checked(Count * 180);
-                    case SeriesCalendarFrequency.Trimester:
+                    case SeriesCalendarFrequency.QuadMonthly:
                         return checked(Count * 120);
                     case SeriesCalendarFrequency.Quarterly:
                         return checked(Count * 90);
-                    case SeriesCalendarFrequency.Bimonthly:
+                    case SeriesCalendarFrequency.BiMonthly:
                         return checked(Count * 60);
                     case SeriesCalendarFrequency.Monthly:
                         return checked(Count * 30);

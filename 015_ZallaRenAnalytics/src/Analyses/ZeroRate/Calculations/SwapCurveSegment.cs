@@ -61,7 +61,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate.Calculations
             for (var length = 1; length <= maxLength; length++)
             {
                 var instr = instruments[instructionPosition];
-                var mat = new CalendarTimeSpan(SeriesCalendarFrequency.Annually, length);
+                var mat = new CalendarTimeSpan(SeriesCalendarFrequency.Annual, length);
                 DateTime startDate, endDate;
                 // The trade day offset of the current instrument is used even for the years before
                 // minLength.
