@@ -1,6 +1,7 @@
 using System;
 using Xunit;
 using ZallaRen.Analytics.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Entities;
 
 namespace Belnetor.Tests.Analytics
