@@ -44,7 +44,7 @@ namespace ZallaRen.Analytics.Lists
 
             // The prefix must match exactly, including case. If several on-demand definitions
             // share a prefix, the first one wins.
-            var directoryDefinition = config.ListDefinitions(StorageGroup.OnDemand).FirstOrDefault(v => v.SeriesPrefix == parts[1]);
+            var directoryDefinition = config.ListDefinitions(StorageGroup.Lists).FirstOrDefault(v => v.SeriesPrefix == parts[1]);
             if (directoryDefinition == null)
             {
                 m_logger.LogInfo($"Could not find storage location '{parts[1]}'");
@@ -59,7 +59,7 @@ namespace ZallaRen.Analytics.Lists
             IProviderConfiguration config = await m_providerConfigurationSource.LoadConfiguration().ConfigureAwait(false);
             // With nested definition paths, the first listed definition that contains the path
             // wins, not the deepest one.
-            string prefix = config.ListDefinitions(StorageGroup.OnDemand).FirstOrDefault(v => v.Path.IsParentOfOrSame(path))?.SeriesPrefix;
+            string prefix = config.ListDefinitions(StorageGroup.Lists).FirstOrDefault(v => v.Path.IsParentOfOrSame(path))?.SeriesPrefix;
             if (prefix == null)
             {
                 m_logger.LogError($"Could not find prefix for path: {path}");

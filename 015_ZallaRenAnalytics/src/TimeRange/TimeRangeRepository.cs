@@ -60,7 +60,7 @@ namespace ZallaRen.Analytics.TimeRange
             new Lazy<Task<IEnumerable<IDirectoryItem>>>(LoadDirectories);
 
         private Task<IEnumerable<IDirectoryItem>> LoadDirectories() =>
-            m_storageRepository.ListDirectories(StorageGroup.CalculationData, CachePreference.DownloadIfExpired);
+            m_storageRepository.ListDirectories(StorageGroup.TimeRange, CachePreference.DownloadIfExpired);
 
         Task<IEnumerable<IDirectoryItem>> ITimeRangeRepository.GetDirectories() => m_directories.Value;
 
