@@ -190,7 +190,7 @@ namespace ZallaRen.Analytics.Econometrics
                 // null Qualification throws here.
                 switch (Qualification.Criteria)
                 {
-                    case InformationCriteriaType.AkaikeInformationCriterion: return AicInformationCriterion;
+                    case InformationCriteriaType.Akaike: return AicInformationCriterion;
                     case InformationCriteriaType.Schwarz: return Schwarz;
                     case InformationCriteriaType.HannanQuinn: return HannanQuinn;
                     default:
@@ -650,22 +650,22 @@ namespace ZallaRen.Analytics.Econometrics
 
             switch (approach)
             {
-                case ImpulseResponseApproach.None:
+                case ImpulseResponseApproach.ResidualUnitary:
                     {
                         productMatrices = ComputeMovingAverageMatrices(horizonLength).Select(x => x.Phi).ToArray();
                         break;
                     }
-                case ImpulseResponseApproach.Normalized:
+                case ImpulseResponseApproach.StandardDeviation:
                     {
                         m_companionPowerMatrices[0] = new DenseCompanionMatrix(Estimator.ResidualCovarianceMatrix.Diagonal,
                             EquationCount, AnyIntercepts);
                         productMatrices = ComputeMovingAverageMatrices(horizonLength).Select(x => x.Phi).ToArray();
                         break;
                     }
-                case ImpulseResponseApproach.CholeskyFactorized:
+                case ImpulseResponseApproach.CholeskyDegreesOfFreedomAdjusted:
                     {
                         // Rescales the covariance by DegreesOfFreedom / SampleSize before
-                        // factoring, whereas Factorized below uses it unscaled. Example: 90 / 100
+                        // factoring, whereas Cholesky below uses it unscaled. Example: 90 / 100
                         // multiplies it by 0.9.
                         var noisyMatrix = Estimator.ResidualCovarianceMatrix / Estimator.SampleSize *
                                           Estimator.DegreesOfFreedom;
@@ -674,14 +674,14 @@ namespace ZallaRen.Analytics.Econometrics
                         productMatrices = ComputeMovingAverageMatrices(horizonLength).Select(x => x.Phi * choleskyMatrix.Transposed).ToArray();
                         break;
                     }
-                case ImpulseResponseApproach.Factorized:
+                case ImpulseResponseApproach.Cholesky:
                     {
                         var choleskyMatrix = Estimator.ResidualCovarianceMatrix.CholeskyDecompose();
 
                         productMatrices = ComputeMovingAverageMatrices(horizonLength).Select(x => x.Phi * choleskyMatrix.Transposed).ToArray();
                         break;
                     }
-                case ImpulseResponseApproach.Structural:
+                case ImpulseResponseApproach.ResidualStandardDeviation:
                     {
                         // Scales each shock column by its residual standard deviation, without
                         // orthogonalising.

@@ -286,13 +286,13 @@ namespace ZallaRen.Analytics.Econometrics
 
             switch (lagStructureType)
             {
-                case AutomaticVarMethod.Asymmetric:
+                case AutomaticVarMethod.RegularLags:
                     return lagListLength;
 
-                case AutomaticVarMethod.Symmetric:
+                case AutomaticVarMethod.SymmetricLags:
                     return ComputeSymmetricVarModelCombinationsCount(lagListLength, minNumberOfLags, maxNumberOfLags);
 
-                case AutomaticVarMethod.SemiSymmetric:
+                case AutomaticVarMethod.SemiSymmetricLags:
                     return ComputeSemisymmetricVarModelCombinationsCount(lagListLength, minNumberOfLags, maxNumberOfLags, EquationCount);
 
                 default:
@@ -306,7 +306,7 @@ namespace ZallaRen.Analytics.Econometrics
             var equationCount = m_originalEndogenousValueCollections.Length;
             switch (lagStructureType)
             {
-                case AutomaticVarMethod.Asymmetric:
+                case AutomaticVarMethod.RegularLags:
                     // Asymmetric: cumulative lag prefixes, used by every equation. minLags 1 and
                     // maxLags 3 give [1], [1,2] and [1,2,3].
                     var listContainer = new List<int[][]>(equationCount);
@@ -320,13 +320,13 @@ namespace ZallaRen.Analytics.Econometrics
                     }
                     return listContainer;
 
-                case AutomaticVarMethod.Symmetric:
+                case AutomaticVarMethod.SymmetricLags:
                     var result = GetAllLagSubsets(Enumerable.Range(minLags, maxLags - minLags + 1).ToArray(), minNumberOfLags, maxNumberOfLags);
                     // Symmetric: each subset is shared by all equations, again as one array
                     // instance.
                     return result.Select(x => Enumerable.Repeat(x, equationCount).ToArray());
 
-                case AutomaticVarMethod.SemiSymmetric:
+                case AutomaticVarMethod.SemiSymmetricLags:
                     var pastList = GetAllLagSubsets(Enumerable.Range(minLags, maxLags - minLags + 1).ToArray(), minNumberOfLags, maxNumberOfLags);
                     // Semi-symmetric: each equation picks its own subset independently.
                     return GetFixedLengthCombinations(pastList, equationCount);
@@ -350,7 +350,7 @@ namespace ZallaRen.Analytics.Econometrics
                 throw new ArgumentException("Qualification may not be null", nameof(qualification));
             }
 
-            var container = new VectorAutoregressionModelContainer(checkStability: false, thresholdAutoregression: false);
+            var container = new VectorAutoregressionModelContainer(checkStability: false, keepEverything: false);
 
             var lockObject = new Object();
             // Worker threads share the container, so Add is serialized through lockObject.
@@ -445,7 +445,7 @@ namespace ZallaRen.Analytics.Econometrics
                         }
                     }
                 }
-                macroEstimator.RemoveIndependentVariables(excludedLags.ToArray()).Solve(reSolve: true);
+                macroEstimator.RemoveIndependentVariables(excludedLags.ToArray()).Solve(full: true);
                 var model = BuildVectorAutoregressionModel(lagSubset, exogenousLags, true, null, qualification);
 
                 lock (lockObject)

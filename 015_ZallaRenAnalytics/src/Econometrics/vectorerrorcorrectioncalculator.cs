@@ -405,7 +405,7 @@ namespace ZallaRen.Analytics.Econometrics
       {
         switch (vecmApproach)
         {
-          case VectorErrorCorrectionModelApproach.Sims:
+          case VectorErrorCorrectionModelApproach.AhnReinselSaikkonen:
             // Keeps the first rank columns of S11^(-1/2)·V. It then multiplies by the inverse of
             // the top rank×rank block so that this block becomes the identity.
             var betaMat = (invsumOfShortSquaredResiduals * singularValueDecomposition.V).GetVerticalSlice(0, rank.Value);

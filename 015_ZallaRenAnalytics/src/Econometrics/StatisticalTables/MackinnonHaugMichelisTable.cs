@@ -179,9 +179,9 @@ namespace ZallaRen.Analytics.Econometrics.StatisticalTables
                     {
                         // Skips the file's first line, which precedes the case blocks.
                         reader.ReadLine();
-                        if (statisticType == CointegrationRankPerspective.CurrentValue)
+                        if (statisticType == CointegrationRankPerspective.Trace)
                         {
-                            // With CurrentValue, skips 1110 = 5 × 222 lines, one full set of five
+                            // With Trace, skips 1110 = 5 × 222 lines, one full set of five
                             // cases, to reach the second set. The first maximum-eigenvalue file is
                             // always read from its first set.
                             if (m_typeOfTest != TestStatisticType.MaximumEigenvalueTest || k != 0)
@@ -256,7 +256,7 @@ namespace ZallaRen.Analytics.Econometrics.StatisticalTables
                     using (StreamReader reader = new StreamReader(archive.GetEntry("MackinnonHaugMichelis/" + fileName).Open()))
                     {
                         reader.ReadLine();
-                        if (statisticType == CointegrationRankPerspective.CurrentValue)
+                        if (statisticType == CointegrationRankPerspective.Trace)
                         {
                             if (m_typeOfTest != TestStatisticType.MaximumEigenvalueTest || k != 0)
                                 for (int i = 0; i < 1110; i++)
