@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
+using ZallaRen.Communication.Entity;
 
 namespace ZallaRen.DataSeries
 {
@@ -22,11 +23,30 @@ namespace ZallaRen.DataSeries
         public static IEnumerable<Task<DownloadResult<Series>>> LoadSeriesAsync(this ISeriesCatalog catalog, IEnumerable<string> names, CalculationContext calculationContext) =>
             catalog.LoadSeriesAsync(ToRequests(names), calculationContext, CancellationToken.None);
 
+        /// <summary>
+        /// By name alone, in the root context (a cached copy serves while it lasts).
+        /// </summary>
+        public static IEnumerable<Task<DownloadResult<Series>>> LoadSeriesAsync(this ISeriesCatalog catalog, IEnumerable<string> names) =>
+            catalog.LoadSeriesAsync(ToRequests(names), CalculationContext.RootInstance, CancellationToken.None);
+
+        public static IEnumerable<Task<DownloadResult<Series>>> LoadSeriesAsync(this ISeriesCatalog catalog, IEnumerable<string> names, CachePreference cachePreference) =>
+            catalog.LoadSeriesAsync(ToRequests(names), new CalculationContext(cachePreference), CancellationToken.None);
+
         public static IEnumerable<Task<DownloadResult<ISeriesWithRevisions>>> LoadSeriesAsync(this ISeriesWithRevisionsCatalog catalog, IEnumerable<string> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
             catalog.LoadSeriesAsync(ToRequests(names), calculationContext, cancellationToken);
 
         public static IEnumerable<Task<DownloadResult<IEntity>>> LoadEntitiesAsync(this IEntityCatalog catalog, IEnumerable<string> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
             catalog.LoadEntitiesAsync(ToRequests(names), calculationContext, cancellationToken);
+
+        /// <summary>
+        /// By name alone, in the root context (a cached copy serves while it lasts).
+        /// </summary>
+        public static IEnumerable<Task<DownloadResult<IEntity>>> LoadEntitiesAsync(this IEntityCatalog catalog, IEnumerable<string> names, CancellationToken cancellationToken = default) =>
+            catalog.LoadEntitiesAsync(ToRequests(names), CalculationContext.RootInstance, cancellationToken);
+
+        public static IEnumerable<Task<DownloadResult<IEntity>>> LoadEntitiesAsync(this IEntityCatalog catalog, IEnumerable<string> names, CachePreference cachePreference,
+            EntityDownloadReason? downloadReason = null, CancellationToken cancellationToken = default) =>
+            catalog.LoadEntitiesAsync(ToRequests(names), new CalculationContext(cachePreference, downloadReason), cancellationToken);
 
         private static IEnumerable<ItemRequest> ToRequests(IEnumerable<string> names) => names.Select(name => new ItemRequest(name)).ToList();
     }

@@ -24,9 +24,10 @@ namespace ZallaRen.FileStorage
         string SeriesPrefix { get; }
 
         /// <summary>
-        /// Returns the list of files in this directory.
+        /// Returns the list of files in this directory; by default (the default CachePreference is
+        /// DownloadIfExpired) a cached list serves while it lasts.
         /// </summary>
-        Task<IEnumerable<IFileItem>> ListFiles(CachePreference cachePreference, CancellationToken token);
+        Task<IEnumerable<IFileItem>> ListFiles(CachePreference cachePreference = default, CancellationToken token = default);
         /// <summary>
         /// skipThumbnails lets callers skip loading thumbnails when they only need file listings.
         /// </summary>

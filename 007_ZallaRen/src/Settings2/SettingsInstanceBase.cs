@@ -58,6 +58,8 @@ namespace ZallaRen.Settings2
 			return property.TryConvertBack(value, out converted) ? converted : property.DefaultValue;
 		}
 
+		protected T GetValue<T>([CallerMemberName] string name = null!) => (T)GetValue(name);
+
 		protected void SetValue<T>(T value, [CallerMemberName] string name = null!)
 		{
 			if (Equals(GetValue(name), value))

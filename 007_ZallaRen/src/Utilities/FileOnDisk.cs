@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ZallaRen.Common;
+using ZallaRen.FileStorage;
 
 namespace ZallaRen.Utilities
 {
@@ -10,6 +12,9 @@ namespace ZallaRen.Utilities
 	/// </summary>
 	public sealed class FileOnDisk : IFileAccessor
 	{
+		// ERROR_SHARING_VIOLATION as an HRESULT: another handle's share mode forbids this open.
+		private const int SharingViolationHResult = unchecked((int)0x80070020);
+
 		public Stream CreateButDoNotOverwrite(string path, bool share, bool createDirectories)
 		{
 			CreateParent(path, createDirectories);
@@ -25,7 +30,14 @@ namespace ZallaRen.Utilities
 		public Stream Open(string path, bool onlyForReading, bool share)
 		{
 			var fileShare = share ? FileShare.ReadWrite | FileShare.Delete : onlyForReading ? FileShare.Read : FileShare.None;
-			return new FileStream(path, FileMode.Open, onlyForReading ? FileAccess.Read : FileAccess.ReadWrite, fileShare);
+			try
+			{
+				return new FileStream(path, FileMode.Open, onlyForReading ? FileAccess.Read : FileAccess.ReadWrite, fileShare);
+			}
+			catch (IOException e) when (e.HResult == SharingViolationHResult)
+			{
+				throw new SharingIOException(string.Format(ErrorFormatStrings.SharingViolation, path), e);
+			}
 		}
 
 		public void DeleteDirectory(string directoryPath, bool recursive) => Directory.Delete(directoryPath, recursive);

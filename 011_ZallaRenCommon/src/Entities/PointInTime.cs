@@ -380,7 +380,7 @@ namespace ZallaRen.Common.Entities
         /// for the specified frequency. When <paramref name="endOfInterval"/> is <c>true</c>, an empty POINTINTIME
         /// returns the last possible value of the calendar, while a date with a given frequency returns the last
         /// index for the specified frequency.</remarks>
-        public int GetCalendarIndex(SeriesCalendar calendar, bool endOfInterval) =>
+        public int GetCalendarIndex(SeriesCalendar calendar, bool endOfInterval = false) =>
             GetCalendarIndex(calendar, calendar.Frequency, endOfInterval);
 
         /// <summary>

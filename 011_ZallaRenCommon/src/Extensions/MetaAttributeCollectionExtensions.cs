@@ -12,6 +12,13 @@ namespace ZallaRen.Common.Extensions
 	public static class MetaAttributeCollectionExtensions
 	{
 		/// <summary>
+		/// An entity is active unless its "EntityState" says otherwise (0 is active; disabled
+		/// and discontinued entities are not); without the attribute it counts as active.
+		/// </summary>
+		public static bool IsEntityActive(this MetaAttributeCollection @this) =>
+			!@this.TryGetFirstValue<int>(WellKnownAttributeNames.EntityState, out var state) || state == 0;
+
+		/// <summary>
 		/// Returns true whenever a "Translations" value exists, even if it fails to deserialize;
 		/// then the copy is returned without translations and the error is logged.
 		/// </summary>
