@@ -147,7 +147,7 @@ namespace ZallaRen.Analytics.Providers.Macro
 
             // Folders are searched in listed order, and the first folder with exactly one match
             // wins. A match in a later folder is never reached.
-            foreach (var folder in await m_storageRepository.ListDirectories(StorageGroup.Macros, cachePreference)
+            foreach (var folder in await m_storageRepository.ListDirectories(StorageGroup.Macro, cachePreference)
                          .ConfigureAwait(false))
             {
                 var files = await folder.ListFiles(cachePreference).ConfigureAwait(false);
