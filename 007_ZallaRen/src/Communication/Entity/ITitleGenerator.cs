@@ -46,11 +46,12 @@ public interface ITitleGenerator : ITitleGeneratorBase
 
 	/// <summary>
 	/// Builds a common title and per-entity unique titles for a group of entities.
-	/// emptySetTreatment controls the result when no title can be formed.
+	/// emptySetTreatment controls the result when no title can be formed; by default no attribute
+	/// is excluded and the first treatment (Avoid) applies.
 	/// </summary>
 	Task<TitleGeneratorResult> GetCommonAndUniqueTitlesForEntities(string entityType,
-			IEnumerable<MetaAttributeCollection> metaAttributeCollections, ICollection<string> excludedAttributes,
-			EmptyTitleTreatment emptySetTreatment, CancellationToken cancellationToken);
+			IEnumerable<MetaAttributeCollection> metaAttributeCollections, ICollection<string>? excludedAttributes = null,
+			EmptyTitleTreatment emptySetTreatment = default, CancellationToken cancellationToken = default);
 
 	Task<TitleGeneratorResultWithTranslation> GetCommonAndUniqueTitlesWithTranslationsForEntities(string entityType,
 			IEnumerable<MetaAttributeCollection> metaAttributeCollections, ICollection<string> excludedAttributes,
