@@ -13,7 +13,9 @@ namespace ZallaRen.Utilities
 	public sealed class FileOnDisk : IFileAccessor
 	{
 		// ERROR_SHARING_VIOLATION as an HRESULT: another handle's share mode forbids this open.
+		// On Linux .NET keeps the share mode as a lock and reports a held one with EWOULDBLOCK.
 		private const int SharingViolationHResult = unchecked((int)0x80070020);
+		private const int LinuxWouldBlock = 11;
 
 		public Stream CreateButDoNotOverwrite(string path, bool share, bool createDirectories)
 		{
@@ -34,7 +36,7 @@ namespace ZallaRen.Utilities
 			{
 				return new FileStream(path, FileMode.Open, onlyForReading ? FileAccess.Read : FileAccess.ReadWrite, fileShare);
 			}
-			catch (IOException e) when (e.HResult == SharingViolationHResult)
+			catch (IOException e) when (e.HResult == SharingViolationHResult || (OperatingSystem.IsLinux() && e.HResult == LinuxWouldBlock))
 			{
 				throw new SharingIOException(string.Format(ErrorFormatStrings.SharingViolation, path), e);
 			}
