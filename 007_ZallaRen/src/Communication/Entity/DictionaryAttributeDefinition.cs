@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using ZallaRen.Common;
 
 namespace ZallaRen.Communication.Entity
 {
@@ -165,6 +166,13 @@ namespace ZallaRen.Communication.Entity
                 _ => Convert.ChangeType(text, TypeCode, CultureInfo.InvariantCulture),
             };
         }
+
+        /// <summary>
+        /// The invariant text of value, as the converter writes it (the inverse of
+        /// ConvertValueFromInvariantString).
+        /// </summary>
+        public static string ConvertValueToInvariantString(object value, IConverter converter)
+            => value == null ? null : (string)converter.ChangeType(TypeCode.String, value);
 
         public override string ToString() => Id;
     }
