@@ -125,13 +125,13 @@ namespace ZallaRen.Communication.Entity
         /// The text a user sees for value: the description of its list value, else the value
         /// written in the current culture.
         /// </summary>
-        public async Task<string> GetValuePresentationText(object value, CancellationToken cancellationToken = default)
+        public async ValueTask<string> GetValuePresentationText(object value, CancellationToken cancellationToken = default)
         {
             var listValue = await TryGetValue(value, cancellationToken).ConfigureAwait(false);
             return listValue?.Description ?? Convert.ToString(value, CultureInfo.CurrentCulture) ?? string.Empty;
         }
 
-        public Task<string> GetValueDescription(object value) => GetValuePresentationText(value);
+        public Task<string> GetValueDescription(object value) => GetValuePresentationText(value).AsTask();
 
         /// <summary>
         /// values ordered as the value list orders them (list values by description, the others

@@ -41,6 +41,8 @@ namespace ZallaRen.Utilities.Async
 
         public static Task<T[]> WhenAll<T>(IEnumerable<Task<T>> tasks) => Task.WhenAll(tasks);
 
+        public static Task<T[]> WhenAll<T>(IEnumerable<ValueTask<T>> tasks) => Task.WhenAll(System.Linq.Enumerable.Select(tasks, t => t.AsTask()));
+
         /// <summary>
         /// Lets <c>await scheduler</c> continue on that scheduler; when the caller already runs
         /// there, it continues at once.
