@@ -6,7 +6,9 @@ using ZallaRen.Communication;
 using ZallaRen.Communication.Cache;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Common.Entities;
 using ZallaRen.DataSeries;
+using ZallaRen.ExcelEntityFiles;
 using ZallaRen.Templates;
 using ZallaRen.Utilities;
 using Xunit;
@@ -21,6 +23,8 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
 
     private readonly ActionGroupsSource m_groups;
 
+    private readonly ExcelEntityFileDefinitionCollectionSource m_entityFiles;
+
     public TemplateTests(DataServerFixture server)
     {
         var connector = DataServerFixture.CreateConnector(server.Configuration());
@@ -28,6 +32,7 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
         var files = new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache);
         var entities = new EntityCatalog(new EntityLoader(connector, cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null));
         m_groups = new ActionGroupsSource(new ActionGroupsLoader(files));
+        m_entityFiles = new ExcelEntityFileDefinitionCollectionSource(files);
         m_source = new TemplateReferenceCollectionSource(new TemplateInventoryLoader("client/templates/templateinventory.xml", files), entities);
     }
 
@@ -52,5 +57,17 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
 
         Assert.All(await m_source.TemplateReferencesAsync, t => Assert.True(groups.ContainsKey(t.Definition.Group)));
         Assert.Equal("Presentations", groups["presentation"].DescriptionAsDataSource);
+    }
+
+    [Fact]
+    public void An_excel_entity_file_is_offered_for_the_entities_that_hold_its_file_attribute()
+    {
+        var definition = Assert.Single(m_entityFiles.EntityFiles);
+        var withFile = new MetaAttributeCollection();
+        withFile.Add(definition.EntityFileAttribute, "fs-2024.xlsx");
+
+        Assert.Equal("Financial statement", definition.Text);
+        Assert.True(definition.Matcher.DoMetaAttributesMatch(withFile));
+        Assert.False(definition.Matcher.DoMetaAttributesMatch(new MetaAttributeCollection()));
     }
 }
