@@ -9,6 +9,9 @@
 //   GET  AccountLoginStatus?user=name  how the user signs in (QuanovelLogin: with the password of
 //                                the data file; ThirdParty: through an account provider), as JSON
 //   GET  AccountProvider?user=name     that provider, as JSON; not found for a password user
+//   POST PasswordReset (user)    asks for a temporary password for a user of the data file (the
+//                                mail that would carry it is only logged); not found for an
+//                                unknown user, bad request for a user of an account provider
 //   POST Logout                  ends the session
 //   GET  CachePolicies           the cache policies, as JSON
 //   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result
@@ -35,7 +38,7 @@ var sessions = new ConcurrentDictionary<string, DataUser>();
 var files = new ConcurrentDictionary<(string User, string Path), (byte[] Content, string ContentType, DateTimeOffset LastModified)>();
 
 // Every request but those that come before sign-in goes under a live session.
-string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider"];
+string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider", "/PasswordReset"];
 app.Use(async (context, next) =>
 {
     if (beforeSignIn.Any(path => context.Request.Path.Equals(path, StringComparison.OrdinalIgnoreCase)))
@@ -66,6 +69,22 @@ app.MapPost("/Login", async (HttpContext context) =>
     sessions[sessionId] = user;
     context.Response.Headers["SessionId"] = sessionId;
     return Results.Text("Signed in as " + user.DisplayName);
+});
+
+app.MapPost("/PasswordReset", async (HttpContext context) =>
+{
+    string name = (await new StreamReader(context.Request.Body).ReadToEndAsync()).Trim();
+    var user = data.FindUser(name);
+    if (user == null)
+    {
+        return Results.Text("Unknown user " + name, statusCode: StatusCodes.Status404NotFound);
+    }
+    if (user.Password == null)
+    {
+        return Results.Text(user.Name + " signs in through an account provider and has no password.", statusCode: StatusCodes.Status400BadRequest);
+    }
+    app.Logger.LogInformation("A temporary password for {User} would be mailed now.", user.Name);
+    return Results.Text("A temporary password has been sent to " + user.DisplayName);
 });
 
 app.MapPost("/Logout", (HttpContext context) =>

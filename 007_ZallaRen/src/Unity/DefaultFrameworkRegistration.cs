@@ -23,6 +23,7 @@ namespace ZallaRen.Unity
 			container.RegisterSingleton<Browse.Actions.IActionGroupsLoader, Browse.Actions.ActionGroupsLoader>();
 			container.RegisterSingleton<Browse.Actions.IActionGroupsSource, Browse.Actions.ActionGroupsSource>();
 			DefaultReleaseRegistration.Register(container);
+			container.RegisterSingleton<CounterLoggerService>();
 			container.RegisterSingleton<UsageCounterContainer>();
 			container.RegisterFactory<IUsageCounter>(c => c.Resolve<UsageCounterContainer>());
 			container.RegisterFactory<IUsageCounterContainer>(c => c.Resolve<UsageCounterContainer>());

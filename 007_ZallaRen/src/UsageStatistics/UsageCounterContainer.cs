@@ -34,6 +34,9 @@ namespace ZallaRen.UsageStatistics
     [OptionalDependency]
     public ISendStatisticsToServer Sender { get; set; }
 
+    [OptionalDependency]
+    public CounterLoggerService CounterLogger { get; set; }
+
     public IReadOnlyCollection<string> Counters
     {
       get
@@ -110,6 +113,8 @@ namespace ZallaRen.UsageStatistics
         m_counts.TryGetValue(counterName, out var current);
         m_counts[counterName] = (current.Count + count, current.Errors + errors);
       }
+
+      CounterLogger?.Log(counterName, count, errors);
     }
 
     /// <summary>
