@@ -11,6 +11,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
     using ZallaRen.Analytics.Analyses;
     using ZallaRen.Analytics.Document;
     using ZallaRen.AnalyticsProperties;
+    using ZallaRen.AnalyticsProperties.Analyses;
     using ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries;
     using ZallaRen.Common;
     using ZallaRen.Common.Collections;

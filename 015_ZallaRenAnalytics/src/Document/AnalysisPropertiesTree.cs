@@ -226,7 +226,7 @@ namespace ZallaRen.Analytics.Document
                 {
                     children.Add(DeserializeAnalysisTree(childrenNode));
                 }
-                return new ImmutableMultiTree<Guid>(rootId, children.ToArray());
+                return new ImmutableMultiTree<Guid>(rootId, children.ToArray(), EqualityComparer<Guid>.Default);
             }
 
             private static XElement SerializeAnalysisTree(IMultiTree<Guid> tree)
@@ -262,7 +262,7 @@ namespace ZallaRen.Analytics.Document
         /// The root holds Guid.Empty and is not an analysis; top-level analyses are its children,
         /// which Roots returns.
         /// </summary>
-        private IMultiTree<Guid> m_analysisTree = new ImmutableMultiTree<Guid>(Guid.Empty);
+        private IMultiTree<Guid> m_analysisTree = new ImmutableMultiTree<Guid>(Guid.Empty, EqualityComparer<Guid>.Default);
 
         /// <summary>
         /// Gets a snapshot containing information about the state of the analysis property tree.
