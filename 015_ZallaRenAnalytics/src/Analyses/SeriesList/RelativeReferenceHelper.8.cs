@@ -28,6 +28,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
+using DocumentVariable = ZallaRen.AnalyticsProperties.Analyses.DocumentVariable;
 using Antlr4.Runtime.Tree;
 
 namespace ZallaRen.Analytics.Analyses.SeriesList
@@ -370,7 +371,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                             else if (entityReference.AnnounceError == null)
                             {
                                 entityReference.ListReferences = list.ListItems
-                                    .Where(x => properties.SelectedMissingInputMode != MissingInputMode.Skip || x.ActualIdentifier != null)
+                                    .Where(x => properties.SelectedMissingInputMode != MissingInputMode.Exclude || x.ActualIdentifier != null)
                                     .Select(c => CreateListItemReference(list, c))
                                     .ToList();
                                 references = references.Concat(g.SelectMany(p => entityReference.ListReferences.Select(item => (Channel: p.Channel, Reference: item))));
@@ -445,7 +446,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             // preparation and parsing code can run outside a real calculation.
             var dummyResult = new CalculationResult(analysisProperties.Id, new GlobalCalculationState());
             dummyResult.MakeReadWrite();
-            dummyResult.InitiateForNewData(analysisProperties, new());
+            dummyResult.InitiateForNewData(analysisProperties, new Dictionary<string, DocumentVariable>());
 
             var properties = new SeriesListProperties();
             ((ManuscriptPropertiesBase)analysisProperties).LoadRecord(properties, m_converter, m_recordFactory);
@@ -489,7 +490,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 }
             }
 
-            List<InputChannel> withEntityDescription = allChannels.Where(channel => channel.Properties.ExpressionDescriptionMode == ExpressionDescriptionMode.ManualEntity && !string.IsNullOrEmpty(channel.Properties.DescriptionEntity))
+            List<InputChannel> withEntityDescription = allChannels.Where(channel => channel.Properties.ExpressionDescriptionMode == ExpressionDescriptionMode.Entity && !string.IsNullOrEmpty(channel.Properties.DescriptionEntity))
                 .ToList();
             // This call uses CancellationToken.None, so it ignores the caller's cancellation.
             IEnumerable<DownloadResult<IEntity>?> entities2 = await m_relativeReferenceResolver.
@@ -563,7 +564,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         {
             var dummyResult = new CalculationResult(analysisProperties.Id, new GlobalCalculationState());
             dummyResult.MakeReadWrite();
-            dummyResult.InitiateForNewData(analysisProperties, new());
+            dummyResult.InitiateForNewData(analysisProperties, new Dictionary<string, DocumentVariable>());
 
             var properties = new SeriesListProperties();
             ((ManuscriptPropertiesBase)analysisProperties).LoadRecord(properties, m_converter);
@@ -599,7 +600,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         {
             var dummyResult = new CalculationResult(analysisProperties.Id, new GlobalCalculationState());
             dummyResult.MakeReadWrite();
-            dummyResult.InitiateForNewData(analysisProperties, new());
+            dummyResult.InitiateForNewData(analysisProperties, new Dictionary<string, DocumentVariable>());
 
             var properties = new SeriesListProperties();
             ((ManuscriptPropertiesBase)analysisProperties).LoadRecord(properties, m_converter);
@@ -747,7 +748,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
             var dummyResult = new CalculationResult(analysisProperties.Id, new GlobalCalculationState());
             dummyResult.MakeReadWrite();
-            dummyResult.InitiateForNewData(analysisProperties, new());
+            dummyResult.InitiateForNewData(analysisProperties, new Dictionary<string, DocumentVariable>());
 
             CachePreference cachePreference = calculationContext?.CachePreference ?? CachePreference.DownloadIfExpired;
 
