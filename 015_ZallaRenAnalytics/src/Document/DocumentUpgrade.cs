@@ -411,10 +411,10 @@ namespace ZallaRen.Analytics.Document
                 {
                     var method = legacyChannel.GetProperty(
                         "Method",
-                        SmoothingMethod.PassThrough, Converter);
+                        SmoothingMethod.None, Converter);
 
-                    // PassThrough channels carry nothing to migrate and are only dropped.
-                    if (method == SmoothingMethod.PassThrough)
+                    // Channels with method None carry nothing to migrate and are only dropped.
+                    if (method == SmoothingMethod.None)
                     {
                         properties.RemoveChannelSettings(legacyChannel);
                         continue;
@@ -450,7 +450,7 @@ namespace ZallaRen.Analytics.Document
                 }
 
                 // "Methods" is written only when something was migrated. A document with only
-                // PassThrough channels therefore stays without it.
+                // channels of method None therefore stays without it.
                 if (!((ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore).IsEmpty)
                 {
                     properties.StoreProperty("Methods", (ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore);
@@ -550,7 +550,7 @@ namespace ZallaRen.Analytics.Document
         }
 
         /// <summary>
-        /// This upgrade initializes the missing properties of older instances like replacing <c>ConversionMode = NaN</c> with <c>CurrencyConversionMethod = LeftSeparated</c>.
+        /// This upgrade initializes the missing properties of older instances like replacing <c>ConversionMode = NaN</c> with <c>CurrencyConversionMethod = Legacy</c>.
         /// </summary>
         void UpgradeCurrencyConversionMethod(int fromVersion, ManuscriptPropertiesBase properties)
         {
@@ -569,20 +569,20 @@ namespace ZallaRen.Analytics.Document
 
             var newRoot = new AnalysisProperties(Guid.Empty, properties.GetProperty<ImmutableSearchTree<string, object>>("InputProperties", Converter) ?? ImmutableSearchTree<string, object>.Empty);
 
-            // With no stored input settings, the default LeftSeparated method is set at the top
+            // With no stored input settings, the default Legacy method is set at the top
             // level.
             if (((ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore).IsEmpty)
             {
-                newRoot.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.LeftSeparated);
+                newRoot.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.Legacy);
             }
             else
             {
                 var conversionModeName = newRoot.GetProperty<string>("ConversionMode", Converter);
-                // A missing mode or the First mode maps directly to LeftSeparated. Any other mode
+                // A missing mode or the AllSeries mode maps directly to Legacy. Any other mode
                 // keeps the legacy behavior flag and sets the method on each channel instead.
-                if (conversionModeName == null || EnumPoly.Parse<SeriesListConversionMode>(conversionModeName) == SeriesListConversionMode.First)
+                if (conversionModeName == null || EnumPoly.Parse<SeriesListConversionMode>(conversionModeName) == SeriesListConversionMode.AllSeries)
                 {
-                    newRoot.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.LeftSeparated);
+                    newRoot.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.Legacy);
                 }
                 else
                 {
@@ -590,7 +590,7 @@ namespace ZallaRen.Analytics.Document
 
                     foreach (var channel in newRoot.Channels)
                     {
-                        channel.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.LeftSeparated);
+                        channel.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.Legacy);
                         newRoot.StoreChannelProperties(channel);
                     }
                 }
@@ -608,7 +608,7 @@ namespace ZallaRen.Analytics.Document
             var cellType = properties.GetProperty<ReportCellClass>(element + "Type", converter);
             // Empty cells keep only their position. Input, style and parameter are not read for
             // them.
-            if (cellType == ReportCellClass.Empty)
+            if (cellType == ReportCellClass.None)
             {
                 return new ReportCellInformation
                 {
@@ -641,7 +641,7 @@ namespace ZallaRen.Analytics.Document
 
             // An empty cell stores null under all four keys so no stale values from an earlier
             // cell remain.
-            if (cell.Class == ReportCellClass.Empty)
+            if (cell.Class == ReportCellClass.None)
             {
                 properties.StoreProperty(element + "Type", null);
                 properties.StoreProperty(element + "Input", null);
@@ -653,8 +653,8 @@ namespace ZallaRen.Analytics.Document
                 properties.StoreProperty(element + "Type", cell.Class);
                 properties.StoreProperty(element + "Input", cell.SeriesChannel);
 
-                // The None style is stored as null instead of the enum value.
-                if (cell.CellStyle == ReportCellStyle.None)
+                // The Normal style is stored as null instead of the enum value.
+                if (cell.CellStyle == ReportCellStyle.Normal)
                 {
                     properties.StoreProperty(element + "Style", null);
                 }
@@ -682,9 +682,9 @@ namespace ZallaRen.Analytics.Document
 
             foreach (AnalysisChannelProperties item in properties.Channels)
             {
-                // Only QuarterClassical aggregation without percentage gets the flag that keeps
+                // Only All-period aggregation without percentage gets the flag that keeps
                 // its legacy class.
-                if (item.GetProperty<AggregatePeriod>("Period", Converter) == AggregatePeriod.QuarterClassical
+                if (item.GetProperty<AggregatePeriod>("Period", Converter) == AggregatePeriod.All
                     && !item.GetProperty<bool>("Percentage", Converter))
                 {
                     item.StoreProperty("LegacyDoNotUpdateClass", true);
