@@ -12,7 +12,9 @@ using ZallaRen.Communication;
 using System.Threading;
 using ZallaRen.Utilities.Async;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
+using ZallaRen.Common.Translations;
 
 namespace ZallaRen.Utilities
 {
@@ -95,7 +97,7 @@ namespace ZallaRen.Utilities
                         .Single().ConfigureAwait(false);
 
                     return new AttributeValueViewModel(
-                        await m_titleGenerator.GetTitleForEntity(result.Result("Failed to load entity"))
+                        await m_titleGenerator.GetTitleForEntity(result.Result("Failed to load entity"), null, CancellationToken.None)
                             .ConfigureAwait(false), key);
                 }
                 catch (Exception ex)
@@ -105,7 +107,7 @@ namespace ZallaRen.Utilities
                 }
             }
 
-            public async Task<List<AttributeValueViewModel>> Search(string text, CancellationToken token)
+            public async Task<List<AttributeValueViewModel>> Search(string text, Language language, CancellationToken token)
             {
                 // Case-insensitive substring match on the description, capped at 100 hits to bound
                 // the entity load.
@@ -123,7 +125,7 @@ namespace ZallaRen.Utilities
                 // and unique "Spain" give "Europe, Spain".
                 if (!string.IsNullOrEmpty(titles.CommonTitle))
                 {
-                    return items.ZipSafe3(titles.UniqueTitles, entities, (item, title, entity) =>
+                    return items.ZipSafe(titles.UniqueTitles, entities, (item, title, entity) =>
                     {
                         // Items whose entity failed to load are dropped from the results.
                         if (entity.Data == null)
@@ -132,7 +134,7 @@ namespace ZallaRen.Utilities
                     }).WhereNotNull().ToList();
                 }
 
-                return items.ZipSafe3(titles.UniqueTitles, entities, (item, title, entity) =>
+                return items.ZipSafe(titles.UniqueTitles, entities, (item, title, entity) =>
                 {
                     if (entity.Data == null)
                         return null;
