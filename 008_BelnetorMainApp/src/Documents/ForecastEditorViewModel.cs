@@ -386,13 +386,13 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
                     val.Second.SetForecastValueFromString(null);
                     break;
 
-                case nameof(ForecastObservationViewModel.ScaleAdjustedValueRelativeDate):
+                case "ScaleAdjustedValueRelativeDate":
                 case nameof(ForecastObservationViewModel.ValueRelativeDate):
                     m_undoData.Add(new UndoData { Data = val.Second, FieldName = nameof(ForecastObservationViewModel.ValueRelativeDate), Value = val.Second.ValueRelativeDate });
                     val.Second.DeleteRelativeDate();
                     break;
 
-                case nameof(ForecastObservationViewModel.ScaleAdjustedRelativeObservationDate):
+                case "ScaleAdjustedRelativeObservationDate":
                 case nameof(ForecastObservationViewModel.RelativeObservationDate):
                     m_undoData.Add(new UndoData { Data = val.Second, FieldName = nameof(ForecastObservationViewModel.RelativeObservationDate), Value = val.Second.RelativeObservationDate });
                     val.Second.SetRelativeObservationDateFromString(null);
