@@ -34,7 +34,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
     /// configured, a series of per-season weights on a shared ordinal calendar.
     /// </summary>
     public sealed class SeasonalAdjustmentAnalysis : CalculatorWithChannelsBase<SeasonalAdjustmentProperties, SeasonalAdjustmentChannelProperties, SeasonalAdjustmentCalculationTask> {
-        public SeasonalAdjustmentAnalysis([NotNull]IConverter converter, [NotNull]ILogger logger, [NotNull]RecordFactory recordFactory, [NotNull]IUsageCounter usageCounter, [NotNull] Func<SeasonalAdjustmentCalculationTask> factory)
+        public SeasonalAdjustmentAnalysis([NotNull]IConverter converter, [NotNull]ILogger logger, [NotNull]IRecordFactory recordFactory, [NotNull]IUsageCounter usageCounter, [NotNull] Func<SeasonalAdjustmentCalculationTask> factory)
             : base(converter, logger, recordFactory, factory) {
             usageCounter.Increment("Framework.Analysis.SeasonalAdjustment");
         }
