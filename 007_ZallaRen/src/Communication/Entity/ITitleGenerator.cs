@@ -19,9 +19,9 @@ public interface ITitleGenerator : ITitleGeneratorBase
 	/// <summary>
 	/// The overloads form a grid. They take an entity, or an entity type plus attributes, with or
 	/// without TitleGenerationFlags and a Language. When no language is given, or the language is
-	/// null, the implementation chooses it.
+	/// null, the implementation chooses it. By default no attribute is excluded.
 	/// </summary>
-	Task<string> GetTitleForEntity(IEntity entity, ICollection<string> excludedAttributes, CancellationToken cancellationToken);
+	Task<string> GetTitleForEntity(IEntity entity, ICollection<string>? excludedAttributes = null, CancellationToken cancellationToken = default);
 
 	Task<string> GetTitleForEntity(IEntity entity, ICollection<string> excludedAttributes, Language? language, CancellationToken cancellationToken);
 
