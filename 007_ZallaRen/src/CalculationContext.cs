@@ -82,5 +82,10 @@ public sealed class CalculationContext
 
     public Revision? Revision { get; }
 
+    /// <summary>
+    /// The time that relative revisions are resolved against; null means the current time.
+    /// </summary>
+    public DateTimeOffset? Now { get; set; }
+
     public CachePreference CachePreferenceOrDownloadIfExpired() => CachePreference ?? Communication.CachePreference.DownloadIfExpired;
 }

@@ -27,9 +27,10 @@ public interface ITitleGenerator : ITitleGeneratorBase
 
 	/// <summary>
 	/// Takes the entity type and attributes directly, for callers that have no IEntity instance.
+	/// By default no attribute is excluded.
 	/// </summary>
 	Task<string> GetTitleForEntity(string entityType, MetaAttributeCollection metaAttributes,
-		ICollection<string> excludedAttributes, CancellationToken cancellationToken);
+		ICollection<string>? excludedAttributes = null, CancellationToken cancellationToken = default);
 
 	Task<string> GetTitleForEntity(string entityType, MetaAttributeCollection metaAttributes,
 		ICollection<string> excludedAttributes, Language? language, CancellationToken cancellationToken);
