@@ -19,17 +19,18 @@ public interface ITitleGenerator : ITitleGeneratorBase
 	/// <summary>
 	/// The overloads form a grid. They take an entity, or an entity type plus attributes, with or
 	/// without TitleGenerationFlags and a Language. When no language is given, or the language is
-	/// null, the implementation chooses it.
+	/// null, the implementation chooses it. By default no attribute is excluded.
 	/// </summary>
-	Task<string> GetTitleForEntity(IEntity entity, ICollection<string> excludedAttributes, CancellationToken cancellationToken);
+	Task<string> GetTitleForEntity(IEntity entity, ICollection<string>? excludedAttributes = null, CancellationToken cancellationToken = default);
 
 	Task<string> GetTitleForEntity(IEntity entity, ICollection<string> excludedAttributes, Language? language, CancellationToken cancellationToken);
 
 	/// <summary>
 	/// Takes the entity type and attributes directly, for callers that have no IEntity instance.
+	/// By default no attribute is excluded.
 	/// </summary>
 	Task<string> GetTitleForEntity(string entityType, MetaAttributeCollection metaAttributes,
-		ICollection<string> excludedAttributes, CancellationToken cancellationToken);
+		ICollection<string>? excludedAttributes = null, CancellationToken cancellationToken = default);
 
 	Task<string> GetTitleForEntity(string entityType, MetaAttributeCollection metaAttributes,
 		ICollection<string> excludedAttributes, Language? language, CancellationToken cancellationToken);
