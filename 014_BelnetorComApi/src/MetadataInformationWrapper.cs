@@ -102,7 +102,7 @@ namespace Belnetor.ComApi
                 // Two or more values are sorted by the definition, then formatted and joined with
                 // ", ".
                 var valueArrangement = m_attributeDefinition.SortValues(values, CancellationToken.None).GetAwaiter().GetResult();
-                string[] presentationValues = System.Threading.Tasks.Task.WhenAll(valueArrangement.Select(v => m_attributeDefinition.GetValuePresentationText(v, CancellationToken.None))).GetAwaiter().GetResult();
+                string[] presentationValues = System.Threading.Tasks.Task.WhenAll(valueArrangement.Select(v => m_attributeDefinition.GetValuePresentationText(v, CancellationToken.None).AsTask())).GetAwaiter().GetResult();
                 return string.Join(", ", presentationValues);
             }
 
