@@ -63,7 +63,7 @@ namespace ZallaRen.Analytics.Lists
         {
             // A missing or unparsable RequiredVersion is ignored and the document is loaded
             // normally.
-            if (Version.TryParse((string)receivedData.Element(DownloadedListProperties.DocumentXmlNamespace + "RequiredVersion"), out var requiredVersion))
+            if (Version.TryParse((string)receivedData.Root?.Element(DownloadedListProperties.DocumentXmlNamespace + "RequiredVersion"), out var requiredVersion))
             {
                 // For example, client 2.3 against required 2.4 throws, while client 2.4 or later
                 // goes on to load.

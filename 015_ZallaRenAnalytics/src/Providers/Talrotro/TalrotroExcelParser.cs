@@ -65,8 +65,8 @@ namespace ZallaRen.Analytics.Providers.Talrotro
             // Both separators are tried, and the one giving more parts becomes the outer split.
             // The other separator then splits each part again, so a mixed formula still breaks
             // into single items.
-            var partComma = StringUtilities.ReadCsv(input, ',', '"', '\\').First();
-            var partSemi = StringUtilities.ReadCsv(input, ';', '"', '\\').First();
+            var partComma = StringUtilities.ReadCsv(input, ',', '"', '\\', false).First();
+            var partSemi = StringUtilities.ReadCsv(input, ';', '"', '\\', false).First();
             if (partComma.Length > partSemi.Length)
             {
                 parts = IterateSplit(IterateSplit(partComma, ';'), ',');
@@ -190,7 +190,7 @@ namespace ZallaRen.Analytics.Providers.Talrotro
             {
                 // Quotes are stripped before the split, so quoted separators are no longer
                 // protected.
-                var parts = StringUtilities.ReadCsv(s.Replace("\"", string.Empty), splitter, '"', '\\').First();
+                var parts = StringUtilities.ReadCsv(s.Replace("\"", string.Empty), splitter, '"', '\\', false).First();
                 foreach (var i in parts)
                 {
                     var item = i.Trim();
