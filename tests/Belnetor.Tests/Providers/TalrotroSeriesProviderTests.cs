@@ -9,6 +9,7 @@ using ZallaRen.Communication.Cache;
 using ZallaRen.DataSeries;
 using ZallaRen.Settings2;
 using ZallaRen.Utilities;
+using Unity;
 using Xunit;
 
 namespace Belnetor.Tests.Providers;
@@ -22,12 +23,19 @@ public sealed class TalrotroSeriesProviderTests
         public Task<CachePolicy> FindCachePolicyAsync(string cachePolicyName) => Task.FromResult(FindCachePolicy(cachePolicyName));
     }
 
-    private static TalrotroSeriesProvider CreateProvider()
+    // Resolved as the programs register it, with its named metadata cache.
+    private static ISeriesProvider CreateProvider()
     {
         var settings = new SettingsRepository(null, NullLogger.Instance);
         settings.RegisterSetting<IItemMemoryCacheConfiguration, ItemMemoryCacheConfiguration>(null, [],
             new Dictionary<string, object> { { "MaxCacheItems", 10 }, { "RetainWeakReferences", false } });
-        var provider = new TalrotroSeriesProvider(new TalrotroMetaCache(settings, new FixedPolicies(), new Clock(), NullLogger.Instance), NullLogger.Instance);
+        var container = new UnityContainer();
+        container.RegisterInstance<ISettingsRepository>(settings);
+        container.RegisterInstance<ICachePolicyManager>(new FixedPolicies());
+        container.RegisterInstance<IClock>(new Clock());
+        container.RegisterInstance<ILogger>(NullLogger.Instance);
+        DefaultTalrotroSeriesProviderRegistration.Register(container);
+        var provider = container.Resolve<ISeriesProvider>(ClientSeriesProviderManager.TalrotroStorageDescriptor.ProviderName);
         provider.Configure(ClientSeriesProviderManager.TalrotroStorageDescriptor);
         return provider;
     }
