@@ -1,6 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using ZallaRen.Analytics.Analyses;
+using AnalysisDataCapabilities = ZallaRen.AnalyticsProperties.AnalysisDataCapabilities;
+using IAnalysisInformation = ZallaRen.AnalyticsProperties.IAnalysisInformation;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.WpfClient.ViewModels

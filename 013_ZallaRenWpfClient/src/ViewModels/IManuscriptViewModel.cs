@@ -124,7 +124,7 @@ namespace ZallaRen.WpfClient.ViewModels
 
         void ApplyAnalysisVariables(Guid id,
             Type type,
-            Dictionary<string, DocumentVariable> lookup,
+            Dictionary<string, AnalyticsProperties.Analyses.DocumentVariable> lookup,
             IConverter converter);
 
         Task ReplaceMacro(string macro, string expression);

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using ZallaRen.Browse.Actions;
+using ZallaRen.Common;
+using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Utilities;
+
+namespace ZallaRen.WpfClient.Activities
+{
+	/// <summary>
+	/// Base of the activities: its name, resolver and actions, the view state that the activity
+	/// manager sets, and its menu and tool bar (<see cref="CreateMenu"/>, <see cref="CreateToolBar"/>).
+	/// As a command target it offers a routed command first to <see cref="ChildCommandTarget"/>,
+	/// then to the handlers added through <see cref="AddHandler"/>. As a link target it opens no
+	/// links unless a derived activity does.
+	/// </summary>
+	public abstract class ActivityBase : PropertyChangedBase, IActivity, ICommandTarget, IForegroundAware
+	{
+		private readonly Dictionary<ICommand, (Action<object?> Execute, Func<object?, bool>? CanExecute)> m_handlers = new();
+		private bool m_isHighlighted;
+		private bool m_isPrimary;
+		private bool m_isMaximized;
+		private bool m_isMainViewMaximized;
+		private bool m_isInForeground;
+
+		protected ActivityBase(IResolver resolver, string name, IActionSource? actionSource = null)
+		{
+			Resolver = resolver;
+			Name = name;
+			ActionSource = actionSource!;
+		}
+
+		public string Name { get; }
+
+		public IActionSource ActionSource { get; }
+
+		public IResolver Resolver { get; }
+
+		public abstract object CreateMenu();
+
+		public abstract object CreateToolBar();
+
+		public bool IsHighlighted
+		{
+			get => m_isHighlighted;
+			set => UpdateProperty(ref m_isHighlighted, value);
+		}
+
+		public virtual IEnumerable<string> CommandBarPriority => Array.Empty<string>();
+
+		public bool IsPrimary
+		{
+			get => m_isPrimary;
+			set => UpdateProperty(ref m_isPrimary, value);
+		}
+
+		public bool IsMaximized
+		{
+			get => m_isMaximized;
+			set => UpdateProperty(ref m_isMaximized, value);
+		}
+
+		public virtual bool IsMainViewMaximized
+		{
+			get => m_isMainViewMaximized;
+			set => UpdateProperty(ref m_isMainViewMaximized, value);
+		}
+
+		/// <summary>
+		/// Set by the activity manager when the activity's view becomes the active one and when
+		/// another takes its place.
+		/// </summary>
+		public bool IsInForeground
+		{
+			get => m_isInForeground;
+			set
+			{
+				if (UpdateProperty(ref m_isInForeground, value))
+					OnIsInForegroundChanged();
+			}
+		}
+
+		protected virtual void OnIsInForegroundChanged()
+		{
+		}
+
+		/// <summary>
+		/// The target that gets the routed commands before the activity's own handlers; none by
+		/// default.
+		/// </summary>
+		protected virtual ICommandTarget? ChildCommandTarget => null;
+
+		/// <summary>
+		/// Handles the command while this activity is the target; without canExecute it can always
+		/// execute.
+		/// </summary>
+		protected void AddHandler(ICommand command, Action<object?> execute, Func<object?, bool>? canExecute = null)
+		{
+			m_handlers[command] = (execute, canExecute);
+		}
+
+		public void PreviewExecute(ExecutedRoutedEventArgs e)
+		{
+			ChildCommandTarget?.PreviewExecute(e);
+		}
+
+		public void Execute(ExecutedRoutedEventArgs e)
+		{
+			ChildCommandTarget?.Execute(e);
+			if (e.Handled || !m_handlers.TryGetValue(e.Command, out var handler))
+				return;
+
+			if (handler.CanExecute?.Invoke(e.Parameter) == false)
+				return;
+
+			e.Handled = true;
+			handler.Execute(e.Parameter);
+		}
+
+		public void CanExecute(CanExecuteRoutedEventArgs e)
+		{
+			ChildCommandTarget?.CanExecute(e);
+			if (e.Handled || !m_handlers.TryGetValue(e.Command, out var handler))
+				return;
+
+			e.CanExecute = handler.CanExecute?.Invoke(e.Parameter) ?? true;
+			e.Handled = true;
+		}
+
+		/// <summary>
+		/// The links of the given ones that the activity opened; none by default.
+		/// </summary>
+		public virtual Task<IReadOnlyCollection<Mri>> OpenActionLinks(IReadOnlyCollection<Mri> links)
+		{
+			return Task.FromResult<IReadOnlyCollection<Mri>>(Array.Empty<Mri>());
+		}
+
+		public virtual Task<IReadOnlyCollection<Mri>> OpenFileLinks(IReadOnlyCollection<Mri> links, CancellationToken cancellationToken)
+		{
+			return Task.FromResult<IReadOnlyCollection<Mri>>(Array.Empty<Mri>());
+		}
+
+		/// <summary>
+		/// Nothing to keep: closing goes on.
+		/// </summary>
+		public virtual CancelResult Closing(CloseMode mode)
+		{
+			return CancelResult.None;
+		}
+	}
+}
