@@ -1,4 +1,5 @@
 using ZallaRen.Common;
+using ZallaRen.Common.Collections;
 using ZallaRen.FileStorage;
 using ZallaRen.WpfClient.Collections;
 using ZallaRen.WpfClient.Infrastructure;
