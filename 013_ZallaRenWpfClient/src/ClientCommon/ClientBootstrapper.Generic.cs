@@ -65,6 +65,8 @@ namespace ZallaRen.WpfClient.ClientCommon
 			Container.RegisterSingleton<DocumentFactoryContainer>();
 			Container.RegisterType<IDocumentFactoryContainer, DocumentFactoryContainer>();
 			Container.RegisterType<IDocumentFactory, DocumentFactoryContainer>();
+			// The documents opened in the background are held for a while by the one keep-alive.
+			Container.RegisterSingleton<DocumentKeepAlive>();
 			Container.RegisterSingleton<INotificationService, NotificationService>();
 			CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, ClientConfigurator>.ConfigureClientContainer(Container, ConfigureSettings);
 		}

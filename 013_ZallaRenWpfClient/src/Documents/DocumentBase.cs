@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Windows.Input;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Unity;
@@ -25,6 +26,7 @@ namespace ZallaRen.WpfClient.Documents
 		private bool m_showInDocumentList = true;
 		private bool m_isHighlighted;
 		private bool m_isDisposed;
+		private int m_referenceCount;
 
 		protected DocumentBase(IUnityContainer container)
 		{
@@ -73,6 +75,21 @@ namespace ZallaRen.WpfClient.Documents
 		}
 
 		public virtual bool IsLocked => false;
+
+		public int ReferenceCount => m_referenceCount;
+
+		public IDocumentReference Share()
+		{
+			Interlocked.Increment(ref m_referenceCount);
+			OnPropertyChanged(nameof(ReferenceCount));
+			return new DocumentReference(this);
+		}
+
+		private void Release()
+		{
+			Interlocked.Decrement(ref m_referenceCount);
+			OnPropertyChanged(nameof(ReferenceCount));
+		}
 
 		public virtual void StartAutoSave()
 		{
@@ -135,6 +152,27 @@ namespace ZallaRen.WpfClient.Documents
 		{
 			if (disposing)
 				m_container.Dispose();
+		}
+
+		private sealed class DocumentReference : IDocumentReference
+		{
+			private readonly DocumentBase m_document;
+			private int m_isDisposed;
+
+			public DocumentReference(DocumentBase document)
+			{
+				m_document = document;
+			}
+
+			public IDocument Document => m_document;
+
+			public IFileDocument FileDocument => (IFileDocument)m_document;
+
+			public void Dispose()
+			{
+				if (Interlocked.Exchange(ref m_isDisposed, 1) == 0)
+					m_document.Release();
+			}
 		}
 	}
 }

@@ -35,5 +35,15 @@ namespace ZallaRen.WpfClient.Documents
 		/// Called once the document is loaded; from then on its changes go to auto-recovery.
 		/// </summary>
 		void StartAutoSave();
+
+		/// <summary>
+		/// The references handed out by <see cref="Share"/> and not yet disposed.
+		/// </summary>
+		int ReferenceCount { get; }
+
+		/// <summary>
+		/// A reference for a holder that needs the document to stay alive; disposing it lets go.
+		/// </summary>
+		IDocumentReference Share();
 	}
 }

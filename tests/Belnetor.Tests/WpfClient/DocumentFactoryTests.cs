@@ -32,6 +32,8 @@ public class DocumentFactoryTests
         public bool IsLocked => false;
         public event PropertyChangedEventHandler? PropertyChanged { add { } remove { } }
         public void StartAutoSave() { }
+        public int ReferenceCount => 0;
+        public IDocumentReference Share() => throw new NotSupportedException();
         public void Dispose() => Container.Dispose();
     }
 
