@@ -25,6 +25,7 @@ namespace ZallaRen.WpfClient.Documents
 		private bool m_isDocumentDirty;
 		private bool m_showInDocumentList = true;
 		private bool m_isHighlighted;
+		private bool m_isPreview;
 		private bool m_isDisposed;
 		private int m_referenceCount;
 
@@ -72,6 +73,12 @@ namespace ZallaRen.WpfClient.Documents
 		{
 			get => m_isHighlighted;
 			set => UpdateProperty(ref m_isHighlighted, value);
+		}
+
+		public bool IsPreview
+		{
+			get => m_isPreview;
+			set => UpdateProperty(ref m_isPreview, value);
 		}
 
 		public virtual bool IsLocked => false;

@@ -29,6 +29,12 @@ namespace ZallaRen.WpfClient.Documents
 
 		bool IsHighlighted { get; set; }
 
+		/// <summary>
+		/// Opened to be looked at: at most one preview is open, and it is closed when another
+		/// preview opens.
+		/// </summary>
+		bool IsPreview { get; set; }
+
 		bool IsLocked { get; }
 
 		/// <summary>

@@ -29,6 +29,7 @@ public class DocumentFactoryTests
         public bool IsDocumentDirty => false;
         public bool ShowInDocumentList { get; set; }
         public bool IsHighlighted { get; set; }
+        public bool IsPreview { get; set; }
         public bool IsLocked => false;
         public event PropertyChangedEventHandler? PropertyChanged { add { } remove { } }
         public void StartAutoSave() { }
