@@ -29,11 +29,27 @@ namespace ZallaRen.WpfClient.Documents
 
 		bool IsHighlighted { get; set; }
 
+		/// <summary>
+		/// Opened to be looked at: at most one preview is open, and it is closed when another
+		/// preview opens.
+		/// </summary>
+		bool IsPreview { get; set; }
+
 		bool IsLocked { get; }
 
 		/// <summary>
 		/// Called once the document is loaded; from then on its changes go to auto-recovery.
 		/// </summary>
 		void StartAutoSave();
+
+		/// <summary>
+		/// The references handed out by <see cref="Share"/> and not yet disposed.
+		/// </summary>
+		int ReferenceCount { get; }
+
+		/// <summary>
+		/// A reference for a holder that needs the document to stay alive; disposing it lets go.
+		/// </summary>
+		IDocumentReference Share();
 	}
 }

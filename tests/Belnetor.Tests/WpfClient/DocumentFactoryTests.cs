@@ -29,9 +29,12 @@ public class DocumentFactoryTests
         public bool IsDocumentDirty => false;
         public bool ShowInDocumentList { get; set; }
         public bool IsHighlighted { get; set; }
+        public bool IsPreview { get; set; }
         public bool IsLocked => false;
         public event PropertyChangedEventHandler? PropertyChanged { add { } remove { } }
         public void StartAutoSave() { }
+        public int ReferenceCount => 0;
+        public IDocumentReference Share() => throw new NotSupportedException();
         public void Dispose() => Container.Dispose();
     }
 
