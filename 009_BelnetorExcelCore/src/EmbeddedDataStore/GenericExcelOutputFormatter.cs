@@ -22,6 +22,8 @@ using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
+using MetadataInclusion = ZallaRen.Analytics.ExcelEmbeddedDataStore.MetadataInclusion;
+using RawResultExcelOutputChannel = Belnetor.Excel.Core.EmbeddedDataStore.SeriesData.RawResultExcelOutputChannel;
 using Microsoft.Office.Interop.Excel;
 
 // ReSharper disable SpecifyACultureInStringConversionExplicitly
@@ -57,7 +59,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
         /// <param name="referenceResolver">The <see cref="IRelativeReferenceResolver"/> that needs to be used to handle references.</param>
         /// <param name="titleGenerator">The <see cref="ITitleGenerator"/> to used when generating titles.</param>
         public GenericExcelOutputFormatter(ILogger logger, IUsageCounter usageCounter, ICultureChanger cultureChanger, IDictionaryAttributeCollectionSource source, IForeground foreground, IRelativeReferenceResolver referenceResolver, ITitleGenerator titleGenerator)
-            : base(logger, clientFilePath: null, usageCounter: usageCounter, cultureChanger: cultureChanger, foreground: foreground)
+            : base(logger, oleObject: null, usageCounter: usageCounter, cultureChanger: cultureChanger, foreground: foreground)
         {
             m_titleGenerator = titleGenerator;
             m_source = source;
@@ -964,7 +966,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 return string.Empty;
             }
 
-            return meta.GetFullDescriptionFromMeta(CultureInfo.CurrentCulture, frequencyLanguageProvider: null, language: null, titleGenerator: m_titleGenerator);
+            return ValueLabels.GetFullDescriptionFromMeta(meta, CultureInfo.CurrentCulture, frequencyLanguageProvider: null, language: null, titleGenerator: m_titleGenerator);
         }
 
         /// <summary>
@@ -981,7 +983,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 var observation = series.Observations[i + startIndex];
                 var value = observation.IsMissing
                     ? missingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : null
-                    : observation.Value;
+                    : (object)observation.Value;
 
                 if (outputReverse)
                 {
@@ -1231,7 +1233,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 var observation = series.Observations[channelIndex + startIndex];
                 var value = observation.IsMissing
                     ? missingValueOutput == ExcelMissingValueOutput.NotAvailable ? CvErr(CvErrEnum.ErrNA) : null
-                    : observation.Value;
+                    : (object)observation.Value;
 
                 if (outputReverse)
                 {

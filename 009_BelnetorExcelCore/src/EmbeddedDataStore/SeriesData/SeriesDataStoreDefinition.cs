@@ -15,6 +15,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
     using global::ZallaRen.Common.Extensions;
     using global::ZallaRen.Communication;
     using global::ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
+    using MetadataInclusion = global::ZallaRen.Analytics.ExcelEmbeddedDataStore.MetadataInclusion;
     using global::Belnetor.Excel.Core.Facades;
     using global::Belnetor.Excel.Core.Modules.OutputSettings;
     using global::ZallaRen.WpfClient.ViewModels;
