@@ -74,7 +74,7 @@ namespace Belnetor.Excel.Modules.Overview
             foreach (var templateReference in templateReferences)
             {
                 // All export flags must be set; other usage flags may also be present.
-                if ((templateReference.Definition.IntendedUsages & IntendedUsage.Export) == IntendedUsage.Export)
+                if ((templateReference.Definition.IntendedUsages & IntendedUsages.Export) == IntendedUsages.Export)
                 {
                     var description = "Unknown";
 

@@ -44,6 +44,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         private readonly IEntityLoader m_entityLoader;
         private readonly IUsageCounter m_usageCounter;
         private IReportDataManager m_dataManager;
+        private IExcelWindowFacade m_window;
 
         public ReportBrowserViewModel(IReportBrowserDialogView view, 
             IResolver resolver,
@@ -151,7 +152,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 
             // Blocks the UI thread until the download completes; only the first result is used,
             // because exactly one name is requested.
-            var entityDownloadTask = Task.WhenAll(m_entityLoader.DownloadEntitiesAndDeserializeAsync(new[] { entityIdentifier.PrimaryName })).Result;
+            var entityDownloadTask = Task.WhenAll(m_entityLoader.DownloadEntitiesAndDeserializeAsync(new[] { entityIdentifier.PrimaryName }, null, false, CachePreference.DownloadIfExpired, System.Threading.CancellationToken.None)).Result;
             var entityDownloadResult = entityDownloadTask.First();
             AddToActive(entityDownloadResult.Data);
         }
