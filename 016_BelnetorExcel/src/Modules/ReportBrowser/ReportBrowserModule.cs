@@ -2,6 +2,7 @@ using Belnetor.Excel.TableReport;
 using Belnetor.Excel.Utilities;
 using ZallaRen;
 using ZallaRen.Settings2;
+using ZallaRen.Templates;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Ioc;
