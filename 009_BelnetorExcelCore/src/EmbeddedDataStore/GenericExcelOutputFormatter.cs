@@ -1498,6 +1498,15 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
             return count;
         }
 
+        /// <summary>
+        /// A series that its provider marks as not to be copied (TalrotroDisableCopy) is shown for
+        /// display only and is not exported.
+        /// </summary>
+        private static bool IsDisplayOnly(MetaAttributeCollection meta)
+        {
+            return meta != null && meta.TryGetFirstValue(ZallaRen.Common.WellKnownAttributeNames.TalrotroDisableCopy, out bool disableCopy) && disableCopy;
+        }
+
         private bool TryGetSpecialCaseMetaHeader(MetadataInclusion meta, [MaybeNullWhen(false)] out string description)
         {
             var id = meta.Id;

@@ -18,7 +18,6 @@ using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.CurrencyConversion;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ILogger = ZallaRen.Common.Logging.ILogger;
-using RevisionExtensions = ZallaRen.Common.Entities.RevisionExtensions;
 
 namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 {
