@@ -1,3 +1,4 @@
+using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 
 namespace Belnetor.Excel.Core.Modules.OutputSettings

@@ -4,6 +4,7 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.OLE;
 using ExcelEmbeddedDataStore = ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
+using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.ViewModels;
 
 namespace Belnetor.Excel.Core.Modules.OutputSettings;

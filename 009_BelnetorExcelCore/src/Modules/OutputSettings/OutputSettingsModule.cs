@@ -1,5 +1,6 @@
 using ZallaRen;
 using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.Utilities;
 using Unity;
 using Prism.Ioc;
