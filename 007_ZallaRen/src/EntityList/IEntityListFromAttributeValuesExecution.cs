@@ -1,6 +1,5 @@
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
-using ZallaRen.Communication.Entity.Queries;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using ZallaRen.Communication;
-using ZallaRen.Communication.Entity.Queries;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

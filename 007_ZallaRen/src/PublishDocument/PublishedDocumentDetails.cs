@@ -3,6 +3,7 @@ using System.Xml.Linq;
 using ZallaRen.FileStorage;
 using ZallaRen.Utilities;
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.PublishDocument;
 

@@ -10,6 +10,13 @@ namespace ZallaRen.Communication.AccountInformation
 		/// </summary>
 		Green,
 		Gray,
-		Half
+		Half,
+
+		/// <summary>
+		/// The names the add-on dataset list gives the same states: all owned, some owned, none owned.
+		/// </summary>
+		Active = Green,
+		Inactive = Half,
+		Neither = Gray
 	}
 }
