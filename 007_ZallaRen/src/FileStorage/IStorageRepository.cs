@@ -23,8 +23,8 @@ namespace ZallaRen.FileStorage
 		/// The constraint limits typed reads to classes that implement IXmlLoadSave.
 		/// </summary>
 		Task<DownloadData<T>> ReadFile<T>(Mri path, CachePreference cachePreference, CancellationToken cancellationToken) where T : class, IXmlLoadSave;
-		Task WriteFile(Mri path, byte[] content, int length, FileMetadata metadata, bool createDirectories, CancellationToken cancellationToken);
-		Task WriteFile(Mri path, object[] content, FileMetadata metadata, bool createDirectories, CancellationToken cancellationToken);
+		Task WriteFile(Mri path, byte[] content, int length, FileMetadata metadata, bool createDirectories = false, CancellationToken cancellationToken = default);
+		Task WriteFile(Mri path, object[] content, FileMetadata metadata, bool createDirectories = false, CancellationToken cancellationToken = default);
 
 		/// <summary>
 		/// Yields one task per requested path rather than a single combined task, so each file's

@@ -130,12 +130,9 @@ public class PublishedAssetDtoService
             // writes null.
             await m_storage.WriteFile(
                     info.Path,
-                    documentData,
-                    documentData.Length,
-                    resources.Count > 0 ? ToResource(resources) : null,
+                    [documentData, documentData.Length, resources.Count > 0 ? ToResource(resources) : null, info.ResourceReferences?.JoinStrings(",")],
                     info.FileMetadata,
-                    deleteSource: true,
-                    resourceReferences: info.ResourceReferences?.JoinStrings(","))
+                    true)
                 .ConfigureAwait(false);
         }
         catch (Exception ex)
