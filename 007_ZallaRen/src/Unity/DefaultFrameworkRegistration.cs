@@ -34,6 +34,7 @@ namespace ZallaRen.Unity
 			container.RegisterSingleton<IProfileManagerService, ProfileManagerService>();
 			DataSeries.DefaultDataSeriesRegistration.Register(container);
 			DefaultCommunicationRegistration.Register(container);
+			container.RegisterSingleton<EntityList.IEntityListManager, EntityList.EntityListManager>();
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
