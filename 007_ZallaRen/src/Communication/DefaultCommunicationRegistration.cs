@@ -36,6 +36,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IDataCache, DataCache>();
 			container.RegisterSingleton<IEntityLoader, EntityLoader>();
 			container.RegisterSingleton<IEntityDefinitionCollectionSource, EntityDefinitionCollectionSource>();
+			container.RegisterSingleton<IDictionaryAttributeCollectionSource, DictionaryAttributeCollectionSource>();
 			container.RegisterSingleton<IDownloadController<SearchResultCollection, DownloadItemInformation>, SearchDownloadController>();
 			container.RegisterSingleton<ISearchResultLoader, SearchResultLoader>();
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
