@@ -6,6 +6,9 @@ namespace ZallaRen.PublishDocument
   public enum PublishDocumentType
   {
     Static,
-    Dynamic
+    Dynamic,
+    /// <summary>The names the published document details give the same kinds.</summary>
+    Snapshot = Static,
+    Live = Dynamic
   }
 }
