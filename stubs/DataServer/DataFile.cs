@@ -9,7 +9,16 @@ namespace DataServer;
 /// A user: QuanovelLogin users sign in with their password; ThirdParty users have none here and
 /// sign in through their Provider.
 /// </summary>
-public sealed record DataUser(string Name, string? Password, string DisplayName, string LoginType, DataProvider? Provider);
+public sealed record DataUser(string Name, string? Password, string DisplayName, string LoginType, DataProvider? Provider, List<string>? Packages = null);
+
+/// <summary>
+/// The add-on datasets on offer: classifications holding groups of packages.
+/// </summary>
+public sealed record DataAddOnClassification(string Id, string Name, string Header, int Position, List<DataAddOnGroup> Items);
+
+public sealed record DataAddOnGroup(string Id, string Name, string Header, int Position, string? Info, List<DataAddOnPackage> Items);
+
+public sealed record DataAddOnPackage(string Id, string Name);
 
 public sealed record DataProvider(string Authority, string ClientId, string[] Scopes);
 
@@ -70,7 +79,7 @@ public sealed record DataEntity(string Name, string Type, DateTime? LastModified
 /// </summary>
 public sealed record DataTerms(string Source, bool Feedable, bool Derivable, string Text);
 
-public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms)
+public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms, List<DataAddOnClassification>? AddOns = null)
 {
     public static DataFile Load(string path)
     {

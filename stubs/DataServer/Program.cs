@@ -14,6 +14,7 @@
 //                                unknown user, bad request for a user of an account provider
 //   POST Logout                  ends the session
 //   GET  CachePolicies           the cache policies, as JSON
+//   GET  AddOnDatabases          the add-on datasets, as JSON; a package is active when the user owns it
 //   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result
 //   ClientsFile?a=get|put|del&path=/client/...  the user's files (put stores the request body, del
 //                                removes the path and what lies under it); get falls back on the
@@ -94,6 +95,24 @@ app.MapPost("/Logout", (HttpContext context) =>
 });
 
 app.MapGet("/CachePolicies", () => Results.Json(data.CachePolicies));
+
+// The add-on datasets, each package Active when the signed-in user owns it.
+app.MapGet("/AddOnDatabases", (HttpContext context) =>
+{
+    var user = (DataUser)context.Items["user"]!;
+    return Results.Json(new
+    {
+        Classifications = (data.AddOns ?? []).Select(c => new
+        {
+            c.Id, c.Name, c.Header, c.Position,
+            Items = c.Items.Select(g => new
+            {
+                g.Id, g.Name, g.Header, g.Position, g.Info,
+                Items = g.Items.Select(p => new { p.Id, p.Name, Active = user.Packages?.Contains(p.Id) == true })
+            })
+        })
+    });
+});
 
 app.MapGet("/AccountLoginStatus", (string? user) =>
 {
