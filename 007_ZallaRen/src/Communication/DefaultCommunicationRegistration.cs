@@ -31,11 +31,13 @@ namespace ZallaRen.Communication
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
 			container.RegisterSingleton<IAccountInformationHandler, AccountInformationHandler>();
+			container.RegisterSingleton<AccountInformation.IAddOnDatabaseProvider, AccountInformation.AddOnDatabaseProvider>();
 
 			container.RegisterSingleton<ICachePolicyManager, CachePolicyManager>();
 			container.RegisterSingleton<IDataCache, DataCache>();
 			container.RegisterSingleton<IEntityLoader, EntityLoader>();
 			container.RegisterSingleton<IEntityDefinitionCollectionSource, EntityDefinitionCollectionSource>();
+			container.RegisterSingleton<IDictionaryAttributeCollectionSource, DictionaryAttributeCollectionSource>();
 			container.RegisterSingleton<IDownloadController<SearchResultCollection, DownloadItemInformation>, SearchDownloadController>();
 			container.RegisterSingleton<ISearchResultLoader, SearchResultLoader>();
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
