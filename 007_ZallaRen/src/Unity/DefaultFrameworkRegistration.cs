@@ -35,6 +35,7 @@ namespace ZallaRen.Unity
 			DataSeries.DefaultDataSeriesRegistration.Register(container);
 			DefaultCommunicationRegistration.Register(container);
 			container.RegisterSingleton<EntityList.IEntityListManager, EntityList.EntityListManager>();
+			container.RegisterSingleton<AccountSettings.IAccountRoleSource, AccountSettings.AccountRoleSource>();
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
