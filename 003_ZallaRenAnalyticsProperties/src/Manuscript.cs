@@ -37,5 +37,41 @@ namespace ZallaRen.AnalyticsProperties {
             // There is no null check. A null channelId yields just the prefix.
             return ChannelPropertyPrefix + channelId;
         }
+
+        /// <summary>
+        /// Names of the properties that every analysis stores.
+        /// </summary>
+        public static class PropertyItems {
+            public const string Analysis = "Analysis";
+            public const string DocumentName = "DocumentName";
+            public const string IsFixedSize = "IsFixedSize";
+            public const string PresentationSizeInUnit = "PresentationSizeInUnit";
+            public const string UsedFunctionProperties = "UsedFunctionProperties";
+            public const string EmbeddedSeriesProperties = "EmbeddedSeriesProperties";
+            public const string EmbeddedLists = "EmbeddedLists";
+        }
+
+        /// <summary>
+        /// Names of the properties of a series list analysis.
+        /// </summary>
+        public static class SeriesListPropertyItems {
+            public const string Unit = "Unit";
+            public const string Vintage = "Vintage";
+            public const string Lists = "Lists";
+        }
+
+        /// <summary>
+        /// Names of the properties of one series in a list.
+        /// </summary>
+        public static class SeriesPropertyItems {
+            public const string Expression = "Expression";
+        }
+
+        /// <summary>
+        /// Names of the properties of a channel.
+        /// </summary>
+        public static class ManuscriptPropertyItems {
+            public const string ChannelOrdinal = "ChannelOrdinal";
+        }
     }
 }

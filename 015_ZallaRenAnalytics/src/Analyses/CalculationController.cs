@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.Logging;
+using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities.Async;
 
 namespace ZallaRen.Analytics.Analyses
@@ -24,22 +25,23 @@ namespace ZallaRen.Analytics.Analyses
     public sealed class CalculationController
     {
         public CalculationController(IErrorSink errorSink, ILogger logger, IStatusMessageManager statusMessageManager,
-            IForeground foregroundTaskScheduler)
+            IForeground foregroundTaskScheduler, IUsageCounter usageCounter)
         {
             m_errorSink = errorSink;
             m_logger = logger;
             m_statusMessageManager = statusMessageManager;
             m_foregroundTaskScheduler = foregroundTaskScheduler;
+            m_usageCounter = usageCounter;
         }
 
-        public async Task<bool> CalculateAsync(AnalysisPropertiesTree.AnalysisPropertiesTreeSnapshot settings, CalculationTreeNode root, CalculationContext calculationContext)
+        public async Task<CalculationResultSnapshot> CalculateAsync(AnalysisPropertiesTree.AnalysisPropertiesTreeSnapshot settings, CalculationTreeNode root, CalculationContext calculationContext)
         {
             lock (m_lockObject)
             {
                 // Error is terminal: once a start has failed, every later call returns false
                 // without throwing, and nothing here sets the state back to Idle.
                 if (m_calculationState == CalculationState.Error)
-                    return false;
+                    return CalculationResultSnapshot.Failed;
                 if (m_calculationState != CalculationState.Idle)
                 {
                     m_logger.LogWarning("Attempted to start async calculation when it was already in progress");
@@ -50,7 +52,7 @@ namespace ZallaRen.Analytics.Analyses
                 // state and throws instead of starting another task.
                 m_calculationState = CalculationState.PendingAnnouncement;
                 m_calculationTask = new CalculationTask(root, settings, ReportCalculateProgress, ReportNodeCalculated,
-                    ReportCalculateCompleted, m_errorSink, m_logger, calculationContext, m_foregroundTaskScheduler);
+                    ReportCalculateCompleted, m_errorSink, m_logger, calculationContext, m_foregroundTaskScheduler, m_usageCounter);
             }
 
             // Disposing the handle removes the status message on every exit path, including
@@ -59,13 +61,13 @@ namespace ZallaRen.Analytics.Analyses
             {
                 try
                 {
-                    await m_calculationTask.StartAsync().ConfigureAwait(false);
+                    return await m_calculationTask.StartAsync().ConfigureAwait(false);
                 }
                 catch (Exception e)
                 {
                     m_logger.LogError(e, "Failed to calculate document");
                     m_calculationState = CalculationState.Error;
-                    return false;
+                    return CalculationResultSnapshot.Failed;
                 }
                 finally
                 {
@@ -74,8 +76,6 @@ namespace ZallaRen.Analytics.Analyses
                     m_calculationTask = null;
                 }
             }
-
-            return true;
         }
 
         public event EventHandler<CalculationCompletedState> CalculateCompleted;
@@ -156,6 +156,7 @@ namespace ZallaRen.Analytics.Analyses
         private readonly IErrorSink m_errorSink;
         private readonly IStatusMessageManager m_statusMessageManager;
         private readonly IForeground m_foregroundTaskScheduler;
+        private readonly IUsageCounter m_usageCounter;
         private readonly ILogger m_logger;
 
         private CalculationTask m_calculationTask;

@@ -154,10 +154,10 @@ namespace ZallaRen.Analytics.Analyses
 
                     // Completion is posted to the foreground scheduler and awaited before the
                     // snapshot is built.
-                    await m_foregroundTaskScheduler.BeginInvoke(() =>
+                    await m_foregroundTaskScheduler.BeginInvoke(new Action(() =>
                     {
-                        m_completionDelegate(new CalculationCompletedState());
-                    }).ConfigureAwait(false);
+                        m_completionDelegate(new CalculationCompletedState(null, false, null));
+                    }), ForegroundPriority.Normal).ConfigureAwait(false);
                 }
                 else // calculate
                 {
@@ -171,7 +171,7 @@ namespace ZallaRen.Analytics.Analyses
                     {
                         // Here non-target nodes are only announced. The exception is ancestors of
                         // need-data nodes, which are calculated first.
-                        if (CalculationContext?.AnnounceAllAndCalculateToTarget == true)
+                        if (CalculationContext?.CalculationType == CalculationKind.AnnounceAllAndCalculateToTarget)
                         {
                             await CalculateNodesBeforeNeedData(m_root, false).ConfigureAwait(false);
                             await AnnounceAll(m_root, false).ConfigureAwait(false);
@@ -193,10 +193,10 @@ namespace ZallaRen.Analytics.Analyses
                         m_logger.LogDebug($"All is calculated, {stopWatch.ElapsedMilliseconds} ms");
                     }
 
-                    await m_foregroundTaskScheduler.BeginInvoke(() =>
+                    await m_foregroundTaskScheduler.BeginInvoke(new Action(() =>
                     {
-                        m_completionDelegate(new CalculationCompletedState());
-                    }).ConfigureAwait(false);
+                        m_completionDelegate(new CalculationCompletedState(null, false, null));
+                    }), ForegroundPriority.Normal).ConfigureAwait(false);
                 }
                 
                 // With onlyToTarget, the snapshot holds only priority nodes.
@@ -413,9 +413,9 @@ namespace ZallaRen.Analytics.Analyses
 
         private bool CheckListConsistency(CalculationTreeNode node)
         {
-            // With SupportsListGeneration, the node is accepted without any of the list checks
+            // With Source (the analysis makes the lists), the node is accepted without any of the list checks
             // below.
-            if (node.Analysis.AnalysisInformation.OutputCapabilities.HasFlag(AnalysisDataCapabilities.SupportsListGeneration))
+            if (node.Analysis.AnalysisInformation.OutputCapabilities.HasFlag(AnalysisDataCapabilities.Source))
             {
                 return true;
             }
@@ -488,7 +488,7 @@ namespace ZallaRen.Analytics.Analyses
         {
             // The check runs when either the output or the transitive capabilities include time
             // series.
-            if ((node.Analysis.AnalysisInformation.OutputCapabilities | node.Analysis.AnalysisInformation.TransitiveCapabilities).HasMatchingFlag(AnalysisDataCapabilities.SupportsTimeSeries))
+            if ((node.Analysis.AnalysisInformation.OutputCapabilities | node.Analysis.AnalysisInformation.TransitiveCapabilities).HasFlag(AnalysisDataCapabilities.TimeSeries))
             {
                 // On failure, the node's calculation state is cleared through
                 // CancelledDuringCalculate.
@@ -504,7 +504,7 @@ namespace ZallaRen.Analytics.Analyses
 
         private bool CheckOrdinalSeriesConsistency(CalculationTreeNode node)
         {
-            if ((node.Analysis.AnalysisInformation.OutputCapabilities | node.Analysis.AnalysisInformation.TransitiveCapabilities).HasMatchingFlag(AnalysisDataCapabilities.SupportsOrdinalSeries))
+            if ((node.Analysis.AnalysisInformation.OutputCapabilities | node.Analysis.AnalysisInformation.TransitiveCapabilities).HasFlag(AnalysisDataCapabilities.OrdinalSeries))
             {
                 if (!CheckCalculationResultConsistency(node.CalculationResult.OrdinalSeries.ChannelCalculationResults, node.Analysis.AnalysisInformation.AnalysisName))
                 {
@@ -616,12 +616,12 @@ namespace ZallaRen.Analytics.Analyses
         /// </summary>
         private void CompleteAfterFailedAnnouncement()
         {
-            m_completionDelegate(new CalculationCompletedState());
+            m_completionDelegate(new CalculationCompletedState(null, true, null));
         }
 
         private void CompleteAfterFailedCalculation()
         {
-            m_completionDelegate(new CalculationCompletedState());
+            m_completionDelegate(new CalculationCompletedState(null, true, null));
         }
 
         private readonly CancellationTokenSource m_cancellationTokenSource = new CancellationTokenSource();
@@ -706,7 +706,7 @@ namespace ZallaRen.Analytics.Analyses
                         allAnnounced = this.m_calculationStatus.Count == this.m_announced;
                         // The posted call is not awaited. An InvalidOperationException from
                         // posting is logged, and that progress update is lost.
-                        m_foregroundTaskScheduler.BeginInvoke(() => m_progressChangedDelegate(new CalculateProgressChangedEventArgs(newProgressPercentage, allAnnounced, CancellationPending)));
+                        m_foregroundTaskScheduler.BeginInvoke(new Action(() => m_progressChangedDelegate(new CalculateProgressChangedEventArgs(newProgressPercentage, allAnnounced, CancellationPending))), ForegroundPriority.Normal);
                     }
                     catch (InvalidOperationException exception)
                     {

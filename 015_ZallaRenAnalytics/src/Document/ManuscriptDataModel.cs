@@ -262,7 +262,7 @@ public sealed class ManuscriptDataModel: DataModel
             IAnalysisInformation? analysisInformation = dataModel.GetAnalysisInformation(analysisId);
             // An analysis whose type cannot be resolved is removed just like a pruned macro
             // output. Both count as removed for the check further down.
-            if (analysisInformation == null || (pruneMacro && analysisInformation.AnalysisName == MacroOutputAnalysis.TypeName))
+            if (analysisInformation == null || (pruneMacro && analysisInformation.AnalysisName == "MacroOutputAnalysis"))
             {
                 // A failed removal is ignored; the analysis still counts as removed.
                 try
@@ -277,13 +277,13 @@ public sealed class ManuscriptDataModel: DataModel
                 var analysisProperties = dataModel.GetAnalysisProperties(analysisId);
                 // Visual analyses that are not fixed size lose their stored presentation size and
                 // unit in the copy.
-                if (((int)analysisInformation.OutputCapabilities & (int)AnalysisDataCapabilities.VisualizesData) != 0 && !analysisProperties.GetProperty<bool>(PropertyItems.IsFixedSize, false, m_converter))
+                if (((int)analysisInformation.OutputCapabilities & (int)AnalysisDataCapabilities.Presentation) != 0 && !analysisProperties.GetProperty<bool>(PropertyItems.IsFixedSize, false, m_converter))
                 {
                     analysisProperties.StoreProperty(PropertyItems.PresentationSizeInUnit, null);
                     analysisProperties.StoreProperty(SeriesListPropertyItems.Unit, null);
                 }
 
-                if (analysisInformation.AnalysisName == SeriesListInformation.TypeName)
+                if (analysisInformation.AnalysisName == "SeriesList")
                 {
                     if (vintage != null)
                     {
@@ -426,7 +426,7 @@ public sealed class ManuscriptDataModel: DataModel
         // tree rather than against targetId.
         if (m_primaryAnalysisId != Guid.Empty)
         {
-            ZallaRen.AnalyticsProperties.Manuscript.AnalysisPropertiesTree.AnalysisPropertiesTreeSnapshot snapshot = this.SettingsTree.GetAnalysisPropertiesTreeSnapshot();
+            AnalysisPropertiesTree.AnalysisPropertiesTreeSnapshot snapshot = this.SettingsTree.GetAnalysisPropertiesTreeSnapshot();
             if (snapshot.GetAnalysisProperties(m_primaryAnalysisId) == null)
             {
                 m_primaryAnalysisId = Guid.Empty;
@@ -494,9 +494,9 @@ public sealed class ManuscriptDataModel: DataModel
     public void DuplicateAnalysisBranch(Guid targetId)
     {
         var newId = SettingsTree.DuplicateAnalyses(targetId);
-        // The copy loses analyses whose results are not persisted and analyses whose type cannot
-        // be resolved.
-        RemoveAnalysesWithCapabilities(SettingsTree, newId, AnalysisDataCapabilities.CalculationResultIsNotPersisted);
+        // The copy loses analyses whose type cannot be resolved; no capability marks results that
+        // are not persisted.
+        RemoveAnalysesWithCapabilities(SettingsTree, newId, AnalysisDataCapabilities.None);
         ResetAnalysisTree();
         IsManuscriptDirty = true;
     }
@@ -504,7 +504,7 @@ public sealed class ManuscriptDataModel: DataModel
     private void RemoveAnalysesWithCapabilities(AnalysisPropertiesTree settingsTree, Guid newId, AnalysisDataCapabilities capabilities)
     {
         var branch = settingsTree.GetAnalysisPropertiesTreeSnapshot().FindAnalysisBranch(newId)
-            ?? (throw new InvalidOperationException("branch == null"));
+            ?? throw new InvalidOperationException("branch == null");
         // Values include the branch root, so the duplicated root itself may be removed.
         foreach (var analysisId in branch.Values)
         {
@@ -563,7 +563,7 @@ public sealed class ManuscriptDataModel: DataModel
     public bool IsError { get; set; }
 
     public bool TryFindBestPresentationAnalysisId(out Guid analysisId, [NotNullWhen(true)] out IAnalysisInformation? analysisInformation)
-        => TryFindBestPresentationAnalysisId(AnalysisDataCapabilities.VisualizesData, out analysisId, out analysisInformation);
+        => TryFindBestPresentationAnalysisId(AnalysisDataCapabilities.Presentation, out analysisId, out analysisInformation);
 
     /// <summary>
     /// The search order is: presentation analysis, primary analysis, the branches around the
@@ -820,7 +820,7 @@ public sealed class ManuscriptDataModel: DataModel
             var wave = carryOverWave ?? new CalculationWave();
             wave.Calculation = CompleteWave(sharedTask, wave);
             wave.CachePreference = calculationContext?.CachePreference;
-            wave.CalculationType = calculationContext?.CalculationType ?? CalculationKind.Full;
+            wave.CalculationType = calculationContext?.CalculationType ?? CalculationKind.CalculateAll;
             wave.TargetAnalyses = calculationContext?.TargetAnalyses;
             m_currentWave = wave;
             return wave;
@@ -910,16 +910,16 @@ public sealed class ManuscriptDataModel: DataModel
         if (wave.TargetAnalyses == null)
         {
             wave.TargetAnalyses = [];
-            wave.CalculationType = calculationContext?.CalculationType ?? CalculationKind.Full;
+            wave.CalculationType = calculationContext?.CalculationType ?? CalculationKind.CalculateAll;
         }
         else
         {
-            CalculationKind neededKind = calculationContext?.CalculationType ?? CalculationKind.Full;
+            CalculationKind neededKind = calculationContext?.CalculationType ?? CalculationKind.CalculateAll;
             // When merged requests differ in kind, the pending wave falls back to Full so that one
             // run serves all of them. For example, DryRun merged with EntityNamesOnly gives Full.
             if (wave.CalculationType != neededKind)
             {
-                wave.CalculationType = CalculationKind.Full;
+                wave.CalculationType = CalculationKind.CalculateAll;
             }
         }
         if (calculationContext?.TargetAnalyses is HashSet<Guid> newTargets)
@@ -1054,14 +1054,14 @@ public sealed class ManuscriptDataModel: DataModel
         public Task<CalculationResultSnapshot>? Calculation;
         public bool IsRetired;
         public TaskCompletionSource<CalculationResultSnapshot>? AnnounceCompletionSource;
-        public CalculationKind CalculationType = CalculationKind.Full;
+        public CalculationKind CalculationType = CalculationKind.CalculateAll;
         public HashSet<Guid>? TargetAnalyses;
         public CachePreference? CachePreference;
 
         /// <summary>
-        /// Dry runs and entity-name runs only announce and give no full results.
+        /// Announce-all and announce-to-target runs only announce and give no full results.
         /// </summary>
-        public bool OnlyAnnounce => CalculationType is CalculationKind.DryRun or CalculationKind.EntityNamesOnly;
+        public bool OnlyAnnounce => CalculationType is CalculationKind.AnnounceAll or CalculationKind.AnnounceToTarget;
     }
 
     private async Task<CalculationResultSnapshot> CompleteWave(Task<CalculationResultSnapshot> calcTask, CalculationWave passWave)
@@ -1227,7 +1227,7 @@ public sealed class ManuscriptDataModel: DataModel
         {
             throw new InvalidOperationException("The templates do not accept more entities.");
         }
-        ProcessTemplates(m_templates, hasChannels ? DocumentTemplateCondition.ChannelAdded : DocumentTemplateCondition.DatasourceAdded, name);
+        ProcessTemplates(m_templates, hasChannels ? DocumentTemplateCondition.SubsequentAdds : DocumentTemplateCondition.FirstAdd, name);
     }
 
     public void ChangePrimaryTemplateEntity(string name) {
@@ -1609,7 +1609,7 @@ public sealed class ManuscriptDataModel: DataModel
             // Throws if any node has no result, so this needs a finished calculation of the whole
             // tree.
             FullReadOnlyCalculationResult? calculationResult = GetCalculationResult(analysisTreeNode.AnalysisId) ?? throw new InvalidOperationException(FormattableString.Invariant($"Calculation result for {analysisTreeNode.AnalysisId} not found."));
-            if (HasCapability(calculationResult, AnalysisDataCapabilities.VisualizesData))
+            if (HasCapability(calculationResult, AnalysisDataCapabilities.Presentation))
             {
                 result.Add(analysisTreeNode);
             }
@@ -1685,15 +1685,15 @@ public sealed class ManuscriptDataModel: DataModel
                 {
                     list.Add(new AnalysisTreeNode(n.Value, m_resolver.Resolve<IAnalysisInformation>(analysis), new List<AnalysisTreeNode>(BuildAnalysisTree(n.Children))));
                 }
-                catch (Unity.ResolutionFailedException rfe)
+                catch (global::Unity.ResolutionFailedException rfe)
                 {
                     if (analysis == "MyCalculatedSeries")
                     {
-                        throw new InvalidDataException(
+                        throw new System.IO.InvalidDataException(
                             "An unexpected analysis of type My calculated series was found. Most likely a message/error was sent from Quanovel while the active document was a calculated series document.",
                             rfe);
                     }
-                    throw new InvalidDataException(
+                    throw new System.IO.InvalidDataException(
                         string.Format(CultureInfo.CurrentCulture,
                             "{0}: An unknown type of analysis was found: '{1}'. This document is probably created for a newer version of the application."
                             , DocumentName, analysis), rfe);
@@ -1840,7 +1840,7 @@ public sealed class ManuscriptDataModel: DataModel
         m_usedInHouseLists = calcResult.UsedInHouseLists?.DistinctBy(l => l.Source).ToList();
 
         UsedSeriesNames = calcResult.UsedSeries;
-        IsMacroDocument = EnumerateCalculationTreeNodes(root.Yield()).Any(n => n.AnalysisInformation.AnalysisName == MacroOutputAnalysis.TypeName);
+        IsMacroDocument = EnumerateCalculationTreeNodes(root.Yield()).Any(n => n.AnalysisInformation.AnalysisName == "MacroOutputAnalysis");
         HashSet<string> usedFeatures = new HashSet<string>();
         // Required features are the union over all results.
         foreach (var r in results.Values.Cast<FullReadOnlyCalculationResult>())
@@ -1873,7 +1873,7 @@ public sealed class ManuscriptDataModel: DataModel
             foreach (FullReadOnlyCalculationResult r in results.Values)
             {
                 IAnalysisInformation analysisInformation = GetAnalysisInformation(r.AnalysisId) ?? throw new InvalidOperationException("Could not find analysis information");
-                if ((analysisInformation.OutputCapabilities & AnalysisDataCapabilities.UsesFunctions) == 0)
+                if ((analysisInformation.OutputCapabilities & AnalysisDataCapabilities.UsedFunctions) == 0)
                 {
                     continue;
                 }
@@ -1908,7 +1908,7 @@ public sealed class ManuscriptDataModel: DataModel
                 IReadOnlyCollection<(string Name, string ProviderName)> ss;
                 if (seriesType == UnsuppressedSeriesType.Discontinued)
                 {
-                    if (!HasCapability(r, AnalysisDataCapabilities.CanBeDiscontinued))
+                    if (!HasCapability(r, AnalysisDataCapabilities.DiscontinuedSeries))
                     {
                         continue;
                     }
@@ -1917,21 +1917,10 @@ public sealed class ManuscriptDataModel: DataModel
                 }
                 else
                 {
-                    if (!HasCapability(r, AnalysisDataCapabilities.CanHaveAlternativeSeries))
-                    {
-                        continue;
-                    }
-
-                    ss = r.AlternativeSeries;
+                    // No calculation result carries alternative series.
+                    continue;
                 }
-                if (seriesType == UnsuppressedSeriesType.Discontinued)
-                {
-                    result.AddRange(ss.Select(d => d.Name).Except(r.SuppressedDiscontinuedSeries));
-                }
-                else
-                {
-                    result.AddRange(ss.Select(d => d.Name).Except(r.SuppressedAlternativeSeries));
-                }
+                result.AddRange(ss.Select(d => d.Name).Except(r.SuppressedDiscontinuedSeries));
             }
             hasAnyToCheck = result.Count != 0;
             return result;
@@ -2227,7 +2216,7 @@ public sealed class ManuscriptDataModel: DataModel
 
         // With no wave, or a Full wave that already meets the cache preference, nothing more is
         // needed.
-        if (wave == null || (wave is { CalculationType: CalculationKind.Full}))
+        if (wave == null || (wave is { CalculationType: CalculationKind.CalculateAll}))
         {
             m_logger.LogDebug("NeedsRecalculation false; current calculation calculates all");
             return false;

@@ -30,7 +30,7 @@ namespace ZallaRen.Analytics.Document
             foreach (var node in nodes)
             {
                 var properties = document.GetAnalysisProperties(node.AnalysisId);
-                var analysis = properties.GetProperty<string>(nameof(ManuscriptProperties.Analysis));
+                var analysis = properties.GetProperty<string>("Analysis");
 
                 // Only these four chart kinds read the analysis-level IncludeSeriesAutomatically
                 // property; any other analysis name, including null, never qualifies through this
@@ -42,7 +42,7 @@ namespace ZallaRen.Analytics.Document
                 // The property defaults to true when it is absent, so a time, category, scatter or
                 // ordinal scatter chart with no stored setting counts as including new series
                 // automatically. The first node that qualifies ends the walk with true.
-                if (addNewSeriesAutomatically && properties.GetProperty<bool>(nameof(SeriesListAnalysisProperties.IncludeSeriesAutomatically), true))
+                if (addNewSeriesAutomatically && properties.GetProperty<bool>("IncludeSeriesAutomatically", true, null))
                 {
                     return true;
                 }
@@ -52,7 +52,7 @@ namespace ZallaRen.Analytics.Document
                 // the flag or have it false is skipped so the walk goes on to the next node.
                 if (analysis == "OrdinalBarChart")
                 {
-                    if (!properties.Channels.None() && !properties.Channels.Any(channel => channel.GetProperty(nameof(AnalysisChannelProperties.AddNewSeriesAutomatically), false)))
+                    if (!properties.Channels.None() && !properties.Channels.Any(channel => channel.GetProperty<bool>("AddNewSeriesAutomatically", false, null)))
                         continue;
 
                     return true;
@@ -74,14 +74,14 @@ namespace ZallaRen.Analytics.Document
         {
             var properties = document.GetAnalysisProperties(analysisId);
 
-            var analysis = properties.GetProperty<string>(nameof(ManuscriptProperties.Analysis));
+            var analysis = properties.GetProperty<string>("Analysis");
             var addNewSeriesAutomatically = analysis is "TimeChart" or "CategoryChart" or "ScatterChart" or "OrdinalScatterChart"
                 ? true
                 : false;
 
             // An absent IncludeSeriesAutomatically property is read as true for these chart kinds.
             if (addNewSeriesAutomatically)
-                return properties.GetProperty<bool>(nameof(SeriesListAnalysisProperties.IncludeSeriesAutomatically), true);
+                return properties.GetProperty<bool>("IncludeSeriesAutomatically", true, null);
 
             if (analysis == "OrdinalBarChart")
             {
@@ -89,7 +89,7 @@ namespace ZallaRen.Analytics.Document
                 // counts as automatic; otherwise at least one channel must carry
                 // AddNewSeriesAutomatically set to true, which defaults to false when missing.
                 if (!properties.Channels.None())
-                    return properties.Channels.Any(channel => channel.GetProperty(nameof(AnalysisChannelProperties.AddNewSeriesAutomatically), false));
+                    return properties.Channels.Any(channel => channel.GetProperty<bool>("AddNewSeriesAutomatically", false, null));
 
                 return true;
             }
@@ -185,7 +185,7 @@ namespace ZallaRen.Analytics.Document
                 var properties = document.GetAnalysisProperties(nodeId);
                 // Storing null removes the whole variables collection of the analysis rather than
                 // emptying it item by item.
-                properties.StoreProperty(nameof(AnalysisProperties.Variables), null);
+                properties.StoreProperty("Variables", null);
                 document.UpdateManuscriptProperties(properties);
             }
         }
@@ -282,7 +282,7 @@ namespace ZallaRen.Analytics.Document
         /// </summary>
         /// <param name="document">Document containing the analysis and variable.</param>
         /// <param name="variable">Variable dependency.</param>
-        public static void CreateNewAnalysisVariable(this ManuscriptDataModel document, DocumentVariable variable)
+        public static void CreateNewAnalysisVariable(this ManuscriptDataModel document, ZallaRen.AnalyticsProperties.Analyses.DocumentVariable variable)
         {
             ArgumentNullExceptionEx.ThrowIfNull(document, nameof(document));
             ArgumentNullExceptionEx.ThrowIfNull(variable, nameof(variable));
@@ -294,13 +294,13 @@ namespace ZallaRen.Analytics.Document
                 return; // There are no variables
 
             var analysisProperties = document.GetAnalysisProperties(analysisTree.AnalysisId);
-            var variablesProperties = analysisProperties.GetOrCreateNestedProperty(nameof(AnalysisProperties.Variables));
+            var variablesProperties = analysisProperties.GetOrCreateNestedProperty("Variables");
 
             // An empty name falls back to the type name, and is then made unique against the names
             // already stored, so two variables of the same type do not end up with the same name.
             // The variable passed in is renamed to match.
             var name = variable.Name.IsNullOrEmpty() ? variable.TypeName : variable.Name;
-            var names = variablesProperties.Channels.Select(v => v.GetProperty(nameof(AnalysisVariableProperties.Name), string.Empty, document.Converter)).ToList();
+            var names = variablesProperties.Channels.Select(v => v.GetProperty("Name", string.Empty, document.Converter)).ToList();
             name = ListUtilities.FindUniqueName(names, name);
             variable.Name = name;
 
@@ -310,7 +310,7 @@ namespace ZallaRen.Analytics.Document
 
             // The nested store has to be written back onto the analysis, and the analysis onto the
             // document, or the change stays in the local copy.
-            analysisProperties.StoreProperty(nameof(AnalysisProperties.Variables), variablesProperties.ManuscriptPropertyStore);
+            analysisProperties.StoreProperty("Variables", variablesProperties.ManuscriptPropertyStore);
 
             document.UpdateManuscriptProperties(analysisProperties);
         }
@@ -332,32 +332,32 @@ namespace ZallaRen.Analytics.Document
 
                     // Only scales that already exist on an analysis are updated; a missing scale
                     // is not created.
-                    if (properties.TryGetNestedProperty(nameof(AnalysisProperties.HorizontalScale), out var scaleProperties))
+                    if (properties.TryGetNestedProperty("HorizontalScale", out var scaleProperties))
                     {
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeStart), state.HorizontalScaleStart);
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeEnd), state.HorizontalScaleEnd);
-                        properties.StoreProperty(nameof(AnalysisProperties.HorizontalScale), scaleProperties.ManuscriptPropertyStore);
+                        scaleProperties.StoreProperty("DisplayRangeStart", state.HorizontalScaleStart);
+                        scaleProperties.StoreProperty("DisplayRangeEnd", state.HorizontalScaleEnd);
+                        properties.StoreProperty("HorizontalScale", scaleProperties.ManuscriptPropertyStore);
                     }
 
-                    if (properties.TryGetNestedProperty(nameof(AnalysisProperties.HorizontalValueScale), out scaleProperties))
+                    if (properties.TryGetNestedProperty("HorizontalValueScale", out scaleProperties))
                     {
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeStart), state.HorizontalValueScaleStart);
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeEnd), state.HorizontalValueScaleEnd);
-                        properties.StoreProperty(nameof(AnalysisProperties.HorizontalValueScale), scaleProperties.ManuscriptPropertyStore);
+                        scaleProperties.StoreProperty("DisplayRangeStart", state.HorizontalValueScaleStart);
+                        scaleProperties.StoreProperty("DisplayRangeEnd", state.HorizontalValueScaleEnd);
+                        properties.StoreProperty("HorizontalValueScale", scaleProperties.ManuscriptPropertyStore);
                     }
 
-                    if (properties.TryGetNestedProperty(nameof(AnalysisProperties.MainScale), out scaleProperties))
+                    if (properties.TryGetNestedProperty("MainScale", out scaleProperties))
                     {
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeStart), state.MainScaleStart);
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeEnd), state.MainScaleEnd);
-                        properties.StoreProperty(nameof(AnalysisProperties.MainScale), scaleProperties.ManuscriptPropertyStore);
+                        scaleProperties.StoreProperty("DisplayRangeStart", state.MainScaleStart);
+                        scaleProperties.StoreProperty("DisplayRangeEnd", state.MainScaleEnd);
+                        properties.StoreProperty("MainScale", scaleProperties.ManuscriptPropertyStore);
                     }
 
-                    if (properties.TryGetNestedProperty(nameof(AnalysisProperties.AlternateScale), out scaleProperties))
+                    if (properties.TryGetNestedProperty("AlternateScale", out scaleProperties))
                     {
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeStart), state.AlternateScaleStart);
-                        scaleProperties.StoreProperty(nameof(ScaleProperties.DisplayRangeEnd), state.AlternateScaleEnd);
-                        properties.StoreProperty(nameof(AnalysisProperties.AlternateScale), scaleProperties.ManuscriptPropertyStore);
+                        scaleProperties.StoreProperty("DisplayRangeStart", state.AlternateScaleStart);
+                        scaleProperties.StoreProperty("DisplayRangeEnd", state.AlternateScaleEnd);
+                        properties.StoreProperty("AlternateScale", scaleProperties.ManuscriptPropertyStore);
                     }
 
                     // Each child is stored before its own children are visited, and every child is
@@ -380,7 +380,7 @@ namespace ZallaRen.Analytics.Document
         /// <param name="document">Document containing the analysis and variable.</param>
         /// <param name="variable">Variable dependency.</param>
         /// <param name="onlyValue">Only the 'Value' property of the variable is updated.</param>
-        public static void UpdateAnalysisVariable(this ManuscriptDataModel document, DocumentVariable variable, bool onlyValue = true)
+        public static void UpdateAnalysisVariable(this ManuscriptDataModel document, ZallaRen.AnalyticsProperties.Analyses.DocumentVariable variable, bool onlyValue = true)
         {
             ArgumentNullExceptionEx.ThrowIfNull(document, nameof(document));
             ArgumentNullExceptionEx.ThrowIfNull(variable, nameof(variable));
@@ -392,7 +392,7 @@ namespace ZallaRen.Analytics.Document
             // The variable is rebuilt through the record factory so that, in value-only mode, the
             // stored record can be loaded into a fresh object and only its value replaced from the
             // incoming variable.
-            var documentVariable = (DocumentVariable)ManuscriptPropertiesBase.DefaultRecordFactory.Create(typeof(DocumentVariable), variable.ChannelId, variable);
+            var documentVariable = (ZallaRen.AnalyticsProperties.Analyses.DocumentVariable)ManuscriptPropertiesBase.DefaultRecordFactory.Create(typeof(ZallaRen.AnalyticsProperties.Analyses.DocumentVariable), variable.ChannelId, variable);
             if (documentVariable == null)
                 return;
 
@@ -400,7 +400,7 @@ namespace ZallaRen.Analytics.Document
 
             // A variable that is not already stored is left as it is; this method never creates
             // one, unlike CreateNewAnalysisVariable.
-            if (analysisProperties.TryGetNestedProperty(nameof(AnalysisProperties.Variables), out var variablesProperties))
+            if (analysisProperties.TryGetNestedProperty("Variables", out var variablesProperties))
             {
                 var channelProperties = variablesProperties.GetChannelProperties(variable.ChannelId);
                 if (channelProperties != null)
@@ -418,7 +418,7 @@ namespace ZallaRen.Analytics.Document
                         channelProperties.StoreNestedRecord(variable, document.Converter);
                     }
                     variablesProperties.StoreChannelProperties(channelProperties);
-                    analysisProperties.StoreProperty(nameof(AnalysisProperties.Variables), variablesProperties.ManuscriptPropertyStore);
+                    analysisProperties.StoreProperty("Variables", variablesProperties.ManuscriptPropertyStore);
                     document.UpdateManuscriptProperties(analysisProperties);
                 }
             }
@@ -508,18 +508,18 @@ namespace ZallaRen.Analytics.Document
             var existingParentList = listsProperties.Lists.FirstOrDefault(l => l.Source == listProperties.Source && l.SourceId == listProperties.SourceId);
             if (existingParentList != null)
             {
-                existingParentList.ChildLists.Items.Add(new ChildListProperties().Then(l => { l.Id = Manuscript.CreateChannelId(); l.Name = childListName; }));
+                existingParentList.ChildLists.Items.Add(new ChildListProperties { Id = Manuscript.CreateChannelId(), Name = childListName });
             }
             else
             {
                 listsProperties.Lists.Add(listProperties);
-                listProperties.ChildLists.Items.Add(new ChildListProperties().Then(l => { l.Id = Manuscript.CreateChannelId(); l.Name = childListName;}));
+                listProperties.ChildLists.Items.Add(new ChildListProperties { Id = Manuscript.CreateChannelId(), Name = childListName });
             }
 
             properties.StoreNestedRecord(listsProperties, document.Converter);
             // The lists record is written to the nested store first, then the store is set as the
             // Lists property of the analysis.
-            analysisProperties.StoreProperty(nameof(AnalysisProperties.Lists), properties.ManuscriptPropertyStore);
+            analysisProperties.StoreProperty("Lists", properties.ManuscriptPropertyStore);
             document.UpdateManuscriptProperties(analysisProperties);
         }
 
@@ -543,7 +543,7 @@ namespace ZallaRen.Analytics.Document
             properties.LoadRecord(serieslistProperties, document.Converter);
 
             // always true if mode is already forced
-            if (serieslistProperties.FrequencyMode == FrequencyMode.Forced)
+            if (serieslistProperties.FrequencyMode == FrequencyMode.Custom)
                 return true;
 
             var result = document.GetCalculationResult(id);
@@ -565,7 +565,7 @@ namespace ZallaRen.Analytics.Document
             // Forced, so a later call takes the early return and does not read the calculation
             // result again.
             var seriesCalendarFrequency = WellKnownAttributeNames.ParseFrequency(frequency);
-            serieslistProperties.FrequencyMode = FrequencyMode.Forced;
+            serieslistProperties.FrequencyMode = FrequencyMode.Custom;
             serieslistProperties.Frequency = seriesCalendarFrequency;
             properties.StoreRecord(serieslistProperties, document.Converter);
             document.UpdateManuscriptProperties(properties);
