@@ -16,6 +16,11 @@ namespace ZallaRen.DataSeries
     /// </summary>
     public sealed class SeriesSerializer : ISeriesSerializer
     {
+        /// <summary>
+        /// The namespace of series elements in documents that embed series.
+        /// </summary>
+        public static readonly XNamespace SeriesNamespace = "http://schemas.garderen.eu/2010/series";
+
         private const string ScaleFactor = "ScaleFactor";
 
         public XElement SaveToXml(Series series, bool doNotUseScaleFactor, bool storeClientSideAttributes = false, bool useCompactObservationsFormat = false, bool storeDatabase = false)

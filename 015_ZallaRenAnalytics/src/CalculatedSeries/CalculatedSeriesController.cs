@@ -321,7 +321,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
           {
             var updateContext = new CalculationContext(calculationContext, documentAndStorageName, revision)
             {
-              CalculationType = CalculationKind.Calculate,
+              CalculationType = CalculationKind.CalculateToTarget,
               TargetAnalyses = targetAnalyses
             };
 
@@ -408,9 +408,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
     {
       var path = await ConstructPath(storageName, documentName).ConfigureAwait(false);
 
-      var dataModel = CreateNewCalculatedSeriesDataModel();
-
-      await dataModel.LoadFromFile(path, revision, cachePreference, cancellationToken).ConfigureAwait(false);
+      var dataModel = await m_calculatedSeriesRepository.Load(path, revision, CreateNewCalculatedSeriesDataModel, cachePreference, cancellationToken).ConfigureAwait(false);
 
       // Set after the load as "storage:document". The logging scope label reads it.
       dataModel.DocumentName = storageName + ":" + documentName;
@@ -478,7 +476,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
         {
           var updateContext = new CalculationContext(calculationContext, documentAndStorageName, revision)
           {
-            CalculationType = CalculationKind.Announce,
+            CalculationType = CalculationKind.AnnounceToTarget,
             TargetAnalyses = targetAnalyses
           };
 

@@ -61,14 +61,14 @@ namespace ZallaRen.Analytics.CalculatedSeries
         /// </summary>
         public string Id { get; } = Guid.NewGuid().ToString();
 
-        public string? DocumentName { get; private set; }
+        public string? DocumentName { get; set; }
 
         /// <summary>
         /// Only the first analysis capable of exposing series is examined.
         /// </summary>
         public bool HasAnyCalculatedSeriesInManuscriptProperties()
         {
-            var analysisId = ManuscriptDataModel.FindFirstCapableAnalysis(AnalysisDataCapabilities.ExposingSeries);
+            var analysisId = ManuscriptDataModel.FindFirstCapableAnalysis(AnalysisDataCapabilities.ExposedSeries);
             if (analysisId == Guid.Empty)
             {
                 return false;
@@ -101,7 +101,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
             // Calculates, then takes the document frequency from the result, then calculates again
             // so the saved results use that frequency. If the frequency cannot be determined,
             // nothing is saved.
-            const CachePreference cachePreference = CachePreference.DownloadIfExpired;
+            CachePreference cachePreference = CachePreference.DownloadIfExpired;
             await ManuscriptDataModel.CalculateUntilSettledAsync(new CalculationContext(cachePreference), CancellationToken.None).ConfigureAwait(false);
 
             if (!ManuscriptDataModel.SetFrequencyFromCalculationResult())
@@ -119,7 +119,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
 
             var seriesList = new System.Xml.Linq.XElement(ExposedSeriesListName);
             var analysisTreeSnapshot = ManuscriptDataModel.GetAnalysisPropertiesTreeSnapshot();
-            var analysisIds = ManuscriptDataModel.FindAllCapableAnalyses(AnalysisDataCapabilities.ExposingSeries);
+            var analysisIds = ManuscriptDataModel.FindAllCapableAnalyses(AnalysisDataCapabilities.ExposedSeries);
             var seriesAdded = new List<string>();
             var hadSeries = false;
             foreach (var analysisProperties in analysisIds.Select(analysisTreeSnapshot.GetAnalysisProperties))
@@ -365,7 +365,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
                 throw new InvalidOperationException("The series " + name + " does not exist in the document");
             }
 
-            var analysisIds = ManuscriptDataModel.FindAllCapableAnalyses(AnalysisDataCapabilities.ExposingSeries).ToList();
+            var analysisIds = ManuscriptDataModel.FindAllCapableAnalyses(AnalysisDataCapabilities.ExposedSeries).ToList();
             foreach (var analysisId in analysisIds)
             {
                 var analysisProperties = ManuscriptDataModel.GetAnalysisProperties(analysisId);

@@ -32,7 +32,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
         /// </summary>
         IEntity GetStoredEntity(string name);
         void RemoveSeries(string name);
-        string DocumentName { get; }
+        string DocumentName { get; set; }
         int NumberOfSeries { get; }
         ManuscriptDataModel ManuscriptDataModel { get; }
         /// <summary>

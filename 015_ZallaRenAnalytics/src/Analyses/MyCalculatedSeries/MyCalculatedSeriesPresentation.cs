@@ -14,7 +14,7 @@ namespace ZallaRen.Analytics.Analyses.MyCalculatedSeries
   /// </summary>
   public sealed class MyCalculatedSeriesPresentation : CalculatorWithChannelsBase<MyCalculatedSeriesProperties, MyCalculatedSeriesChannelProperties, ChannelCalculationTask<MyCalculatedSeriesProperties, MyCalculatedSeriesChannelProperties>>
     {
-    public MyCalculatedSeriesPresentation(IConverter converter, ILogger logger, RecordFactory recordFactory)
+    public MyCalculatedSeriesPresentation(IConverter converter, ILogger logger, IRecordFactory recordFactory)
       : base(converter, logger, recordFactory, () => new ChannelCalculationTask<MyCalculatedSeriesProperties, MyCalculatedSeriesChannelProperties>())
       {
       }

@@ -1,4 +1,5 @@
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 namespace ZallaRen.Analytics.Providers.CentralDatabase
 {
@@ -12,7 +13,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
   using ZallaRen.Logging;
   using ZallaRen.Utilities;
 
-  public sealed class CentralDatabaseEntity : IEntityData
+  public sealed class CentralDatabaseEntity : IEntityData, IXmlLoadSave
   {
     private readonly ILogger m_logger;
     private readonly ZallaRen.Common.IConverter m_converter;

@@ -39,6 +39,14 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
             ResponseType = InterpretResponse(ServerMessage);
         }
 
+        /// <summary>
+        /// A response only comes from the server; it is never written.
+        /// </summary>
+        public void SaveToXml(XElement document)
+        {
+            throw new NotSupportedException();
+        }
+
         private CentralDatabaseResponseType InterpretResponse(string serverMessage)
         {
             // A null message is ServerError. Only an exact, case-sensitive "OK" is Ok; anything

@@ -22,6 +22,14 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
             m_metaAttributeSerializer = metaAttributeSerializer;
         }
 
+        /// <summary>
+        /// Search results only come from the server; they are never written.
+        /// </summary>
+        void IXmlLoadSave.SaveToXml(XElement document)
+        {
+            throw new NotSupportedException();
+        }
+
         void IXmlLoadSave.LoadFromXml(XElement document)
         {
             ISeriesProvider cdb;

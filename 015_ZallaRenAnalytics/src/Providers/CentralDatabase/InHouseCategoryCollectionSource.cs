@@ -8,7 +8,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using Unity;
-using IResetManager = ZallaRen.Communication.IResetManager;
+using IResetManager = ZallaRen.IResetManager;
 
 namespace ZallaRen.Analytics.Providers.CentralDatabase
 {

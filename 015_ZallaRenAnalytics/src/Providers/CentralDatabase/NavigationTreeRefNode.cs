@@ -82,7 +82,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
                             throw new DownloadException("Failed to download tree: " + treeName, t.Exception);
                         }
 
-                        return t.Result.Children;
+                        return (IEnumerable<INavigationTreeNode>)t.Result.Children;
                     },
                     TaskScheduler.Default);
         }
