@@ -76,6 +76,10 @@ namespace ZallaRen.AnalyticsProperties.Services.EventSubscription
         /// <summary>
         /// Listed apart from Delete, so subscribers can handle the two differently.
         /// </summary>
-        HardDelete
+        HardDelete,
+        /// <summary>
+        /// A change among the items below a subscribed folder.
+        /// </summary>
+        Children
     }
 }

@@ -93,13 +93,13 @@ namespace Belnetor.MainApp.Modules.UnreachableServersNotification
         "A common reason for this is that access is blocked by a firewall or proxy server. You should inform your it-department.\n" +
         $"The following addresses cannot be reached: {string.Join(", ", unerachableServers)}",
         DialogCaption,
-        buttonLabels: new[]
+        buttons: new[]
         {
           ("Dismiss", "dismiss"),
           ("Cancel", "cancel")
         },
-        autoButton1: "dismiss",
-        autoButton2: "cancel",
+        defaultButtonName: "dismiss",
+        cancelButtonName: "cancel",
         icon: TaskDialogIcon.Warning) == "dismiss";
 
       // Clearing is fire-and-forget; exceptions from it are ignored, so the notification closes

@@ -352,15 +352,14 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 			commandParameter.Count < 0)
 				return;
 
-			var seriesNames = commandParameter
+			var series = commandParameter
 				.OfType<IEntityIdentifier>()
-				.Where(x => x.EntityType == "TimeSeries")
-				.Select(x => x.PrimaryName).WhereNotNull();
+				.Where(x => x.EntityType == "TimeSeries");
 
 
 			this.m_eventAggregator
 				.GetEvent<ShowSeriesInformationEvent>()
-				.Publish(new ShowSeriesInformationEventPayload(seriesNames));
+				.Publish(new ShowSeriesInformationEventPayload(series));
 		}
 
 		public DelegateCommand<object> IncludeFilterCommand { get; }
