@@ -1,7 +1,6 @@
 using ZallaRen;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.ZeroRate;
-using ZallaRen.AnalyticsProperties.Utilities;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;

@@ -19,6 +19,7 @@ using Prism.Commands;
 using ZallaRen.Analytics.Analyses.Scalar2;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls.GridView;
+using MissingInputMode = ZallaRen.AnalyticsProperties.Analyses.MissingInputMode;
 
 namespace Belnetor.MainApp.Documents.Scalar2
 {
