@@ -801,7 +801,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
         public Task<IExchangeRateInformation?> GetExchangeRateInformation(IEntity entity,
             string currency, CachePreference cachePreference, CancellationToken cancellationToken,
-            CurrencyConversionMethod method = CurrencyConversionMethod.Weighted)
+            CurrencyConversionMethod method = CurrencyConversionMethod.Legacy)
         {
             // Without a currency attribute no conversion applies, so the result is null. A missing
             // frequency also gives null, but it is reported as a warning.
@@ -812,9 +812,9 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 return Task.FromResult<IExchangeRateInformation?>(null);
             }
             
-            // Only weighted conversion uses the series frequency. Every other method uses daily
+            // Only the legacy conversion uses the series frequency. Every other method uses daily
             // rates.
-            return m_exchangeRateProvider.FindExchangeRateInformation(fromCurrency, currency, method == CurrencyConversionMethod.Weighted ? WellKnownAttributeNames.ParseFrequency(frequencyString) : SeriesCalendarFrequency.Daily, cachePreference, cancellationToken);
+            return m_exchangeRateProvider.FindExchangeRateInformation(fromCurrency, currency, method == CurrencyConversionMethod.Legacy ? WellKnownAttributeNames.ParseFrequency(frequencyString) : SeriesCalendarFrequency.Daily, cachePreference, cancellationToken);
         }
 
         /// <summary>
@@ -989,7 +989,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                         .Select(item => item.ErrorMessage).WhereNotNull().FirstOrDefault();
                     l.HasError = !string.IsNullOrEmpty(l.ToolTipError);
                 }
-                var titleAttributes = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities(entityType ?? "TimeSeries", listReference.ListReferences.Where(r => r.Entity != null).Select(r => r.Entity.MetaAttributes), null, EmptyTitleTreatment.Exclude, cancellationToken).ConfigureAwait(false);
+                var titleAttributes = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities(entityType ?? "TimeSeries", listReference.ListReferences.Where(r => r.Entity != null).Select(r => r.Entity.MetaAttributes), null, EmptyTitleTreatment.Avoid, cancellationToken).ConfigureAwait(false);
                 
                 list.DefaultDescription = await m_titleGenerator.AssembleTitle(titleAttributes.CommonAttributes, default, CultureInfo.CurrentCulture, null, cancellationToken).ConfigureAwait(false);
                 if (!list.Description.IsNullOrEmpty())

@@ -113,7 +113,7 @@ namespace ZallaRen.Analytics.Providers.Excel
                       // The start date was consumed earlier, so it is put back in front, giving up
                       // to 11 dates for estimation.
                       dates.Insert(0, startDate);
-                      var (frequency, dayMask) = FrequencyEstimator.Estimate(dates);
+                      (SeriesCalendarFrequency? frequency, Weekdays dayMask) = FrequencyEstimator.Estimate(dates);
                       if (frequency.HasValue)
                       {
                         var strFrequency = WellKnownAttributeNames.FrequencyToString(frequency.Value);
@@ -122,7 +122,7 @@ namespace ZallaRen.Analytics.Providers.Excel
 
                       if (dayMask != Weekdays.None)
                       {
-                        definition.MetaAttributes.Add("DayMask", dayMask.ConvertWeekdayToWellKnownCompositeValue());
+                        definition.MetaAttributes.Add("DayMask", FrequencyEstimator.ConvertWeekdayToWellKnownCompositeValue(dayMask));
                       }
                     }
                   }

@@ -200,14 +200,14 @@ namespace ZallaRen.Analytics.Providers.Excel
                 scaleFactor = Math.Pow(10, scale);
             }
 
-            var frequency = attributes.GetFirstValue<string>("Frequency").Parse<SeriesCalendarFrequency>(true);
+            var frequency = EnumPoly.Parse<SeriesCalendarFrequency>(attributes.GetFirstValue<string>("Frequency"), true);
             var skipLeadingMissingValues = false;
             var values = new List<ObservationValue>();
             var dateValues = new List<(DateTime date, ObservationValue value)>();
 
             var realCount = 0;
 
-            using (var connection = m_connectionProvider.CreateConnection(specification))
+            using (var connection = m_connectionProvider.CreateConnection(new[] { specification }))
             {
                 connection.Open();
                 using (var cmd = connection.CreateCommand())
@@ -258,9 +258,9 @@ namespace ZallaRen.Analytics.Providers.Excel
                 }
             }
 
-            // A business-weekly series defaults to a weekday-only mask. A DayMask attribute
+            // A daily series defaults to the business week (Monday to Friday). A DayMask attribute
             // overrides the default for any frequency.
-            var customWeekendMask = frequency == SeriesCalendarFrequency.BusinessWeekly ? Weekdays.Weekdays : Weekdays.All;
+            var customWeekendMask = frequency == SeriesCalendarFrequency.Daily ? Weekdays.MondayToFriday : Weekdays.All;
             if (attributes.TryGetFirstValue("DayMask", out int calendarDays))
             {
                 customWeekendMask = (Weekdays)calendarDays;
