@@ -29,5 +29,23 @@ namespace ZallaRen.Utilities
                 }
             }
         }
+
+        /// <summary>
+        /// Moves the item at <paramref name="oldIndex"/> to the slot <paramref name="newIndex"/>
+        /// counted in the collection as it stands before the move (a slot past the item counts the
+        /// item itself), as a drop between two items gives it.
+        /// </summary>
+        public static void NaturalMove<T>(this ObservableCollection<T> collection, int oldIndex, int newIndex)
+        {
+            if (newIndex > oldIndex)
+            {
+                newIndex--;
+            }
+
+            if (newIndex != oldIndex)
+            {
+                collection.Move(oldIndex, newIndex);
+            }
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace ZallaRen.Analytics.Lists
     /// </summary>
     public static class ListValidation
     {
-        public static async Task<string> ValidateChannelKeys(string keyType, IReadOnlyCollection<ListChannelProperties> channels, IDictionaryAttributeCollection attributes, IEntityCatalog entityCatalog, ITitleGenerator titleGenerator, CancellationToken cancellationToken)
+        public static async Task<string> ValidateChannelKeys(string keyType, IReadOnlyCollection<ListChannelProperties> channels, IDictionaryAttributeCollection attributes, IEntityCatalog entityCatalog, ITitleGenerator titleGenerator, CalculationContext calculationContext, CancellationToken cancellationToken)
         {
             // Channels with the same key fall into one group, so every member of a duplicate group
             // gets the error, not just the later ones.
@@ -56,7 +56,7 @@ namespace ZallaRen.Analytics.Lists
                 // The three ZipSafe loops below pair channelsWithKeys with these results by
                 // position, so the lookups must keep the order and count of channelsWithKeys.
                 var values = await attribute.TryGetValues(channelsWithKeys.Select(c => c.Key), cancellationToken).ConfigureAwait(false);
-                var entityResults = await Task.WhenAll(entityCatalog.LoadEntitiesAsync(channelsWithKeys.Select(c => c.Key))).ConfigureAwait(false);
+                var entityResults = await Task.WhenAll(entityCatalog.LoadEntitiesAsync(channelsWithKeys.Select(c => c.Key), calculationContext, cancellationToken)).ConfigureAwait(false);
                 var keyValues = new Dictionary<ListChannelProperties, DictionaryAttributeValue>(values.Count);
                 // If even one entity failed to load, no region metadata is used for titles and
                 // every title is built from attribute descriptions alone.
@@ -94,7 +94,7 @@ namespace ZallaRen.Analytics.Lists
                 {
                     // All entities loaded here, so titles come from region metadata split into
                     // attributes shared by every channel and attributes unique to each.
-                    var titleAttributes = await titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("Region", entityResults.Select(e => e.Data.MetaAttributes), null, EmptyTitleTreatment.OnlyUseNameCell, cancellationToken).ConfigureAwait(false);
+                    var titleAttributes = await titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("Region", entityResults.Select(e => e.Data.MetaAttributes), null, EmptyTitleTreatment.AvoidButShort, cancellationToken).ConfigureAwait(false);
                     foreach (var (channel, er, value) in channelsWithKeys.ZipSafe(entityResults, values))
                     {
                         if (er.DownloadError != null && value == null)
@@ -190,7 +190,7 @@ namespace ZallaRen.Analytics.Lists
                         channel.MacroArguments.AddRange(macroArgs.Select(m => m.Item2));
                     }
                 }
-                catch (AntlrHelpers.ParseException)
+                catch (Common.AntlrHelpers.ParseException)
                 {
                     channel.ExpressionError = "A list expression can only be a single series expression e.g. \"usgdp\", or a calculation e.g. \"#pergdp(uscpi)\"";
                 }

@@ -39,6 +39,8 @@ public class FormulaProviderTests
             "f(y) = y * 2; base = usgdp{3}; growth(base) - f(\"US GDP\"{Now, -2}) + #rebase(jpgdp, 100) + var:rate");
 
         Assert.Equal(new[] { "usgdp", "us gdp", "#rebase(jpgdp, 100)" }, formula.Identifiers.Select(i => i.identifier.Name));
+        Assert.Equal(new[] { false, false, true }, formula.Identifiers.Select(i => i.isMacro));
+        Assert.Equal(new[] { "jpgdp" }, formula.Identifiers[2].macroArguments.Select(a => a.identifier.Name));
         Assert.Equal(3, formula.Identifiers[0].identifier.Revision.Value.Release);
         Assert.Equal(new Revision(RelativeRevisionStartPoint.Now, -2), formula.Identifiers[1].identifier.Revision);
         Assert.Equal("GROWTH", Assert.Single(formula.Functions).UpperName);

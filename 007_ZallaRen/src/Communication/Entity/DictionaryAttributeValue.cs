@@ -49,6 +49,17 @@ namespace ZallaRen.Communication.Entity
 
         public bool HasSubValues => SubValues.Count > 0;
 
+        /// <summary>
+        /// The nearest value above this one in the value hierarchy that belongs to the attribute
+        /// given (a region's country, a country's region), or null when there is none.
+        /// </summary>
+        public DictionaryAttributeValue GetFirstSpecificParent(string attributeId)
+            => m_database?.FindDictionaryAttributeParentValues(ServerId, m_database.FindDictionaryAttributeDefinitionByServerId).Values
+                .FirstOrDefault(p => string.Equals(p.AttributeDefinitionId, attributeId, System.StringComparison.OrdinalIgnoreCase));
+
+        public DictionaryAttributeValue GetFirstSpecificParent(DictionaryAttributeDefinition attributeDefinition)
+            => GetFirstSpecificParent(attributeDefinition.Id);
+
         public override string ToString() => Description ?? Value?.ToString();
     }
 }

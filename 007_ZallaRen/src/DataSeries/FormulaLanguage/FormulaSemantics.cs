@@ -46,7 +46,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         private readonly IBuiltInFunctionProvider? m_builtIns;
         private readonly bool m_requireExactFunctionMatches;
         private readonly bool m_failFast;
-        private readonly List<(IParseTree node, ItemIdentifier identifier)> m_identifiers = new();
+        private readonly List<(IParseTree node, ItemIdentifier identifier, bool isMacro, IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> macroArguments)> m_identifiers = new();
         private readonly List<ParsedFunction> m_functions = new();
         private readonly List<ErrorData> m_errors = new();
         private readonly Dictionary<(string Name, int ParameterCount), ParsedFunction> m_localFunctions;
@@ -64,7 +64,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
             m_localFunctions = localFunctions != null ? new Dictionary<(string, int), ParsedFunction>(localFunctions) : new Dictionary<(string, int), ParsedFunction>();
         }
 
-        public IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> Identifiers => m_identifiers;
+        public IReadOnlyList<(IParseTree node, ItemIdentifier identifier, bool isMacro, IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> macroArguments)> Identifiers => m_identifiers;
 
         public IReadOnlyCollection<ParsedFunction> Functions => m_functions;
 
@@ -128,7 +128,13 @@ namespace ZallaRen.DataSeries.FormulaLanguage
                         Error("Macros cannot be used here", macro.Start);
                     }
 
-                    m_identifiers.Add((macro, new ItemIdentifier(macro.GetText(), macro.GetText(), null)));
+                    // The series that the macro is called with (plain, quoted or nested macros; not
+                    // numbers) are its arguments.
+                    var arguments = macro.children
+                        .Where(c => c is FormulaLanguageParser.MacroIdentifierContext or FormulaLanguageParser.MacroQuotedIdentifierContext or FormulaLanguageParser.NestedMacroContext)
+                        .Select(c => (c, new ItemIdentifier(c.GetText(), c.GetText(), null)))
+                        .ToList();
+                    m_identifiers.Add((macro, new ItemIdentifier(macro.GetText(), macro.GetText(), null), true, arguments));
                     return;
                 case FormulaLanguageParser.CallContext call:
                     AnalyzeCall(call);
@@ -215,7 +221,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
             }
 
             var name = constant.identifier()?.GetText() ?? constant.quotedIdentifier().GetText();
-            m_identifiers.Add((constant, new ItemIdentifier(constant.GetText(), name, revision)));
+            m_identifiers.Add((constant, new ItemIdentifier(constant.GetText(), name, revision), false, Array.Empty<(IParseTree, ItemIdentifier)>()));
         }
 
         private void AnalyzeDocumentVariable(FormulaLanguageParser.ConstantContext constant, string text)
@@ -237,7 +243,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
             Annotations[constant] = new FormulaAnnotation(formulaDocumentVariable: variable);
             if (variable is IdentifierFormulaDocumentVariable { Value: { Length: > 0 } value })
             {
-                m_identifiers.Add((constant, new ItemIdentifier(value)));
+                m_identifiers.Add((constant, new ItemIdentifier(value), false, Array.Empty<(IParseTree, ItemIdentifier)>()));
             }
         }
 

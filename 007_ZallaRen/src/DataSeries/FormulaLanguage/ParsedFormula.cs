@@ -34,9 +34,10 @@ namespace ZallaRen.DataSeries.FormulaLanguage
 
         /// <summary>
         /// The series, lists and macros that the formula names, in the order written; a name
-        /// written twice is listed twice, each with its own node.
+        /// written twice is listed twice, each with its own node. A macro comes with the series
+        /// it is called with (each with its node).
         /// </summary>
-        public IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> Identifiers => m_semantics.Identifiers;
+        public IReadOnlyList<(IParseTree node, ItemIdentifier identifier, bool isMacro, IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> macroArguments)> Identifiers => m_semantics.Identifiers;
 
         /// <summary>
         /// The user functions (from the parse context) that the formula calls.
@@ -105,7 +106,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         public string Format(IReadOnlyDictionary<ItemIdentifier, string> replacements, Revision? revision = null, bool ignoreRevisions = false)
         {
             var edits = new List<(int Start, int Stop, string Text)>();
-            foreach (var (node, identifier) in Identifiers)
+            foreach (var (node, identifier, _, _) in Identifiers)
             {
                 if (node is not ParserRuleContext context || m_semantics.Annotations.ContainsKey(node))
                 {

@@ -47,7 +47,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         /// <summary>
         /// The series and lists that the body names (parameters excluded), each with its node.
         /// </summary>
-        public IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> Identifiers => Analysis.Identifiers;
+        public IReadOnlyList<(IParseTree node, ItemIdentifier identifier, bool isMacro, IReadOnlyList<(IParseTree node, ItemIdentifier identifier)> macroArguments)> Identifiers => Analysis.Identifiers;
 
         /// <summary>
         /// The user functions that the body calls.

@@ -1091,7 +1091,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             
             foreach (MyListProperties el in embeddedLists)
             {
-                string errorMessage = await ZallaRen.Analytics.Lists.ListValidation.ValidateChannelKeys(el.KeyType, el.Channels, attributes, m_entityCatalog, m_titleGenerator, cancellationToken).ConfigureAwait(false);
+                string errorMessage = await ZallaRen.Analytics.Lists.ListValidation.ValidateChannelKeys(el.KeyType, el.Channels, attributes, m_entityCatalog, m_titleGenerator, new CalculationContext(cachePreference), cancellationToken).ConfigureAwait(false);
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
                     el.HasError = true;
@@ -1156,7 +1156,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 {
                     ReportDuplicates(lookup, list);
 
-                    string errorMessage = await ZallaRen.Analytics.Lists.ListValidation.ValidateChannelKeys(list.KeyType, list.Channels, attributes, m_entityCatalog, m_titleGenerator, cancellationToken).ConfigureAwait(false);
+                    string errorMessage = await ZallaRen.Analytics.Lists.ListValidation.ValidateChannelKeys(list.KeyType, list.Channels, attributes, m_entityCatalog, m_titleGenerator, new CalculationContext(cachePreference), cancellationToken).ConfigureAwait(false);
                     if (!string.IsNullOrEmpty(errorMessage))
                     {
                         list.HasError = true;
