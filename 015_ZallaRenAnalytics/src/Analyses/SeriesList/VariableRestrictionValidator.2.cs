@@ -75,7 +75,7 @@ public class VariableRestrictionValidator
                     continue;
                 }
 
-                var identifier = parsedDefinition.Identifiers.Single().Identifier;
+                var identifier = parsedDefinition.Identifiers.Single().identifier;
 
                 // Document lists resolve from the supplied dictionary, so they need no catalog
                 // call.
@@ -98,7 +98,7 @@ public class VariableRestrictionValidator
                 {
                     // One catalog lookup per list item, always with a single name, so First()
                     // takes that name's result. A null Data means the list does not exist.
-                    var catalogResults = await myListCatalog.LoadLists(identifier.Name.Yield()).ConfigureAwait(false);
+                    var catalogResults = await myListCatalog.LoadLists(identifier.Name.Yield(), CachePreference.DownloadIfExpired, CancellationToken.None).ConfigureAwait(false);
                     var list = catalogResults.First().Data;
                     if (list == null)
                     {
