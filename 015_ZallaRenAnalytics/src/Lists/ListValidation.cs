@@ -94,7 +94,7 @@ namespace ZallaRen.Analytics.Lists
                 {
                     // All entities loaded here, so titles come from region metadata split into
                     // attributes shared by every channel and attributes unique to each.
-                    var titleAttributes = await titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("Region", entityResults.Select(e => e.Data.MetaAttributes), null, EmptyTitleTreatment.OnlyUseNameCell, cancellationToken).ConfigureAwait(false);
+                    var titleAttributes = await titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("Region", entityResults.Select(e => e.Data.MetaAttributes), null, EmptyTitleTreatment.AvoidButShort, cancellationToken).ConfigureAwait(false);
                     foreach (var (channel, er, value) in channelsWithKeys.ZipSafe(entityResults, values))
                     {
                         if (er.DownloadError != null && value == null)
