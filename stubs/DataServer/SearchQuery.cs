@@ -1,6 +1,7 @@
 // Stand-in for the data server: its search. Every word of the query must be found in the name or
 // in a meta attribute value of the entity; types, frequency and attribute conditions must match;
-// discontinued series count only when asked for. Matches on the name rank first.
+// discontinued series count only when asked for; an excluded attribute (noattr) or value (notattr)
+// must not be there. Matches on the name rank first.
 namespace DataServer;
 
 public sealed class SearchQuery
@@ -10,6 +11,8 @@ public sealed class SearchQuery
     private string? m_frequency;
     private bool m_includeDiscontinued;
     private readonly List<(string Attribute, string[] Values)> m_conditions = [];
+    private readonly List<(string Attribute, string[] Values)> m_exclusions = [];
+    private string[] m_excludedAttributes = [];
 
     public bool IsEmpty => m_words.Length == 0 && m_types.Length == 0 && m_frequency == null && m_conditions.Count == 0;
 
@@ -21,13 +24,17 @@ public sealed class SearchQuery
             m_types = query["type"].Where(t => !string.IsNullOrEmpty(t)).Select(t => t!).ToArray(),
             m_frequency = string.IsNullOrEmpty(query["freq"]) ? null : query["freq"].ToString(),
             m_includeDiscontinued = query["disc"] == "1",
+            m_excludedAttributes = query["noattr"].Select(a => a!).ToArray(),
         };
-        foreach (var condition in query["attr"])
+        foreach (var (key, conditions) in new[] { ("attr", result.m_conditions), ("notattr", result.m_exclusions) })
         {
-            var parts = condition!.Split(':', 2);
-            if (parts.Length == 2)
+            foreach (var condition in query[key])
             {
-                result.m_conditions.Add((parts[0], parts[1].Split(',')));
+                var parts = condition!.Split(':', 2);
+                if (parts.Length == 2)
+                {
+                    conditions.Add((parts[0], parts[1].Split(',')));
+                }
             }
         }
         return result;
@@ -56,6 +63,11 @@ public sealed class SearchQuery
             return false;
         }
         if (!m_conditions.All(c => entity.Values(c.Attribute).Any(v => c.Values.Contains(v, StringComparer.OrdinalIgnoreCase))))
+        {
+            return false;
+        }
+        if (m_excludedAttributes.Any(a => entity.Values(a).Any())
+            || m_exclusions.Any(c => entity.Values(c.Attribute).Any(v => c.Values.Contains(v, StringComparer.OrdinalIgnoreCase))))
         {
             return false;
         }

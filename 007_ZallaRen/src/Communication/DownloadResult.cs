@@ -76,6 +76,12 @@ namespace ZallaRen.Communication
                 : new DownloadResult<TResult>(convert(Data), CacheStatus, LastModified, IsCachingCapable);
 
         /// <summary>
+        /// This result's error as a result of another type (for a failed download).
+        /// </summary>
+        public DownloadResult<TResult> CastError<TResult>() =>
+            new DownloadResult<TResult>(default, DownloadError, CacheStatus, LastModified, IsCachingCapable);
+
+        /// <summary>
         /// True when the download succeeded; gives the data or the error.
         /// </summary>
         public bool Result([MaybeNullWhen(false)] out T data, [NotNullWhen(false)] out DownloadException downloadError)

@@ -26,5 +26,14 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<IHolidayRegressorInformationDownloader, HolidayRegressorInformationDownloader>();
             container.RegisterSingleton<IHolidayRegressorInformationProvider, HolidayRegressorInformationProvider>();
         }
+
+        /// <summary>
+        /// The series catalogs keep no memory cache of their own: the entities that they read are
+        /// held in the communication layer's data cache, which DefaultCommunicationRegistration
+        /// scavenges. Nothing is left to scavenge here.
+        /// </summary>
+        public static void ScavengeCaches(IUnityContainer container)
+        {
+        }
     }
 }

@@ -116,6 +116,23 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
     }
 
     [Fact]
+    public void A_query_set_takes_free_text_and_leaves_out_excluded_attributes_and_values()
+    {
+        var controller = new SearchDownloadController(m_connector, m_cache, new Clock(), null, NullLogger.Instance, null);
+        var loader = new SearchResultLoader(controller, m_connector);
+        var region = new DictionaryAttributeDefinition(null, 1, "Region", TypeCode.String, "Region", null);
+        var series = new EntityDefinition(WellKnownEntityTypeNames.TimeSeries, "1", "Series", []);
+        var prices = new QuerySet(series) { FreeText = "cpi" };
+        prices.ExcludedAttributeValues.AddRange(new[] { "US", "DE", "FR", "JP", "GB" }.Select((r, i) => new DictionaryAttributeValue(null, region, r, i, r, null, null)));
+        var withoutRegion = new QuerySet(series);
+        withoutRegion.ExcludedAttributes.Add(region);
+
+        var result = loader.Search([new SearchQuery { Sets = { prices, withoutRegion } }], CachePreference.AvoidCache).Single().Result();
+
+        Assert.Equal(["cacpi", "itcpi", "secpi", "useaster"], result.Select(e => e.PrimaryName));
+    }
+
+    [Fact]
     public async Task The_comments_on_entities_come_per_name_and_an_unknown_name_is_an_error()
     {
         var loader = new EntityCommentLoader(new DownloadAndDeserialize(m_connector, m_cache, null, NullLogger.Instance));

@@ -4,9 +4,10 @@ using ZallaRen.Communication.Entity;
 namespace ZallaRen.Communication.Search
 {
     /// <summary>
-    /// One set of search conditions: entities of the given types that have, for each group in
-    /// IncludedAttributeValues, one of the group's values; IncludedAttributes lists the attributes
-    /// that the results carry.
+    /// One set of search conditions: entities of the given types, with all words of FreeText, that
+    /// have, for each group in IncludedAttributeValues, one of the group's values, none of
+    /// ExcludedAttributes and none of ExcludedAttributeValues; IncludedAttributes lists the
+    /// attributes that the results carry.
     /// </summary>
     public sealed class QuerySet
     {
@@ -24,5 +25,11 @@ namespace ZallaRen.Communication.Search
         public List<DictionaryAttributeDefinition> IncludedAttributes { get; } = new();
 
         public List<IReadOnlyCollection<DictionaryAttributeValue>> IncludedAttributeValues { get; } = new();
+
+        public string FreeText { get; set; }
+
+        public List<DictionaryAttributeDefinition> ExcludedAttributes { get; } = new();
+
+        public List<DictionaryAttributeValue> ExcludedAttributeValues { get; } = new();
     }
 }

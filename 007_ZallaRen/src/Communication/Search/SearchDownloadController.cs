@@ -53,13 +53,14 @@ namespace ZallaRen.Communication.Search
 
         /// <summary>
         /// The item for a search by attribute values: for each set, entities of one of its types
-        /// that have, for each group, one of its values ("attr=Region:US,CA").
+        /// that have, for each group, one of its values ("attr=Region:US,CA"), with the set's free
+        /// text, and none of its excluded attributes ("noattr=Unit") or values ("notattr=Region:SE").
         /// </summary>
         public static IEnumerable<DownloadItemInformation> CreateItems(SearchQuery searchQuery, bool avoidCache)
         {
             foreach (var set in searchQuery.Sets)
             {
-                var query = new StringBuilder("q=");
+                var query = new StringBuilder("q=").Append(Uri.EscapeDataString(set.FreeText ?? string.Empty));
                 foreach (var type in set.EntityTypes)
                 {
                     query.Append("&type=").Append(Uri.EscapeDataString(type.TypeName));
@@ -68,6 +69,14 @@ namespace ZallaRen.Communication.Search
                 {
                     var attribute = group.First().AttributeDefinitionId;
                     query.Append("&attr=").Append(Uri.EscapeDataString(attribute + ":" + string.Join(",", group.Select(v => v.Value))));
+                }
+                foreach (var attribute in set.ExcludedAttributes)
+                {
+                    query.Append("&noattr=").Append(Uri.EscapeDataString(attribute.Id));
+                }
+                foreach (var group in set.ExcludedAttributeValues.GroupBy(v => v.AttributeDefinitionId))
+                {
+                    query.Append("&notattr=").Append(Uri.EscapeDataString(group.Key + ":" + string.Join(",", group.Select(v => v.Value))));
                 }
                 if (searchQuery.IncludeDiscontinuedSeries)
                 {
