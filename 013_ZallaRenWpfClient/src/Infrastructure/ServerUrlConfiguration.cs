@@ -92,7 +92,7 @@ namespace ZallaRen.WpfClient.Infrastructure
 		string ZallaRen.Communication.LinkedIn.ILinkedInConfiguration.LinkedInRevokeUrl => (string)GetValue();
 
 		[Setting(1300)]
-		int ILinkedInConfiguration.MaxCharacterCount => (int)GetValue();
+		int ILinkedInConfiguration.LinkedInMaxCharacterCount => (int)GetValue();
 
 		[Setting(false)]
 		bool IDataComplianceConfiguration.EnableDataComplianceDialog
@@ -120,6 +120,12 @@ namespace ZallaRen.WpfClient.Infrastructure
 
 		[Setting(null)]
 		string ICyveLiaConfiguration.CyveLiaRevokeUrl => (string)GetValue();
+
+		[Setting(5)]
+		int ICyveLiaConfiguration.CyveLiaMaxSimultaneousRequests => (int)GetValue();
+
+		[Setting(200)]
+		int ICyveLiaConfiguration.CyveLiaMaxRequestsInUrl => (int)GetValue();
 
         /// <summary>
         /// Help menu entries default to null until the server supplies them.

@@ -13,22 +13,15 @@ namespace ZallaRen.WpfClient.ViewModels
 	/// source: loaded when it is made (loadImmediately) or else in the background, and written
 	/// back each time a setting changes. A failed save is logged and reported to the error sink.
 	/// </summary>
-	public abstract class AutoSaveSettingsViewModel : SettingsInstanceBase
+	public abstract class AutoSaveSettingsViewModel : ZallaRen.WpfClient.Settings.SettingsViewModel
 	{
 		private readonly IErrorSink m_errorSink;
 
 		protected AutoSaveSettingsViewModel(ILogger logger, IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource, bool loadImmediately = false)
-			: base(metadata, settingsSource, loadImmediately)
+			: base(logger, metadata, settingsSource, !loadImmediately)
 		{
-			Logger = logger;
 			m_errorSink = errorSink;
-			if (!loadImmediately)
-				LoadCore().IgnoreExceptions(logger);
 		}
-
-		protected ILogger Logger { get; }
-
-		protected Task LoadCore() => LoadCore(CachePreference.DownloadIfExpired);
 
 		/// <summary>
 		/// A change of one setting saves them all; the notice after a load (no name) saves nothing.

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Input;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
+using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
 using ZallaRen.WpfClient.Modules.EntityInformation;
 using ZallaRen.WpfClient.Utilities;
 using Prism.Commands;
