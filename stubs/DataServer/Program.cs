@@ -24,7 +24,7 @@
 //   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
-//   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&noattr=Name][&notattr=Name:v1,v2][&max=N]  the entities that
+//   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&hasattr=Name][&noattr=Name][&notattr=Name:v1,v2][&max=N]  the entities that
 //                                match, as XML, at most N (100); truncated="1" when there were more
 using System.Collections.Concurrent;
 using System.Text.Json;

@@ -1,7 +1,7 @@
 // Stand-in for the data server: its search. Every word of the query must be found in the name or
 // in a meta attribute value of the entity; types, frequency and attribute conditions must match;
-// discontinued series count only when asked for; an excluded attribute (noattr) or value (notattr)
-// must not be there. Matches on the name rank first.
+// discontinued series count only when asked for; an included attribute (hasattr) must be there, an
+// excluded attribute (noattr) or value (notattr) must not. Matches on the name rank first.
 namespace DataServer;
 
 public sealed class SearchQuery
@@ -13,6 +13,7 @@ public sealed class SearchQuery
     private readonly List<(string Attribute, string[] Values)> m_conditions = [];
     private readonly List<(string Attribute, string[] Values)> m_exclusions = [];
     private string[] m_excludedAttributes = [];
+    private string[] m_includedAttributes = [];
 
     public bool IsEmpty => m_words.Length == 0 && m_types.Length == 0 && m_frequency == null && m_conditions.Count == 0;
 
@@ -25,6 +26,7 @@ public sealed class SearchQuery
             m_frequency = string.IsNullOrEmpty(query["freq"]) ? null : query["freq"].ToString(),
             m_includeDiscontinued = query["disc"] == "1",
             m_excludedAttributes = query["noattr"].Select(a => a!).ToArray(),
+            m_includedAttributes = query["hasattr"].Select(a => a!).ToArray(),
         };
         foreach (var (key, conditions) in new[] { ("attr", result.m_conditions), ("notattr", result.m_exclusions) })
         {
@@ -66,7 +68,7 @@ public sealed class SearchQuery
         {
             return false;
         }
-        if (m_excludedAttributes.Any(a => entity.Values(a).Any())
+        if (m_excludedAttributes.Any(a => entity.Values(a).Any()) || !m_includedAttributes.All(a => entity.Values(a).Any())
             || m_exclusions.Any(c => entity.Values(c.Attribute).Any(v => c.Values.Contains(v, StringComparer.OrdinalIgnoreCase))))
         {
             return false;

@@ -116,7 +116,7 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
     }
 
     [Fact]
-    public void A_query_set_takes_free_text_and_leaves_out_excluded_attributes_and_values()
+    public void A_query_set_takes_free_text_and_included_attributes_and_leaves_out_excluded_attributes_and_values()
     {
         var controller = new SearchDownloadController(m_connector, m_cache, new Clock(), null, NullLogger.Instance, null);
         var loader = new SearchResultLoader(controller, m_connector);
@@ -126,10 +126,12 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
         prices.ExcludedAttributeValues.AddRange(new[] { "US", "DE", "FR", "JP", "GB" }.Select((r, i) => new DictionaryAttributeValue(null, region, r, i, r, null, null)));
         var withoutRegion = new QuerySet(series);
         withoutRegion.ExcludedAttributes.Add(region);
+        var usWithSource = new QuerySet(series) { FreeText = "United States" };
+        usWithSource.IncludedAttributes.Add(new DictionaryAttributeDefinition(null, 2, "Source", TypeCode.String, "Source", null));
 
-        var result = loader.Search([new SearchQuery { Sets = { prices, withoutRegion } }], CachePreference.AvoidCache).Single().Result();
+        var result = loader.Search([new SearchQuery { Sets = { prices, withoutRegion, usWithSource } }], CachePreference.AvoidCache).Single().Result();
 
-        Assert.Equal(["cacpi", "itcpi", "secpi", "useaster"], result.Select(e => e.PrimaryName));
+        Assert.Equal(["cacpi", "itcpi", "secpi", "useaster", "uscpi", "usgdp", "uspop", "usunemp"], result.Select(e => e.PrimaryName));
     }
 
     [Fact]

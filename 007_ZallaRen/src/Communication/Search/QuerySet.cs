@@ -5,9 +5,8 @@ namespace ZallaRen.Communication.Search
 {
     /// <summary>
     /// One set of search conditions: entities of the given types, with all words of FreeText, that
-    /// have, for each group in IncludedAttributeValues, one of the group's values, none of
-    /// ExcludedAttributes and none of ExcludedAttributeValues; IncludedAttributes lists the
-    /// attributes that the results carry.
+    /// have, for each group in IncludedAttributeValues, one of the group's values, all of
+    /// IncludedAttributes, none of ExcludedAttributes and none of ExcludedAttributeValues.
     /// </summary>
     public sealed class QuerySet
     {

@@ -54,7 +54,8 @@ namespace ZallaRen.Communication.Search
         /// <summary>
         /// The item for a search by attribute values: for each set, entities of one of its types
         /// that have, for each group, one of its values ("attr=Region:US,CA"), with the set's free
-        /// text, and none of its excluded attributes ("noattr=Unit") or values ("notattr=Region:SE").
+        /// text, with its included attributes ("hasattr=Unit") and none of its excluded attributes
+        /// ("noattr=Unit") or values ("notattr=Region:SE").
         /// </summary>
         public static IEnumerable<DownloadItemInformation> CreateItems(SearchQuery searchQuery, bool avoidCache)
         {
@@ -69,6 +70,10 @@ namespace ZallaRen.Communication.Search
                 {
                     var attribute = group.First().AttributeDefinitionId;
                     query.Append("&attr=").Append(Uri.EscapeDataString(attribute + ":" + string.Join(",", group.Select(v => v.Value))));
+                }
+                foreach (var attribute in set.IncludedAttributes)
+                {
+                    query.Append("&hasattr=").Append(Uri.EscapeDataString(attribute.Id));
                 }
                 foreach (var attribute in set.ExcludedAttributes)
                 {
