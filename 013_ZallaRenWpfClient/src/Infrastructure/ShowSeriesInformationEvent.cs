@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Prism.Events;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Infrastructure;
 
 /// <summary>
-/// The time series whose information the user asked to see.
+/// The time series whose information is to be shown (by entity, or by primary name).
 /// </summary>
 public sealed class ShowSeriesInformationEventPayload
 {
@@ -15,12 +16,21 @@ public sealed class ShowSeriesInformationEventPayload
         Entities = entities.ToList();
     }
 
+    public ShowSeriesInformationEventPayload(IEnumerable<string> primaryNames)
+        : this(primaryNames.Select(name => (IEntityIdentifier)new SeriesIdentifier(name)))
+    {
+    }
+
     public IReadOnlyList<IEntityIdentifier> Entities { get; }
+
+    private sealed record SeriesIdentifier(string PrimaryName) : IEntityIdentifier
+    {
+        public string EntityType => WellKnownEntityTypeNames.TimeSeries;
+
+        public override string ToString() => PrimaryName;
+    }
 }
 
-/// <summary>
-/// Published to show the information of time series; the current activity opens it.
-/// </summary>
-public sealed class ShowSeriesInformationEvent : PubSubEvent<ShowSeriesInformationEventPayload>
+public class ShowSeriesInformationEvent : PubSubEvent<ShowSeriesInformationEventPayload>
 {
 }

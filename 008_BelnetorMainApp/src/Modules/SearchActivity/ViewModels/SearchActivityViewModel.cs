@@ -352,14 +352,15 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 			commandParameter.Count < 0)
 				return;
 
-			var series = commandParameter
+			var seriesNames = commandParameter
 				.OfType<IEntityIdentifier>()
-				.Where(x => x.EntityType == "TimeSeries");
+				.Where(x => x.EntityType == "TimeSeries")
+				.Select(x => x.PrimaryName).WhereNotNull();
 
 
 			this.m_eventAggregator
 				.GetEvent<ShowSeriesInformationEvent>()
-				.Publish(new ShowSeriesInformationEventPayload(series));
+				.Publish(new ShowSeriesInformationEventPayload(seriesNames));
 		}
 
 		public DelegateCommand<object> IncludeFilterCommand { get; }
