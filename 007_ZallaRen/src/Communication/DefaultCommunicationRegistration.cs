@@ -43,6 +43,8 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
 			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
+			container.RegisterSingleton<ITitleGenerator, TitleGenerator>();
+			container.RegisterFactory<Common.Utilities.ITitleGeneratorBase>(c => c.Resolve<ITitleGenerator>());
 		}
 
 		/// <summary>
