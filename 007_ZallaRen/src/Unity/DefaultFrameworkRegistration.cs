@@ -36,6 +36,8 @@ namespace ZallaRen.Unity
 			DefaultCommunicationRegistration.Register(container);
 			container.RegisterSingleton<EntityList.IEntityListManager, EntityList.EntityListManager>();
 			container.RegisterSingleton<AccountSettings.IAccountRoleSource, AccountSettings.AccountRoleSource>();
+			container.RegisterSingleton<IStatusMessageManager, StatusMessageManager>();
+			container.RegisterSingleton<Communication.Entity.IMetaAttributeSerializer, Communication.Entity.MetaAttributeSerializer>();
 		}
 
 		public static void RegisterSettings(ISettingsRepository settings, IFrameworkConfigurator configurator)
