@@ -3,7 +3,7 @@ using System;
 namespace ZallaRen.Utilities
 {
   /// <summary>
-  /// Flags; the combined members below are unions of the four single bits.
+  /// Flags; the combined members below are unions of the four removing bits.
   /// </summary>
   [Flags]
   public enum DateValueAdjustProperties
@@ -36,6 +36,12 @@ namespace ZallaRen.Utilities
     RemoveAllSkipAndMissingFromStart = RemoveMissingValuesFromStart | RemoveSkipDatesFromStart,
 
     /// <summary>Remove all skip and missing value markers from the start and missing value markers from the end of any <see cref="Series"/>.</summary>
-    RemoveDefault = RemoveMissingValuesFromStart | RemoveMissingValuesFromEnd | RemoveSkipDatesFromStart
+    RemoveDefault = RemoveMissingValuesFromStart | RemoveMissingValuesFromEnd | RemoveSkipDatesFromStart,
+
+    /// <summary>Sort the dates in ascending order.</summary>
+    SortByDate = 0x10,
+
+    /// <summary>Give each period between the first and last date that holds nothing a missing value.</summary>
+    FillMissingPoints = 0x20
   }
 }

@@ -12,6 +12,9 @@ namespace ZallaRen.Utilities
     Missing = 0x01,
 
     /// <summary>Used as a zero in numerical operators.</summary>
-    Zero = 0x02
+    Zero = 0x02,
+
+    /// <summary>Used to indicate a date that holds no observation, skipped or missing, as when looking for the last observations.</summary>
+    Special = 0x03
   }
 }

@@ -308,7 +308,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse
             // Only a real boolean TRUE marks a forecast. The text "TRUE" does not.
             if (forecast is bool isForecast && isForecast)
             {
-                properties = ObservationProperties.HasForecast;
+                properties = ObservationProperties.Forecast;
             }
             double value;
             if (excelValue is double)
