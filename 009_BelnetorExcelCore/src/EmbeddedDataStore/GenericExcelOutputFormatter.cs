@@ -14,6 +14,7 @@ using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
+using MetadataInclusion = ZallaRen.Analytics.ExcelEmbeddedDataStore.MetadataInclusion;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;

@@ -69,7 +69,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse
         public bool TryGetValueFromHeader<T>(string header, out T? value)
         {
             value = default(T);
-            if (!m_header.TryGetRowNumberForHeader(headerName: header, rowForHeader: out int headerRow))
+            if (!m_header.TryGetRowNumberForHeader(headerName: header, row: out int headerRow))
             {
                 return false;
             }
@@ -96,7 +96,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse
         /// </summary>
         public void WriteValueForHeader(string header, object value)
         {
-            if (!m_header.TryGetRowNumberForHeader(headerName: header, rowForHeader: out int headerRow))
+            if (!m_header.TryGetRowNumberForHeader(headerName: header, row: out int headerRow))
             {
                 return;
             }
@@ -329,7 +329,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse
                 {
                     return null;
                 }
-                if (m_converter.TryChangeType(type: TypeCode.Double, input: stringVal, output: out object output))
+                if (m_converter.TryChangeType(typeCode: TypeCode.Double, value: stringVal, result: out object output))
                 {
                     return new ObservationValue(value: (double)output, properties: properties);
                 }
