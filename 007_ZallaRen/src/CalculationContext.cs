@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 
@@ -86,6 +89,39 @@ public sealed class CalculationContext
     /// The time that relative revisions are resolved against; null means the current time.
     /// </summary>
     public DateTimeOffset? Now { get; set; }
+
+    /// <summary>
+    /// Adds amount to the named counter. A nested calculation counts into the context that
+    /// started it, so the root's counters hold the whole calculation.
+    /// </summary>
+    public void IncrementCounter(string name, int amount)
+    {
+        var root = this;
+        while (root.Parent != null)
+        {
+            root = root.Parent;
+        }
+
+        root.m_counters.AddOrUpdate(name, amount, (_, value) => value + amount);
+    }
+
+    /// <summary>
+    /// Writes the counters, by name, to the log.
+    /// </summary>
+    public void LogCounters(ILogger logger)
+    {
+        if (!logger.IsInfoEnabled)
+        {
+            return;
+        }
+
+        foreach (var counter in m_counters.OrderBy(c => c.Key, StringComparer.Ordinal))
+        {
+            logger.LogInfo($"{counter.Key}: {counter.Value}");
+        }
+    }
+
+    private readonly ConcurrentDictionary<string, int> m_counters = new();
 
     public CachePreference CachePreferenceOrDownloadIfExpired() => CachePreference ?? Communication.CachePreference.DownloadIfExpired;
 }

@@ -5,6 +5,9 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
+using ZallaRen.Common.Logging;
+using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Translations;
 
 namespace ZallaRen.Common.Entities
@@ -529,6 +532,62 @@ namespace ZallaRen.Common.Entities
                 throw new NotSupportedException("The MetaAttributeCollection is read only");
 
             m_values.Add(attribute, null!);
+        }
+
+        /// <summary>
+        /// Adds the attributes of the attr elements of document (namespace @namespace), each read
+        /// as its dictionary definition's type: its text, its value elements, or its text split at
+        /// the definition's list separator. Attributes that the dictionary lacks are skipped, and
+        /// logged when logUnknownAttributes is set; values that do not convert are logged and skipped.
+        /// </summary>
+        public void LoadFromXml(XElement document, IDictionaryAttributeCollection attributeCollection, bool logUnknownAttributes, IConverter converter, ILogger logger, XNamespace @namespace)
+        {
+            foreach (var element in document.Elements(@namespace + "attr"))
+            {
+                var id = (string?)element.Attribute("name");
+                if (string.IsNullOrEmpty(id))
+                {
+                    if (logger.IsWarningEnabled)
+                        logger.LogWarning($"Missing attribute 'name' for element '{element}'");
+                    continue;
+                }
+
+                if (!attributeCollection.TryGetValue(id, out var definition))
+                {
+                    if (logUnknownAttributes && logger.IsWarningEnabled)
+                        logger.LogWarning($"Attribute '{id}' not found in dictionary");
+                    continue;
+                }
+
+                var texts = definition.UsesValueList
+                    ? element.Elements(@namespace + "value").Select(v => v.Value).ToList()
+                    : definition.ListSeparator is { } separator
+                        ? element.Value.Split(separator).ToList()
+                        : new List<string> { element.Value };
+
+                var values = new List<object>(texts.Count);
+                foreach (var text in texts)
+                {
+                    try
+                    {
+                        values.Add(definition.ConvertValueFromInvariantString(text));
+                    }
+                    catch (Exception x) when (x is FormatException or InvalidCastException or OverflowException)
+                    {
+                        if (logger.IsErrorEnabled)
+                            logger.LogError(x, $"Value '{text}' for attribute '{id}' could not be converted");
+                    }
+                }
+
+                if (values.Count == 0)
+                    continue;
+
+                // The dictionary's own id, so the attribute is stored under its canonical spelling.
+                if (definition.UsesValueList || definition.ListSeparator != null)
+                    Add(definition.Id, values);
+                else
+                    Add(definition.Id, values[0]);
+            }
         }
 
         public bool IsReadOnly => m_isReadOnly;

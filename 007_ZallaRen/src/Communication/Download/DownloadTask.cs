@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace ZallaRen.Communication.Download
 {
@@ -13,6 +14,15 @@ namespace ZallaRen.Communication.Download
             PathAndQuery = pathAndQuery;
             Items = items;
             RequestContext = requestContext;
+        }
+
+        /// <summary>
+        /// A request that posts postData, as XML, for the items.
+        /// </summary>
+        public DownloadTask(string pathAndQuery, XElement postData, IReadOnlyList<TItem> items, WebRequestContext requestContext)
+            : this(pathAndQuery, items, requestContext)
+        {
+            PostData = postData;
         }
 
         public string PathAndQuery { get; }

@@ -25,4 +25,10 @@ public enum StorageGroup
   /// Should only be used for public assets. (objects managed by the data editor, available outside of the system)
   /// </summary>
   PublishedAssets,
+
+  /// <summary>
+  /// The directories of the in-house central database's calculated series; each directory holds
+  /// the series of one series prefix.
+  /// </summary>
+  IHCentralDatabase,
 }

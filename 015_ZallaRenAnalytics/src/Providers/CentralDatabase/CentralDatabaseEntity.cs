@@ -70,7 +70,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
 
     void IXmlLoadSave.LoadFromXml(XElement document)
     {
-      m_primaryName = (string) document.AttributeOrThrow(XmlAttr.primname);
+      m_primaryName = (string) document.AttributeOrThrow("primname");
       var attributes = document.ElementOrThrow(Namespace + "MetaProperties").ElementOrThrow(Namespace + "meta");
       m_metaAttributes = new MetaAttributeCollection();
       // Unknown attributes are ignored without logging.

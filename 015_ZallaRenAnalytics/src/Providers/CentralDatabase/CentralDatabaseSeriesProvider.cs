@@ -177,7 +177,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
 						// The server attributes are copied into a writable collection so they can
 						// be adjusted. The copy is then made read-only before it is handed to the
 						// Series.
-						var meta = new MetaAttributeCollection(fromServer.MetaAttributes, readOnly: false);
+						var meta = new MetaAttributeCollection(fromServer.MetaAttributes);
 						var name = AdjustMetaAttributes(fromServer.PrimaryName, meta, calculationContext?.Revision, (ISeriesProvider)this);
 						meta.MakeReadOnly();
 
@@ -287,7 +287,7 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
 				{
 					m_categoryCollector.AddFromMeta(series.MetaAttributes);
 
-					var meta = new MetaAttributeCollection(series.MetaAttributes, readOnly: false);
+					var meta = new MetaAttributeCollection(series.MetaAttributes);
 					var name = AdjustMetaAttributes(series.PrimaryName, meta, calculationContext?.Revision, this);
 					meta.MakeReadOnly();
 
