@@ -1,3 +1,4 @@
+using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Infrastructure;
 using Prism.Ioc;
 using Prism.Modularity;
