@@ -1,4 +1,4 @@
-// Stand-in for XamlToys: the parts import these namespaces but use none of their types.
+// Stand-in for XamlToys: the parts import these namespaces (Utility.cs holds the one type they use).
 namespace BCDev.XamlToys
 {
     internal static class NamespaceMarker { }

@@ -28,7 +28,7 @@ namespace ZallaRen.WpfClient.Modules.SocialMediaShareUtilities
             // Fixed-size items get NaN so the view sizes itself to its content; only other items
             // are forced to the requested size.
             FrameworkElement? visualToRender = Render(itemToRender, errorSink,
-                itemToRender.IsFixedSize ? new Size(double.NaN, double.NaN) : size,
+                itemToRender is Documents.IPresentationSizeProvider { IsFixedSize: true } or AnalyticsProperties.Analyses.IChartPresentationSize { IsFixedSize: true } ? new Size(double.NaN, double.NaN) : size,
                 fillTransparentWithWhite ? Colors.White : Colors.Transparent);
 
             if (visualToRender == null)
@@ -80,7 +80,7 @@ namespace ZallaRen.WpfClient.Modules.SocialMediaShareUtilities
         /// Returns the first visual child of the render view once it has a non-zero size, or the
         /// last child seen after five layout passes, which may still be zero-sized.
         /// </summary>
-        private static FrameworkElement? Render(IAnalysisViewModel itemToRender, IErrorSink errorSink, Size size, Color backgroundColor)
+        internal static FrameworkElement? Render(IAnalysisViewModel itemToRender, IErrorSink errorSink, Size size, Color backgroundColor)
         {
             FrameworkElement? child = null;
 
