@@ -1,7 +1,5 @@
 #nullable enable
 using System;
-using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.WindowsRuntime;
 using Windows.ApplicationModel.DataTransfer;
 using ZallaRen.Common.Logging;
 
@@ -9,8 +7,6 @@ namespace ZallaRen.WpfClient.Modules.Sharing;
 
 internal sealed class DataTransferManagerHelper
 {
-    const string DataTransferManagerId = "a5caee9b-8708-49d1-8d36-67d25a8da00c";
-    readonly IDataTransferManagerInterOp m_interop;
     readonly IntPtr m_windowHandle;
 
     /// <summary>
@@ -26,14 +22,10 @@ internal sealed class DataTransferManagerHelper
         {
             try
             {
-                IActivationFactory activationFactory = WindowsRuntimeMarshal.GetActivationFactory(typeof(DataTransferManager));
-
-                // The activation factory is cast to the interop interface so the manager can be
-                // obtained for this window handle.
-                this.m_interop = (IDataTransferManagerInterOp)activationFactory;
+                // .NET's Windows Runtime projection gets the manager for this window handle through
+                // the manager's interop interface.
                 this.m_windowHandle = handle;
-                Guid guid = new Guid(DataTransferManagerId);
-                this.DataTransferManager = this.m_interop.GetForWindow(this.m_windowHandle, ref guid);
+                this.DataTransferManager = DataTransferManagerInterop.GetForWindow(this.m_windowHandle);
                 logger.LogDebug("DataTransferManager initialized");
             }
             catch (Exception ex)
@@ -55,18 +47,6 @@ internal sealed class DataTransferManagerHelper
 
     public void ShowShareUserInterface()
     {
-        this.m_interop.ShowShareUIForWindow(this.m_windowHandle);
-    }
-
-    /// <summary>
-    /// The interface is InterfaceIsIUnknown, so the method order must match the COM vtable order.
-    /// </summary>
-    [ComImport]
-    [Guid("3A3DCD6C-3EAB-43DC-BCDE-45671CE800C8")]
-    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    interface IDataTransferManagerInterOp
-    {
-        DataTransferManager GetForWindow([In] IntPtr appWindow, [In] ref Guid riid);
-        void ShowShareUIForWindow(IntPtr appWindow);
+        DataTransferManagerInterop.ShowShareUIForWindow(this.m_windowHandle);
     }
 }
