@@ -86,9 +86,9 @@ namespace ZallaRen.Analytics.Analyses.Covariation
                 return true;
             }
 
-            // Raw passes the input series through unchanged, so it skips window validation and
+            // None passes the input series through unchanged, so it skips window validation and
             // needs no explanatory series.
-            if (calculationTask.ChannelProperties.CovariationType == CovariationType.Raw)
+            if (calculationTask.ChannelProperties.CovariationType == CovariationType.None)
             {
                 calculationTask.OutputCalculationResult.Series = calculationTask.InputCalculationResult.Series;
                 return true;
@@ -186,7 +186,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
 
             // The result keeps the input's name, calendar and labels, so each output point lines
             // up with the input observation at the same index.
-            var observationCollection = results.ToObservationValueCollection();
+            var observationCollection = VectorCalculations.ToObservationValueCollection(results);
             calculationTask.OutputCalculationResult.Series = new Series(inputSeries.Name, inputSeries.PrimaryName, observationCollection, inputSeries.Calendar, calculationTask.OutputCalculationResult.MetaAttributes, inputSeries.Labels);
             return true;
         }
@@ -222,7 +222,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
             {
                 return string.Format(System.Globalization.CultureInfo.CurrentCulture, "Observations window must be 2 or higher");
             }
-            if(task.ChannelProperties.CovariationType != CovariationType.Raw && task.ChannelProperties.CovariationType != CovariationType.StandardDeviation && task.ExplanatoryChannelResult == null)
+            if(task.ChannelProperties.CovariationType != CovariationType.None && task.ChannelProperties.CovariationType != CovariationType.StandardDeviation && task.ExplanatoryChannelResult == null)
             {
                 return string.Format(System.Globalization.CultureInfo.CurrentCulture, "You must choose a explanatory series for {0} covariation", task.ChannelProperties.CovariationType);
             }

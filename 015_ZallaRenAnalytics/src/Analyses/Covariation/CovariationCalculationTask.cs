@@ -74,7 +74,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
                     ExplanatoryChannelResult = InputResult.OrdinalSeries.FindChannelCalculationResult(ChannelProperties.ExplanatoryChannelId);
                 }
             }
-            else if (ChannelProperties.CovariationType != CovariationType.Raw &&
+            else if (ChannelProperties.CovariationType != CovariationType.None &&
                 ChannelProperties.CovariationType != CovariationType.StandardDeviation && ChannelProperties.ListId != null && CommonProperties.SelectedMissingInputMode == MissingInputMode.Exclude)
             {
                 return new List<CalculationTaskInformation>();
@@ -87,7 +87,7 @@ namespace ZallaRen.Analytics.Analyses.Covariation
         {
             // The same condition as in Setup, so an excluded channel also gets no output result
             // configured. The two checks must stay in step.
-            if (ChannelProperties.CovariationType != CovariationType.Raw &&
+            if (ChannelProperties.CovariationType != CovariationType.None &&
                 ChannelProperties.CovariationType != CovariationType.StandardDeviation && calculationProperties.ExplanatoryChannelId == null && calculationProperties.ListId != null && CommonProperties.SelectedMissingInputMode == MissingInputMode.Exclude)
             {
                 return;
