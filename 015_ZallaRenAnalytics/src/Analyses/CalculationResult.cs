@@ -432,6 +432,8 @@ public sealed class CalculationResult {
 
 	public Guid AnalysisId { get; }
 
+	public DateTime TimestampLastProcessingStart { get; set; }
+
 	/// <summary>
 	/// Resets every tracked collection and assigns a new tag, so consumers can tell that the data
 	/// is new. Requires a writable, Unannounced result whose properties carry the same analysis id.

@@ -7,7 +7,7 @@ namespace ZallaRen.Communication.Entity
 /// <summary>
 /// Combines the meta attributes of several entities.
 /// </summary>
-public static class MetaAttributeCollectionUtilities
+public static partial class MetaAttributeCollectionUtilities
 {
 	/// <summary>
 	/// Returns the attributes that every collection holds, each with the values that all of them

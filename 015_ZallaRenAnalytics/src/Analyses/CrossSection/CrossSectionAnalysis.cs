@@ -501,7 +501,7 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
             // Only runs over 200 ms are reported, and a failure of the report is ignored.
             if (sw.ElapsedMilliseconds > 200)
             {
-                m_performanceReporter.ReportPerformance("performance.crossSection", sw.ElapsedMilliseconds).IgnoreExceptionsAndResult();
+                m_performanceReporter.ReportPerformance("performance.crossSection", sw.ElapsedMilliseconds, default).IgnoreExceptionsAndResult();
             }
 
             return TaskUtilities.CompletedTrue;
