@@ -37,7 +37,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
             {
                 // Date variables without a value still produce an empty point in time, so the name
                 // stays defined; unrecognised variable kinds map to null and are skipped.
-                var documentVariable = dv switch
+                FormulaDocumentVariable? documentVariable = dv switch
                 {
                     PointInTimeVariable p => new PointInTimeFormulaDocumentVariable(dv.Name, p.Value ?? PointInTime.Empty),
                     DateTimeOffsetVariable { Value: { } d } => new PointInTimeFormulaDocumentVariable(dv.Name, new PointInTime(d.DateTime)),
