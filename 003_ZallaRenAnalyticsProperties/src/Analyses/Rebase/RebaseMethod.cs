@@ -11,6 +11,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Rebase
 
         Absolute,
 
-        Relative
+        Relative,
+
+        Additive
     }
 }

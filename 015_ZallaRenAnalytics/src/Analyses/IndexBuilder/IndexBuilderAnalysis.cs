@@ -120,10 +120,10 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
 
                // With adaptive weights, a list-derived channel that has no weight series and a
                // missing-input mode of remove is dropped from both the calculation and the output.
-               if (commonProperties.Method == IndexBuilderMethod.AdaptiveWeights && 
+               if (commonProperties.Method == IndexBuilderMethod.IndexSeriesWeights && 
                    channelProperties.WeightSeriesChannelId == null &&
                    inputChannel.ListId != null &&
-                   commonProperties.SelectedMissingInputMode == MissingInputMode.RemoveFromCalculation)
+                   commonProperties.SelectedMissingInputMode == MissingInputMode.Exclude)
                   
                {
                   passthroughChannels.Remove(inputChannel.Id);
@@ -546,7 +546,7 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
                var constantWeights = new ConstantWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexConstantWeights");
                return constantWeights;
-            case IndexBuilderMethod.AdaptiveWeights:            
+            case IndexBuilderMethod.IndexSeriesWeights:            
                var seriesWeights = new SeriesWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexSeriesWeights");
                return seriesWeights;            
@@ -558,7 +558,7 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder
                var marketCapWeights = new MarketCapWeightIndexCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.IndexMarketCapWeights");
                return marketCapWeights;
-            case IndexBuilderMethod.AggregatedAdaptiveWeights:
+            case IndexBuilderMethod.AggregateSeriesWeights:
                var seriesWeightAggregate = new SeriesWeightAggregateCalculator(commonProperties);
                m_usageCounter.Increment("Framework.Analysis.IndexBuilder.AggregateSeriesWeights");
                return seriesWeightAggregate;

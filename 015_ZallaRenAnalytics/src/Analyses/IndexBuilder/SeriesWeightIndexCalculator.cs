@@ -166,7 +166,7 @@ namespace ZallaRen.Analytics.Analyses.IndexBuilder {
             return new SeriesCalendar(
                 rebalancingFrequency,
                 calendar.DayMask,
-                SeriesCalendarMergeMode.Merge,
+                SeriesCalendarMergeMode.AvailableInAll,
                 calendar.Yield() );
         }
     }

@@ -12,9 +12,9 @@ namespace ZallaRen.Analytics.Analyses.Performance
       // Builds a short label for the channel from its method. Method Nothing gets no label.
       switch (ChannelProperties.Method)
         {
-        case PerformanceMethod.Nothing:
+        case PerformanceMethod.None:
           return string.Empty;
-        case PerformanceMethod.Absolute:
+        case PerformanceMethod.Value:
           return "perf";
         case PerformanceMethod.Percentage:
           return "perf. %";
@@ -41,7 +41,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
       // When there is no period or the method is Nothing, the values are unchanged, so no analysis
       // meta attributes are attached.
       if (CommonProperties.ChangePeriod == ChangePeriod.None
-       || properties.Method == PerformanceMethod.Nothing)
+       || properties.Method == PerformanceMethod.None)
         return null;
       return base.CreateChannelMetaAttributes(analysisDescription, analysisUnits, properties, inputResult);
       }
