@@ -243,7 +243,7 @@ public class SortAnalysis : CalculatorWithChannelsBase<SortProperties, SortChann
 
         // No shortening is done when the limit already covers the whole calendar.
         if (calendar is not null && maxObservationLimit < calendar.Count) {
-            calendar = new SeriesCalendar(calendar, calendar.Count - maxObservationLimit);
+            calendar = new SeriesCalendar(calendar, calendar.Count - maxObservationLimit, 0);
         }
 
         return calendar;

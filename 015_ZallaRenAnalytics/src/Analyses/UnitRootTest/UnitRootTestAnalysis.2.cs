@@ -7,6 +7,9 @@ using System.Threading.Tasks;
 using ZallaRen.Analytics.Analyses.Report;
 using ZallaRen.Analytics.Analyses.VectorAutoregression;
 using ZallaRen.Analytics.Document;
+using ZallaRen.Analytics.Econometrics;
+using ZallaRen.Analytics.Econometrics.StatisticalTables;
+using ZallaRen.Analytics.Econometrics.StatisticalTests;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.Report;
 using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
@@ -44,7 +47,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
         public UnitRootTestAnalysis(
             IConverter converter,
             ILogger logger,
-            RecordFactory recordFactory,
+            IRecordFactory recordFactory,
             IUsageCounter usageCounter,
             ITitleGenerator titleGenerator) :
             base(converter, logger, recordFactory,
@@ -123,17 +126,20 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
                         break;
                 }
 
-                // The estimator takes an integer code: 0 for Delta, which is also used for unknown
-                // values, and 1 for Logarithmic.
+                // The estimator takes the number of extra differences: 0 for None, which is also
+                // used for unknown values, 1 for FirstOrder and 2 for SecondOrder.
                 int differentialMethod = 0;
                 switch (unitRootProperties.DifferentialMethod)
                 {
                     default:
-                    case DifferentialCalculationMethod.Delta:
+                    case DifferentialCalculationMethod.None:
                         differentialMethod = 0;
                         break;
-                    case DifferentialCalculationMethod.Logarithmic:
+                    case DifferentialCalculationMethod.FirstOrder:
                         differentialMethod = 1;
+                        break;
+                    case DifferentialCalculationMethod.SecondOrder:
+                        differentialMethod = 2;
                         break;
                 }
                 var adf = new AugmentedDickeyFuller(signalVector, unitRootProperties.StartLag,
@@ -182,12 +188,12 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
                 rows.Add(rb.GetEmptyRow());
 
                 rows.Add(rb.GetText("Null hypothesis: The series has a root",
-                    ReportCellStyle.Amount, ReportCellAlignment.Left));
+                    ReportCellStyle.Heading2, ReportCellAlignment.Left));
                 rows.Add(rb.MakeRow("MacKinnon 1996, one sided p-value", new ObservationValue(pvalue), false));
                 rows.Add(rb.GetEmptyRow());
 
                 rows.Add(rb.MakeReportRow(new Cell[] {
-                    new StaticTextCell("Regression diagnostics", null, ReportCellStyle.Amount, ReportCellAlignment.Center),
+                    new StaticTextCell("Regression diagnostics", null, ReportCellStyle.Heading2, ReportCellAlignment.Center),
                 }));
 
                 var diagnostics = new RegressionDiagnostics(adf);
@@ -203,7 +209,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
                 var variableName = m_titleGenerator
                     .GetTitleForEntity("TimeSeries", series.MetaAttributes, null, CancellationToken.None).Result;
                 rows.Add(rb.MakeReportRow(new Cell[] {
-                    new StaticTextCell("Regression coefficients", null, ReportCellStyle.Amount, ReportCellAlignment.Center),
+                    new StaticTextCell("Regression coefficients", null, ReportCellStyle.Heading2, ReportCellAlignment.Center),
                 }));
 
                 // The coefficient rows are labelled with the series title, and "exo" is the name
@@ -246,7 +252,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
             {
                 result.ReportGridData = new ReportGridData(1, new[] {
                         new ReportRow(new[] {
-                            new StaticTextCell("One or more series needs to be included for unit root test to be performed", null, ReportCellStyle.Bold, ReportCellAlignment.Left),
+                            new StaticTextCell("One or more series needs to be included for unit root test to be performed", null, ReportCellStyle.Heading2, ReportCellAlignment.Left),
                         })
                     });
             }

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using ZallaRen.Analytics.Analyses.Models;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
@@ -19,14 +22,14 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
 		/// <summary>
 		/// Both overrides only pass through to the base behaviour; they add no per-channel logic.
 		/// </summary>
-		protected override MetaAttributeCollection CreateChannelMetaAttributes(string analysisDescription, string unit, UnitRootTestChannelProperties properties, ChannelCalculationResult inputResult)
+		protected override MetaAttributeCollection CreateChannelMetaAttributes(string analysisDescription, AnalysisUnits unit, UnitRootTestChannelProperties properties, ChannelCalculationResult inputResult)
 		{
 			return base.CreateChannelMetaAttributes(analysisDescription, unit, properties, inputResult);
 		}
 
-		public override IEnumerable<CalculationTaskInformation> Setup(UnitRootTestProperties commonProperties, UnitRootTestChannelProperties channelProperties, ChannelCalculationResult inputChannelCalculationResult, CalculationResult inputCalculationResult, AnalysisProperties analysisProperties)
+		public override ValueTask<IEnumerable<CalculationTaskInformation>> Setup(ChannelCalculationResult inputChannelCalculationResult, CancellationToken cancellationToken)
 		{
-			return base.Setup(commonProperties, channelProperties, inputChannelCalculationResult, inputCalculationResult, analysisProperties);
+			return base.Setup(inputChannelCalculationResult, cancellationToken);
 		}
 	}
 }
