@@ -84,15 +84,15 @@ namespace ZallaRen.Analytics.Analyses.Transpose
             {
                 var c = includedChannels[channelIndex].Item2;
 
-                var description = IsTitleSelected(TitleOptions.IncludeSeriesDescription) ? c.Description : null;
+                var description = IsTitleSelected(TitleOptions.SeriesName) ? c.Description : null;
 
-                if (IsTitleSelected(TitleOptions.IncludeOwnerName))
+                if (IsTitleSelected(TitleOptions.ListName))
                 {
                     var list = inputData.Lists.ListFromListId(c.ListId);
                     if (list != null) description = description.JoinNotEmptyWithComma(list.Description);
                 }
 
-                if (IsTitleSelected(TitleOptions.IncludeAnalysisDescription) && c.MetaAttributes != null)
+                if (IsTitleSelected(TitleOptions.AnalysisText) && c.MetaAttributes != null)
                 {
                     if (c.MetaAttributes.TryGetFirstValue("AnalysesDescription", out string title)) description = description.JoinNotEmptyWithComma(title);
                 }

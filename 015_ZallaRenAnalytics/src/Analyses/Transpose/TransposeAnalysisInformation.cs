@@ -29,7 +29,7 @@ namespace ZallaRen.Analytics.Analyses.Transpose
 			AnalysisProperties properties, Language language)
 		{
       properties.StoreProperty(nameof(TransposeProperties.BaseOutputId), Manuscript.CreateChannelId());
-      var titleProperties = ManuscriptPropertiesBase.CreateChannelProperties(TitleOptions.IncludeSeriesDescription.ToString());
+      var titleProperties = ManuscriptPropertiesBase.CreateChannelProperties(TitleOptions.SeriesName.ToString());
       titleProperties.StoreProperty(nameof(TransposeChannelProperties.IsIncluded), true);
       // The title option is stored as a channel inside a container, matching how
       // TitleComponents.Items is read back.
