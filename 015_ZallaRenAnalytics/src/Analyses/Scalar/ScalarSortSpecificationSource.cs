@@ -13,7 +13,7 @@ public class ScalarSortSpecificationSource: IScalarSortSpecificationSource
     public async Task<ScalarSortSpecification> GetSpecification()
     {
         // The cached copy is reused unless it has expired.
-        var result = await m_fileLoader.DownloadXmlFileAndDeserializeAsync<ScalarSortSpecification>(FileId, CachePreference.DownloadIfExpired, null, "config.general").ConfigureAwait(false);
+        var result = await m_fileLoader.DownloadXmlFileAndDeserializeAsync<ScalarSortSpecification>(FileId, CachePreference.DownloadIfExpired, null, "config.general", System.Threading.CancellationToken.None).ConfigureAwait(false);
         // Throws with this message if the download or deserialization fails.
         return result.Result("Unable to download file " + FileId);
     }

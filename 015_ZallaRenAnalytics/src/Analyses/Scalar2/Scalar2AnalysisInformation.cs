@@ -12,7 +12,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
         public override string DisplayName { get { return "Cross sampling"; } }
         public override string Description { get { return "Combines multiple input series using one or more calculations and produces one output series for each. This analysis is very similar to Scalar, but has support for lists of series."; } }
 
-        public override AnalysisDataCapabilities InputCapabilities { get { return AnalysisDataCapabilities.Numeric; } }
+        public override AnalysisDataCapabilities InputCapabilities { get { return AnalysisDataCapabilities.TimeSeries; } }
         /// <summary>
         /// Output capability is Unknown because the output type depends on the chosen calculations
         /// rather than on the numeric inputs.

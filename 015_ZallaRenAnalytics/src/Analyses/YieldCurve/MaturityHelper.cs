@@ -99,12 +99,12 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
                     return 360;
                 case SeriesCalendarFrequency.SemiAnnual:
                     return 360 / 2;
-                case SeriesCalendarFrequency.Quarterly:
+                case SeriesCalendarFrequency.QuadMonthly:
                     return 360 / 3;
-                // Season is 90 days and LongMonth 60, both as whole fractions of the 360-day year.
-                case SeriesCalendarFrequency.Season:
+                // Quarterly is 90 days and BiMonthly 60, both as whole fractions of the 360-day year.
+                case SeriesCalendarFrequency.Quarterly:
                     return 360 / 4;
-                case SeriesCalendarFrequency.LongMonth:
+                case SeriesCalendarFrequency.BiMonthly:
                     return 360 / 6;
                 case SeriesCalendarFrequency.Monthly:
                     return 360 / 12;

@@ -64,7 +64,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate.Calculations
                 // Discount-type quotes are simple rates on ACT/360 and are converted to effective
                 // rates over their actual day span. Other types are taken as already effective,
                 // and in the units they were quoted in, because they are not divided by 100.
-                if (instrument.RateType == YieldRateType.Discount)
+                if (instrument.RateType == YieldRateType.Simple)
                 {
                     var days = (endDate - startDate).Days;
                     var mccDay = days / 360.0;

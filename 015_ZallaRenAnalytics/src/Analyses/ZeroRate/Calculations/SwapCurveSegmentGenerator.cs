@@ -52,7 +52,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate.Calculations
     {
         public SwapInstrument(ObservationValueCollection values, CalendarTimeSpan maturity, int tradeDayOffset)
         {
-            if (maturity.Unit != SeriesCalendarFrequency.Years)
+            if (maturity.Unit != SeriesCalendarFrequency.Year)
                 throw new ArgumentOutOfRangeException(nameof(maturity), maturity.Unit, "The maturity length for SWAP instruments must be expressed in years");
             if (maturity.Count <= 0)
                 throw new ArgumentOutOfRangeException(nameof(maturity), maturity.Count, "The maturity length for SWAP instruments must be > 0");
