@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
+using Props = ZallaRen.AnalyticsProperties.Analyses;
 
 namespace ZallaRen.Analytics.Document
 {
@@ -26,8 +27,8 @@ namespace ZallaRen.Analytics.Document
 
             // These registrations run in the constructor, so every instance starts with
             // DocumentVariable handled.
-            RegisterType<DocumentVariable>(VariableFactory.Instantiate);
-            RegisterType<DocumentVariable, DocumentVariable>(VariableFactory.Instantiate2);
+            RegisterType<Props.DocumentVariable>(Props.VariableFactory.Instantiate);
+            RegisterType<Props.DocumentVariable, Props.DocumentVariable>(Props.VariableFactory.Instantiate2);
         }
 
         /// <summary>

@@ -70,7 +70,8 @@ public sealed class MacroOutputAnalysis : IAnalysis
                     channelData.Id,
                     channelData.SettingsId,
                     channelData.Description,
-                    finalizedMetaAttributes)
+                    finalizedMetaAttributes,
+                    channelData.IsOrdinal)
                 {ErrorMessage = channelData.ErrorMessage};
 
                 result.TimeSeries.StoreChannelCalculationResult(channelResult);

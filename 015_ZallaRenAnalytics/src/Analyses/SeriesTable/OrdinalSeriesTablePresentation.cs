@@ -45,7 +45,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesTable
       if (calculationResult)
       {
         var seriesMetadata = new List<MetaAttributeCollection>();
-        var seriesList = new List<Pair<string, Series>>(result.InternalChannelSettings.Count);
+        var seriesList = new List<Pair<string, Series>>(result.InternalChannelSettings.Count());
         // Channels are ordered by Id, and those with errors are dropped. seriesList and
         // seriesMetadata are filled together, so the unique titles line up with the series by
         // position.
@@ -68,7 +68,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesTable
               "TimeSeries",
               seriesMetadata,
               null,
-              EmptyTitleTreatment.EmptyResult,
+              EmptyTitleTreatment.Accept,
               coordinator.CancellationToken).ConfigureAwait(false);
 
         result.InternalSettings = TimeSeriesTablePresentation.CreateTableFormatInstruction(
