@@ -38,7 +38,7 @@ public class DynamicTextErrorStrategy : DefaultErrorStrategy
         string input;
         // A no-viable-alternative that starts at end of input means the text stopped early, not
         // that a wrong token appeared.
-        if (e.StartToken.Type == TokenConstants.Eof)
+        if (e.StartToken.Type == TokenConstants.EOF)
             input = "The expression is not complete. ";
         else
             input = "Did not expect " + GetTokenErrorDisplay(e.OffendingToken) + ".";
@@ -51,7 +51,7 @@ public class DynamicTextErrorStrategy : DefaultErrorStrategy
         IntervalSet expected = e.GetExpectedTokens();
 
         string message;
-        if (e.OffendingToken.Type == TokenConstants.Eof)
+        if (e.OffendingToken.Type == TokenConstants.EOF)
         {
             message = "The expression is not complete. ";
             if (expected.Count > 0)
@@ -63,7 +63,7 @@ public class DynamicTextErrorStrategy : DefaultErrorStrategy
         {
             // When end of input would have been accepted, listing the other expected tokens would
             // only add noise.
-            if (expected.Contains(TokenConstants.Eof))
+            if (expected.Contains(TokenConstants.EOF))
             {
                 message = "Did not expect " + GetTokenErrorDisplay(e.OffendingToken) + ".";
             }
@@ -98,12 +98,12 @@ public class DynamicTextErrorStrategy : DefaultErrorStrategy
         IToken t = recognizer.CurrentToken;
         IntervalSet expecting = GetExpectedTokens(recognizer);
         string msg;
-        if (t.Type == TokenConstants.Eof)
+        if (t.Type == TokenConstants.EOF)
         {
             msg = "The expression is not complete. Perhaps you should write " +
                   Format(expecting, recognizer.Vocabulary) + ".";
         }
-        else if (expecting.Contains(TokenConstants.Eof))
+        else if (expecting.Contains(TokenConstants.EOF))
         {
             msg = "Did not expect " + GetTokenErrorDisplay(t) + ".";
         }
@@ -130,11 +130,11 @@ public class DynamicTextErrorStrategy : DefaultErrorStrategy
 
         // Checked before the end-of-input case: if ending was valid, the message says to stop
         // before the token instead of suggesting more input.
-        if (expecting.Contains(TokenConstants.Eof))
+        if (expecting.Contains(TokenConstants.EOF))
         {
             msg = "Expected the expression to end before " + GetTokenErrorDisplay(t) + ".";
         }
-        else if (t.Type == TokenConstants.Eof)
+        else if (t.Type == TokenConstants.EOF)
         {
             msg = "The expression is not complete. Perhaps you should write " +
                   Format(expecting, recognizer.Vocabulary) + ".";
@@ -196,8 +196,8 @@ public class DynamicTextErrorStrategy : DefaultErrorStrategy
     {
         return a switch
         {
-            TokenConstants.Eof => "<EOF>",
-            TokenConstants.Epsilon => "<EPSILON>",
+            TokenConstants.EOF => "<EOF>",
+            TokenConstants.EPSILON => "<EPSILON>",
 
             4 => "s or c",
             11 => "a parameter name",

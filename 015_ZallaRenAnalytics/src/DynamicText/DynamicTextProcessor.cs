@@ -151,7 +151,8 @@ namespace ZallaRen.Analytics.DynamicText
 
                 // The shared attributes become the root title; the unique attributes, returned in
                 // the same order as the series passed in, become the per-series sets.
-                var (commonAttributes, uniqueAttributes, _) = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("TimeSeries", titleGenerating.Select(x => x.Value), cancellationToken: cancellationToken).ConfigureAwait(false);
+                var titleAttributes = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("TimeSeries", titleGenerating.Select(x => x.Value), null, EmptyTitleTreatment.Avoid, cancellationToken).ConfigureAwait(false);
+                var (commonAttributes, uniqueAttributes) = (titleAttributes.CommonAttributes, titleAttributes.UniqueAttributeSets);
 
                 // With list descriptions turned off, a ListDescription attribute never appears in
                 // the shared title.
@@ -172,7 +173,7 @@ namespace ZallaRen.Analytics.DynamicText
 
                         // A plain list description that only restates the other shared attributes
                         // is dropped, so the title is not doubled.
-                        case string listDescription when await m_titleGenerator.AssembleTitle(commonAttributes.Where(p => p.Name != "ListDescription"), rootContext.DataLanguage, rootContext.OutputCulture, rootContext.FrequencyLanguageProvider).ConfigureAwait(false) == listDescription:
+                        case string listDescription when await m_titleGenerator.AssembleTitle(commonAttributes.Where(p => p.Name != "ListDescription"), rootContext.DataLanguage, rootContext.OutputCulture, rootContext.FrequencyLanguageProvider, cancellationToken).ConfigureAwait(false) == listDescription:
                             commonAttributes = commonAttributes.Where(p => p.Name != "ListDescription").ToList();
                             break;
                     }
@@ -308,7 +309,7 @@ namespace ZallaRen.Analytics.DynamicText
         /// </summary>
         private async Task PrepareTitleGroups(TitleGroupTree titleGroup, bool hasSingleLegendItem, List<TitleValue> commonAttributes, Dictionary<string, List<TitleValue>> titleAttributeSets, CancellationToken cancellationToken)
         {
-            var title = await m_titleGenerator.AssembleTitle(commonAttributes, titleGroup.Context.DataLanguage, titleGroup.Context.OutputCulture, cancellationToken: cancellationToken).ConfigureAwait(false);
+            var title = await m_titleGenerator.AssembleTitle(commonAttributes, titleGroup.Context.DataLanguage, titleGroup.Context.OutputCulture, titleGroup.Context.FrequencyLanguageProvider, cancellationToken).ConfigureAwait(false);
             titleGroup.Context.UpdateDocumentData(titleGroup.Name, title);
             titleGroup.Context.TitleAttributeSets = titleAttributeSets;
 
@@ -593,6 +594,7 @@ namespace ZallaRen.Analytics.DynamicText
                 DocumentDataMetadata = sourceContext.DocumentDataMetadata;
                 DocumentData = sourceContext.DocumentData;
                 ReferencedDocumentData = sourceContext.ReferencedDocumentData;
+                Variables = sourceContext.Variables;
                 ObservationValues = sourceContext.ObservationValues;
                 FormattingGroups = sourceContext.FormattingGroups;
                 TitleGeneratingSeries = sourceContext.TitleGeneratingSeries;
@@ -638,6 +640,7 @@ namespace ZallaRen.Analytics.DynamicText
             public IDictionary<string, DocumentPropertyMetadata> DocumentDataMetadata { get; }
             public IDictionary<string, object> DocumentData { get; }
             public IReadOnlyDictionary<string, bool> ReferencedDocumentData { get; }
+            public IReadOnlyDictionary<string, AnalyticsProperties.Analyses.DocumentVariable> Variables { get; }
 
             public IDictionary<string, int> FormattingGroups { get; }
 

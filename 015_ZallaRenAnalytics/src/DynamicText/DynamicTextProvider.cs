@@ -103,8 +103,8 @@ namespace ZallaRen.Analytics.DynamicText
             // One listener collects errors from both lexer and parser, so syntax errors from
             // either appear in one list.
             ErrorListener<TextErrorData> errorListener = new ErrorListener<TextErrorData>(
-                tuple => new TextErrorData(tuple.line, tuple.charPositionInLine, tuple.msg, tuple.offending,
-                    tuple.offending, tuple.e));
+                tuple => new TextErrorData(tuple.Item1, tuple.Item2, tuple.Item3, tuple.Item4,
+                    tuple.Item4, tuple.Item5));
 
             try
             {
@@ -184,7 +184,7 @@ namespace ZallaRen.Analytics.DynamicText
                 InputMismatchException e = new InputMismatchException(recognizer);
                 // The exception is stamped on every enclosing rule context, as in ANTLR's bail
                 // strategy, so each context shows it failed.
-                for (ParserRuleContext context = recognizer.Context; context != null; context = context.Parent)
+                for (ParserRuleContext context = recognizer.Context; context != null; context = (ParserRuleContext)context.Parent)
                 {
                     context.exception = e;
                 }
@@ -194,7 +194,7 @@ namespace ZallaRen.Analytics.DynamicText
 
             public override void Recover(Parser recognizer, RecognitionException e)
             {
-                for (ParserRuleContext context = recognizer.Context; context != null; context = context.Parent)
+                for (ParserRuleContext context = recognizer.Context; context != null; context = (ParserRuleContext)context.Parent)
                 {
                     context.exception = e;
                 }

@@ -212,6 +212,10 @@ namespace ZallaRen.Analytics.DynamicText {
 
         public IReadOnlyDictionary<string, bool> ReferencedDocumentData => m_referencedDocumentData;
 
+        // The document variables that variable expressions read; a child sees its parent's. No caller hands variables in yet, so the root has none.
+        public IReadOnlyDictionary<string, AnalyticsProperties.Analyses.DocumentVariable> Variables => m_parent != null ? m_parent.Variables : NoVariables;
+        private static readonly IReadOnlyDictionary<string, AnalyticsProperties.Analyses.DocumentVariable> NoVariables = new Dictionary<string, AnalyticsProperties.Analyses.DocumentVariable>();
+
         public void AddUsedValue(string formattingGroup, ObservationValue value) {
             // The value slot stays null here; formatted texts are provided later through Prepare.
             // A duplicate value in the same group is ignored.

@@ -26,5 +26,6 @@ namespace ZallaRen.Analytics.DynamicText
         Invalid,
         Series,
         Document,
+        Variable,
     }
 }

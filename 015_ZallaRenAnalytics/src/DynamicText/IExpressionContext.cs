@@ -14,6 +14,7 @@ namespace ZallaRen.Analytics.DynamicText
         /// </summary>
         IExpressionContext CreateChildContext();
         IReadOnlyCollection<IExpressionContext> ChildContexts { get; }
+        IReadOnlyDictionary<string, AnalyticsProperties.Analyses.DocumentVariable> Variables { get; }
         /// <summary>
         /// Formatted values are keyed by formatting group and then by observation value. Check
         /// PrepareDone to know whether this has run.

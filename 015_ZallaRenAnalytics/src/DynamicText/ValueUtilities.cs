@@ -106,7 +106,7 @@ public static class ValueUtilities {
 						frequencyLanguageProvider,
 						SeriesCalendarFrequency.Weekly,
 						SeriesCalendarLabelMode.Year,
-						showWeek: true,
+						includeCentury: true,
 						dateTime,
 						out string yearText,
 						out string weekText);
@@ -118,7 +118,7 @@ public static class ValueUtilities {
 						outputCulture,
 						frequencyLanguageProvider,
 						SeriesCalendarFrequency.Quarterly,
-						SeriesCalendarLabelMode.YearThenFrequency,
+						SeriesCalendarLabelMode.PartOfYear,
 						showWeek,
 						dateTime,
 						out string first,
@@ -139,7 +139,7 @@ public static class ValueUtilities {
 			case SeriesCalendarFrequency.Monthly:
 			case SeriesCalendarFrequency.SemiAnnual:
 			case SeriesCalendarFrequency.BiMonthly:
-			case SeriesCalendarFrequency.Tertile:
+			case SeriesCalendarFrequency.QuadMonthly:
 				return PointInTime.GetYearMonthPattern(provider);
 			case SeriesCalendarFrequency.Weekly:
 				return "W";

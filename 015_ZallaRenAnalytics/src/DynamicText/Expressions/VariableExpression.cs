@@ -47,7 +47,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
         {
             VariableType.Integer,
             VariableType.Decimal,
-            VariableType.Date,
+            VariableType.DateTimeOffset,
             VariableType.DateTime,
             VariableType.PointInTime,
             VariableType.Boolean
@@ -118,19 +118,19 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
             {
                 case IntegerVariable iv:
                     ResultType = TypeCode.Double;
-                    return new IntValue(this, VariableName, null, iv.Value, "G");
+                    return new IntValue(this, VariableName, null, new[] { iv.Value });
                 case DecimalVariable dv:
                     ResultType = TypeCode.Double;
-                    return new DoubleValue(this, VariableName, null, dv.Value, "G");
+                    return new DoubleValue(this, VariableName, null, new[] { dv.Value });
                 case DateTimeVariable dtv:
                     ResultType = TypeCode.DateTime;
                     // A null date yields a null value, but ResultType is still set to DateTime.
-                    return dtv.Value != null ? new DateValue(this, VariableName, null, null, dtv.Value.Value, "d") : null;
+                    return dtv.Value != null ? new DateValue(this, VariableName, null, null, new[] { dtv.Value.Value }, "d") : null;
                 case DateTimeOffsetVariable dtov:
                     ResultType = TypeCode.DateTime;
                     // Offset values are shown in UTC and include the time ("G"), whereas plain
                     // dates use the short date format.
-                    return dtov.Value != null ? new DateValue(this, VariableName, null, null, dtov.Value.Value.UtcDateTime, "G") : null;
+                    return dtov.Value != null ? new DateValue(this, VariableName, null, null, new[] { dtov.Value.Value.UtcDateTime }, "G") : null;
                 case PointInTimeVariable itv:
                     ResultType = TypeCode.DateTime;
                     if (itv.Value == null)
@@ -139,12 +139,12 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
                     // value becomes a calendar index and is mapped back to a time by the same
                     // calendar.
                     var calendar = ((PointInTimeRestriction)itv.Restriction).Calendar;
-                    return new DateValue(this, VariableName, null, null, calendar.GetTimeFromIndex(itv.Value.GetCalendarIndex(calendar, false)), "d");
+                    return new DateValue(this, VariableName, null, null, new[] { calendar.GetTimeFromIndex(itv.Value.GetCalendarIndex(calendar, false)) }, "d");
                 case BooleanVariable bv:
                     ResultType = TypeCode.Boolean;
                     // Booleans are emitted as the fixed strings "True" or "False", independent of
                     // culture.
-                    return new StringValue(this, VariableName, null, bv.Value ? "True" : "False");
+                    return new StringValue(this, VariableName, null, new[] { bv.Value ? "True" : "False" });
             }
 
             // This should not happen

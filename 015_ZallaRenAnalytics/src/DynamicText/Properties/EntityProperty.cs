@@ -84,7 +84,7 @@ namespace ZallaRen.Analytics.DynamicText.Properties
                     Source,
                     definition,
                     index,
-                    (value, formatGroup) => ((string)value, formatGroup),
+                    (value, formatGroup) => (EntityId: (string)value, FormatGroup: formatGroup),
                     cancellationToken).ConfigureAwait(false);
 
                 // Null means an error was already reported (such as an index out of range), so

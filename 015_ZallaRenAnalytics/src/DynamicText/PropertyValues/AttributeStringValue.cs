@@ -14,7 +14,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
 		{
 			// Duplicate presentation texts collapse, so the result may have fewer entries than
 			// Values.
-			return (await TaskUtilities.WhenAll(Values.Select(value => Definition.GetValuePresentationText(value, context.DataLanguage, cancellationToken))).ConfigureAwait(false)).Distinct().ToList();
+			return (await TaskUtilities.WhenAll(Values.Select(value => Definition.GetValuePresentationText(value, cancellationToken).AsTask())).ConfigureAwait(false)).Distinct().ToList();
 		}
 
 		public override TypeCode ResultType => TypeCode.String;

@@ -19,7 +19,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
 		{
 			// Missing observations map to null, which the conditional treats as neither true nor
 			// false.
-			if (this.TryEvaluateConditional(m_value.Select(v => (new ObservationValue(v), (string)null)), t => t.Item1.IsMissing ? (bool?)null : FormulaFunctions.IsTrue(t.Item1), out IReadOnlyCollection<string> result))
+			if (this.TryEvaluateConditional(m_value.Select(v => (new ObservationValue(v), (string)null)), t => t.Item1.IsMissing ? (bool?)null : t.Item1.IsTrue, out IReadOnlyCollection<string> result))
 			{
 				return Task.FromResult(result);
 			}

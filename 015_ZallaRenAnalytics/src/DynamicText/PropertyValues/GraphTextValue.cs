@@ -69,7 +69,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
                 var commonAndUnique = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities(
                     "TimeSeries", graphTextResult.Select(gt => gt.MetaAttributes),
                     context.UseListDescription ? null : new[] { "ListDescription" },
-                    EmptyTitleTreatment.Default,
+                    EmptyTitleTreatment.Avoid,
                     cancellationToken).ConfigureAwait(false);
                 common = commonAndUnique.CommonAttributes.ToList();
                 unique = commonAndUnique.UniqueAttributeSets;
@@ -102,7 +102,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
                                 break;
                             case TitleWithMetadata twm:
                                 result = await m_titleGenerator.AssembleTitle(twm.TitleValues,
-                                    titleLanguage: context.DataLanguage, outputCulture: context.OutputCulture,
+                                    language: context.DataLanguage, formatProvider: context.OutputCulture,
                                     frequencyLanguageProvider: context.FrequencyLanguageProvider,
                                     cancellationToken: cancellationToken).ConfigureAwait(false);
                                 break;
@@ -138,7 +138,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
                         return text;
                     case TitleWithMetadata twm:
                         return await m_titleGenerator.AssembleTitle(twm.TitleValues,
-                            titleLanguage: context.DataLanguage, outputCulture: context.OutputCulture,
+                            language: context.DataLanguage, formatProvider: context.OutputCulture,
                             frequencyLanguageProvider: context.FrequencyLanguageProvider,
                             cancellationToken: cancellationToken).ConfigureAwait(false);
                     case StringWithTranslation multiString:
@@ -181,7 +181,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
             }
 
             var commonTitle = await m_titleGenerator.AssembleTitle(common, context.DataLanguage,
-                    outputCulture: context.OutputCulture,
+                    formatProvider: context.OutputCulture,
                     frequencyLanguageProvider: context.FrequencyLanguageProvider,
                     cancellationToken: cancellationToken)
                 .ConfigureAwait(false);
@@ -222,16 +222,16 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
                     if (metaAttributes.HasAttribute("FullDescription"))
                     {
                         description.Append(await m_titleGenerator.GetTitleForEntity(
-                                "TimeSeries", metaAttributes, titleLanguage: context.DataLanguage,
-                                ignoredAttributes: null,
+                                "TimeSeries", metaAttributes, language: context.DataLanguage,
+                                excludedAttributes: null,
                                 titleGenerationFlags: TitleGenerationFlags.None,
                                 cancellationToken: cancellationToken)
                             .ConfigureAwait(false));
                     }
                     else
                     {
-                        description.Append(await m_titleGenerator.AssembleTitle(attr, titleLanguage: context.DataLanguage,
-                            outputCulture: context.OutputCulture,
+                        description.Append(await m_titleGenerator.AssembleTitle(attr, language: context.DataLanguage,
+                            formatProvider: context.OutputCulture,
                             frequencyLanguageProvider: null,
                             cancellationToken: cancellationToken).ConfigureAwait(false));
                     }
@@ -249,8 +249,8 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
                 // Without any full description, all unique attributes are flattened into one title
                 // rather than listed per series.
                 description.Append(await m_titleGenerator.AssembleTitle(unique.SelectMany(attr => attr),
-                        titleLanguage: context.DataLanguage,
-                        outputCulture: context.OutputCulture,
+                        language: context.DataLanguage,
+                        formatProvider: context.OutputCulture,
                         frequencyLanguageProvider: null,
                         cancellationToken: cancellationToken)
                     .ConfigureAwait(false));

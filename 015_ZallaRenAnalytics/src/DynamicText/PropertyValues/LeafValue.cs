@@ -48,10 +48,10 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
                 return false;
             }
 
-            var falseValue = cf.text != null ? QuotedText.Unescape(cf.text) : null;
-            var trueValue = ct.text != null ? QuotedText.Unescape(ct.text) : null;
-            var missing = Expression.Parameters.TryGetValue(ExpressionParameter.Missing, out var m) && m.text != null
-                ? QuotedText.Unescape(m.text)
+            var falseValue = cf.value != null ? QuotedText.Unescape(cf.value) : null;
+            var trueValue = ct.value != null ? QuotedText.Unescape(ct.value) : null;
+            var missing = Expression.Parameters.TryGetValue(ExpressionParameter.Missing, out var m) && m.value != null
+                ? QuotedText.Unescape(m.value)
                 : null;
             result = values.Select(func)
                 .Select(r => r != null || missing == null ? r.GetValueOrDefault() ? trueValue : falseValue : missing)
@@ -63,12 +63,12 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
             IEnumerable<(ObservationValue Value, string SeriesFormatGroup)> valueResult, bool ignoreFormatError)
         {
             var missing = Expression.Parameters.TryGetValue(ExpressionParameter.Missing, out var missingToken) &&
-                          missingToken.text != null
-                ? QuotedText.Unescape(missingToken.text)
+                          missingToken.value != null
+                ? QuotedText.Unescape(missingToken.value)
                 : null;
             var format = Expression.Parameters.TryGetValue(ExpressionParameter.Format, out var formatToken) &&
-                         formatToken.text != null
-                ? QuotedText.Unescape(formatToken.text)
+                         formatToken.value != null
+                ? QuotedText.Unescape(formatToken.value)
                 : null;
             try
             {

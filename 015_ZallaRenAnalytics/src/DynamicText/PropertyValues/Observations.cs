@@ -53,7 +53,7 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
         {
             // Missing observations map to null so the missing text, when given, takes priority
             // over the false text.
-            if (TryEvaluateConditional(m_value, t => t.Value.IsMissing ? default(bool?) : IsTrue(t.Value),
+            if (TryEvaluateConditional(m_value, t => t.Value.IsMissing ? default(bool?) : t.Value.IsTrue,
                     out var result))
             {
                 return Task.FromResult(result);
