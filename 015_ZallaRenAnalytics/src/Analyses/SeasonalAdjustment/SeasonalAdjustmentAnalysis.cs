@@ -191,14 +191,14 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
         private static string[] GenerateLabels(Series inputSeries, int startIndex, int count) {
             // Frequencies above fortnightly are capped at fortnightly for labels only, so each
             // season index gets a short period label starting from calendar index 0.
-            var cal = new SeriesCalendar(inputSeries.Calendar.Frequency > SeriesCalendarFrequency.Fortnightly
-                ? SeriesCalendarFrequency.Fortnightly
-                : inputSeries.Calendar.Frequency);
+            var cal = new SeriesCalendar(inputSeries.Calendar.Frequency > SeriesCalendarFrequency.Weekly
+                ? SeriesCalendarFrequency.Weekly
+                : inputSeries.Calendar.Frequency, inputSeries.Calendar.DayMask, new DateTime(inputSeries.Calendar.StartDate.Year, 1, 1), 0, startIndex + count);
             var labels = new string[count];
             var j = 0;
             var calIndex = startIndex;
             while (j < count) {
-                SeriesCalendarFormatter.FormatPointInTimeParts(cal, System.Globalization.CultureInfo.CurrentCulture, null, SeriesCalendarLabelMode.Short, true, calIndex, out _, out var shortLabel);
+                SeriesCalendarFormatter.FormatPointInTimeParts(cal, System.Globalization.CultureInfo.CurrentCulture, null, SeriesCalendarLabelMode.PartOfYear, true, calIndex, out _, out var shortLabel);
                 labels[j] = shortLabel;
                 ++j;
                 ++calIndex;
@@ -291,7 +291,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
 
                 // Appends the weights output to the base outputs; the stored channel id is used
                 // when set, otherwise one derived from the input channel id.
-                var extraTask = new CalculationTaskInformation(ChannelProperties.WeightsCalculationChannelId ?? SeasonalAdjustmentChannelProperties.CreateWeightChannelId(channel.Id), "sa. weights", seasonsMetaAttributes, true);
+                var extraTask = new CalculationTaskInformation(ChannelProperties.WeightsCalculationChannelId ?? SeasonalAdjustmentChannelProperties.CreateWeightChannelId(channel.Id), "sa. weights", seasonsMetaAttributes, true, channel.ListId);
                 var results = await base.Setup(channel, cancellationToken).ConfigureAwait(false);
                 var allResults = results.Append(extraTask);
                 return allResults;
