@@ -81,7 +81,7 @@ public sealed class SeasonalAdjustmentX13Analysis : CalculatorWithChannelsBase<S
                // Channels are put into their order in the source list so each metadata item
                // matches its channel. Every SourceChannelId must be in source.ChannelIds, or the
                // index is -1.
-               var srcChannelsMeta = listSetting.Select( l => (Setting: l, ChannelIndex: source.ChannelIds.IndexOf( l.SourceChannelId )) )
+               var srcChannelsMeta = listSetting.Select( l => (Setting: l, ChannelIndex: ZallaRen.Common.Extensions.ReadOnlyListExtensions.IndexOf( source.ChannelIds, l.SourceChannelId )) )
                                                 .OrderBy( v => v.ChannelIndex )
                                                 .Select( v => (ChannelId: v.Setting.ChannelId,
                                                                Meta: source.ListMeta.Items[v.ChannelIndex]) )
@@ -93,7 +93,7 @@ public sealed class SeasonalAdjustmentX13Analysis : CalculatorWithChannelsBase<S
 
          // Holiday calendars are downloaded once per announce and shared by all channels through
          // X13CommonData.
-         x13Data.Holidays = await m_downloader.DownloadHolidayRegressors().ConfigureAwait( false );
+         x13Data.Holidays = await m_downloader.DownloadHolidayRegressors( coordinator.CancellationToken ).ConfigureAwait( false );
          return true;
       }
 
@@ -435,7 +435,7 @@ public sealed class SeasonalAdjustmentX13Analysis : CalculatorWithChannelsBase<S
       (int startIndex, int count) = holidays.Calendar.GetRangeOfOtherSeries( otherCalendar, calendarIndex, 1, false );
       for ( int i = startIndex; i < startIndex + count; i++ )
       {
-         trueCount += holidays.Observations[i].IsTrue() ? 1 : 0;
+         trueCount += holidays.Observations[i].IsTrue ? 1 : 0;
       }
 
       return trueCount;

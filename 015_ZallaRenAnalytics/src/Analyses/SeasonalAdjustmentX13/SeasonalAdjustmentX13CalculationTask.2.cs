@@ -252,7 +252,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
                 {
                     // The list id is linked to its input channel and output channel so that list
                     // outputs can be matched later.
-                    Result.InternalSettings.Add(new X13ListSettings(channel.ListId, id, channel.Id, ChannelProperties.SeasonalTrendChannelId));
+                    Result.InternalSettings.ListSettings().Add(new X13ListSettings(channel.ListId, id, channel.Id, ChannelProperties.SeasonalTrendChannelId));
                 }
             }
 
@@ -263,7 +263,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
                 channels = AddWellKnownCalculationTask(ChannelProperties.SeasonalComponentChannelId, id, "sa. seasonal comp", channels, channel);
                 if (channel.ListId != null)
                 {
-                    Result.InternalSettings.Add(new X13ListSettings(channel.ListId, id, channel.Id, ChannelProperties.SeasonalComponentChannelId));
+                    Result.InternalSettings.ListSettings().Add(new X13ListSettings(channel.ListId, id, channel.Id, ChannelProperties.SeasonalComponentChannelId));
                 }
             }
 
@@ -274,7 +274,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
                 channels = AddWellKnownCalculationTask(ChannelProperties.IrregularComponentChannelId, id, "sa. irregular comp", channels, channel);
                 if (channel.ListId != null)
                 {
-                    Result.InternalSettings.Add(new X13ListSettings(channel.ListId, id, channel.Id, ChannelProperties.IrregularComponentChannelId));
+                    Result.InternalSettings.ListSettings().Add(new X13ListSettings(channel.ListId, id, channel.Id, ChannelProperties.IrregularComponentChannelId));
                 }
             }
 

@@ -531,7 +531,7 @@ public sealed class X13Runner
         tmpSpec.AdjustmentMethod = (json.TryGetPropertyValue("Method", out value) && value != null
                                     && Enum.TryParse(value.GetValue<string>(),
                                                      out SeasonalAdjustmentX13Method m)
-                                        ? (m == SeasonalAdjustmentX13Method.Seats ? X13Method.SEATS : X13Method.X11)
+                                        ? (m == SeasonalAdjustmentX13Method.SEATS ? X13Method.SEATS : X13Method.X11)
                                         : X13Method.X11);
         tmpSpec.ConstantRegression =
             json.TryGetPropertyValue("UseConstantRegression", out value) && value != null
