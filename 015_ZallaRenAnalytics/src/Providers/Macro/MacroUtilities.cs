@@ -6,7 +6,9 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Analytics.Providers.Macro.Instances;
+using Antlr4.Runtime;
 using ZallaRen.Common;
+using ZallaRen.Common.AntlrHelpers;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Entities.Macro;
 using ZallaRen.Common.Extensions;
@@ -46,7 +48,7 @@ namespace ZallaRen.Analytics.Providers.Macro
         {
             try
             {
-                MacroCallParser.SingleMacroContext callContext = DataSeries.FormulaLanguage.MacroUtilities.ParseName(macroExpression);
+                MacroCallParser.SingleMacroContext callContext = ParseName(macroExpression);
 
                 var signatureAndArguments = await GetFunctionSignature(callContext, null, CancellationToken.None)
                     .ConfigureAwait(false);
@@ -63,6 +65,22 @@ namespace ZallaRen.Analytics.Providers.Macro
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Parses a series name that is a single macro call, e.g. #pergdp(uscpi, 4); a syntax error
+        /// throws.
+        /// </summary>
+        public static MacroCallParser.SingleMacroContext ParseName(string name)
+        {
+            var errorListener = new BailErrorListener<ErrorData>(new ErrorListener<ErrorData>(ErrorData.Create));
+            var lexer = new MacroCallLexer(new StringStream(name));
+            lexer.RemoveErrorListeners();
+            lexer.AddErrorListener(errorListener);
+            var parser = new MacroCallParser(new CommonTokenStream(lexer));
+            parser.RemoveErrorListeners();
+            parser.AddErrorListener(errorListener);
+            return parser.singleMacro();
         }
 
         public static string GetMacroName(MacroCallParser.SingleMacroContext context)

@@ -118,7 +118,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
             string primaryName)
         {
             var resolver = context.Resolver;
-            var request = (ItemRequest)primaryName;
+            var request = new ItemRequest(primaryName);
             var ec = context.CalculationContext;
             var ct = CancellationToken.None;
             var entityCatalog = resolver.Resolve<IEntityCatalog>();
@@ -154,7 +154,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
         private static async Task<IEntity> GetEntity(IMacroExecutionContext context, string name)
         {
             var resolver = context.Resolver;
-            var request = (ItemRequest)name;
+            var request = new ItemRequest(name);
             var ec = context.CalculationContext;
             var ct = CancellationToken.None;
             var entityCatalog = resolver.Resolve<IEntityCatalog>();
