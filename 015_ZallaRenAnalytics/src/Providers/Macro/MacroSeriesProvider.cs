@@ -145,7 +145,7 @@ namespace ZallaRen.Analytics.Providers.Macro
                 {
                     // An entity reference is delegated to the entity catalog. One request yields
                     // exactly one task.
-                    return await m_entityCatalog.Value.LoadEntitiesAsync(new ItemRequest[] { entityName },
+                    return await m_entityCatalog.Value.LoadEntitiesAsync(new[] { new ItemRequest(entityName) },
                         calculationContext, cancellationToken).Single().ConfigureAwait(false);
                 }
                 var model = cacheItem.Model;
@@ -351,7 +351,7 @@ namespace ZallaRen.Analytics.Providers.Macro
                 {
                     // A series reference is delegated to the series catalog, one request to one
                     // task.
-                    return await m_seriesCatalog.Value.LoadSeriesAsync(new ItemRequest[] { entityName }, calculationContext, cancellationToken).Single().ConfigureAwait(false);
+                    return await m_seriesCatalog.Value.LoadSeriesAsync(new[] { new ItemRequest(entityName) }, calculationContext, cancellationToken).Single().ConfigureAwait(false);
                 }
                 var model = cacheItem.Model;
                 if (model != null)

@@ -54,7 +54,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Document
 
             var analysis = new T();
             var properties = Analytics.Document.DataModel.CreateNewAnalysis(analysis.AnalysisName);
-            analysis.Information.SetupAnalysisProperties(AnalysisAddOperation.AddAfter, properties, null);
+            analysis.Information.SetupAnalysisProperties(AnalysisAddOperation.AddAfter, properties, default);
             Owner.AddAnalysis(AnalysisId, new[] { properties });
             analysis.Initialize(properties.Id, Owner, this);
             return analysis;
