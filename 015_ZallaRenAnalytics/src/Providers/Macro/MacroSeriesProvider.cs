@@ -90,7 +90,7 @@ namespace ZallaRen.Analytics.Providers.Macro
                 {
                     SeriesExpression = entityName
                 };
-                model.AddDataSeriesToDocument(properties, refreshCalculation: true);
+                model.AddDataSeriesToDocument(properties, force: true);
                 // This wrapper is not cached. It carries the cached error and cache preference
                 // through.
                 return new MacroResult(model, null, (string)macroResult.ErrorMessage, macroResult.CachePreference);

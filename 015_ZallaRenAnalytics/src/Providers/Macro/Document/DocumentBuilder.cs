@@ -11,6 +11,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Document
    using ZallaRen.AnalyticsProperties;
    using Antlr4.Runtime.Misc;
    using ZallaRen.AnalyticsProperties.Analyses;
+   using ZallaRen.AnalyticsProperties.Analyses.MacroOutputPresentation;
    using Providers.Macro.Types;
    using ZallaRen.Common.Entities;
    using ZallaRen.Communication.Entity;
@@ -275,9 +276,9 @@ namespace ZallaRen.Analytics.Providers.Macro.Document
 
          // Create a new output channel information
          var newChannel = ManuscriptPropertiesBase.CreateChannelProperties(channel.ChannelId);
-         newChannel.StoreProperty(nameof(MacroOutputChannelProperties.IsResult), true);
+         newChannel.StoreProperty(nameof(MacroOutputAnalysisChannelProperties.IsResult), true);
          // The metadata is serialized now and stored as a channel property of the output analysis.
-         newChannel.StoreProperty(nameof(MacroOutputChannelProperties.Meta), m_metaSerializer.Serialize(metadata, true));
+         newChannel.StoreProperty(nameof(MacroOutputAnalysisChannelProperties.Meta), m_metaSerializer.Serialize(metadata, true));
 
          // Store it
          newAnalysis.StoreChannelProperties(newChannel);
