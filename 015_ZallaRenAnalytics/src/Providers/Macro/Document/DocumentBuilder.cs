@@ -220,7 +220,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Document
                throw new ArgumentOutOfRangeException(nameof(value), value, "Cannot set document frequency to ordinal.");
 
             m_seriesList.Frequency = value;
-            m_seriesList.FrequencyMode = AnalyticsProperties.Analyses.SeriesList.FrequencyMode.SpecificFrequency;
+            m_seriesList.FrequencyMode = AnalyticsProperties.Analyses.SeriesList.FrequencyMode.Custom;
          }
       }
 
