@@ -18,6 +18,12 @@ public enum SeriesCalendarFrequency
   None = Ordinal,
 
   /// <summary>
+  /// The same value as <see cref="Ordinal"/>, under the name that the macro types, the slice
+  /// calculator and the EViews converter use for undated series.
+  /// </summary>
+  Irregular = Ordinal,
+
+  /// <summary>
   /// Yearly
   /// </summary>
   Annual = 1,
