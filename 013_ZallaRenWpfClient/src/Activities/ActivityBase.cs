@@ -20,7 +20,7 @@ namespace ZallaRen.WpfClient.Activities
 	/// </summary>
 	public abstract class ActivityBase : PropertyChangedBase, IActivity, ICommandTarget, IForegroundAware
 	{
-		private readonly Dictionary<ICommand, (Action<object?> Execute, Func<object?, bool>? CanExecute)> m_handlers = new();
+		private readonly CommandHandlers m_handlers = new();
 		private bool m_isHighlighted;
 		private bool m_isPrimary;
 		private bool m_isMaximized;
@@ -100,7 +100,7 @@ namespace ZallaRen.WpfClient.Activities
 		/// </summary>
 		protected void AddHandler(ICommand command, Action<object?> execute, Func<object?, bool>? canExecute = null)
 		{
-			m_handlers[command] = (execute, canExecute);
+			m_handlers.Add(command, execute, canExecute);
 		}
 
 		public void PreviewExecute(ExecutedRoutedEventArgs e)
@@ -110,25 +110,12 @@ namespace ZallaRen.WpfClient.Activities
 
 		public void Execute(ExecutedRoutedEventArgs e)
 		{
-			ChildCommandTarget?.Execute(e);
-			if (e.Handled || !m_handlers.TryGetValue(e.Command, out var handler))
-				return;
-
-			if (handler.CanExecute?.Invoke(e.Parameter) == false)
-				return;
-
-			e.Handled = true;
-			handler.Execute(e.Parameter);
+			m_handlers.Execute(ChildCommandTarget, e);
 		}
 
 		public void CanExecute(CanExecuteRoutedEventArgs e)
 		{
-			ChildCommandTarget?.CanExecute(e);
-			if (e.Handled || !m_handlers.TryGetValue(e.Command, out var handler))
-				return;
-
-			e.CanExecute = handler.CanExecute?.Invoke(e.Parameter) ?? true;
-			e.Handled = true;
+			m_handlers.CanExecute(ChildCommandTarget, e);
 		}
 
 		/// <summary>

@@ -18,7 +18,7 @@ namespace ZallaRen.WpfClient.Documents
 	public abstract class DocumentBase : PropertyChangedBase, IDocument, ICommandTarget
 	{
 		private readonly IUnityContainer m_container;
-		private readonly Dictionary<ICommand, (Action<object?> Execute, Func<object?, bool>? CanExecute)> m_handlers = new();
+		private readonly CommandHandlers m_handlers = new();
 		private string m_id = Guid.NewGuid().ToString();
 		private string? m_name;
 		private DocumentState m_state;
@@ -114,7 +114,7 @@ namespace ZallaRen.WpfClient.Documents
 		/// </summary>
 		protected void AddHandler(ICommand command, Action<object?> execute, Func<object?, bool>? canExecute = null)
 		{
-			m_handlers[command] = (execute, canExecute);
+			m_handlers.Add(command, execute, canExecute);
 		}
 
 		public void PreviewExecute(ExecutedRoutedEventArgs e)
@@ -124,25 +124,12 @@ namespace ZallaRen.WpfClient.Documents
 
 		public void Execute(ExecutedRoutedEventArgs e)
 		{
-			ChildCommandTarget?.Execute(e);
-			if (e.Handled || !m_handlers.TryGetValue(e.Command, out var handler))
-				return;
-
-			if (handler.CanExecute?.Invoke(e.Parameter) == false)
-				return;
-
-			e.Handled = true;
-			handler.Execute(e.Parameter);
+			m_handlers.Execute(ChildCommandTarget, e);
 		}
 
 		public void CanExecute(CanExecuteRoutedEventArgs e)
 		{
-			ChildCommandTarget?.CanExecute(e);
-			if (e.Handled || !m_handlers.TryGetValue(e.Command, out var handler))
-				return;
-
-			e.CanExecute = handler.CanExecute?.Invoke(e.Parameter) ?? true;
-			e.Handled = true;
+			m_handlers.CanExecute(ChildCommandTarget, e);
 		}
 
 		public void Dispose()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.ViewModels
@@ -10,19 +11,10 @@ namespace ZallaRen.WpfClient.ViewModels
     public static class CommonValueDescriptions
     {
         /// <summary>
-        /// The calendar frequencies from the lowest to the highest, without Ordinal. The names are
-        /// also what a user types for a frequency (in-house series headers).
+        /// The calendar frequencies from the lowest to the highest, without Ordinal, as point-in-time
+        /// restrictions name them. The names are also what a user types for a frequency (in-house
+        /// series headers).
         /// </summary>
-        public static IReadOnlyList<ValueDescription<SeriesCalendarFrequency>> SeriesCalendarFrequencies { get; } = new[]
-        {
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Annual, "Annual"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.SemiAnnual, "Semiannual"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.QuadMonthly, "Quadmonthly"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Quarterly, "Quarterly"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.BiMonthly, "Bimonthly"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Monthly, "Monthly"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Weekly, "Weekly"),
-            new ValueDescription<SeriesCalendarFrequency>(SeriesCalendarFrequency.Daily, "Daily")
-        };
+        public static IReadOnlyList<ValueDescription<SeriesCalendarFrequency>> SeriesCalendarFrequencies { get; } = PointInTimeRestriction.Frequencies;
     }
 }
