@@ -17,9 +17,7 @@ public sealed class AttributeDictionaryTests : IClassFixture<DataServerFixture>
 
     public AttributeDictionaryTests(DataServerFixture server)
     {
-        var connector = DataServerFixture.CreateConnector(server.Configuration());
-        var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
-        m_source = new DictionaryAttributeCollectionSource(new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache));
+        m_source = new DictionaryAttributeCollectionSource(DataServerFixture.CreateFileLoader(DataServerFixture.CreateConnector(server.Configuration())));
     }
 
     [Fact]

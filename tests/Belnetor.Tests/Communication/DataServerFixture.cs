@@ -89,6 +89,16 @@ public sealed class DataServerFixture : IAsyncLifetime
             new ZallaRen.AccountSettings.AccountInformationHandler(webConnector, () => configuration));
     }
 
+    /// <summary>
+    /// The file loader as the framework puts it together, over the connector and a data cache of
+    /// its own.
+    /// </summary>
+    public static FileLoader CreateFileLoader(IWebConnector connector)
+    {
+        var cache = new ZallaRen.Communication.Cache.DataCache(new ZallaRen.Communication.Cache.CachePolicyManager(connector, ZallaRen.Common.Logging.NullLogger.Instance), new ZallaRen.Utilities.Clock());
+        return new FileLoader(new DownloadAndDeserialize(connector, cache, null!, ZallaRen.Common.Logging.NullLogger.Instance), connector, cache);
+    }
+
     private sealed class NoTokenProvider : ITokenProvider
     {
         public Task<(string authHeader, string sessionId)> FindToken() => Task.FromResult<(string, string)>((null, null));

@@ -18,9 +18,7 @@ public sealed class MetaAttributeSerializerTests : IClassFixture<DataServerFixtu
 
     public MetaAttributeSerializerTests(DataServerFixture server)
     {
-        var connector = DataServerFixture.CreateConnector(server.Configuration());
-        var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
-        var dictionary = new DictionaryAttributeCollectionSource(new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache));
+        var dictionary = new DictionaryAttributeCollectionSource(DataServerFixture.CreateFileLoader(DataServerFixture.CreateConnector(server.Configuration())));
         m_serializer = new MetaAttributeCollectionSerializer(new MetaAttributeSerializer(dictionary, new Converter(NullLogger.Instance), NullLogger.Instance));
     }
 
