@@ -107,7 +107,7 @@ namespace ZallaRen.Analytics.Analyses
         private Task ReportNode(CalculationTreeNode node)
         {
             var partialResult = new PartialCalculationResult(new FullReadOnlyCalculationResult(node.CalculationResult));
-            return m_foregroundTaskScheduler.BeginInvoke(new Action(() => m_nodeCompleted(partialResult)), ForegroundPriority.Normal);
+            return m_foregroundTaskScheduler.BeginInvoke(() => m_nodeCompleted(partialResult));
         }
     }
 }

@@ -154,10 +154,10 @@ namespace ZallaRen.Analytics.Analyses
 
                     // Completion is posted to the foreground scheduler and awaited before the
                     // snapshot is built.
-                    await m_foregroundTaskScheduler.BeginInvoke(new Action(() =>
+                    await m_foregroundTaskScheduler.BeginInvoke(() =>
                     {
                         m_completionDelegate(new CalculationCompletedState(null, false, null));
-                    }), ForegroundPriority.Normal).ConfigureAwait(false);
+                    }).ConfigureAwait(false);
                 }
                 else // calculate
                 {
@@ -193,10 +193,10 @@ namespace ZallaRen.Analytics.Analyses
                         m_logger.LogDebug($"All is calculated, {stopWatch.ElapsedMilliseconds} ms");
                     }
 
-                    await m_foregroundTaskScheduler.BeginInvoke(new Action(() =>
+                    await m_foregroundTaskScheduler.BeginInvoke(() =>
                     {
                         m_completionDelegate(new CalculationCompletedState(null, false, null));
-                    }), ForegroundPriority.Normal).ConfigureAwait(false);
+                    }).ConfigureAwait(false);
                 }
                 
                 // With onlyToTarget, the snapshot holds only priority nodes.
@@ -706,7 +706,7 @@ namespace ZallaRen.Analytics.Analyses
                         allAnnounced = this.m_calculationStatus.Count == this.m_announced;
                         // The posted call is not awaited. An InvalidOperationException from
                         // posting is logged, and that progress update is lost.
-                        m_foregroundTaskScheduler.BeginInvoke(new Action(() => m_progressChangedDelegate(new CalculateProgressChangedEventArgs(newProgressPercentage, allAnnounced, CancellationPending))), ForegroundPriority.Normal);
+                        m_foregroundTaskScheduler.BeginInvoke(() => m_progressChangedDelegate(new CalculateProgressChangedEventArgs(newProgressPercentage, allAnnounced, CancellationPending)));
                     }
                     catch (InvalidOperationException exception)
                     {
