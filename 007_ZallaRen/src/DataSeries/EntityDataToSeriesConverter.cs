@@ -54,7 +54,22 @@ namespace ZallaRen.DataSeries
                     new ObservationValue(double.Parse(o.Value, NumberStyles.Float, CultureInfo.InvariantCulture) * scale)))
                 .OrderBy(o => o.Item1)
                 .ToList();
-            return new Series(name, entityData.PrimaryName, values, frequency, frequency == SeriesCalendarFrequency.Daily ? Weekdays.MondayToFriday : Weekdays.FullWeek, entityData.MetaAttributes, false);
+            return new Series(name, entityData.PrimaryName, values, frequency, ParseDayMask(entityData.MetaAttributes, frequency), entityData.MetaAttributes, false);
+        }
+
+        /// <summary>
+        /// The days of the week a series has observations on: its <c>DayMask</c> attribute (the
+        /// <see cref="Weekdays"/> flags as a number or by name), else Monday to Friday for a daily
+        /// series and the full week for the others.
+        /// </summary>
+        public static Weekdays ParseDayMask(MetaAttributeCollection meta, SeriesCalendarFrequency frequency)
+        {
+            if (meta.TryGetFirstString("DayMask", out var text) && Enum.TryParse<Weekdays>(text, true, out var dayMask) && dayMask != 0)
+            {
+                return dayMask;
+            }
+
+            return frequency == SeriesCalendarFrequency.Daily ? Weekdays.MondayToFriday : Weekdays.FullWeek;
         }
     }
 }

@@ -83,6 +83,15 @@ namespace ZallaRen.Numerical
         }
 
         /// <summary>
+        /// The observations of the series over the common span, each read <paramref name="lag"/>
+        /// periods earlier, numbered from 0.
+        /// </summary>
+        public ObservationValueCollection GetObservations(ObservationValueCollection values, int lag = 0)
+        {
+            return values.Slice(StartIndex - lag - values.StartIndex, Count, 0);
+        }
+
+        /// <summary>
         /// Puts the values of a vector on the calendar, the first at the start of the common span.
         /// </summary>
         public ObservationValueCollection GetValues(Vector values)

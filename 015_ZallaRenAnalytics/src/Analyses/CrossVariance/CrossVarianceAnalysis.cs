@@ -162,7 +162,7 @@ public partial class CrossVarianceAnalysis : IAnalysis {
 
         var rowSeries = seriesList[row];
 
-        IObservationValueVector rowObservations;
+        IObservationValueResultVector rowObservations;
         if (completeIntersection != null) {
           rowObservations = completeIntersection.GetObservations(rowSeries.Observations, 0);
         } else {
@@ -184,7 +184,7 @@ public partial class CrossVarianceAnalysis : IAnalysis {
             }
 
             var colSeries = seriesList[col];
-            IObservationValueVector colObservations;
+            IObservationValueResultVector colObservations;
 
             int startIndex;
             int count;

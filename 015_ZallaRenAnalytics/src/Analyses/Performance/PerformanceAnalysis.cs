@@ -202,7 +202,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
         // Handles case where the base value comes from the period itself. One example is 
         // price change of an index after the deleval time has been moved one day.
         // Another example is when the baesvalue is found in the period by non-missing value
-        for (var d = m_calendar.StartIndex; d < m_calendar.Count; d++)
+        for (var d = m_calendar.StartIndex; d < m_calendar.StartIndex + m_calendar.Count; d++)
           {
           baseValue = calculationTask.InputCalculationResult.Series.Observations[d];
           if (!baseValue.IsMissing)
@@ -227,8 +227,8 @@ namespace ZallaRen.Analytics.Analyses.Performance
 
       var method = calculationTask.ChannelProperties.Method;
 
-      // Method Nothing only trims the series, so it needs no base value.
-      if (baseValue.IsMissing && method != PerformanceMethod.Nothing)
+      // Method None only trims the series, so it needs no base value.
+      if (baseValue.IsMissing && method != PerformanceMethod.None)
         {
         calculationTask.OutputCalculationResult.ErrorMessage = "Could not calculate performance; no base value found for the specified start date";
         return true;
@@ -237,10 +237,10 @@ namespace ZallaRen.Analytics.Analyses.Performance
       ObservationValueCollection data;
       switch (method)
         {
-        case PerformanceMethod.Nothing:
+        case PerformanceMethod.None:
           data = calculationTask.InputCalculationResult.Series.Observations.SubRange(m_calendar.StartIndex, m_calendar.Count);
           break;
-        case PerformanceMethod.Absolute:
+        case PerformanceMethod.Value:
           data = calculationTask.InputCalculationResult.Series.Observations.CalculateValuePerformance(baseValue, m_calendar.StartIndex, m_calendar.Count);
           break;
         case PerformanceMethod.Percentage:

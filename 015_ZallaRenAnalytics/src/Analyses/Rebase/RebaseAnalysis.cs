@@ -61,7 +61,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
             // Any channel that uses Additive raises the document's required version. Other methods
             // leave RequiredVersion as it is.
             if (properties.Method is RebaseMethod.Additive)
-                result.RequiredVersion = DocumentUpgrade.AdditiveRebaseVersion;
+                result.RequiredVersion = DocumentUpgrade.AdditiveRebaseSliceVersion;
 
             return properties;
         }

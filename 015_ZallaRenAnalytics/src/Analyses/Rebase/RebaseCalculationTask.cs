@@ -67,7 +67,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
             {
                 // In Remove mode, a list channel whose relative channel is unset yields no tasks.
                 // ConfigureOutputCalculationResults skips its output under the same condition.
-                if (this.ChannelProperties.RelativeChannel is null && channel.ListId is not null && this.CommonProperties.SelectedMissingInputMode is Scalar2.MissingInputMode.Exclude)
+                if (this.ChannelProperties.RelativeChannel is null && channel.ListId is not null && this.CommonProperties.SelectedMissingInputMode is MissingInputMode.Exclude)
                     return new List<CalculationTaskInformation>();
                 this.BaseCalculationResult =
                     this.ChannelProperties.RelativeChannel is null
@@ -82,7 +82,7 @@ namespace ZallaRen.Analytics.Analyses.Rebase
         {
             // This condition has to match the one in Setup, so that no output is created for a
             // channel that gets no tasks.
-            if (calculationProperties.Method is RebaseMethod.Relative && calculationProperties.RelativeChannel is null && calculationProperties.ListId is not null && this.CommonProperties.SelectedMissingInputMode is Scalar2.MissingInputMode.Exclude)
+            if (calculationProperties.Method is RebaseMethod.Relative && calculationProperties.RelativeChannel is null && calculationProperties.ListId is not null && this.CommonProperties.SelectedMissingInputMode is MissingInputMode.Exclude)
                 return;
             base.ConfigureOutputCalculationResults(calculationProperties, outputCalculationResults);
         }

@@ -135,7 +135,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
                 for (var c = 0; c < cellGrid.ColumnCount; c++)
                 {
                     var cell = cellGrid.GetValue(row, c);
-                    if (cell?.CellStyle == ReportCellStyle.Header1)
+                    if (cell?.CellStyle == ReportCellStyle.Heading1)
                     {
                         anyHeader1Style = true;
                         break;
@@ -376,7 +376,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
                     }
                     break;
 
-                case ReportCellClass.SeriesLastValue:
+                case ReportCellClass.LastSeriesValue:
                     if (channelResult?.Series == null)
                     {
                         cell = GetErrorCell(channelResult);
@@ -393,7 +393,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
                     cell = new StaticTextCell(cellInfo.Parameter, cellInfo.Parameter, cellInfo.CellStyle, ReportCellAlignment.Left);
                     break;
 
-                case ReportCellClass.Date:
+                case ReportCellClass.CalendarDate:
                     if (channelResult?.Series == null)
                     {
                         cell = GetErrorCell(channelResult);
@@ -404,7 +404,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
                     }
                     break;
 
-                case ReportCellClass.AttributeDateValue:
+                case ReportCellClass.AttributeValueDescription:
                     if (cellInfo.Parameter == null)
                     {
                         m_errorSink.ReportWarning("Parameter not set.");
@@ -431,7 +431,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
                     cell = new AttributeValueDescriptionCell(attributeValue, cellInfo.CellStyle, ReportCellAlignment.Left);
                     break;
 
-                case ReportCellClass.Comment:
+                case ReportCellClass.EntityComment:
                     if (channelResult?.Series == null)
                     {
                         cell = GetErrorCell(channelResult);
@@ -467,13 +467,13 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
         private static StaticTextCell GetErrorCell(ChannelCalculationResult channelResult)
         {
             return channelResult != null ?
-                new StaticTextCell("-", channelResult.ErrorMessage, ReportCellStyle.WarningMessage, ReportCellAlignment.Left) :
-                new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Body, ReportCellAlignment.Left);
+                new StaticTextCell("-", channelResult.ErrorMessage, ReportCellStyle.Error, ReportCellAlignment.Left) :
+                new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left);
         }
 
         private static StaticTextCell GetErrorCell(Exception e)
         {
-            return new StaticTextCell("-", e.Message, ReportCellStyle.WarningMessage, ReportCellAlignment.Left);
+            return new StaticTextCell("-", e.Message, ReportCellStyle.Error, ReportCellAlignment.Left);
         }
 
         /// <summary>

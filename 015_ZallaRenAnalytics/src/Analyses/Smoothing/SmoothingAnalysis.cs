@@ -452,9 +452,9 @@ public sealed class SmoothingAnalysis : IAnalysis
 
         // For Ordinals even when the units are set in the .norm files they are not acceptable because of missing calendar .It has been decided to modify the corresponding values into unit = 0 if it is an ordinal time series
         var shortPeriodUnitIsStandardLength =
-            isOrdinal ? StandardLengthUnit.ObservationsV1 : channelProperties.ShortPeriodUnit;
+            isOrdinal ? StandardLengthUnit.Observation : channelProperties.ShortPeriodUnit;
         var longPeriodUnitIsStandardLength =
-            isOrdinal ? StandardLengthUnit.ObservationsV1 : channelProperties.LongPeriodUnit;
+            isOrdinal ? StandardLengthUnit.Observation : channelProperties.LongPeriodUnit;
 
         // Length converted to a number of observations using the series calendar and Unit. The HP
         // filters do not use it.
@@ -477,7 +477,7 @@ public sealed class SmoothingAnalysis : IAnalysis
                     newSeries = VectorCalculations.CalculateCenteredMovingAverage(sourceSeries.Observations, length);
                     break;
 
-                case SmoothingMethod.ExponentialWeightedMovingAverage:
+                case SmoothingMethod.Exponential:
                     // https://en.wikipedia.org/wiki/Moving_average
 
                     // Calc factor
@@ -711,8 +711,8 @@ public sealed class SmoothingAnalysis : IAnalysis
     }
 
     /// <summary>
-    /// Gives the base raised to Factor in the HP lambda, lambda = 1600 × value^Factor. For example,
-    /// Weekly with Factor 2 gives 1600 × 9 = 14400, and Daily with Factor 2 gives 1600 × 8326.5625
+    /// Gives the base raised to Factor in the HP lambda, lambda = 1600 × value^Factor, value being the
+    /// observations per quarter. For example, Monthly with Factor 2 gives 1600 × 9 = 14400, and Daily with Factor 2 gives 1600 × 8326.5625
     /// = 13322500. An unlisted frequency throws ArgumentOutOfRangeException, which is an
     /// ArgumentException, so the caller's catch reports it as a channel error rather than stopping
     /// the run.
@@ -722,13 +722,13 @@ public sealed class SmoothingAnalysis : IAnalysis
         return seriesCalendarFrequency switch
         {
             SeriesCalendarFrequency.None => 1,
-            SeriesCalendarFrequency.Quarterly => 0.25,
-            SeriesCalendarFrequency.SemiAnnual => 0.125,
-            SeriesCalendarFrequency.QuadMonthly => 1.0 / 3.0, // frequency is fractional
-            SeriesCalendarFrequency.Annual => 1,
-            SeriesCalendarFrequency.Regular => 1.5,
-            SeriesCalendarFrequency.Weekly => 3,
-            SeriesCalendarFrequency.AverageMonthly => 13,
+            SeriesCalendarFrequency.Quarterly => 1,
+            SeriesCalendarFrequency.SemiAnnual => 0.5,
+            SeriesCalendarFrequency.QuadMonthly => 0.75, // frequency is fractional
+            SeriesCalendarFrequency.Annual => 0.25,
+            SeriesCalendarFrequency.BiMonthly => 1.5,
+            SeriesCalendarFrequency.Monthly => 3,
+            SeriesCalendarFrequency.Weekly => 13,
             SeriesCalendarFrequency.Daily => 91.25,
             _ => throw new ArgumentOutOfRangeException(nameof(seriesCalendarFrequency))
         };
@@ -793,7 +793,7 @@ public sealed class SmoothingAnalysis : IAnalysis
                 return unit <= StandardLengthUnit.Quarter;
 
             case SeriesCalendarFrequency.Annual:
-            case SeriesCalendarFrequency.Regular:
+            case SeriesCalendarFrequency.BiMonthly:
                 return unit <= StandardLengthUnit.Year;
 
             case SeriesCalendarFrequency.Weekly:

@@ -20,10 +20,10 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
         {
             var length = properties.Length;
             // Ordinal input has no calendar, so lengths are counted in observations and unit enums
-            // fall back to Undefined.
+            // fall back to Observation.
             var unit = isOrdinal ? "obs" : ObservationLengthEvaluator.GetUnitAnalysisPresentationText(properties.Unit, length);
-            var longLengthUnit = isOrdinal ? StandardLengthUnit.Undefined : properties.LongPeriodUnit;
-            var shortLengthUnit = isOrdinal ? StandardLengthUnit.Undefined : properties.ShortPeriodUnit;
+            var longLengthUnit = isOrdinal ? StandardLengthUnit.Observation : properties.LongPeriodUnit;
+            var shortLengthUnit = isOrdinal ? StandardLengthUnit.Observation : properties.ShortPeriodUnit;
             var method = properties.Method;
 
             switch (method)
@@ -53,13 +53,13 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
                     }
                     return string.Format(CultureInfo.CurrentCulture, "one-sided h.p. λ={0}", properties.Lambda);
 
-                case SmoothingMethod.CorrelationBasedFilterRandomWalk:
+                case SmoothingMethod.ChristianoFitzgeralStationary:
                 {
                     var shortUnit = ObservationLengthEvaluator.GetUnitAnalysisPresentationText(shortLengthUnit, properties.ShortPeriod);
                     var longUnit = ObservationLengthEvaluator.GetUnitAnalysisPresentationText(longLengthUnit, properties.LongPeriod);
                     return string.Format(CultureInfo.CurrentCulture, "cf. st. {0} {1} - {2} {3}", properties.ShortPeriod, shortUnit, properties.LongPeriod, longUnit);
                 }
-                case SmoothingMethod.CorrelationBasedFilterWhiteNoise:
+                case SmoothingMethod.ChristianoFitzgeraldRandomWalk:
                 {
                     var shortUnit = ObservationLengthEvaluator.GetUnitAnalysisPresentationText(shortLengthUnit, properties.ShortPeriod);
                     var longUnit = ObservationLengthEvaluator.GetUnitAnalysisPresentationText(longLengthUnit, properties.LongPeriod);
@@ -117,7 +117,7 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
                     var lowerStdDevMetaAttributes =
                         MakeAttributes(
                             analysisDescription.JoinNotEmptyWithComma("std. dev. lower"),
-                            type: GraphGroupType.DefaultStandardError,
+                            type: GraphGroupType.Stripe,
                             graphHintGroup: lowerStdDevChannelId
                         );
                     OutputLowerStdDevCalculationResult = new ChannelCalculationResult(
@@ -132,7 +132,7 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
                     var upperStdDevMetaAttributes =
                         MakeAttributes(
                             analysisDescription.JoinNotEmptyWithComma("std. dev. upper"),
-                            type: GraphGroupType.DefaultStandardError,
+                            type: GraphGroupType.Stripe,
                             graphHintGroup: lowerStdDevChannelId
                        );
                     OutputUpperStdDevCalculationResult = new ChannelCalculationResult(
@@ -177,7 +177,7 @@ namespace ZallaRen.Analytics.Analyses.Smoothing
         {
             if (InputCalculationResult.MetaAttributes == null) return null;
             var attributes = new MetaAttributeCollection(InputCalculationResult.MetaAttributes, false);
-            attributes.AppendAnalysisDescription(InputCalculationResult.MetaAttributes, analysisDescription);
+            MetaAttributeCollectionUtilities.AppendAnalysisDescription(attributes, InputCalculationResult.MetaAttributes, analysisDescription);
             if (type != null)
             {
                 attributes.Add("CalendarGraphHintType", GraphGroupTypeHelper.GraphGroupTypeToString(type.Value));
