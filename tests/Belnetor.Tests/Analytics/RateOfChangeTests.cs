@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using Xunit;
 using ZallaRen.Analytics.Analyses;
+using ZallaRen.Analytics.Analyses.RateOfChange;
 using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
 using ZallaRen.Common.Entities;
 
 namespace Belnetor.Tests.Analytics
@@ -29,6 +32,17 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(8, ObservationLengthEvaluator.GetObservationLengthFunction(Monthly, 2, StandardLengthUnit.Quarter)(14));
             Assert.Equal(11, ObservationLengthEvaluator.GetObservationLengthFunction(Monthly, 3, StandardLengthUnit.Observation)(14));
             Assert.Equal("months", ObservationLengthEvaluator.GetUnitAnalysisPresentationText(StandardLengthUnit.Month, 3));
+        }
+    
+        [Fact]
+        public void MovingBaseSeriesAreChainedBeforeTheRate()
+        {
+            // pp100: each quarter on the one before as 100. 102, 105, 110 chain to 102, 107.1, 117.81,
+            // so the rate from the first to the last is 1.05 * 1.10 - 1 = 15.5 %.
+            var meta = new MetaAttributeCollection(new Dictionary<string, object> { ["MoveBase"] = "pp100" });
+            var rate = RateOfChangeAnalysis.CalculateRateOfChangeFromMeta(meta, RateOfChangeMethod.AnnualRatePercentage, true, 1d, Quarterly,
+                new ObservationValue(102), new ObservationValue(105), new ObservationValue(110));
+            Assert.Equal(15.5, rate.Value, 9);
         }
     }
 }

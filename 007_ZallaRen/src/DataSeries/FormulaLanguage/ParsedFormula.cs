@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Antlr4.Runtime;
 using Antlr4.Runtime.Tree;
 using ZallaRen.Common.AntlrHelpers;
@@ -196,6 +198,36 @@ namespace ZallaRen.DataSeries.FormulaLanguage
 
             perItem.ForEach(s => s.UnionWith(single));
             return perItem;
+        }
+
+        /// <summary>
+        /// Carries the metadata of the inputs through the formula as <see cref="Evaluate"/>
+        /// carries values: <paramref name="inputs"/> holds for each node of
+        /// <see cref="Identifiers"/> its series' <see cref="MetaAttributeCollection"/> or its list's
+        /// <see cref="ListMetadata"/>. With a list among them the result is a list of the items
+        /// that <see cref="Evaluate"/> gives, member by member (each with the key, list and series
+        /// metadata of the first list's member and the first error of the members); otherwise the
+        /// first series' metadata. The context holds nothing more for the evaluation.
+        /// </summary>
+        public Task<(object Metadata, Dictionary<IParseTree, object> Context)> EvaluateMetadata(IReadOnlyDictionary<IParseTree, object> inputs, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var lists = Identifiers.Select(i => inputs.TryGetValue(i.node, out var value) ? value : null).OfType<ListMetadata>().ToList();
+            object metadata;
+            if (lists.Count == 0)
+            {
+                metadata = Identifiers.Select(i => inputs.TryGetValue(i.node, out var value) ? value : null).OfType<MetaAttributeCollection>().FirstOrDefault()!;
+            }
+            else
+            {
+                var count = lists.Min(l => l.Items.Count);
+                var items = Enumerable.Range(0, count)
+                    .Select(i => lists[0].Items[i] with { Error = lists.Select(l => l.Items[i].Error).FirstOrDefault(e => e != null) })
+                    .ToList();
+                metadata = new ListMetadata(lists[0], items, lists[0].Meta);
+            }
+
+            return Task.FromResult((metadata, new Dictionary<IParseTree, object>()));
         }
 
         private static Dictionary<IParseTree, object> Merge(IReadOnlyDictionary<IParseTree, object> inputs, Dictionary<IParseTree, object>? cachedContext)

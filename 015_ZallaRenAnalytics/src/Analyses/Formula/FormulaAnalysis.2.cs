@@ -215,7 +215,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
 
                     var titles = await m_titleGenerator.GetCommonAndUniqueTitlesForEntities
                         ("TimeSeries", aliasChannelsWithValidInput.Select(a => a.InputCalculationResult.MetaAttributes),
-                            null, EmptyTitleTreatment.NoRestriction, coordinator.CancellationToken)
+                            null, EmptyTitleTreatment.Accept, coordinator.CancellationToken)
                         .ConfigureAwait(false);
                     // The titles are paired with the aliases by position, so the title generator
                     // must return them in input order.
@@ -483,7 +483,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                                 // position. This only lines up if the list metadata step dropped
                                 // the same items when it built ChannelCalculationResults.
                                 if (properties.SelectedMissingInputMode ==
-                                    MissingInputMode.StrictMissingInput)
+                                    MissingInputMode.Exclude)
                                 {
                                     listErrorsList =
                                         listErrorsList.Where(x => x != null && x.FirstOrDefault() == null);
@@ -1123,7 +1123,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                 var inputMetasNotLists = nonLists.Select(e => internalData.AliasChannelMap[e.Key].InputCalculationResult.MetaAttributes)
                     .ToList();
                 var uniqueTitles = (await m_titleGenerator.GetCommonAndUniqueTitlesForEntities
-                            ("TimeSeries", inputMetasNotLists, null, EmptyTitleTreatment.NoRestriction, cancellationToken)
+                            ("TimeSeries", inputMetasNotLists, null, EmptyTitleTreatment.Accept, cancellationToken)
                         .ConfigureAwait(false))
                     .UniqueTitles
                     .Select(t => t.Contains(',') ? "\"" + t + "\"" : t)
@@ -1220,7 +1220,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                     // In strict mode items whose inputs fail are dropped entirely. Evaluation
                     // applies the same filter so that positions still match.
                     if (item.Error != null && 
-                        properties.SelectedMissingInputMode == MissingInputMode.StrictMissingInput)
+                        properties.SelectedMissingInputMode == MissingInputMode.Exclude)
                     {
                         continue;
                     }
@@ -1295,7 +1295,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
             // Now make titles for the outputs and assign to the actual output
             var titles = await m_titleGenerator.GetCommonAndUniqueTitlesForEntities
                     ("TimeSeries", resultMetaPerChannel.Select(v => v.Item2).Concat(listChannelMeta), null,
-                        EmptyTitleTreatment.NoRestriction, cancellationToken)
+                        EmptyTitleTreatment.Accept, cancellationToken)
                 .ConfigureAwait(false);
             foreach (var ((formulaChannel, meta), title) in resultMetaPerChannel.Zip(titles.UniqueTitles, ValueTuple.Create))
             {
@@ -1481,7 +1481,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                     {
                         descriptions = (await m_titleGenerator.GetCommonAndUniqueTitlesForEntities
                                     ("TimeSeries", metaAttributeCollections, null,
-                                        EmptyTitleTreatment.NoRestriction, cancellationToken)
+                                        EmptyTitleTreatment.Accept, cancellationToken)
                                 .ConfigureAwait(false))
                             .UniqueTitles;
                     }
