@@ -79,7 +79,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 			// lands at the output position with the same offset.
 			switch (m_groupOption)
 			{
-				case ScalarGroupOption.Columns:
+				case ScalarGroupOption.Partition:
 					for (int i = indexOfFirstInputChannel; i < this.m_inputChannels.Count; i++)
 					{
 						// Columns takes every seriesPerGroup-th channel, starting at the first
@@ -99,8 +99,8 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 						}
 					}
 					break;
-				case ScalarGroupOption.Rows:
-				case ScalarGroupOption.Series:
+				case ScalarGroupOption.NewGroupAfterEvery:
+				case ScalarGroupOption.OneSeries:
 					// Rows and Series take a contiguous run of channels from the first index. The
 					// run stops at the output calendar length or at numValuesInGroup, whichever is
 					// reached first.
@@ -111,7 +111,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 					break;
 				// Per-channel grouping produces one series per input and is handled by
 				// ScalarSeriesCalculatorPerInputChannel.
-				case ScalarGroupOption.SeriesPerInputChannel: // should not get here
+				case ScalarGroupOption.OneSeriesPerInput: // should not get here
 					throw new InvalidOperationException("Wrong calculator used, use ScalarSeriesCalculatorPerInputChannel.");
 				default:
 					throw new ArgumentOutOfRangeException(nameof(operation), operation, "Unknown group type");
@@ -207,24 +207,24 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 
 				// The year, quarter, month and week variants share one calculator.
 				// GetPeriodToDateRange tells them apart by operation.Function.
-				case ScalarFunction.PerformanceToDate:
-				case ScalarFunction.PerformanceToQuarter:
-				case ScalarFunction.PerformanceToMonth:
-				case ScalarFunction.PerformanceToWeek:
+				case ScalarFunction.PerformanceYearToDate:
+				case ScalarFunction.PerformanceQuarterToDate:
+				case ScalarFunction.PerformanceMonthToDate:
+				case ScalarFunction.PerformanceWeekToDate:
 					return CalculatePerformanceToDate;
 
-				case ScalarFunction.PerformanceToSpecificDate:
+				case ScalarFunction.PerformanceSpecificDate:
 					return CalculatePerformanceToSpecificDate;
 
 				// The back-period variants likewise share one calculator. GetPeriodBackRange
 				// selects the horizon.
-				case ScalarFunction.PerformanceBack:
-				case ScalarFunction.PerformanceBackQuarter:
-				case ScalarFunction.PerformanceBackMonth:
-				case ScalarFunction.PerformanceBackWeek:
+				case ScalarFunction.PerformanceYearBack:
+				case ScalarFunction.PerformanceQuartersBack:
+				case ScalarFunction.PerformanceMonthsBack:
+				case ScalarFunction.PerformanceWeeksBack:
 					return CalculatePerformanceBack;
 
-				case ScalarFunction.StdDev:
+				case ScalarFunction.StandardDeviation:
 					return CalculateStandardDeviation;
 
 				case ScalarFunction.ValueAt:
@@ -242,7 +242,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				case ScalarFunction.UpperPercentileMean:
 					return CalculateUpperPercentileMean;
 
-				case ScalarFunction.TrimmedPercentileMean:
+				case ScalarFunction.TrimPercentileMean:
 					return CalculateTrimPercentileMean;
 
 				case ScalarFunction.RateOfChangeSince:
@@ -365,7 +365,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 			int startInt;
 			int endInt;
 
-			if (operation.Function == ScalarFunction.PerformanceToSpecificDate)
+			if (operation.Function == ScalarFunction.PerformanceSpecificDate)
 			{
 				// Without a date, the specific-date variant covers the whole calendar.
 				int firstIndex = inputCalendar.StartIndex;
@@ -392,9 +392,9 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 					{
 						throw new InvalidDateRangeException(string.Format(CultureInfo.CurrentCulture,
 						                                                  "Invalid date range: '{0}' is after series end date '{1}'",
-						                                                  forecastEndIndex.Let(inputCalendar.GetTimeFromIndex)
+						                                                  inputCalendar.GetTimeFromIndex(forecastEndIndex)
 						                                                                  .ToString("d", CultureInfo.CurrentCulture),
-						                                                  endInt.Let(inputCalendar.GetTimeFromIndex)
+						                                                  inputCalendar.GetTimeFromIndex(endInt)
 						                                                        .ToString("d", CultureInfo.CurrentCulture)));
 					}
 
@@ -406,10 +406,10 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				// fixed.
 				startInt = (operation.Function switch
 				{
-					ScalarFunction.PerformanceToDate => PerformanceDateFunctions.FindYearForDate(asOfDate, inputCalendar),
-					ScalarFunction.PerformanceToQuarter => PerformanceDateFunctions.FindQuarterForDate(asOfDate, inputCalendar),
-					ScalarFunction.PerformanceToMonth => PerformanceDateFunctions.FindMonthForDate(asOfDate, inputCalendar),
-					ScalarFunction.PerformanceToWeek => PerformanceDateFunctions.FindWeekForDate(asOfDate, inputCalendar),
+					ScalarFunction.PerformanceYearToDate => PerformanceDateFunctions.FindYearForDate(asOfDate, inputCalendar),
+					ScalarFunction.PerformanceQuarterToDate => PerformanceDateFunctions.FindQuarterForDate(asOfDate, inputCalendar),
+					ScalarFunction.PerformanceMonthToDate => PerformanceDateFunctions.FindMonthForDate(asOfDate, inputCalendar),
+					ScalarFunction.PerformanceWeekToDate => PerformanceDateFunctions.FindWeekForDate(asOfDate, inputCalendar),
 					_ => throw new ArgumentException(
 						       string.Format(CultureInfo.InvariantCulture,
 						                     "scalar function {0} can not be used with GetPeriodToDateRange()",
@@ -432,10 +432,10 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 			DateTime startDateTime      = inputCalendar.GetTimeFromIndex(startInt);
 			int      calculationIndex   = operation.Function switch
 			{
-				ScalarFunction.PerformanceBack => PerformanceDateFunctions.FindYearsBackFromDate(startDateTime, operation.Periods, inputCalendar),
-				ScalarFunction.PerformanceBackQuarter => PerformanceDateFunctions.FindQuartersBackFromDate(startDateTime, operation.Periods, inputCalendar),
-				ScalarFunction.PerformanceBackMonth => PerformanceDateFunctions.FindMonthsBackFromDate(startDateTime, operation.Periods, inputCalendar),
-				ScalarFunction.PerformanceBackWeek => PerformanceDateFunctions.FindWeeksBackFromDate(startDateTime, operation.Periods, inputCalendar),
+				ScalarFunction.PerformanceYearBack => PerformanceDateFunctions.FindYearsBackFromDate(startDateTime, operation.Periods, inputCalendar),
+				ScalarFunction.PerformanceQuartersBack => PerformanceDateFunctions.FindQuartersBackFromDate(startDateTime, operation.Periods, inputCalendar),
+				ScalarFunction.PerformanceMonthsBack => PerformanceDateFunctions.FindMonthsBackFromDate(startDateTime, operation.Periods, inputCalendar),
+				ScalarFunction.PerformanceWeeksBack => PerformanceDateFunctions.FindWeeksBackFromDate(startDateTime, operation.Periods, inputCalendar),
 				_ => throw new ArgumentException(
 					     string.Format(CultureInfo.InvariantCulture,
 					                   "scalar function {0} can not be used with GetPeriodBackRange()",
@@ -473,15 +473,15 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 		{
 			ObservationValue fromValue = strict
 				                             ? inputValues[range.Start]
-				                             : inputValues.FirstValid(range.Start, range.Count);
+				                             : FormulaFunctions.FirstValid(inputValues, range.Start, range.Count);
 
-			ObservationValue toValue = inputValues.LastValid(range.Start, range.Count);
+			ObservationValue toValue = FormulaFunctions.LastValid(inputValues, range.Start, range.Count);
 
 			ObservationValue performance = method switch
 			{
-				PerformanceMethod.Difference => toValue - fromValue,
+				PerformanceMethod.Value => toValue - fromValue,
 				PerformanceMethod.Percentage => OneHundred * (toValue - fromValue) / ObservationValue.Abs(fromValue),
-				PerformanceMethod.LogReturns => OneHundred * (toValue.Ln() - fromValue.Ln()),
+				PerformanceMethod.Logarithmic => OneHundred * (FormulaFunctions.Ln(toValue) - FormulaFunctions.Ln(fromValue)),
 				_ => throw new ArgumentOutOfRangeException(nameof(method))
 			};
 			return performance;
@@ -511,7 +511,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				ObservationValue v;
 				// The annualized-difference path passes a slice of observations instead of just
 				// the two end values.
-				bool isAnnualRate = operation.Method == PerformanceMethod.Difference && operation.IsAnnualRate;
+				bool isAnnualRate = operation.Method == PerformanceMethod.Value && operation.IsAnnualRate;
 				if (isAnnualRate)
 				{
 					// Strict breaks custom attribute based rate of change when it is included prior
@@ -554,26 +554,26 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 						// date to the end. For example, half a year gives 2.0.
 						double calculateYears = 1.0D / inputCalendar.GetTimeFromIndex(start - 1).YearsActualActual(inputCalendar.GetTimeFromIndex(end));
 						v = RateOfChangeAnalysis.CalculateRateOfChangeFromMeta(inputMetaData,
-						                                                       RateOfChangeMethod.DifferenceAnnualized, operation.Force, calculateYears, inputCalendar, inputRange);
+						                                                       RateOfChangeMethod.AnnualRateValue, operation.Force, calculateYears, inputCalendar, inputRange);
 					}
 				}
 				else
 				{
-					// The Value method keeps RateOfChangeMethod.Value. The annual-rate flag only
+					// The Value method keeps RateOfChangeMethod.None. The annual-rate flag only
 					// changes the method for Percentage.
-					RateOfChangeMethod rateOfChangeMethod = RateOfChangeMethod.Value;
+					RateOfChangeMethod rateOfChangeMethod = RateOfChangeMethod.None;
 					switch (operation.Method)
 					{
-						case PerformanceMethod.Difference:
-							rateOfChangeMethod = RateOfChangeMethod.Difference;
+						case PerformanceMethod.Value:
+							rateOfChangeMethod = RateOfChangeMethod.ChangeOverPeriodValue;
 							break;
 						case PerformanceMethod.Percentage:
-							rateOfChangeMethod = operation.IsAnnualRate ? RateOfChangeMethod.PercentAnnualized : RateOfChangeMethod.Percent;
+							rateOfChangeMethod = operation.IsAnnualRate ? RateOfChangeMethod.AnnualRatePercentage : RateOfChangeMethod.ChangeOverPeriodPercentage;
 							break;
-						case PerformanceMethod.LogReturns:
-							rateOfChangeMethod = RateOfChangeMethod.LogReturns;
+						case PerformanceMethod.Logarithmic:
+							rateOfChangeMethod = RateOfChangeMethod.LogChangeOverPeriod;
 							break;
-						case PerformanceMethod.Value:
+						case PerformanceMethod.None:
 							break;
 						default:
 							throw new ArgumentOutOfRangeException(nameof(operation), operation.Method, @"Unexpected value for Rate of change method");
@@ -610,7 +610,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				// Close is the last valid value in the range. With the range ending at the last
 				// valid observation, this is the series' latest value, unless an end date is
 				// given.
-				var closeValue = input.Observations.LastValid(range.Start, range.Count);
+				var closeValue = FormulaFunctions.LastValid(input.Observations, range.Start, range.Count);
 
 				results[i] = (value: closeValue, index: null);
 			}
@@ -627,7 +627,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 		{
 			// Last ignores the calculation range and the calendar and scans the whole series.
 			return inputValues
-			       .Select(v => (value: v.Observations.LastValid(v.Observations.StartIndex, v.Observations.Count), index: (int?)null))
+			       .Select(v => (value: FormulaFunctions.LastValid(v.Observations, v.Observations.StartIndex, v.Observations.Count), index: (int?)null))
 			       .ToArray();
 		}
 
@@ -639,7 +639,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 		                                                                               SeriesCalendar       inputCalendar)
 		{
 			return inputValues
-			       .Select(v => (value: v.Observations.LastNonForecast(v.Observations.StartIndex, v.Observations.Count),
+			       .Select(v => (value: FormulaFunctions.LastNonForecast(v.Observations, v.Observations.StartIndex, v.Observations.Count),
 			                     index: (int?)null))
 			       .ToArray();
 		}
@@ -653,7 +653,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 		{
 			// EndValid is read as a calendar index here, because its value is cast to an int and
 			// used as a position.
-			ObservationValue[] endValue = inputValues.Select(v => v.Observations.EndValid(v.Observations.StartIndex, v.Observations.Count))
+			ObservationValue[] endValue = inputValues.Select(v => FormulaFunctions.EndValid(v.Observations, v.Observations.StartIndex, v.Observations.Count))
 			                                         .ToArray();
 			if (endValue.Any(v => !v.IsMissing))
 			{
@@ -750,7 +750,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 
 				// The range is not trimmed to valid values. High, Low, Mean, Median, StdDev and
 				// the percentile functions receive the range as resolved.
-				ObservationValue high = input.Observations.High(range.Start, range.Count);
+				ObservationValue high = FormulaFunctions.High(input.Observations, range.Start, range.Count);
 
 				results[column] = (value: high, index: null);
 			}
@@ -772,7 +772,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd,
 				                                 inputCalendar, input.Observations, input.Frequency, false);
 
-				ObservationValue low = input.Observations.Low(range.Start, range.Count);
+				ObservationValue low = FormulaFunctions.Low(input.Observations, range.Start, range.Count);
 
 				results[column] = (value: low, index: null);
 			}
@@ -794,7 +794,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar,
 				                                 input.Observations, input.Frequency, false);
 
-				ObservationValue mean = input.Observations.Mean(range.Start, range.Count);
+				ObservationValue mean = FormulaFunctions.Mean(input.Observations, range.Start, range.Count);
 
 				results[column] = (value: mean, index: null);
 			}
@@ -816,7 +816,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd,
 				                                 inputCalendar, input.Observations, input.Frequency, false);
 
-				ObservationValue median = input.Observations.Median(range.Start, range.Count);
+				ObservationValue median = FormulaFunctions.Median(input.Observations, range.Start, range.Count);
 
 				results[column] = (value: median, index: null);
 			}
@@ -838,8 +838,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar, input.Observations,
 				                                 input.Frequency, false);
 
-				ObservationValue openValue = input.Observations
-				                                  .FirstValid(range.Start, range.Count);
+				ObservationValue openValue = FormulaFunctions.FirstValid(input.Observations, range.Start, range.Count);
 
 				results[i] = (value: openValue, index: null);
 			}
@@ -861,7 +860,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar, input.Observations,
 				                                 input.Frequency, false);
 
-				ObservationValue rms = input.Observations.StdDev(range.Start, range.Count);
+				ObservationValue rms = FormulaFunctions.StdDev(input.Observations, range.Start, range.Count);
 
 				results[column] = (value: rms, index: null);
 			}
@@ -886,7 +885,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 					SeriesCalendarFrequency frequency = input.Frequency;
 					// The date is resolved as a low and a high index. A date coarser than the
 					// calendar, such as a month on a daily calendar, spans several positions.
-					int                     lo        = operation.Date.GetCalendarIndex(inputCalendar, frequency);
+					int                     lo        = operation.Date.GetCalendarIndex(inputCalendar, frequency, false);
 					int                     hi        = operation.Date.GetCalendarIndex(inputCalendar, frequency, true);
 
 					// Same as edit point then return only the index.
@@ -900,12 +899,12 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 					}
 
 					// Find valid value on or before as-of index
-					results[column] = (value: input.Observations.LastValid(lo, hi - lo + 1), index: index);
+					results[column] = (value: FormulaFunctions.LastValid(input.Observations, lo, hi - lo + 1), index: index);
 				}
 				else
 				{
 // We calculate 'Last Value' if 'As-of Date' is not specified
-					results[column] = (value: input.Observations.LastValid(input.Observations.StartIndex, input.Observations.Count),
+					results[column] = (value: FormulaFunctions.LastValid(input.Observations, input.Observations.StartIndex, input.Observations.Count),
 					                   index: null);
 				}
 			}
@@ -1015,7 +1014,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar, input.Observations,
 				                                 input.Frequency, false);
 
-				ObservationValue percentileValue = input.Observations.Percentile(percentile, range.Start, range.Count);
+				ObservationValue percentileValue = FormulaFunctions.Percentile(input.Observations, percentile, range.Start, range.Count);
 
 				results[column] = (value: percentileValue, index: null);
 			}
@@ -1038,7 +1037,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar, input.Observations,
 				                                 input.Frequency, false);
 
-				ObservationValue lowerTailMean = input.Observations.LowerTailMean(percentile, range.Start, range.Count);
+				ObservationValue lowerTailMean = FormulaFunctions.LowerTailMean(input.Observations, percentile, range.Start, range.Count);
 
 				results[column] = (value: lowerTailMean, index: null);
 			}
@@ -1061,7 +1060,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar,
 				                                 input.Observations, input.Frequency, false);
 
-				ObservationValue upperTailMean = input.Observations.UpperTailMean(percentile, range.Start, range.Count);
+				ObservationValue upperTailMean = FormulaFunctions.UpperTailMean(input.Observations, percentile, range.Start, range.Count);
 
 				results[column] = (value: upperTailMean, index: null);
 			}
@@ -1084,7 +1083,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar,
 				                                 input.Observations, input.Frequency, false);
 
-				ObservationValue trimMean = input.Observations.TrimMean(percentile, range.Start, range.Count);
+				ObservationValue trimMean = FormulaFunctions.TrimMean(input.Observations, percentile, range.Start, range.Count);
 
 				results[column] = (value: trimMean, index: null);
 			}
@@ -1105,8 +1104,8 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				InputChannelData input = inputValues[column];
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar, input.Observations,
 				                                 input.Frequency, false);
-				ObservationValue mean = input.Observations.Mean(range.Start, range.Count);
-				ObservationValue sd = input.Observations.StdDev(range.Start, range.Count);
+				ObservationValue mean = FormulaFunctions.Mean(input.Observations, range.Start, range.Count);
+				ObservationValue sd = FormulaFunctions.StdDev(input.Observations, range.Start, range.Count);
 
 				// This gives the range's mean divided by its standard deviation. A zero standard
 				// deviation goes straight into the division.
@@ -1131,8 +1130,8 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				InputChannelData input = inputValues[column];
 				IndexRange range = GetIndexRange(operation.CalculationRangeStart, operation.CalculationRangeEnd, inputCalendar, input.Observations,
 				                                 input.Frequency, false);
-				ObservationValue mean = input.Observations.Mean(range.Start, range.Count);
-				ObservationValue sd = input.Observations.StdDev(range.Start, range.Count);
+				ObservationValue mean = FormulaFunctions.Mean(input.Observations, range.Start, range.Count);
+				ObservationValue sd = FormulaFunctions.StdDev(input.Observations, range.Start, range.Count);
 
 				// Find as-of index
 				int? index;
@@ -1140,11 +1139,11 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 				if (operation.Date is { IsEmpty: false })
 				{
 					SeriesCalendarFrequency frequency = input.Frequency;
-					int lo = operation.Date.GetCalendarIndex(inputCalendar, frequency);
+					int lo = operation.Date.GetCalendarIndex(inputCalendar, frequency, false);
 					int hi = operation.Date.GetCalendarIndex(inputCalendar, frequency, true);
 
 					// Find valid value on or before as-of index
-					value = input.Observations.LastValid(lo, hi - lo + 1);
+					value = FormulaFunctions.LastValid(input.Observations, lo, hi - lo + 1);
 
 					// Same as edit point then return only the index.
 					index = hi == lo ? lo : (int?)null;

@@ -50,7 +50,7 @@ public sealed class ScalarSeriesCalculatorPerInputChannel: IScalarSeriesCalculat
         // error.
         if (onlyCalculationResult is null)
         {
-            scalarCalculationResult.Series = new Series(MissingSeriesDescription, observations: ObservationValueCollection.WithValue(ObservationValue.Missing, 0, 1), calendar: m_outputCalendar, metaAttributes: metaAttributes, valueLabels: m_valueLabels);
+            scalarCalculationResult.Series = new Series(MissingSeriesDescription, null, ObservationValueCollection.WithValue(ObservationValue.Missing, 0, 1), m_outputCalendar, metaAttributes, m_valueLabels);
             return scalarCalculationResult;
         }
 

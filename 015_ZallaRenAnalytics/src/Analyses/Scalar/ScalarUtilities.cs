@@ -72,7 +72,7 @@ public class ScalarUtilities
         {
             if (channel.MetaAttributes != null)
             {
-                var titles = await m_titleGenerator.GetTitleAttributesForEntity("TimeSeries", channel.MetaAttributes).ConfigureAwait(false);
+                var titles = await m_titleGenerator.GetTitleAttributesForEntity("TimeSeries", channel.MetaAttributes, Array.Empty<string>(), CancellationToken.None).ConfigureAwait(false);
                 foreach (var (key, value) in titles)
                 {
                     attributes.TryAdd(key, value);
@@ -168,44 +168,17 @@ public class ScalarUtilities
     {
         switch (operation.Function)
         {
-            case ScalarFunction.Sum:
             case ScalarFunction.Mean:
             case ScalarFunction.Median:
-            case ScalarFunction.Min:
-            case ScalarFunction.Max:
-            case ScalarFunction.GeometricMean:
-            case ScalarFunction.PercentageChangeFirstToMax:
-            case ScalarFunction.PercentageChangeFirstToMin:
-            case ScalarFunction.SumNonMissingOnly:
-            case ScalarFunction.MeanNonMissingOnly:
-            case ScalarFunction.GeometricMeanNonMissingOnly:
+            case ScalarFunction.Low:
+            case ScalarFunction.High:
                 // These results keep the input's unit.
                 return inputUnit;
-            case ScalarFunction.Slope:
-            case ScalarFunction.Correlation:
-            case ScalarFunction.CrossCorrelation:
-            case ScalarFunction.Beta:
-            case ScalarFunction.Variance:
-            case ScalarFunction.Covariance:
             case ScalarFunction.StandardDeviation:
-            case ScalarFunction.Skewness:
-            case ScalarFunction.Kurtosis:
-                // For dispersion and correlation measures the unit depends on the method:
-                // Cumulative gives a percentage, Compounded gives the default unit, and any other
-                // method keeps the input unit.
-                if (operation.Method == PerformanceMethod.Cumulative)
-                {
-                    return AnalysisUnits.PercentageSign;
-                }
-                if (operation.Method == PerformanceMethod.Compounded)
-                {
-                    return AnalysisUnits.Default;
-                }
+                // A dispersion measure keeps the input unit.
                 return inputUnit;
-            case ScalarFunction.PercentageWhereTrue:
+            case ScalarFunction.PercentageProportion:
                 return AnalysisUnits.PercentageSign;
-            case ScalarFunction.Count:
-                return AnalysisUnits.Default;
             // Functions not listed here get the default unit.
             default:
                 return AnalysisUnits.Default;

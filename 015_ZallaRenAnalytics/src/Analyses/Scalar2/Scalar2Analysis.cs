@@ -79,7 +79,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
 
             result.InternalSettings = internalSettings;
 
-            if (properties.Operations.Operations.Any(o => o.Function == ScalarFunction.UseChannel))
+            if (properties.Operations.Operations.Any(o => o.Function == ScalarFunction.StandardizeAt))
             {
                 result.RequiredVersion = DocumentUpgrade.StandardizeAtVersion;
             }
@@ -416,10 +416,10 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
             }
 
 
-            // Per-label mode (anything other than Headers) makes one output list per table and
-            // operation, with one ordinal series per input column. Headers mode makes one output
+            // Per-label mode (anything other than PerInput) makes one output list per table and
+            // operation, with one ordinal series per input column. PerInput mode makes one output
             // list per input, with one series per label.
-            if (properties.OutputType != Scalar2OutputType.Headers)
+            if (properties.OutputType != ZallaRen.AnalyticsProperties.Analyses.Scalar2.Scalar2OutputType.PerInput)
             {
                 var keyToIds = new Dictionary<string, List<string>>();
 
@@ -468,20 +468,20 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
                             {
                                 var operationChannelId = table.ChannelId + operation.ChannelId;
 
-                                // Missing input is handled by MissingInputMode. ImmediateFailure
+                                // Missing input is handled by MissingInputMode. Error
                                 // uses an error channel whose message is filled in after the
-                                // labels exist. SkipChannel leaves the whole key out of every
+                                // labels exist. Exclude leaves the whole key out of every
                                 // calculation and label. Any other mode passes a null input
                                 // through.
                                 if (inputCalculationResult == null)
                                 {
-                                    if (table.SelectedMissingInputMode == MissingInputMode.ImmediateFailure)
+                                    if (table.SelectedMissingInputMode == ZallaRen.AnalyticsProperties.Analyses.MissingInputMode.Error)
                                     {
                                         inputCalculationResult = CreateErrorChannelForMissingKey(operationChannelId + key, key, operationChannelId);
 
                                         missingInputs.Add((table, inputCalculationResult, key));
                                     }
-                                    else if (table.SelectedMissingInputMode == MissingInputMode.SkipChannel)
+                                    else if (table.SelectedMissingInputMode == ZallaRen.AnalyticsProperties.Analyses.MissingInputMode.Exclude)
                                     {
                                         keysToExclude.Add(key);
                                         continue;
@@ -614,7 +614,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
             }
             else if (properties.Operations.Operations.Any())
             {
-                // Headers mode: a table with no labels makes no output at all.
+                // PerInput mode: a table with no labels makes no output at all.
                 foreach(var table in enabledTables.Where(t => t.Labels.Items.Count > 0))
                 {
                     var resultsPerTable = new List<ChannelCalculationResult>();
@@ -650,7 +650,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
 
                             if (inputCalculationResult == null)
                             {
-                                if (table.SelectedMissingInputMode == MissingInputMode.SkipSeries)
+                                if (table.SelectedMissingInputMode == ZallaRen.AnalyticsProperties.Analyses.MissingInputMode.Missing)
                                 {
                                     var co = new MetaAttributeCollection {
                                                                                  {
@@ -797,7 +797,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
                         firstPossibleInputDescription = inputDescription;
                     }
 
-                    tableTitleResults[label] = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("TimeSeries", exludedLabelInformations.Select(m => m.Meta).WhereNotNull(), null, EmptyTitleTreatment.Ignore, coordinator.CancellationToken).ConfigureAwait(false);
+                    tableTitleResults[label] = await m_titleGenerator.GetCommonAndUniqueTitleAttributesForEntities("TimeSeries", exludedLabelInformations.Select(m => m.Meta).WhereNotNull(), null, EmptyTitleTreatment.Accept, coordinator.CancellationToken).ConfigureAwait(false);
                 }
 
                 // This gathers the title attributes common to every label in the table. It stops
@@ -1143,14 +1143,14 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
             var properties = internalSettings.Properties;
             
             // The shared calendar has one slot per label that is not excluded, using the widest
-            // table. In Headers mode it has one slot per operation instead.
+            // table. In PerInput mode it has one slot per operation instead.
             var maxSubindex = properties.TableProperties.Items
                                         .Select(t => t.Labels.Items.Where(x => !internalSettings.KeysToExcludeFromLabel.Contains(x.Key)).ToList().Count)
                                         .DefaultIfEmpty().Max();
 
-            SeriesCalendar sharedCalendar = new SeriesCalendar(0, properties.OutputType == Scalar2OutputType.Headers ? properties.Operations.Operations.Count : maxSubindex);
+            SeriesCalendar sharedCalendar = new SeriesCalendar(0, properties.OutputType == ZallaRen.AnalyticsProperties.Analyses.Scalar2.Scalar2OutputType.PerInput ? properties.Operations.Operations.Count : maxSubindex);
 
-            if (properties.OutputType == Scalar2OutputType.Headers)
+            if (properties.OutputType == ZallaRen.AnalyticsProperties.Analyses.Scalar2.Scalar2OutputType.PerInput)
             {
                 foreach (var (tableId, channels) in internalSettings.PerInputIntermediate)
                 {
@@ -1216,7 +1216,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
                                 continue;
                             }
 
-                            var scalarSeriesCalculator = new ScalarSeriesCalculator(item.InputChannels.Select(x => ScalarUtilities.GetObservationsAndOriginalFrequency(x?.Series)).ToList(), sharedCalendar2, sharedCalendar, valueLabels, ScalarGroupOption.None);
+                            var scalarSeriesCalculator = new ScalarSeriesCalculator(item.InputChannels.Select(x => ScalarUtilities.GetObservationsAndOriginalFrequency(x?.Series)).ToList(), sharedCalendar2, sharedCalendar, valueLabels, ScalarGroupOption.OneSeries);
 
                             var calculationResult = scalarSeriesCalculator.CalculateScalarSeries(item.Operation, 0, 0, op.MetaAttributes);
 

@@ -178,7 +178,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
                 {
                     return false;
                 }
-                return !g && f == SlicePeriod.Undefined && (frequency == SeriesCalendarFrequency.Daily || frequency == SeriesCalendarFrequency.Weekly || frequency == SeriesCalendarFrequency.Monthly || frequency == SeriesCalendarFrequency.Quarterly || frequency == SeriesCalendarFrequency.Annual);
+                return !g && f == SlicePeriod.Year && (frequency == SeriesCalendarFrequency.Daily || frequency == SeriesCalendarFrequency.Weekly || frequency == SeriesCalendarFrequency.Monthly || frequency == SeriesCalendarFrequency.Quarterly || frequency == SeriesCalendarFrequency.Annual);
             }
             if (!CanMakeLabels(inputFrequency, slicePeriod, matchByOrdinal))
             {

@@ -59,7 +59,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
               {
                 // In this mode the loop visits every slice, so the index is skipped when all
                 // covering values are not available or when any one of them is missing.
-                if ((observationValue.Properties & ObservationValueProperties.NotAvailable) == 0)
+                if ((observationValue.Properties & ObservationProperties.Skip) == 0)
                 {
                   availableInAll1 = false;
                 }
@@ -70,7 +70,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
               {
                 // Without the all-slices rule, one available value is enough to keep the index, so
                 // the remaining slices need not be checked.
-                if ((observationValue.Properties & ObservationValueProperties.NotAvailable) == 0)
+                if ((observationValue.Properties & ObservationProperties.Skip) == 0)
                 {
                   availableInAll1 = false;
                   break;
@@ -127,7 +127,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
                                custom.ObservationCount,
                                1,
                                1);
-                           case ObservationsCountUseType.Flexible:
+                           case ObservationsCountUseType.Around:
                              // The window is centred on the point and always has an odd length. A
                              // count of 4 or of 5 both give offset 2, a length of 5 and numbering
                              // -2..2.
@@ -367,8 +367,8 @@ namespace ZallaRen.Analytics.Analyses.Slice
       {
         case SlicePeriod.Year:
           return sliceStartDate.Year.ToString();
-        case SlicePeriod.CalendarQuarter:
         case SlicePeriod.Quarter:
+        case SlicePeriod.QuarterLegacy:
           // The quarter id holds the start month number, not the quarter number. A slice starting
           // in April 2020 gives "2020q4".
           return sliceStartDate.Year + "q" + sliceStartDate.Month;
@@ -390,8 +390,8 @@ namespace ZallaRen.Analytics.Analyses.Slice
       {
         case SlicePeriod.Year:
           return Format(SeriesCalendarFrequency.Annual);
-        case SlicePeriod.CalendarQuarter:
         case SlicePeriod.Quarter:
+        case SlicePeriod.QuarterLegacy:
           return Format(SeriesCalendarFrequency.Quarterly);
         case SlicePeriod.Month:
           return Format(SeriesCalendarFrequency.Monthly);
@@ -422,7 +422,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
           time = time.ToThursday();
         }
 
-        if (period == SlicePeriod.CalendarQuarter)
+        if (period == SlicePeriod.Quarter)
         {
           // A calendar quarter is first snapped to its quarter start. A plain quarter counts three
           // months from the slice's own start.
@@ -433,8 +433,8 @@ namespace ZallaRen.Analytics.Analyses.Slice
         {
           case SlicePeriod.Year:
             return new DateTime(time.Year + 1, 1, day);
+          case SlicePeriod.QuarterLegacy:
           case SlicePeriod.Quarter:
-          case SlicePeriod.CalendarQuarter:
             time = time.AddMonths(3);
             return new DateTime(time.Year, time.Month, day);
           case SlicePeriod.Month:
@@ -474,8 +474,8 @@ namespace ZallaRen.Analytics.Analyses.Slice
         {
           case SlicePeriod.Year:
             return new DateTime(time.Year, 1, day);
+          case SlicePeriod.QuarterLegacy:
           case SlicePeriod.Quarter:
-          case SlicePeriod.CalendarQuarter:
             return time.ToStartOfQuarter();
           case SlicePeriod.Month:
             return new DateTime(time.Year, time.Month, day);
@@ -545,7 +545,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
         var observation = observations[index];
         // Missing and not-available points are ignored without closing the current run. For
         // example, 2, missing, 2 forms one period.
-        if (!observation.IsMissing && (observation.Properties & ObservationValueProperties.NotAvailable) == 0)
+        if (!observation.IsMissing && (observation.Properties & ObservationProperties.Skip) == 0)
         {
           var value = observation.Value;
           // A new run starts only when the value changes beyond approximate equality. For example,
