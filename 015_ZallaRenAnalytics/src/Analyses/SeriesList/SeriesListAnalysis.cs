@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Antlr4.Runtime.Tree;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
+using ZallaRen.DataSeries;
+using ZallaRen.DataSeries.FormulaLanguage;
+using ZallaRen.UsageStatistics;
+
+namespace ZallaRen.Analytics.Analyses.SeriesList
+{
+    /// <summary>
+    /// The source of series of a document: each channel holds a series expression. The announce
+    /// parses the expressions, loads the lists and entities they name and prepares the
+    /// conversions of the processor; each channel gives one time series, or one per member when it
+    /// names a list. The calculation downloads the series, converts them to the common calendar
+    /// (frequency, currency, missing values, data range) and evaluates the expressions on them.
+    /// </summary>
+    public sealed class SeriesListAnalysis : IAnalysis
+    {
+        private readonly IConverter m_converter;
+        private readonly IRecordFactory m_recordFactory;
+        private readonly RelativeReferenceHelper m_helper;
+        private readonly IFunctionProviderSource m_functionProviderSource;
+        private readonly ISeriesListProcessor m_processor;
+        private readonly ISeriesCatalog m_seriesCatalog;
+        private readonly IClock m_clock;
+
+        public static SeriesListAnalysisInformation SeriesListAnalysisInformation { get; } = new SeriesListAnalysisInformation();
+
+        public SeriesListAnalysis(IConverter converter, IRecordFactory recordFactory, RelativeReferenceHelper helper, IFunctionProviderSource functionProviderSource,
+                                  ISeriesListProcessor processor, ISeriesCatalog seriesCatalog, IClock clock, IUsageCounter usageCounter)
+        {
+            m_converter = converter;
+            m_recordFactory = recordFactory;
+            m_helper = helper;
+            m_functionProviderSource = functionProviderSource;
+            m_processor = processor;
+            m_seriesCatalog = seriesCatalog;
+            m_clock = clock;
+            usageCounter.Increment("Framework.Analysis.SeriesList");
+        }
+
+        public IAnalysisInformation AnalysisInformation => SeriesListAnalysisInformation;
+
+        public bool NeedDataForAnnouncement => false;
+
+        public async Task<bool> DoAnnounce(ICalculationCoordinator coordinator, object taskId, AnalysisProperties analysisProperties, CalculationResult inputData, CalculationResult result)
+        {
+            result.ClearAll();
+            result.InitiateForNewData(analysisProperties, inputData.VariableLookup);
+
+            var data = new SeriesListInternalData { Processor = m_processor, DocumentVariables = new Dictionary<string, FormulaDocumentVariable>() };
+            result.InternalSettings = data;
+            SeriesListProperties properties = data.CalculationProperties;
+            analysisProperties.ApplyVariables(typeof(SeriesListProperties), inputData.VariableLookup, m_converter);
+            analysisProperties.LoadRecord(properties, m_converter, m_recordFactory);
+
+            CachePreference cachePreference = coordinator.CalculationContext?.CachePreference ?? CachePreference.DownloadIfExpired;
+            var (listLookup, _) = await m_helper.PrepareLists(result, properties.Lists, properties.EmbeddedLists.Items, cachePreference, coordinator.CancellationToken).ConfigureAwait(false);
+            IFunctionProvider functions = await m_functionProviderSource.FunctionsAsync().ConfigureAwait(false);
+
+            List<InputChannel> channels = analysisProperties.Channels.Select(c => new InputChannel(c, m_converter)).ToList();
+            await m_helper.ParseExpressions(result, properties, channels, listLookup, data.DocumentVariables, functions, cachePreference, coordinator.CancellationToken).ConfigureAwait(false);
+
+            List<EntityReference> references = channels.SelectMany(c => c.EntityReferences).Distinct().ToList();
+            data.EmbeddedSeries = await m_helper.LoadReferencedEntities(references, null, "TimeSeries", properties, cachePreference, coordinator.CalculationContext, coordinator.CancellationToken).ConfigureAwait(false);
+            data.EntityReferences = references;
+            data.ChannelIdToEntityReferences = channels.ToDictionary(c => c.AnalysisChannelProperties.Id, c => c.EntityReferences);
+
+            foreach (InputChannel channel in channels)
+            {
+                string channelId = channel.AnalysisChannelProperties.Id;
+                string expression = channel.Properties.SeriesExpression ?? string.Empty;
+                string error = channel.ErrorMessage ?? channel.EntityReferences.Where(r => !r.IsListItem).Select(r => r.AnnounceError).FirstOrDefault(e => e != null);
+                EntityReference list = channel.EntityReferences.FirstOrDefault(r => r.IsList);
+                if (error != null || list == null)
+                {
+                    EntityReference single = channel.ParsedFormula?.IsSingleItemIdentifier == true ? channel.EntityReferences.FirstOrDefault() : null;
+                    Store(result, channel, channelId, Describe(channel, single?.Entity?.PrimaryName ?? expression), single?.Entity?.MetaAttributes, null, error);
+                    continue;
+                }
+
+                // One output per member of the list, in the list's order.
+                var items = list.ListReferences.ToList();
+                for (int i = 0; i < items.Count; i++)
+                {
+                    EntityReference item = items[i];
+                    Store(result, channel, $"{channelId}_{i:D4}", Describe(channel, item.Entity?.PrimaryName ?? item.Identifier.Name), item.Entity?.MetaAttributes, channelId, item.AnnounceError);
+                }
+            }
+
+            var tracker = new ProgressReportTracker(coordinator, taskId, 100);
+            await m_processor.Prepare(references.Where(r => r.Entity != null && !r.IsList && r.AnnounceError == null).Concat(references.Where(r => r.IsList).SelectMany(r => r.ListReferences).Where(r => r.Entity != null && r.AnnounceError == null)),
+                                      properties.InputProperties, string.IsNullOrEmpty(properties.Currency) ? null : properties.Currency, m_helper.GetExchangeRateInformation, tracker,
+                                      properties.Frequency, properties.MergeMode, properties.DayMask, properties.StartDataRange ?? PointInTime.Empty, properties.EndDataRange ?? PointInTime.Empty, cachePreference).ConfigureAwait(false);
+            m_channels = channels;
+            return true;
+        }
+
+        private List<InputChannel> m_channels;
+
+        public async Task<bool> DoCalculate(ICalculationCoordinator coordinator, object taskId, AnalysisProperties analysisProperties, CalculationResult inputData, CalculationResult result)
+        {
+            if (result.InternalSettings is not SeriesListInternalData data || m_channels == null)
+            {
+                return true;
+            }
+
+            CachePreference cachePreference = coordinator.CalculationContext?.CachePreference ?? CachePreference.DownloadIfExpired;
+
+            // The series that are not embedded are downloaded once per name and revision.
+            var toDownload = data.Processor.Results.SelectMany(r => r.EntityRefereces).Where(r => r.Series == null && r.Entity != null).ToList();
+            var requests = toDownload.Select(r => r.ContextIdentifier ?? r.Identifier).Distinct().ToList();
+            var downloads = m_seriesCatalog.LoadSeriesAsync(requests.Select(name => new ItemRequest(name)), coordinator.CalculationContext, coordinator.CancellationToken).ToList();
+            var downloaded = new Dictionary<ItemIdentifier, DownloadResult<Series>>();
+            for (int i = 0; i < requests.Count; i++)
+            {
+                downloaded[requests[i]] = await downloads[i].ConfigureAwait(false);
+            }
+
+            foreach (EntityReference reference in toDownload)
+            {
+                DownloadResult<Series> download = downloaded[reference.ContextIdentifier ?? reference.Identifier];
+                reference.Series = download.Data;
+                reference.DownloadError = download.DownloadError?.Message;
+            }
+
+            var tracker = new ProgressReportTracker(coordinator, taskId, 100);
+            await data.Processor.Process(tracker, cachePreference).ConfigureAwait(false);
+
+            SeriesCalendar calendar = data.Processor.Results.Select(r => r.Series?.Calendar).FirstOrDefault(c => c != null);
+            var context = calendar == null ? null : new FunctionEvaluationContext(calendar, m_clock, coordinator.CancellationToken);
+
+            foreach (InputChannel channel in m_channels.Where(c => c.ParsedFormula != null && c.ErrorMessage == null))
+            {
+                var outputs = channel.ChannelCalculationResults.Where(r => r.ErrorMessage == null).ToList();
+                if (outputs.Count == 0)
+                {
+                    continue;
+                }
+
+                // Each node of the expression gets the converted observations of its series, or of
+                // every member of its list.
+                var inputs = new Dictionary<IParseTree, object>();
+                string error = null;
+                foreach (EntityReference reference in channel.EntityReferences.Where(r => !r.IsListItem && !r.IsMacroArgument))
+                {
+                    if (reference.IsList)
+                    {
+                        inputs[reference.Context] = reference.ListReferences.Select(item => item.ProcessorResult?.Series?.Observations).ToList();
+                    }
+                    else
+                    {
+                        error ??= reference.DownloadError ?? reference.ProcessorResult?.Error;
+                        inputs[reference.Context] = reference.ProcessorResult?.Series?.Observations;
+                    }
+                }
+
+                if (error != null || context == null)
+                {
+                    outputs.ForEach(o => o.ErrorMessage = error ?? "No valid input series found.");
+                    continue;
+                }
+
+                try
+                {
+                    object value = channel.ParsedFormula.Evaluate(context, inputs, null);
+                    IReadOnlyList<ObservationValueCollection> values = value as IReadOnlyList<ObservationValueCollection> ?? new[] { (ObservationValueCollection)value };
+                    for (int i = 0; i < outputs.Count && i < values.Count; i++)
+                    {
+                        if (values[i] == null)
+                        {
+                            outputs[i].ErrorMessage = "The expression gave no value.";
+                            continue;
+                        }
+
+                        outputs[i].Series = new Series(outputs[i].Id, null, values[i], calendar, outputs[i].MetaAttributes);
+                    }
+                }
+                catch (Exception e) when (e is FormulaEvaluationException or ArgumentException or InvalidOperationException)
+                {
+                    outputs.ForEach(o => o.ErrorMessage = e.Message);
+                }
+            }
+
+            return true;
+        }
+
+        private static string Describe(InputChannel channel, string fallback)
+        {
+            return string.IsNullOrEmpty(channel.Properties.CustomDescription) ? fallback : channel.Properties.CustomDescription;
+        }
+
+        private static void Store(CalculationResult result, InputChannel channel, string id, string description, MetaAttributeCollection entityMeta, string listId, string error)
+        {
+            // The entity's attributes describe a plain series reference; a formula gets its own
+            // description only.
+            var meta = entityMeta is { IsImmutable: true } ? new MetaAttributeCollection(entityMeta) : new MetaAttributeCollection();
+            meta.Add("FullDescription", description);
+            meta.MakeImmutable();
+            var output = new ChannelCalculationResult(id, channel.AnalysisChannelProperties.Id, description, meta, false, listId) { ErrorMessage = error };
+            channel.ChannelCalculationResults.Add(output);
+            result.TimeSeries.StoreChannelCalculationResult(output);
+        }
+    }
+}
