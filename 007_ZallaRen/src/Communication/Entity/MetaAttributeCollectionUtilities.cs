@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using ZallaRen.Common;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Communication.Entity
 {
@@ -35,6 +37,21 @@ public static partial class MetaAttributeCollectionUtilities
 		}
 
 		return result;
+	}
+
+	/// <summary>
+	/// Sets the analyses description of <paramref name="target"/> to the parent's description
+	/// followed by <paramref name="analysisDescription"/>, comma separated; for example "Lag 2" and
+	/// "mean" give "Lag 2, mean". An empty description leaves the parent's as it is.
+	/// </summary>
+	public static void AppendAnalysisDescription(MetaAttributeCollection target, MetaAttributeCollection? parent, string? analysisDescription)
+	{
+		if (string.IsNullOrEmpty(analysisDescription))
+			return;
+
+		string? parentDescription = null;
+		parent?.TryGetFirstValue(WellKnownAttributeNames.SeriesAnalysesDescription, out parentDescription);
+		target.SetValue(WellKnownAttributeNames.SeriesAnalysesDescription, parentDescription.JoinNotEmptyWithComma(analysisDescription));
 	}
 }
 }

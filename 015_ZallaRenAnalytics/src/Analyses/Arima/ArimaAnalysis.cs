@@ -21,8 +21,8 @@ namespace ZallaRen.Analytics.Analyses.Arima
 	{
 		public static ArimaAnalysisInformation ArimaAnalysisInformation { get; } = new ArimaAnalysisInformation();
 
-		public ArimaAnalysis(IConverter converter, ILogger logger, IUsageCounter usageCounter)
-			: base(converter, logger, () => new ArimaCalculationTask())
+		public ArimaAnalysis(IConverter converter, ILogger logger, IRecordFactory recordFactory, IUsageCounter usageCounter)
+			: base(converter, logger, recordFactory, () => new ArimaCalculationTask())
 		{
 			usageCounter.Increment("Framework.Analysis.ARIMA");
 		}
@@ -51,15 +51,15 @@ namespace ZallaRen.Analytics.Analyses.Arima
 			DistributionFamily familyCode;
 			switch (channelProperties.Method)
 			{
-				// Stats passes the input series through unchanged and produces no report.
-				case ArimaMethod.Stats:
+				// None passes the input series through unchanged and produces no report.
+				case ArimaMethod.None:
 					calculationTask.OutputCalculationResult.Series = calculationTask.InputCalculationResult.Series;
 					return true;
-				case ArimaMethod.Exact:
-					familyCode = DistributionFamily.ExactNormal;
+				case ArimaMethod.Gaussian:
+					familyCode = DistributionFamily.Gaussian;
 					break;
-				case ArimaMethod.Approximate:
-					familyCode = DistributionFamily.ApproximateNormal;
+				case ArimaMethod.Laplacian:
+					familyCode = DistributionFamily.Laplacian;
 					break;
 				default:
 					// Only reachable if a new method value is added without a matching case here.
@@ -134,8 +134,8 @@ namespace ZallaRen.Analytics.Analyses.Arima
 						// Roots outside the unit circle are highlighted; roots with modulus of 1
 						// or less are marked and labelled as under 1.
 						var outsideUnitCircle = modulus > 1d;
-						fiRootsList.Add(new StaticTextCell(ReportBuilder.ComplexToString(model.Fi![i]), outsideUnitCircle ? "root" : "root modulus less than 1", outsideUnitCircle ? ReportCellStyle.ValueHighlight : ReportCellStyle.ValueMarked, ReportCellAlignment.Left));
-						fiRootsList.Add(new StaticTextCell(modulus.ToString(CultureInfo.InvariantCulture), outsideUnitCircle ? "modulus" : "modulus less than 1", outsideUnitCircle ? ReportCellStyle.ValueHighlight : ReportCellStyle.ValueMarked, ReportCellAlignment.Left));
+						fiRootsList.Add(new StaticTextCell(ReportBuilder.ComplexToString(model.Fi![i]), outsideUnitCircle ? "root" : "root modulus less than 1", outsideUnitCircle ? ReportCellStyle.Normal : ReportCellStyle.Error, ReportCellAlignment.Left));
+						fiRootsList.Add(new StaticTextCell(modulus.ToString(CultureInfo.InvariantCulture), outsideUnitCircle ? "modulus" : "modulus less than 1", outsideUnitCircle ? ReportCellStyle.Normal : ReportCellStyle.Error, ReportCellAlignment.Left));
 						while (maxColumns > fiRootsList.Count)
 						{
 							fiRootsList.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left));
@@ -146,7 +146,7 @@ namespace ZallaRen.Analytics.Analyses.Arima
 					// exactly 1 is neither highlighted nor warned about.
 					if (fiRoots.Any(x => x < 1d))
 					{
-						reportDetails.Add(calc.GetText("Warning: the ARIMA model is not causal", ReportCellStyle.ValueMarked, ReportCellAlignment.Center));
+						reportDetails.Add(calc.GetText("Warning: the ARIMA model is not causal", ReportCellStyle.Error, ReportCellAlignment.Center));
 					}
 					// The blank separator row follows only the Fi section.
 					reportDetails.Add(calc.GetEmptyRow());
@@ -167,8 +167,8 @@ namespace ZallaRen.Analytics.Analyses.Arima
 						List<IReportCell> fiRootsList = new List<IReportCell>();
 						var modulus = thetaRoots[i];
 						var outsideUnitCircle = modulus > 1d;
-						fiRootsList.Add(new StaticTextCell(ReportBuilder.ComplexToString(model.Theta![i]), outsideUnitCircle ? "root" : "root modulus less than 1", outsideUnitCircle ? ReportCellStyle.ValueHighlight : ReportCellStyle.ValueMarked, ReportCellAlignment.Left));
-						fiRootsList.Add(new StaticTextCell(modulus.ToString(CultureInfo.InvariantCulture), outsideUnitCircle ? "modulus" : "modulus less than 1", outsideUnitCircle ? ReportCellStyle.ValueHighlight : ReportCellStyle.ValueMarked, ReportCellAlignment.Left));
+						fiRootsList.Add(new StaticTextCell(ReportBuilder.ComplexToString(model.Theta![i]), outsideUnitCircle ? "root" : "root modulus less than 1", outsideUnitCircle ? ReportCellStyle.Normal : ReportCellStyle.Error, ReportCellAlignment.Left));
+						fiRootsList.Add(new StaticTextCell(modulus.ToString(CultureInfo.InvariantCulture), outsideUnitCircle ? "modulus" : "modulus less than 1", outsideUnitCircle ? ReportCellStyle.Normal : ReportCellStyle.Error, ReportCellAlignment.Left));
 						while (maxColumns > fiRootsList.Count)
 						{
 							fiRootsList.Add(new StaticTextCell(string.Empty, string.Empty, ReportCellStyle.Normal, ReportCellAlignment.Left));
@@ -179,7 +179,7 @@ namespace ZallaRen.Analytics.Analyses.Arima
 					// with Fi, a modulus of exactly 1 passes silently.
 					if (thetaRoots.Any(x => x < 1d))
 					{
-						reportDetails.Add(calc.GetText("Warning: the ARIMA model is not invertible", ReportCellStyle.ValueMarked, ReportCellAlignment.Center));
+						reportDetails.Add(calc.GetText("Warning: the ARIMA model is not invertible", ReportCellStyle.Error, ReportCellAlignment.Center));
 					}
 				}
 				// The partial report is set only when the whole fit succeeds.

@@ -28,7 +28,7 @@ public sealed class EmpiricalCumulativeHistogram : HistogramData
         ObservationValue[] yAxis = new ObservationValue[sorted.Length];
         // The fit is built only when both the mean and the standard deviation are present.
         ObservationValue[]? fit = mean.IsMissing || standardDeviation.IsMissing ? null : new ObservationValue[sorted.Length];
-        bool percentile = OutputUnit == HistogramOutputUnit.Probability;
+        bool percentile = OutputUnit == HistogramOutputUnit.Relative;
         for (int i = 0; i < sorted.Length; ++i)
         {
             // Create the x and y positions for this graph

@@ -148,8 +148,8 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             HistogramProperties commonProperties = new HistogramProperties();
             analysisProperties.LoadRecord(commonProperties, m_converter);
 
-            var graphGroupTypeForScatter = GraphGroupTypeHelper.GraphGroupTypeToString(GraphGroupType.Scatter);
-            var graphGroupTypeForCalendar = GraphGroupTypeHelper.GraphGroupTypeToString(GraphGroupType.Calendar);
+            var graphGroupTypeForScatter = GraphGroupTypeHelper.GraphGroupTypeToString(GraphGroupType.Bar);
+            var graphGroupTypeForCalendar = GraphGroupTypeHelper.GraphGroupTypeToString(GraphGroupType.NotUsed);
 
             foreach (ChannelCalculationResult channel in inputData.AllChannelCalculationResults)
             {
@@ -171,13 +171,13 @@ namespace ZallaRen.Analytics.Analyses.Histogram
                 string analysisType;
                 switch (channelProperties.Method)
                 {
-                    case HistogramChannelCalculationMethod.Cumulated:
+                    case HistogramChannelCalculationMethod.Uniform:
                         analysisType = "cumu.";
                         break;
-                    case HistogramChannelCalculationMethod.Uniform:
+                    case HistogramChannelCalculationMethod.UniformKernel:
                         analysisType = "uniform";
                         break;
-                    case HistogramChannelCalculationMethod.Plain:
+                    case HistogramChannelCalculationMethod.NormalKernel:
                         analysisType = string.Empty;
                         break;
                     case HistogramChannelCalculationMethod.Empirical:
@@ -204,7 +204,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
                 var scatterHintGroup = hasNormalDistribution ? scatterHintGroup1 + "|" + scatterHintGroup2 : scatterHintGroup1;
 
                 // A null unit hides the display unit in CreateChannelMeta.
-                string unit = commonProperties.OutputUnit == HistogramOutputUnit.Bins ? null : "Count";
+                string unit = commonProperties.OutputUnit == HistogramOutputUnit.Relative ? null : "Count";
 
                 var analysesDescription = channel.ErrorMessage;
                 var channelDescription = String.Empty;
@@ -293,7 +293,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
         }
 
         /// <summary>
-        /// Skips empty parts, so Plain (empty type) or missing descriptions leave no stray commas.
+        /// Skips empty parts, so NormalKernel (empty type) or missing descriptions leave no stray commas.
         /// </summary>
         private static string ConcatAnalysis(params string[] values)
         {
@@ -304,8 +304,8 @@ namespace ZallaRen.Analytics.Analyses.Histogram
         {
             var result = new MetaAttributeCollection(parentMetaAttributes)
             {
-                { WellKnownAttributeNames.Frequency, WellKnownAttributeNames.FrequencyToString(SeriesCalendarFrequency.None) },
-                { WellKnownAttributeNames.AnalysesDescription, analysesDescription },
+                { WellKnownAttributeNames.SeriesFrequency, WellKnownAttributeNames.FrequencyToString(SeriesCalendarFrequency.None) },
+                { WellKnownAttributeNames.SeriesAnalysesDescription, analysesDescription },
             };
 
             if (!string.IsNullOrEmpty(calendarGraphType))
@@ -323,11 +323,11 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 
             if (unit == null)
             {
-                result.Hide(WellKnownAttributeNames.DisplayUnit);
+                result.Hide(WellKnownAttributeNames.SeriesDisplayUnit);
             }
             else
             {
-                result.Add(WellKnownAttributeNames.DisplayUnit, unit);
+                result.Add(WellKnownAttributeNames.SeriesDisplayUnit, unit);
             }
 
             // Read-only, because these attributes are shared by output channels.
@@ -560,7 +560,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
                         // Falls through with mean and stdDev set. For None they stay Missing and
                         // no curve is produced.
                         goto case HistogramNormalDistributionType.None;
-                    case HistogramNormalDistributionType.Custom:
+                    case HistogramNormalDistributionType.Manual:
                         // NaN in the custom properties means "use the value computed from the
                         // data".
                         mean = double.IsNaN(channelProperties.Mean) ? setting.Mean : new ObservationValue(channelProperties.Mean);

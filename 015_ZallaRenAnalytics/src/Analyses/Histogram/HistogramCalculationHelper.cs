@@ -43,13 +43,12 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 		{
 			switch (method)
 			{
-				// Uniform and Rectangular are the same plain count.
-				case HistogramChannelCalculationMethod.Uniform:
-				case HistogramChannelCalculationMethod.Rectangular:
+				// The kernels give densities, Uniform and Empirical cumulative counts.
+				case HistogramChannelCalculationMethod.UniformKernel:
 					return new UniformKernelHistogram(binSize, observations, outputUnit);
-				case HistogramChannelCalculationMethod.Normal:
+				case HistogramChannelCalculationMethod.NormalKernel:
 					return new NormalKernelHistogram(binSize, observations, outputUnit);
-				case HistogramChannelCalculationMethod.Cumulative:
+				case HistogramChannelCalculationMethod.Uniform:
 					return new UniformCumulativeHistogram(binSize, observations, outputUnit);
                 case HistogramChannelCalculationMethod.Empirical:
                     return new EmpiricalCumulativeHistogram(binSize, observations, outputUnit);

@@ -48,7 +48,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 			var starter1 = new ObservationValue(1.0) / (BinSize * ObservationValue.Sqrt(new ObservationValue(2.0 * System.Math.PI)));
 			var two = new ObservationValue(2.0);
 			var half = new ObservationValue(-0.5);
-			var doPercent = OutputUnit == HistogramOutputUnit.Percentage;
+			var doPercent = OutputUnit == HistogramOutputUnit.Relative;
 			for (var k = minBin; k <= maxBin; k++)
 			{
 				var binNumber = new ObservationValue(k);

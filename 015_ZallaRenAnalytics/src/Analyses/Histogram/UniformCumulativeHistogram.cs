@@ -46,7 +46,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             var valuesY = new ObservationValue[bins];
             var normal = mean.IsMissing || standardDeviation.IsMissing ? null : new ObservationValue[bins];
 			var index1 = 0;
-			var doPercent = OutputUnit == HistogramOutputUnit.Percentage;
+			var doPercent = OutputUnit == HistogramOutputUnit.Relative;
 			var halfBinSize = new ObservationValue(BinSize.Value / 2.0);
 			var valuesInBin = 0;
 			var previousBin = ObservationValue.Missing;

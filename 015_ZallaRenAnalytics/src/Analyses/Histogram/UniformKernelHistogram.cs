@@ -46,7 +46,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             var valuesY = new ObservationValue[bins];
             var normal = mean.IsMissing || standardDeviation.IsMissing ? null : new ObservationValue[bins];
             var index1 = 0;
-            var doPercent = OutputUnit == HistogramOutputUnit.Percentage;
+            var doPercent = OutputUnit == HistogramOutputUnit.Relative;
             var previousBin = ObservationValue.Missing;
             for (var k = minBin; k <= maxBin; k++)
             {

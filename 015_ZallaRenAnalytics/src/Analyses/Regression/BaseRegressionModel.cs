@@ -7,6 +7,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
     using ZallaRen.DataSeries;
     using ZallaRen.Utilities;
     using ZallaRen.Common.Entities;
+    using ZallaRen.Common.Numerics;
 
     /// <summary>
     /// The base linear regression model properties class.
@@ -581,47 +582,47 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 // copy never gains an output channel that the source did not have.
                 if (!string.IsNullOrEmpty(source.EstimationChannelId))
                 {
-                    this.EstimationChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.EstimationChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.LowerConfidenceBandChannelId))
                 {
-                    this.LowerConfidenceBandChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.LowerConfidenceBandChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.LowerStdDevChannelId))
                 {
-                    this.LowerStdDevChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.LowerStdDevChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.ResidualsChannelId))
                 {
-                    this.ResidualsChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.ResidualsChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.UpperConfidenceBandChannelId))
                 {
-                    this.UpperConfidenceBandChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.UpperConfidenceBandChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.UpperStdDevChannelId))
                 {
-                    this.UpperStdDevChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.UpperStdDevChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.R2ChannelId))
                 {
-                    this.R2ChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.R2ChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.DurbinWatsonChannelId))
                 {
-                    this.DurbinWatsonChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.DurbinWatsonChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
 
                 if (!string.IsNullOrEmpty(source.SchwarzChannelId))
                 {
-                    this.SchwarzChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId();
+                    this.SchwarzChannelId = AnalyticsProperties.Manuscript.CreateChannelId();
                 }
             }
 

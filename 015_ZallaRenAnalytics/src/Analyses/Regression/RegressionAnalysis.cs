@@ -146,7 +146,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             // Without a change, the previous announce state and outputs are kept as they are.
             if (!CheckForAnyChange(analysisProperties, inputData, result))
             {
-                return TaskExtensions.CompletedTrue;
+                return ZallaRen.Common.Extensions.TaskExtensions.CompletedTrue;
             }
 
             result.ClearAll();
@@ -333,7 +333,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     {
                         // Sort order 0 puts the upper band first in its graph group.
                         MetaAttributeCollection residualsMetaAttributes = CreateChannelMetaAttributes("predicted, std. dev. upper" + modelDescription,
-                            commonMetaAttributes, model.UpperStdDevChannelId, GraphGroupType.Fit, 0);
+                            commonMetaAttributes, model.UpperStdDevChannelId, GraphGroupType.Stripe, 0);
                         outputSetting.UpperStdDevChannelResult = new ChannelCalculationResult(
                             model.UpperStdDevChannelId,
                             model.UpperStdDevChannelId,
@@ -354,7 +354,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                         // The lower band uses the upper band's channel id as its group hint, so
                         // both bands land in one graph group, with sort order 1.
                         MetaAttributeCollection residualsMetaAttributes = CreateChannelMetaAttributes("predicted, std. dev. lower" + modelDescription,
-                            commonMetaAttributes, model.UpperStdDevChannelId, GraphGroupType.Fit, 1);
+                            commonMetaAttributes, model.UpperStdDevChannelId, GraphGroupType.Stripe, 1);
                         outputSetting.LowerStdDevChannelResult = new ChannelCalculationResult(
                             model.LowerStdDevChannelId,
                             model.LowerStdDevChannelId,
@@ -377,7 +377,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                         if (!string.IsNullOrEmpty(model.UpperConfidenceBandChannelId))
                         {
                             MetaAttributeCollection residualsMetaAttributes = CreateChannelMetaAttributes("forecast, conf. band. upper" + modelDescription,
-                                commonMetaAttributes, model.UpperConfidenceBandChannelId, GraphGroupType.Fit, 0);
+                                commonMetaAttributes, model.UpperConfidenceBandChannelId, GraphGroupType.Stripe, 0);
                             outputSetting.UpperConfidenceBand = new ChannelCalculationResult(
                                 model.UpperConfidenceBandChannelId,
                                 model.UpperConfidenceBandChannelId,
@@ -395,7 +395,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                         if (!string.IsNullOrEmpty(model.LowerConfidenceBandChannelId))
                         {
                             MetaAttributeCollection residualsMetaAttributes = CreateChannelMetaAttributes("forecast, conf. band lower" + modelDescription,
-                                commonMetaAttributes, model.UpperConfidenceBandChannelId, GraphGroupType.Fit, 1);
+                                commonMetaAttributes, model.UpperConfidenceBandChannelId, GraphGroupType.Stripe, 1);
                             outputSetting.LowerConfidenceBand = new ChannelCalculationResult(
                                 model.LowerConfidenceBandChannelId,
                                 model.LowerConfidenceBandChannelId,
@@ -416,7 +416,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 }
             }
 
-            return TaskExtensions.CompletedTrue;
+            return ZallaRen.Common.Extensions.TaskExtensions.CompletedTrue;
         }
 
         public Task<bool> DoCalculate(ICalculationCoordinator coordinator, object taskId, AnalysisProperties analysisProperties,
@@ -425,7 +425,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             if (coordinator.CancellationPending)
             {
                 m_logger.LogDebug("RegressionAnalysis: cancelled");
-                return TaskExtensions.CompletedFalse;
+                return ZallaRen.Common.Extensions.TaskExtensions.CompletedFalse;
             }
 
             var internalState = result.InternalSettings;
@@ -438,7 +438,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             }
             if (stateSetting.DoNotRecalculate)
             {
-                return TaskExtensions.CompletedTrue;
+                return ZallaRen.Common.Extensions.TaskExtensions.CompletedTrue;
             }
 
             var commonProperties = (RegressionProperties)stateSetting.Properties;
@@ -502,7 +502,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             if (!calculationTask.IsCompleted)
             {
                 // broke the loop, so meaning that it was cancelled.
-                return TaskExtensions.CompletedFalse;
+                return ZallaRen.Common.Extensions.TaskExtensions.CompletedFalse;
             }
             if (coefficientOutputData.Count > 0)
             {
@@ -550,7 +550,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             // Set only after a run that completed. A cancelled run returns earlier and leaves the
             // flag unset, so the next call recalculates.
             stateSetting.DoNotRecalculate = true;
-            return TaskExtensions.CompletedTrue;
+            return ZallaRen.Common.Extensions.TaskExtensions.CompletedTrue;
         }
 
         private static RegressionCalculationResult CalculateRegression(RegressionInputData input, List<Report.ReportRow> rows, RegressionAnalysisOutputChannelState state, IProgressReportTracker tracker, CalculationResult result, bool generateCovarianceMatrix)
@@ -602,9 +602,9 @@ namespace ZallaRen.Analytics.Analyses.Regression
             SeriesIntersection seriesIntersection;
             try
             {
-                // ignorePartialOverlap is passed true. An InvalidOperationException from the
+                // integrityBridging is passed true. An InvalidOperationException from the
                 // intersection is reported as a model error rather than being allowed to escape.
-                seriesIntersection = new(inputSeries, input.Dependent.Series.Calendar, model.CalculationRangeStart, model.CalculationRangeEnd, ignorePartialOverlap: true);
+                seriesIntersection = new(inputSeries, input.Dependent.Series.Calendar, model.CalculationRangeStart, model.CalculationRangeEnd, integrityBridging: true);
             }
             catch (InvalidOperationException ex)
             {
@@ -812,7 +812,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                         {
                             // This adds the actual dependent to the differenced estimates, which
                             // gives level predictions.
-                            estimatedFull.Add(fullDependent); // last actual series observation
+                            estimatedFull += fullDependent; // last actual series observation
                         }
                         var acc = new Vector(forecastObservations.Count);
                         var firstForecastIndex = seriesIntersection.StartIndex + seriesIntersection.Count;
@@ -895,7 +895,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     // make sure that it's set.
                     if (diff == RegressionDiffCalculationMethod.Legacy)
                     {
-                        estimatedFull.Add(fullDependent); // last actual series observation
+                        estimatedFull += fullDependent; // last actual series observation
                     }
                     englobededObservations = estimatedFull.AsObservations(input.CalculationRangeStartIndex);
                 }
@@ -1137,7 +1137,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
             rows.AddRange(new[]
                 {
                     MakeReportRow(columns, new StaticTextCell(reportName, null, ReportCellStyle.Heading1)),
-                    MakeReportRow(columns, new StaticTextCell(message))
+                    MakeReportRow(columns, new StaticTextCell(message, null))
                 });
         }
         private static void SetErrorMatrixResult(CalculationResult result, string error)
@@ -1164,64 +1164,64 @@ namespace ZallaRen.Analytics.Analyses.Regression
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Estimation sample range", null, ReportCellStyle.Heading2),
-                                   new StaticTextCell(startDate),
-                                   new StaticTextCell(endDate)));
+                                   new StaticTextCell(startDate, null),
+                                   new StaticTextCell(endDate, null)));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Observations", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new(observationCount), "#")));
+                                   new StaticValueCell(observationCount, "#", null)));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Degrees of freedom", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new(degreesOfFreedom), "#")));
+                                   new StaticValueCell(degreesOfFreedom, "#", null)));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell(noIntercept ? "R2 (no intercept)" : "R2", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.R2), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.R2))));
+                                   new StaticValueCell(calculations.R2, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.R2, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell(noIntercept ? "Adjusted R2 (no intercept)" : "Adjusted R2", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new(calculations.AdjustedR2), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.AdjustedR2))));
+                                   new StaticValueCell(calculations.AdjustedR2, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.AdjustedR2, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("F", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.F), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.F))));
+                                   new StaticValueCell(calculations.F, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.F, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("P-value (F)", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.P), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.P))));
+                                   new StaticValueCell(calculations.P, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.P, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Sum of squared errors", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.SumOfSquaredErrors), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.SumOfSquaredErrors))));
+                                   new StaticValueCell(calculations.SumOfSquaredErrors, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.SumOfSquaredErrors, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Standard error of regression", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.StandardError), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.StandardError))));
+                                   new StaticValueCell(calculations.StandardError, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.StandardError, 10))));
 
             if (!double.IsNaN(standardErrorOfForecasts))
             {
                 rows.Add(MakeReportRow(columns,
                                        new StaticTextCell("Standard error of forecasts", null, ReportCellStyle.Heading2),
-                                       new StaticValueCell(new (standardErrorOfForecasts), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, standardErrorOfForecasts))));
+                                       new StaticValueCell(standardErrorOfForecasts, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, standardErrorOfForecasts, 10))));
             }
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Durbin-Watson", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.DurbinWatson), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.DurbinWatson))));
+                                   new StaticValueCell(calculations.DurbinWatson, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.DurbinWatson, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("AIC", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.Aic), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.Aic))));
+                                   new StaticValueCell(calculations.Aic, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.Aic, 10))));
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("HQ", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.HQ), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.HQ))));
+                                   new StaticValueCell(calculations.HQ, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.HQ, 10))));
 
 
             rows.Add(MakeReportRow(columns,
                                    new StaticTextCell("Schwarz", null, ReportCellStyle.Heading2),
-                                   new StaticValueCell(new (calculations.Schwarz), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.Schwarz))));
+                                   new StaticValueCell(calculations.Schwarz, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, calculations.Schwarz, 10))));
 
             rows.Add(MakeReportRow(columns));
 
@@ -1252,10 +1252,10 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 var p = Distributions.FDistributionRight(1, degreesOfFreedom, t * t);
                 rows.Add(MakeReportRow(columns,
                                     new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2),
-                                    new StaticValueCell(betas[i], "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, betas[i])),
-                                    new StaticValueCell(new (standardErrors[i]), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, standardErrors[i])),
-                                    new StaticValueCell(new (t), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, t)),
-                                    new StaticValueCell(new (p), "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, p))));
+                                    new StaticValueCell(betas[i], "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, betas[i], 10)),
+                                    new StaticValueCell(standardErrors[i], "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, standardErrors[i], 10)),
+                                    new StaticValueCell(t, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, t, 10)),
+                                    new StaticValueCell(p, "0.00000", NumericalUtilities.FormatNumberWithDecimals(CultureInfo.CurrentCulture, p, 10))));
             }
 
             rows.Add(MakeReportRow(columns));
@@ -1272,7 +1272,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     var independent = input.Independents[i];
                     var name = (input.Lists.ListFromListId(independent.ListId)?.Description).JoinNotEmptyWithComma(independent.Description);
                     legend.Add(name);
-                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2), new StaticTextCell(name) { SpanSubsequentCells = true }));
+                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2), new StaticTextCell(name, null) { SpanSubsequentCells = true }));
                 }
             }
             else
@@ -1286,7 +1286,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                     var independent = input.Independents[i - 1];
                     var name = (input.Lists.ListFromListId(independent.ListId)?.Description).JoinNotEmptyWithComma(independent.Description);
                     legend.Add(name);
-                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2), new StaticTextCell(name) { SpanSubsequentCells = true }));
+                    rows.Add(MakeReportRow(columns, new StaticTextCell(dependent[i], null, ReportCellStyle.Heading2), new StaticTextCell(name, null) { SpanSubsequentCells = true }));
                 }
             }
 

@@ -232,7 +232,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                     //// complexity otherwise.
                     if (!definition.EstimationChannelId.IsNullOrEmpty()) 
                     {
-                        var errorResult = new ChannelCalculationResult(definition.EstimationChannelId, "More than one depending series selected", "More than one depending series selected"); 
+                        var errorResult = new ChannelCalculationResult(definition.EstimationChannelId, "More than one depending series selected", "More than one depending series selected", false); 
                         result.TimeSeries.StoreChannelCalculationResult(errorResult);
                     }
                     continue; 
@@ -256,7 +256,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                 {
                     var metaText = "r2" + modelSuffix;
                     var newMeta = RegressionAnalysis.CreateChannelMetaAttributes(metaText, meta);
-                    channelState.R2 = new ChannelCalculationResult(definition.R2ChannelId, definition.R2ChannelId, descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta); 
+                    channelState.R2 = new ChannelCalculationResult(definition.R2ChannelId, definition.R2ChannelId, descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta, false); 
                     result.TimeSeries.StoreChannelCalculationResult(channelState.R2);
                 }
 
@@ -265,7 +265,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                     var metaText = "durbin-watson" + modelSuffix;
                     var newMeta = RegressionAnalysis.CreateChannelMetaAttributes(metaText, meta); 
                     channelState.DurbinWatson = new ChannelCalculationResult(definition.DurbinWatsonChannelId, definition.DurbinWatsonChannelId,
-                        descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta); 
+                        descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta, false); 
                     result.TimeSeries.StoreChannelCalculationResult(channelState.DurbinWatson);
                 }
                 
@@ -274,7 +274,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                     var metaText = "schwarz" + modelSuffix;
                     var newMeta = RegressionAnalysis.CreateChannelMetaAttributes(metaText, meta);
                     channelState.Schwarz = new ChannelCalculationResult(definition.SchwarzChannelId, 
-                        definition.SchwarzChannelId, descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta);
+                        definition.SchwarzChannelId, descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta, false);
                     result.TimeSeries.StoreChannelCalculationResult(channelState.Schwarz);
                 }
 
@@ -283,7 +283,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                     var metaText = "predicted" + modelSuffix; 
                     var newMeta = RegressionAnalysis.CreateChannelMetaAttributes(metaText, meta);
                     channelState.RegressionChannelResult = new ChannelCalculationResult(definition.EstimationChannelId, definition.EstimationChannelId,
-                        descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta); 
+                        descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta, false); 
                     result.TimeSeries.StoreChannelCalculationResult(channelState.RegressionChannelResult);
                 }
 
@@ -292,7 +292,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                     var metaText = "residuals" + modelSuffix; 
                     var newMeta = RegressionAnalysis.CreateChannelMetaAttributes(metaText, meta);
                     channelState.ResidualsChannelResult = new ChannelCalculationResult(definition.ResidualsChannelId, definition.ResidualsChannelId,
-                        descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta);
+                        descriptionPrefix.JoinNotEmptyWithComma(metaText), newMeta, false);
                     result.TimeSeries.StoreChannelCalculationResult(channelState.ResidualsChannelResult);
                 }
 
@@ -372,7 +372,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                             if (model.IncludeCoefficients)
                             {
                                 var coefficient = new ChannelCalculationResult(channelBaseId, channelBaseId, 
-                                    series.Description.JoinNotEmptyWithComma(coefficientBaseName + modelSuffix), newMeta);
+                                    series.Description.JoinNotEmptyWithComma(coefficientBaseName + modelSuffix), newMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, coefficient, true,
                                     RollingRegressionOutputChannelType.Coefficient);
@@ -388,7 +388,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                                 }
                                 var pValueMeta = RegressionAnalysis.CreateChannelMetaAttributes(pValueName, meta);
                                 var pValue = new ChannelCalculationResult(channelBaseId + "p", channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(pValueName), pValueMeta);
+                                    series.Description.JoinNotEmptyWithComma(pValueName), pValueMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, pValue, true,
                                     RollingRegressionOutputChannelType.PValue);
@@ -404,7 +404,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                                 }
                                 var tValueMeta = RegressionAnalysis.CreateChannelMetaAttributes(tValueName, meta);
                                 var tValue = new ChannelCalculationResult(channelBaseId + "t", channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(tValueName), tValueMeta);
+                                    series.Description.JoinNotEmptyWithComma(tValueName), tValueMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, tValue, true,
                                     RollingRegressionOutputChannelType.TValue);
@@ -430,7 +430,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                             if (model.IncludeCoefficients)
                             {
                                 var lagMeta = RegressionAnalysis.CreateChannelMetaAttributes(metaText, meta);
-                                var lagCoefficient = new ChannelCalculationResult(channelBaseId, channelBaseId, metaText, lagMeta);
+                                var lagCoefficient = new ChannelCalculationResult(channelBaseId, channelBaseId, metaText, lagMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, lagCoefficient, false,
                                     RollingRegressionOutputChannelType.Coefficient);
@@ -442,7 +442,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                                 var pValueName = "p-values " + lag + modelSuffix;
                                 var pValueMeta = RegressionAnalysis.CreateChannelMetaAttributes(pValueName, meta);
                                 var pValue = new ChannelCalculationResult(channelBaseId + "p", channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(pValueName), pValueMeta);
+                                    series.Description.JoinNotEmptyWithComma(pValueName), pValueMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, pValue, series.IsDependentSeries,
                                     RollingRegressionOutputChannelType.PValue);
@@ -454,7 +454,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                                 var tValueName = "t-values " + lag + modelSuffix;
                                 var tValueMeta = RegressionAnalysis.CreateChannelMetaAttributes(tValueName, meta);
                                 var tValue = new ChannelCalculationResult(channelBaseId + "t", channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(tValueName), tValueMeta);
+                                    series.Description.JoinNotEmptyWithComma(tValueName), tValueMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, tValue, series.IsDependentSeries,
                                     RollingRegressionOutputChannelType.TValue);
@@ -477,7 +477,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                             if (model.IncludeCoefficients)
                             {
                                 var coefficient = new ChannelCalculationResult(channelBaseId, channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(coefficientBaseName + modelSuffix), newMeta);
+                                    series.Description.JoinNotEmptyWithComma(coefficientBaseName + modelSuffix), newMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, coefficient, series.IsDependentSeries,
                                     RollingRegressionOutputChannelType.Coefficient);
@@ -493,7 +493,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                                 }
                                 var pValueMeta = RegressionAnalysis.CreateChannelMetaAttributes(pValueName, meta);
                                 var pValue = new ChannelCalculationResult(channelBaseId + "p", channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(pValueName), pValueMeta);
+                                    series.Description.JoinNotEmptyWithComma(pValueName), pValueMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, pValue, series.IsDependentSeries,
                                     RollingRegressionOutputChannelType.PValue);
@@ -509,7 +509,7 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
                                 }
                                 var tValueMeta = RegressionAnalysis.CreateChannelMetaAttributes(tValueName, meta);
                                 var tValue = new ChannelCalculationResult(channelBaseId + "t", channelBaseId,
-                                    series.Description.JoinNotEmptyWithComma(tValueName), tValueMeta);
+                                    series.Description.JoinNotEmptyWithComma(tValueName), tValueMeta, false);
 
                                 channelState.AddModelOutputSeries(model.ChannelId, tValue, series.IsDependentSeries,
                                     RollingRegressionOutputChannelType.TValue);

@@ -324,7 +324,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics2
 
                 if (method.CalculateStdDev)
                 {
-                    var graphHintType = GraphGroupTypeHelper.GraphGroupTypeToString(GraphGroupType.StandardDeviation);
+                    var graphHintType = GraphGroupTypeHelper.GraphGroupTypeToString(GraphGroupType.Stripe);
 
                     // The lower band's channel ID is the graph hint group for both bands, so the
                     // two are grouped as one std. dev. band.

@@ -22,12 +22,10 @@ public sealed class Statistics2AnalysisInformation : AnalysisInformationBase {
     public override AnalysisDataCapabilities TransitiveCapabilities => AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries;
 
     /// <summary>
-    /// Only a newly added instance gets the default flag, so settings already stored on copied or
-    /// loaded instances are left alone.
+    /// Only a newly added instance (inserted or added after another) comes here and gets the
+    /// default flag; settings stored on copied or loaded instances are left alone.
     /// </summary>
     public override void SetupAnalysisProperties(AnalysisAddOperation operation, AnalysisProperties properties, Common.Translations.Language language) {
-        if (operation == AnalysisAddOperation.NewInstance) {
-            properties.StoreProperty("UseDefaultChannelIdForAutoMethod", true);
-        }
+        properties.StoreProperty("UseDefaultChannelIdForAutoMethod", true);
     }
 }
