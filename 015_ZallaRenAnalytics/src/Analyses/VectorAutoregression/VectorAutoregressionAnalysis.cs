@@ -27,6 +27,10 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
     public sealed class VectorAutoregressionAnalysis : IAnalysis
     {
         private const int ReportColumns = 10;
+        private const string Fitted = "var";
+        private const string Upper = "upper";
+        private const string Lower = "lower";
+        private const string Residuals = "res";
 
         private readonly IConverter m_converter;
         private readonly ILogger m_logger;
@@ -75,12 +79,18 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
                     var baseId = analysisProperties.Id.ToString() + model.ChannelId + definition.ChannelId;
                     if (model.OutputEndogenous)
                     {
-                        state.Outputs[(model, definition.ChannelId, false)] = Announce(result, baseId + "var", input, "var, predicted" + modelSuffix);
+                        state.Outputs[(model, definition.ChannelId, Fitted)] = Announce(result, baseId + Fitted, input, "var, predicted" + modelSuffix, null, null);
+                        if (model.UseConfidenceInterval)
+                        {
+                            // The two bands share one stripe graph, upper first.
+                            state.Outputs[(model, definition.ChannelId, Upper)] = Announce(result, baseId + Upper, input, "var, conf. band upper" + modelSuffix, baseId + Upper, 0);
+                            state.Outputs[(model, definition.ChannelId, Lower)] = Announce(result, baseId + Lower, input, "var, conf. band lower" + modelSuffix, baseId + Upper, 1);
+                        }
                     }
 
                     if (model.OutputResiduals)
                     {
-                        state.Outputs[(model, definition.ChannelId, true)] = Announce(result, baseId + "res", input, "var, residuals" + modelSuffix);
+                        state.Outputs[(model, definition.ChannelId, Residuals)] = Announce(result, baseId + Residuals, input, "var, residuals" + modelSuffix, null, null);
                     }
                 }
             }
@@ -191,12 +201,23 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
             for (var i = 0; i < endogenous.Count; i++)
             {
                 var fitted = projection.Values[i];
-                if (state.Outputs.TryGetValue((model, endogenous[i].ChannelId, false), out var fittedChannel))
+                if (state.Outputs.TryGetValue((model, endogenous[i].ChannelId, Fitted), out var fittedChannel))
                 {
                     fittedChannel.Series = new Series(fittedChannel.Description, null, fitted, calendar, fittedChannel.MetaAttributes);
                 }
 
-                if (state.Outputs.TryGetValue((model, endogenous[i].ChannelId, true), out var residualChannel))
+                // The bands are the forecasts plus and minus the error half-widths of the forecast periods.
+                var errors = projection.Errors?[i];
+                for (var sign = 1; errors != null && sign >= -1; sign -= 2)
+                {
+                    if (state.Outputs.TryGetValue((model, endogenous[i].ChannelId, sign > 0 ? Upper : Lower), out var bandChannel))
+                    {
+                        var band = Enumerable.Range(errors.StartIndex, errors.Count).Select(index => fitted[index] + new ObservationValue(sign) * errors[index]).ToArray();
+                        bandChannel.Series = new Series(bandChannel.Description, null, new ObservationValueCollection(band, errors.StartIndex), calendar, bandChannel.MetaAttributes);
+                    }
+                }
+
+                if (state.Outputs.TryGetValue((model, endogenous[i].ChannelId, Residuals), out var residualChannel))
                 {
                     var actual = endogenousValues[i];
                     var residuals = Enumerable.Range(intersection.StartIndex, intersection.Count)
@@ -208,7 +229,7 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 
             rows.Add(builder.GetTextRow("Estimation sample range " + intersection.StartDateString + " - " + intersection.EndDateString));
             rows.Add(builder.GetTextRow("Observations " + varModel.SampleSize + ", Akaike " + varModel.Akaike.ToString("0.00000") + ", Schwarz " + varModel.Schwarz.ToString("0.00000") + ", Hannan-Quinn " + varModel.HannanQuinn.ToString("0.00000")));
-            varModel.ComputeIndividualSeriesEstimationResults();
+            varModel.ComputeStatistics(model.UseAutocorrelatedLags ? model.AutocorrelatedLagLength : null);
             rows.Add(new ReportRow(ReportBuilderExtensions.GetIndividualEquationsCategories()));
             var equations = varModel.IndividualSeriesEstimationResults;
             for (var i = 0; i < equations.Count; i++)
@@ -222,17 +243,17 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
             return model.Series.InputSeries.Where(d => d.UsageType == UsageType.Endogenous && d.SeriesType == VectorAutoregressionSeriesDefinitionType.Channel);
         }
 
-        private static ChannelCalculationResult Announce(CalculationResult result, string channelId, ChannelCalculationResult input, string analysisDescription)
+        private static ChannelCalculationResult Announce(CalculationResult result, string channelId, ChannelCalculationResult input, string analysisDescription, string groupHint, int? sortOrderHint)
         {
             var channel = new ChannelCalculationResult(channelId, channelId, input.Description.JoinNotEmptyWithComma(analysisDescription),
-                RegressionAnalysis.CreateChannelMetaAttributes(analysisDescription, input.MetaAttributes), false);
+                RegressionAnalysis.CreateChannelMetaAttributes(analysisDescription, input.MetaAttributes, groupHint, groupHint == null ? null : GraphGroupType.Stripe, sortOrderHint), false);
             result.TimeSeries.StoreChannelCalculationResult(channel);
             return channel;
         }
 
         /// <summary>
         /// What announce hands to calculate: the properties and the announced output channels,
-        /// keyed by model, endogenous series and whether the channel holds the residuals.
+        /// keyed by model, endogenous series and kind (fitted, band or residuals).
         /// </summary>
         private sealed class State
         {
@@ -243,7 +264,7 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 
             public VectorAutoregressionProperties Properties { get; }
 
-            public Dictionary<(VectorAutoregressionModel Model, string ChannelId, bool IsResidual), ChannelCalculationResult> Outputs { get; } = new();
+            public Dictionary<(VectorAutoregressionModel Model, string ChannelId, string Kind), ChannelCalculationResult> Outputs { get; } = new();
 
             public bool IsCalculated { get; set; }
         }
