@@ -243,6 +243,10 @@ namespace ZallaRen.Analytics.Analyses
             container.RegisterType<IAnalysis, TransposeAnalysis>("Transpose");
             container.RegisterInstance<IAnalysisInformation>("Transpose", TransposeAnalysis.TransposeAnalysisInformation);
 
+            // The main application's ARIMA view is registered under the same key ("ARIMA").
+            container.RegisterType<IAnalysis, Arima.ArimaAnalysis>(WellKnownAnalysisNames.Arima);
+            container.RegisterInstance<IAnalysisInformation>(WellKnownAnalysisNames.Arima, Arima.ArimaAnalysis.ArimaAnalysisInformation);
+
             // These text and record services have no lifetime manager, so each resolve produces a
             // new instance. Only DynamicTextProvider among them is shared.
             container.RegisterType<IRecordFactory, RecordFactory>();
