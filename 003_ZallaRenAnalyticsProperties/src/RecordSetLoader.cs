@@ -47,6 +47,17 @@ namespace ZallaRen.AnalyticsProperties
         }
 
         /// <summary>
+        /// Loads a nested record from the store's entry of that name; a missing entry loads from an
+        /// empty tree, as the generated members do.
+        /// </summary>
+        public static void LoadNested<T>(T record, ManuscriptPropertiesBase store, IConverter converter, IRecordFactory factory, string name)
+            where T : IGeneratedLoadRecord
+        {
+            var blob = store.GetPropertyObject(name) as Common.Collections.ImmutableSearchTree<string, object>;
+            new AnalysisChannelProperties(name, blob ?? Common.Collections.ImmutableSearchTree<string, object>.Empty).LoadRecord(record, converter, factory);
+        }
+
+        /// <summary>
         /// Reconciles the records with the stored channels by channel id: a matched record is
         /// loaded in place, a stored channel without one gets a record from the factory (if
         /// ShouldAdd allows), and a record without a stored channel is removed (if ShouldDelete

@@ -123,12 +123,12 @@ namespace ZallaRen.Numerical
         /// <summary>
         /// The eigenvalues and eigenvectors (as columns) of a symmetric matrix, by Jacobi rotations.
         /// </summary>
-        public static (double[] Values, Matrix Vectors) SymmetricEigen(SymmetricMatrix matrix)
+        public static (double[] Values, Matrix Vectors) SymmetricEigen(SymmetricMatrix matrix, int maximumSweeps = MaximumSweeps)
         {
             int n = matrix.RowCount;
             var a = new Matrix(matrix);
             var vectors = Matrix.Identity(n);
-            for (int sweep = 0; sweep < MaximumSweeps; sweep++)
+            for (int sweep = 0; sweep < maximumSweeps; sweep++)
             {
                 double offDiagonal = 0;
                 for (int p = 0; p < n; p++)

@@ -3,7 +3,7 @@ using ZallaRen.Common.Entities;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.ZeroRate
 {
-   public class ZeroCouponEpochSetting : ChannelIdPropertiesBase
+   public partial class ZeroCouponEpochSetting : ChannelIdPropertiesBase
    {
       /// <summary>
       /// Starts as PointInTime.Empty, in line with the empty-string default declared on Start.
@@ -30,12 +30,12 @@ namespace ZallaRen.AnalyticsProperties.Analyses.ZeroRate
       }
    }
 
-   public class ZeroCouponEpochSettings : PropertyChangedBase
+   public partial class ZeroCouponEpochSettings : PropertyChangedBase
    {
       [ManuscriptChannelsProperty] public System.Collections.ObjectModel.ObservableCollection<ZeroCouponEpochSetting> Epochs { get; } = new();
    }
 
-   public class ZeroCouponInputSeriesDefinition : ChannelIdPropertiesBase
+   public partial class ZeroCouponInputSeriesDefinition : ChannelIdPropertiesBase
    {
       private bool m_isIncluded;
 
@@ -47,7 +47,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.ZeroRate
       }
    }
 
-   public sealed class ZeroCouponOutputDefinition : ChannelIdPropertiesBase, System.ComponentModel.IDataErrorInfo
+   public sealed partial class ZeroCouponOutputDefinition : ChannelIdPropertiesBase, System.ComponentModel.IDataErrorInfo
    {
       private string m_description;
       /// <summary>
@@ -107,7 +107,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.ZeroRate
       public string this[string columnName] => columnName == "Count" && m_count < 1.0 ? "The maturity length must be greather than 0" : string.Empty;
    }
 
-   public class ZeroCouponOutputDefinitions : PropertyChangedBase
+   public partial class ZeroCouponOutputDefinitions : PropertyChangedBase
    {
       [ManuscriptChannelsProperty] public System.Collections.ObjectModel.ObservableCollection<ZeroCouponOutputDefinition> Outputs { get; } = new();
    }

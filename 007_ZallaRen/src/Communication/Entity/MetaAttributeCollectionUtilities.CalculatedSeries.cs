@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.Communication.Entity
 {
@@ -70,6 +71,29 @@ public static partial class MetaAttributeCollectionUtilities
 		}
 
 		return result;
+	}
+
+	// Moved from the same older copy: fills in the calculated attributes on which all inputs agree.
+	public static void PropagateCalculatedAttributesForCalculatedSeries(this MetaAttributeCollection metaAttributes, IEnumerable<MetaAttributeCollection> input) {
+		// Calculated attributes must still be writable on the target.
+		if (metaAttributes.IsCalculatedReadOnly)
+			throw new System.ArgumentException("Must not be calculated read-only.", nameof(metaAttributes));
+
+		foreach (string name in MetaAttributeCollection.CalculatedAttributes) {
+			if (!metaAttributes.HasAttribute(name)) {
+				// Inputs without the attribute contribute null. The comparer never treats null
+				// as equal, so a value is propagated only when the inputs agree on an equal
+				// sequence.
+				List<object>? new_value = input.Select(m => m.TryGetValues(name, out List<object>? value) ? value : null)
+					.AllSameOrDefault(new ZallaRen.Common.Utilities.DelegatedEqualityComparer<List<object>?>((x, y) => x != null && y != null && x.SequenceEqual(y)));
+
+				if (new_value != null)
+					metaAttributes.SetCalculated(name, new_value);
+			}
+		}
+
+		// Afterwards reads no longer lock, and calculated attributes can no longer change.
+		metaAttributes.MakeCalculatedReadOnly();
 	}
 }
 }

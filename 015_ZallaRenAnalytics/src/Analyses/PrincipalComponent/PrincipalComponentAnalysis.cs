@@ -218,10 +218,10 @@ public class PrincipalComponentAnalysis : IAnalysis
         foreach ((string metaKey, var metaDataList) in inputChannelMeta)
         {
             var commonAndUniqueTitles = await m_titleGenerator.GetCommonAndUniqueTitlesForEntities(
-                KnownEntityTypes.TimeSeries,
+                WellKnownEntityTypeNames.TimeSeries,
                 metaDataList,
                 null,
-                EmptyTitleTreatment.IgnoreEmptyMetaData,
+                EmptyTitleTreatment.Accept,
                 System.Threading.CancellationToken.None).ConfigureAwait(false);
 
             data.AddDefaultOutputNameForModel(metaKey, commonAndUniqueTitles.CommonTitle);
@@ -259,10 +259,10 @@ public class PrincipalComponentAnalysis : IAnalysis
                     else
                     {
                         string temp = (await m_titleGenerator.GetCommonAndUniqueTitlesForEntities(
-                                           KnownEntityTypes.TimeSeries,
+                                           WellKnownEntityTypeNames.TimeSeries,
                                            inputChannelMeta2,
                                            null,
-                                           EmptyTitleTreatment.IgnoreDifferentOrMissingMetaData,
+                                           EmptyTitleTreatment.Accept,
                                            System.Threading.CancellationToken.None).ConfigureAwait(false))
                                      .CommonTitle;
 
@@ -299,7 +299,7 @@ public class PrincipalComponentAnalysis : IAnalysis
                     // For the last components, numbering starts so that the final name equals the
                     // series count. With 5 series and 2 components, first is 4 and the channels
                     // are named "4" and "5".
-                    first = model.ComponentDirection == ComponentDirection.First
+                    first = model.ComponentDirection == ComponentDirection.Greatest
                                 ? 1
                                 : channels.Count - model.NumberOfComponent + 1;
                 }
@@ -586,8 +586,8 @@ public class PrincipalComponentAnalysis : IAnalysis
 
                         IEnumerable<ObservationValueCollection> collections = model.ComponentDirection switch
                         {
-                            ComponentDirection.First => calculator.ProjectFirstObservationValueCollections(components),
-                            ComponentDirection.Last => calculator.ProjectLastObservationValueCollections(components),
+                            ComponentDirection.Greatest => calculator.ProjectFirstObservationValueCollections(components),
+                            ComponentDirection.Smallest => calculator.ProjectLastObservationValueCollections(components),
                             ComponentDirection.All => calculator.ProjectAllObservationValueCollections(),
                             _ => throw new ArgumentOutOfRangeException(
                                      nameof(analysisProperties),
@@ -694,10 +694,10 @@ public class PrincipalComponentAnalysis : IAnalysis
                         if (model == primaryModel)
                         {
                             var yTitle = await m_titleGenerator.GetCommonAndUniqueTitlesForEntities(
-                                KnownEntityTypes.TimeSeries,
+                                WellKnownEntityTypeNames.TimeSeries,
                                 series.Select(a => a.MetaAttributes),
                                 null,
-                                EmptyTitleTreatment.IgnoreEmptyMetaData,
+                                EmptyTitleTreatment.Accept,
                                 System.Threading.CancellationToken.None).ConfigureAwait(false);
 
                             var eigenvectors = calculator.Eigenvectors;

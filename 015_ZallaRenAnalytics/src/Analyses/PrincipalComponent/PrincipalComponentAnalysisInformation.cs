@@ -47,9 +47,9 @@ namespace ZallaRen.Analytics.Analyses.PrincipalComponent
     /// <inheritdoc/>
     public override AnalysisDataCapabilities OutputCapabilities
       {
-      // Declares series input and series, distinct-value and model-value output, so the analysis
+      // Declares series input and series, ordinal-series and matrix output, so the analysis
       // can feed both chart series and single-figure or model consumers.
-      get { return AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries | AnalysisDataCapabilities.ModelValue; }
+      get { return AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries | AnalysisDataCapabilities.Matrix; }
       }
 
     /// <inheritdoc/>

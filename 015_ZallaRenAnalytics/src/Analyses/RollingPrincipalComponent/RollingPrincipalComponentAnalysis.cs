@@ -127,7 +127,7 @@ namespace ZallaRen.Analytics.Analyses.RollingPrincipalComponent
             // collection.
             metaIntersect.MakeReadOnly();
 
-            if (metaIntersect.TryGetFirstValue(WellKnownAttributeNames.Frequency, out string freqName))
+            if (metaIntersect.TryGetFirstValue(WellKnownAttributeNames.SeriesFrequency, out string freqName))
             {
                 settings.Frequency = WellKnownAttributeNames.ParseFrequency(freqName);
             }
@@ -169,10 +169,10 @@ namespace ZallaRen.Analytics.Analyses.RollingPrincipalComponent
         {
             var rolling_PCMetaAttributes = new MetaAttributeCollection(parentMetaAttributes, true)
             {
-                { WellKnownAttributeNames.FullDescription, seriesDescription }
+                { WellKnownAttributeNames.EntityFullDescription, seriesDescription }
             };
 
-            if (rolling_PCMetaAttributes.TryGetFirstValue(WellKnownAttributeNames.AnalysesDescription, out string description))
+            if (rolling_PCMetaAttributes.TryGetFirstValue(WellKnownAttributeNames.SeriesAnalysesDescription, out string description))
             {
                 description += ", " + analysisDescription;
             }
@@ -181,7 +181,7 @@ namespace ZallaRen.Analytics.Analyses.RollingPrincipalComponent
                 description = analysisDescription;
             }
 
-            rolling_PCMetaAttributes.Add(WellKnownAttributeNames.AnalysesDescription, description);
+            rolling_PCMetaAttributes.Add(WellKnownAttributeNames.SeriesAnalysesDescription, description);
             rolling_PCMetaAttributes.MakeReadOnly();
             return rolling_PCMetaAttributes;
         }

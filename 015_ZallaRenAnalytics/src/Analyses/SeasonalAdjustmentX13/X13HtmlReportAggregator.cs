@@ -93,7 +93,7 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
 
         private void WriteIndex(string path)
         {
-            using var fileStream = m_fileAccessor.Create(path, temporary: false, lockFile: false);
+            using var fileStream = m_fileAccessor.Create(path, false, false);
             // Reports without a Path are error-only. They are listed as plain text instead of a
             // link, with their error message below.
             var links = m_results.Select(r => r.Path != null

@@ -319,7 +319,8 @@ public sealed class X13Runner
 
 
                 PerformanceReporter.ReportPerformance("analysisError.x13",
-                                                      settings)
+                                                      settings,
+                                                      CancellationToken.None)
                                  .IgnoreExceptionsAndResult();
             }
         }
@@ -684,7 +685,7 @@ public sealed class X13Runner
                                                                           catch (Exception ex)
                                                                           {
                                                                               ILogger logger =
-                                                                                  LoggerFactory
+                                                                                  UnityBootstrapper
                                                                                       .CreateLogger(typeof(X13Specification));
                                                                               logger.LogError(ex,$"Failed to locate x13as.exe, CodeBase={Assembly.GetExecutingAssembly().CodeBase}")
                                                                                   ;
@@ -710,7 +711,7 @@ public sealed class X13Runner
                                                                           {
                                                                               return path3;
                                                                           }
-                                                                          ILogger lgr = LoggerFactory.CreateLogger(typeof(X13Specification));
+                                                                          ILogger lgr = UnityBootstrapper.CreateLogger(typeof(X13Specification));
                                                                           lgr.LogError($"Failed to locate x13as.exe, tried '{path1}', '{path2}' and '{path3}', CodeBase={Assembly.GetExecutingAssembly().CodeBase}")
                                                                               ;
                                                                           throw new

@@ -87,6 +87,32 @@ public sealed record X13Specification
         return settings;
     }
 
+    /// <summary>
+    /// Why a series of <paramref name="frequency"/> cannot be adjusted with <paramref name="method"/>
+    /// and the Easter and trading day tests asked for, or null when it can: X-11 and the Easter and
+    /// trading day regressors take monthly or quarterly series; SEATS takes the periods of the spec.
+    /// </summary>
+    public static string? GetFrequencyAndMethodCompatabilityError(SeriesCalendarFrequency frequency, X13Method method, bool useEasterDetection, bool useTradingDayDetection)
+    {
+        bool monthlyOrQuarterly = frequency is SeriesCalendarFrequency.Monthly or SeriesCalendarFrequency.Quarterly;
+        if (!monthlyOrQuarterly && frequency is not (SeriesCalendarFrequency.BiMonthly or SeriesCalendarFrequency.QuadMonthly or SeriesCalendarFrequency.SemiAnnual))
+        {
+            return "Seasonal adjustment needs monthly, bimonthly, quarterly, four-monthly or half-yearly observations";
+        }
+
+        if (method == X13Method.X11 && !monthlyOrQuarterly)
+        {
+            return "The X-11 method needs monthly or quarterly observations";
+        }
+
+        if ((useEasterDetection || useTradingDayDetection) && !monthlyOrQuarterly)
+        {
+            return "Easter and trading day effects can only be estimated for monthly or quarterly observations";
+        }
+
+        return null;
+    }
+
     private string BuildSpec(string title, bool saveTrend, bool saveSeasonal, bool saveIrregular)
     {
         if (Series == null)

@@ -23,17 +23,17 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
                     return ZeroCouponSegmentType.Swap;
                 }
 
-                // "fras" tagged series are placed in the deposit segment.
+                // "fras" tagged series are placed in the FRA (IMM) segment.
                 if (string.Equals(rateType, "fras", StringComparison.Ordinal))
                 {
-                    return ZeroCouponSegmentType.Deposit;
+                    return ZeroCouponSegmentType.FraImm;
                 }
 
-                // Both "ibrs" and "gobe" map to the OIS segment. All tag matches are ordinal, so
+                // Both "ibrs" and "gobe" map to the interest rate segment. All tag matches are ordinal, so
                 // case must match exactly; any other tag falls through to NotSet.
                 if (string.Equals(rateType, "ibrs", StringComparison.Ordinal) || string.Equals(rateType, "gobe", StringComparison.Ordinal))
                 {
-                    return ZeroCouponSegmentType.OIS;
+                    return ZeroCouponSegmentType.Interest;
                 }
             }
 
@@ -44,10 +44,10 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
         {
             var newEpoch = new ZeroCouponEpochSetting();
 
-            var oisSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.OIS, PreferBeforePrevious = false };
-            // Deposits is the only segment created with PreferBeforePrevious set to true; OIS and
+            var oisSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.Interest, PreferBeforePrevious = false };
+            // The FRA segment is the only one created with PreferBeforePrevious set to true; interest rate and
             // swap segments leave it false.
-            var depositsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.Deposit, PreferBeforePrevious = true };
+            var depositsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.FraImm, PreferBeforePrevious = true };
             var swapsSegment = new ZeroCouponSegment { SegmentType = ZeroCouponSegmentType.Swap, PreferBeforePrevious = false };
 
             foreach (var result in channels)
@@ -65,10 +65,10 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
                 {
                     case ZeroCouponSegmentType.None:
                         break;
-                    case ZeroCouponSegmentType.OIS:
+                    case ZeroCouponSegmentType.Interest:
                         oisSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition{ ChannelId = result.Id, IsIncluded = true });
                         break;
-                    case ZeroCouponSegmentType.Deposit:
+                    case ZeroCouponSegmentType.FraImm:
                         depositsSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition { ChannelId = result.Id, IsIncluded = true });
                         break;
                     case ZeroCouponSegmentType.Swap:
@@ -81,7 +81,7 @@ namespace ZallaRen.Analytics.Analyses.ZeroRate
                 }
             }
 
-            // Segments are always added in OIS, deposit, swap order, even when a segment ends up
+            // Segments are always added in interest rate, FRA, swap order, even when a segment ends up
             // with no series.
             newEpoch.Segments.Add(oisSegment);
             newEpoch.Segments.Add(depositsSegment);
