@@ -50,6 +50,14 @@ namespace ZallaRen.AnalyticsProperties
         /// </summary>
         Matrix = 0x100,
         /// <summary>
+        ///     The presentation shows information about its input beyond the series values (a bar chart's columns).
+        /// </summary>
+        InterestingInputInformation = 0x4000,
+        /// <summary>
+        ///     One channel of this analysis takes several input series.
+        /// </summary>
+        MultipleInputsPerChannel = 0x8000,
+        /// <summary>
         ///     Analysis generates and consumes discontinued series data.
         /// </summary>
         DiscontinuedSeries = 0x200,

@@ -18,6 +18,8 @@ using ZallaRen.Utilities.Async;
 
 namespace ZallaRen.Analytics.Analyses.PieChart
 {
+    using GraphStyleSource = ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource;
+
     /// <summary>
     /// A base for a PieChart Analysis, not depending on WPF.
     /// </summary>
@@ -102,7 +104,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                 this.GetCalculationResults,
                 ListFilter,
                 result,
-                allowSelectors: false))
+                checkChannelProperties: false))
             {
                 // Cached lists and channel settings are cleared only when something has changed,
                 // so unchanged input keeps the result from the last announcement.
@@ -169,7 +171,7 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                     SubtitleLeft = new SubtitleProperties(Orientation.Vertical, null),
                     SubtitleRight = new SubtitleProperties(Orientation.Vertical, null),
                     SubtitleBottom = new SubtitleProperties(Orientation.Horizontal, null),
-                    Copyright = new CopyrightProperties { DefaultTextMode = TextMode.PlainText },
+                    Copyright = new CopyrightProperties { DefaultTextMode = TextMode.Default },
                 };
                 // Only the top subtitle gets default text; the other subtitles start empty.
                 properties.SubtitleTop = new SubtitleProperties(Orientation.Horizontal, "{s .DisplayUnit -m}");
@@ -449,31 +451,31 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                     // templates the ninth slice (index 8) uses the first template again.
                     index %= graphTemplates.Count;
                     break;
-                case GraphStyleSource.Own:
+                case GraphStyleSource.Custom:
                     sliceTemplate = slice;
                     break;
-                case GraphStyleSource.Template1:
+                case GraphStyleSource.TemplateStyle1:
                     index = 0;
                     break;
-                case GraphStyleSource.Template2:
+                case GraphStyleSource.TemplateStyle2:
                     index = 1;
                     break;
-                case GraphStyleSource.Template3:
+                case GraphStyleSource.TemplateStyle3:
                     index = 2;
                     break;
-                case GraphStyleSource.Template4:
+                case GraphStyleSource.TemplateStyle4:
                     index = 3;
                     break;
-                case GraphStyleSource.Template5:
+                case GraphStyleSource.TemplateStyle5:
                     index = 4;
                     break;
-                case GraphStyleSource.Template6:
+                case GraphStyleSource.TemplateStyle6:
                     index = 5;
                     break;
-                case GraphStyleSource.Template7:
+                case GraphStyleSource.TemplateStyle7:
                     index = 6;
                     break;
-                case GraphStyleSource.Template8:
+                case GraphStyleSource.TemplateStyle8:
                     index = 7;
                     break;
                 default:
