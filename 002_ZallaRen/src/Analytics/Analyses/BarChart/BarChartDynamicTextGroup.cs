@@ -6,11 +6,9 @@ using ZallaRen.Analytics.DynamicText;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
-using ZallaRen.Common.Drawing;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Translations;
-using FrequencyLanguageProvider = ZallaRen.Analytics.DynamicText.FrequencyLanguageProvider;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
@@ -114,7 +112,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 				// A column exposes value labels only when every graph in it has labels that
 				// compare equal by full description; otherwise the default is passed to the label
 				// provider.
-				var valueLabels = m_columnProperties.Channels.SelectMany(g => g.Channels).Select(g => g.Series?.Labels).AllSameOrDefault(ValueLabelAttributesForFullDescriptionComparer.Default);
+				var valueLabels = m_columnProperties.Channels.SelectMany(g => g.Channels).Select(g => g.Series?.Labels).AllSameOrDefault(ValueLabelLanguageComprarer.Default);
 				myContext.OverrideParent(new LabelProvider(valueLabels, m_calendar, context));
 				myContext.TitleGroupName = "AutomaticColumnTitle";
 				// Document data for the automatic column title is set again here, on the column's
@@ -178,7 +176,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 				var myContext = context.CreateChildContext();
 				var channels = m_graphGroupProperties.Channels.Select(g => (g.InputChannelId, string.Empty)).ToList();
 				myContext.OverrideParent(channels);
-				var valueLabels = m_graphGroupProperties.Channels.Select(g => g.Series?.Labels).AllSameOrDefault(ValueLabelAttributesForFullDescriptionComparer.Default);
+				var valueLabels = m_graphGroupProperties.Channels.Select(g => g.Series?.Labels).AllSameOrDefault(ValueLabelLanguageComprarer.Default);
 				myContext.OverrideParent(new LabelProvider(valueLabels, m_calendar, context));
 				// Matches the case where this group owns a single legend entry: the parent legend
 				// text is overridden with an empty list.
@@ -210,8 +208,8 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 			{
 				Children = Array.Empty<IDynamicTextGroup>();
 				// A graph gets a legend entry only if its group is in the legend and its legend
-				// mode is not NoText.
-				if (m_groupInformation is { IncludeInLegend: true } && m_graphProperties.LegendMode != TextMode.NoText)
+				// mode is not None.
+				if (m_groupInformation is { IncludeInLegend: true } && m_graphProperties.LegendMode != TextMode.None)
 				{
 					Items = new IDynamicTextItem[] { new FullDescriptionDynamicTextItem(m_graphProperties) };
 					LegendItems = new IDynamicTextItem[] { new LegendDynamicTextItem(m_graphProperties), new LegendSuffixDynamicTextItem(m_graphProperties) };
@@ -255,7 +253,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 				// Any mode other than Standard or Custom yields empty text.
 				return m_cellProperties.TextMode switch
 				{
-					TextMode.Standard => context.DefaultTexts["CellText"],
+					TextMode.Default => context.DefaultTexts["CellText"],
 					TextMode.Custom => m_cellProperties.Text,
 					_ => string.Empty
 				};
@@ -301,7 +299,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
 			public string GetText(IExpressionContext context)
 			{
-				if (m_textProperties.TextMode == TextMode.Standard)
+				if (m_textProperties.TextMode == TextMode.Default)
 				{
 					// Standard mode without a default name gives empty text rather than a lookup.
 					return m_defaultName is not null ? context.DefaultTexts[m_defaultName] : string.Empty;
@@ -350,9 +348,9 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
 			public string GetText(IExpressionContext context)
 			{
-				// Any mode other than Standard uses the custom text, including modes that yield
+				// Any mode other than Default uses the custom text, including modes that yield
 				// empty text elsewhere.
-				return m_textProperties.TextMode == TextMode.Standard ? m_copyrightTemplate.Text : m_textProperties.Text;
+				return m_textProperties.TextMode == TextMode.Default ? m_copyrightTemplate.Text : m_textProperties.Text;
 			}
 
 			public string TextOutput
@@ -392,7 +390,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 			{
 				return m_graphProperties.LegendMode switch
 				{
-					TextMode.Standard => context.DefaultTexts["LegendText"],
+					TextMode.Default => context.DefaultTexts["LegendText"],
 					TextMode.Custom => m_graphProperties.CustomLegendText,
 					_ => string.Empty
 				};
@@ -540,7 +538,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 				}
 			}
 
-			public bool TryGetValue(string propertyName, out (string name, string description, object value) value)
+			public bool TryGetValue(string propertyName, out (string key, string value, object forcedValue) value)
 			{
 				if (propertyName.ToUpperInvariant() == "LABEL")
 				{

@@ -28,6 +28,10 @@ using ZallaRen.Utilities.Async;
 
 namespace ZallaRen.Analytics.Analyses.BarChart
 {
+  using GraphStyleSource = ZallaRen.AnalyticsProperties.Analyses.GraphStyleSource;
+  using LineDashStyle = ZallaRen.AnalyticsProperties.Analyses.LineDashStyle;
+  using MarkerStyle = ZallaRen.Common.Enums.MarkerStyle;
+
   public abstract class BarChartPresentationBase : IAnalysis
   {
     protected BarChartPresentationBase(BarChartPresentationInformationBase analysisInformation,
@@ -174,7 +178,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
             SubtitleBottom = new SubtitleProperties(Orientation.Horizontal, null),
             Copyright = new CopyrightProperties
             {
-              DefaultTextMode = TextMode.Automatic
+              DefaultTextMode = TextMode.Logo
             },
             GraphArea = new GraphAreaProperties
             {
@@ -212,7 +216,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
         column.AnalysisChannelId = "54db11bc00037f74c8b48dea4ad6a7b2d4e1f52121b2";
         column.ColumnType = ColumnType.Text;
-        column.Header.TextMode = TextMode.Manual;
+        column.Header.TextMode = TextMode.Custom;
         column.Header.Text = string.Empty;
         column.UseCustomCellText = true;
         column.AddNewSeriesAutomatically = properties.IncludeNewSeriesByDefault;
@@ -456,7 +460,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
           m_usageCounter.Increment("Framework.Analysis.BarChart.Grading." + gradingDefinition.Id);
         }
 
-        if (axis.IsReversed2 == IsReversed.Default)
+        if (axis.IsReversed2 == IsReversed.Auto)
         {
           // Reversal defaults to true only when every series agrees on IsReverseByDefault. Any
           // disagreement or absence means not reversed.
@@ -471,7 +475,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
         }
         else
         {
-          axis.ActualIsReversed = axis.IsReversed2 == IsReversed.Reversed;
+          axis.ActualIsReversed = axis.IsReversed2 == IsReversed.Yes;
         }
 
         // Reset so a definition found for this column is not carried over to the next column.
@@ -813,7 +817,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
         rootContext.SetDocumentData(WellKnownDocumentProperties.DocumentNameMetadata, result.GlobalState.SeriesListDocumentName ?? result.GlobalState.DocumentName);
         rootContext.SetDocumentData(WellKnownDocumentProperties.DocumentLastDataRevisionMetadata, result.GlobalState.DocumentLastDataRevision);
 
-        var valueLabels = allUsedSeries.Select(s => { return s.Labels; }).AllSameOrDefault(ValueLabelAttributesForFullDescriptionComparer.Default);
+        var valueLabels = allUsedSeries.Select(s => { return s.Labels; }).AllSameOrDefault(ValueLabelLanguageComprarer.Default);
         var dynamicProcessingGroup = new BarChartDynamicTextGroup(properties, calendar, valueLabels);
         var titleAttributeSets = await m_dynamicTextProcessor.Process(rootContext, dynamicProcessingGroup, coordinator.CalculationContext, coordinator.CancellationToken).ConfigureAwait(false);
 
@@ -908,12 +912,12 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
         switch (rule.RangeSource)
         {
-          case RangeSource.All:
+          case RangeSource.SeriesSource:
             values = s => { return s.Observations; };
             break;
 
-          // Seriesgroup ranges pool the observations of all targets, ignoring the series argument.
-          case RangeSource.Seriesgroup:
+          // AllSeriesSources ranges pool the observations of all targets, ignoring the series argument.
+          case RangeSource.AllSeriesSources:
             values = s => { return ruleTargetItems.SelectMany(t => { return t.Series.Observations; }); };
             break;
 
@@ -928,12 +932,12 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
           switch (rule.RuleType)
           {
-            case RuleType.Gradient:
+            case RuleType.Range:
               evaluator = GetGradientRuleEvaluator(rule, values);
               break;
 
             case RuleType.Condition:
-              if (rule.Condition == ValueCondition.Duplicates)
+              if (rule.Condition == ValueCondition.HasDuplicate)
               {
                 evaluator = new DuplicateRuleEvaluator(rule, values);
               }
@@ -1017,7 +1021,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
           var commonTextAttributes = textAttributes.IntersectManyToList();
           var uniqueTextAttributes = textAttributes.Select(attr => { return attr.Except(commonTextAttributes).ToList(); }).ToList();
 
-          groupProperties.ToolTipText = await m_titleGenerator.AssembleTitle(commonTextAttributes, null, CultureInfo.CurrentCulture, cancellationToken: cancellationToken).ConfigureAwait(false);
+          groupProperties.ToolTipText = await m_titleGenerator.AssembleTitle(commonTextAttributes, null, CultureInfo.CurrentCulture, null, cancellationToken).ConfigureAwait(false);
 
           int ndx = 0;
           foreach (var graph in groupProperties.Channels)
@@ -1028,7 +1032,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
             }
             else
             {
-              graph.LegendText = await m_titleGenerator.AssembleTitle(uniqueTextAttributes[ndx], null, CultureInfo.CurrentCulture, cancellationToken: cancellationToken).ConfigureAwait(false);
+              graph.LegendText = await m_titleGenerator.AssembleTitle(uniqueTextAttributes[ndx], null, CultureInfo.CurrentCulture, null, cancellationToken).ConfigureAwait(false);
             }
 
             ndx++;
@@ -1065,7 +1069,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
             }
             else
             {
-              graph.LegendText = await m_titleGenerator.AssembleTitle(textAttributes, null, CultureInfo.CurrentCulture, cancellationToken: cancellationToken).ConfigureAwait(false);
+              graph.LegendText = await m_titleGenerator.AssembleTitle(textAttributes, null, CultureInfo.CurrentCulture, null, cancellationToken).ConfigureAwait(false);
             }
           }
           else if (!graph.HasInputError)
@@ -1114,45 +1118,45 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
       switch (graph.GraphStyleSource)
       {
-        case GraphStyleSource.GraphTemplateIndex:
-          // Template-index styles cycle through the templates, so with 8 templates graph 9 reuses
+        case GraphStyleSource.Automatic:
+          // Automatic styles cycle through the templates, so with 8 templates graph 9 reuses
           // template 0.
           templateIndex = index % graphTemplates.Count;
           break;
 
-        case GraphStyleSource.CustomTemplate:
+        case GraphStyleSource.Custom:
           graphTemplate = graph;
           break;
 
-        case GraphStyleSource.Fixed1:
+        case GraphStyleSource.TemplateStyle1:
           templateIndex = 0;
           break;
 
-        case GraphStyleSource.Fixed2:
+        case GraphStyleSource.TemplateStyle2:
           templateIndex = 1;
           break;
 
-        case GraphStyleSource.Fixed3:
+        case GraphStyleSource.TemplateStyle3:
           templateIndex = 2;
           break;
 
-        case GraphStyleSource.Fixed4:
+        case GraphStyleSource.TemplateStyle4:
           templateIndex = 3;
           break;
 
-        case GraphStyleSource.Fixed5:
+        case GraphStyleSource.TemplateStyle5:
           templateIndex = 4;
           break;
 
-        case GraphStyleSource.Fixed6:
+        case GraphStyleSource.TemplateStyle6:
           templateIndex = 5;
           break;
 
-        case GraphStyleSource.Fixed7:
+        case GraphStyleSource.TemplateStyle7:
           templateIndex = 6;
           break;
 
-        case GraphStyleSource.Fixed8:
+        case GraphStyleSource.TemplateStyle8:
           templateIndex = 7;
           break;
 
