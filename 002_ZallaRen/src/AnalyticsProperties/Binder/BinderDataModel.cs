@@ -287,10 +287,10 @@ namespace ZallaRen.AnalyticsProperties.Binder
                     // Only folders, pages and channels with AutomaticPages carry margins and child
                     // channels, so only they are converted and recursed into.
                     if (itemType is BinderItemType.Folder or BinderItemType.Page
-                     || channel.GetProperty(nameof(PageProperties.AutomaticPages), false, m_converter))
+                     || channel.GetProperty("AutomaticPages", false, m_converter))
                     {
                         if (!channel.TryGetProperty<Size>(nameof(PageProperties.MarginSize), m_converter, out _)
-                         && channel.TryGetProperty<double>(nameof(PageProperties.Margin), m_converter, out var h))
+                         && channel.TryGetProperty<double>("Margin", m_converter, out var h))
                         {
                             channel.StoreProperty(nameof(PageProperties.MarginSize), new Size(h, h));
                             root.StoreChannelProperties(channel);
@@ -309,7 +309,7 @@ namespace ZallaRen.AnalyticsProperties.Binder
                 {
                     if (defaults.GetProperty<ImmutableSearchTree<string, object>>("Page", m_converter)?.AsAnalysisProperties() is { } page
                      && !page.TryGetProperty<Size>(nameof(PageProperties.MarginSize), m_converter, out _)
-                     && page.TryGetProperty<double>(nameof(PageProperties.Margin), m_converter, out var margin))
+                     && page.TryGetProperty<double>("Margin", m_converter, out var margin))
                     {
                         page.StoreProperty(nameof(PageProperties.MarginSize), new Size(margin, margin));
                         defaults.StoreProperty("Page", page.ManuscriptPropertyStore);

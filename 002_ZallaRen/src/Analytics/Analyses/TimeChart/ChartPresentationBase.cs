@@ -133,7 +133,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
 		public bool NeedDataForAnnouncement => false;
 
-		protected virtual SeriesCalendarFrequency DefaultFrequency => SeriesCalendarFrequency.Yearly;
+		protected virtual SeriesCalendarFrequency DefaultFrequency => SeriesCalendarFrequency.Annual;
 
 		public Task<bool> DoAnnounce(
 			ICalculationCoordinator coordinator,
@@ -144,7 +144,8 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 		{
 			// The announcement is only rebuilt when the inputs or lists have changed. Otherwise
 			// the earlier result, including its internal settings, is kept.
-			if (analysisProperties.HasSomethingChanged(
+			if (AnalysisHelper.HasSomethingChanged(
+				    analysisProperties,
 				    inputData,
 				    this.GetCalculationResults,
 				    this.ListFilter,
@@ -157,7 +158,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 					AnalysisName = this.m_analysisInformation.AnalysisName
 				};
 
-				inputData.StoreListsAsInternalSettings(analysisProperties, result, this.ListFilter);
+				AnalysisHelper.StoreListsAsInternalSettings(inputData, analysisProperties, result, this.ListFilter);
 
 				foreach (var channel in this.GetCalculationResults(inputData))
 				{
@@ -177,7 +178,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 					this.m_converter);
 				// Each of these three settings raises the required document version to the same
 				// value. Any one of them is enough.
-				if (legendLocation == LegendLocation.LeftAndRightPane)
+				if (legendLocation == LegendLocation.FloatingPerPane)
 				{
 					result.RequiredVersion =
 						DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
@@ -270,7 +271,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			for (var i = properties.Channels.Count - 1; i >= 0; i--)
 			{
 				var @group = properties.Channels[i];
-				if (@group.GraphGroupType == GraphGroupType.Main)
+				if (@group.GraphGroupType == GraphGroupType.NotUsed)
 				{
 					// next line is for backwards compatibility with legacy documents that do not
 					// support left and right pane charts.
@@ -308,7 +309,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			}
 
 			var main = properties.Channels.FirstOrDefault(
-				g => g.GraphGroupType == GraphGroupType.Main);
+				g => g.GraphGroupType == GraphGroupType.NotUsed);
 			if (main != null)
 			{
 				var used = new HashSet<string>();
@@ -463,7 +464,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 					.AttributeCollectionAsync.ConfigureAwait(false);
 
 			// next apply gradings to the vertical axes of each pane
-			var graphGroups = properties.Channels.Where(g => g.GraphGroupType != GraphGroupType.Main).ToLookup(g => g.PaneId);
+			var graphGroups = properties.Channels.Where(g => g.GraphGroupType != GraphGroupType.NotUsed).ToLookup(g => g.PaneId);
 			var allPanes = properties.Panes.Channels.Prepend<IPaneProperties>(properties);
 			foreach (var pane in allPanes)
 			{
@@ -472,9 +473,9 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 				// alternate axes from its own non-main groups only.
 				ApplyGradingsToAxis(GetVerticalSubGraphs(groups, false), pane.MainScale);
 				ApplyGradingsToAxis(GetVerticalSubGraphs(groups, true), pane.AlternateScale);
-				// When zero is synced, an axis with no graphs of its own and no grading borrows
+				// When the grids are synced, an axis with no graphs of its own and no grading borrows
 				// the other axis's gradings.
-				if (pane.GraphArea.SyncScaleMode == SyncScaleMode.ZeroAtSameRelativePosition)
+				if (pane.GraphArea.SyncScaleMode == SyncScaleMode.Grid)
 				{
 					ApplyGradingsToPositiveZeroRelativeAxis(pane.AlternateScale, pane.MainScale, () => !GetVerticalSubGraphs(groups, false).Any());
 					ApplyGradingsToPositiveZeroRelativeAxis(pane.MainScale, pane.AlternateScale, () => !GetVerticalSubGraphs(groups, true).Any());
@@ -484,7 +485,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			// next for the horizontal axis
 			if (!this.m_analysisInformation.HasHorizontalCalendarAxis)
 			{
-				var vertical = properties.Channels.Where(g => g.GraphGroupType != GraphGroupType.Main).SelectMany(
+				var vertical = properties.Channels.Where(g => g.GraphGroupType != GraphGroupType.NotUsed).SelectMany(
 					g => g.GroupInformation.SelectHorizontal(g.SubGraphs));
 				ApplyGradingsToAxis(vertical, properties.HorizontalValueScale);
 			}
@@ -573,9 +574,9 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 				properties.Legend.ActualShowLegend = false;
 			}
 
-			// Per-pane legends only get an actual visibility in the left-and-right-pane layout. In
+			// Per-pane legends only get an actual visibility in the per-pane (FloatingPerPane) layout. In
 			// other layouts the pane values are not touched.
-			if (properties.Legend.Location == LegendLocation.LeftAndRightPane)
+			if (properties.Legend.Location == LegendLocation.FloatingPerPane)
 			{
 				foreach (var pane in properties.Panes.Channels)
 				{
@@ -615,7 +616,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			{
 				var grading = axis.Grading;
 				IEnumerable<Series> serieses = graphs.Where(sg => sg.HasSeries).Select(sg => sg.Series);
-				if (string.IsNullOrEmpty(grading) && axis.IsReversed2 == IsReversed.Automatic)
+				if (string.IsNullOrEmpty(grading) && axis.IsReversed2 == IsReversed.Auto)
 				{
 					// The sequence is materialised only when it will be enumerated twice, once for
 					// the grading hint and once for the reverse hint.
@@ -660,7 +661,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
 				// In automatic mode the axis is reversed only if all series agree on
 				// IsReverseByDefault. Disagreement or no hint gives false.
-				if (axis.IsReversed2 == IsReversed.Automatic)
+				if (axis.IsReversed2 == IsReversed.Auto)
 				{
 					var isReversed = serieses.Select(
 						s => s.MetaAttributes.TryGetFirstValue("IsReverseByDefault", out bool reversed)
@@ -932,7 +933,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			// groups count as one entry. The method returns null as soon as a second entry is
 			// found.
 			foreach (var group in properties.Channels.Where(
-				group => group.GraphGroupType != GraphGroupType.Main))
+				group => group.GraphGroupType != GraphGroupType.NotUsed))
 			{
 				if (group.GroupInformation.HasOneLegendPerSubGraph)
 				{
@@ -1066,7 +1067,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 				// In per-sub-graph legend mode, only sub-graphs whose legend shows the description
 				// get a generated description.
 				foreach (var subGraph in groupProperties.SubGraphs.Where(
-					sg => sg.LegendTextMode == ChartTitleMode.Description))
+					sg => sg.LegendTextMode == ChartTitleMode.Automatic))
 				{
 					if (!subGraph.HasInputError && titleAttributeSets.TryGetValue(
 						subGraph.InputChannelId,
@@ -1137,7 +1138,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			bool isAlternateScale)
 		{
 			return from g in groups
-				where g.GraphGroupType != GraphGroupType.Main
+				where g.GraphGroupType != GraphGroupType.NotUsed
 					&& (!g.GroupInformation.AlternateScaleIsSetPerGroup
 						|| g.UseAlternateScale == isAlternateScale)
 				from sg in g.GroupInformation.SelectVertical(g.SubGraphs)
@@ -1175,7 +1176,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			foreach (var graphGroup in properties.Channels)
 			{
 				var group = graphGroup.GroupInformation;
-				if (group.GroupType == GraphGroupType.Main)
+				if (group.GroupType == GraphGroupType.NotUsed)
 				{
 					// Each sub-graph is individually checked, it does not hold
 					// true that either all or none should be valid
@@ -1353,7 +1354,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 				// Labels are only shown when every series in the graph has equivalent labels.
 				// Otherwise they are cleared.
 				var valueLabel = serieses.Select(x => x.Labels).AllSameOrDefault(
-					ValueLabelAttributesForFullDescriptionComparer.Default);
+					ValueLabelLanguageComprarer.Default);
 				if (valueLabel == null)
 				{
 					properties.ValueLabels.Labels.Clear();
@@ -1418,7 +1419,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
 			properties.Channels.ToList()
 				.OrderBy(
-					group => group.GraphGroupType == GraphGroupType.Main
+					group => group.GraphGroupType == GraphGroupType.NotUsed
 						? int.MinValue
 						: group.GraphIndex)
 				.ThenBy(group => group.AnalysisChannelId).ForEachWithIndex(
@@ -1449,7 +1450,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 		{
 			var nextIndex = 0;
 			foreach (var group in properties.Channels.Where(
-				g => g.GraphGroupType != GraphGroupType.Main))
+				g => g.GraphGroupType != GraphGroupType.NotUsed))
 			{
 				// Group indices count only non-main groups. Sub-graph indices restart at 0 in each
 				// group.
@@ -1554,7 +1555,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 					yield return (
 						null,
 						null,
-						(GraphGroupType?)GraphGroupType.Main,
+						(GraphGroupType?)GraphGroupType.NotUsed,
 						channel);
 					yield break;
 				}
@@ -1658,7 +1659,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			}
 
 			// then figure out typing
-			if (groupId != null && suggestedType != GraphGroupType.Main)
+			if (groupId != null && suggestedType != GraphGroupType.NotUsed)
 			{
 				// are there any existing series that have the same groupId, but are not auto
 				// created, and therefore might get an id transferred to them.
@@ -1706,7 +1707,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			if (groupId == null && suggestedType == null)
 			{
 				possibleMatch = groups.LastOrDefault(
-					g => g.GraphGroupType != GraphGroupType.Main && g.AutoGroupId == null);
+					g => g.GraphGroupType != GraphGroupType.NotUsed && g.AutoGroupId == null);
 			}
 			else if (suggestedType == null)
 			{
@@ -1715,7 +1716,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			}
 			else if (groupId == null)
 			{
-				if (suggestedType != GraphGroupType.Main)
+				if (suggestedType != GraphGroupType.NotUsed)
 				{
 					possibleMatch = groups.LastOrDefault(
 						g => g.GroupInformation.MaximumAllowedSeries == int.MaxValue
@@ -1728,7 +1729,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			}
 			else
 			{
-				if (suggestedType != GraphGroupType.Main)
+				if (suggestedType != GraphGroupType.NotUsed)
 				{
 					possibleMatch = groups.LastOrDefault(
 						g => g.GraphGroupType == suggestedType
@@ -1759,7 +1760,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 						createdNew = false;
 						possibleMatch = groups.Where(g => g.SubGraphs.Count < g.GroupInformation.MaximumAllowedSeries)
 							.LastOrDefault(
-								g => g.AutoGroupId == null && g.GraphGroupType != GraphGroupType.Main);
+								g => g.AutoGroupId == null && g.GraphGroupType != GraphGroupType.NotUsed);
 					}
 
 					if (possibleMatch == null)
@@ -1896,12 +1897,12 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 			TimeChartProperties properties)
 		{
 			var found = properties.Channels.FirstOrDefault(
-				x => x.GraphGroupType == GraphGroupType.Main);
+				x => x.GraphGroupType == GraphGroupType.NotUsed);
 			if (found == null)
 			{
 				found = this.CreateNewGraphGroup();
 				EmptyProperties.LoadRecord(found, this.m_converter, this.m_recordFactory);
-				found.GraphGroupType = GraphGroupType.Main;
+				found.GraphGroupType = GraphGroupType.NotUsed;
 				found.AnalysisChannelId = ManuscriptPropertiesBase.CreateChannelProperties()
 					.Id;
 				// A newly created main group is placed at the front, matching the ordering that

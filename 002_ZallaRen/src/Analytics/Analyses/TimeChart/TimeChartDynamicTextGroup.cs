@@ -98,7 +98,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
             // Graph groups of type None are kept out of every pane.
             var graphs = properties.Channels
-                .Where(c => c.GraphGroupType != GraphGroupType.None)
+                .Where(c => c.GraphGroupType != GraphGroupType.NotUsed)
                 .ToLookup(g => g.PaneId);
 
             // On an ILookup, a missing key gives an empty sequence, not an exception. Graphs with
@@ -163,7 +163,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             string unit = null;
             // Only XY and plot-on-calendar groups drive the horizontal unit. Their first subgraph
             // is the horizontal-value series.
-            foreach (var group in m_properties.Channels.Where(g => g.GraphGroupType == GraphGroupType.Xy || g.GraphGroupType == GraphGroupType.PlotOnCalendar))
+            foreach (var group in m_properties.Channels.Where(g => g.GraphGroupType == GraphGroupType.ScatterLine || g.GraphGroupType == GraphGroupType.ScatterBubble))
             {
                 if (group.SubGraphs.Count > 0)
                 {
@@ -282,7 +282,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                 // At chart level every plotted series is visible, but none of them has a default
                 // format group.
                 var seriesAndDefaultFormattingGroup = m_properties.Channels
-                    .Where(c => c.GraphGroupType != GraphGroupType.None)
+                    .Where(c => c.GraphGroupType != GraphGroupType.NotUsed)
                     .SelectMany(c => c.SubGraphs)
                     .Select(sg => (inputChannelIds: sg.InputChannelId, defaultFormatGroup: string.Empty))
                     .ToList();
@@ -503,7 +503,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
                 // Synchronisation is read once, here, and then passed both to the unit merge and
                 // to the axis groups, so they cannot disagree.
-                var syncValues = m_paneProperties.GraphArea.SyncScaleMode == SyncScaleMode.SyncValues;
+                var syncValues = m_paneProperties.GraphArea.SyncScaleMode == SyncScaleMode.Values;
 
                 // This call also sets m_hasMainScale and m_hasAlternateScale, which
                 // CreatePaneGroups reads in the statement further down. It must therefore run
@@ -557,7 +557,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                     .Select(g => (IDynamicTextGroup)new GraphGroupDynamicTextGroup(
                         analysisInformation,
                         g,
-                        showMainAndAlternateScaleSuffix && g.GraphGroupType != GraphGroupType.BarsMainAndAlternateSuffix,
+                        showMainAndAlternateScaleSuffix && g.GraphGroupType != GraphGroupType.Fill,
                         m_paneProperties.GraphArea.MainScaleToTheRight,
                         chartProperties.Legend.ShowAnalysisInLegend,
                         m_horizontalAxisName,
@@ -598,7 +598,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                         // In XY-style groups the first subgraph supplies horizontal values and is
                         // formatted with the horizontal axis group. The remaining subgraphs use
                         // the group's vertical axis.
-                        if (graph.GraphGroupType == GraphGroupType.Xy || graph.GraphGroupType == GraphGroupType.PlotOnCalendar)
+                        if (graph.GraphGroupType == GraphGroupType.ScatterLine || graph.GraphGroupType == GraphGroupType.ScatterBubble)
                         {
                             if (graph.SubGraphs.Count > 0)
                             {
@@ -656,7 +656,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                 // to the scale, whatever the number of units.
                 foreach (var graph in m_groups)
                 {
-                    if (graph.GraphGroupType == GraphGroupType.Xy || graph.GraphGroupType == GraphGroupType.PlotOnCalendar)
+                    if (graph.GraphGroupType == GraphGroupType.ScatterLine || graph.GraphGroupType == GraphGroupType.ScatterBubble)
                     {
                         // XY and plot-on-calendar groups put their vertical series in the second
                         // subgraph. Groups with fewer than two subgraphs add nothing to either
@@ -853,11 +853,11 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                 // equal under the full-description comparer. Otherwise the result is the default,
                 // null.
                 return properties.Channels
-                    .Where(sg => sg.GraphGroupType != GraphGroupType.None)
+                    .Where(sg => sg.GraphGroupType != GraphGroupType.NotUsed)
                     .SelectMany(g => g.SubGraphs.Select(sg => sg.Series))
                     .WhereNotNull()
                     .Select(s => s.Labels)
-                    .AllSameOrDefault(ValueLabelAttributesForFullDescriptionComparer.Default);
+                    .AllSameOrDefault(ValueLabelLanguageComprarer.Default);
             }
 
             /// <summary>
@@ -982,10 +982,10 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                         }
                     }
 
-                    // With legend mode None, the description and its suffix are evaluated as
+                    // With legend mode Hidden, the description and its suffix are evaluated as
                     // ordinary items and the legend list stays empty. In every other mode they are
                     // evaluated as legend items.
-                    if (m_group.LegendTextMode == ChartTitleMode.None)
+                    if (m_group.LegendTextMode == ChartTitleMode.Hidden)
                     {
                         m_items.Add(new GraphPropertyDynamicTextItem(m_group));
                         m_items.Add(new GraphDescriptionSuffixDynamicTextItem(group, showMainAndAlternateScaleSuffix, group.UseAlternateScale, mainScaleToTheRight, showAnalysisInLegend));
@@ -1027,7 +1027,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                     // XY-style groups give their three roles three format groups. Subgraph 0 uses
                     // the horizontal axis, subgraph 1 uses the vertical axis, and any further
                     // subgraphs get no default group.
-                    if (m_group.GraphGroupType == GraphGroupType.Xy || m_group.GraphGroupType == GraphGroupType.PlotOnCalendar)
+                    if (m_group.GraphGroupType == GraphGroupType.ScatterLine || m_group.GraphGroupType == GraphGroupType.ScatterBubble)
                     {
                         var verticalAxisGroup = m_group.UseAlternateScale ? m_verticalAxisAlternateName : m_verticalAxisMainName;
                         seriesAndDefaultFormattingGroup = new List<(string inputChannelIds, string defaultFormatGroup)>();
@@ -1133,7 +1133,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                     // SetDefaultText("LegendText").
                     return context.DefaultTexts["LegendText"];
                 }
-                else if (m_graphProperties.LegendTextMode == ChartTitleMode.None)
+                else if (m_graphProperties.LegendTextMode == ChartTitleMode.Hidden)
                 {
                     return string.Empty;
                 }
@@ -1324,9 +1324,9 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                 var items = new List<IDynamicTextItem>();
                 m_legendItems = new List<IDynamicTextItem>();
 
-                // The same routing applies per subgraph: mode None puts the description among the
+                // The same routing applies per subgraph: mode Hidden puts the description among the
                 // plain items, and any other mode puts it among the legend items.
-                if (m_subGraph.LegendTextMode == ChartTitleMode.None)
+                if (m_subGraph.LegendTextMode == ChartTitleMode.Hidden)
                 {
                     items.Add(new GraphPropertyDynamicTextItem(subGraph));
                     items.Add(new GraphDescriptionSuffixDynamicTextItem(subGraph, showMainAndAlternateScaleSuffix, isUsingAlternateScale, mainScaleToTheRight, showAnalysisInLegend));
@@ -1552,7 +1552,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                         {
                             // XY-style groups contribute only their second subgraph, the vertical
                             // series. The first one belongs to the horizontal axis.
-                            if (graph.GraphGroupType == GraphGroupType.Xy || graph.GraphGroupType == GraphGroupType.PlotOnCalendar)
+                            if (graph.GraphGroupType == GraphGroupType.ScatterLine || graph.GraphGroupType == GraphGroupType.ScatterBubble)
                             {
                                 if (graph.SubGraphs.Count > 1)
                                 {
@@ -1866,7 +1866,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                 // The horizontal-value texts see only the first subgraph of each XY-style group
                 // that has subgraphs, which is the horizontal series of each group.
                 var groups = m_properties.Channels
-                    .Where(c => (c.GraphGroupType == GraphGroupType.Xy || c.GraphGroupType == GraphGroupType.PlotOnCalendar) && c.SubGraphs.Count > 0)
+                    .Where(c => (c.GraphGroupType == GraphGroupType.ScatterLine || c.GraphGroupType == GraphGroupType.ScatterBubble) && c.SubGraphs.Count > 0)
                     .Select(c => (inputChannelId: c.SubGraphs[0].InputChannelId, defaultFormatGroup: "XAxis"))
                     .ToList();
 
@@ -1928,7 +1928,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             public IExpressionContext CreateContext(IExpressionContext parentContext)
             {
                 var groups = m_properties.Channels
-                    .Where(c => (c.GraphGroupType == GraphGroupType.Xy || c.GraphGroupType == GraphGroupType.PlotOnCalendar) && c.SubGraphs.Count > 0)
+                    .Where(c => (c.GraphGroupType == GraphGroupType.ScatterLine || c.GraphGroupType == GraphGroupType.ScatterBubble) && c.SubGraphs.Count > 0)
                     .Select(c => (inputChannelId: c.SubGraphs[0].InputChannelId, defaultFormatGroup: "XAxis"))
                     .ToList();
 
@@ -1987,7 +1987,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             public IExpressionContext CreateContext(IExpressionContext parentContext)
             {
                 var groups = m_properties.Channels
-                    .Where(c => (c.GraphGroupType == GraphGroupType.Xy || c.GraphGroupType == GraphGroupType.PlotOnCalendar) && c.SubGraphs.Count > 0)
+                    .Where(c => (c.GraphGroupType == GraphGroupType.ScatterLine || c.GraphGroupType == GraphGroupType.ScatterBubble) && c.SubGraphs.Count > 0)
                     .Select(c => (inputChannelId: c.SubGraphs[0].InputChannelId, defaultFormatGroup: "XAxis"))
                     .ToList();
 
@@ -2415,7 +2415,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             {
                 // This looks up the format group that the parent assigned to this subgraph's
                 // series. When the series is not listed, the value is null.
-                var subGraphId = parentContext.SeriesAndDefaultFormattingGroup.Where(t => t.inputChannelIds == m_subGraph.InputChannelId).Select(t => t.defaultFormatGroup).FirstOrDefault();
+                var subGraphId = parentContext.SeriesAndDefaultFormattingGroup.Where(t => t.id == m_subGraph.InputChannelId).Select(t => t.group).FirstOrDefault();
                 var childContext = parentContext.CreateChildContext();
                 // The label is evaluated over the subgraph's display calendar and only its own
                 // series.
