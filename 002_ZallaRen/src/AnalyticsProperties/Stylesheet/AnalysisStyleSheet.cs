@@ -666,7 +666,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             m_upgrade.AdjustForLegacy(analysisProperties, ref version);
 
             documentStringStore.ConvertPropertiesToReferences(analysisProperties);
-            settingsElement.Add(AnalysisProperties.SerializeAnalysisProperties((IImmutableMap<string, object>) analysisProperties.ManuscriptPropertyStore, m_converter));
+            settingsElement.Add(AnalysisProperties.SerializeAnalysisProperties((ImmutableSearchTree<string, object>) analysisProperties.ManuscriptPropertyStore, m_converter));
 
             XElement propertiesElement = new XElement(DocumentXmlNamespace + "UsedProperties");
             foreach (string filter in pair.Filter)
@@ -843,7 +843,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             if (excludeVariables)
             {
                 //Clears the global properties that templated graphs and text boxes take from variables.
-                analysisProperties.ApplyVariables(targetType, new Dictionary<string, DocumentVariable>(), m_converter);
+                analysisProperties.ApplyVariables(targetType, new Dictionary<string, ZallaRen.AnalyticsProperties.Analyses.DocumentVariable>(), m_converter);
             }
         }
 

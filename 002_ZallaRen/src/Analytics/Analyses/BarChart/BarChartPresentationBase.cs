@@ -1358,6 +1358,15 @@ namespace ZallaRen.Analytics.Analyses.BarChart
       }
     }
 
+    /// <summary>
+    /// The document version that bar chart properties need: the announcement raises no required
+    /// version, so every version reads them.
+    /// </summary>
+    public static Version GetRequiredVersion(AnalysisProperties analysisProperties, IConverter converter, bool includeChannels)
+    {
+      return null;
+    }
+
     protected virtual IEnumerable<ChannelCalculationResult> GetCalculationResults(CalculationResult inputCalculationResult)
     {
       return inputCalculationResult.TimeSeries.ChannelCalculationResults;

@@ -326,6 +326,15 @@ namespace ZallaRen.Analytics.Analyses.PieChart
         }
 
         /// <summary>
+        /// The document version that pie chart properties need: every announcement sets
+        /// <see cref="RequiredVersion"/>, whatever the properties hold.
+        /// </summary>
+        public static Version? GetRequiredVersion(AnalysisProperties analysisProperties, IConverter converter, bool includeChannels)
+        {
+            return RequiredVersion;
+        }
+
+        /// <summary>
         /// Override this method to provide alternative ways of announcing and processing
         /// calculation results.
         /// </summary>

@@ -171,38 +171,49 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
 				inputData.CopyLists(result, _ => true);
 
-				var legend = analysisProperties.GetOrCreateNestedProperty("Legend");
-				var legendLocation = legend.GetProperty(
-					"Location",
-					LegendLocation.Floating,
-					this.m_converter);
-				// Each of these three settings raises the required document version to the same
-				// value. Any one of them is enough.
-				if (legendLocation == LegendLocation.FloatingPerPane)
+				var requiredVersion = GetRequiredVersion(analysisProperties, this.m_converter, true);
+				if (requiredVersion != null)
 				{
-					result.RequiredVersion =
-						DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
-				}
-
-				var showLabels = analysisProperties.GetProperty(
-					"ShowLabels",
-					true,
-					this.m_converter);
-				if (!showLabels)
-				{
-					result.RequiredVersion =
-						DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
-				}
-
-				if (analysisProperties.Channels.Any(
-					c => c.GetProperty<string>("ListId", this.m_converter) != null))
-				{
-					result.RequiredVersion =
-						DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
+					result.RequiredVersion = requiredVersion;
 				}
 			}
 
 			return TaskUtilities.CompletedTrue;
+		}
+
+		/// <summary>
+		/// The document version that the chart properties need, or null when every version reads
+		/// them. Each of the three settings checked raises it to the same value; any one of them is
+		/// enough. The list channels are checked only when <paramref name="includeChannels"/> is set.
+		/// </summary>
+		public static Version? GetRequiredVersion(AnalysisProperties analysisProperties, IConverter converter, bool includeChannels)
+		{
+			var legend = analysisProperties.GetOrCreateNestedProperty("Legend");
+			var legendLocation = legend.GetProperty(
+				"Location",
+				LegendLocation.Floating,
+				converter);
+			if (legendLocation == LegendLocation.FloatingPerPane)
+			{
+				return DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
+			}
+
+			var showLabels = analysisProperties.GetProperty(
+				"ShowLabels",
+				true,
+				converter);
+			if (!showLabels)
+			{
+				return DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
+			}
+
+			if (includeChannels && analysisProperties.Channels.Any(
+				c => c.GetProperty<string>("ListId", converter) != null))
+			{
+				return DocumentUpgrade.ChartLegendFloatingPerPaneAndDefaultShowLabelsVersion;
+			}
+
+			return null;
 		}
 
 		public async Task<bool> DoCalculate(

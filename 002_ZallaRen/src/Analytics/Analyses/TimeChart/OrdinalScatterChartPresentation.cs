@@ -33,9 +33,9 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 		}
 
 		/// <summary>
-		/// Frequency used when none is chosen; Auto here, where the base may expect a fixed one.
+		/// Frequency used when none is chosen: Ordinal (undated), where the base uses a dated one.
 		/// </summary>
-		protected override SeriesCalendarFrequency DefaultFrequency => SeriesCalendarFrequency.Auto;
+		protected override SeriesCalendarFrequency DefaultFrequency => SeriesCalendarFrequency.Ordinal;
 
 		protected override IEnumerable<ChannelCalculationResult> GetCalculationResults(CalculationResult inputCalculationResult)
 		{
