@@ -62,5 +62,13 @@ namespace ZallaRen.AnalyticsProperties
         ///     This analysis provides a graphic of general nature to the user, not needing interpretation as a chart.
         /// </summary>
         Presentation = 0x800,
+        /// <summary>
+        ///     This analysis gives the series that a calculated document returns (a macro's output).
+        /// </summary>
+        SeriesResult = 0x1000,
+        /// <summary>
+        ///     This analysis puts out a series with its metadata as an entity (a macro document).
+        /// </summary>
+        EntityOutput = 0x2000,
     }
 }

@@ -20,13 +20,13 @@ namespace ZallaRen.Analytics
     /// Values come from WPF SystemParameters, so they are in device-independent units rather than
     /// physical pixels; this provider never returns null.
     /// </summary>
-    public override (double width, double height)? PrimaryScreenSize =>
+    public override (double Width, double Height)? PrimaryScreenSize =>
       (SystemParameters.PrimaryScreenWidth, SystemParameters.PrimaryScreenHeight);
 
     /// <summary>
     /// The virtual screen spans all monitors, so it can be larger than the primary screen.
     /// </summary>
-    public override (double width, double height)? VirtualScreenSize =>
+    public override (double Width, double Height)? VirtualScreenSize =>
       (SystemParameters.VirtualScreenWidth, SystemParameters.VirtualScreenHeight);
   }
 }

@@ -29,9 +29,9 @@ public sealed class MacroOutputAnalysisInformation : AnalysisInformationBase
     public override AnalysisDataCapabilities InputCapabilities => AnalysisDataCapabilities.TimeSeries;
 
     /// <summary>
-    /// The output is only returned and not usable afterwards.
+    /// The output is only returned (the macro provider finds it by SeriesResult) and not usable afterwards.
     /// </summary>
-    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.None;
+    public override AnalysisDataCapabilities OutputCapabilities => AnalysisDataCapabilities.SeriesResult;
 
     /// <summary>
     /// Nothing passes through, because this analysis runs last and its output is only returned.

@@ -154,11 +154,11 @@ namespace ZallaRen.Analytics.Providers.Macro
                     using (Logger.LogicalThreadStacks["Document"].Push(FormattableString.Invariant($"MacroDocument: {item.FromContext(
                         calculationContext?.Revision, calculationContext?.Now)}")))
                     {
-                        // Announcing uses CalculationKind.Original under the item's own name and
+                        // Announcing uses CalculationKind.AnnounceAll under the item's own name and
                         // revision.
                         calculationContext = new CalculationContext(calculationContext, item.Name, item.Revision)
                         {
-                            CalculationType = CalculationKind.Original
+                            CalculationType = CalculationKind.AnnounceAll
                         };
                         var announceItems = await AnnounceModel(model, calculationContext).ConfigureAwait(false);
                         // The result is flagged true, unlike the cache-miss source id result.
