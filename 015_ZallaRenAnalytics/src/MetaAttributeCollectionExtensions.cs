@@ -66,11 +66,11 @@ namespace ZallaRen.Analytics
                 {
                     case "$CopPercent":
                         // Any other '$' name is still calculated, with RateOfChangeMethod.None.
-                        method = RateOfChangeMethod.Percent;
+                        method = RateOfChangeMethod.ChangeOverPeriodPercentage;
                         break;
 
                     case "$CopValue":
-                        method = RateOfChangeMethod.Difference;
+                        method = RateOfChangeMethod.ChangeOverPeriodValue;
                         break;
                 }
                 value = RateOfChangeAnalysis.CalculateRateOfChangeFromMeta(meta, method, new ObservationValue(prevLastValue), new ObservationValue(lastValue));

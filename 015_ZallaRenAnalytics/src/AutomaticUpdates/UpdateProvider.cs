@@ -323,7 +323,7 @@ namespace ZallaRen.Analytics.AutomaticUpdates
         {
             // Both the response and the reader are disposed before returning. Malformed content
             // surfaces as XmlException from the load, which the callers handle.
-            using (IWebConnectorResponse xmlResponse = await m_webRequestor.SendRequestAsync(updateAddress, postData: null, XmlRequestData.Get(), cancellationToken: cancellationToken).ConfigureAwait(false))
+            using (IWebConnectorResponse xmlResponse = await m_webRequestor.SendRequestAsync(updateAddress, null, XmlRequestData.Get(), SendRequestOptions.None, null, null, cancellationToken).ConfigureAwait(false))
             {
                 using (TextReader textReader = new StreamReader(xmlResponse.ResponseStream()))
                 {

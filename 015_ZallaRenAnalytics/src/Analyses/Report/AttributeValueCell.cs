@@ -106,7 +106,7 @@ namespace ZallaRen.Analytics.Analyses.Report
             {
                 // This stays null when there is a single value. The text step below uses that to
                 // format just one value, not a joined list.
-                List<object?>? sortedValues = null;
+                IReadOnlyList<object?>? sortedValues = null;
                 if (values.Count == 1)
                     m_value = values[0];
                 else
@@ -173,7 +173,7 @@ namespace ZallaRen.Analytics.Analyses.Report
                             case LinkType.Email:
                                 m_cellType = ReportCellType.Email;
                                 break;
-                            case LinkType.ServerDocument:
+                            case LinkType.ServerDocPath:
                                 m_cellType = ReportCellType.ServerDocPath;
                                 break;
                             default:

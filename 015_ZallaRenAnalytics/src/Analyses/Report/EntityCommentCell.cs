@@ -84,7 +84,7 @@ namespace ZallaRen.Analytics.Analyses.Report
         {
             if (Identifier.IsInHouse(EntityIdentifier.PrimaryName))
             {
-                var inHouseAsset = entities[EntityIdentifier.PrimaryName].Result(_ => "Failed to resolve entity " + EntityIdentifier.PrimaryName);
+                var inHouseAsset = entities[EntityIdentifier.PrimaryName].Result("Failed to resolve entity " + EntityIdentifier.PrimaryName);
 
                 // Without an IHInfo attribute, the comment text stays null and the cell reports no
                 // entity data.
