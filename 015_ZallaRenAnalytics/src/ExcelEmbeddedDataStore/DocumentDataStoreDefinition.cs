@@ -10,8 +10,11 @@ using ZallaRen.DataSeries;
 using ZallaRen.Utilities;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common.Entities;
+using ZallaRen.Analytics.ExcelEmbeddedDataStore;
+using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 
-namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
+namespace ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore
 {
     /// <summary>
     /// Definition of an embedded excel datastore
@@ -51,6 +54,15 @@ namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
 
         /// <exclude />
         public bool IsNew { get; private set; }
+
+        /// <exclude />
+        public bool IsLinked { get; set; }
+
+        /// <exclude />
+        public Mri SourceDocumentMri { get; set; }
+
+        /// <exclude />
+        public bool UseFlatListView { get; set; }
 
         /// <exclude />
         public string AnalysisId { get; set; }
@@ -117,6 +129,21 @@ namespace ZallaRen.Analytics.ExcelEmbeddedDataStore
 
         /// <exclude />
         public PointInTime EndDate { get; set; }
+
+        /// <exclude />
+        public bool UseCellReferenceForStartDate { get; set; }
+
+        /// <exclude />
+        public string StartDateCell { get; set; }
+
+        /// <exclude />
+        public bool UseCellReferenceForEndDate { get; set; }
+
+        /// <exclude />
+        public string EndDateCell { get; set; }
+
+        /// <exclude />
+        public bool? UseAutomaticPositioning { get; set; }
 
         /// <exclude />
         public ExcelMissingValueOutput ExcelMissingValueOutput { get; set; }

@@ -79,7 +79,7 @@ namespace ZallaRen.Analytics.Interop
       return storage;
     }
 
-    public static IOleObject LoadOleObject(IStorage storage, IOleClientSite clientSite)
+    public static IOleObject LoadOleObject(IStorage storage, IOleClientSite clientSite = null)
     {
       var iid = typeof(IOleObject).GUID;
       object tempObject;
