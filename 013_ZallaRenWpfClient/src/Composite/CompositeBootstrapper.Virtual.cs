@@ -12,8 +12,10 @@ using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Chart;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.ErrorNotification;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Modules.ProgressTracker;
 using ZallaRen.WpfClient.Modules.ProgressTracker.View;
+using ZallaRen.WpfClient.Modules.Sharing;
 using ZallaRen.WpfClient.Utilities;
 using CommonServiceLocator;
 using Prism.Events;
@@ -114,6 +116,8 @@ namespace ZallaRen.WpfClient.Composite
 			base.ConfigureContainer();
 
 			Container.RegisterType<IClipboardAccessor, ClipboardAccessor>(new ExternallyControlledLifetimeManagerEx());
+			Container.RegisterTypeIfMissing<IClipboardConfigurationHandler, ClipboardConfigurationHandler>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<IShareData, ShareData>(new ContainerControlledLifetimeManager());
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();
