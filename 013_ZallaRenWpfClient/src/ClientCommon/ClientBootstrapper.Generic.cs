@@ -1,6 +1,8 @@
 using Prism.Modularity;
 using Unity;
 using Unity.Injection;
+using Unity.Lifetime;
+using ZallaRen.Unity;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Composite;
@@ -24,6 +26,8 @@ using ZallaRen.WpfClient.Modules.StyleSheet;
 using ZallaRen.WpfClient.Modules.ToastNotifications;
 using ZallaRen.WpfClient.Modules.UsageStatistics;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
+using ZallaRen.WpfClient.Modules.MruBrowser;
+using ZallaRen.WpfClient.Utilities;
 
 namespace ZallaRen.WpfClient.ClientCommon
 {
@@ -69,7 +73,20 @@ namespace ZallaRen.WpfClient.ClientCommon
 			Container.RegisterSingleton<DocumentKeepAlive>();
 			Container.RegisterSingleton<INotificationService, NotificationService>();
 			CompositeBootstrapper<TApplicationInformation, TApplicationCapabilities, ClientConfigurator>.ConfigureClientContainer(Container, ConfigureSettings);
+
+			// The recently used and pinned documents: those on this computer in the activity manager's
+			// state, those shared by all the user's computers in a file on the server.
+			var centralSettingsSource = Container.Resolve<ServerSettingsSource>();
+			centralSettingsSource.Configure(CentrallyStoredDocumentSettingsFile);
+			Container.RegisterType<ICentrallyStoredDocumentSettings, CentrallyStoredDocumentSettings>(new ContainerControlledLifetimeManager(),
+				new PartialInjectionConstructor(SettingsMetadata.For(typeof(CentrallyStoredDocumentSettings)), centralSettingsSource));
+			Container.RegisterSingleton<IMruDocumentManager, MruDocumentManager>();
 		}
+
+		/// <summary>
+		/// The server file of the documents that the user's programs share (<see cref="ICentrallyStoredDocumentSettings"/>).
+		/// </summary>
+		private const string CentrallyStoredDocumentSettingsFile = "/private/filestore/documents.config";
 
 		protected virtual void ConfigureSettings(ISettingsRepository settings, ClientConfigurator configurator)
 		{

@@ -118,6 +118,7 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterType<IClipboardAccessor, ClipboardAccessor>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterTypeIfMissing<IClipboardConfigurationHandler, ClipboardConfigurationHandler>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<IShareData, ShareData>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<IShowHelpTopic, ShowHelpTopic>(new ContainerControlledLifetimeManager());
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();

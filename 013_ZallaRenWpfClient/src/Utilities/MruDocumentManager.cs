@@ -1,4 +1,5 @@
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 namespace ZallaRen.WpfClient.Utilities
 {
@@ -61,8 +62,8 @@ namespace ZallaRen.WpfClient.Utilities
 
             // Both stores report to the same handler, and only if the dictionary raises
             // collection-change events.
-            this.AttachCollectionChangedListener(remoteFileSettings.RecentlyUsedFiles);
-            this.AttachCollectionChangedListener(localFileSettings.RecentlyUsedLocalFiles);
+            AttachCollectionChangedListener(remoteFileSettings.RecentlyUsedFiles);
+            AttachCollectionChangedListener(localFileSettings.RecentlyUsedLocalFiles);
 
             // Loading before initialization completes would read settings too early, so the first
             // load waits for the event.
