@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using ZallaRen.Settings2;
 
@@ -25,5 +26,20 @@ namespace ZallaRen.WpfClient
         /// Brings the open modal dialog, if any, to the front.
         /// </summary>
         void ActivateIfAny();
+    }
+
+    /// <summary>
+    /// The file dialogs (open, save) that the dialog facades show through the host.
+    /// </summary>
+    public static class ModalDialogHostExtensions
+    {
+        /// <summary>
+        /// Shows the dialog modally over the active window of the program (or its main window).
+        /// </summary>
+        public static bool? ShowDialog(this IModalDialogHost host, Microsoft.Win32.CommonDialog dialog)
+        {
+            var owner = Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ?? Application.Current?.MainWindow;
+            return owner != null && owner.IsVisible ? dialog.ShowDialog(owner) : dialog.ShowDialog();
+        }
     }
 }

@@ -9,6 +9,7 @@ using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 
 namespace ZallaRen.WpfClient.Communication
 {

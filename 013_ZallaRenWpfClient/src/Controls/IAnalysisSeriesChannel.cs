@@ -1,9 +1,6 @@
-using ZallaRen.Common.Analyses;
 using ZallaRen.Common.Entities;
 using ZallaRen.WpfClient.Settings;
-using ZallaRen.WpfClient.Common;
 using ZallaRen.AnalyticsProperties;
-using static ZallaRen.AnalyticsProperties.TimeSeriesData;
 
 namespace ZallaRen.WpfClient.Controls;
 

@@ -34,7 +34,7 @@ namespace ZallaRen.WpfClient.Utilities
 
         string IFileDialogFacade.DefaultExtension { get => this.m_dialog.Value.DefaultExt; set => this.m_dialog.Value.DefaultExt = value; }
 
-        ICollection<string> IOpenDialogFacade.FileNames => this.m_dialog.Value.FileNames;
+        IReadOnlyList<string> IOpenDialogFacade.FileNames => this.m_dialog.Value.FileNames;
 
         string IFileDialogFacade.Title { get => this.m_dialog.Value.Title; set => this.m_dialog.Value.Title = value; }
 

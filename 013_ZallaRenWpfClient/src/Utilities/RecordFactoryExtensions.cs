@@ -6,12 +6,12 @@ namespace ZallaRen.WpfClient.Utilities
         /// Casts whatever the factory returns to TTarget, so a mismatched result throws
         /// InvalidCastException here rather than later.
         /// </summary>
-        public static TTarget Create<TTarget>(this Analytics.Document.IRecordFactory factory)
+        public static TTarget Create<TTarget>(this AnalyticsProperties.IRecordFactory factory)
         {
             return (TTarget)factory.Create(typeof(TTarget));
         }
 
-        public static TTarget Create<TTarget>(this Analytics.Document.IRecordFactory factory, object source)
+        public static TTarget Create<TTarget>(this AnalyticsProperties.IRecordFactory factory, object source)
         {
             return (TTarget)factory.Create(typeof(TTarget), source: source);
         }
@@ -20,7 +20,7 @@ namespace ZallaRen.WpfClient.Utilities
         /// Asks the factory for TTarget but casts to the derived TResult; throws if the factory
         /// produced a plain TTarget.
         /// </summary>
-        public static TResult Create<TTarget, TResult>(this Analytics.Document.IRecordFactory factory) where TResult : TTarget
+        public static TResult Create<TTarget, TResult>(this AnalyticsProperties.IRecordFactory factory) where TResult : TTarget
         {
             return (TResult)factory.Create(typeof(TTarget));
         }

@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Windows.Markup;
+using ZallaRen.AnalyticsProperties;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.ValueDescription;
 using ZallaRen.WpfClient.Utilities;
+using PropertyChangedBase = ZallaRen.Utilities.PropertyChangedBase;
 using log4net;
 
 namespace ZallaRen.WpfClient.Modules.SocialMediaShareUtilities

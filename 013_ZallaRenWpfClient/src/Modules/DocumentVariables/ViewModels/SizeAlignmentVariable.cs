@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Windows;
 using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.ValueDescription;
 

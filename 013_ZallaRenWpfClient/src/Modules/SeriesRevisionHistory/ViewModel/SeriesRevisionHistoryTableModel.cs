@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
-using ZallaRen.AnalyticsProperties.Integration;
-using ZallaRen.AnalyticsProperties.Utilities;
 using ZallaRen.Common.Collections;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Utilities.Async;

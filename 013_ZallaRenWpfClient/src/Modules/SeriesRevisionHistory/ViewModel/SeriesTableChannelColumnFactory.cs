@@ -8,6 +8,7 @@ using System.Windows.Media;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Controls.SeriesGridControl;
 using Telerik.Windows.Controls;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
 {
