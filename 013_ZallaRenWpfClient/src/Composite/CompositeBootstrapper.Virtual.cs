@@ -129,6 +129,8 @@ namespace ZallaRen.WpfClient.Composite
 				Container.RegisterInstance<SynchronizationContext>(SynchronizationContext.Current);
 
 			Container.RegisterType<IMessageBoxFacade, MessageBoxFacade>(new ExternallyControlledLifetimeManagerEx());
+			Container.RegisterTypeIfMissing<IOpenDialogFacade, OpenDialogFacade>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<ISaveDialogFacade, SaveDialogFacade>(new TransientLifetimeManager());
 
 			// A null catalog leaves IModuleCatalog unregistered, which makes InitializeModules
 			// fail when it resolves the module manager.
