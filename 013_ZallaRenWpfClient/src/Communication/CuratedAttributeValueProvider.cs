@@ -87,13 +87,13 @@ namespace ZallaRen.WpfClient.Communication
             // definition is unknown.
             if (includeDefault)
             {
-                results.Add(AttributeValueViewModel.NotSpecified);
+                results.Add(new AttributeValueViewModel("Not specified", null));
             }
 
             IEnumerable<DictionaryAttributeValue> definitionValues;
             if (includeAll)
             {
-                IDictionary<string, DictionaryAttributeDefinition> collection = await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false);
+                var collection = await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false);
                 if (!(collection.TryGetValue(definitionId, out DictionaryAttributeDefinition definition)))
                 {
                     return results;
@@ -123,7 +123,7 @@ namespace ZallaRen.WpfClient.Communication
                 }
             }
 
-            results.AddRange(definitionValues.Select(v => new AttributeValueViewModel(v.Description, v.DescriptionWithTranslation, v.Value)));
+            results.AddRange(definitionValues.Select(v => new AttributeValueViewModel(v.Description, v.Value)));
             return results;
         }
 
@@ -172,7 +172,7 @@ namespace ZallaRen.WpfClient.Communication
 
         private async Task<(DictionaryAttributeDefinition definition, SortedValuesDictionary inHouseValueList)> LoadData(string definitionId)
         {
-            IDictionary<string, DictionaryAttributeDefinition> collection = await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false);
+            var collection = await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false);
             if (!(collection.TryGetValue(definitionId, out DictionaryAttributeDefinition definition)))
             {
                 return (null, null);

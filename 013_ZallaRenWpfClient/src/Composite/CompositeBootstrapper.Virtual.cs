@@ -10,6 +10,7 @@ using ZallaRen.Unity;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Chart;
+using ZallaRen.WpfClient.Communication;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.ErrorNotification;
 using ZallaRen.WpfClient.Modules.ExcelProvider;
@@ -159,6 +160,7 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterSingleton<AnalysisResultCache>();
 			Container.RegisterTypeIfMissing<IChartPermissions, DefaultChartPermissions>(new ContainerControlledLifetimeManager());
 			Container.RegisterSingleton<CuratedRegionsSource>();
+			Container.RegisterTypeIfMissing<ICuratedAttributeValueProvider, CuratedAttributeValueProvider>(new ContainerControlledLifetimeManager());
 
 			// Dialogs, the progress tracker and the errors dialog; a program that hosts them otherwise
 			// registers its own.
