@@ -120,6 +120,7 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IClipboardConfigurationHandler, ClipboardConfigurationHandler>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<IShareData, ShareData>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<IShowHelpTopic, ShowHelpTopic>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<Svg.IRenderToSvg, Svg.RenderToSvg>(new ContainerControlledLifetimeManager());
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();
