@@ -10,10 +10,13 @@ using ZallaRen.Unity;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Chart;
+using ZallaRen.WpfClient.Communication;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.ErrorNotification;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Modules.ProgressTracker;
 using ZallaRen.WpfClient.Modules.ProgressTracker.View;
+using ZallaRen.WpfClient.Modules.Sharing;
 using ZallaRen.WpfClient.Utilities;
 using CommonServiceLocator;
 using Prism.Events;
@@ -114,6 +117,10 @@ namespace ZallaRen.WpfClient.Composite
 			base.ConfigureContainer();
 
 			Container.RegisterType<IClipboardAccessor, ClipboardAccessor>(new ExternallyControlledLifetimeManagerEx());
+			Container.RegisterTypeIfMissing<IClipboardConfigurationHandler, ClipboardConfigurationHandler>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<IShareData, ShareData>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<IShowHelpTopic, ShowHelpTopic>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<Svg.IRenderToSvg, Svg.RenderToSvg>(new ContainerControlledLifetimeManager());
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();
@@ -124,6 +131,8 @@ namespace ZallaRen.WpfClient.Composite
 				Container.RegisterInstance<SynchronizationContext>(SynchronizationContext.Current);
 
 			Container.RegisterType<IMessageBoxFacade, MessageBoxFacade>(new ExternallyControlledLifetimeManagerEx());
+			Container.RegisterTypeIfMissing<IOpenDialogFacade, OpenDialogFacade>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<ISaveDialogFacade, SaveDialogFacade>(new TransientLifetimeManager());
 
 			// A null catalog leaves IModuleCatalog unregistered, which makes InitializeModules
 			// fail when it resolves the module manager.
@@ -152,6 +161,7 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterSingleton<AnalysisResultCache>();
 			Container.RegisterTypeIfMissing<IChartPermissions, DefaultChartPermissions>(new ContainerControlledLifetimeManager());
 			Container.RegisterSingleton<CuratedRegionsSource>();
+			Container.RegisterTypeIfMissing<ICuratedAttributeValueProvider, CuratedAttributeValueProvider>(new ContainerControlledLifetimeManager());
 
 			// Dialogs, the progress tracker and the errors dialog; a program that hosts them otherwise
 			// registers its own.
