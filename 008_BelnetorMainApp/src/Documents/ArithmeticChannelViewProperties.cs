@@ -130,9 +130,9 @@ namespace Belnetor.MainApp.Documents
                         // A missing series is only an error when a series operation is chosen.
                         if (SeriesOperation != ArithmeticOperation.None && SelectedRelativeChannel == null)
                         {
-                            // Ignore mode excuses a missing series only for a channel in a list; a
+                            // Exclude mode excuses a missing series only for a channel in a list; a
                             // channel without a ListId always needs one.
-                            if (SelectedMissingInputMode != MissingInputMode.Ignore || ListId == null)
+                            if (SelectedMissingInputMode != MissingInputMode.Exclude || ListId == null)
                             {
                                 return "required";
                             }

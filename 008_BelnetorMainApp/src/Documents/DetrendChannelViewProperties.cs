@@ -65,7 +65,7 @@ public sealed class DetrendChannelViewProperties : DetrendChannelProperties, ISt
                 return false;
             }
             return
-                this.CalculationMethod == DetrendCalculationMethod.LinearTrend ||
+                this.CalculationMethod == DetrendCalculationMethod.Trend ||
                 this.CalculationMethod == DetrendCalculationMethod.ExponentialTrend;
         }
     }
@@ -88,13 +88,13 @@ public sealed class DetrendChannelViewProperties : DetrendChannelProperties, ISt
     /// </summary>
     private static readonly ValueDescription<DisplayMethod>[] DisplayMethodValuesLimited =
         [
-            new(DisplayMethod.Subtract, "Subtract", "Subtract the statistics from the series")
+            new(DisplayMethod.RemovedAdditive, "Subtract", "Subtract the statistics from the series")
         ];
 
     private static readonly ValueDescription<DisplayMethod>[] DisplayMethodValuesComplete =
         [
-            new(DisplayMethod.Subtract, "Subtract", "Subtract the statistics from the series"),
-            new(DisplayMethod.Divide, "Multiply", "Divide the series with the statistics")
+            new(DisplayMethod.RemovedAdditive, "Subtract", "Subtract the statistics from the series"),
+            new(DisplayMethod.RemovedMultiplicative, "Multiply", "Divide the series with the statistics")
         ];
 
     /// <summary>
@@ -106,7 +106,7 @@ public sealed class DetrendChannelViewProperties : DetrendChannelProperties, ISt
         get
         {
             if (this.CalculationMethod != DetrendCalculationMethod.ExponentialTrend &&
-                this.CalculationMethod != DetrendCalculationMethod.LinearTrend)
+                this.CalculationMethod != DetrendCalculationMethod.Trend)
             {
                 return DisplayMethodValuesLimited.Wrap();
             }
@@ -123,11 +123,11 @@ public sealed class DetrendChannelViewProperties : DetrendChannelProperties, ISt
         get
         {
             if (this.CalculationMethod != DetrendCalculationMethod.ExponentialTrend &&
-                this.CalculationMethod != DetrendCalculationMethod.LinearTrend &&
-                this.DisplayMethod == DisplayMethod.Divide)
+                this.CalculationMethod != DetrendCalculationMethod.Trend &&
+                this.DisplayMethod == DisplayMethod.RemovedMultiplicative)
             {
                 // Not supported. Set to subtract
-                return DisplayMethod.Subtract;
+                return DisplayMethod.RemovedAdditive;
             }
             return this.DisplayMethod;
         }
@@ -153,7 +153,7 @@ public sealed class DetrendChannelViewProperties : DetrendChannelProperties, ISt
             new(DetrendCalculationMethod.Median, "Median"),
             new(DetrendCalculationMethod.Min, "Min"),
             new(DetrendCalculationMethod.Max, "Max"),
-            new(DetrendCalculationMethod.LinearTrend, "Linear trend"),
+            new(DetrendCalculationMethod.Trend, "Linear trend"),
             new(DetrendCalculationMethod.ExponentialTrend, "Exponential trend")
         ];
 
@@ -185,7 +185,7 @@ public sealed class DetrendChannelViewProperties : DetrendChannelProperties, ISt
             // Divide becomes Subtract when switching to Mean.
             if (this.DisplayMethods.All(a => a.Value != this.DisplayMethod))
             {
-                this.DisplayMethod = DisplayMethod.Subtract;
+                this.DisplayMethod = DisplayMethod.RemovedAdditive;
             }
             // If an exception occurs before Commit, the transaction is disposed without
             // committing.
