@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Common;
+using ZallaRen.Common.Translations;
 
 namespace ZallaRen.Communication.Entity
 {
@@ -132,6 +133,20 @@ namespace ZallaRen.Communication.Entity
         }
 
         public Task<string> GetValueDescription(object value) => GetValuePresentationText(value).AsTask();
+
+        /// <summary>
+        /// The text a user sees for value, as <see cref="GetValuePresentationText"/> gives it, and
+        /// whether it came from the attribute's value list (true) or is the value itself written
+        /// in <paramref name="culture"/> (false). The value list holds one description for every
+        /// language.
+        /// </summary>
+        public async Task<(StringWithTranslation Text, bool FromAttributeValue)> GetValuePresentationStringWithTranslationsWithSourceIndication(object value, CultureInfo culture, Language? language, CancellationToken cancellationToken)
+        {
+            var listValue = await TryGetValue(value, cancellationToken).ConfigureAwait(false);
+            return listValue?.Description is { } description
+                ? (new StringWithTranslation(description), true)
+                : (new StringWithTranslation(Convert.ToString(value, culture) ?? string.Empty), false);
+        }
 
         /// <summary>
         /// values ordered as the value list orders them (list values by description, the others

@@ -174,7 +174,7 @@ public class SeriesListProcessor : ISeriesListProcessor
 
         var validSeries = data.Results
             .Where(x => x.Series != null)
-            .Select(x => (x.Series.Calendar, x.PartialPeriodsToLowerMethod != PartialPeriodsToLowerMethod.Skip))
+            .Select(x => (x.Series.Calendar, x.PartialPeriodsToLowerMethod != PartialPeriodsToLowerMethod.None))
             .ToList();
 
         // When every series failed or had no data, no output calendar can be built, and all
@@ -219,7 +219,7 @@ public class SeriesListProcessor : ISeriesListProcessor
 
             if (calendarEndIndexOffsetFromDataRangeEndInclusive != 0)
             {
-                outputCalendar = new SeriesCalendar(outputCalendar, endOffset: calendarEndIndexOffsetFromDataRangeEndInclusive);
+                outputCalendar = new SeriesCalendar(outputCalendar, 0, calendarEndIndexOffsetFromDataRangeEndInclusive);
             }
         }
 
@@ -293,7 +293,7 @@ public class SeriesListProcessor : ISeriesListProcessor
 
             // Set up all conversion options
 
-            if (properties.ConversionMode == SeriesListConversionMode.NotApplicable)
+            if (properties.ConversionMode == SeriesListConversionMode.AllSeries)
             {
                 missingValueMethod = properties.MissingValueMethod;
                 toLowerFrequencyConversionMethod = properties.ToLowerFrequencyConversionMethod;
@@ -316,7 +316,7 @@ public class SeriesListProcessor : ISeriesListProcessor
                 missingValueMethod = MissingValueMethod.Auto;
                 toLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Auto;
                 toHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Auto;
-                partialPeriodsToLowerMethod = PartialPeriodsToLowerMethod.Skip;
+                partialPeriodsToLowerMethod = PartialPeriodsToLowerMethod.None;
                 currencyConversionMethod = CurrencyConversionMethod.Auto;
             }
 
@@ -699,7 +699,7 @@ public class SeriesListProcessor : ISeriesListProcessor
                 // every language; otherwise the placeholder is replaced inside each translation.
                 displayUnit = displayUnitEnglish == "Currency Units"
                     ? currencyValue
-                    : displayUnit.AggregateTranslations(
+                    : StringWithTranslationUtilities.AggregateTranslations(displayUnit,
                         WellKnownAttributeNames.CurrencyUnitDescription,
                         currencyValue,
                         (du, cud, dc) => du.Replace(cud, dc));
@@ -721,8 +721,8 @@ public class SeriesListProcessor : ISeriesListProcessor
                 "Auto currency conversion method should have been replaced"),
             CurrencyConversionMethod.None => throw new InvalidOperationException(
                 "None currency converter should not even be created."),
-            CurrencyConversionMethod.HistoricRate => new FirstValueCurrencyConverter(exchangeRateInfo),
-            CurrencyConversionMethod.PreselectedRate => new FirstValueCurrencyConverter(exchangeRateInfo),
+            CurrencyConversionMethod.First => new FirstValueCurrencyConverter(exchangeRateInfo),
+            CurrencyConversionMethod.Legacy => new FirstValueCurrencyConverter(exchangeRateInfo),
             CurrencyConversionMethod.First5DayMedian => new First5DayMedianValueCurrencyConverter(exchangeRateInfo),
             CurrencyConversionMethod.Last => new LastValueCurrencyConverter(exchangeRateInfo),
             CurrencyConversionMethod.Last5DayMedian => new Last5DayMedianValueCurrencyConverter(exchangeRateInfo),

@@ -73,22 +73,22 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             {
                 if (!meta.ContainsAny("SamplingPeriod", "bop"))
                 {
-                    return CurrencyConversionMethod.SingleValue;
+                    return CurrencyConversionMethod.Legacy;
                 }
 
-                return CurrencyConversionMethod.FromFirstValue;
+                return CurrencyConversionMethod.First;
             }
 
             if (meta.ContainsAny("Class", "flow"))
             {
-                return CurrencyConversionMethod.Weighted;
+                return CurrencyConversionMethod.Average;
             }
 
-            // Averaged and extreme-value sampling periods are converted Weighted, the same as flow
+            // Averaged and extreme-value sampling periods are converted at the average rate, the same as flow
             // series.
             if (meta.ContainsAny("SamplingPeriod", "average", "mop", "high", "low"))
             {
-                return CurrencyConversionMethod.Weighted;
+                return CurrencyConversionMethod.Average;
             }
 
             // A bop series gets LastValue, and every other series, including one with no
@@ -114,7 +114,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
             if (metaAttributeCollection.ContainsAny("Class", "flow"))
             {
-                return ToHigherFrequencyConversionMethod.FlowInterpolation;
+                return ToHigherFrequencyConversionMethod.Distribute;
             }
 
             return ToHigherFrequencyConversionMethod.Same;
@@ -122,7 +122,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
         /// <summary>
         /// Flow series and series matching RevisionSeriesNth get no missing-value filling. All
-        /// others use NearestNeighbor.
+        /// others take the previous value.
         /// </summary>
         public static MissingValueMethod GetMissingValueMethodForAuto(MetaAttributeCollection metaAttributeCollection)
         {
@@ -136,7 +136,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 return MissingValueMethod.None;
             }
 
-            return MissingValueMethod.NearestNeighbor;
+            return MissingValueMethod.PreviousValue;
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             return frequencyConversionMethod switch
             {
                 ToHigherFrequencyConversionMethod.Auto => throw new ArgumentException("We cannot create a frequency converter of type Auto! Check the SeriesListProcessor code!"),
-                ToHigherFrequencyConversionMethod.FlowInterpolation => new FlowToHigherFrequencyConverter(),
+                ToHigherFrequencyConversionMethod.Distribute => new FlowToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.Same => new DuplicateToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.PercentageChange => new PercentageChangeToHigherFrequencyConverter(),
                 ToHigherFrequencyConversionMethod.LinearInterpolation => new LinearInterpolationToHigherFrequencyConverter(),
@@ -213,7 +213,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         }
 
         /// <summary>
-        /// Narrower than Auto: flow series get Duplicate here, not FlowInterpolation.
+        /// Narrower than Auto: flow series get Duplicate here, not Distribute.
         /// </summary>
         public static ToHigherFrequencyConversionMethod GetToHigherFrequencyConversionMethodForConditionalPercentageChange(MetaAttributeCollection metaAttributeCollection)
         {
