@@ -98,10 +98,10 @@ namespace ZallaRen.Analytics.Analyses
 
         private void VerifyState()
         {
-            // The state check comes first: any state other than Announced, including Ready, blocks
-            // changes.
+            // The state check comes first: lists change only while the analysis announces, as its
+            // channel results do.
             if (this.m_parentCalculationResult.CalculationResultState !=
-                CalculationResultState.Announced)
+                CalculationResultState.Unannounced)
             {
                 throw new InvalidOperationException("List channel results cannot be modified after the data is announced.");
             }

@@ -70,7 +70,8 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
                 var meta = inputData.TimeSeries.ChannelCalculationResults
                                     .Where(c => included.Contains(c.Id) && c.MetaAttributes != null)
                                     .Select(c => c.MetaAttributes)
-                                    .IntersectAttributesForCalculatedSeries(m_definitionCollectionSource);
+                                    .IntersectAttributesForCalculatedSeries(m_definitionCollectionSource)
+                                    .MakeReadOnly();
                 foreach (var date in properties.DateDefinitions.Dates)
                 {
                     string id = curve.ChannelId + date.ChannelId;
