@@ -8,5 +8,6 @@ public enum ClearCacheReason
 	Full,
 	DocumentRefresh,
 	NoMeta,
-	ExcelClose
+	ExcelClose,
+	PreviousInstallation
 }

@@ -17,5 +17,9 @@ public enum ForegroundPriority
 	/// for actions that are known to block for a longer duration they may execute on background thread with
 	/// manual blocks to switch to executing on the foreground thread (using the dispatcher)
 	/// </summary>
-	Background
+	Background,
+	/// <summary>
+	/// with the rendering work, after the pending layout (a refresh of what is shown)
+	/// </summary>
+	Render
 }

@@ -86,6 +86,9 @@ namespace ZallaRen.WpfClient
 				case ForegroundPriority.Highest:
 					return DispatcherPriority.Send;
 
+				case ForegroundPriority.Render:
+					return DispatcherPriority.Render;
+
 				default:
 					throw new ArgumentOutOfRangeException(nameof(priority), priority, "Not a valid priority.");
 			}
