@@ -1,11 +1,16 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Belnetor.MainApp.Documents;
+using Belnetor.MainApp.Documents.Lists;
 using Belnetor.MainApp.Modules.AnalyticsActivity;
 using Belnetor.Tests.Communication;
+using Prism.Events;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Modules.MruBrowser;
 using ZallaRen.WpfClient.Utilities;
 using Xunit;
 
@@ -62,6 +67,23 @@ namespace Belnetor.Tests.MainApp
             Assert.Equal(new[] { new[] { "usgdp", "0.6" }, new[] { "degdp", "" } }, import.Data.Select(r => r.ToArray()));
             Assert.Null(((IIndexBuilderImportFileHandler)new IndexBuilderImportFileHandler(
                 new ZallaRen.AnalyticsProperties.Services.ErrorSink(), new FileOnDisk(), () => new PickedFile(null))).ImportFile());
+        }
+
+        [Fact]
+        public void ListEditsAddOnlyTheirNewValidExpressionsToTheRecentExpressions()
+        {
+            var aggregator = new EventAggregator();
+            var published = new List<string[]>();
+            aggregator.GetEvent<AddRecentExpressionsEvent>().Subscribe(e => published.Add(e.ToArray()));
+            var tracker = new ListRecentExpressionTracker(aggregator);
+            var channels = new ObservableCollection<ListChannelProperties> { new() { Expression = "usgdp" } };
+
+            tracker.Update(channels);
+            channels.Add(new ListChannelProperties { Expression = "degdp" });
+            channels.Add(new ListChannelProperties { Expression = "usgdp +", ExpressionError = "syntax" });
+            tracker.Update(channels);
+
+            Assert.Equal(new[] { new[] { "degdp" } }, published);
         }
     }
 }
