@@ -249,7 +249,7 @@ namespace Belnetor.MainApp
                     var verifyAccountTask = accountVerifier.VerifyAsync();
                     // The progress tracker is handed the verification task; the fault check right
                     // after relies on the task having finished by then.
-                    Resolver.Resolve<IProgressTrackerController>().ShowProgressTracker(verifyAccountTask, displayText: "Obtaining account status...");
+                    Resolver.Resolve<IProgressTrackerController>().ShowProgressTracker(verifyAccountTask, message: "Obtaining account status...");
 
                     // A failed verification leaves the account state unknown, so the application
                     // is shut down rather than continuing.
@@ -274,7 +274,7 @@ namespace Belnetor.MainApp
                         }
                         else
                         {
-                            ResetManager.Clear();
+                            ResetManager.Clear(ClearCacheReason.Full);
                         }
                     }
                     catch (Exception)
@@ -374,7 +374,7 @@ namespace Belnetor.MainApp
             base.OnClosing(e);
             // Cancels the window close unless every activity reports it has fully closed, so an
             // activity can veto shutdown.
-            e.Cancel = ActivityManager.Closing() != ApplicationCloseStatus.Closed;
+            e.Cancel = ActivityManager.Closing() != CancelResult.None;
         }
 
         public override void Execute(ExecutedRoutedEventArgs e)
