@@ -20,6 +20,7 @@ using ZallaRen.WpfClient.Modules.Newsfeed;
 using ZallaRen.WpfClient.Modules.ProfileManagement;
 using ZallaRen.WpfClient.Modules.ProgressTracker;
 using ZallaRen.WpfClient.Modules.RecentSearches;
+using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.Modules.SeriesTableLayout;
 using ZallaRen.WpfClient.Modules.SettingsDialog;
 using ZallaRen.WpfClient.Modules.StyleSheet;
@@ -81,12 +82,32 @@ namespace ZallaRen.WpfClient.ClientCommon
 			Container.RegisterType<ICentrallyStoredDocumentSettings, CentrallyStoredDocumentSettings>(new ContainerControlledLifetimeManager(),
 				new PartialInjectionConstructor(SettingsMetadata.For(typeof(CentrallyStoredDocumentSettings)), centralSettingsSource));
 			Container.RegisterSingleton<IMruDocumentManager, MruDocumentManager>();
+
+			// The recently used and pinned search filter sets, which the activities' menus show.
+			var filterGroupSettingsSource = Container.Resolve<ServerSettingsSource>();
+			filterGroupSettingsSource.Configure(SearchFilterGroupSettingsFile);
+			Container.RegisterType<ISearchFilterGroupSettings, SearchFilterGroupSettings>(new ContainerControlledLifetimeManager(),
+				new PartialInjectionConstructor(SettingsMetadata.For(typeof(SearchFilterGroupSettings)), filterGroupSettingsSource));
+			Container.RegisterType<IPinnableMruRepositoryManager, PinnableMruRepositoryManager>(FilterGroupMru, new ContainerControlledLifetimeManager(),
+				new PartialInjectionConstructor(new ResolvedParameter<ISearchFilterGroupSettings>()));
+			Container.RegisterType<IPinnableMruDocumentManager, PinnableMruDocumentManager>(FilterGroupMru, new ContainerControlledLifetimeManager(),
+				new PartialInjectionConstructor(new ResolvedParameter<IPinnableMruRepositoryManager>(FilterGroupMru)));
 		}
 
 		/// <summary>
 		/// The server file of the documents that the user's programs share (<see cref="ICentrallyStoredDocumentSettings"/>).
 		/// </summary>
 		private const string CentrallyStoredDocumentSettingsFile = "/private/filestore/documents.config";
+
+		/// <summary>
+		/// The server file of the search filter sets (<see cref="ISearchFilterGroupSettings"/>).
+		/// </summary>
+		private const string SearchFilterGroupSettingsFile = "/private/filestore/filtergroups.config";
+
+		/// <summary>
+		/// The name under which the activities resolve the search filter sets' recently used list.
+		/// </summary>
+		private const string FilterGroupMru = "filtergroupmru";
 
 		protected virtual void ConfigureSettings(ISettingsRepository settings, ClientConfigurator configurator)
 		{

@@ -4,6 +4,7 @@ using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
+using ZallaRen.WpfClient.Modules.SearchFiltering;
 using Prism.Events;
 using System;
 using System.Collections.Generic;
@@ -100,7 +101,8 @@ namespace ZallaRen.WpfClient.Utilities
         {
             TaskUtilities.VerifyAccess();
 
-            m_pinnableMruRepositoryManager.Add(files);
+            foreach (Mri file in files)
+                m_pinnableMruRepositoryManager.Add(file);
 
             RankMruFiles();
         }
@@ -239,7 +241,7 @@ namespace ZallaRen.WpfClient.Utilities
         /// </summary>
         private void RankMruFiles()
         {
-            using InProgressFlag.ClaimHandle _ = m_isDoingInternalUpdates.Claim();
+            using IDisposable _ = m_isDoingInternalUpdates.Claim();
 
             IReadOnlyCollection<PinnableMri> properListing = m_pinnableMruRepositoryManager.CreateRankedMruCollection();
 

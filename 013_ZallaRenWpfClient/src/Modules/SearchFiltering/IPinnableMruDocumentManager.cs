@@ -1,4 +1,5 @@
 namespace ZallaRen.WpfClient.Modules.SearchFiltering {
+    using System.Collections.Generic;
     using System.Collections.ObjectModel;
 
     using ZallaRen.Common;
@@ -9,7 +10,7 @@ namespace ZallaRen.WpfClient.Modules.SearchFiltering {
         /// Observable, so bound views are notified when entries are added or removed.
         /// </summary>
         ObservableCollection<PinnableMri> RecentFiles { get;  }
-        void AddToRecentlyUsedFiles(Mri file);
-        void RemoveFromRecentlyUsedFiles(Mri file);
+        void AddToRecentlyUsedFiles(IEnumerable<Mri> files);
+        void RemoveFromRecentlyUsedFiles(IEnumerable<Mri> files);
     }
 }
