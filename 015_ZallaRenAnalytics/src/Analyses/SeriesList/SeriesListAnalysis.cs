@@ -95,8 +95,9 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 }
             }
 
-            var tracker = new ProgressReportTracker(coordinator, taskId, 100);
-            await m_processor.Prepare(references.Where(r => r.Entity != null && !r.IsList && r.AnnounceError == null).Concat(references.Where(r => r.IsList).SelectMany(r => r.ListReferences).Where(r => r.Entity != null && r.AnnounceError == null)),
+            using var tracker = new ProgressReportTracker(coordinator, taskId, 100);
+            // The members of the lists are among the references, after the lists themselves.
+            await m_processor.Prepare(references.Where(r => r.Entity != null && !r.IsList && r.AnnounceError == null),
                                       properties.InputProperties, string.IsNullOrEmpty(properties.Currency) ? null : properties.Currency, m_helper.GetExchangeRateInformation, tracker,
                                       properties.Frequency, properties.MergeMode, properties.DayMask, properties.StartDataRange ?? PointInTime.Empty, properties.EndDataRange ?? PointInTime.Empty, cachePreference).ConfigureAwait(false);
             m_channels = channels;
@@ -131,7 +132,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 reference.DownloadError = download.DownloadError?.Message;
             }
 
-            var tracker = new ProgressReportTracker(coordinator, taskId, 100);
+            using var tracker = new ProgressReportTracker(coordinator, taskId, 100);
             await data.Processor.Process(tracker, cachePreference).ConfigureAwait(false);
 
             SeriesCalendar calendar = data.Processor.Results.Select(r => r.Series?.Calendar).FirstOrDefault(c => c != null);
