@@ -18,7 +18,7 @@ namespace Belnetor.Tests.Analytics
             double[] values = Enumerable.Range(1, 12).Select(v => (double)v).Concat(new double[] { 50, 55, 60, 65, 70, 75 }).ToArray();
             var series = new Series("s", "s", new ObservationValueCollection(values.Select(v => new ObservationValue(v)).ToArray(), 0), monthly, new MetaAttributeCollection().MakeReadOnly());
 
-            var (slices, hasLeaps) = SliceCalculator.SliceByFixedPeriodsNew(series, SlicePeriod.Year, true, null, null);
+            var (slices, hasLeaps) = SliceCalculator.SliceByFixedPeriodsNew(series, SlicePeriod.Year, false, null, null);
             Assert.False(hasLeaps);
             Assert.Equal(new[] { "2020", "2021" }, slices.Select(s => s.Id));
 
