@@ -3,7 +3,7 @@ namespace ZallaRen.WpfClient.Chart.Annotations
 {
 	using System.Collections.Generic;
 	using ZallaRen.DataSeries;
-	using ZallaRen.WpfClient.Analyses.TimeChart;
+	using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 
 	/// <summary>
 	/// Holds graph information that is applicable for a range graph.

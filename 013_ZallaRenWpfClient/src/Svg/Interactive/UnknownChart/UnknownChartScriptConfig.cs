@@ -15,7 +15,7 @@ namespace ZallaRen.WpfClient.SVG.Interactive.UnknownChart
     {
         public Guid AnalysisId { get; set; }
         
-        public Task WriteJson(Utf8JsonWriter writer, SvgTransformer transformer, CancellationToken cancellationToken)
+        public Task WriteJson(Utf8JsonWriter writer, ZallaRen.Analytics.DynamicText.DynamicTextProvider dynamicTextProvider, CancellationToken cancellationToken)
         {
             writer.WriteStartObject();
             writer.WriteString("type", "UnknownChart");
