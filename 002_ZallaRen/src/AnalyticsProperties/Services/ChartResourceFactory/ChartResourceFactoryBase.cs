@@ -65,17 +65,17 @@ namespace ZallaRen.AnalyticsProperties.Services.ChartResourceFactory
 		public async Task<Dictionary<string, string>> GetResourcesFromStrippedModel(ManuscriptDataModel model, Guid presentationId, string resourceId, byte[] thumbnail, EntityDownloadReason entityDownloadReason)
 		{
 			IUnityContainer container = Container;
-			CalculationResultSnapshot snapshot = await model.CalculateAsync(new CalculationContext(CachePreference.DownloadIfExpired, entityDownloadReason)).ConfigureAwait(continueOnCapturedContext: false);
+			CalculationResultSnapshot snapshot = await model.CalculateAsync(new CalculationContext(CachePreference.DownloadIfExpired, entityDownloadReason), CancellationToken.None).ConfigureAwait(continueOnCapturedContext: false);
 			CollectingEntityLoader entityCollector = container.Resolve<CollectingEntityLoader>();
 			MyListCatalogCollector listCollector = container.Resolve<MyListCatalogCollector>();
 			// Collects each list channel's actual identifier and drops the null ones, so the
 			// listed entities are downloaded before the lists themselves are loaded.
 			var enitiesInLists = listCollector.Lists.SelectMany(l => l.Item2.Channels.Select(c => c.ActualIdentifier)).WhereNotNull();
-			await Task.WhenAll(entityCollector.DownloadEntitiesAndDeserializeAsync(enitiesInLists.Select(n => new ItemRequest(n, null)).ToList(), "TimeSeries", loadFromCacheOnly: false, CachePreference.DownloadIfExpired))
+			await Task.WhenAll(entityCollector.DownloadEntitiesAndDeserializeAsync(enitiesInLists.Select(n => new ItemRequest(n, null)).ToList(), "TimeSeries", false, CachePreference.DownloadIfExpired, CancellationToken.None))
 				.ConfigureAwait(continueOnCapturedContext: false);
 
 			var listParents = listCollector.Lists.Select(l => l.Item2.Parent).WhereNotNull();
-			await listCollector.LoadLists(listParents, new CalculationContext()).ConfigureAwait(continueOnCapturedContext: false);
+			await listCollector.LoadLists(listParents, CachePreference.DownloadIfExpired, CancellationToken.None).ConfigureAwait(continueOnCapturedContext: false);
 
 			// The dynamic expression download below runs only when the root analysis uses list or
 			// list item variables.
@@ -97,7 +97,7 @@ namespace ZallaRen.AnalyticsProperties.Services.ChartResourceFactory
 					// DynamicExpressionEntities while it is being enumerated.
 					foreach ((string ns, HashSet<string> loadpath) in entityCollector.DynamicExpressionEntities.ToList())
 					{
-						await Task.WhenAll(entityCollector.DownloadEntitiesAndDeserializeAsync(loadpath.Select(n => new ItemRequest(new ItemIdentifier(n), null)).ToList(), ns, loadFromCacheOnly: false, CachePreference.DownloadIfExpired))
+						await Task.WhenAll(entityCollector.DownloadEntitiesAndDeserializeAsync(loadpath.Select(n => new ItemRequest(new ItemIdentifier(n), null)).ToList(), ns, false, CachePreference.DownloadIfExpired, CancellationToken.None))
 							.ConfigureAwait(continueOnCapturedContext: false);
 					}
 				}
