@@ -217,7 +217,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 
             // The second argument is passed as null. The boolean reports whether the text came
             // from the series' own metadata.
-            var (displayUnitText, metaDataHasValue) = await SeriesListProcessor.EvaluateDisplayUnitWithSource(series.MetaAttributes, null, seriesUnit, seriesCurrency, language).ConfigureAwait(false);
+            var (displayUnitText, metaDataHasValue) = await SeriesListProcessor.EvaluateDisplayUnitWithSource(series.MetaAttributes, null, seriesUnit, seriesCurrency, language, CancellationToken.None).ConfigureAwait(false);
 
             // The evaluated text wins when it came from metadata, or when no display-unit
             // attribute exists to fall back on.
