@@ -40,6 +40,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IDictionaryAttributeCollectionSource, DictionaryAttributeCollectionSource>();
 			container.RegisterSingleton<IDownloadController<SearchResultCollection, DownloadItemInformation>, SearchDownloadController>();
 			container.RegisterSingleton<ISearchResultLoader, SearchResultLoader>();
+			container.RegisterSingleton<IRelativeReferenceResolver, RelativeReferenceResolver>();
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
 			container.RegisterSingleton<IFileLoader, FileLoader>();
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
