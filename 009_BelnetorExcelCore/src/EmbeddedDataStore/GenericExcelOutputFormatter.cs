@@ -23,7 +23,6 @@ using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
-using MetadataInclusion = ZallaRen.Analytics.ExcelEmbeddedDataStore.MetadataInclusion;
 using RawResultExcelOutputChannel = Belnetor.Excel.Core.EmbeddedDataStore.SeriesData.RawResultExcelOutputChannel;
 using Microsoft.Office.Interop.Excel;
 

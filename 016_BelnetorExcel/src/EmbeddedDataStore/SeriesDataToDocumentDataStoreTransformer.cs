@@ -52,7 +52,7 @@ namespace Belnetor.Excel.EmbeddedDataStore
         NewTarget = dataStore.NewTarget,
         OutputOrientation = dataStore.OutputOrientation,
         OutputOrder = dataStore.OutputOrder,
-        OutputSeriesType = AnalysisDataCapabilities.Series,
+        OutputSeriesType = AnalysisDataCapabilities.TimeSeries,
         PeriodDateType = dataStore.PeriodDateType,
         TitleMode = dataStore.TitleMode,
         CanSelectTarget = dataStore.CanSelectTarget,
@@ -162,7 +162,7 @@ namespace Belnetor.Excel.EmbeddedDataStore
       target.AnalysisId = id.ToString();
       model.PrimaryAnalysisId = id;
       // Serialized last, so the primary id and every analysis are in the XML.
-      target.DocumentXml = model.SaveToXmlDocument();
+      target.DocumentXml = model.SaveToXmlDocument(null);
     }
 
     private void StoreChannelSettings(

@@ -56,8 +56,8 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
     public enum RevisionVintageUsage
     {
-        Automatic,
+        BaseRevisionOnVintageDate,
 
-        Custom
+        Asof
     }
 }

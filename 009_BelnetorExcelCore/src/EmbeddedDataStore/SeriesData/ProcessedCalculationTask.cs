@@ -194,7 +194,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
         {
             if (scaleFactor != 0)
             {
-                var observations = series.Observations.Multiply(new ObservationValue(Math.Pow(10, scaleFactor)));
+                var observations = VectorCalculations.Multiply(series.Observations, new ObservationValue(Math.Pow(10, scaleFactor)));
                 // The copy is edited and then made read-only, so the source series' attributes
                 // stay as they were.
                 var scaledMetaAttributes = new MetaAttributeCollection(series.MetaAttributes, false);
@@ -207,7 +207,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                 scaledMetaAttributes.Add("AnalysesDescription", analysesDescription);
                 scaledMetaAttributes.MakeReadOnly();
 
-                return new Series(serieName: series.Name, primaryName: series.PrimaryName, observations: observations, calendar: series.Calendar, metaAttributes: scaledMetaAttributes, labels: series.Labels);
+                return new Series(name: series.Name, primaryName: series.PrimaryName, observations: observations, calendar: series.Calendar, attributes: scaledMetaAttributes, labels: series.Labels);
             }
 
             return series;

@@ -8,6 +8,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 	using System.Threading;
 	using System.Xml.Linq;
 	using ZallaRen.Common.Entities;
+	using ZallaRen.Common.Extensions;
 	using ZallaRen.Communication;
 	using ZallaRen.Communication.Entity;
 	using ZallaRen.Communication.EntityLocations;

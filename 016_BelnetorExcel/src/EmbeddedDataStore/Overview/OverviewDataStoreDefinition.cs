@@ -141,9 +141,9 @@ namespace Belnetor.Excel.EmbeddedDataStore.Overview {
 			StartDateCell = (string?)document.Element( "StartDateCell" );
 			// Whether a cell reference is used is derived from whether a cell address was stored.
 			// SaveToXml writes the address only when the flag is set and the address is non-empty.
-			UseCellReferenceForStartDate = StartDateCell!.IsNonEmpty();
+			UseCellReferenceForStartDate = !string.IsNullOrEmpty(StartDateCell);
 			EndDateCell = (string?)document.Element( "EndDateCell" );
-			UseCellReferenceForEndDate = EndDateCell!.IsNonEmpty();
+			UseCellReferenceForEndDate = !string.IsNullOrEmpty(EndDateCell);
 
 			var element = document.Element( "Output" );
 			if( element != null ) {
@@ -224,11 +224,11 @@ namespace Belnetor.Excel.EmbeddedDataStore.Overview {
 			document.Add( new XElement( "PeriodDateType", (int)PeriodDateType ) );
 			document.Add( new XElement( "OutputOrder", (int)OutputOrder ) );
 
-			if( UseCellReferenceForStartDate && StartDateCell.IsNonEmpty() ) {
+			if( UseCellReferenceForStartDate && !string.IsNullOrEmpty(StartDateCell) ) {
 				document.Add( new XElement( "StartDateCell", StartDateCell ) );
 			}
 
-			if( UseCellReferenceForEndDate && EndDateCell.IsNonEmpty() ) {
+			if( UseCellReferenceForEndDate && !string.IsNullOrEmpty(EndDateCell) ) {
 				document.Add( new XElement( "EndDateCell", EndDateCell ) );
 			}
 

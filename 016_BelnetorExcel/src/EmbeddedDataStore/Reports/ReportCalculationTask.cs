@@ -136,7 +136,7 @@ public class ReportCalculationTask: CalculationTask
 		// Turns a failed download into an error carrying this message prefix; the failure surfaces
 		// through Start's await.
 		var data = downloadResult.Result(
-			de => "Failed to download document template. " + de.Message);
+			de => new DownloadException("Failed to download document template. " + de.Message));
 		document.LoadFromData(data);
 
 		foreach (var doc in report.ReportsItems)

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
@@ -31,7 +32,8 @@ namespace Belnetor.Excel.Modules.Document
 
             var downloadAsync = m_storageRepository.ReadFile<ManuscriptDataModel.ManuscriptLoadData>(
                 path,
-                CachePreference.DownloadIfExpired).ConfigureAwait(false);
+                CachePreference.DownloadIfExpired,
+                CancellationToken.None).ConfigureAwait(false);
 
             var data = await downloadAsync;
             return data.Data;
@@ -41,7 +43,7 @@ namespace Belnetor.Excel.Modules.Document
         {
             ArgumentNullExceptionEx.ThrowIfNull(path, nameof(path));
 
-            var xmlStream = m_storageRepository.ReadFile(path, CachePreference.DownloadIfExpired).ConfigureAwait(false);
+            var xmlStream = m_storageRepository.ReadFile(path, CachePreference.DownloadIfExpired, CancellationToken.None).ConfigureAwait(false);
 
             var data = await xmlStream;
             using XmlReader reader = XmlReader.Create(data.Data);
@@ -53,7 +55,7 @@ namespace Belnetor.Excel.Modules.Document
             //When loading from XML we need to "push" the load to a new thread.
             //The reason is that calling AnalysisViewModel.ChannelsLoaded causes a RaiseError
             //to IErrorSink service and this will fail since Errorsink service is not yet registered
-            await TaskUtilities.GetAwaiter(TaskScheduler.Default);
+            await TaskScheduler.Default;
 
             // Resolved after the thread switch, so construction and loading also run off the
             // calling thread.

@@ -16,6 +16,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
     {
         private readonly IErrorSink m_errorSink;
         private CalculationTaskCollection? m_tasks;
+        private IExcelWindowFacade m_window;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CalculationProgressViewModel"/> class.

@@ -4,6 +4,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Threading;
+using ZallaRen.Analytics.Interop.ComTypes;
 
 namespace Belnetor.Excel.Modules.Document.ViewModel
 {

@@ -103,6 +103,11 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
         private IOleObjectFacade m_oleObject;
 
         /// <summary>
+        /// The Excel window that Initialize is given.
+        /// </summary>
+        private IExcelWindowFacade m_window;
+
+        /// <summary>
         /// Selected entities from the command parameter in
         /// <see cref="ExecuteSelectEntities"/>.
         /// </summary>
@@ -779,7 +784,7 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
         {
             foreach (var item in EntityBasket)
             {
-                if (item.Id.Equals(id, StringComparison.Ordinal))
+                if (((IDragDropItem)item).Id.Equals(id, StringComparison.Ordinal))
                 {
                     return item;
                 }
