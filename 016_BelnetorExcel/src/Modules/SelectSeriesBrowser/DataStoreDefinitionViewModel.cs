@@ -223,7 +223,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
         ObservableCollection<SeriesCalculationSetting> IDragDropOwner<SeriesCalculationSetting>.Items
         {
-            get { return m_dataStoreDefinition.Entities; }
+            get { return (ObservableCollection<SeriesCalculationSetting>)m_dataStoreDefinition.Entities; }
         }
 
         /// <summary>
