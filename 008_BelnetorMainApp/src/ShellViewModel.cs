@@ -30,6 +30,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Messaging;
 
 namespace Belnetor.MainApp
 {
@@ -84,7 +85,7 @@ namespace Belnetor.MainApp
             // The Analytics activity is activated before the expand event is published, so its
             // document browser is active when the event arrives.
             ActivityManager.Activate("Analytics");
-            EventAggregator.GetEvent<DocumentBrowserExpandOpenDocumentEvent>().Publish();
+            WeakReferenceMessenger.Default.Send(new DocumentBrowserExpandOpenDocumentEvent());
         }
 
 

@@ -8,3 +8,8 @@ namespace ZallaRen.WpfClient;
 public record DocumentBrowserLocateInTreeEvent(Mri Path);
 
 public record DocumentBrowserNavigateToDirectoryEvent(Mri Path);
+
+/// <summary>
+/// Asks the document browser to show its open documents.
+/// </summary>
+public record DocumentBrowserExpandOpenDocumentEvent;

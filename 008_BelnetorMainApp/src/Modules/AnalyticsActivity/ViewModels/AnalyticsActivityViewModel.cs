@@ -95,9 +95,10 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 
             View.Model = this;
 
-            eventAggregator.GetEvent<DocumentBrowserExpandOpenDocumentEvent>().Subscribe(ExecuteSwitchToOpenDocuments);
-            eventAggregator.GetEvent<DocumentBrowserLocateInTreeEvent>().Subscribe(ExecuteLocateDocumentInTree);
-            eventAggregator.GetEvent<DocumentBrowserNavigateToDirectoryEvent>().Subscribe(ExecuteNavigateToDirectory);
+            // The shell and the activity send these as messages (WeakReferenceMessenger).
+            WeakReferenceMessenger.Default.Register<AnalyticsActivityViewModel, DocumentBrowserExpandOpenDocumentEvent>(this, (r, _) => r.ExecuteSwitchToOpenDocuments());
+            WeakReferenceMessenger.Default.Register<AnalyticsActivityViewModel, DocumentBrowserLocateInTreeEvent>(this, (r, m) => r.ExecuteLocateDocumentInTree(m));
+            WeakReferenceMessenger.Default.Register<AnalyticsActivityViewModel, DocumentBrowserNavigateToDirectoryEvent>(this, (r, m) => r.ExecuteNavigateToDirectory(m));
 
             AddHelper = new AddAndShowMacrosHelper(
                 eventAggregator,
