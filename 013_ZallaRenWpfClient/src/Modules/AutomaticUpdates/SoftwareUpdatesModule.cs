@@ -1,5 +1,6 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.WpfClient.Infrastructure;
 
 namespace ZallaRen.WpfClient.Modules.AutomaticUpdates;
 
@@ -10,6 +11,7 @@ public sealed class SoftwareUpdatesModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<IAutomaticUpdateController, AutomaticUpdateController>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
