@@ -20,6 +20,7 @@ namespace ZallaRen.Unity
 			container.RegisterSingleton<IResetManager, ResetManager>();
 			container.RegisterSingleton<IRuntimeInformation, OperatingSystemInformationProvider>();
 			container.RegisterSingleton<Utilities.IDefaultBrowser, Utilities.DefaultBrowser>();
+			container.RegisterSingleton<Utilities.IOpenLinkInBrowser, Utilities.DefaultBrowser>();
 			container.RegisterSingleton<Browse.Actions.IActionGroupsLoader, Browse.Actions.ActionGroupsLoader>();
 			container.RegisterSingleton<Browse.Actions.IActionGroupsSource, Browse.Actions.ActionGroupsSource>();
 			DefaultReleaseRegistration.Register(container);

@@ -6,8 +6,9 @@ namespace ZallaRen.Utilities
 {
   /// <summary>
   /// Opens a web address in the user's default browser, through the shell; a failure is logged.
+  /// A link to a file goes to the browser as well, which downloads it (allowBackgroundDownload).
   /// </summary>
-  public sealed class DefaultBrowser : IDefaultBrowser
+  public sealed class DefaultBrowser : IDefaultBrowser, IOpenLinkInBrowser
   {
     private readonly ILogger m_logger;
 
@@ -15,6 +16,8 @@ namespace ZallaRen.Utilities
     {
       m_logger = logger;
     }
+
+    public void BrowseTo(Uri uri, bool allowBackgroundDownload = false) => BrowseTo(uri);
 
     public void BrowseTo(Uri uri)
     {
