@@ -21,7 +21,8 @@
 //                                data file's shared files; an unknown path is not found.
 //                                put&version=V stores a new version of an XML file that revises
 //                                version V (empty: a new file), stamping its own tag into the
-//                                root's Version attribute; another V is a conflict
+//                                root's Version attribute; another V is a conflict;
+//                                list gives every file under the path, as XML
 //   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
@@ -192,6 +193,15 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
             var removed = files.Keys.Where(k => k.User == user && (k.Path == path || k.Path.StartsWith(path.TrimEnd('/') + "/", StringComparison.Ordinal))).ToList();
             removed.ForEach(k => files.TryRemove(k, out _));
             return removed.Count > 0 ? Results.Text("Removed " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
+        case "list":
+            // Every file under the path (a directory ends in '/'; put of such a path makes an
+            // empty directory), the user's own and the data file's shared ones.
+            var prefix = path.TrimEnd('/') + "/";
+            var listed = files.Where(f => f.Key.User == user && f.Key.Path.StartsWith(prefix, StringComparison.Ordinal))
+                .Select(f => new XElement("item", new XAttribute("path", f.Key.Path), new XAttribute("modified", f.Value.LastModified.ToString("o")), new XAttribute("size", f.Value.Content.Length)))
+                .Concat((data.Files ?? []).Where(f => f.Key.StartsWith(prefix, StringComparison.Ordinal) && !files.ContainsKey((user, f.Key)))
+                    .Select(f => new XElement("item", new XAttribute("path", f.Key), new XAttribute("size", f.Value.Length))));
+            return Results.Text(new XElement("items", listed).ToString(SaveOptions.DisableFormatting), "text/xml");
         default:
             return Results.Text("Unknown action " + a, statusCode: StatusCodes.Status400BadRequest);
     }

@@ -43,6 +43,9 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IDownloadAndDeserialize, DownloadAndDeserialize>();
 			container.RegisterSingleton<IFileLoader, FileLoader>();
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
+			container.RegisterSingleton<FileStorage.Remote.IProviderConfigurationSource, FileStorage.Remote.ProviderConfigurationSource>();
+			container.RegisterSingleton<FileStorage.IStorageProvider, FileStorage.Remote.RemoteStorageProvider>();
+			container.RegisterSingleton<FileStorage.IStorageRepository, FileStorage.StorageRepository>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
 			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
 			container.RegisterSingleton<ITitleGenerator, TitleGenerator>();
