@@ -21,6 +21,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
             container.RegisterType<ICalculatedSeriesController, CalculatedSeriesController>(new ContainerControlledLifetimeManager());
             // A new data model on each resolve: the controller fills one per loaded document.
             container.RegisterType<ICalculatedSeriesDataModel, CalculatedSeriesDataModel>();
+            container.RegisterType<ICalculatedSeriesRepository, CalculatedSeriesRepository>(new ContainerControlledLifetimeManager());
         }
 
         public static void RegisterCaches(IUnityContainer container)
