@@ -214,7 +214,7 @@ namespace Belnetor.MainApp.Documents
                 channelProperties.Forecast.Forecasts.Clear();
                 var forecasts = vm.GetForecasts().Select(x => new ForecastObservation
                 {
-                    ObservationDate = vm.DateMethod == ForecastDateMethod.Absolute ? x.AbsoluteObservationDate.ToInvariantString() : x.RelativeObservationDate.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                    ObservationDate = vm.DateMethod == ForecastDateMethod.PointInTime ? x.AbsoluteObservationDate.ToInvariantString() : x.RelativeObservationDate.ToString(System.Globalization.CultureInfo.InvariantCulture),
                     Value = x.ForecastValue,
                     ChangeSinceDate = x.ValueRelativeDate,
                     Id = Manuscript.CreateChannelId()

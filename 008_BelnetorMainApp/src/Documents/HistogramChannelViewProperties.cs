@@ -33,8 +33,8 @@ namespace Belnetor.MainApp.Documents
 		private static readonly ValueDescription<HistogramChannelCalculationMethod>[] CummulativeMethods = new[]
 		{
 			new ValueDescription<HistogramChannelCalculationMethod>(HistogramChannelCalculationMethod.None, "None"),
-			new ValueDescription<HistogramChannelCalculationMethod>(HistogramChannelCalculationMethod.UniformCummulative, "Uniform"),
-			new ValueDescription<HistogramChannelCalculationMethod>(HistogramChannelCalculationMethod.EmpiricalCummulative, "Empirical")
+			new ValueDescription<HistogramChannelCalculationMethod>(HistogramChannelCalculationMethod.Uniform, "Uniform"),
+			new ValueDescription<HistogramChannelCalculationMethod>(HistogramChannelCalculationMethod.Empirical, "Empirical")
 		};
 
 		[ObservableProperty]
@@ -223,7 +223,7 @@ namespace Belnetor.MainApp.Documents
 			// Methods must switch lists before Method is reassigned below, so the binding finds
 			// the new value in the list it shows.
 			SetValuesForMethod(value);
-			if (value == HistogramCalculationMethod.Cummulative)
+			if (value == HistogramCalculationMethod.Cumulative)
 			{
 				if (CummulativeMethods.Any(a => a.Value == Method))
 				{
@@ -231,8 +231,8 @@ namespace Belnetor.MainApp.Documents
 				}
 
 				// A method from the other family is replaced by that family's uniform entry, e.g.
-				// NormalKernel becomes UniformCummulative.
-				Method = HistogramChannelCalculationMethod.UniformCummulative;
+				// NormalKernel becomes Uniform.
+				Method = HistogramChannelCalculationMethod.Uniform;
 			}
 			else
 			{

@@ -71,7 +71,7 @@ namespace Belnetor.MainApp.Documents
             private set => UpdateProperty(ref m_isInitializedWithData, value);
         }
 
-        public AnalysisViewModelCapabilities Capabilities => AnalysisViewModelCapabilities.Default;
+        public AnalysisViewModelCapabilities Capabilities => AnalysisViewModelCapabilities.None;
 
         public AnalysisViewHelperInstance<SortChannelViewProperties> Helper { get; private set; }
 

@@ -75,7 +75,7 @@ namespace Belnetor.MainApp.Documents.DebugAnalysis
 
         public ICommand ChangeListMetaCollapsedCommand { get; }
 
-        public AnalysisViewModelCapabilities Capabilities => AnalysisViewModelCapabilities.Default;
+        public AnalysisViewModelCapabilities Capabilities => AnalysisViewModelCapabilities.None;
 
         public AnalysisViewHelperInstance<DebugChannelViewProperties> Helper { get; private set; }
 
