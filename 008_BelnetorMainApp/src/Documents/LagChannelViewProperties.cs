@@ -6,7 +6,6 @@ using ZallaRen.AnalyticsProperties.Analyses.Lag;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
-using ZallaRen.Common.Analytics.Serialization.Converters;
 using ZallaRen.Common.Extensions;
 
 namespace Belnetor.MainApp.Documents

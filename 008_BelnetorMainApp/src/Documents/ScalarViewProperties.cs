@@ -91,7 +91,7 @@ namespace Belnetor.MainApp.Documents
 			get
 			{
 				if (UseGroups) return true;
-				if ((ChannelGroupType == ScalarGroupOption.FixedSizeGroup) || (ChannelGroupType == ScalarGroupOption.DynamicSizeGroup))
+				if ((ChannelGroupType == ScalarGroupOption.NewGroupAfterEvery) || (ChannelGroupType == ScalarGroupOption.Partition))
 					return true;
 
 				return false;
@@ -129,7 +129,7 @@ namespace Belnetor.MainApp.Documents
 		/// The grouping type to use to generate channels.
 		/// </summary>
 		/// <remarks>
-		/// When <see cref="UseGroups"/> is true this returns <see cref="ScalarGroupOption.FixedSizeGroup"/>.
+		/// When <see cref="UseGroups"/> is true this returns <see cref="ScalarGroupOption.NewGroupAfterEvery"/>.
 		/// Setting the grouping type clears <see cref="UseGroups"/>.
 		/// </remarks>
 		public ScalarGroupOption CurrentGroupType
@@ -137,7 +137,7 @@ namespace Belnetor.MainApp.Documents
 			get
 			{
 				if (UseGroups)
-					return ScalarGroupOption.FixedSizeGroup;
+					return ScalarGroupOption.NewGroupAfterEvery;
 				return ChannelGroupType;
 			}
 			set
@@ -167,7 +167,7 @@ namespace Belnetor.MainApp.Documents
 		/// <summary>
 		/// Returns the available groups based on the type of grouping.
 		/// </summary>
-		public IEnumerable<object> AvailableGroups => ChannelGroupType == ScalarGroupOption.OneGroupForEachFile ? new[] { this } : (IEnumerable<object>)Groups;
+		public IEnumerable<object> AvailableGroups => ChannelGroupType == ScalarGroupOption.OneSeriesPerInput ? new[] { this } : (IEnumerable<object>)Groups;
 
 		public MultipleSelectionComboBoxItemsProvider<TitleComponent> ScalarTitleComponents { get; } = new MultipleSelectionComboBoxItemsProvider<TitleComponent>();
 
@@ -220,12 +220,12 @@ namespace Belnetor.MainApp.Documents
 		/// <summary>
 		/// Indicates if the title generation options are shown.
 		/// </summary>
-		public bool DisplayTitleGenerationOptions => CurrentGroupType != ScalarGroupOption.OneGroupForEachFile;
+		public bool DisplayTitleGenerationOptions => CurrentGroupType != ScalarGroupOption.OneSeriesPerInput;
 
 		/// <summary>
 		/// Indicates if the operation order can be changed.
 		/// </summary>
-		public bool CanChangeOperationOrder => CurrentGroupType == ScalarGroupOption.OneGroupForEachFile;
+		public bool CanChangeOperationOrder => CurrentGroupType == ScalarGroupOption.OneSeriesPerInput;
 
 		/// <summary>
 		/// Initializes this view model with it's analysis id and the document that contains the manuscript data property containers.
@@ -406,7 +406,7 @@ namespace Belnetor.MainApp.Documents
 				if (OperationsViewModel == null)
 					OperationsViewModel = m_resolver.Resolve<ScalarOperationsViewModel>(this, m_document, m_analysisId, Operations);
 
-				OperationsViewModel.UpdateOperationsCollection(Operations, CurrentGroupType == ScalarGroupOption.OneGroupForEachFile);
+				OperationsViewModel.UpdateOperationsCollection(Operations, CurrentGroupType == ScalarGroupOption.OneSeriesPerInput);
 
 				ScalarViewHelpers.UpdateCommonTitleComponents(internalResult.CommonTitleComponents, TitleComponents, ScalarTitleComponents);
 
@@ -438,7 +438,7 @@ namespace Belnetor.MainApp.Documents
 			int groupNumber = 0;
 			switch (groupType)
 			{
-				case ScalarGroupOption.OnlyOneGroup:
+				case ScalarGroupOption.OneSeries:
 					foreach (var channel in Channels)
 					{
 						channel.GroupNumber = null;
@@ -446,7 +446,7 @@ namespace Belnetor.MainApp.Documents
 
 					break;
 
-				case ScalarGroupOption.FixedSizeGroup:
+				case ScalarGroupOption.NewGroupAfterEvery:
 					var count = 0;
 					foreach (var channel in Channels)
 					{
@@ -469,7 +469,7 @@ namespace Belnetor.MainApp.Documents
 					}
 					break;
 
-				case ScalarGroupOption.DynamicSizeGroup:
+				case ScalarGroupOption.Partition:
 					foreach (var channel in Channels)
 					{
 						if (grouped && channel.IsIncluded)
@@ -486,7 +486,7 @@ namespace Belnetor.MainApp.Documents
 					}
 					break;
 
-				case ScalarGroupOption.OneGroupForEachFile:
+				case ScalarGroupOption.OneSeriesPerInput:
 					foreach (var channel in Channels)
 					{
 						channel.GroupNumber = null;
@@ -605,7 +605,7 @@ namespace Belnetor.MainApp.Documents
 					m_document.PropertiesChanged(m_analysisId, newPath, newItems, label, propertyName, null, VariableLookup);
 				}
 			}
-			else if (ChannelGroupType == ScalarGroupOption.OneGroupForEachFile)
+			else if (ChannelGroupType == ScalarGroupOption.OneSeriesPerInput)
 			{
 				var op = Operations.Operations.FirstOrDefault(x => x.ChannelId == label.Id);
 				if (op != null)
@@ -730,10 +730,10 @@ namespace Belnetor.MainApp.Documents
 
 		private static readonly IEnumerable<ValueDescription<ScalarGroupOption>> AllGroupOptions = new[]
 		{
-			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.OnlyOneGroup, "One series per calculation"),
-			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.FixedSizeGroup, "New group after every"),
-			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.DynamicSizeGroup, "Partition into"),
-			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.OneGroupForEachFile, "One series per input"),
+			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.OneSeries, "One series per calculation"),
+			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.NewGroupAfterEvery, "New group after every"),
+			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.Partition, "Partition into"),
+			new ValueDescription<ScalarGroupOption>(ScalarGroupOption.OneSeriesPerInput, "One series per input"),
 		};
 
 		private static readonly ValueDescription<PerformanceMethod>[] Methods =

@@ -194,9 +194,9 @@ namespace Belnetor.MainApp.Documents
 
         public SlicePeriodViewType PeriodViewType => SlicePeriod switch
         {
-            SlicePeriod.CustomRange => SlicePeriodViewType.CustomRanges,
-            SlicePeriod.SeriesSlice => SlicePeriodViewType.FromSeries,
-            SlicePeriod.CustomPointInTimes => SlicePeriodViewType.CustomPointsInTime,
+            SlicePeriod.Custom => SlicePeriodViewType.CustomRanges,
+            SlicePeriod.FromSeries => SlicePeriodViewType.FromSeries,
+            SlicePeriod.CustomPointsInTime => SlicePeriodViewType.CustomPointsInTime,
             _ => SlicePeriodViewType.Standard
         };
 
@@ -474,9 +474,9 @@ namespace Belnetor.MainApp.Documents
             new(SlicePeriod.Year, "Year"),
             new(SlicePeriod.Quarter, "Quarter"),
             new(SlicePeriod.Month, "Month"),
-            new(SlicePeriod.SeriesSlice, "From series"),
-            new(SlicePeriod.CustomRange, "Custom ranges"),
-            new(SlicePeriod.CustomPointInTimes, "Custom points in time"),
+            new(SlicePeriod.FromSeries, "From series"),
+            new(SlicePeriod.Custom, "Custom ranges"),
+            new(SlicePeriod.CustomPointsInTime, "Custom points in time"),
             new(SlicePeriod.QuarterLegacy, "Quarter Legacy")
         };
 

@@ -444,7 +444,7 @@ namespace Belnetor.MainApp.Documents
 					var series = newModel.Series.InputSeries;
 					foreach (var c in Channels)
 					{
-						series.Add(new VectorAutoregressionSeriesDefinition { ChannelId = c.AnalysisChannelId, UsageType = UsageType.Deterministic });
+						series.Add(new VectorAutoregressionSeriesDefinition { ChannelId = c.AnalysisChannelId, UsageType = UsageType.None });
 					}
 
 					varModels.Add(newModel);
@@ -514,7 +514,7 @@ namespace Belnetor.MainApp.Documents
 				{
 					// ChannelIndex is the count of channels already seen, i.e. this channel's
 					// position among Channels.
-					seriesDefinition = new VectorAutoregressionSeriesDefinition { ChannelId = channel.AnalysisChannelId, UsageType = UsageType.Deterministic, ChannelIndex = ids.Count };
+					seriesDefinition = new VectorAutoregressionSeriesDefinition { ChannelId = channel.AnalysisChannelId, UsageType = UsageType.None, ChannelIndex = ids.Count };
 					series.Add(seriesDefinition);
 				}
 
@@ -840,7 +840,7 @@ namespace Belnetor.MainApp.Documents
 
 		public static readonly ValueDescription<UsageType>[] UsageTypes =
 		{
-			new ValueDescription<UsageType>(UsageType.Deterministic, "None"),
+			new ValueDescription<UsageType>(UsageType.None, "None"),
 			new ValueDescription<UsageType>(UsageType.Endogenous, "Endogenous"),
 			new ValueDescription<UsageType>(UsageType.Exogenous, "Exogenous")
 		};

@@ -140,30 +140,30 @@ namespace Belnetor.MainApp.Documents
         }
 
         /// <summary>
-        /// Builds one epoch with segments in the order NearZero, Primary, Secondary, whichever
+        /// Builds one epoch with segments in the order Interest, FraImm, Swap, whichever
         /// channels exist. Each channel is placed by its automatic segment type, and channels typed
         /// None go into no segment.
         /// </summary>
         private ZeroCouponEpochViewProperties CreateStandardEpoch()
         {
             var epoch = new ZeroCouponEpochViewProperties();
-            var zeroSegment = new ZeroCouponSegment() {SegmentType = ZeroCouponSegmentType.NearZero, PreferBeforePrevious = false};
-            var primarySegment = new ZeroCouponSegment() { SegmentType = ZeroCouponSegmentType.Primary, PreferBeforePrevious = true };
-            var secondarySegment = new ZeroCouponSegment() { SegmentType = ZeroCouponSegmentType.Secondary, PreferBeforePrevious = false };
+            var zeroSegment = new ZeroCouponSegment() {SegmentType = ZeroCouponSegmentType.Interest, PreferBeforePrevious = false};
+            var primarySegment = new ZeroCouponSegment() { SegmentType = ZeroCouponSegmentType.FraImm, PreferBeforePrevious = true };
+            var secondarySegment = new ZeroCouponSegment() { SegmentType = ZeroCouponSegmentType.Swap, PreferBeforePrevious = false };
             foreach (ZeroRateChannelViewProperties channel in Channels)
             {
                 var ruleBasedSegmentType = ZeroCouponSegmentEvaluator.GetAutomaticSegmentType(channel.Meta);
                 switch (ruleBasedSegmentType)
                 {
-                    case ZeroCouponSegmentType.Primary:
+                    case ZeroCouponSegmentType.FraImm:
                         primarySegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition() { IsIncluded = true, ChannelId = channel.AnalysisChannelId});
                         break;
 
-                    case ZeroCouponSegmentType.NearZero:
+                    case ZeroCouponSegmentType.Interest:
                         zeroSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition() { IsIncluded = true, ChannelId = channel.AnalysisChannelId });
                         break;
 
-                    case ZeroCouponSegmentType.Secondary:
+                    case ZeroCouponSegmentType.Swap:
                         secondarySegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition() { IsIncluded = true, ChannelId = channel.AnalysisChannelId });
                         break;
                     case ZeroCouponSegmentType.None:
