@@ -5,7 +5,6 @@ using ZallaRen.AnalyticsProperties.Analyses.Rebase;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.ViewModels;
 using System.Collections.Generic;
-using ZallaRen.WpfClient.UserInput.Api;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
