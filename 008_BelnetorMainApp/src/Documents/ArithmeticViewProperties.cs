@@ -4,7 +4,6 @@ using System.Windows.Input;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Arithmetic;
-using ZallaRen.AnalyticsProperties.Analyses.Input.Lists.SourceInformation;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.Utilities;

@@ -7,7 +7,6 @@ using ZallaRen.Analytics.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Covariation;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.MarketInfo;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Common.Extensions;
@@ -25,14 +24,14 @@ namespace Belnetor.MainApp.Documents
         {
             // Keeps the stored explanatory channel in step with the combo box selection. Choosing
             // the "None" entry, whose value is null, clears ExplanatoryChannelId to null.
-            Observe(() => SelectedRelativeChannel, () =>
+            Observe(nameof(SelectedRelativeChannel), () =>
             {
                 ExplanatoryChannelId = SelectedRelativeChannel?.Value?.AnalysisChannelId;
             });
 
             // IsOrdinal is derived from Frequency, so bindings must be told when Frequency
             // changes.
-            Observe(() => Frequency, () =>
+            Observe(nameof(Frequency), () =>
             {
                 OnPropertyChanged(nameof(IsOrdinal));
             });

@@ -8,10 +8,8 @@ using ZallaRen.Analytics;
 using ZallaRen.Common;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.MarketInfo;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
-using Metadata = ZallaRen.MarketInfo.Metadata;
 
 namespace Belnetor.MainApp.Documents
 {
