@@ -8,7 +8,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustment;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
-using ZallaRen.WpfClient.Reports;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 
