@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Antlr4.Runtime;
+using Xunit;
+using ZallaRen.Analytics.Providers.Macro;
+using ZallaRen.Analytics.Providers.Macro.Instances;
+using ZallaRen.Analytics.Providers.Macro.Visitors;
+using ZallaRen.Common.AntlrHelpers;
+using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Entity;
+
+namespace Belnetor.Tests.Analytics
+{
+    // Running a macro: the text goes through the steps FileStorageMacroTypeProvider.ParseMacro
+    // joins (preprocessor, parser, declarations, types, flow check), and the function found in
+    // the table is invoked as MacroSeriesProvider.ExecuteMacro invokes it.
+    public class MacroRunTests
+    {
+        private const string Text = @"
+#if VERSION >= 1
+int Sum(int a, int b) { var c = a + b; return c + a; }
+#endif
+int Twice(int x) { if (x > 3) return Sum(x, x + 1); else return 0 - x; }";
+
+        [Fact]
+        public async Task AFunctionCallsAnotherAndReturnsItsValue()
+        {
+            var errors = new BailErrorListener<ErrorData>(new ErrorListener<ErrorData>(ErrorData.Create));
+            var preprocessor = new Preprocessor(new Dictionary<string, string> { ["VERSION"] = MacroDataModel.MacroVersion.ToString() }) { ErrorListener = errors };
+            var lexer = new MacroLanguageLexer(new StringStream(preprocessor.Parse(Text)));
+            lexer.RemoveErrorListeners();
+            lexer.AddErrorListener(errors);
+            var parser = new MacroLanguageParser(new CommonTokenStream(lexer));
+            parser.RemoveErrorListeners();
+            parser.AddErrorListener(errors);
+            var tree = parser.macro();
+
+            var annotations = new ModuleAnnotations();
+            await tree.Accept(new DeclarationsVisitor(null, null, errors, annotations, CachePreference.AvoidCache));
+            var context = new MacroExecutionContext(null, null, new NoAttributes(), new NoEntities());
+            await context.Initialize(null, CachePreference.AvoidCache, null);
+            await tree.Accept(new TypeVisitor(context, errors, annotations));
+            tree.Accept(new FlowCheckVisitor(errors));
+
+            var twice = annotations.FunctionTable.Single(f => f.Key.Name == "Twice").Value;
+            // Twice(5) = Sum(5, 6) = (5 + 6) + 5 = 16; Twice(2) takes the else branch: 0 - 2 = -2.
+            var five = await twice.Invoke(context, null, new MacroInstance[] { new DotNetInstance<int>(MacroType.Integer, 5) });
+            var two = await twice.Invoke(context, null, new MacroInstance[] { new DotNetInstance<int>(MacroType.Integer, 2) });
+            Assert.Equal(16, five.ValueObject);
+            Assert.Equal(-2, two.ValueObject);
+        }
+
+        private sealed class NoAttributes : IDictionaryAttributeCollectionSource
+        {
+            public IDictionaryAttributeCollection AttributeCollection { get; } = DictionaryAttributeCollection.LoadFromXml(XElement.Parse("<dictionary />"));
+            public Task<IDictionaryAttributeCollection> AttributeCollectionAsync => Task.FromResult(AttributeCollection);
+            public int MaxUpdateInterval { get; set; }
+            public void DoIncrementalUpdate(bool async) { }
+            public Task DoIncrementalUpdateAsync() => Task.CompletedTask;
+            public Task RecreateDatabase() => Task.CompletedTask;
+            public void OptimizeDatabase() { }
+        }
+
+        private sealed class NoEntities : IEntityDefinitionCollectionSource
+        {
+            public EntityDefinitionCollection EntityDefinitionCollection { get; } = new();
+            public Task<EntityDefinitionCollection> EntityDefinitionCollectionAsync => Task.FromResult(EntityDefinitionCollection);
+        }
+    }
+}
