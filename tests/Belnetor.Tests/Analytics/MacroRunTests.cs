@@ -25,12 +25,11 @@ int Sum(int a, int b) { var c = a + b; return c + a; }
 #endif
 int Twice(int x) { if (x > 3) return Sum(x, x + 1); else return 0 - x; }";
 
-        [Fact]
-        public async Task AFunctionCallsAnotherAndReturnsItsValue()
+        private static async Task<(ModuleAnnotations, MacroExecutionContext)> Load(string text)
         {
             var errors = new BailErrorListener<ErrorData>(new ErrorListener<ErrorData>(ErrorData.Create));
             var preprocessor = new Preprocessor(new Dictionary<string, string> { ["VERSION"] = MacroDataModel.MacroVersion.ToString() }) { ErrorListener = errors };
-            var lexer = new MacroLanguageLexer(new StringStream(preprocessor.Parse(Text)));
+            var lexer = new MacroLanguageLexer(new StringStream(preprocessor.Parse(text)));
             lexer.RemoveErrorListeners();
             lexer.AddErrorListener(errors);
             var parser = new MacroLanguageParser(new CommonTokenStream(lexer));
@@ -44,13 +43,30 @@ int Twice(int x) { if (x > 3) return Sum(x, x + 1); else return 0 - x; }";
             await context.Initialize(null, CachePreference.AvoidCache, null);
             await tree.Accept(new TypeVisitor(context, errors, annotations));
             tree.Accept(new FlowCheckVisitor(errors));
+            return (annotations, context);
+        }
 
-            var twice = annotations.FunctionTable.Single(f => f.Key.Name == "Twice").Value;
+        private static Task<MacroInstance> Run(ModuleAnnotations annotations, MacroExecutionContext context, string name, int argument) =>
+            annotations.FunctionTable.Single(f => f.Key.Name == name).Value.Invoke(context, null, new MacroInstance[] { new DotNetInstance<int>(MacroType.Integer, argument) });
+
+        [Fact]
+        public async Task AFunctionCallsAnotherAndReturnsItsValue()
+        {
+            var (annotations, context) = await Load(Text);
+
             // Twice(5) = Sum(5, 6) = (5 + 6) + 5 = 16; Twice(2) takes the else branch: 0 - 2 = -2.
-            var five = await twice.Invoke(context, null, new MacroInstance[] { new DotNetInstance<int>(MacroType.Integer, 5) });
-            var two = await twice.Invoke(context, null, new MacroInstance[] { new DotNetInstance<int>(MacroType.Integer, 2) });
-            Assert.Equal(16, five.ValueObject);
-            Assert.Equal(-2, two.ValueObject);
+            Assert.Equal(16, (await Run(annotations, context, "Twice", 5)).ValueObject);
+            Assert.Equal(-2, (await Run(annotations, context, "Twice", 2)).ValueObject);
+        }
+
+        [Fact]
+        public async Task AnErrorStatementStopsTheRunWithItsMessage()
+        {
+            var (annotations, context) = await Load(@"int Positive(int x) { if (x < 0) error ""negative""; return x; }");
+
+            Assert.Equal(3, (await Run(annotations, context, "Positive", 3)).ValueObject);
+            var error = await Assert.ThrowsAsync<MacroException>(() => Run(annotations, context, "Positive", -1));
+            Assert.Equal("negative", error.Message);
         }
 
         private sealed class NoAttributes : IDictionaryAttributeCollectionSource
