@@ -23,12 +23,12 @@ namespace Belnetor.Tests.Analytics
     //   lag  0: dx = -2,-1,0,1,2, dy = -2,0,1,0,1: 6 / sqrt(10 * 6) = 0.774597;
     //   lag  1: x_t with y_t+1 (x 1..4, y 4,5,4,5): 1 / sqrt(5 * 1) = 0.447214;
     //   lag -1: x_t with y_t-1 (x 2..5, y 2,4,5,4): 3.5 / sqrt(5 * 4.75) = 0.718185.
+    // Lags given from 1 down to -1 come out in that order, each labelled with its lag.
     public class CorrelationTests
     {
         private static readonly IConverter Converter = new Converter(NullLogger.Instance);
 
-        [Fact]
-        public async Task CorrelatesAChannelWithAnotherAtEachLag()
+        private async Task<ChannelCalculationResult> Correlate(int startLag, int endLag)
         {
             var calendar = new SeriesCalendar(SeriesCalendarFrequency.Annual, Weekdays.FullWeek, new DateTime(2020, 1, 1), 0, 5);
             var analysisProperties = new AnalysisProperties(Guid.NewGuid());
@@ -47,7 +47,7 @@ namespace Belnetor.Tests.Analytics
                 });
             }
 
-            analysisProperties.StoreNestedRecord(new CorrelationProperties { StartLag = -1, EndLag = 1 }, Converter);
+            analysisProperties.StoreNestedRecord(new CorrelationProperties { StartLag = startLag, EndLag = endLag }, Converter);
 
             var analysis = new CorrelationAnalysis(Converter, NullLogger.Instance, new NullUsageCounter(), new RecordFactoryBase(null),
                 () => new CorrelationCalculationTask(null!), null!);
@@ -58,10 +58,29 @@ namespace Belnetor.Tests.Analytics
 
             var output = Assert.Single(result.AllChannelCalculationResults);
             Assert.Null(output.ErrorMessage);
+            return output;
+        }
+
+        [Fact]
+        public async Task CorrelatesAChannelWithAnotherAtEachLag()
+        {
+            var output = await Correlate(-1, 1);
+
             Assert.Equal(-1, output.Series.Observations.StartIndex);
             Assert.Equal(new[] { 0.718185, 0.774597, 0.447214 }, output.Series.Observations.Select(v => Math.Round(v.Value, 6)));
+            Assert.Null(output.Series.Labels);
             Assert.True(output.MetaAttributes.TryGetFirstString("Frequency", out var frequency));
             Assert.Equal("ordinal", frequency);
+        }
+
+        [Fact]
+        public async Task LagsGivenDownwardRunFromTheStartLagWithTheirLabels()
+        {
+            var output = await Correlate(1, -1);
+
+            Assert.Equal(-1, output.Series.Observations.StartIndex);
+            Assert.Equal(new[] { 0.447214, 0.774597, 0.718185 }, output.Series.Observations.Select(v => Math.Round(v.Value, 6)));
+            Assert.Equal(new[] { "1", "0", "-1" }, Enumerable.Range(-1, 3).Select(i => output.Series.Labels!.GetFullDescription(i)));
         }
 
         private sealed class Coordinator : ICalculationCoordinator
