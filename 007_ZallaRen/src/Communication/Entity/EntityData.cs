@@ -71,6 +71,18 @@ namespace ZallaRen.Communication.Entity
         /// </summary>
         public void SaveAllToXml(XElement parent) => parent.Add(new XElement((XElement)Payload));
 
+        /// <summary>
+        /// Adds the entity with its payload to the element; its revision history only when
+        /// <paramref name="saveHistories"/> is set.
+        /// </summary>
+        public void SaveAllToXmlIncludingPayload(XElement rootElement, bool saveHistories)
+        {
+            var element = new XElement((XElement)Payload);
+            if (!saveHistories)
+                element.Elements("revisions").Remove();
+            rootElement.Add(element);
+        }
+
         public override string ToString() => $"{EntityType} {PrimaryName}";
     }
 }
