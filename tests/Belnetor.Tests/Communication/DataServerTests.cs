@@ -51,6 +51,26 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
     }
 
     [Fact]
+    public async Task A_downloaded_series_is_saved_with_its_payload_and_its_revisions_only_when_asked()
+    {
+        var results = await Task.WhenAll(CreateEntityLoader().DownloadEntitiesAndDeserializeAsync(
+            ["usgdp"], WellKnownEntityTypeNames.TimeSeries, true, CachePreference.AvoidCache, CancellationToken.None));
+        Assert.True(results[0].Result(out EntityData series, out _));
+
+        var withHistories = new XElement("InputEntities");
+        series.SaveAllToXmlIncludingPayload(withHistories, true);
+        var withoutHistories = new XElement("InputEntities");
+        series.SaveAllToXmlIncludingPayload(withoutHistories, false);
+
+        var saved = EntityData.LoadFromXml(withHistories.Elements().Single());
+        Assert.Equal("usgdp", saved.PrimaryName);
+        Assert.Equal("Quarterly", saved.MetaAttributes.GetFirstValue<string>("Frequency"));
+        Assert.Single(withHistories.Elements().Single().Element("revisions").Elements("revision"));
+        Assert.Equal(16, withoutHistories.Elements().Single().Element("observations").Elements("o").Count());
+        Assert.Null(withoutHistories.Elements().Single().Element("revisions"));
+    }
+
+    [Fact]
     public async Task An_unknown_series_is_an_error_of_its_own_in_the_batch()
     {
         var results = await Task.WhenAll(CreateEntityLoader().DownloadEntitiesAndDeserializeAsync(
