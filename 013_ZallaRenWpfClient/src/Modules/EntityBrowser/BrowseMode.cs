@@ -5,6 +5,9 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser {
 	public enum BrowseMode {
 		Browse,
 		TimeSeries,
-		Search
+		Search,
+		SelectSimpleSeries,
+		BrowseWithJustOneInstance,
+		BrowseAndSelect
 	}
 }

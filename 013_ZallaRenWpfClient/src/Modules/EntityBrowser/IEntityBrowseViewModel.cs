@@ -3,9 +3,7 @@ using System.ComponentModel;
 using ZallaRen.Browse.TreeModel;
 using ZallaRen.Common;
 using ZallaRen.EntityList;
-using ZallaRen.RangeHelpers;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.ViewModels.Entities;
 using ZallaRen.Communication.EntityLocations;
 using System.Windows;
 
