@@ -331,6 +331,9 @@ namespace Belnetor.MainApp
 			settings.RegisterRegistrySetting<IFontFavoriteSettings, FontFavoriteSettings>(
 				false, RegistryHelper.FormatApplicationStateRegistryKey(nameof(MainApp),
 					typeof(FontFavoriteSettings).Name), null);
+
+			settings.RegisterRegistrySetting<IAutomaticUpdateState, AutomaticUpdateState>(
+				false, RegistryHelper.FormatApplicationStateRegistryKey(nameof(MainApp), "AutomaticUpdate"), null);
 		}
 
 		/// <summary>
