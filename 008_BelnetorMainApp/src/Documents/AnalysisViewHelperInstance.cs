@@ -56,8 +56,7 @@ namespace Belnetor.MainApp.Documents
             m_analysisId = analysisId;
             m_createChannel = createChannel;
             m_onChannelsUpdated = onChannelsUpdated;
-            WeakEventManager<IManuscriptDataViewModel, PartialCalculationResult>.AddHandler(document,
-                nameof(IManuscriptDataViewModel.ManuscriptDataChanged), ManuscriptChanged);
+            ManuscriptDataChangedEventManager.AddHandler(document, ManuscriptChanged);
             UpdateChannels(document.GetCalculationResult(analysisId));
         }
 
@@ -91,31 +90,7 @@ namespace Belnetor.MainApp.Documents
             m_isUpdating = true;
             try
             {
-                var previous = m_allChannels.ToDictionary(c => c.AnalysisChannelId ?? string.Empty);
-                m_allChannels.Clear();
-                foreach (var settings in result.InternalChannelSettings)
-                {
-                    if (!previous.TryGetValue(settings.Id, out var channel))
-                    {
-                        channel = m_createChannel();
-                        PropertyChangedEventManager.AddHandler(channel, ChannelPropertyChanged, string.Empty);
-                    }
-                    SetValue(channel, nameof(IStandardChannelView.AnalysisChannelId), settings.Id);
-                    if (settings.AnalysisChannelProperties != null)
-                    {
-                        if (m_recordFactory != null)
-                            settings.AnalysisChannelProperties.LoadRecord(channel, m_converter, m_recordFactory);
-                        else
-                            settings.AnalysisChannelProperties.LoadRecord(channel, m_converter);
-                    }
-                    if (channel is IListChannel listChannel)
-                    {
-                        listChannel.IsList = settings.IsList;
-                        listChannel.ListId = settings.ListId;
-                    }
-                    SetTitle(channel, settings);
-                    m_allChannels.Add(channel);
-                }
+                result.UpdateChannelsFromPreparedResult(m_allChannels, ChannelPropertyChanged, m_converter, m_createChannel, m_recordFactory);
 
                 if (m_channels != null)
                 {
@@ -125,23 +100,7 @@ namespace Belnetor.MainApp.Documents
                 }
 
                 // List members sit under their list row; the visible channels hold the rest.
-                m_visibleChannels.Clear();
-                foreach (var channel in m_allChannels)
-                {
-                    if (channel is IListChannel { IsList: false, ListId: not null } listMember)
-                    {
-                        var list = m_allChannels.OfType<IListChannel>().FirstOrDefault(l => l.IsList && l.ListId == listMember.ListId);
-                        if (list != null)
-                            continue;
-                    }
-                    if (channel is IListChannel { IsList: true } listRow)
-                    {
-                        listRow.ListChannels.Clear();
-                        foreach (var member in m_allChannels.OfType<IListChannel>().Where(c => !c.IsList && c.ListId == listRow.ListId))
-                            listRow.ListChannels.Add(member);
-                    }
-                    m_visibleChannels.Add(channel);
-                }
+                AnalysisViewHelper.NestedChannels(m_allChannels, m_visibleChannels, null);
             }
             finally
             {
@@ -155,30 +114,12 @@ namespace Belnetor.MainApp.Documents
             m_isUpdating = true;
             try
             {
-                foreach (var channel in m_allChannels)
-                {
-                    var settings = result.FindInternalChannelSettings(channel.AnalysisChannelId);
-                    if (settings != null)
-                        SetTitle(channel, settings);
-                }
+                AnalysisViewHelper.UpdateTitlesAfterCalculate(result, m_allChannels);
             }
             finally
             {
                 m_isUpdating = false;
             }
-        }
-
-        private static void SetTitle(TChannel channel, IInternalChannelSettings settings)
-        {
-            SetValue(channel, "Description", settings.Description);
-            SetValue(channel, "HasInputError", settings.IsError);
-        }
-
-        private static void SetValue(object target, string propertyName, object? value)
-        {
-            var property = target.GetType().GetProperty(propertyName);
-            if (property?.CanWrite == true && property.SetMethod?.IsPublic == true)
-                property.SetValue(target, value);
         }
 
         private void ChannelPropertyChanged(object? sender, PropertyChangedEventArgs e)

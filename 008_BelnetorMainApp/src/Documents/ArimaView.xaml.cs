@@ -82,7 +82,7 @@ namespace Belnetor.MainApp.Documents
     /// <summary>
     /// Does nothing when the result or its analysis properties are null.
     /// </summary>
-    private void UpdateChannels([CanBeNull] ReadOnlyCalculationResult calculationResult)
+    private void UpdateChannels([CanBeNull] FullReadOnlyCalculationResult calculationResult)
     {
       var analysisProperties = calculationResult?.AnalysisProperties;
       if (analysisProperties != null)
