@@ -9,7 +9,6 @@ using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
-using ZallaRen.WpfClient.UserInput.Api;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 
@@ -42,18 +41,18 @@ namespace Belnetor.MainApp.Documents
             {
                 new ValueDescription<RateOfChangeMethod>(RateOfChangeMethod.None, "None", "Do not make any calculations"),
                 new ValueDescription<RateOfChangeMethod>(
-                    RateOfChangeMethod.Value, "Change over period value", "Calculate the change over the time period"),
+                    RateOfChangeMethod.ChangeOverPeriodValue, "Change over period value", "Calculate the change over the time period"),
                 new ValueDescription<RateOfChangeMethod>(
-                    RateOfChangeMethod.Percentage, "Change over period %",
+                    RateOfChangeMethod.ChangeOverPeriodPercentage, "Change over period %",
                     "Calculate the percentage change over the time period"),
                 new ValueDescription<RateOfChangeMethod>(
-                    RateOfChangeMethod.RatePerYearValue, "Annual rate value",
+                    RateOfChangeMethod.AnnualRateValue, "Annual rate value",
                     "Calculate the sum of the values over the time period and then scale the result to a yearly level"),
                 new ValueDescription<RateOfChangeMethod>(
-                    RateOfChangeMethod.RatePerYearPercentage, "Annual rate %",
+                    RateOfChangeMethod.AnnualRatePercentage, "Annual rate %",
                     "Calculate the percentage change over the time period and then annualize"),
                 new ValueDescription<RateOfChangeMethod>(
-                    RateOfChangeMethod.LogPercentage, "Logarithmic change over period %",
+                    RateOfChangeMethod.LogChangeOverPeriod, "Logarithmic change over period %",
                     "Calculate the logarithmic percentage change over the time period")
             };
 
@@ -65,8 +64,8 @@ namespace Belnetor.MainApp.Documents
 				// For ordinal frequency the two annual-rate methods are hidden, since there is no
 				// calendar year to scale to. Any other frequency shows all six methods.
 				return Methods.Where(x => !IsOrdinal
-				                          || ((x.Value != RateOfChangeMethod.RatePerYearPercentage)
-				                              && (x.Value != RateOfChangeMethod.RatePerYearValue)));
+				                          || ((x.Value != RateOfChangeMethod.AnnualRatePercentage)
+				                              && (x.Value != RateOfChangeMethod.AnnualRateValue)));
 			}
 		}
 
@@ -77,7 +76,7 @@ namespace Belnetor.MainApp.Documents
                     RateOfChangeMode.FixedPeriod, "Fixed period",
                     "Set the horizon to a constant number of observations based on the frequency"),
                 new ValueDescription<RateOfChangeMode>(
-                    RateOfChangeMode.Calendar, "Calendar date",
+                    RateOfChangeMode.CalendarDate, "Calendar date",
                     "Calculate the horizon for each observation based on the date")
             };
 
@@ -184,10 +183,10 @@ namespace Belnetor.MainApp.Documents
 		{
 			get
 			{
-				// Ordinal series always show Time as the unit, whatever value is stored in Unit.
+				// Ordinal series always show Observation as the unit, whatever value is stored in Unit.
 				if (IsOrdinal)
 				{
-					return StandardLengthUnit.Time;
+					return StandardLengthUnit.Observation;
 				}
 				else
 				{
@@ -196,7 +195,7 @@ namespace Belnetor.MainApp.Documents
 			}
 			set
 			{
-				// The comparison uses the displayed unit, so in ordinal mode setting Time is a
+				// The comparison uses the displayed unit, so in ordinal mode setting Observation is a
 				// no-op even if the stored Unit differs.
 				if (value != CurrentUnit)
 				{
@@ -214,12 +213,12 @@ namespace Belnetor.MainApp.Documents
 				{
 					if (IsOrdinal)
 					{
-						// In ordinal mode the stored unit is forced to Time together with the
+						// In ordinal mode the stored unit is forced to Observation together with the
 						// method change. Both changes go in one undo transaction, so a single undo
 						// reverts them together.
 						using (var t = new ManuscriptViewModelUndoTransaction(m_document, "Changed rate of change method"))
 						{
-							Unit = StandardLengthUnit.Time;
+							Unit = StandardLengthUnit.Observation;
 							Method = value;
 
 							// Without Commit, disposing the transaction does not keep the two

@@ -6,7 +6,6 @@ using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using System;
-using ZallaRen.WpfClient.UserInput.Api;
 using System.Collections.ObjectModel;
 
 #endregion
