@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Translations;
@@ -588,6 +590,44 @@ namespace ZallaRen.Common.Entities
                 else
                     Add(definition.Id, values[0]);
             }
+        }
+
+        /// <summary>
+        /// Appends to AnalysesDescription the text that names the release the series stands for,
+        /// read from RevisionSeriesType (and RevisionTimeStamp or RevisionSeriesNth).
+        /// </summary>
+        public void SetupRevisionAnalysisText(IClock clock)
+        {
+            if (!TryGetValues("RevisionSeriesType", out List<object>? types))
+                return;
+
+            TryGetFirstValue("AnalysesDescription", out string? analysesDescription);
+
+            // Several revision types cannot be described as one release. "mixrev" means some
+            // inputs had no revision history at all.
+            if (types.Count > 1)
+            {
+                SetValue("AnalysesDescription", analysesDescription.JoinNotEmptyWithComma(types.Contains("mixrev") ? "some series without revision history" : "mix of revision types"));
+                return;
+            }
+
+            var type = (string)types[0];
+            string text;
+
+            if (type == "vintage")
+                text = TryGetFirstValue("RevisionTimeStamp", out DateTime timeStamp) ? "vintage " + clock.ToLocalTime(timeStamp).ToString("g", CultureInfo.CurrentCulture) : "mix of vintages";
+            else if (type == "previntage")
+                text = "data before recorded revisions";
+            else if (type == "nth")
+                // Revision 0 is the initial release.
+                text = TryGetFirstValue("RevisionSeriesNth", out int nth) ? (nth == 0 ? "initial release" : FormattableStringEx.CurrentCulture($"revision {nth}")) : "mix of releases";
+            else if (type == "norev")
+                text = "no revising history available";
+            else
+                text = "unknown release series type " + type;
+
+            // Appends the text to any existing description instead of replacing it.
+            SetValue("AnalysesDescription", analysesDescription.JoinNotEmptyWithComma(text));
         }
 
         public bool IsReadOnly => m_isReadOnly;

@@ -311,7 +311,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                     {
                         // Prepare runs to completion before a converter is built from this
                         // information.
-                        exchangeRateInformation.Prepare(m_seriesCatalog, s => s, calculationContext, CancellationToken.None).Wait();
+                        exchangeRateInformation.Prepare(m_seriesCatalog, s => s, CachePreference.DownloadIfExpired, CancellationToken.None).Wait();
 
                         var observations = CreateCurrencyConverter(exchangeRateInformation, m_definition.CurrencyConversionMethod)
                             .Convert(series, series.Calendar)
@@ -430,14 +430,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                     throw new InvalidOperationException("Auto currency conversion method should have been replaced");
                 case CurrencyConversionMethod.None:
                     throw new InvalidOperationException("None currency converter should not even be created.");
-                case CurrencyConversionMethod.FirstValue:
-                    return new FirstValueCurrencyConverter(info);
-                // TimeSeriesFirstValue uses the same converter as FirstValue.
-                case CurrencyConversionMethod.TimeSeriesFirstValue:
+                case CurrencyConversionMethod.First:
                     return new FirstValueCurrencyConverter(info);
                 case CurrencyConversionMethod.First5DayMedian:
                     return new First5DayMedianValueCurrencyConverter(info);
-                case CurrencyConversionMethod.LastValue:
+                case CurrencyConversionMethod.Last:
                     return new LastValueCurrencyConverter(info);
                 case CurrencyConversionMethod.Last5DayMedian:
                     return new Last5DayMedianValueCurrencyConverter(info);
