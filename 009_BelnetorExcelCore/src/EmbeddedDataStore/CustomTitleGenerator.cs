@@ -87,7 +87,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 TimeSeriesEntityType,
                 metodaData,
                 null,
-                EmptyTitleTreatment.Smart).Result;
+                EmptyTitleTreatment.AvoidButShort).Result;
 
             // Advances only for entities with metadata, keeping the unique titles aligned with
             // metodaData; for example, entities [A, empty, B] map A to UniqueTitles[0] and B to
@@ -145,7 +145,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 MetaAttributeCollection attributeCollection;
                 if (TryParseCorrectMetaAttributeCollection(seriesCalculationSetting, attributeCollections, out attributeCollection))
                 {
-                    seriesCalculationSetting.Initialize(attributeCollection, m_dictionaryAttributeCollectionSource);
+                    seriesCalculationSetting.Initialize(attributeCollection, m_dictionaryAttributeCollectionSource, null);
                     // A matched collection is removed so it cannot be assigned to a second entity.
                     attributeCollections.Remove(attributeCollection);
                 }
@@ -153,7 +153,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 {
                     // Unmatched entities are initialised with empty metadata, which smart mode
                     // later gives an empty title.
-                    seriesCalculationSetting.Initialize(new MetaAttributeCollection(), m_dictionaryAttributeCollectionSource);
+                    seriesCalculationSetting.Initialize(new MetaAttributeCollection(), m_dictionaryAttributeCollectionSource, null);
                 }
             }
 
