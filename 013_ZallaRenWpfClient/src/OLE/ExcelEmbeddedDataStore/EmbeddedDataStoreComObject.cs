@@ -48,5 +48,16 @@ namespace ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore
 			[param: In, MarshalAs(UnmanagedType.VariantBool)]
 			set;
 		}
+
+		[DispId(3)]
+		extern bool IEmbeddedDataStore.ContainsDiscontinued
+		{
+			[MethodImpl(MethodImplOptions.InternalCall), DispId(3)]
+			[return: MarshalAs(UnmanagedType.VariantBool)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall), DispId(3)]
+			[param: In, MarshalAs(UnmanagedType.VariantBool)]
+			set;
+		}
 	}
 }

@@ -26,5 +26,11 @@ namespace ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore
 		/// </summary>
 		[DispId(2)]
 		bool JustCopied { get; set; }
+
+		/// <summary>
+		/// Set when the stored data names discontinued entities.
+		/// </summary>
+		[DispId(3)]
+		bool ContainsDiscontinued { get; set; }
 	}
 }
