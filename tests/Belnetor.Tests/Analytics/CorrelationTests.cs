@@ -53,8 +53,8 @@ namespace Belnetor.Tests.Analytics
                 () => new CorrelationCalculationTask(null!), null!);
             var result = new CalculationResult(analysisProperties.Id, state);
             result.MakeReadWrite();
-            Assert.True(await analysis.DoAnnounce(new Coordinator(), this, analysisProperties, input, result));
-            Assert.True(await analysis.DoCalculate(new Coordinator(), this, analysisProperties, input, result));
+            Assert.True(await analysis.DoAnnounce(new TestCoordinator(), this, analysisProperties, input, result));
+            Assert.True(await analysis.DoCalculate(new TestCoordinator(), this, analysisProperties, input, result));
 
             var output = Assert.Single(result.AllChannelCalculationResults);
             Assert.Null(output.ErrorMessage);
@@ -81,21 +81,6 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(-1, output.Series.Observations.StartIndex);
             Assert.Equal(new[] { 0.447214, 0.774597, 0.718185 }, output.Series.Observations.Select(v => Math.Round(v.Value, 6)));
             Assert.Equal(new[] { "1", "0", "-1" }, Enumerable.Range(-1, 3).Select(i => output.Series.Labels!.GetFullDescription(i)));
-        }
-
-        private sealed class Coordinator : ICalculationCoordinator
-        {
-            public void IncrementProgress(object taskId, int progressIncrease)
-            {
-            }
-
-            public bool CancellationPending => false;
-
-            public CancellationToken CancellationToken => CancellationToken.None;
-
-            public CachePreference CachePreference => default;
-
-            public CalculationContext CalculationContext { get; } = new();
         }
     }
 }

@@ -15,15 +15,6 @@ namespace Belnetor.Tests.Analytics
     {
         private static readonly SeriesCalendar Monthly = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(2000, 1, 1), 0, 3);
 
-        private sealed class Coordinator : ICalculationCoordinator
-        {
-            public void IncrementProgress(object taskId, int progressIncrease) { }
-            public bool CancellationPending => false;
-            public CancellationToken CancellationToken => CancellationToken.None;
-            public CachePreference CachePreference => default;
-            public CalculationContext CalculationContext => null;
-        }
-
         private static IndexBuilderComponent Component(double weight, params double[] values) =>
             new(new Series("s", "s", new ObservationValueCollection(values.Select(v => new ObservationValue(v)).ToArray(), 0), Monthly, new MetaAttributeCollection().MakeReadOnly()),
                 new IndexBuilderChannelProperties { Weight = weight }, "c" + weight);
@@ -36,7 +27,7 @@ namespace Belnetor.Tests.Analytics
             calculator.Initialize(new[] { Component(1, 50, 51, 51), Component(3, 10, 10.4, 11.44) }, Array.Empty<IndexBuilderComponent>(), null, new MetaAttributeCollection().MakeReadOnly());
 
             var range = calculator.CalculateRange(Monthly, true, true);
-            calculator.Calculate(Monthly, range.First, range.Second, new Coordinator());
+            calculator.Calculate(Monthly, range.First, range.Second, new TestCoordinator());
 
             var values = calculator.IndexSeries.Observations.Select(o => o.Value).ToArray();
             Assert.Equal(new[] { 100, 103.5, 103.5 * 1.075 }, values, (a, b) => Math.Abs(a - b) < 1e-9);

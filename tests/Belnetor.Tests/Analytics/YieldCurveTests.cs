@@ -59,8 +59,8 @@ namespace Belnetor.Tests.Analytics
             var analysis = new YieldCurveAnalysis(Converter, new NullUsageCounter(), new Definitions());
             var result = new CalculationResult(analysisProperties.Id, state);
             result.MakeReadWrite();
-            Assert.True(await analysis.DoAnnounce(new Coordinator(), this, analysisProperties, input, result));
-            Assert.True(await analysis.DoCalculate(new Coordinator(), this, analysisProperties, input, result));
+            Assert.True(await analysis.DoAnnounce(new TestCoordinator(), this, analysisProperties, input, result));
+            Assert.True(await analysis.DoCalculate(new TestCoordinator(), this, analysisProperties, input, result));
 
             var outputs = result.OrdinalSeries.ChannelCalculationResults.ToList();
             Assert.Equal(2, outputs.Count);
@@ -83,21 +83,6 @@ namespace Belnetor.Tests.Analytics
             public EntityDefinitionCollection EntityDefinitionCollection { get; } = new();
 
             public Task<EntityDefinitionCollection> EntityDefinitionCollectionAsync => Task.FromResult(EntityDefinitionCollection);
-        }
-
-        private sealed class Coordinator : ICalculationCoordinator
-        {
-            public void IncrementProgress(object taskId, int progressIncrease)
-            {
-            }
-
-            public bool CancellationPending => false;
-
-            public CancellationToken CancellationToken => CancellationToken.None;
-
-            public CachePreference CachePreference => default;
-
-            public CalculationContext CalculationContext { get; } = new();
         }
     }
 }
