@@ -39,7 +39,7 @@ int Twice(int x) { if (x > 3) return Sum(x, x + 1); else return 0 - x; }";
 
             var annotations = new ModuleAnnotations();
             await tree.Accept(new DeclarationsVisitor(null, null, errors, annotations, CachePreference.AvoidCache));
-            var context = new MacroExecutionContext(null, null, new NoAttributes(), new NoEntities());
+            var context = new MacroExecutionContext(null, null, new TestAttributeSource(DictionaryAttributeCollection.LoadFromXml(XElement.Parse("<dictionary />"))), new NoEntities());
             await context.Initialize(null, CachePreference.AvoidCache, null);
             await tree.Accept(new TypeVisitor(context, errors, annotations));
             tree.Accept(new FlowCheckVisitor(errors));
@@ -67,17 +67,6 @@ int Twice(int x) { if (x > 3) return Sum(x, x + 1); else return 0 - x; }";
             Assert.Equal(3, (await Run(annotations, context, "Positive", 3)).ValueObject);
             var error = await Assert.ThrowsAsync<MacroException>(() => Run(annotations, context, "Positive", -1));
             Assert.Equal("negative", error.Message);
-        }
-
-        private sealed class NoAttributes : IDictionaryAttributeCollectionSource
-        {
-            public IDictionaryAttributeCollection AttributeCollection { get; } = DictionaryAttributeCollection.LoadFromXml(XElement.Parse("<dictionary />"));
-            public Task<IDictionaryAttributeCollection> AttributeCollectionAsync => Task.FromResult(AttributeCollection);
-            public int MaxUpdateInterval { get; set; }
-            public void DoIncrementalUpdate(bool async) { }
-            public Task DoIncrementalUpdateAsync() => Task.CompletedTask;
-            public Task RecreateDatabase() => Task.CompletedTask;
-            public void OptimizeDatabase() { }
         }
 
         private sealed class NoEntities : IEntityDefinitionCollectionSource

@@ -18,23 +18,14 @@ namespace Belnetor.Tests.Analytics
     // The series list's processor: the series of a document converted to the list's frequency.
     public class SeriesListTests
     {
+        private static readonly TestAttributeSource Attributes = new(DictionaryAttributeCollection.LoadFromXml(XElement.Parse(
+            "<dictionary><attribute id='Unit' serverId='1' /><attribute id='Currency' serverId='2' /></dictionary>")));
+
         private sealed class Definitions : IEntityDefinitionCollectionSource
         {
             public EntityDefinitionCollection EntityDefinitionCollection { get; } = new();
 
             public Task<EntityDefinitionCollection> EntityDefinitionCollectionAsync => Task.FromResult(EntityDefinitionCollection);
-        }
-
-        private sealed class Dictionary : IDictionaryAttributeCollectionSource
-        {
-            public IDictionaryAttributeCollection AttributeCollection { get; } = DictionaryAttributeCollection.LoadFromXml(XElement.Parse(
-                "<dictionary><attribute id='Unit' serverId='1' /><attribute id='Currency' serverId='2' /></dictionary>"));
-            public Task<IDictionaryAttributeCollection> AttributeCollectionAsync => Task.FromResult(AttributeCollection);
-            public int MaxUpdateInterval { get; set; }
-            public void DoIncrementalUpdate(bool async) { }
-            public Task DoIncrementalUpdateAsync() => Task.CompletedTask;
-            public Task RecreateDatabase() => Task.CompletedTask;
-            public void OptimizeDatabase() { }
         }
 
         // Catalogs for what the list does not name here: no exchange rates, so nothing is asked for.
@@ -55,7 +46,7 @@ namespace Belnetor.Tests.Analytics
 
             var definitions = new Definitions();
             definitions.EntityDefinitionCollection.LoadFromXml(XElement.Parse("<entities><entity name='TimeSeries' id='1'><title><attr>FullDescription</attr></title></entity></entities>"));
-            var processor = new SeriesListProcessor(new NoCatalog(), null, new ZallaRen.AnalyticsProperties.Services.ErrorSink(), new Dictionary(), new TitleGenerator(definitions, new Dictionary()), new ZallaRen.Translations.DbLanguageAccessor(Language.English));
+            var processor = new SeriesListProcessor(new NoCatalog(), null, new ZallaRen.AnalyticsProperties.Services.ErrorSink(), Attributes, new TitleGenerator(definitions, Attributes), new ZallaRen.Translations.DbLanguageAccessor(Language.English));
 
             await processor.Prepare(new[] { reference }, new SeriesListInputProperties(), null, (_, _, _, _, _) => Task.FromResult<IExchangeRateInformation>(null),
                                     new ProgressReportTracker(null, null, 100), SeriesCalendarFrequency.Quarterly, SeriesCalendarMergeMode.AvailableInAny, Weekdays.None,

@@ -14,17 +14,6 @@ namespace Belnetor.Tests.Communication;
 // entity catalog, in the order asked for, and attribute paths across the entities they name.
 public sealed class RelativeReferenceResolverTests
 {
-    private sealed class AttributeSource(IDictionaryAttributeCollection collection) : IDictionaryAttributeCollectionSource
-    {
-        public IDictionaryAttributeCollection AttributeCollection => collection;
-        public Task<IDictionaryAttributeCollection> AttributeCollectionAsync => Task.FromResult(collection);
-        public int MaxUpdateInterval { get; set; }
-        public void DoIncrementalUpdate(bool async) { }
-        public Task DoIncrementalUpdateAsync() => Task.CompletedTask;
-        public Task RecreateDatabase() => Task.CompletedTask;
-        public void OptimizeDatabase() { }
-    }
-
     private sealed class Catalog(params IEntity[] entities) : IEntityCatalog
     {
         public IEnumerable<Task<DownloadResult<IEntity>>> LoadEntitiesAsync(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
@@ -47,7 +36,7 @@ public sealed class RelativeReferenceResolverTests
     [Fact]
     public async Task EntityNamesResolveInOrderAndASearchPathReportsAnError()
     {
-        var resolver = new RelativeReferenceResolver(new Catalog(Entity("acme", "Country", "se"), Entity("beta", "Country", "no")), new AttributeSource(Dictionary));
+        var resolver = new RelativeReferenceResolver(new Catalog(Entity("acme", "Country", "se"), Entity("beta", "Country", "no")), new TestAttributeSource(Dictionary));
 
         var results = (await resolver.ResolveRelativeReferences(
             new[] { "beta", "Company?name=acme", "acme" }.Select(n => (new ItemIdentifier(n), (IDictionary<string, string>)new Dictionary<string, string>())),
@@ -61,7 +50,7 @@ public sealed class RelativeReferenceResolverTests
     [Fact]
     public async Task AttributePathFollowsTheEntityItNames()
     {
-        var resolver = new RelativeReferenceResolver(new Catalog(Entity("acme", "Country", "se")), new AttributeSource(Dictionary));
+        var resolver = new RelativeReferenceResolver(new Catalog(Entity("acme", "Country", "se")), new TestAttributeSource(Dictionary));
         var series = new MetaAttributeCollection(new Dictionary<string, object> { ["Issuer"] = "acme" });
 
         var country = (await resolver.ResolveAttributePath(series, "Issuer.Country", CancellationToken.None)).Single();

@@ -18,24 +18,13 @@ public sealed class TitleGeneratorTests
         public Task<EntityDefinitionCollection> EntityDefinitionCollectionAsync => Task.FromResult(EntityDefinitionCollection);
     }
 
-    private sealed class NoDictionary : IDictionaryAttributeCollectionSource
-    {
-        public IDictionaryAttributeCollection AttributeCollection { get; } = new EmptyDictionaryAttributeCollection();
-        public Task<IDictionaryAttributeCollection> AttributeCollectionAsync => Task.FromResult(AttributeCollection);
-        public int MaxUpdateInterval { get; set; }
-        public void DoIncrementalUpdate(bool async) { }
-        public Task DoIncrementalUpdateAsync() => Task.CompletedTask;
-        public Task RecreateDatabase() => Task.CompletedTask;
-        public void OptimizeDatabase() { }
-    }
-
     private static TitleGenerator CreateGenerator()
     {
         var definitions = new Definitions();
         definitions.EntityDefinitionCollection.LoadFromXml(XElement.Parse(
             "<entities><entity name='TimeSeries' id='1'><title><attr>Region</attr><attr>Concept</attr><attr>Unit</attr></title></entity>" +
             "<entity name='Label' id='2'><title/></entity></entities>"));
-        return new TitleGenerator(definitions, new NoDictionary());
+        return new TitleGenerator(definitions, new TestAttributeSource(new EmptyDictionaryAttributeCollection()));
     }
 
     private static MetaAttributeCollection Meta(params (string Name, object Value)[] attributes)

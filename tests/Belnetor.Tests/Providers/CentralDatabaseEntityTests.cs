@@ -13,17 +13,6 @@ namespace Belnetor.Tests.Providers;
 // through the attribute dictionary.
 public sealed class CentralDatabaseEntityTests
 {
-    private sealed class AttributeSource(IDictionaryAttributeCollection collection) : IDictionaryAttributeCollectionSource
-    {
-        public IDictionaryAttributeCollection AttributeCollection => collection;
-        public Task<IDictionaryAttributeCollection> AttributeCollectionAsync => Task.FromResult(collection);
-        public int MaxUpdateInterval { get; set; }
-        public void DoIncrementalUpdate(bool async) { }
-        public Task DoIncrementalUpdateAsync() => Task.CompletedTask;
-        public Task RecreateDatabase() => Task.CompletedTask;
-        public void OptimizeDatabase() { }
-    }
-
     [Fact]
     public void LoadsTypedMetaAttributesAndSkipsUnknownOnes()
     {
@@ -35,7 +24,7 @@ public sealed class CentralDatabaseEntityTests
               <attribute id="Keywords" serverId="3" listSeparator=";" />
             </dictionary>
             """));
-        var entity = new CentralDatabaseEntity(new AttributeSource(collection), NullLogger.Instance, new Converter(NullLogger.Instance));
+        var entity = new CentralDatabaseEntity(new TestAttributeSource(collection), NullLogger.Instance, new Converter(NullLogger.Instance));
 
         ((IXmlLoadSave)entity).LoadFromXml(XElement.Parse(
             """
