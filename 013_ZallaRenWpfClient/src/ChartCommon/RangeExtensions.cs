@@ -1,3 +1,4 @@
+using ZallaRen.Common.Numerics;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.WpfClient.ChartCommon

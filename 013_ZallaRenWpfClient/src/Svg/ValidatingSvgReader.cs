@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Utilities;
 
 namespace ZallaRen.WpfClient.SVG
@@ -102,8 +103,8 @@ namespace ZallaRen.WpfClient.SVG
 
             // Trimming first means, for example, "  #id" is treated as the local fragment "#id".
             value = value.Trim();
-            if (StringUtilities.StartsWithOrdinalIgnoreCase(value, "#") ||
-                StringUtilities.StartsWithOrdinalIgnoreCase(value, "data:"))
+            if (StringExtensions.StartsWithOrdinalIgnoreCase(value, "#") ||
+                StringExtensions.StartsWithOrdinalIgnoreCase(value, "data:"))
             {
                 return;
             }

@@ -8,7 +8,7 @@ namespace ZallaRen.WpfClient.Utilities
     public static class SelectorExtender
     {
         public static readonly DependencyProperty EnsureItemSelectedProperty =
-            DependencyProperty.RegisterAttached("EnsureItemSelected", typeof(bool), typeof(ListBoxExtender),
+            DependencyProperty.RegisterAttached("EnsureItemSelected", typeof(bool), typeof(SelectorExtender),
                 new FrameworkPropertyMetadata(EnsureItemSelectedChanged));
 
         public static bool GetEnsureItemSelected(DependencyObject dependencyObject)

@@ -169,7 +169,7 @@ namespace ZallaRen.WpfClient.Utilities
       catch (Exception e)
       {
         // Failures are only logged, and the placeholder stays as the item source.
-        LoggerFactory.CreateLogger(typeof(SeriesLocationAttacher)).LogError(e, "LoadLocationsAsync failed");
+        UnityBootstrapper.CreateLogger(typeof(SeriesLocationAttacher)).LogError(e, "LoadLocationsAsync failed");
       }
     }
 
