@@ -27,7 +27,7 @@ namespace ZallaRen.WpfClient.ViewModels
             parent?.Children.Add(this);
         }
 
-        public Guid AnalysisId { get; }
+        public Guid? AnalysisId { get; }
 
         public IAnalysisInformation AnalysisInformation { get; }
 
@@ -35,14 +35,14 @@ namespace ZallaRen.WpfClient.ViewModels
 
         public ObservableCollection<AnalysisViewModel> Children { get; } = new ObservableCollection<AnalysisViewModel>();
 
-        public string AnalysisName => m_manuscript.GetAnalysisName(AnalysisId);
+        public string AnalysisName => m_manuscript.GetAnalysisName(AnalysisId!.Value);
 
         public string AnalysisDescription
         {
-            get => m_manuscript.GetAnalysisDescription(AnalysisId);
+            get => m_manuscript.GetAnalysisDescription(AnalysisId!.Value);
             set
             {
-                if (m_manuscript.SetAnalysisDescription(AnalysisId, value))
+                if (m_manuscript.SetAnalysisDescription(AnalysisId!.Value, value))
                     OnPropertyChanged();
             }
         }

@@ -112,7 +112,7 @@ namespace ZallaRen.WpfClient.ViewModels
         /// </summary>
         Task ApplyDefaultStyleSheet(Guid analysisId, CancellationToken cancellationToken);
 
-        Task ApplyDefaultStyleSheet(CancellationToken token);
+        Task ApplyDefaultStyleSheet(CancellationToken token = default);
 
         /// <summary>
         /// Both unpinProperties and excludeVariables must be given explicitly, with no defaults.
