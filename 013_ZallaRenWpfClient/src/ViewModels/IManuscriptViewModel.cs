@@ -114,13 +114,10 @@ namespace ZallaRen.WpfClient.ViewModels
 
         Task ApplyDefaultStyleSheet(CancellationToken token = default);
 
-        /// <summary>
-        /// Both unpinProperties and excludeVariables must be given explicitly, with no defaults.
-        /// </summary>
         void ApplyAnalysisStyleSheet(AnalysisStyleSheet styleSheet,
             IReadOnlyCollection<Guid> analysisIds,
-            bool unpinProperties,
-            bool excludeVariables);
+            bool unpinProperties = false,
+            bool excludeVariables = false);
 
         void ApplyAnalysisVariables(Guid id,
             Type type,
