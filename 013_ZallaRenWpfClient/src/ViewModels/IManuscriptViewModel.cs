@@ -112,15 +112,12 @@ namespace ZallaRen.WpfClient.ViewModels
         /// </summary>
         Task ApplyDefaultStyleSheet(Guid analysisId, CancellationToken cancellationToken);
 
-        Task ApplyDefaultStyleSheet(CancellationToken token);
+        Task ApplyDefaultStyleSheet(CancellationToken token = default);
 
-        /// <summary>
-        /// Both unpinProperties and excludeVariables must be given explicitly, with no defaults.
-        /// </summary>
         void ApplyAnalysisStyleSheet(AnalysisStyleSheet styleSheet,
             IReadOnlyCollection<Guid> analysisIds,
-            bool unpinProperties,
-            bool excludeVariables);
+            bool unpinProperties = false,
+            bool excludeVariables = false);
 
         void ApplyAnalysisVariables(Guid id,
             Type type,
