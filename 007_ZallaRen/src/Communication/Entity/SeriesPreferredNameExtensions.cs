@@ -15,5 +15,13 @@ public static class SeriesPreferredNameExtensions
 	{
 		return series.MetaAttributes.TryGetFirstString(WellKnownAttributeNames.EntityAliases, out var alias) ? alias : series.PrimaryName ?? series.Name;
 	}
+
+	/// <summary>
+	/// Returns the name an entity was asked for (a recent expression, an alias) where it has one, else its primary name.
+	/// </summary>
+	public static string PreferredName(this IEntityIdentifier entity)
+	{
+		return entity is ZallaRen.Browse.IEntityWithOriginalName { OriginalName: { Length: > 0 } originalName } ? originalName : entity.PrimaryName;
+	}
 }
 }
