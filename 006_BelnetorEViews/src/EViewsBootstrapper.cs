@@ -13,6 +13,7 @@ using ZallaRen.WindowsClient.OAuth;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ClientCommon;
 using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Modules.EntityInformation;
 using Prism.Modularity;
 using Unity;
 using Unity.Injection;
@@ -37,6 +38,7 @@ namespace Belnetor.EViews
         protected override IModuleCatalog GetModuleCatalog() => base.GetModuleCatalog()
             .AddModule(typeof(MemorySettingsModule))
             .AddModule(typeof(SeriesUploaderModule))
+            .AddModule(typeof(EntityInformationModule))
             .AddModule(typeof(SeriesBrowserModule));
 
         protected override void ConfigureContainer()

@@ -1,5 +1,6 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.WpfClient.Modules.EntityInformation.View;
 
 namespace ZallaRen.WpfClient.Modules.EntityInformation;
 
@@ -10,6 +11,8 @@ public sealed class EntityInformationModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<IEntityInformationView, EntityInformationView>();
+        containerRegistry.RegisterSingleton<IEntityInformationController, EntityInformationController>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)

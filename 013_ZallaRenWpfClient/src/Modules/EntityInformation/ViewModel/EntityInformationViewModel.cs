@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using ZallaRen.Common.Entities;
 using ZallaRen.WpfClient.ViewModels;
 
 namespace ZallaRen.WpfClient.Modules.EntityInformation.ViewModel
@@ -8,10 +11,31 @@ namespace ZallaRen.WpfClient.Modules.EntityInformation.ViewModel
     /// </summary>
     public sealed class EntityInformationViewModel : WindowViewModelBase<IEntityInformationView>
     {
+        private MetaAttributeCollection m_metaAttributes = MetaAttributeCollection.Empty;
+
         public EntityInformationViewModel(IEntityInformationView view)
             : base(view, nameof(EntityInformationViewModel))
         {
             view.Model = this;
         }
+
+        /// <summary>
+        /// The entity's attributes that the dialog lists.
+        /// </summary>
+        public MetaAttributeCollection MetaAttributes
+        {
+            get => m_metaAttributes;
+            set
+            {
+                if (UpdateProperty(ref m_metaAttributes, value))
+                    OnPropertyChanged(nameof(Attributes));
+            }
+        }
+
+        /// <summary>
+        /// Each attribute with its values, as the dialog shows them.
+        /// </summary>
+        public IReadOnlyList<KeyValuePair<string, string>> Attributes =>
+            MetaAttributes.Select(a => new KeyValuePair<string, string>(a.Key, string.Join(", ", a.Value))).ToList();
     }
 }
