@@ -10,6 +10,7 @@ public sealed class EntityHighlightModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
