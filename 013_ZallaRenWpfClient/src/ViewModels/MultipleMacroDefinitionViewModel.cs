@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZallaRen.Analytics.Providers.Macro;
 using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.ViewModels
@@ -14,5 +15,10 @@ namespace ZallaRen.WpfClient.ViewModels
         }
 
         public IReadOnlyCollection<IEntityIdentifier> EntityIdentifiers { get; }
+
+        /// <summary>
+        /// The macro that the entities are added through.
+        /// </summary>
+        public MacroDefinition? Definition { get; init; }
     }
 }

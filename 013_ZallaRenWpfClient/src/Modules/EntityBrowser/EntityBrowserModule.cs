@@ -10,6 +10,7 @@ public sealed class EntityBrowserModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<IAvailableMacrosProvider, AvailableMacrosProvider>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
