@@ -87,6 +87,9 @@ public interface ITitleGenerator : ITitleGeneratorBase
 		IEnumerable<MetaAttributeCollection> metaAttributeCollections, ICollection<string> excludedAttributes,
 			EmptyTitleTreatment emptySetTreatment, Language language, CancellationToken cancellationToken);
 
+	Task<StringWithTranslation> AssembleTitleWithTranslation(IEnumerable<TitleValue> titleAttributeValues, IFormatProvider formatProvider,
+		IFrequencyLanguageProvider frequencyLanguageProvider, CancellationToken cancellationToken);
+
 	Task<StringWithTranslation> AssembleTitleWithTranslationAndCheckFullDescription(MetaAttributeCollection metaAttributes,
 		IList<TitleValue> titleAttributeValues, CancellationToken cancellationToken);
 

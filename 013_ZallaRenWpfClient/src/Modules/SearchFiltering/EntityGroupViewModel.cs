@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using ZallaRen.Common.Translations;
 using ZallaRen.Communication.Entity;
 using ZallaRen.EntityList;
 using ZallaRen.WpfClient.ViewModels;
@@ -43,6 +45,13 @@ namespace ZallaRen.WpfClient.Modules.SearchFiltering
         public string Title => Entity.Title;
         public string SourceName => Entity["Source"];
         public string Group { get; }
+        public string GroupId => m_groupId;
+        /// <summary>
+        /// Set on the row that heads an entity type's group; the rows below it are in Items.
+        /// </summary>
+        public bool IsGroupHeader { get; init; }
+        public List<EntityGroupViewModel> Items { get; } = new();
+        public StringWithTranslation TitleWithTranslation => Entity.TitleWithTranslation;
         public string Frequency => Entity["Frequency"];
         public IAnalysisViewModel ChartPreview => Entity.ChartPreview;
         /// <summary>

@@ -8,6 +8,20 @@ using ZallaRen.Common.Translations;
 using ZallaRen.Communication.Entity;
 using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
 
+/// <summary>
+/// One recorded run of the search result processing: its input, the entity definitions and the
+/// title calls it made with their results, and its output or the exception it ended with.
+/// </summary>
+public sealed record SearchResultCapture(
+    int FormatVersion,
+    DateTimeOffset CapturedAt,
+    SearchResultCaptureInput Input,
+    IReadOnlyList<SearchResultCaptureEntityDefinition> EntityDefinitions,
+    IReadOnlyList<SearchResultCaptureAttributeCall> AttributeCalls,
+    IReadOnlyList<SearchResultCaptureAssembleCall> AssembleCalls,
+    SearchResultCaptureOutput? Output,
+    SearchResultCaptureException? Exception);
+
 public sealed record SearchResultCaptureOutput(
     bool IsTruncated,
     string SearchTraceId,

@@ -380,6 +380,7 @@ namespace ZallaRen.WpfClient.Modules.SearchFiltering
                     entityType,
                     entities.Select(entity => entity.MetaAttributes),
                     excludedAttributes,
+                    EmptyTitleTreatment.AvoidButShort,
                     groupTakeLength: groupTakeLength,
                     groupDistance: groupDistance,
                     cancellationToken: cancellationToken)
