@@ -1,13 +1,12 @@
 using ZallaRen.Analytics.Watchlist;
 using ZallaRen.Common;
 using ZallaRen.EntityList;
-using ZallaRen.Services.Settings2;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Modules.Watchlist.Service;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static ZallaRen.Analytics.Watchlist.WatchlistService;
+using static ZallaRen.WpfClient.Modules.Watchlist.Service.WatchlistService;
 
 namespace ZallaRen.WpfClient.Modules.Watchlist
 {

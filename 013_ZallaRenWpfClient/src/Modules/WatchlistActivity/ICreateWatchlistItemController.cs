@@ -12,6 +12,6 @@ namespace ZallaRen.WpfClient.Modules.WatchlistActivity
         /// <summary>
         /// Completes with the path of the item.
         /// </summary>
-        Task<Mri> ShowDialog( IDataFileDocument document );
+        Task<Mri> ShowDialog( IFileDocument document );
     }
 }
