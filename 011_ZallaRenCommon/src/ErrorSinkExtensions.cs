@@ -33,5 +33,28 @@ namespace ZallaRen.Common
 				return false;
 			}
 		}
+	
+
+		/// <summary>
+		/// Runs the action; a fault is reported as an error and false returned. A cancellation through
+		/// <paramref name="cancellationTokenSource"/> is reported nowhere.
+		/// </summary>
+		public static bool TryCatch(this IErrorSink @this, Action action, CancellationTokenSource? cancellationTokenSource = null)
+		{
+			try
+			{
+				action();
+				return true;
+			}
+			catch (Exception exception) when (exception.IsOperationCanceled() && cancellationTokenSource is { IsCancellationRequested: true })
+			{
+				return false;
+			}
+			catch (Exception exception)
+			{
+				@this.ReportError(exception);
+				return false;
+			}
+		}
 	}
 }

@@ -12,6 +12,9 @@ namespace ZallaRen.Communication.Entity
     public sealed class DictionaryAttributeDatabaseManager : IDictionaryAttributeDatabase
     {
         private readonly IDictionaryAttributeCollectionSource m_source;
+        private readonly object m_lock = new object();
+        private IDictionaryAttributeCollection? m_seen;
+        private DictionaryAttributeDatabaseStatus m_status = new DictionaryAttributeDatabaseStatus(0, null, default, default);
 
         /// <summary>
         /// The registrations hand in an entity loader of its own, apart from the collecting one;
@@ -23,6 +26,26 @@ namespace ZallaRen.Communication.Entity
         }
 
         private IDictionaryAttributeDatabase Database => (IDictionaryAttributeDatabase)m_source.AttributeCollection;
+
+        /// <summary>
+        /// The dictionary that the lookups answer from: how many dictionaries the source has read
+        /// (its version), when the first was read in full and when the current one came. The
+        /// dictionary comes whole from its file, so there is no incremental update token.
+        /// </summary>
+        public DictionaryAttributeDatabaseStatus GetStatus()
+        {
+            var collection = m_source.AttributeCollection;
+            lock (m_lock)
+            {
+                if (!ReferenceEquals(collection, m_seen))
+                {
+                    var now = DateTime.Now;
+                    m_status = new DictionaryAttributeDatabaseStatus(m_status.Version + 1, null, m_seen == null ? now : m_status.LastFullReload, now);
+                    m_seen = collection;
+                }
+                return m_status;
+            }
+        }
 
         public DictionaryAttributeDefinition? FindDictionaryAttributeDefinitionByServerId(int parentServerId) => Database.FindDictionaryAttributeDefinitionByServerId(parentServerId);
 
@@ -48,4 +71,6 @@ namespace ZallaRen.Communication.Entity
 
         public DictionaryAttributeDefinition CreateUndefinedDefinition(string id) => Database.CreateUndefinedDefinition(id);
     }
+
+    public sealed record DictionaryAttributeDatabaseStatus(int Version, string? UpdateToken, DateTime LastFullReload, DateTime LastUpdated);
 }

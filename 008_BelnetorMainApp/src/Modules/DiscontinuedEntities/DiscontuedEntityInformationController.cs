@@ -166,7 +166,7 @@ public sealed class DiscontinuedEntityInformationController : IDiscontinuedEntit
 
                 // The document properties are updated only when ReplaceSeries reports a change.
                 if (await m_dataModel.ResolveRelativeReferences
-                                     .ReplaceSeries(analysisProperties, replacements, null, true, true)
+                                     .ReplaceSeries(analysisProperties, replacements, null, true, true, null, CancellationToken.None)
                                      .ConfigureAwait(true))
                 {
                     m_dataModel.UpdateManuscriptProperties(analysisProperties);

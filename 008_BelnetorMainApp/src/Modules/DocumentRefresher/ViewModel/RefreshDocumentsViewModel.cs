@@ -1,6 +1,5 @@
 using ZallaRen;
 using ZallaRen.Utilities.Async;
-using ZallaRen.CommunityToolkit;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.FileStorage;
