@@ -29,10 +29,16 @@ namespace ZallaRen.Settings2
 
 		protected ISettingsMetadata Metadata { get; }
 
+		/// <summary>
+		/// Whether the stored values have been loaded.
+		/// </summary>
+		protected bool IsLoaded { get; private set; }
+
 		protected async Task LoadCore(CachePreference cachePreference)
 		{
 			var context = new SettingsSourceContext(GetType(), null, cachePreference);
 			m_data = await m_settingsSource.Load(Metadata.Properties, PropertyData.Empty, context).ConfigureAwait(false);
+			IsLoaded = true;
 			OnPropertyChanged(string.Empty);
 		}
 

@@ -18,6 +18,7 @@ using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Utilities.Async;
 using Belnetor.MainApp.Activities;
+using Belnetor.MainApp.Modules.Common;
 using Belnetor.MainApp.Documents;
 using Belnetor.MainApp.Modules.MacroActivity.MacroFileStorage;
 using Belnetor.MainApp.Modules.MacroActivity.ViewModels;

@@ -41,7 +41,7 @@ public sealed class MruRegionKeys : SettingsViewModel, IAttributeMruList
     // The curated list is downloaded only on first access to m_task.Value, then reused; the cache
     // copy is used unless it has expired.
     m_task = new LazyTask<RegionKeys>(async () =>
-      (await loader.DownloadXmlFileAndDeserializeAsync<RegionKeys>(FileId, CachePreference.DownloadIfExpired).ConfigureAwait(false)).Result("Failed to load curated region keys"));
+      (await loader.DownloadXmlFileAndDeserializeAsync<RegionKeys>(FileId, CachePreference.DownloadIfExpired, null, "config.general", CancellationToken.None).ConfigureAwait(false)).Result("Failed to load curated region keys"));
   }
 
   /// <summary>

@@ -9,6 +9,7 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Utilities;
 using Belnetor.MainApp.Activities;
+using Belnetor.MainApp.Modules.Common;
 using Belnetor.MainApp.Documents;
 using Belnetor.MainApp.Modules.AnalyticsActivity;
 using Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels;

@@ -10,6 +10,7 @@ using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
 using ZallaRen.WpfClient.Settings;
 using Belnetor.MainApp.Activities;
+using Belnetor.MainApp.Modules.Common;
 using Belnetor.MainApp.Modules.ReleasesActivity.Actions;
 using Belnetor.MainApp.Modules.ReleasesActivity.ViewModels;
 using Belnetor.MainApp.Modules.ReleasesActivity.Views;

@@ -40,7 +40,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
                                                                                     new SelectableItemViewModel<string>(
                                                                                         "2",
                                                                                         "Available datasets")
-                                                                                });
+                                                                                }, null);
 
         /// <summary>
         /// Filter values currently included, rebuilt by Filter() before each pass; the package
@@ -130,7 +130,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
             {
                 m_errorSink.ReportError(
                     exception: ex,
-                    context: "Failed to load addon databases.");
+                    format: "Failed to load addon databases.");
             }
         }
 

@@ -39,7 +39,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
         public Task Open(Mri link)
         {
             m_usageCounter.Increment($"{nameof(Belnetor)}.{nameof(Belnetor.MainApp)}." +
-                                     $"{nameof(Belnetor.MainApp.Modules)}.{nameof(StartPage)}." +
+                                     $"{nameof(Belnetor.MainApp.Modules)}.StartPage." +
                                      "ActivateFromLink");
 
             // Activation is queued on the foreground without waiting, and its exceptions are

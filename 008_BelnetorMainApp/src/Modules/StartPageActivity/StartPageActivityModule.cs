@@ -97,7 +97,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
                 .Add(m_container.Resolve<NewsItemsStatusManager>());
 
             m_regionManager.Regions["StatusNotificationsItemRegion"]
-                .Add(m_container.Resolve<NotificationsStatusManager>(new ParameterOverride(typeof(string), nameof(StartPage))));
+                .Add(m_container.Resolve<NotificationsStatusManager>(new ParameterOverride(typeof(string), "StartPage")));
         }
     }
 }

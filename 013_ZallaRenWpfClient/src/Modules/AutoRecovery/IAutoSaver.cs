@@ -5,13 +5,11 @@ namespace ZallaRen.WpfClient.Modules.AutoRecovery
 {
 	/// <summary>
 	/// Something whose state auto-recovery keeps (a document, or an activity's own state):
-	/// <see cref="Generate"/> writes it as one auto-recovery file, <see cref="LoadAutoSaveXml"/>
-	/// reads it back.
+	/// <see cref="Generate"/> writes it as one auto-recovery file; the activity's
+	/// <see cref="ZallaRen.WpfClient.Activities.IAutoSaveUser.OpenAutoSave"/> reads the files back.
 	/// </summary>
 	public interface IAutoSaver
 	{
 		XDocument Generate();
-
-		Task LoadAutoSaveXml(XContainer document);
 	}
 }

@@ -102,7 +102,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
 
                 string first = null;
                 var titles = await m_titleGenerator
-                    .GetCommonAndUniqueTitlesForEntities("TimeSeries", seriesLists.Select(a => a.MetaAttributes), null, EmptyTitleTreatment.Always, cancellationToken)
+                    .GetCommonAndUniqueTitlesForEntities("TimeSeries", seriesLists.Select(a => a.MetaAttributes), null, EmptyTitleTreatment.Accept, cancellationToken)
                     .ConfigureAwait(true);
 
                 CommonTitle = titles.CommonTitle;

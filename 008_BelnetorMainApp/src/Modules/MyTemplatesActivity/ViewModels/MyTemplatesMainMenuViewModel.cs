@@ -15,6 +15,7 @@ using ZallaRen.FileStorage;
 using ZallaRen.Settings2;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
+using ZallaRen.Utilities.ValueDescription;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Modules.MruBrowser;

@@ -9,7 +9,7 @@ using ZallaRen.WpfClient.ViewModels;
 namespace Belnetor.MainApp.Modules.StartPageActivity.ViewModels
 {
     /// <summary>
-    /// Settings saved through the settings source, with throttled saves.
+    /// Settings saved through the settings source.
     /// </summary>
     public class StartPageState : AutoSaveSettingsViewModel, INotificationListState
     {
@@ -18,8 +18,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity.ViewModels
             logger,
             errorSink,
             metadata,
-            settingsSource,
-            throttleSave: true)
+            settingsSource)
         {
         }
 
