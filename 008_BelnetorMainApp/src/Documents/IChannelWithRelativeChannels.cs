@@ -16,11 +16,6 @@ public interface IChannelWithRelativeChannels<T> where T : IListChannel, IStanda
     string? Frequency { get; }
 
     /// <summary>
-    /// The channel's title, offered to the other channels as a relative channel
-    /// </summary>
-    string Description { get; }
-
-    /// <summary>
     /// Set up the supplied relative channels. If the channel is linked to the seriesName
     /// of one of the supplied relative channels, that relative channel is the selected
     /// relative channel

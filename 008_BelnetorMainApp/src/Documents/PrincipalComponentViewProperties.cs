@@ -199,8 +199,8 @@ namespace Belnetor.MainApp.Documents
                         {
                             ChannelId = channel.AnalysisChannelId,
                             IsIncluded = IncludeNewSeriesAutomatically
-                                ? IncludeState.Included
-                                : IncludeState.Excluded,
+                                ? IncludeState.Include
+                                : IncludeState.Exclude,
                         };
                         inputSeries.Add(inputDefinition);
                     }
@@ -335,7 +335,7 @@ namespace Belnetor.MainApp.Documents
                     SelectedModel.Series.InputSeries.Add(inputDefinition);
                 }
 
-                inputDefinition.IsIncluded = channel.IsIncluded ? IncludeState.Included : IncludeState.Excluded;
+                inputDefinition.IsIncluded = channel.IsIncluded ? IncludeState.Include : IncludeState.Exclude;
 
                 // Toggling a list pushes the same state onto every non-list channel with that
                 // ListId. The whole change is reported once for the analysis, inside the same undo
@@ -377,7 +377,7 @@ namespace Belnetor.MainApp.Documents
                     var parentAsPrincipal = itemsInPath.Skip(1).FirstOrDefault() as PrincipalComponentModels;
                     if (parentAsPrincipal != null && parentAsPrincipal.Models.Any(a => a.IsNew))
                     {
-                        var propertyDescription = GetPropertyDescription(source, propertyName);
+                        var propertyDescription = ManuscriptPropertiesBase.GetPropertyDescription(source, propertyName);
                         parentAsPrincipal.Models.ForEach(a => a.IsNew = false);
                         m_document.PropertiesChanged(m_analysisId, this, null, $"Change of {propertyDescription}");
                         return;
@@ -425,7 +425,7 @@ namespace Belnetor.MainApp.Documents
                     {
                         ChannelId = result.AnalysisProperties.Id.ToString(),
                         IsNew = true,
-                        ModelType = PrincipalComponentModelType.PrincipalComponent,
+                        ModelType = PrincipalComponentModelType.Default,
                     };
                     models.Add(model);
                     SelectedModel = model;
@@ -497,7 +497,7 @@ namespace Belnetor.MainApp.Documents
                 // IncludeState.Default counts as absent.
                 if (inputSeries != null && inputSeries.IsIncluded != IncludeState.Default)
                 {
-                    channel.IsIncluded = inputSeries.IsIncluded == IncludeState.Included;
+                    channel.IsIncluded = inputSeries.IsIncluded == IncludeState.Include;
                 }
                 else
                 {
@@ -506,7 +506,7 @@ namespace Belnetor.MainApp.Documents
                     if (inputSeriesFromList != null &&
                         inputSeriesFromList.IsIncluded != IncludeState.Default)
                     {
-                        channel.IsIncluded = inputSeriesFromList.IsIncluded == IncludeState.Included;
+                        channel.IsIncluded = inputSeriesFromList.IsIncluded == IncludeState.Include;
                     }
                     else
                     {

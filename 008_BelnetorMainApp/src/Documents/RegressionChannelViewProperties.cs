@@ -1,5 +1,6 @@
 using ZallaRen;
 using ZallaRen.Analytics.Analyses.Regression;
+using ZallaRen.AnalyticsProperties.Analyses.Regression;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.ViewModels;

@@ -8,7 +8,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.SeasonalAdjustmentX13;
 using ZallaRen.Common;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Reports;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 
@@ -18,7 +17,7 @@ namespace Belnetor.MainApp.Documents
 		IStandardChannelView,
 		IListChannel
 	{
-		private static readonly ValueDescription<SeasonalAdjustmentX13Method>[] Methods = { ValueDescription.Create(SeasonalAdjustmentX13Method.None, "None", "Do not remove any seasonal component"), ValueDescription.Create(SeasonalAdjustmentX13Method.X11, "X-11", "Remove the seasonality by using the X-11 method"), ValueDescription.Create(SeasonalAdjustmentX13Method.Seats, "SEATS", "Remove the seasonality by using the SEATS method") };
+		private static readonly ValueDescription<SeasonalAdjustmentX13Method>[] Methods = { ValueDescription.Create(SeasonalAdjustmentX13Method.None, "None", "Do not remove any seasonal component"), ValueDescription.Create(SeasonalAdjustmentX13Method.X11, "X-11", "Remove the seasonality by using the X-11 method"), ValueDescription.Create(SeasonalAdjustmentX13Method.SEATS, "SEATS", "Remove the seasonality by using the SEATS method") };
 		private static readonly ValueDescription<SeasonalAdjustmentSeriesType>[] Types = { ValueDescription.Create(SeasonalAdjustmentSeriesType.Flow, "Flow", "The series is a flow series"), ValueDescription.Create(SeasonalAdjustmentSeriesType.Stock, "Stock", "The series measures the level of stock at the end of each period") };
 		private string m_description;
 		private bool m_hasInputError;
@@ -90,7 +89,7 @@ namespace Belnetor.MainApp.Documents
 
 		public bool CanSetARIMA => Method == SeasonalAdjustmentX13Method.X11;
 
-		public bool ShowARIMA => Method != SeasonalAdjustmentX13Method.Seats;
+		public bool ShowARIMA => Method != SeasonalAdjustmentX13Method.SEATS;
 
 		/// <summary>
 		/// Only an explicitly chosen X-11 or SEATS method exposes detailed settings; None and Auto
@@ -123,7 +122,7 @@ namespace Belnetor.MainApp.Documents
 					string methodName = null;
 					if (DefaultMethod == SeasonalAdjustmentX13Method.X11)
 						methodName = "X-11";
-					else if (DefaultMethod == SeasonalAdjustmentX13Method.Seats)
+					else if (DefaultMethod == SeasonalAdjustmentX13Method.SEATS)
 						methodName = "SEATS";
 					// The Auto entry's label names the method it resolves to, so the list is
 					// rebuilt whenever DefaultMethod changes. A default other than X-11 or SEATS

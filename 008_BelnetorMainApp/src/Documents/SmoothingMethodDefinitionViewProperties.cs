@@ -68,13 +68,13 @@ namespace Belnetor.MainApp.Documents
         {
             // Ordinal series show no unit, but the stored unit is kept so it returns if the
             // frequency changes; the setter always writes through.
-            get { return IsOrdinal ? StandardLengthUnit.None : ShortPeriodUnit; }
+            get { return IsOrdinal ? StandardLengthUnit.Observation : ShortPeriodUnit; }
             set { ShortPeriodUnit = value; }
         }
 
         public StandardLengthUnit ActualLongPeriodUnit
         {
-            get { return IsOrdinal ? StandardLengthUnit.None : LongPeriodUnit; }
+            get { return IsOrdinal ? StandardLengthUnit.Observation : LongPeriodUnit; }
             set { LongPeriodUnit = value; }
         }
 
@@ -82,9 +82,9 @@ namespace Belnetor.MainApp.Documents
         {
             get 
             {
-                return Method == SmoothingMethod.ChristianoFitzgeraldStationary
+                return Method == SmoothingMethod.ChristianoFitzgeralStationary
                        || Method == SmoothingMethod.ChristianoFitzgeraldRandomWalk
-                       || Method == SmoothingMethod.BaxterKing;
+                       || Method == SmoothingMethod.BaxterKingFilter;
             }
         }
 
@@ -131,7 +131,7 @@ namespace Belnetor.MainApp.Documents
 
         public StandardLengthUnit CurrentUnit
         {
-            get { return IsOrdinal ? StandardLengthUnit.None : base.Unit; }
+            get { return IsOrdinal ? StandardLengthUnit.Observation : base.Unit; }
             set { base.Unit = value; }
         }
 
@@ -226,16 +226,16 @@ namespace Belnetor.MainApp.Documents
             {
                 // Length settings apply to the moving averages and to BaxterKing.
                 return Method != SmoothingMethod.None &&
-                       Method != SmoothingMethod.HPFilter &&
-                       Method != Smoothing.SmoothingMethod.HPFilterOneSided &&
-                       Method != Smoothing.SmoothingMethod.ChristianoFitzgeraldStationary &&
+                       Method != SmoothingMethod.HodrickPrescottFilter &&
+                       Method != Smoothing.SmoothingMethod.OneSidedHodrickPrescottFilter &&
+                       Method != Smoothing.SmoothingMethod.ChristianoFitzgeralStationary &&
                        Method != Smoothing.SmoothingMethod.ChristianoFitzgeraldRandomWalk;
             }
         }
 
         public bool CanDoFactorSettings
         {
-            get { return Method == Smoothing.SmoothingMethod.HPFilter || Method == Smoothing.SmoothingMethod.HPFilterOneSided; }
+            get { return Method == Smoothing.SmoothingMethod.HodrickPrescottFilter || Method == Smoothing.SmoothingMethod.OneSidedHodrickPrescottFilter; }
         }
 
         public bool CanDoStdDevSettings

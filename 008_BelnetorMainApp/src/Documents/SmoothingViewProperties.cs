@@ -21,6 +21,7 @@ using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
 using ZallaRen.AnalyticsProperties;
+using DocumentVariable = ZallaRen.AnalyticsProperties.Analyses.DocumentVariable;
 
 public sealed class SmoothingViewProperties : SmoothingProperties, IAnalysisViewModel, ICommandTarget {
 
@@ -67,7 +68,7 @@ public sealed class SmoothingViewProperties : SmoothingProperties, IAnalysisView
             return;
         }
 
-        SmoothingMethodDefinitionViewProperties Create(SmoothingMethodDefinitionViewProperties channel, string? tag = null) => new SmoothingMethodDefinitionViewProperties() {
+        SmoothingMethodDefinitionViewProperties Create(SmoothingMethodDefinitionViewProperties channel, string? tag = null) => (SmoothingMethodDefinitionViewProperties)new SmoothingMethodDefinitionViewProperties() {
             Method = calculationMethod,
             AnalysisChannelId = channel.AnalysisChannelId,
             IsExpanded = channel.IsExpanded,
@@ -331,7 +332,7 @@ public sealed class SmoothingViewProperties : SmoothingProperties, IAnalysisView
             return;
         }
 
-        var index = list.ChannelIds.IndexOf(method.AnalysisChannelId);
+        var index = ReadOnlyListExtensions.IndexOf(list.ChannelIds, method.AnalysisChannelId);
         // The index is padded to eight digits so orders sort as text within a list, e.g. list "L1"
         // and index 3 give "L100000003". A channel not found in the list gets index -1, giving
         // "L1-0000001".
@@ -382,7 +383,7 @@ public sealed class SmoothingViewProperties : SmoothingProperties, IAnalysisView
                         // A target row is filled in place only when it is the only row for that
                         // channel and has no method yet; otherwise a new definition is added for
                         // the channel.
-                        bool targetExistsInAllChannels = m_viewProperties.VisibleChannels.Count(a => a.AnalysisChannelId == target.AnalysisChannelId) == 1 && target.Method == SmoothingMethod.NotSet;
+                        bool targetExistsInAllChannels = m_viewProperties.VisibleChannels.Count(a => a.AnalysisChannelId == target.AnalysisChannelId) == 1 && target.Method == SmoothingMethod.None;
 
                         var sc = targetExistsInAllChannels
                             ? target

@@ -1,6 +1,6 @@
 using ZallaRen;
 using ZallaRen.Analytics.Analyses.Statistics2;
-using ZallaRen.WpfClient.Helpers;
+using ZallaRen.AnalyticsProperties.Analyses.Statistics2;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
 using Prism.Mvvm;

@@ -1,5 +1,6 @@
 using ZallaRen;
 using ZallaRen.AnalyticsProperties;
+using DocumentVariable = ZallaRen.AnalyticsProperties.Analyses.DocumentVariable;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Statistics2;
 using ZallaRen.Analytics.Analyses;
@@ -210,7 +211,7 @@ namespace Belnetor.MainApp.Documents
             {
                 // Applying the stored settings raises property changes. The claimed flag stops
                 // them from being reported as user edits.
-                internalSettings.Properties.ApplyProperties2(this, m_recordFactory);
+                ManuscriptUtilities.ApplyProperties2<Statistics2Properties>(internalSettings.Properties, this, m_recordFactory);
 
                 var description = m_document.GetCalculationResult(m_document.FindParentAnalysisId(m_analysisId));
                 // With no result for the parent analysis, list order and row sync are skipped. The
@@ -243,7 +244,7 @@ namespace Belnetor.MainApp.Documents
                     if (found is not null)
                     {
                         // Transfer over developer stuff so the UI stays in sync when things are moved or the channel-id is changed.
-                        method.ApplyProperties2(found, m_recordFactory);
+                        ManuscriptUtilities.ApplyProperties2<StatisticsMethodProperties>(method, found, m_recordFactory);
                     }
                     else
                     {
@@ -272,7 +273,7 @@ namespace Belnetor.MainApp.Documents
             var list = lists.ListFromListId(method.ListId);
             if (list is null) return;
 
-            var index = list.ChannelIds.IndexOf(method.AnalysisChannelId);
+            var index = ReadOnlyListExtensions.IndexOf(list.ChannelIds, method.AnalysisChannelId);
             // The key is the list id followed by the channel's position, zero-padded to eight
             // digits, so text sorting matches numeric order. For example, index 3 in list "L"
             // gives "L00000003". A channel missing from the list gets index -1, which gives

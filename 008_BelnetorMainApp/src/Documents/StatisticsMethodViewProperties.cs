@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Series;
 using ZallaRen.AnalyticsProperties.Analyses.Statistics2;
 using ZallaRen.WpfClient.ViewModels;
 
@@ -64,10 +63,10 @@ namespace Belnetor.MainApp.Documents
 
         public bool HasValidMethod => Method != CalculationMethod.None;
         /// <summary>
-        /// Interpolation methods and None allow neither extrapolation nor standard deviation.
+        /// None allows neither extrapolation nor standard deviation.
         /// </summary>
         public bool CanExtrapolateAndStdDev => 
-            Method != CalculationMethod.None && Method != CalculationMethod.Interpolation && Method != CalculationMethod.FreeInterpolation;
+            Method != CalculationMethod.None;
 
         public bool IsPercentile => Method == CalculationMethod.Percentile;
 

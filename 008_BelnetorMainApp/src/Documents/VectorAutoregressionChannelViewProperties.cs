@@ -290,7 +290,7 @@ namespace Belnetor.MainApp.Documents
         {
             get 
             {
-                return SeriesUsageType != UsageType.Excluded; 
+                return SeriesUsageType != UsageType.None; 
             }
         }
 
@@ -298,7 +298,7 @@ namespace Belnetor.MainApp.Documents
         {
             get 
             {
-                return SeriesUsageType != UsageType.Excluded && IsChannel; 
+                return SeriesUsageType != UsageType.None && IsChannel; 
             }
         }
 
@@ -336,7 +336,7 @@ namespace Belnetor.MainApp.Documents
         {
             get
             {
-                return SeriesUsageType == UsageType.Cointegration;
+                return SeriesUsageType == UsageType.Exogenous;
             }
         }
 

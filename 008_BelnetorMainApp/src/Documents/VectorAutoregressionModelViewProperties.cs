@@ -81,7 +81,7 @@ namespace Belnetor.MainApp.Documents
                 {
                     SeriesType = type,
                     ChannelId = Manuscript.CreateChannelId(),
-                    UsageType = UsageType.Dummy,
+                    UsageType = UsageType.Exogenous,
                 };
                 seriesList.Add(vectorAutoregressionSeriesDefinition);
             }
@@ -354,7 +354,7 @@ namespace Belnetor.MainApp.Documents
                 if (!m_numberOfEquations.HasValue)
                 {
                     m_numberOfEquations =
-                        Series.InputSeries.Count(a => a.UsageType == UsageType.Dependent);
+                        Series.InputSeries.Count(a => a.UsageType == UsageType.Endogenous);
                 }
                 return m_numberOfEquations;
             }

@@ -28,7 +28,6 @@ using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Telerik.Windows.Controls;
-using ZallaRen.Analytics.Calculations.Configurations;
 
 namespace Belnetor.MainApp.Documents
 {

@@ -455,7 +455,7 @@ namespace Belnetor.MainApp.Documents
 		/// Defaults of one year apply until the metadata supplies a maturity count.
 		/// </summary>
 		double m_automaticCount = 1;
-		SeriesCalendarFrequency m_automaticUnit = SeriesCalendarFrequency.Yearly;
+		SeriesCalendarFrequency m_automaticUnit = SeriesCalendarFrequency.Annual;
 		YieldRateType m_automaticRateType;
 		IUndoTransactionTarget m_document;
 		DateTime? m_automaticMaturityDate;

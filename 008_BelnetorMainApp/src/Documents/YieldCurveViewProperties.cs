@@ -305,7 +305,7 @@ namespace Belnetor.MainApp.Documents
         {
             using (m_isDoingInternalUpdates.Claim())
             {
-                outputData.Properties.ApplyProperties2(this, m_recordFactory);
+                ManuscriptUtilities.ApplyProperties2<YieldCurveProperties>(outputData.Properties, this, m_recordFactory);
                 foreach (var channel in Channels)
                 {
                     var channelResult = calculationResult.FindInternalChannelSettings(channel.AnalysisChannelId);
@@ -392,10 +392,10 @@ namespace Belnetor.MainApp.Documents
         internal static readonly IEnumerable<ValueDescription<SeriesCalendarFrequency>> AllCountUnits =
             new[]
             {
-                ValueDescription.Create(SeriesCalendarFrequency.Day, "Days"),
-                ValueDescription.Create(SeriesCalendarFrequency.Week, "Weeks"),
-                ValueDescription.Create(SeriesCalendarFrequency.Month, "Months"),
-                ValueDescription.Create(SeriesCalendarFrequency.Quarter, "Quarters"),
+                ValueDescription.Create(SeriesCalendarFrequency.Daily, "Days"),
+                ValueDescription.Create(SeriesCalendarFrequency.Weekly, "Weeks"),
+                ValueDescription.Create(SeriesCalendarFrequency.Monthly, "Months"),
+                ValueDescription.Create(SeriesCalendarFrequency.Quarterly, "Quarters"),
                 ValueDescription.Create(SeriesCalendarFrequency.Year, "Years")
             };
 

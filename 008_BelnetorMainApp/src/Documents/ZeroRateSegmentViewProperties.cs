@@ -182,18 +182,18 @@ namespace Belnetor.MainApp.Documents
                 foreach (var item in items)
                 {
                     string channelId = item.AnalysisChannelId;
-                    // A null segment type evaluates the automatic values as Deposit.
-                    item.EvaluateAutomaticValues(segmentType ?? ZeroCouponSegmentType.Deposit);
+                    // A null segment type evaluates the automatic values as the FRA (IMM, deposits) segment.
+                    item.EvaluateAutomaticValues(segmentType ?? ZeroCouponSegmentType.FraImm);
 
                     // Every selected channel must have a definition in this segment; First throws
                     // if one has none.
                     var seriesDef = Segment.SeriesCollection.First(a => a.ChannelId == channelId);
                     Segment.SeriesCollection.Remove(seriesDef);
 
-                    // NotApplicable only takes the series out of this segment and adds it to no
+                    // None only takes the series out of this segment and adds it to no
                     // other. Any other type needs exactly one matching segment in the epoch, or
                     // Single throws.
-                    if (segmentType != ZeroCouponSegmentType.NotApplicable)
+                    if (segmentType != ZeroCouponSegmentType.None)
                     {
                         var otherSegment = m_epoch.Segments.Single(a => a.SegmentType == segmentType);
                         otherSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition() { IsIncluded = true, ChannelId = channelId });

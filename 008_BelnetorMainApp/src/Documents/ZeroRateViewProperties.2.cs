@@ -18,15 +18,12 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.ZeroRate;
-using ZallaRen.Analytics.Serialization;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Utilities;
-using ZallaRen.WpfClient.ManuscriptViews;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
-using Belnetor.MainApp.Analyses;
 using Prism.Commands;
 
 namespace Belnetor.MainApp.Documents
@@ -208,7 +205,7 @@ namespace Belnetor.MainApp.Documents
                         // epoch.
                         if(epochs.Cast<ZeroCouponEpochViewProperties>().Any(a => a.IsNew))
                         {
-                            var description = GetPropertyDescription(source, propertyName);
+                            var description = ManuscriptPropertiesBase.GetPropertyDescription(source, propertyName);
                             epochs.Cast<ZeroCouponEpochViewProperties>().ForEach(p => {p.IsNew = false;});
                             m_document.PropertiesChanged(m_analysisId, this, null, string.Format(CultureInfo.CurrentCulture, "Change of {0}", description), null);
                             return;

@@ -190,7 +190,7 @@ namespace Belnetor.MainApp.Documents
             new[]
                 {
                     ValueDescription.Create(ZeroCouponMaturitySettingType.Automatic, "Automatic"),
-                    ValueDescription.Create(ZeroCouponMaturitySettingType.Custom, "Custom")
+                    ValueDescription.Create(ZeroCouponMaturitySettingType.CustomPeriod, "Custom")
                 };
 
         private string m_description;
@@ -238,9 +238,9 @@ namespace Belnetor.MainApp.Documents
             if (YieldCurveAutomaticValueProvider.TryGetRatePosition(meta, out var position))
             {
                 m_automaticPosition = position;
-                // The volatility segment needs only a position from the metadata. Segment types
+                // The FRA (IMM) segment needs only a position from the metadata. Segment types
                 // not listed here never enable automatic values.
-                if (currentSegment == ZeroCouponSegmentType.VolatilitySegment)
+                if (currentSegment == ZeroCouponSegmentType.FraImm)
                 {
                     canUseAutoValues = true;
                 }
@@ -255,10 +255,10 @@ namespace Belnetor.MainApp.Documents
                 m_automaticCount = (int)countUnits.Item1;
                 m_automaticUnit = countUnits.Item2;
                 maturityChanged = true;
-                // The zero-coupon segment accepts automatic values only when the maturity resolves
+                // The interest rate segment accepts automatic values only when the maturity resolves
                 // to days. A maturity that translates to weeks, months or years leaves the series
                 // on manual settings.
-                if (currentSegment == ZeroCouponSegmentType.ZeroCouponSegment && m_automaticUnit == SeriesCalendarFrequency.Day)
+                if (currentSegment == ZeroCouponSegmentType.Interest && m_automaticUnit == SeriesCalendarFrequency.Daily)
                 {
                     canUseAutoValues = true;
                 }
@@ -267,9 +267,9 @@ namespace Belnetor.MainApp.Documents
             if (YieldCurveAutomaticValueProvider.TryGetYieldRateType(meta, out var rateType))
             {
                 m_automaticRateType = rateType;
-                // The benchmark segment needs both a rate type and a maturity from the metadata.
+                // The swap segment needs both a rate type and a maturity from the metadata.
                 // The maturity check runs first so that maturityChanged is known here.
-                if (currentSegment == ZeroCouponSegmentType.BenchmarkSegment && maturityChanged == true)
+                if (currentSegment == ZeroCouponSegmentType.Swap && maturityChanged == true)
                 {
                     canUseAutoValues = true;
                 }
@@ -423,7 +423,7 @@ namespace Belnetor.MainApp.Documents
                     return ZeroCouponMaturitySettingType.Automatic;
                 }
 
-                return ZeroCouponMaturitySettingType.Custom;
+                return ZeroCouponMaturitySettingType.CustomPeriod;
             }
 
             set

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common;
+using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.ViewModels
 {
@@ -102,10 +104,85 @@ namespace ZallaRen.WpfClient.ViewModels
             }
         }
 
+        /// <summary>
+        /// The analyses text ("AnalysesDescription" of the series' meta) of each channel by its id,
+        /// and of each list by its list id where all its channels have the same text.
+        /// </summary>
+        public static IReadOnlyDictionary<string, string> FindAnalysisTexts(IEnumerable<IInternalChannelSettings> channelSettings)
+        {
+            var texts = new Dictionary<string, string>();
+            var listTexts = new Dictionary<string, string?>();
+            foreach (var settings in channelSettings)
+            {
+                if (settings.IsList)
+                    continue;
+                string? text = null;
+                settings.MetaAttributes?.TryGetFirstValue("AnalysesDescription", out text);
+                if (!string.IsNullOrEmpty(text))
+                    texts[settings.Id] = text;
+                if (settings.ListId != null)
+                    listTexts[settings.ListId] = listTexts.TryGetValue(settings.ListId, out var listText) && listText != text ? null : text;
+            }
+            foreach (var (listId, text) in listTexts)
+            {
+                if (!string.IsNullOrEmpty(text))
+                    texts[listId] = text;
+            }
+            return texts;
+        }
+
+        /// <summary>
+        /// The description with the channel's (or list's) analyses text in brackets after it, as
+        /// "Revenue [Quarterly]"; without a text the description as it is.
+        /// </summary>
+        public static string? AppendAnalysisText(IReadOnlyDictionary<string, string> analysisTexts, IInternalChannelSettings? settings, string? description)
+        {
+            var key = settings == null ? null : settings.IsList ? settings.ListId : settings.Id;
+            if (key == null || !analysisTexts.TryGetValue(key, out var text))
+                return description;
+            return description + " [" + text + "]";
+        }
+
+        /// <summary>
+        /// Whether an edit of this property on a channel of a list makes the channel custom, so that
+        /// the list's settings no longer overwrite it: a stored setting of the channel's own
+        /// analysis, not the list bookkeeping (custom, expanded) nor the ids that tie it to its input.
+        /// </summary>
+        public static bool ShouldSetCustom(object channel, string? propertyName)
+        {
+            if (propertyName == null || propertyName == nameof(IChannelItem.AnalysisChannelId) || propertyName == "Tag" || propertyName.EndsWith("ChannelId", StringComparison.Ordinal))
+                return false;
+            var property = channel.GetType().GetProperty(propertyName);
+            return property?.DeclaringType is { } declaringType && declaringType != typeof(ListChannelBase)
+                && typeof(ListChannelBase).IsAssignableFrom(declaringType)
+                && property.GetCustomAttribute<ManuscriptPropertyAttribute>() != null;
+        }
+
+        /// <summary>
+        /// Sets each property marked <see cref="MetaPropertyAttribute"/> from the first value of
+        /// that meta attribute of the channel's series.
+        /// </summary>
+        public static void LoadPropertiesFromMeta(object channel, MetaAttributeCollection? metaAttributes)
+        {
+            if (metaAttributes == null)
+                return;
+            foreach (var property in channel.GetType().GetProperties())
+            {
+                if (property.GetCustomAttribute<MetaPropertyAttribute>() is { } meta && metaAttributes.TryGetFirstValue<object>(meta.Name, out var value))
+                {
+                    if (property.PropertyType.IsInstanceOfType(value))
+                        SetValue(channel, property.Name, value);
+                    else if (property.PropertyType == typeof(string))
+                        SetValue(channel, property.Name, value.ToString());
+                }
+            }
+        }
+
         private static void SetTitle(object channel, IInternalChannelSettings settings)
         {
             SetValue(channel, "Description", settings.Description);
             SetValue(channel, "HasInputError", settings.IsError);
+            LoadPropertiesFromMeta(channel, settings.MetaAttributes);
         }
 
         private static void SetValue(object target, string propertyName, object? value)

@@ -8,6 +8,10 @@ namespace ZallaRen.WpfClient.ViewModels
 	/// </summary>
 	public interface IStandardChannelView : INotifyPropertyChanged
 	{
-		string AnalysisChannelId { get; }
+		string AnalysisChannelId { get; set; }
+
+		string Description { get; set; }
+
+		bool HasInputError { get; set; }
 	}
 }

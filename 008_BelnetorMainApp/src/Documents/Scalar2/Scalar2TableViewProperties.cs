@@ -20,6 +20,7 @@ using ZallaRen.Analytics.Analyses.Scalar2;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls.GridView;
 using MissingInputMode = ZallaRen.AnalyticsProperties.Analyses.MissingInputMode;
+using Scalar2OutputType = ZallaRen.AnalyticsProperties.Analyses.Scalar2.Scalar2OutputType;
 
 namespace Belnetor.MainApp.Documents.Scalar2
 {
@@ -397,7 +398,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
         /// Missing.
         /// </summary>
         public IEnumerable<ValueDescription<MissingInputMode>> MissingInputModeOptions =>
-            ViewProperties.OutputType == Scalar2OutputType.Series ? m_missingInputModeOptions : m_missingInputModeOptions.Take(2);
+            ViewProperties.OutputType == Scalar2OutputType.PerCalculation ? m_missingInputModeOptions : m_missingInputModeOptions.Take(2);
 
         private void OnViewPropertiesChanged(object? o, PropertyChangedEventArgs e)
         {

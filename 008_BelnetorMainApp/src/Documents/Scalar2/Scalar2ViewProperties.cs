@@ -15,6 +15,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar2;
+using Scalar2OutputType = ZallaRen.AnalyticsProperties.Analyses.Scalar2.Scalar2OutputType;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Utilities;
@@ -213,9 +214,9 @@ namespace Belnetor.MainApp.Documents.Scalar2
         public static IEnumerable<ValueDescription<Scalar2OutputType>> AvailableOutputTypes { get; } =
             new[]
             {
-                new ValueDescription<Scalar2OutputType>(Scalar2OutputType.OneSeriesPerCalculation,
+                new ValueDescription<Scalar2OutputType>(Scalar2OutputType.PerCalculation,
                     "One series per calculation", "Produce one series per calculation and column in the series tables."),
-                new ValueDescription<Scalar2OutputType>(Scalar2OutputType.OneSeriesPerInput,
+                new ValueDescription<Scalar2OutputType>(Scalar2OutputType.PerInput,
                     "One series per input", "Produce one series with all calculations per input series.")
             };
 
@@ -336,7 +337,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                     // DisplayText is reset to ShowBlankAndWarn whenever the output type becomes
                     // OneSeriesPerInput. Switching back to OneSeriesPerCalculation does not
                     // restore the old mode.
-                    if (propertyName == nameof(OutputType) && this.OutputType == Scalar2OutputType.OneSeriesPerInput)
+                    if (propertyName == nameof(OutputType) && this.OutputType == Scalar2OutputType.PerInput)
                     {
                         using (this.m_isDoingInternalUpdates.Claim())
                         {
@@ -434,7 +435,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
 
         private bool CanChangeOperationOrder()
         {
-            return this.OutputType == Scalar2OutputType.OneSeriesPerInput;
+            return this.OutputType == Scalar2OutputType.PerInput;
         }
 
         public ScalarOperationsViewModel OperationsViewModel

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using ZallaRen;
-using ZallaRen.Browse.Extensions;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
