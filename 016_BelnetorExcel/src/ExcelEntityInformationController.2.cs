@@ -4,6 +4,7 @@ using Belnetor.Excel.Core;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.WpfClient.Modules.EntityInformation;
+using ZallaRen.WpfClient.Modules.EntityInformation.ViewModel;
 using ZallaRen.WpfClient.ViewModels;
 
 namespace Belnetor.Excel

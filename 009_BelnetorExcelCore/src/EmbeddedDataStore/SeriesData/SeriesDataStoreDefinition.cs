@@ -27,7 +27,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
     {
         public bool CanSelectTarget { get; set; } = true;
 
-        public SeriesCalendarMergeMode MergeMode { get; set; } = SeriesCalendarMergeMode.Combined;
+        public SeriesCalendarMergeMode MergeMode { get; set; } = SeriesCalendarMergeMode.AvailableInAny;
 
         public IList<string> SuppressedDiscontinuedSeries { get; } = new List<string>();
 
@@ -48,7 +48,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
         private SeriesCalendarFrequency m_frequency = SeriesCalendarFrequency.Monthly;
         private FrequencyMode m_frequencyMode;
         private TitleMode m_titleMode;
-        private MissingValueMethod m_missingValueMethod = MissingValueMethod.NoMissingValues;
+        private MissingValueMethod m_missingValueMethod = MissingValueMethod.None;
         private ToLowerFrequencyConversionMethod m_toLowerFrequencyConversionMethod;
         private ToHigherFrequencyConversionMethod m_toHigherFrequencyConversionMethod;
         private PartialPeriodsToLowerMethod m_partialPeriodsToLowerMethod;
@@ -253,17 +253,17 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
         /// <summary>
         /// This one value drives both FrequencyMode and Frequency. It returns the concrete
-        /// frequency only in Chosen mode, and otherwise returns the mode itself, such as Native or
-        /// Minimum.
+        /// frequency only in Custom mode, and otherwise returns the mode itself, Highest or
+        /// Lowest.
         /// </summary>
         public object SelectedFrequencyMode
         {
             get
             {
-                return this.FrequencyMode == FrequencyMode.Chosen ? (object)this.Frequency : this.FrequencyMode;
+                return this.FrequencyMode == FrequencyMode.Custom ? (object)this.Frequency : this.FrequencyMode;
             }
 
-            // A null value is ignored. Native and Minimum only switch the mode and leave Frequency
+            // A null value is ignored. Highest and Lowest only switch the mode and leave Frequency
             // untouched. Any other value is taken as a SeriesCalendarFrequency, and the cast
             // throws if it is not one.
             set
@@ -273,19 +273,19 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                     return;
                 }
 
-                if (value.Equals(FrequencyMode.Native))
+                if (value.Equals(FrequencyMode.Highest))
                 {
-                    this.FrequencyMode = FrequencyMode.Native;
+                    this.FrequencyMode = FrequencyMode.Highest;
                     return;
                 }
 
-                if (value.Equals(FrequencyMode.Minimum))
+                if (value.Equals(FrequencyMode.Lowest))
                 {
-                    this.FrequencyMode = FrequencyMode.Minimum;
+                    this.FrequencyMode = FrequencyMode.Lowest;
                     return;
                 }
 
-                this.FrequencyMode = FrequencyMode.Chosen;
+                this.FrequencyMode = FrequencyMode.Custom;
                 this.Frequency = (SeriesCalendarFrequency)value;
             }
         }
@@ -484,7 +484,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             var element = document.Element("Output");
             if (element != null)
             {
-                this.OutputOrientation = element.Value.Parse<ExcelOutputOrientation>();
+                this.OutputOrientation = EnumPoly.Parse<ExcelOutputOrientation>(element.Value);
             }
 
             element = document.Element(nameof(this.DataStoreSheetName));
@@ -509,61 +509,61 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             element = document.Element(nameof(this.Frequency));
             if (element != null)
             {
-                this.Frequency = element.Value.Parse<SeriesCalendarFrequency>();
+                this.Frequency = EnumPoly.Parse<SeriesCalendarFrequency>(element.Value);
             }
 
             element = document.Element(nameof(this.FrequencyMode));
             if (element != null)
             {
-                this.FrequencyMode = element.Value.Parse<FrequencyMode>();
+                this.FrequencyMode = EnumPoly.Parse<FrequencyMode>(element.Value);
             }
 
             element = document.Element(nameof(this.TitleMode));
             if (element != null)
             {
-                this.TitleMode = element.Value.Parse<TitleMode>();
+                this.TitleMode = EnumPoly.Parse<TitleMode>(element.Value);
             }
 
             element = document.Element(nameof(this.MissingValueMethod));
             if (element != null)
             {
-                this.MissingValueMethod = element.Value.Parse<MissingValueMethod>();
+                this.MissingValueMethod = EnumPoly.Parse<MissingValueMethod>(element.Value);
             }
 
             var toLowerFrequencyConversionMethodElement = document.Element(nameof(this.ToLowerFrequencyConversionMethod));
             if (toLowerFrequencyConversionMethodElement != null)
             {
-                this.ToLowerFrequencyConversionMethod = toLowerFrequencyConversionMethodElement.Value.Parse<ToLowerFrequencyConversionMethod>();
+                this.ToLowerFrequencyConversionMethod = EnumPoly.Parse<ToLowerFrequencyConversionMethod>(toLowerFrequencyConversionMethodElement.Value);
             }
 
             var toHigherFrequencyConversionMethodElement = document.Element(nameof(this.ToHigherFrequencyConversionMethod));
             if (toHigherFrequencyConversionMethodElement != null)
             {
-                this.ToHigherFrequencyConversionMethod = toHigherFrequencyConversionMethodElement.Value.Parse<ToHigherFrequencyConversionMethod>();
+                this.ToHigherFrequencyConversionMethod = EnumPoly.Parse<ToHigherFrequencyConversionMethod>(toHigherFrequencyConversionMethodElement.Value);
             }
 
             var partialPeriodsToLowerConversionMethodElement = document.Element(nameof(this.PartialPeriodsToLowerConversionMethod));
             if (partialPeriodsToLowerConversionMethodElement != null)
             {
-                this.PartialPeriodsToLowerConversionMethod = partialPeriodsToLowerConversionMethodElement.Value.Parse<PartialPeriodsToLowerMethod>();
+                this.PartialPeriodsToLowerConversionMethod = EnumPoly.Parse<PartialPeriodsToLowerMethod>(partialPeriodsToLowerConversionMethodElement.Value);
             }
 
             var currencyConversionMethodElement = document.Element(nameof(this.CurrencyConversionMethod));
             if (currencyConversionMethodElement != null)
             {
-                this.CurrencyConversionMethod = currencyConversionMethodElement.Value.Parse<CurrencyConversionMethod>();
+                this.CurrencyConversionMethod = EnumPoly.Parse<CurrencyConversionMethod>(currencyConversionMethodElement.Value);
             }
 
             var outputOrderElement = document.Element(nameof(this.OutputOrder));
             if (outputOrderElement != null)
             {
-                this.OutputOrder = outputOrderElement.Value.Parse<ExcelOutputOrder>();
+                this.OutputOrder = EnumPoly.Parse<ExcelOutputOrder>(outputOrderElement.Value);
             }
 
             var periodDateTypeElement = document.Element(nameof(this.PeriodDateType));
             if (periodDateTypeElement != null)
             {
-                this.PeriodDateType = periodDateTypeElement.Value.Parse<ExcelPeriodDateType>();
+                this.PeriodDateType = EnumPoly.Parse<ExcelPeriodDateType>(periodDateTypeElement.Value);
             }
 
             element = document.Element(nameof(this.FrequencyConversionMethod));
@@ -573,7 +573,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             // it tests their element variables.
             if (element != null && toLowerFrequencyConversionMethodElement == null && toHigherFrequencyConversionMethodElement == null)
             {
-                var oldFrequencyMethod = element.Value.Parse<FrequencyConversionMethod>();
+                var oldFrequencyMethod = EnumPoly.Parse<FrequencyConversionMethod>(element.Value);
                 this.ConvertObsoleteFrequencyConversionMethod(oldFrequencyMethod);
             }
 
@@ -594,7 +594,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             element = document.Element(nameof(this.ExcelMissingValueOutput));
             if (element != null)
             {
-                this.ExcelMissingValueOutput = element.Value.Parse<ExcelMissingValueOutput>();
+                this.ExcelMissingValueOutput = EnumPoly.Parse<ExcelMissingValueOutput>(element.Value);
             }
 
             element = document.Element("AutoPositioning");
@@ -801,53 +801,37 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
         /// <summary>
         /// Maps the single obsolete conversion method onto the lower and higher frequency pair.
-        /// Disabled and ForwardFill keep the same name in both directions. Average pairs with
-        /// Interpolate and Sum pairs with Distribute. LastTradingDay, RateOfChange, FlowRate and
-        /// FlowSum pair with ForwardFill when going to a higher frequency. Any other value throws,
-        /// so LoadFromXml fails on an unknown old value.
+        /// Auto keeps the same name in both directions. Average pairs with LinearInterpolation and
+        /// Flow with Distribute. Last and PercentageChange pair with Same when going to a higher
+        /// frequency. Any other value throws, so LoadFromXml fails on an unknown old value.
         /// </summary>
         private void ConvertObsoleteFrequencyConversionMethod(FrequencyConversionMethod oldMethod)
         {
             switch (oldMethod)
             {
-                case FrequencyConversionMethod.Disabled:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Disabled;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Disabled;
+                case FrequencyConversionMethod.Auto:
+                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Auto;
+                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Auto;
                     break;
 
-                case FrequencyConversionMethod.ForwardFill:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.ForwardFill;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ForwardFill;
-                    break;
-
-                case FrequencyConversionMethod.LastTradingDay:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.LastTradingDay;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ForwardFill;
+                case FrequencyConversionMethod.Last:
+                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Last;
+                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Same;
                     break;
 
                 case FrequencyConversionMethod.Average:
                     this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Average;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Interpolate;
+                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.LinearInterpolation;
                     break;
 
-                case FrequencyConversionMethod.Sum:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Sum;
+                case FrequencyConversionMethod.Flow:
+                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Flow;
                     this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Distribute;
                     break;
 
-                case FrequencyConversionMethod.RateOfChange:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.RateOfChange;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ForwardFill;
-                    break;
-
-                case FrequencyConversionMethod.FlowRate:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.FlowRate;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ForwardFill;
-                    break;
-
-                case FrequencyConversionMethod.FlowSum:
-                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.FlowSum;
-                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ForwardFill;
+                case FrequencyConversionMethod.PercentageChange:
+                    this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.PercentageChange;
+                    this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Same;
                     break;
 
                 default:
