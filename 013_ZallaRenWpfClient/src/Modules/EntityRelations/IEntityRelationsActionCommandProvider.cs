@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using ZallaRen.Browse.Actions;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
-using ZallaRen.Communication.PerformanceMonitoring;
-using ZallaRen.Communication.PerformanceMonitoring.Inputs;
-using ZallaRen.DataSeriesExport;
 using System.Threading.Tasks;
 
 namespace ZallaRen.WpfClient.Modules.EntityRelations {
