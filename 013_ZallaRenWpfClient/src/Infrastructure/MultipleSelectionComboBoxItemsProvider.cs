@@ -28,7 +28,7 @@ namespace ZallaRen.WpfClient.Infrastructure
 
         public IReadOnlyList<SelectableItemViewModel<T>> Items => m_items;
 
-        public IReadOnlyList<T> SelectedItems => m_items.Where(i => i.IsIncluded).Select(i => i.Value).ToList();
+        public IReadOnlyList<SelectableItemViewModel<T>> SelectedItems => m_items.Where(i => i.IsIncluded).ToList();
 
         public string TextPresentation
         {

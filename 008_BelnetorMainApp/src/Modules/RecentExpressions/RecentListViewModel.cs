@@ -1,14 +1,10 @@
 using System;
 using System.Collections.ObjectModel;
-using ZallaRen.Browse.Telerik;
 using ZallaRen.Common;
 using ZallaRen.Common.Translations;
 using ZallaRen.Translations;
-using ZallaRen.WpfClient.Browse.Telerik;
-using ZallaRen.WpfClient.Items;
 using ZallaRen.WpfClient.Modules.EntityHighlighting;
 using ZallaRen.WpfClient.ViewModels;
-using Telerik.Windows.Controls.GridView;
 
 namespace Belnetor.MainApp.Modules.RecentExpressions
 {

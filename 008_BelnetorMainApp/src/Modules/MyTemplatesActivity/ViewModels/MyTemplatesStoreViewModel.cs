@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen;
 using ZallaRen.Common;
@@ -114,7 +115,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
             {
 
 
-                await m_storageRepository.Delete(file.Path).ConfigureAwait(true);
+                await m_storageRepository.Delete(file.Path, CancellationToken.None).ConfigureAwait(true);
                 // Removed from the list only after the storage delete succeeds, so a failed delete
                 // leaves the row visible.
                 Templates.Remove(file);
