@@ -38,7 +38,7 @@ namespace ZallaRen.WpfClient.Documents
 	/// presentations, and the document commands (style sheets, sharing, print, export) on the
 	/// active presentation.
 	/// </summary>
-	public abstract class DataDocumentBase : DocumentBase, IFileDocument, ICalculationTarget, ICommandBarSource
+	public abstract class DataDocumentBase : DocumentBase, IFileDocument, ICalculationTarget, ICommandBarSource, ISaveDocumentCopy
 	{
 		private Mri? m_path;
 

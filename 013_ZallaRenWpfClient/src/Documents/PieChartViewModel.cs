@@ -142,7 +142,7 @@ namespace ZallaRen.WpfClient.Documents {
                 Size sizeInUnit;
                 // In Application size mode the copy uses the live on-screen size in pixels.
                 // Otherwise it uses the fixed size in the unit the user chose.
-                if (ChartSizes.SizeMode != ChartSizeViewModel.SizeOptions.Application) {
+                if (ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed) {
                     unit = ChartSizes.SelectedChartUnit;
                     sizeInUnit = new Size(ChartSizes.FixedWidthInUnit, ChartSizes.FixedHeightInUnit);
                 } else {
@@ -189,9 +189,9 @@ namespace ZallaRen.WpfClient.Documents {
         void ExecuteCopySpecial(FrameworkElement element)
         {
             bool hasFileSource = Resolver.TryResolve<IFileDocument>(out IFileDocument? fileDocument) && fileDocument.HasSource;
-            ChartSizeUnit unit = ChartSizes.SizeMode != ChartSizeViewModel.SizeOptions.Application ?
+            ChartSizeUnit unit = ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed ?
                 ChartSizes.SelectedChartUnit : ChartSizeUnit.Pixels;
-            Size sizeInUnit = ChartSizes.SizeMode != ChartSizeViewModel.SizeOptions.Application ?
+            Size sizeInUnit = ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed ?
                 new Size(ChartSizes.FixedWidthInUnit, ChartSizes.FixedHeightInUnit) : element.RenderSize;
 
             ITimeChartCopySpecialController controller = CopySpecialController;
@@ -224,10 +224,10 @@ namespace ZallaRen.WpfClient.Documents {
                 return;
             }
 
-            if (ChartSizes.SizeMode != ChartSizeViewModel.SizeOptions.Application) {
+            if (ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed) {
                 var unused = ChartSizes.SelectedChartUnit;
             }
-            Size sizeInUnit = ChartSizes.SizeMode != ChartSizeViewModel.SizeOptions.Application ?
+            Size sizeInUnit = ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed ?
                 new Size(ChartSizes.FixedWidthInUnit, ChartSizes.FixedHeightInUnit) : element.RenderSize;
 
             CopyChartToClipboard(element, ChartClipboardFormats.ImageAndLink, ChartClipboardFormats.ImageAndLink, false, sizeInUnit, ChartSizeUnit.Pixels,

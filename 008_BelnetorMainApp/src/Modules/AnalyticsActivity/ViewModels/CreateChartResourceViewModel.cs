@@ -108,7 +108,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 				// The caller's size mode is kept so OnClosing can put it back, because the dialog
 				// forces Application mode while it is open.
 				m_originalSizeMode = chartSize.ChartSizes.SizeMode;
-				chartSize.ChartSizes.SizeMode = ChartSizeMode.Application;
+				chartSize.ChartSizes.SizeMode = ChartSizeMode.ApplicationFixed;
 			}
 
 			ChartSizes = chartSizeViewModel;
