@@ -121,7 +121,7 @@ namespace Belnetor.MainApp.DebugToys
                     // This pairs each result with keys[i]. It assumes the loader returns exactly
                     // one result per key, in the same order as the keys.
                     var i = 0;
-                    foreach (var result in Task.WhenAll(m_loader.DownloadEntitiesAndDeserializeAsync(keys, isLive: true, preference: CachePreference.AvoidCache)).Result)
+                    foreach (var result in Task.WhenAll(m_loader.DownloadEntitiesAndDeserializeAsync(keys, null, false, CachePreference.AvoidCache, System.Threading.CancellationToken.None)).Result)
                     {
                         string title;
                         EntityData entity;
@@ -365,7 +365,7 @@ namespace Belnetor.MainApp.DebugToys
         private readonly DownloadResult<IEntityData> m_downloadResult;
 
         public EntityWrapper(string name, string title, DownloadResult<EntityData> downloadResult)
-            : this(name, title, downloadResult.Cast<EntityData, IEntityData>())
+            : this(name, title, downloadResult.With<IEntityData>(data => data))
         {
 
         }

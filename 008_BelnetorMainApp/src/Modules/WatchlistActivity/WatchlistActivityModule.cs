@@ -7,7 +7,6 @@ using ZallaRen.WpfClient.Modules.Watchlist.Service;
 using ZallaRen.WpfClient.Modules.WatchlistActivity;
 using ZallaRen.WpfClient.Modules.WatchlistActivity.ViewModels;
 using Belnetor.MainApp.Activities;
-using Belnetor.MainApp.ActivityManagement;
 using Belnetor.MainApp.Modules.WatchlistActivity.ViewModels;
 using Prism.Ioc;
 using Prism.Regions;

@@ -5,6 +5,7 @@ using Unity.Lifetime;
 using ZallaRen.Analytics.Watchlist;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
+using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Modules.Watchlist;
 using ZallaRen.WpfClient.Modules.Watchlist.Service;
 using ZallaRen.WpfClient.Modules.WatchlistActivity.ViewModels;
@@ -46,6 +47,8 @@ namespace ZallaRen.WpfClient.Modules.WatchlistActivity
             Container.RegisterSingleton<IShowToastNotification, ShowToastNotificationWindows7>();
             Container.RegisterType<IExecuteProgramHandler, ExecuteProgramHandler>();
             Container.RegisterType<IView<WatchlistActivityViewModel>, WatchlistActivityView>();
+            Container.RegisterSingleton<Activity>();
+            Container.RegisterType<IActivity, Activity>();
         }
 
         public abstract void OnInitialized(IContainerProvider containerProvider);
