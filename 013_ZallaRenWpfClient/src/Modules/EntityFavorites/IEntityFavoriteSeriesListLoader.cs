@@ -1,4 +1,3 @@
-using ZallaRen.RangeHelpers;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
