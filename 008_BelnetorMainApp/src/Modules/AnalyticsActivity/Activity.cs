@@ -19,7 +19,7 @@ using ZallaRen.AnalyticsProperties.PublishedAssets;
 using ZallaRen.AnalyticsProperties.Stylesheet;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Document.ManuscriptDataModel;
+using static ZallaRen.Analytics.Document.ManuscriptDataModel;
 using ZallaRen.Analytics.PublishedAssetDtoService;
 using ZallaRen.Browse.Actions;
 using ZallaRen.Common;

@@ -1,5 +1,4 @@
 using ZallaRen.WpfClient.Modules.AutoRecovery;
-using ZallaRen.Analytics.Data;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.WpfClient.Activities;

@@ -3,6 +3,7 @@ using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
@@ -90,7 +91,7 @@ public sealed class ChangeDocumentSeriesDefinition : ViewModelBase
         {
             if (regions.Count > 1)
             {
-                regions = await m_regionDefinition.SortValues(regions, CancellationToken.None).ConfigureAwait(true);
+                regions = (await m_regionDefinition.SortValues(regions, CancellationToken.None).ConfigureAwait(true)).ToList();
             }
             // After sorting, the last region is taken as the current one. A single region skips
             // the sort and is used directly.
@@ -228,7 +229,7 @@ public class ChangeSeriesViewModel : WindowViewModelBase<IDialogView<ChangeSerie
             // same order as valueList. An entity that failed to load gets a minimal collection
             // holding only its FullDescription, so it still receives a title.
             var metaInformation = downloadResults.Zip(valueList, (e, s) => e.Data?.MetaAttributes ?? new MetaAttributeCollection { { "FullDescription", s } });
-            var titleResult = await m_titleGenerator.GetCommonAndUniqueTitlesForEntities("TimeSeries", metaInformation, null, EmptyTitleTreatment.DescribeKind, cancellationToken).ConfigureAwait(false);
+            var titleResult = await m_titleGenerator.GetCommonAndUniqueTitlesForEntities("TimeSeries", metaInformation, null, EmptyTitleTreatment.Avoid, cancellationToken).ConfigureAwait(false);
             // Unique titles are likewise paired by position with the series names they were
             // generated for.
             var entities = valueList.Zip(titleResult.UniqueTitles, (s, t) => new ChangeEntity(t, s)).ToList();
