@@ -37,12 +37,17 @@ namespace Belnetor.MainApp.Documents
             }
         }
 
+        /// <summary>
+        /// The index of a channel whose series has no stored position (the series' default).
+        /// </summary>
+        public const int InvalidChannelIndex = -1;
+
         public int ChannelIndex
         {
             get
             {
                 // -1 stands for no series attached; the setter assumes a series is present.
-                return m_series?.ChannelIndex ?? -1;
+                return m_series?.ChannelIndex ?? InvalidChannelIndex;
             }
             set
             {

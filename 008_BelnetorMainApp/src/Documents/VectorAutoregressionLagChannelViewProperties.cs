@@ -239,9 +239,9 @@ namespace Belnetor.MainApp.Documents
 
         /// <summary>
         /// Must run before Description is validated, because the indexer walks m_lagGroup and
-        /// variable rows call m_equation.
+        /// variable rows call m_equation (an equation row has none).
         /// </summary>
-        public void Initialize(IEnumerable<VectorAutoregressionLagChannelViewProperties> lagGroup, int maximumEndogenousLags, VectorAutoregressionLagChannelViewProperties equation)
+        public void Initialize(IEnumerable<VectorAutoregressionLagChannelViewProperties> lagGroup, int maximumEndogenousLags, VectorAutoregressionLagChannelViewProperties equation = null)
         {
             m_equation = equation;
             m_maximumEndogenousLags = maximumEndogenousLags;

@@ -553,7 +553,7 @@ namespace Belnetor.MainApp.Documents
 			if (model.CalculateVecmLinearTrend)
 			{
 				var interceptChannel = new VectorAutoregressionChannelViewProperties();
-				var interceptDefinition = series.Single(a => a.SeriesType == VectorAutoregressionSeriesDefinitionType.Trend);
+				var interceptDefinition = series.Single(a => a.SeriesType == VectorAutoregressionSeriesDefinitionType.LinearTrend);
 				interceptChannel.AnalysisChannelId = interceptDefinition.ChannelId;
 				interceptChannel.Initialize(m_document);
 				interceptChannel.Series = interceptDefinition;
@@ -854,7 +854,7 @@ namespace Belnetor.MainApp.Documents
 
 		private static readonly ValueDescription<ImpulseResponseApproach>[] ImpulseResponseMethods =
 		{
-			new ValueDescription<ImpulseResponseApproach>(ImpulseResponseApproach.Unit, "Unit"),
+			new ValueDescription<ImpulseResponseApproach>(ImpulseResponseApproach.ResidualUnitary, "Unit"),
 			new ValueDescription<ImpulseResponseApproach>(ImpulseResponseApproach.Cholesky, "Cholesky"),
 			new ValueDescription<ImpulseResponseApproach>(ImpulseResponseApproach.CholeskyDegreesOfFreedomAdjusted, "Cholesky, degrees of freedom adjusted")
 		};

@@ -20,6 +20,18 @@ public class DataGridHeaderContainer : ContentControl
     public static readonly DependencyProperty FillDownInstructionProviderNameProperty = DependencyProperty.Register(
         nameof(FillDownInstructionProviderName), typeof(string), typeof(DataGridHeaderContainer), new PropertyMetadata(null));
 
+    public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
+        nameof(Text), typeof(string), typeof(DataGridHeaderContainer), new PropertyMetadata(null, (d, e) => ((DataGridHeaderContainer)d).Content = e.NewValue));
+
+    /// <summary>
+    /// The caption of the column, shown as the header's content.
+    /// </summary>
+    public string? Text
+    {
+        get => (string?)GetValue(TextProperty);
+        set => SetValue(TextProperty, value);
+    }
+
     public string FillDownName
     {
         get => (string)GetValue(FillDownNameProperty);

@@ -1,0 +1,42 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Telerik.Windows.Controls;
+
+namespace ZallaRen.WpfClient.Controls
+{
+	/// <summary>
+	/// The grid of the analysis panels. An editor in a cell marked <c>SelectRowOnFocus</c> (a check
+	/// box, say) selects its row when it gets the focus, so that the commands on the selected rows
+	/// act on the row being edited.
+	/// </summary>
+	public class BelnetorRadGridView : RadGridView
+	{
+		public static readonly DependencyProperty SelectRowOnFocusProperty = DependencyProperty.RegisterAttached(
+			"SelectRowOnFocus", typeof(bool), typeof(BelnetorRadGridView), new PropertyMetadata(false, OnSelectRowOnFocusChanged));
+
+		public static bool GetSelectRowOnFocus(DependencyObject element) => (bool)element.GetValue(SelectRowOnFocusProperty);
+
+		public static void SetSelectRowOnFocus(DependencyObject element, bool value) => element.SetValue(SelectRowOnFocusProperty, value);
+
+		private static void OnSelectRowOnFocusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			if (d is not UIElement element)
+				return;
+			element.GotFocus -= SelectRow;
+			if ((bool)e.NewValue)
+				element.GotFocus += SelectRow;
+		}
+
+		private static void SelectRow(object sender, RoutedEventArgs e)
+		{
+			if (sender is not FrameworkElement element)
+				return;
+			DependencyObject? parent = element;
+			while (parent != null && parent is not DataGrid)
+				parent = VisualTreeHelper.GetParent(parent);
+			if (parent is DataGrid grid && element.DataContext != null && grid.Items.Contains(element.DataContext))
+				grid.SelectedItem = element.DataContext;
+		}
+	}
+}
