@@ -11,7 +11,7 @@ using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Document;
-using ZallaRen.Analytics.Wpf;
+using ZallaRen;
 using System;
 using Prism.Commands;
 using ZallaRen.WpfClient.Infrastructure;
