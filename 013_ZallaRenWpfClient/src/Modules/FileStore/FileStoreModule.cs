@@ -10,6 +10,7 @@ public sealed class FileStoreModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<IFileStoreController, FileStoreController>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)

@@ -10,9 +10,9 @@ namespace ZallaRen.WpfClient.Modules.FileStore {
 		/// <summary>
 		/// Dependencies and the full path go with the save data so references can be kept.
 		/// </summary>
-		DocumentSaveResult ShowSaveDialog(String defaultExtension, DialogFilter[] localFilters, Mri initialDirectory, DocumentSaveData saveData, IReadOnlyCollection<Mri> dependencies, Mri fullPath);
+		DocumentSaveResult ShowSaveDialog(String defaultExtension, DialogFilter[] localFilters, Mri initialDirectory, DocumentSaveData saveData, IReadOnlyCollection<Mri> dependencies = null, Mri fullPath = null);
 
-		IReadOnlyCollection<Mri> ShowOpenDialog(String defaultExtension, DialogFilter[] localFilters);
+		IReadOnlyCollection<Mri> ShowOpenDialog(String defaultExtension, params DialogFilter[] localFilters);
 		IReadOnlyCollection<Mri> ShowReadOnlyOpenDialog(String defaultExtension, DialogFilter[] localFilters);
 		/// <summary>
 		/// Operation defaults to Open; local files are allowed unless turned off.
@@ -22,5 +22,9 @@ namespace ZallaRen.WpfClient.Modules.FileStore {
 		/// Picks one file to publish.
 		/// </summary>
 		Mri ShowSelectFileToPublishDialog(String defaultExtension);
+		/// <summary>
+		/// Picks the documents whose charts are uploaded.
+		/// </summary>
+		IReadOnlyCollection<Mri> ShowUploadChartDialog(String defaultExtension, DialogFilter[] localFilters);
 	}
 }
