@@ -170,6 +170,8 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IProgressTrackerController, ProgressTrackerController>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<IErrorsDialogView, ErrorsDialogView>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<IErrorNotificationController, ErrorNotificationController>(new ContainerControlledLifetimeManager());
+			Container.RegisterTypeIfMissing<Modules.ClosingDialog.IClosingDialogController, Modules.ClosingDialog.ClosingDialogController>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<Modules.ClosingDocumentsDialog.IClosingDocumentsDialogController, Modules.ClosingDocumentsDialog.ClosingDocumentsDialogController>(new TransientLifetimeManager());
 		}
 
 		/// <summary>

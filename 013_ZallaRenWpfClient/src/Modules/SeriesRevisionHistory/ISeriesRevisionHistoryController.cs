@@ -2,6 +2,6 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory
 {
     public interface ISeriesRevisionHistoryController
     {
-        void ShowDialogForSeries(string primaryName, bool showValueErrors);
+        void ShowDialogForSeries(string primaryName, bool showValueErrors = false);
     }
 }
