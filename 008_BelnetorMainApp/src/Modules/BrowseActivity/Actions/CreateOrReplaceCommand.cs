@@ -6,7 +6,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.Actions
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using ZallaRen.Analytics.Document.ManuscriptDataModel;
+    using static ZallaRen.Analytics.Document.ManuscriptDataModel;
     using ZallaRen.Browse.Actions;
     using ZallaRen.Common;
     using ZallaRen.Common.Extensions;

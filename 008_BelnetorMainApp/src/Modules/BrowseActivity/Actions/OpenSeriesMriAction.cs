@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
-using ZallaRen.Analytics.Document.ManuscriptDataModel;
+using static ZallaRen.Analytics.Document.ManuscriptDataModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
