@@ -10,6 +10,7 @@ namespace ZallaRen.WpfClient.Documents
 	public sealed class DocumentCollection : ObservableCollection<IDocument>, IDocumentCollection
 	{
 		private IDocument? m_activeDocument;
+		private bool m_isNewHighlighted;
 
 		public event PropertyChangingEventHandler? PropertyChanging;
 
@@ -24,6 +25,20 @@ namespace ZallaRen.WpfClient.Documents
 				PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(nameof(ActiveDocument)));
 				m_activeDocument = value;
 				OnPropertyChanged(new PropertyChangedEventArgs(nameof(ActiveDocument)));
+			}
+		}
+
+		public bool IsNewHighlighted
+		{
+			get => m_isNewHighlighted;
+			set
+			{
+				if (m_isNewHighlighted == value)
+					return;
+
+				PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(nameof(IsNewHighlighted)));
+				m_isNewHighlighted = value;
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(IsNewHighlighted)));
 			}
 		}
 
