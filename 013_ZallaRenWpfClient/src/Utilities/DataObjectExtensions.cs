@@ -3,11 +3,16 @@ using System.Windows;
 namespace ZallaRen.WpfClient.Utilities
 {
 	/// <summary>
-	/// The data of a drag or the clipboard stored under its type (as <c>new DataObject(typeof(T), value)</c> stores it).
+	/// Typed access to dragged or copied data stored under its type's name.
 	/// </summary>
 	public static class DataObjectExtensions
 	{
-		public static T? GetData<T>(this IDataObject data) where T : class
-			=> data.GetDataPresent(typeof(T)) ? data.GetData(typeof(T)) as T : null;
+		/// <summary>
+		/// The data stored in the format of type T; default when there is none of that type.
+		/// </summary>
+		public static T GetData<T>(this IDataObject data)
+		{
+			return data.GetDataPresent(typeof(T)) && data.GetData(typeof(T)) is T value ? value : default!;
+		}
 	}
 }
