@@ -13,6 +13,7 @@ using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Communication;
 using ZallaRen.Common;
@@ -22,6 +23,7 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.Search;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.OLE;
+using ExcelEmbeddedDataStore = ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 
 namespace Belnetor.Excel.EmbeddedDataStore.Overview
 {
@@ -37,8 +39,8 @@ namespace Belnetor.Excel.EmbeddedDataStore.Overview
         private bool m_isCancelled;
         private List<ManuscriptDataModel> m_manuscripts = new List<ManuscriptDataModel>();
 
-        public OverviewCalculationTask(ILogger logger, ITitleGenerator titleGenerator, IResolver resolver, IFileLoader fileLoader, IRelativeReferenceResolver relativeReferenceResolver)
-            : base(logger)
+        public OverviewCalculationTask(ILogger logger, ICustomTitleGenerator customTitle, ITitleGenerator titleGenerator, IResolver resolver, IFileLoader fileLoader, IRelativeReferenceResolver relativeReferenceResolver)
+            : base(logger, customTitle)
         {
             m_resolver = resolver;
             m_fileLoader = fileLoader;
@@ -111,7 +113,7 @@ namespace Belnetor.Excel.EmbeddedDataStore.Overview
                     throw new InvalidOperationException("Could not find information about the primary analysis");
                 }
 
-                isTargetAnalysis = (info.OutputCapabilities & WorkbookData.OutputCapability.NumericalChannel) > 0;
+                isTargetAnalysis = (info.OutputCapabilities & (AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries)) > 0;
                 if (!isTargetAnalysis)
                 {
                     firstAnalysisId = model.FindParentAnalysisId(firstAnalysisId);
