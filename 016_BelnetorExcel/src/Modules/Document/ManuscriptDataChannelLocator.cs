@@ -146,12 +146,12 @@ namespace Belnetor.Excel.Modules.Document
         }
 
         /// <summary>
-        /// True when the analysis produces at least one of time, out-of-sample or backtesting
-        /// series.
+        /// True when the analysis produces time series (its out-of-sample and backtesting series
+        /// among them).
         /// </summary>
         private static bool IsSupported(AnalysisDataCapabilities capabilitites)
         {
-            return (capabilitites & (AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OutOfSampleSeries | AnalysisDataCapabilities.BacktestingSeries) ) != 0;
+            return (capabilitites & AnalysisDataCapabilities.TimeSeries) != 0;
         }
     }
 }

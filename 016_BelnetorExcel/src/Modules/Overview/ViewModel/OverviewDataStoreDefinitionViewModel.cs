@@ -89,7 +89,7 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             ArgumentNullExceptionEx.ThrowIfNull(definition, "definition");
             // Cell reference initialisation is requested here so the position reflects a stored
             // reference.
-            Position.Initialize(definition, oleObject, window, initialiseCellReference: true);
+            Position.Initialize(definition, oleObject, window, isCreate: true);
             m_dataStoreDefinition = definition;
             SaveOutputSettingsCommand = new DelegateCommand<object>(ExecuteSaveOutputSettings);
             return this;
