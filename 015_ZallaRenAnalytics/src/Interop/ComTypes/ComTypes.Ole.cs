@@ -96,7 +96,7 @@ namespace ZallaRen.Analytics.Interop.ComTypes
 
     /// <summary>
     /// An embedded OLE object (oleidl.h). The members return their HRESULT, in the order of the
-    /// vtable, up to the last one called (DoVerb).
+    /// vtable, up to the last one called (Unadvise).
     /// </summary>
     [ComImport, Guid("00000112-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface IOleObject
@@ -127,6 +127,54 @@ namespace ZallaRen.Analytics.Interop.ComTypes
 
         [PreserveSig]
         int DoVerb(int verb, IntPtr message, IOleClientSite activeSite, int index, IntPtr parentWindow, [In] OleRect positionRectangle);
+
+        [PreserveSig]
+        int EnumVerbs(out IntPtr enumOleVerb);
+
+        [PreserveSig]
+        int Update();
+
+        [PreserveSig]
+        int IsUpToDate();
+
+        [PreserveSig]
+        int GetUserClassID(out Guid classId);
+
+        [PreserveSig]
+        int GetUserType(int formOfType, out IntPtr userType);
+
+        [PreserveSig]
+        int SetExtent(int drawAspect, IntPtr size);
+
+        [PreserveSig]
+        int GetExtent(int drawAspect, IntPtr size);
+
+        [PreserveSig]
+        int Advise(IAdviseSink adviseSink, out int connection);
+
+        [PreserveSig]
+        int Unadvise(int connection);
+    }
+    #endregion
+    #region Interface: IPersistStorage
+
+    /// <summary>
+    /// An object that saves itself into a structured storage (objidl.h), in the order of the
+    /// vtable (IPersist's GetClassID first), up to the last one called (Save).
+    /// </summary>
+    [ComImport, Guid("0000010A-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    public interface IPersistStorage
+    {
+        void GetClassID(out Guid classId);
+
+        [PreserveSig]
+        int IsDirty();
+
+        void InitNew(IStorage storage);
+
+        void Load(IStorage storage);
+
+        void Save(IStorage storage, [MarshalAs(UnmanagedType.Bool)] bool fRemember);
     }
     #endregion
 }
