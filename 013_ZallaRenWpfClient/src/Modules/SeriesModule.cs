@@ -1,5 +1,7 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.WpfClient.Modules.SeriesRevisionHistory;
+using ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel;
 
 namespace ZallaRen.WpfClient.Modules;
 
@@ -10,6 +12,9 @@ public sealed class SeriesModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<ISeriesRevisionHistoryController, SeriesRevisionHistoryController>();
+        containerRegistry.Register<ISeriesRevisionHistoryTableLoader, SeriesRevisionHistoryTableLoader>();
+        containerRegistry.Register<ISeriesRevisionHistoryTableModel, SeriesRevisionHistoryTableModel>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)

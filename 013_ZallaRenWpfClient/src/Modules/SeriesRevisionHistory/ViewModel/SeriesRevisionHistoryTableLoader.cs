@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.Common;
@@ -37,7 +38,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
         {
             // Asks the catalog to avoid its cache for this single series. A result without data
             // returns null, which the caller treats the same as a failed load.
-            var seriesResult = await m_seriesCatalog.LoadSeriesAsync(new [] { seriesName }, new CalculationContext(CachePreference.AvoidCache)).Single().ConfigureAwait(false);
+            var seriesResult = await m_seriesCatalog.LoadSeriesAsync(new [] { seriesName }, new CalculationContext(CachePreference.AvoidCache), CancellationToken.None).Single().ConfigureAwait(false);
             if (seriesResult.Data == null) 
                 return null;
             var series = seriesResult.Data;

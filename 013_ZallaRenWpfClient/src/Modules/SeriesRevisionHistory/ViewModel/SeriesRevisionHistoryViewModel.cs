@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using ZallaRen.Analytics.Analyses.SeriesTable;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesTable;
 using ZallaRen.Collections;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
