@@ -1,5 +1,6 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.WpfClient.Modules.FileStore.Views;
 
 namespace ZallaRen.WpfClient.Modules.FileStore;
 
@@ -11,6 +12,7 @@ public sealed class FileStoreModule : IModule
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
         containerRegistry.Register<IFileStoreController, FileStoreController>();
+        containerRegistry.Register<IFileStoreView, FileStoreView>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
