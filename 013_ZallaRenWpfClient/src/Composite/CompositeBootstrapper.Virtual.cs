@@ -172,6 +172,9 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IErrorNotificationController, ErrorNotificationController>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<Modules.ClosingDialog.IClosingDialogController, Modules.ClosingDialog.ClosingDialogController>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<Modules.ClosingDocumentsDialog.IClosingDocumentsDialogController, Modules.ClosingDocumentsDialog.ClosingDocumentsDialogController>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<Modules.ClosingDialog.IClosingDialogView, Modules.ClosingDialog.ClosingDialogView>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<Modules.ClosingDocumentsDialog.IClosingDocumentsDialogView, Modules.ClosingDocumentsDialog.ClosingDocumentsDialogView>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<Modules.ClosingDocumentsDialog.IClosingReadOnlyDocumentsDialogView, Modules.ClosingDocumentsDialog.ClosingReadOnlyDocumentsDialogView>(new TransientLifetimeManager());
 		}
 
 		/// <summary>

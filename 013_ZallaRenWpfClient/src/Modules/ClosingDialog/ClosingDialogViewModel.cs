@@ -19,7 +19,17 @@ namespace ZallaRen.WpfClient.Modules.ClosingDialog
 			CancelCommand = new RelayCommand(() => View.Close(false));
 		}
 
-		public string? KindOfDocument { get; set; }
+		private string? m_kindOfDocument;
+
+		public string? KindOfDocument
+		{
+			get => m_kindOfDocument;
+			set
+			{
+				if (UpdateProperty(ref m_kindOfDocument, value))
+					OnPropertyChanged(nameof(Message));
+			}
+		}
 
 		public string Message => $"Do you want the open {KindOfDocument ?? "document"}s to be opened again the next time you start?";
 
