@@ -179,7 +179,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         /// Adding is delegated to whoever handles the published event, not done here.
         /// </summary>
         private void ExecuteAddAction(object parameter) =>
-            (parameter as IEntityIdentifier)?.Apply(_ => m_eventAggregator.GetEvent<ExecuteDefaultActionEvent>().Publish(new ExecuteDefaultPayload(_, DefaultType.Add)));
+            (parameter as IEntityIdentifier)?.Apply(_ => m_eventAggregator.GetEvent<ExecuteDefaultActionEvent>().Publish(new ExecuteDefaultPayload(new[] { _ }, DefaultType.AddAction)));
 
         /// <summary>
         /// All selected items are assumed to belong to the report of the first item; only that

@@ -84,7 +84,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity.Actions
 
             m_logger.LogDebug($"Executing browse to location for {nameof(Mri)}={link}");
 
-            string[] primaryNames = series.Split(StringUtilities.SpaceSeparator, StringSplitOptions.RemoveEmptyEntries);
+            string[] primaryNames = series.Split(StringConstants.SpaceSeparator, StringSplitOptions.RemoveEmptyEntries);
 
             // Without a template segment, the default presentation template of the "TimeSeries"
             // entity definition is used.
