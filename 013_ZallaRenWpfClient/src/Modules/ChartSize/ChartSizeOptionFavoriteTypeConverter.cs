@@ -1,8 +1,7 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Windows;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Common.Enums;
 using ZallaRen.WpfClient.Chart;
 
@@ -12,17 +11,8 @@ namespace ZallaRen.WpfClient.Modules.ChartSize {
 	/// names (an empty size is left out), and reads it back, as IChartSizeOptionFavoriteSettings
 	/// stores its options.
 	/// </summary>
-	public class ChartSizeOptionFavoriteTypeConverter : TypeConverter {
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-			if (value is not string text || text.Length == 0) {
-				return null;
-			}
-
-			var element = XElement.Parse(text);
+	public class ChartSizeOptionFavoriteTypeConverter : XmlElementTypeConverter<ChartSizeOptionsFavorite> {
+		protected override ChartSizeOptionsFavorite Read(XElement element) {
 			return new ChartSizeOptionsFavorite {
 				Name = (string)element.Element("n"),
 				Size = ReadSize(element.Element("s")),
@@ -33,18 +23,14 @@ namespace ZallaRen.WpfClient.Modules.ChartSize {
 			};
 		}
 
-		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
-			if (destinationType != typeof(string) || value is not ChartSizeOptionsFavorite favorite) {
-				return null;
-			}
-
+		protected override XElement Write(ChartSizeOptionsFavorite favorite) {
 			return new XElement("cs",
 				new XElement("n", favorite.Name),
 				WriteSize("s", favorite.Size),
 				WriteSize("su", favorite.SizeInUnits),
 				new XElement("u", favorite.Unit),
 				new XElement("f", favorite.Formats),
-				new XElement("l", favorite.CopyAsLink)).ToString();
+				new XElement("l", favorite.CopyAsLink));
 		}
 
 		private static XElement WriteSize(string name, Size size) =>

@@ -1,7 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Common;
 
 namespace ZallaRen.WpfClient.Modules.EntityBookmarks {
@@ -14,31 +13,18 @@ namespace ZallaRen.WpfClient.Modules.EntityBookmarks {
 	/// Writes a <see cref="Bookmark"/> as an element named "b" with short child names, and reads it
 	/// back, as the settings store it.
 	/// </summary>
-	public class BookmarkConverter : TypeConverter {
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-			if (value is not string text || text.Length == 0) {
-				return null;
-			}
-
-			var element = XElement.Parse(text);
+	public class BookmarkConverter : XmlElementTypeConverter<Bookmark> {
+		protected override Bookmark Read(XElement element) {
 			return new Bookmark((Guid)element.Element("i"), new Mri((string)element.Element("l"), false),
 				(string)element.Element("t"), (Guid)element.Element("f"));
 		}
 
-		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
-			if (destinationType != typeof(string) || value is not Bookmark bookmark) {
-				return null;
-			}
-
+		protected override XElement Write(Bookmark bookmark) {
 			return new XElement("b",
 				new XElement("i", bookmark.Id),
 				new XElement("l", bookmark.Link.ToString()),
 				new XElement("t", bookmark.Title),
-				new XElement("f", bookmark.FolderId)).ToString();
+				new XElement("f", bookmark.FolderId));
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 
 namespace ZallaRen.WpfClient.Modules.EntityBookmarks {
 	/// <summary>
@@ -13,29 +12,16 @@ namespace ZallaRen.WpfClient.Modules.EntityBookmarks {
 	/// Writes a <see cref="Folder"/> as an element named "bf" with short child names, and reads it
 	/// back, as the settings store it.
 	/// </summary>
-	public class FolderConverter : TypeConverter {
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-			if (value is not string text || text.Length == 0) {
-				return null;
-			}
-
-			var element = XElement.Parse(text);
+	public class FolderConverter : XmlElementTypeConverter<Folder> {
+		protected override Folder Read(XElement element) {
 			return new Folder((Guid)element.Element("i"), (string)element.Element("n"), (Guid)element.Element("p"));
 		}
 
-		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
-			if (destinationType != typeof(string) || value is not Folder folder) {
-				return null;
-			}
-
+		protected override XElement Write(Folder folder) {
 			return new XElement("bf",
 				new XElement("i", folder.Id),
 				new XElement("n", folder.Name),
-				new XElement("p", folder.ParentId)).ToString();
+				new XElement("p", folder.ParentId));
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 
 namespace ZallaRen.WpfClient.Modules.EntityFavorites {
 	/// <summary>
@@ -14,28 +13,15 @@ namespace ZallaRen.WpfClient.Modules.EntityFavorites {
 	/// Writes an <see cref="EntityFavorite"/> as an element named "ef" with short child names, and
 	/// reads it back, as the settings store it.
 	/// </summary>
-	public class EntityFavoriteTypeConverter : TypeConverter {
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-			if (value is not string text || text.Length == 0) {
-				return null;
-			}
-
-			var element = XElement.Parse(text);
+	public class EntityFavoriteTypeConverter : XmlElementTypeConverter<EntityFavorite> {
+		protected override EntityFavorite Read(XElement element) {
 			return new EntityFavorite((string)element.Element("n"), (string)element.Element("f"));
 		}
 
-		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
-			if (destinationType != typeof(string) || value is not EntityFavorite favorite) {
-				return null;
-			}
-
+		protected override XElement Write(EntityFavorite favorite) {
 			return new XElement("ef",
 				new XElement("n", favorite.Name),
-				favorite.FolderId == null ? null : new XElement("f", favorite.FolderId)).ToString();
+				favorite.FolderId == null ? null : new XElement("f", favorite.FolderId));
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 
 namespace ZallaRen.WpfClient.Modules.EntityFavorites {
 	/// <summary>
@@ -14,29 +13,16 @@ namespace ZallaRen.WpfClient.Modules.EntityFavorites {
 	/// Writes an <see cref="EntityFavoriteFolder"/> as an element named "eff" with short child
 	/// names, and reads it back, as the settings store it.
 	/// </summary>
-	public class EntityFavoriteFolderTypeConverter : TypeConverter {
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-			if (value is not string text || text.Length == 0) {
-				return null;
-			}
-
-			var element = XElement.Parse(text);
+	public class EntityFavoriteFolderTypeConverter : XmlElementTypeConverter<EntityFavoriteFolder> {
+		protected override EntityFavoriteFolder Read(XElement element) {
 			return new EntityFavoriteFolder((string)element.Element("i"), (string)element.Element("n"), (string)element.Element("p"));
 		}
 
-		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
-			if (destinationType != typeof(string) || value is not EntityFavoriteFolder folder) {
-				return null;
-			}
-
+		protected override XElement Write(EntityFavoriteFolder folder) {
 			return new XElement("eff",
 				new XElement("i", folder.Id),
 				new XElement("n", folder.Name),
-				folder.ParentId == null ? null : new XElement("p", folder.ParentId)).ToString();
+				folder.ParentId == null ? null : new XElement("p", folder.ParentId));
 		}
 	}
 }

@@ -1,8 +1,7 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 using ZallaRen.AnalyticsProperties.PublishedAssets;
 using ZallaRen.Common.Enums;
 
@@ -13,20 +12,10 @@ namespace ZallaRen.WpfClient.Modules.PublishedAsset
     /// (one "s" element per size; a width size has no height), and reads it back, as
     /// IPublishProfileSettings stores its items.
     /// </summary>
-    public class PublishProfileSettingTypeConverter : TypeConverter
+    public class PublishProfileSettingTypeConverter : XmlElementTypeConverter<PublishProfileSetting>
     {
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        protected override PublishProfileSetting Read(XElement element)
         {
-            if (value is not string text || text.Length == 0)
-            {
-                return null;
-            }
-
-            var element = XElement.Parse(text);
             var sizes = element.Elements("s")
                 .Select(s => new PublishProfileSizeItem((string)s.Element("n"), (double)s.Element("w"), (double?)s.Element("h"),
                     Enum.Parse<ChartSizeUnit>((string)s.Element("u"))))
@@ -34,13 +23,8 @@ namespace ZallaRen.WpfClient.Modules.PublishedAsset
             return new PublishProfileSetting((string)element.Element("n"), (bool)element.Element("c"), sizes, (int)element.Element("v"));
         }
 
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        protected override XElement Write(PublishProfileSetting profile)
         {
-            if (destinationType != typeof(string) || value is not PublishProfileSetting profile)
-            {
-                return null;
-            }
-
             return new XElement("pp",
                 new XElement("n", profile.Name),
                 new XElement("c", profile.UseCurrentSize),
@@ -49,7 +33,7 @@ namespace ZallaRen.WpfClient.Modules.PublishedAsset
                     new XElement("n", s.Name),
                     new XElement("w", s.Width),
                     s.Height == null ? null : new XElement("h", s.Height.Value),
-                    new XElement("u", s.Unit)))).ToString();
+                    new XElement("u", s.Unit))));
         }
     }
 }

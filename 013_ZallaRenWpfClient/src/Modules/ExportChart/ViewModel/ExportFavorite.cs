@@ -1,7 +1,6 @@
 using System;
-using System.ComponentModel;
-using System.Globalization;
 using System.Xml.Linq;
+using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Common.Enums;
 
 namespace ZallaRen.WpfClient.Modules.ExportChart.ViewModel {
@@ -15,34 +14,21 @@ namespace ZallaRen.WpfClient.Modules.ExportChart.ViewModel {
 	/// Writes an <see cref="ExportFavorite"/> as an element named "xf" with short child names, and
 	/// reads it back, as the settings store it.
 	/// </summary>
-	public class ExportFavoriteTypeConverter : TypeConverter {
-		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(string);
-
-		public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType) => destinationType == typeof(string);
-
-		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value) {
-			if (value is not string text || text.Length == 0) {
-				return null;
-			}
-
-			var element = XElement.Parse(text);
+	public class ExportFavoriteTypeConverter : XmlElementTypeConverter<ExportFavorite> {
+		protected override ExportFavorite Read(XElement element) {
 			return new ExportFavorite((string)element.Element("n"),
 				Enum.Parse<ImageExportFormat>((string)element.Element("x")),
 				(double)element.Element("w"), (double)element.Element("h"),
 				Enum.Parse<ChartSizeUnit>((string)element.Element("u")));
 		}
 
-		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
-			if (destinationType != typeof(string) || value is not ExportFavorite favorite) {
-				return null;
-			}
-
+		protected override XElement Write(ExportFavorite favorite) {
 			return new XElement("xf",
 				new XElement("n", favorite.Name),
 				new XElement("x", favorite.ExportFormat),
 				new XElement("w", favorite.Width),
 				new XElement("h", favorite.Height),
-				new XElement("u", favorite.Unit)).ToString();
+				new XElement("u", favorite.Unit));
 		}
 	}
 }
