@@ -16,6 +16,7 @@ using ZallaRen.DataSeries;
 using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
+using ZallaRen.WpfClient.Modules.StyleSheet;
 using Unity;
 
 namespace ZallaRen.WpfClient.Composite
@@ -91,6 +92,7 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterSetting<IExcelDefinitionConfiguration, ExcelDefinitionConfiguration>(null, configurator.ConfigureExcelDefinitionConfiguration(), null);
 			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
+			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
 		}
 	}
 }
