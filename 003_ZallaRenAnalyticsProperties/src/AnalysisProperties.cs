@@ -41,7 +41,7 @@ namespace ZallaRen.AnalyticsProperties
         /// <summary>
         /// Get the XML namespace for the document model.
         /// </summary>
-        public static readonly XNamespace DocumentXmlNamespace = "http://schemas.vendor.example/2009/analysisproperties";
+        public static readonly XNamespace DocumentXmlNamespace = "http://schemas.garderen.eu/2009/analysisproperties";
 
         /// <summary>
         /// Get properties XName.
