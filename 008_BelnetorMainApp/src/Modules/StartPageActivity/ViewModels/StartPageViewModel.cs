@@ -352,14 +352,4 @@ namespace Belnetor.MainApp.Modules.StartPageActivity.ViewModels
 
         public object ToolBar => null;
     }
-    
-	public sealed class ToolBarViewModel
-		: ViewModel<IView<ToolBarViewModel>>
-	{
-		public ToolBarViewModel(IView<ToolBarViewModel> view)
-			: base(view)
-		{
-			view.Model = this;
-		}
-	}
 }
