@@ -1,5 +1,9 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using ZallaRen.Common;
+using ZallaRen.WpfClient.Documents;
 
 namespace ZallaRen.WpfClient.Activities
 {
@@ -20,5 +24,12 @@ namespace ZallaRen.WpfClient.Activities
 		/// Tells the open documents of the path that another document was saved over it.
 		/// </summary>
 		void NotifySaveAs(Mri path);
+
+		/// <summary>
+		/// A reference to the document of the path (or of the embedded document, or the open
+		/// document with the instance id), opened in the background when it is not open; none when
+		/// there is neither path nor embedded document.
+		/// </summary>
+		Task<IDocumentReference?> LoadDocument(Mri path, string? instanceId, XElement? embeddedDocument, CancellationToken cancellationToken);
 	}
 }

@@ -6,7 +6,7 @@ using ZallaRen.AnalyticsProperties.Binder;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
-using ZallaRen.WpfClient.Resources.Translations;
+using DocumentVariable = ZallaRen.AnalyticsProperties.Analyses.DocumentVariable;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using System;

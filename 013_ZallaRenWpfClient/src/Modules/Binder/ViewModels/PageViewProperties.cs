@@ -1,0 +1,22 @@
+using ZallaRen.AnalyticsProperties.Analyses.Binder;
+using ZallaRen.WpfClient.Utilities;
+
+namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
+{
+	/// <summary>
+	/// A page of a binder in the view: the stored page with the binder it belongs to and the page
+	/// defaults that its settings fall back on while no custom value is set.
+	/// </summary>
+	public sealed class PageViewProperties : PageProperties, IRequiresObject<BinderViewProperties>
+	{
+		public PageViewProperties(BinderViewProperties binder, PageDefaultProperties defaults)
+		{
+			Requirement = binder;
+			Defaults = defaults;
+		}
+
+		public BinderViewProperties Requirement { get; set; }
+
+		public PageDefaultProperties Defaults { get; }
+	}
+}
