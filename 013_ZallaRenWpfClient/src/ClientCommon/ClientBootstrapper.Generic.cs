@@ -129,6 +129,7 @@ namespace ZallaRen.WpfClient.ClientCommon
 				.AddModule(typeof(NewsfeedModule))
 				.AddModule(typeof(StyleSheetModule))
 				.AddModule(typeof(FileStoreModule))
+				.AddModule(typeof(ZallaRen.WpfClient.Modules.Binder.BinderModule))
 				.AddModule(typeof(SeriesTableLayoutModule))
 				.AddModule(typeof(EntityBookmarksModule))
 				.AddModule(typeof(DynamicTextModule))

@@ -1,6 +1,4 @@
-using ZallaRen.Analytics.Document;
-using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Binder;
+using ZallaRen.WpfClient.Modules.Binder;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 using Unity;
 using Unity.Lifetime;
@@ -20,16 +18,7 @@ namespace ZallaRen.WpfClient.Documents
 		protected override void DoRegistration(IUnityContainer documentContainer)
 		{
 			base.DoRegistration(documentContainer);
-			documentContainer.RegisterInstance<IPerDocumentResolver>(new PerDocumentUnityContainerAdapter(documentContainer));
-			documentContainer.RegisterType<IRecordFactory, RecordFactory>();
-			documentContainer.RegisterType<RecordFactory>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<IUndoManager, UndoManager>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<BinderDataModel>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<BinderViewModel>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<BinderViewProperties>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<BinderSelectionViewModel>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<BinderDocumentManager>(new ContainerControlledLifetimeManager());
-			documentContainer.RegisterType<IBinderDocumentManager, BinderDocumentManager>();
+			BinderWindowController.RegisterBinderTypes(documentContainer);
 			documentContainer.RegisterType<PreviewBinderDocumentViewModel>(new ContainerControlledLifetimeManager());
 			documentContainer.RegisterType<IDocumentViewModel, PreviewBinderDocumentViewModel>(PreviewBinderDocument.DocumentTypeName);
 		}
