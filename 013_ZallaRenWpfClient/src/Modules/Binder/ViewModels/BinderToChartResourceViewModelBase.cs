@@ -7,7 +7,6 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using ZallaRen.AnalyticsProperties.PublishedAssets;
-using ZallaRen.AnalyticsProperties.Settings;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Enums;

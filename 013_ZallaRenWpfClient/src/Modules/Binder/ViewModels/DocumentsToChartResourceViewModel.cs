@@ -17,8 +17,6 @@ using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.ChartWidth.ViewModel;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
-using ZallaRen.WpfClient.Windows;
-using ZallaRen.WpfClient.Windows.Export;
 using ZallaRen.Utilities;
 using System;
 using System.Collections.Generic;

@@ -10,10 +10,8 @@ using System.Windows.Media.Imaging;
 
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.PublishedAssets;
-using ZallaRen.MovieMaker.ClientContract;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Modules.ChartWidth.ViewModel;
-using Belnetor.Utilities;
 
 namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 {
