@@ -83,7 +83,6 @@ namespace ZallaRen.WpfClient.Documents
 		public Task Load(Stream stream, CancellationToken cancellationToken)
 		{
 			Model.Open(XDocument.Load(stream));
-			Properties.ArrangeAutomaticFolders();
 			Model.IsDataDirty = false;
 			return Task.CompletedTask;
 		}

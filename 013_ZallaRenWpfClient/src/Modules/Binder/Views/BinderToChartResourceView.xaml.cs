@@ -1,15 +1,7 @@
-using ZallaRen.Analytics.Consumable;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
-using ZallaRen.Contents;
-using ZallaRen.Extensions;
-using ZallaRen.Resources;
 using ZallaRen.WpfClient.Controls;
-using ZallaRen.WpfClient.Lifecycle;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
-using ZallaRen.WpfClient.ReportDesigner.Editor;
-using ZallaRen.XContainerElements;
-using ZallaRen.Media;
 using CommunityToolkit.Mvvm.Messaging;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,7 +1,5 @@
 using ZallaRen.WpfClient.Controls;
-using ZallaRen.WpfClient.Models;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
-using ZallaRen.WpfClient.Views;
 using System.Windows;
 using System.Windows.Controls;
 
