@@ -47,10 +47,12 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 					if (reference == null)
 						continue;
 					m_references[presentation] = reference;
+					presentation.ErrorMessage = null;
 					presentation.DocumentBase = reference.Document as DocumentBase;
 				}
 				catch (System.Exception ex)
 				{
+					presentation.ErrorMessage = ex.Message;
 					m_errorSink.ReportError(ex, "Failed to open the document of " + presentation.Name);
 				}
 			}

@@ -12,6 +12,7 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 	public sealed class PresentationViewProperties : PresentationProperties, IRequiresObject<BinderViewProperties>
 	{
 		private DocumentBase? m_documentBase;
+		private string? m_errorMessage;
 
 		public PresentationViewProperties(BinderViewProperties binder)
 		{
@@ -31,6 +32,15 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 				if (UpdateProperty(ref m_documentBase, value))
 					OnPropertyChanged(nameof(Document));
 			}
+		}
+
+		/// <summary>
+		/// Gets or sets why the document of the presentation could not be opened; none once it is.
+		/// </summary>
+		public string? ErrorMessage
+		{
+			get => m_errorMessage;
+			set => UpdateProperty(ref m_errorMessage, value);
 		}
 
 		/// <summary>
