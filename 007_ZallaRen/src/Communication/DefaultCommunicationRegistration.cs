@@ -46,6 +46,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IFileTransactionLoader, FileTransactionLoader>();
 			container.RegisterSingleton<FileStorage.Remote.IProviderConfigurationSource, FileStorage.Remote.ProviderConfigurationSource>();
 			container.RegisterSingleton<FileStorage.IStorageProvider, FileStorage.Remote.RemoteStorageProvider>();
+			container.RegisterFactory<FileStorage.IQuanovelStorageProvider>(c => (FileStorage.IQuanovelStorageProvider)c.Resolve<FileStorage.IStorageProvider>());
 			container.RegisterSingleton<FileStorage.IStorageRepository, FileStorage.StorageRepository>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
 			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();

@@ -17,7 +17,7 @@ namespace ZallaRen.FileStorage.Remote
     /// through the web connector: a path's server path names the file; the directories of a
     /// storage group are those of the provider configuration. A directory is a path ending in '/'.
     /// </summary>
-    public sealed class RemoteStorageProvider : IStorageProvider
+    public sealed class RemoteStorageProvider : IQuanovelStorageProvider
     {
         public const string RecycleBinName = "Recycle bin";
 

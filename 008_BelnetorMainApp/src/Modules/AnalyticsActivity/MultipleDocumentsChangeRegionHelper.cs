@@ -14,7 +14,6 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Modules.Binder;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
-using ZallaRen.WpfClient.Modules.Rulers.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 using System;

@@ -185,7 +185,7 @@ public sealed partial class TemplateBinderDocument : DataDocumentBase, ICalculat
 				if (obj is not Mri path)
 					return;
 
-				var styleSheet = ProgressTracker.Await(StyleSheetController.LoadStyleSheet(path),
+				var styleSheet = ProgressTracker.Await(StyleSheetController.LoadStyleSheet(path, CancellationToken.None),
 																null,
 																"Loading style sheet");
 

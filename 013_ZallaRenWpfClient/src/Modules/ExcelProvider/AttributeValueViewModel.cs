@@ -1,3 +1,5 @@
+using ZallaRen.Common.Translations;
+
 namespace ZallaRen.WpfClient.Modules.ExcelProvider
 {
     /// <summary>
@@ -9,6 +11,14 @@ namespace ZallaRen.WpfClient.Modules.ExcelProvider
         {
             Value = value;
             Description = description;
+        }
+
+        /// <summary>
+        /// An entry labelled with the description's translation into the given language.
+        /// </summary>
+        public AttributeValueViewModel(StringWithTranslation description, Language language, object value)
+            : this(description.GetTranslation(language) ?? string.Empty, value)
+        {
         }
 
         /// <summary>

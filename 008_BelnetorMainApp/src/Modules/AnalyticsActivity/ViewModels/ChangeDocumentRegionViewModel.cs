@@ -25,14 +25,14 @@ using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Communication;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.Views;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Prism.Commands;
 using Telerik.Windows.Controls;
 using ZallaRen.Analytics.Analyses.SeriesList;
-using ZallaRen.Analytics.Indices;
 using ZallaRen.WpfClient.Controls;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Documents;
+using Belnetor.MainApp.Modules.AnalyticsActivity.Views;
 using ZallaRen.WpfClient.Utilities;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;

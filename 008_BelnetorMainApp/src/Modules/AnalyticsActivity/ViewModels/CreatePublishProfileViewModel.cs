@@ -124,7 +124,7 @@ public partial class CreatePublishProfileViewModel : WindowViewModelBase<IDialog
     {
         // The stored width is kept in its own unit and also converted to pixels for the chart
         // width.
-        return new ChartWidth(s.Name, ChartSizeUnitConverter.TransformUnitToPixel(s.Width, s.Unit), s.Width, s.Unit, "Local", allowDelete: true, isBuiltin: false);
+        return new ChartWidth(s.Name, ZallaRen.Common.Enums.ChartSizeUnitConverterBase.TransformUnitToPixel(s.Width, s.Unit), s.Width, s.Unit, "Local", allowDelete: true, isBuiltin: false);
     }
 
     public bool IsOk

@@ -3,11 +3,9 @@ using System.Threading.Tasks;
 using ZallaRen;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Common;
-using ZallaRen.Common.Entities.Editing;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Modules.SeriesEditor;
-using ZallaRen.WpfClient.Modules.SeriesEditor.MruSelector;
 using ZallaRen.WpfClient.Utilities;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels

@@ -99,7 +99,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views
 							// additionally pass the grid in as another
 							// parameter. 
 							
-							cellInfoItem: (ForecastObservationViewModel)gridViewCellInfo.Item ,
+							startForecast: (ForecastObservationViewModel)gridViewCellInfo.Item ,
 							
 							// The bound data fields on the view model to target with the paste
 							// operation. This correctly selects what data on the targeted
@@ -108,13 +108,13 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views
 							// of the editor grid can vary based on which column has the 
 							// selected cell current. 
 							
-							boundDataFields: PastableBoundDataFields(gridViewCellInfo, target),
+							boundSelectedFields: PastableBoundDataFields(gridViewCellInfo, target),
 							
 							// As the cell info data is only one cell, we need to supply more
 							// information about where the data being pasted into is situated.
 							// This provides a shortcut to that information. 
 							
-							itemsSource: (IEnumerable<ForecastObservationViewModel>)target.ItemsSource
+							dataSource: (IEnumerable<ForecastObservationViewModel>)target.ItemsSource
 						);
 					}
 				}
