@@ -1,9 +1,10 @@
 using ZallaRen.WpfClient.Controls;
-using ZallaRen.WpfClient.Modules.Binder.ViewModels;
+using ZallaRen.WpfClient;
+using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace ZallaRen.WpfClient.Modules.Binder.Views
+namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views
 {
     /// <summary>
     /// Interaction logic for CreatePublishProfileDialog.xaml
