@@ -12,9 +12,10 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 	/// <summary>
 	/// Opens the documents of the presentations of a binder: those of the selected item while it is
 	/// selected (each presentation shows its document), and any one on request. A document saved
-	/// inside the binder file is opened from there.
+	/// inside the binder file is opened from there. Disposing it (with the binder's container)
+	/// lets go of the documents it holds.
 	/// </summary>
-	public sealed class BinderDocumentManager : IBinderDocumentManager
+	public sealed class BinderDocumentManager : IBinderDocumentManager, System.IDisposable
 	{
 		private readonly IDocumentManager m_documentManager;
 		private readonly BinderViewModel m_viewModel;
@@ -68,6 +69,16 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 					reference.Dispose();
 				}
 			}
+		}
+
+		public void Dispose()
+		{
+			foreach (var (presentation, reference) in m_references.ToList())
+			{
+				presentation.DocumentBase = null;
+				reference.Dispose();
+			}
+			m_references.Clear();
 		}
 	}
 }
