@@ -12,7 +12,6 @@ using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
 using ZallaRen.WpfClient.Modules.MruBrowser;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.Window;
 using Belnetor.MainApp.Modules.AnalyticsActivity;
 using Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
 using Prism.Commands;

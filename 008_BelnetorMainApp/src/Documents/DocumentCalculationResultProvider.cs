@@ -9,7 +9,7 @@ namespace Belnetor.MainApp.Documents
     /// </summary>
     public sealed class DocumentCalculationResultProvider : IDocumentCalculationResultProvider
     {
-        CalculationResult IDocumentCalculationResultProvider.GetCalculationResult(IManuscriptDataViewModel manuscriptViewModel, Guid analysisId)
+        FullReadOnlyCalculationResult? IDocumentCalculationResultProvider.GetCalculationResult(IManuscriptDataViewModel manuscriptViewModel, Guid analysisId)
         {
             return manuscriptViewModel.GetCalculationResult(analysisId);
         }

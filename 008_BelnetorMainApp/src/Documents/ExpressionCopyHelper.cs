@@ -10,6 +10,7 @@ using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Common;
 using ZallaRen.Common.Utilities;
+using ZallaRen.Common.Extensions;
 
 namespace Belnetor.MainApp.Documents
 {
@@ -60,7 +61,7 @@ namespace Belnetor.MainApp.Documents
             var data = clipboardAccessor.GetClipboardDataObject();
             if (data == null)
             {
-                return ArrayEx.Empty<string[]>();
+                return Array.Empty<string[]>();
             }
 
             if (data.GetDataPresent(typeof(ExpressionCopyData)))
@@ -69,7 +70,7 @@ namespace Belnetor.MainApp.Documents
                 var expressionData = data.GetData<ExpressionCopyData>();
                 if (expressionData == null)
                 {
-                    return ArrayEx.Empty<string[]>();
+                    return Array.Empty<string[]>();
                 }
 
                 return expressionData.Expressions.Select(x => new[] { x }).ToList();
@@ -91,7 +92,7 @@ namespace Belnetor.MainApp.Documents
 
             if (contents == null)
             {
-                return ArrayEx.Empty<string[]>();
+                return Array.Empty<string[]>();
             }
 
             var result = new List<string[]>();
@@ -104,7 +105,7 @@ namespace Belnetor.MainApp.Documents
 
                 // Trim also strips leading and trailing tabs, so "\tx" yields ["x"], not ["",
                 // "x"].
-                var parts = line.Trim().Split(StringUtilities.TabSeparator);
+                var parts = line.Trim().Split(StringConstants.TabSeparator);
                 if (isSeriesListContainingDates && parts.Length > 2)
                 {
                     result.Add(new[] { parts[0], parts[2] });

@@ -10,6 +10,6 @@ namespace Belnetor.MainApp.Documents
         /// <summary>
         /// Returns the result of the given analysis from the manuscript view model.
         /// </summary>
-        CalculationResult GetCalculationResult(IManuscriptDataViewModel manuscriptViewModel, Guid analysisId);
+        FullReadOnlyCalculationResult? GetCalculationResult(IManuscriptDataViewModel manuscriptViewModel, Guid analysisId);
     }
 }

@@ -132,7 +132,7 @@ public sealed class RegressionViewProperties : RegressionProperties, IAnalysisVi
                 {
                     foreach (var model in modelsWithDefaultGenerated)
                         model.NeedsSaveAll = false;
-                    m_document.PropertiesChanged(m_analysisId, this, propName: null, "Analysis had default generated models, save everything.");
+                    m_document.PropertiesChanged(m_analysisId, this, propertyName: null, "Analysis had default generated models, save everything.");
                 }
             }
 
@@ -171,7 +171,7 @@ public sealed class RegressionViewProperties : RegressionProperties, IAnalysisVi
                         // not also sent for the same change.
                         if (propertyName == nameof(ListChannelBase.IsCustom) || mustCommit)
                         {
-                            m_document.PropertiesChanged(analysisId, path, itemsInPath, source);
+                            m_document.PropertiesChanged(analysisId, path, itemsInPath, source, null);
                             undoTransaction.Commit();
                             return;
                         }
@@ -239,7 +239,7 @@ public sealed class RegressionViewProperties : RegressionProperties, IAnalysisVi
             return;
         using (m_isDoingInternalUpdates.Claim())
         {
-            ManuscriptUtilities.ApplyProperties(((RegressionAnalysisState)analysis.InternalSettings).Properties, this, m_recordFactory);
+            ManuscriptUtilities.ApplyProperties2(((RegressionAnalysisState)analysis.InternalSettings).Properties, this, m_recordFactory);
             // Keeps an existing selection across refreshes; otherwise falls back to the last
             // model.
             if (SelectedModel == null)
@@ -268,7 +268,7 @@ public sealed class RegressionViewProperties : RegressionProperties, IAnalysisVi
     [
         CreateImmutable(RegressionDiffCalculationMethod.None,   @"None",        @"Perform no differential calculation"),
         CreateImmutable(RegressionDiffCalculationMethod.Legacy, @"Diff→legacy", @"Calculatate the predicted series by adding diffs to the dependent series"),
-        CreateImmutable(RegressionDiffCalculationMethod.Agg,    @"Diff→agg",    @"Calculatate the predicted series by aggregating the predicted differentials")
+        CreateImmutable(RegressionDiffCalculationMethod.Aggregated,    @"Diff→agg",    @"Calculatate the predicted series by aggregating the predicted differentials")
     ];
 
     public static IEnumerable<ImmutableValueDescription<RegressionDiffCalculationMethod>> DiffMethods => Methods.Wrap();

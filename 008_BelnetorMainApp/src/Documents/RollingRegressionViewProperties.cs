@@ -192,7 +192,7 @@ public sealed class RollingRegressionViewProperties : RollingRegressionPropertie
                         {
                             // Cascaded edits are saved with no property name, so every touched
                             // series is stored in the same undo transaction.
-                            m_document.PropertiesChanged(m_analysisId, path, itemsInPath, source);
+                            m_document.PropertiesChanged(m_analysisId, path, itemsInPath, source, null);
                             transaction.Commit();
                             return;
                         }

@@ -6,8 +6,6 @@ using ZallaRen.Common.Translations;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.EntityRestrictions;
-using ZallaRen.Communication.Requests.Analyses.SeriesList;
-using ZallaRen.Communication.Responses.Revisions;
 using ZallaRen.Translations;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ViewModels;

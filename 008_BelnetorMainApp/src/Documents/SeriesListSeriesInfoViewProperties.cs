@@ -17,7 +17,6 @@ namespace Belnetor.MainApp.Documents
     using global::ZallaRen.Common.Entities;
     using global::ZallaRen.Communication.Entity;
     using global::ZallaRen.Communication.EntityRestrictions;
-    using global::ZallaRen.Communication.MasterInformation;
     using global::ZallaRen.FileStorage;
     using global::ZallaRen.Translations;
     using global::ZallaRen.UsageStatistics;
@@ -31,7 +30,6 @@ namespace Belnetor.MainApp.Documents
     using global::ZallaRen.WpfClient.Modules.SeriesRevisionHistory;
     using global::ZallaRen.WpfClient.Utilities;
     using global::ZallaRen.WpfClient.ViewModels;
-    using global::Belnetor.MainApp.Common.Interfaces;
     using global::Belnetor.MainApp.Modules.AnalyticsActivity;
     using global::Prism.Commands;
     using global::Prism.Events;

@@ -10,6 +10,7 @@ using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
 using ZallaRen.UsageStatistics;

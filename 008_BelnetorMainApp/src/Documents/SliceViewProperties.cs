@@ -11,7 +11,6 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Slice;
 using ZallaRen.Analytics.Analyses;
-using ZallaRen.Analytics.Kernel;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
@@ -20,8 +19,6 @@ using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.Views;
-using ZallaRen.WpfClient.Views.Analyses;
 using Prism.Commands;
 
 namespace Belnetor.MainApp.Documents

@@ -138,7 +138,8 @@ namespace ZallaRen.WpfClient.ClientCommon
 				.AddModule(typeof(EntityHighlightModule))
 				.AddModule(typeof(EntityFavoritesModule))
 				.AddModule(typeof(CalendarReleaseModule))
-				.AddModule(typeof(ToastNotificationsModule));
+				.AddModule(typeof(ToastNotificationsModule))
+				.AddModule(typeof(Modules.TimeChartCopySpecial.TimeChartCopySpecialModule));
 		}
 	}
 }

@@ -29,5 +29,8 @@ public interface ICopySpecialController
 	/// </summary>
 	CopySpecialInstruction ShowOrdinal(ICollection<MetaAttributeCollection> meta, Mri documentPath, bool talrotroData);
 
-	CopySpecialInstruction Show(Mri documentPath, bool talrotroData);
+	/// <summary>
+	/// Data that may only be displayed can't be copied as a data set.
+	/// </summary>
+	CopySpecialInstruction Show(Mri documentPath, bool talrotroData, bool containsDisplayOnlyData = false);
 }
