@@ -121,7 +121,7 @@ namespace Belnetor.MainApp.Documents
         [MetaProperty("Frequency")]
         public string ChannelFrequency { get; set; }
 
-        public bool CanSpecifyStartDate => Period == AggregatePeriod.OneGroup && !IsOrdinal;
+        public bool CanSpecifyStartDate => Period == AggregatePeriod.All && !IsOrdinal;
 
         /// <summary>
         /// Percentage is disabled when rolling is on, unless rolling itself is disabled, in which
@@ -130,7 +130,7 @@ namespace Belnetor.MainApp.Documents
         public bool IsPercentageEnabled => Period != AggregatePeriod.None && (!Rolling || !IsRollingEnabled);
 
         // Special case: excluded if period is None or one calculation, or data is ordinal
-        public bool IsRollingEnabled => Period != AggregatePeriod.None && Period != AggregatePeriod.OneGroup && !IsOrdinal;
+        public bool IsRollingEnabled => Period != AggregatePeriod.None && Period != AggregatePeriod.All && !IsOrdinal;
 
         /// <summary>
         /// Reads false while the option is disabled, yet setting it writes the underlying value
@@ -150,7 +150,7 @@ namespace Belnetor.MainApp.Documents
         /// <summary>
         /// Only a single-group aggregation without percentage can use the legacy option.
         /// </summary>
-        public bool ActualLegacyDoNotUpdateClassIsEnabled => Period == AggregatePeriod.OneGroup && !Percentage;
+        public bool ActualLegacyDoNotUpdateClassIsEnabled => Period == AggregatePeriod.All && !Percentage;
 
         protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -182,13 +182,13 @@ namespace Belnetor.MainApp.Documents
 
         /// <summary>
         /// Merges Period and Frequency into one choice: an AggregatePeriod value, or a
-        /// SeriesCalendarFrequency when Period is Frequency.
+        /// SeriesCalendarFrequency when Period is AggregatePeriod.Period.
         /// </summary>
         public object? SelectedPeriod
         {
             get
             {
-                return Period == AggregatePeriod.Frequency ? Frequency : Period;
+                return Period == AggregatePeriod.Period ? Frequency : Period;
             }
             set
             {
@@ -205,8 +205,8 @@ namespace Belnetor.MainApp.Documents
                     }
                     else
                     {
-                        Period = AggregatePeriod.Frequency;
-                        // A null value sets Period to Frequency but leaves the previous Frequency
+                        Period = AggregatePeriod.Period;
+                        // A null value sets Period to AggregatePeriod.Period but leaves the previous Frequency
                         // in place.
                         if (value != null)
                         {
@@ -227,7 +227,7 @@ namespace Belnetor.MainApp.Documents
             get
             {
                 yield return new("None", AggregatePeriod.None);
-                yield return new("All", AggregatePeriod.OneGroup);
+                yield return new("All", AggregatePeriod.All);
             }
         }
 
@@ -237,10 +237,10 @@ namespace Belnetor.MainApp.Documents
             {
                 yield return new("Weekly", SeriesCalendarFrequency.Weekly);
                 yield return new("Monthly", SeriesCalendarFrequency.Monthly);
-                yield return new("Bimonthly", SeriesCalendarFrequency.Bimonthly);
+                yield return new("Bimonthly", SeriesCalendarFrequency.BiMonthly);
                 yield return new("Quarterly", SeriesCalendarFrequency.Quarterly);
-                yield return new("Quadmonthly", SeriesCalendarFrequency.Quadmonthly);
-                yield return new("Semiannual", SeriesCalendarFrequency.Semiannual);
+                yield return new("Quadmonthly", SeriesCalendarFrequency.QuadMonthly);
+                yield return new("Semiannual", SeriesCalendarFrequency.SemiAnnual);
                 yield return new("Annual", SeriesCalendarFrequency.Annual);
             }
         }

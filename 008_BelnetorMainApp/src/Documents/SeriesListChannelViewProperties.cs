@@ -71,10 +71,10 @@ namespace Belnetor.MainApp.Documents
     /// </summary>
     static private readonly ValueDescription<AP.ExpressionDescriptionMode>[] TheExpressionDescriptionModes =
     {
-      new ValueDescription<AP.ExpressionDescriptionMode>(AP.ExpressionDescriptionMode.Automatic, "Automatic"),
+      new ValueDescription<AP.ExpressionDescriptionMode>(AP.ExpressionDescriptionMode.Auto, "Automatic"),
       new ValueDescription<AP.ExpressionDescriptionMode>(AP.ExpressionDescriptionMode.Expression, "Expression"),
       new ValueDescription<AP.ExpressionDescriptionMode>(AP.ExpressionDescriptionMode.Custom, "Custom"),
-      new ValueDescription<AP.ExpressionDescriptionMode>(AP.ExpressionDescriptionMode.ListReference, "Reference"),
+      new ValueDescription<AP.ExpressionDescriptionMode>(AP.ExpressionDescriptionMode.Entity, "Reference"),
     };
 
     #region DataProperties
@@ -276,12 +276,12 @@ namespace Belnetor.MainApp.Documents
     {
       get
       {
-        // A list row can still hold ListReference from an earlier state; it is reported as
-        // Automatic without changing the stored mode.
-        if (this.IsList && (this.ExpressionDescriptionMode == AP.ExpressionDescriptionMode.ListReference))
+        // A list row can still hold Entity (reference) from an earlier state; it is reported as
+        // Auto without changing the stored mode.
+        if (this.IsList && (this.ExpressionDescriptionMode == AP.ExpressionDescriptionMode.Entity))
         {
-          // ListReference is only a valid mode when we are not a list.
-          return AP.ExpressionDescriptionMode.Automatic;
+          // Entity (reference) is only a valid mode when we are not a list.
+          return AP.ExpressionDescriptionMode.Auto;
         }
 
         return this.ExpressionDescriptionMode;
@@ -302,7 +302,7 @@ namespace Belnetor.MainApp.Documents
       {
         if (IsList)
         {
-          // ListReference is only a valid mode when we are not a list.
+          // Entity (reference) is only a valid mode when we are not a list.
           return TheExpressionDescriptionModes.Take(3);
         }
         else
@@ -445,7 +445,7 @@ namespace Belnetor.MainApp.Documents
         // gives an empty sequence.
         return (from s in this.EntityReferences ?? Enumerable.Empty<EntityReference>()
 
-                where (s.IsList || (s.Kind != ReferenceKind.Entity && !s.IsUsingEmbeddedSeries))
+                where (s.IsList || (s.Kind != ReferenceKind.Relative && !s.IsUsingEmbeddedSeries))
 
                 select (s.IsList ? (object)s.Identifier : new InternalIdentifier(s.Entity?.PrimaryName ?? s.Identifier.Name))).Distinct();
       }
@@ -455,7 +455,7 @@ namespace Belnetor.MainApp.Documents
     private bool HasChanges()
     {
       // Any non-default mode or any non-blank text field counts as a change.
-      return (ExpressionDescriptionMode != AP.ExpressionDescriptionMode.Automatic) ||
+      return (ExpressionDescriptionMode != AP.ExpressionDescriptionMode.Auto) ||
              (string.IsNullOrWhiteSpace(this.SeriesExpression) == false) ||
              (string.IsNullOrWhiteSpace(this.CustomDescription) == false) ||
              (string.IsNullOrWhiteSpace(this.DescriptionEntity) == false) ||

@@ -107,11 +107,11 @@ public sealed class SeriesListInputChannelViewProperties : SeriesListInputChanne
     {
         switch(method)
         {
-            case MissingValueMethod.DoNotFillIn: return "do not fill in";
+            case MissingValueMethod.None: return "do not fill in";
             case MissingValueMethod.Auto: throw new ArgumentException("Auto should be replaced.", nameof(method));
-            case MissingValueMethod.Previous: return "previous value";
-            case MissingValueMethod.Next: return "next value";
-            case MissingValueMethod.Zero: return "zero";
+            case MissingValueMethod.PreviousValue: return "previous value";
+            case MissingValueMethod.NextValue: return "next value";
+            case MissingValueMethod.ZeroValue: return "zero";
             case MissingValueMethod.LinearInterpolation: return "linear interpolation";
             default: throw new ArgumentOutOfRangeException(nameof(method), method, "Unknown missing value method");
         }
@@ -151,9 +151,9 @@ public sealed class SeriesListInputChannelViewProperties : SeriesListInputChanne
             case ToLowerFrequencyConversionMethod.Average:
             case ToLowerFrequencyConversionMethod.First:
             case ToLowerFrequencyConversionMethod.Last:
-            case ToLowerFrequencyConversionMethod.Sum:
-            case ToLowerFrequencyConversionMethod.Median:
-            case ToLowerFrequencyConversionMethod.Geometric:
+            case ToLowerFrequencyConversionMethod.Flow:
+            case ToLowerFrequencyConversionMethod.Highest:
+            case ToLowerFrequencyConversionMethod.Lowest:
                 // These labels come from the enum member names, so Average shows as "average".
                 // Renaming a member changes the displayed text.
                 return method.ToString().ToLowerInvariant();
@@ -235,10 +235,10 @@ public sealed class SeriesListInputChannelViewProperties : SeriesListInputChanne
         switch (method)
         {
             case PartialPeriodsToLowerMethod.Auto: throw new ArgumentException("Auto should be replaced.", nameof(method));
-            case PartialPeriodsToLowerMethod.DoNotExtend: return "do not extend";
-            case PartialPeriodsToLowerMethod.Repeat: return "repeat";
-            case PartialPeriodsToLowerMethod.Flow: return "flow";
-            case PartialPeriodsToLowerMethod.RateOfChange: return "rate of change";
+            case PartialPeriodsToLowerMethod.None: return "do not extend";
+            case PartialPeriodsToLowerMethod.RepeatLastValue: return "repeat";
+            case PartialPeriodsToLowerMethod.FlowCurrentSum: return "flow";
+            case PartialPeriodsToLowerMethod.PastRateOfChange: return "rate of change";
             case PartialPeriodsToLowerMethod.Zero: return "zero";
             default: throw new ArgumentOutOfRangeException(nameof(method));
         }
@@ -278,12 +278,12 @@ public sealed class SeriesListInputChannelViewProperties : SeriesListInputChanne
             // automatic method must never produce it.
             case CurrencyConversionMethod.Legacy: throw new ArgumentException("Auto should not suggest legacy.", nameof(method));
             case CurrencyConversionMethod.First: return "first";
-            case CurrencyConversionMethod.First5d: return "first 5d median";
+            case CurrencyConversionMethod.First5DayMedian: return "first 5d median";
             case CurrencyConversionMethod.Last: return "last";
-            case CurrencyConversionMethod.Last5d: return "last 5d median";
+            case CurrencyConversionMethod.Last5DayMedian: return "last 5d median";
             case CurrencyConversionMethod.Average: return "average";
-            // No is shown as "none" rather than lowercased from its name.
-            case CurrencyConversionMethod.No: return "none";
+            // None is shown as "none".
+            case CurrencyConversionMethod.None: return "none";
             default: throw new ArgumentOutOfRangeException(nameof(method));
         }
     }

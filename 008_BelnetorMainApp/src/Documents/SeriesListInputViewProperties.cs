@@ -94,13 +94,13 @@ namespace Belnetor.MainApp.Documents
                 // Existing forecasts are dropped rather than merged; the editor's list is the
                 // complete new set, and an empty list clears all forecasts.
                 channelProperties.Forecast.Forecasts.Clear();
-                // Dates are stored as invariant strings: an absolute date for SpecifiedDate,
+                // Dates are stored as invariant strings: an absolute date for PointInTime,
                 // otherwise the relative offset, so a value such as 3 is stored as "3" in every
                 // culture. Each observation gets a new id, so ids from earlier edits are never
                 // reused.
                 var forecast = vm.GetForecasts().Select(x => new ForecastObservation
                 {
-                    ObservationDate = vm.DateMethod == ForecastDateMethod.SpecifiedDate
+                    ObservationDate = vm.DateMethod == ForecastDateMethod.PointInTime
                                     ? x.AbsoluteObservationDate.ToInvariantString()
                                     : x.RelativeObservationDate.ToString(CultureInfo.InvariantCulture),
                     Value = x.ForecastValue,
@@ -137,17 +137,17 @@ namespace Belnetor.MainApp.Documents
         /// </summary>
         public static IEnumerable<ValueDescription<MissingValueMethod>> AllMissingValueMethods { get; } =
         [
-            new (MissingValueMethod.Automatic                 , "Automatic"            , "Automatically select method based on series properties"),
-            new (MissingValueMethod.DoNotFillIn               , "Do not fill in"       , "Leave missing values as null values"),
-            new (MissingValueMethod.FillWithPreviousValue     , "Previous value"       , "Replace missing values with the previous value"),
-            new (MissingValueMethod.FillWithNextValue         , "Next value"           , "Replace missing values with the next value"),
-            new (MissingValueMethod.FillWithLinearInterpolated, "Linear interpolation" , "Replace missing values with a linear interpolation of the previous and next valid value"),
-            new (MissingValueMethod.FillWithZero              , "Zero value"           , "Replace missing values with zero"),
+            new (MissingValueMethod.Auto                 , "Automatic"            , "Automatically select method based on series properties"),
+            new (MissingValueMethod.None               , "Do not fill in"       , "Leave missing values as null values"),
+            new (MissingValueMethod.PreviousValue     , "Previous value"       , "Replace missing values with the previous value"),
+            new (MissingValueMethod.NextValue         , "Next value"           , "Replace missing values with the next value"),
+            new (MissingValueMethod.LinearInterpolation, "Linear interpolation" , "Replace missing values with a linear interpolation of the previous and next valid value"),
+            new (MissingValueMethod.ZeroValue              , "Zero value"           , "Replace missing values with zero"),
         ];
 
         public static IEnumerable<ValueDescription<ToLowerFrequencyConversionMethod>> AllToLowerFrequencyConversionMethods { get; } =
         [
-            new (ToLowerFrequencyConversionMethod.Automatic              , "Automatic"                       , "Automatically select method based on series properties"),
+            new (ToLowerFrequencyConversionMethod.Auto              , "Automatic"                       , "Automatically select method based on series properties"),
             new (ToLowerFrequencyConversionMethod.Average                , "Average"                         , "Use the average value of the period"),
             new (ToLowerFrequencyConversionMethod.First                  , "First"                           , "Use the first value of the period"),
             new (ToLowerFrequencyConversionMethod.Flow                   , "Flow"                            , "Aggregate the value of the period"),
@@ -155,40 +155,40 @@ namespace Belnetor.MainApp.Documents
             new (ToLowerFrequencyConversionMethod.Last                   , "Last"                            , "Use the last value of the period"),
             new (ToLowerFrequencyConversionMethod.Lowest                 , "Lowest"                          , "Use the lowest value of the period"),
             new (ToLowerFrequencyConversionMethod.PercentageChange       , "Percentage change"              , "Aggregate percentage change of the period"),
-            new (ToLowerFrequencyConversionMethod.PercentageChangeIndexed, "Percentage change, conditional" , "Aggregate percentage change of the period depending on series properties"),
+            new (ToLowerFrequencyConversionMethod.ConditionalPercentageChange, "Percentage change, conditional" , "Aggregate percentage change of the period depending on series properties"),
         ];
 
         public static IEnumerable<ValueDescription<ToHigherFrequencyConversionMethod>> AllToHigherFrequencyConversionMethods { get; } =
         [
-            new (ToHigherFrequencyConversionMethod.Automatic                   , "Automatic"                          , "Automatically select method based on series properties"),
-            new (ToHigherFrequencyConversionMethod.Cubic                       , "Cubic interpolation"                , "Use cubic interpolation over the period"),
-            new (ToHigherFrequencyConversionMethod.DistributeFlow              , "Distribute"                         , "Distribute the value over the period"),
-            new (ToHigherFrequencyConversionMethod.Linear                      , "Linear interpolation"               , "Use linear interpolation over the period"),
-            new (ToHigherFrequencyConversionMethod.PercentageChangePreserving  , "Percentage change"                  , "Distribute percentage change over the period"),
-            new (ToHigherFrequencyConversionMethod.PercentageChangeIndexed     , "Percentage change, conditional"     , "Distribute percentage change over the period depending on the series attributes"),
+            new (ToHigherFrequencyConversionMethod.Auto                   , "Automatic"                          , "Automatically select method based on series properties"),
+            new (ToHigherFrequencyConversionMethod.CubicInterpolation                       , "Cubic interpolation"                , "Use cubic interpolation over the period"),
+            new (ToHigherFrequencyConversionMethod.Distribute              , "Distribute"                         , "Distribute the value over the period"),
+            new (ToHigherFrequencyConversionMethod.LinearInterpolation                      , "Linear interpolation"               , "Use linear interpolation over the period"),
+            new (ToHigherFrequencyConversionMethod.PercentageChange  , "Percentage change"                  , "Distribute percentage change over the period"),
+            new (ToHigherFrequencyConversionMethod.ConditionalPercentageChange     , "Percentage change, conditional"     , "Distribute percentage change over the period depending on the series attributes"),
             new (ToHigherFrequencyConversionMethod.Pulse                       , "Pulse"                              , "Sets only the value for the first observation in the period"),
-            new (ToHigherFrequencyConversionMethod.QuadraticDistribution       , "Quadratic distribution"             , "Use quadratic interpolation to distribute the value over the period"),
+            new (ToHigherFrequencyConversionMethod.QuadraticInterpolation       , "Quadratic distribution"             , "Use quadratic interpolation to distribute the value over the period"),
             new (ToHigherFrequencyConversionMethod.Same                        , "Same"                               , "Use the original value for all periods"),
         ];
 
         /// <summary>
-        /// DoNotExtend comes before Automatic on purpose of display order only; reordering changes
+        /// None (do not extend) comes before Auto on purpose of display order only; reordering changes
         /// what the user sees first.
         /// </summary>
         public static IEnumerable<ValueDescription<PartialPeriodsToLowerMethod>> AllPartialPeriodsToLowerMethods { get; } =
         [
-            new (PartialPeriodsToLowerMethod.DoNotExtend  , "Do not extend"   , "Only include full periods of the lower frequency"),
-            new (PartialPeriodsToLowerMethod.Automatic    , "Automatic"        , "Automatically select method based on series properties"),
-            new (PartialPeriodsToLowerMethod.Repeat       , "Repeat"           , "Use the last (or first) value to extend incomplete periods"),
-            new (PartialPeriodsToLowerMethod.Flow         , "Flow"             , "Use the last (or first) partial average to extend incomplete periods"),
-            new (PartialPeriodsToLowerMethod.RateOfChange , "Rate of change"   , "Use the previous (or next) year's rate of change to extend incomplete periods"),
+            new (PartialPeriodsToLowerMethod.None  , "Do not extend"   , "Only include full periods of the lower frequency"),
+            new (PartialPeriodsToLowerMethod.Auto    , "Automatic"        , "Automatically select method based on series properties"),
+            new (PartialPeriodsToLowerMethod.RepeatLastValue       , "Repeat"           , "Use the last (or first) value to extend incomplete periods"),
+            new (PartialPeriodsToLowerMethod.FlowCurrentSum         , "Flow"             , "Use the last (or first) partial average to extend incomplete periods"),
+            new (PartialPeriodsToLowerMethod.PastRateOfChange , "Rate of change"   , "Use the previous (or next) year's rate of change to extend incomplete periods"),
             new (PartialPeriodsToLowerMethod.Zero         , "Zero"             , "Extend incomplete periods with zeroes"),
         ];
 
         public static IEnumerable<ValueDescription<CurrencyConversionMethod>> AllCurrencyConversionMethods { get; } =
         [
-            new (CurrencyConversionMethod.Automatic       , "Automatic"        , "Automatically select method based on series properties"),
-            new (CurrencyConversionMethod.LegacyBehavior  , "Legacy"           , "Use old behavior"),
+            new (CurrencyConversionMethod.Auto       , "Automatic"        , "Automatically select method based on series properties"),
+            new (CurrencyConversionMethod.Legacy  , "Legacy"           , "Use old behavior"),
             new (CurrencyConversionMethod.First           , "First"            , "Use first value in exchange period"),
             new (CurrencyConversionMethod.First5DayMedian , "First 5d median"  , "Use median of first 5 values in exchange period"),
             new (CurrencyConversionMethod.Last            , "Last"             , "Use last value in exchange period"),

@@ -27,7 +27,7 @@ namespace Belnetor.MainApp.Documents
         /// The channel's original series must be non-null here, since it is converted to the entity
         /// passed to the base class.
         /// </summary>
-        public SeriesListSeriesInfoEntityViewModel(SeriesListInputChannelViewProperties channel, IDictionaryAttributeCollectionSource attributeSource, ITitleGenerator titleGenerator, DateTimeOffset? vintage, IDbLanguageAccessor dbLanguageAccessor, IEntityRestrictionsDownloader entityRestrictions) : base(new StringWithTranslation(channel.Title), channel.OriginalSeries.ToEntity(), false, ZallaRen.Analytics.Analyses.Manuscript.NonEntityType.None, false, false, false, false, attributeSource, titleGenerator, dbLanguageAccessor, entityRestrictions)
+        public SeriesListSeriesInfoEntityViewModel(SeriesListInputChannelViewProperties channel, IDictionaryAttributeCollectionSource attributeSource, ITitleGenerator titleGenerator, DateTimeOffset? vintage, IDbLanguageAccessor dbLanguageAccessor, IEntityRestrictionsDownloader entityRestrictions) : base(new StringWithTranslation(channel.Title), channel.OriginalSeries.ToEntity(), false, 0, false, false, false, false, attributeSource, titleGenerator, dbLanguageAccessor, entityRestrictions)
         {
             // The revision suffix is appended straight to the primary name, so any separator has
             // to come from the suffix itself.

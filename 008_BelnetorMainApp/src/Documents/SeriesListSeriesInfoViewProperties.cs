@@ -363,8 +363,8 @@ namespace Belnetor.MainApp.Documents
             var viewModel = new SelectColumnsViewModel(new SelectColumnsDialog())
             {
                 StateSelectionMode = m_seriesInfoProperties.IsEnabled
-                    ? StateSelectionMode.Settings
-                    : StateSelectionMode.Session
+                    ? StateSelectionMode.DocumentState
+                    : StateSelectionMode.LocalState
             };
             viewModel.Initialize(columns);
 
@@ -374,7 +374,7 @@ namespace Belnetor.MainApp.Documents
             {
                 using (var transaction = new ManuscriptViewModelUndoTransaction(m_manuscript, "Changed series information columns"))
                 {
-                    if (viewModel.StateSelectionMode == StateSelectionMode.Settings)
+                    if (viewModel.StateSelectionMode == StateSelectionMode.DocumentState)
                     {
                         // Claimed while the settings are rewritten, because setting IsEnabled
                         // raises a change that would otherwise make RefreshColumns rebuild the
@@ -405,7 +405,7 @@ namespace Belnetor.MainApp.Documents
 
                 // Only session choices are broadcast; document settings belong to this manuscript
                 // and are not pushed to other windows.
-                if (viewModel.StateSelectionMode == StateSelectionMode.Session)
+                if (viewModel.StateSelectionMode == StateSelectionMode.LocalState)
                     m_eventAggregator.GetEvent<SeriesInfoColumnsChangedEvent>().Publish(
                         new SeriesInfoColumnsChangedPayload(this, new ReadOnlyCollection<string>(m_columnStates)));
             }

@@ -161,7 +161,7 @@ namespace Belnetor.MainApp.Documents
     /// <summary>
     /// Does nothing when the result or its analysis properties are null.
     /// </summary>
-    private void UpdateChannels(ReadOnlyCalculationResult calculationResult)
+    private void UpdateChannels(FullReadOnlyCalculationResult calculationResult)
     {
       if (calculationResult?.AnalysisProperties == null)
         return;
