@@ -11,6 +11,8 @@ using ZallaRen.WpfClient.Utilities;
 using ZallaRen.Common;
 using ZallaRen.Common.Utilities;
 using ZallaRen.Common.Extensions;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
+using ZallaRen.WpfClient.Controls;
 
 namespace Belnetor.MainApp.Documents
 {
@@ -117,6 +119,58 @@ namespace Belnetor.MainApp.Documents
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Copies the rows of the selected cells (each row once, in the order selected) as
+        /// SetExpressions does; a description whose mode is Auto is made again where it is pasted,
+        /// so it is not copied. The grid's own copy is cancelled.
+        /// </summary>
+        public static void SetExpressions<T>(CustomCopyEventArgs args, IErrorSink errorSink, Func<T, string> description, Func<T, string> expression, Func<T, ExpressionDescriptionMode>? mode = null)
+        {
+            args.Cancel = true;
+            var rows = args.Selection.Select(c => c.Item).OfType<T>().Distinct()
+                .Select(r => Tuple.Create(mode == null || mode(r) != ExpressionDescriptionMode.Auto ? description(r) : null, expression(r)))
+                .ToList();
+            if (rows.Count > 0)
+                SetExpressions(rows, errorSink);
+        }
+
+        public static void SetExpressions(IEnumerable<ExpressionDescription> expressions, IErrorSink errorSink)
+        {
+            SetExpressions(expressions.Select(e => Tuple.Create(e.Description, e.Expression)).ToList(), errorSink);
+        }
+
+        /// <summary>
+        /// Puts the expressions on the clipboard for a list or document to paste.
+        /// </summary>
+        public static void AddExpressions(IClipboardAccessor clipboardAccessor, IEnumerable<ExpressionDescription> expressions, IErrorSink errorSink)
+        {
+            SetExpressions(expressions, errorSink);
+        }
+
+        /// <summary>
+        /// True when every selected cell is in the column of that name.
+        /// </summary>
+        public static bool IsOnlyDescriptionColumnSelected(CustomCopyEventArgs args, string descriptionColumn)
+        {
+            return args.Selection.Count > 0 && args.Selection.All(c => c.Column?.UniqueName == descriptionColumn);
+        }
+
+        /// <summary>
+        /// The clipboard's rows as expressions with their descriptions: a row of the expression
+        /// format or of one column is an expression, a row of two a description and an
+        /// expression. With onlyDescription each row's first column is a description and no
+        /// expression is read. With descriptionLast a two-column row is an expression and then its
+        /// description.
+        /// </summary>
+        public static IReadOnlyList<ExpressionDescription> GetExpressions(IClipboardAccessor clipboardAccessor, bool descriptionLast, bool onlyDescription)
+        {
+            return GetExpressions(clipboardAccessor, out var isExpression).Select(parts =>
+                onlyDescription ? new ExpressionDescription(null, parts[0], isExpression)
+                : parts.Length < 2 ? new ExpressionDescription(parts[0], null, isExpression)
+                : descriptionLast ? new ExpressionDescription(parts[0], parts[1], isExpression)
+                : new ExpressionDescription(parts[1], parts[0], isExpression)).ToList();
         }
 
         /// <summary>

@@ -202,8 +202,8 @@ namespace Belnetor.MainApp.Documents
         /// </summary>
         private static readonly ValueDescription<SeriesListConversionMode>[] AllConversionModes =
         [
-            new(SeriesListConversionMode.UseCommonOptionsForAllSeries, "Same settings for all series"),
-            new(SeriesListConversionMode.UseSeparateOptionsForEachSeries, "Separate settings for each series"),
+            new(SeriesListConversionMode.AllSeries, "Same settings for all series"),
+            new(SeriesListConversionMode.PerSeries, "Separate settings for each series"),
         ];
 
         /// <summary>

@@ -187,7 +187,7 @@ namespace Belnetor.MainApp.Documents
             foreach (var e in commandParameter)
             {
                 if (e is SeriesListSeriesInfoEntityViewModel instance &&
-                    instance.Entity.MetaAttributes.HasRevisions())
+                    instance.StoresRevisionHistory)
                 {
                     return true;
                 }
@@ -203,7 +203,7 @@ namespace Belnetor.MainApp.Documents
                 if (e is SeriesListSeriesInfoEntityViewModel instance)
                 {
                     var controller = m_resolver.Resolve<ISeriesRevisionHistoryController>();
-                    controller.ShowDialogForSeries(instance.Entity.PrimaryName, showDebugInfo: false);
+                    controller.ShowDialogForSeries(instance.Entity.PrimaryName, showValueErrors: false);
                     // Only one revision history dialog is shown, even for a multiple selection.
                     break;
                 }
@@ -407,7 +407,7 @@ namespace Belnetor.MainApp.Documents
                 // and are not pushed to other windows.
                 if (viewModel.StateSelectionMode == StateSelectionMode.LocalState)
                     m_eventAggregator.GetEvent<SeriesInfoColumnsChangedEvent>().Publish(
-                        new SeriesInfoColumnsChangedPayload(this, new ReadOnlyCollection<string>(m_columnStates)));
+                        new SeriesInfoColumnsChangedPayload(this, new System.Collections.ObjectModel.ReadOnlyCollection<string>(m_columnStates)));
             }
             // Always false, even when the user confirmed, because the column state has already
             // been applied here.
@@ -441,7 +441,7 @@ namespace Belnetor.MainApp.Documents
             if (favoriteNames.Count == 0)
                 return;
                 
-            m_entityFavoriteController.ShowDialog(favoriteNames);
+            m_entityFavoriteController.ShowDialog(favoriteNames, null, null);
             m_usageCounter.Increment("MainApp.SeriesInfo.AddFavorite");
         }
 

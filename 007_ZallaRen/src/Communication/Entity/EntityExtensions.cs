@@ -15,5 +15,14 @@ public static class EntityExtensions
 	{
 		return entity.MetaAttributes.TryGetFirstString(WellKnownAttributeNames.EntityAliases, out var alias) ? alias : entity.PrimaryName;
 	}
+
+	/// <summary>
+	/// The entity's aliases (the "Aliases" attribute) followed by its primary name.
+	/// </summary>
+	public static IEnumerable<string> AliasesAndPrimaryName(this IEntity entity)
+	{
+		var aliases = entity.MetaAttributes.TryGetValues(WellKnownAttributeNames.EntityAliases, out var values) ? values.OfType<string>() : Enumerable.Empty<string>();
+		return aliases.Append(entity.PrimaryName);
+	}
 }
 }
