@@ -221,5 +221,6 @@ namespace ZallaRen.FileStorage
         Company,
         Department,
         Private,
+        Custom,
     }
 }

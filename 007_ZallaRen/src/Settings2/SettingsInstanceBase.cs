@@ -77,5 +77,17 @@ namespace ZallaRen.Settings2
 		}
 
 		protected virtual void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+
+		/// <summary>
+		/// Runs the action each time the named setting changes.
+		/// </summary>
+		public void Observe(string propertyName, Action action)
+		{
+			PropertyChanged += (_, e) =>
+			{
+				if (e.PropertyName == propertyName)
+					action();
+			};
+		}
 	}
 }

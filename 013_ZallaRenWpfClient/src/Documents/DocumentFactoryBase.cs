@@ -21,13 +21,23 @@ namespace ZallaRen.WpfClient.Documents
 		{
 			var documentContainer = m_container.CreateChildContainer();
 			DoRegistration(documentContainer);
-			return documentContainer.Resolve<T>();
+			var document = documentContainer.Resolve<T>();
+			DoDocumentRegistration(documentContainer, document);
+			return document;
 		}
 
 		protected virtual void DoRegistration(IUnityContainer documentContainer)
 		{
 			documentContainer.RegisterType<T>(new ContainerControlledLifetimeManager());
 			documentContainer.RegisterType<IDocument, T>();
+		}
+
+		/// <summary>
+		/// Registers what belongs to the document once it is made (its view model, its view
+		/// properties), in the document's own container.
+		/// </summary>
+		protected virtual void DoDocumentRegistration(IUnityContainer documentContainer, T document)
+		{
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace ZallaRen.WpfClient.Utilities
 			}
 		}
 
-		public static void SetClipboardDataObject(object data, IErrorSink errorSink)
+		public static void SetClipboardDataObject(this object data, IErrorSink errorSink)
 		{
 			try
 			{

@@ -10,7 +10,7 @@ namespace ZallaRen.WpfClient.Utilities
     /// executing it runs the handler with the command parameter. Other commands are left unhandled
     /// for the next target.
     /// </summary>
-    public sealed class RoutedCommandHelper
+    public sealed class RoutedCommandHelper : ICommandTarget
     {
         private readonly Dictionary<ICommand, Action<object?>> m_handlers = new();
 

@@ -1,1 +1,1 @@
-namespace ZallaRen.WpfClient.ViewModels { public enum EntitySourceInformation { Other = 0, BrowseTree = 1, BrowseSearch = 2, BrowseTimeSeriesSearch = 3, SearchActivity = 4, BrowseLists = 5, RecentExpressions = 6, Release = 7, Watchlist = 8 } }
+namespace ZallaRen.WpfClient.ViewModels { public enum EntitySourceInformation { Other = 0, BrowseTree = 1, BrowseSearch = 2, BrowseTimeSeriesSearch = 3, SearchActivity = 4, BrowseLists = 5, RecentExpressions = 6, Release = 7, Watchlist = 8, MyLists = 9 } }

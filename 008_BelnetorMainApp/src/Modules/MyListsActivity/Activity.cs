@@ -1,7 +1,6 @@
 using ZallaRen;
 using ZallaRen.Analytics.Lists;
 using ZallaRen.Browse.Actions;
-using ZallaRen.Browse.Keys;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient;
@@ -12,6 +11,7 @@ using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Modules.ClosingDocumentsDialog;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
 using System;

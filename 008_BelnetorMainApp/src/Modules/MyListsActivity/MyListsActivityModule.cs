@@ -13,6 +13,7 @@ using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
 using ZallaRen.WpfClient.Utilities;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Documents;
+using Belnetor.MainApp.Modules.Common;
 using Belnetor.MainApp.Modules.MyListsActivity.Actions;
 using Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
 using Belnetor.MainApp.Modules.MyListsActivity.Views;

@@ -1,3 +1,5 @@
+using ZallaRen.Common.Translations;
+
 namespace ZallaRen.WpfClient.Modules.ExcelProvider
 {
     /// <summary>
@@ -12,12 +14,25 @@ namespace ZallaRen.WpfClient.Modules.ExcelProvider
         }
 
         /// <summary>
+        /// An entry labelled with the description's translation into the given language.
+        /// </summary>
+        public AttributeValueViewModel(StringWithTranslation description, Language language, object value)
+            : this(description.GetTranslation(language) ?? string.Empty, value)
+        {
+        }
+
+        /// <summary>
         /// Keeps the same Value with a new label; the original instance is not modified.
         /// </summary>
         public AttributeValueViewModel WithDesription(string newDescription)
         {
             return new AttributeValueViewModel(newDescription, Value);
         }
+
+        /// <summary>
+        /// The "Not specified" choice.
+        /// </summary>
+        public static AttributeValueViewModel None { get; } = new AttributeValueViewModel("Not specified", null);
 
         public object Value { get; }
 

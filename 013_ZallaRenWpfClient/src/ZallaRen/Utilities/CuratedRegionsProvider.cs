@@ -22,14 +22,14 @@ namespace ZallaRen.Utilities
     /// Exposes the full region list as a searchable source and the curated list for binding; both
     /// stay null until Initialize completes.
     /// </summary>
-    public class CuratedRegionsProvider : PropertyChangedBase
+    public class CuratedRegionsViewModel : PropertyChangedBase
     {
         private readonly ILogger m_logger;
         private readonly IEntityCatalog m_entityCatalog;
         private readonly ITitleGenerator m_titleGenerator;
         private readonly CuratedRegionsSource m_curatedRegionsSource;
 
-        public CuratedRegionsProvider(ILogger logger, IEntityCatalog entityCatalog, ITitleGenerator titleGenerator, CuratedRegionsSource curatedRegionsSource)
+        public CuratedRegionsViewModel(ILogger logger, IEntityCatalog entityCatalog, ITitleGenerator titleGenerator, CuratedRegionsSource curatedRegionsSource)
         {
             m_logger = logger;
             m_entityCatalog = entityCatalog;

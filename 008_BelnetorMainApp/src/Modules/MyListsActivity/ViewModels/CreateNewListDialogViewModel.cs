@@ -12,6 +12,7 @@ using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Communication;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;

@@ -1,7 +1,6 @@
 namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
 {
   using System.ComponentModel;
-  using ZallaRen.Settings;
   using ZallaRen.WpfClient;
   using ZallaRen.WpfClient.Documents;
   using ZallaRen.WpfClient.Infrastructure;
@@ -53,7 +52,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
     private void HandleDocumentChanged(object sender, PropertyChangedEventArgs e)
     {
       // Only Name and Path trigger a refresh; a State change alone does not re-raise HeaderInfo.
-      if (e.PropertyName == nameof(Document.Name) || e.PropertyName == nameof(Document.Path))
+      if (e.PropertyName == nameof(Document.Name) || e.PropertyName == nameof(MyDocument.Path))
         OnPropertyChanged(nameof(HeaderInfo));
     }
   }

@@ -1,17 +1,12 @@
 using System;
 using System.Threading.Tasks;
 
-using ZallaRen.Analytics.Charts.Backup;
-using ZallaRen.Analytics.PropertyPanel;
-using ZallaRen.AnalyticsProperties.Commands.Documents;
 using ZallaRen.Common;
-using ZallaRen.Common.Colors;
 using ZallaRen.Common.Logging;
 using ZallaRen.FileStorage;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Documents;
-using ZallaRen.WpfClient.Utilities.Tasks;
 
 using Unity;
 using ZallaRen.Common;

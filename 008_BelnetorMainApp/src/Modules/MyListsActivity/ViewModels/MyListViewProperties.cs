@@ -8,7 +8,6 @@ using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.AnalyticsProperties.Analyses.Curve;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Lists;
 using ZallaRen.Analytics.Lists;
@@ -29,6 +28,7 @@ using Belnetor.MainApp.Documents.Lists;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Telerik.Windows.Controls;
 using ZallaRen.Common.Extensions;
+using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
 {
@@ -370,7 +370,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
         int oldIndex = m_list.Channels.IndexOf(droppedChannel);
         // Dropping after an item targets the slot after it; NaturalMove is given the raw positions
         // found before the move.
-        if (dropData.InsertLocation == DropInsertLocation.AfterItem) targetIndex++;
+        if (dropData.InsertLocation == DropInsertLocation.After) targetIndex++;
 
         using (IUndoTransaction transaction = m_list.BeginUndoTransaction("List order update"))
         {

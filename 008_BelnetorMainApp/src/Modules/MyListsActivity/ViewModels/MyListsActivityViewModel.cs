@@ -6,9 +6,6 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
   using ZallaRen.AccountSettings;
   using ZallaRen.Common.Entities;
   using ZallaRen.Communication.Entity;
-  using ZallaRen.Communication.ManagementPortal;
-  using ZallaRen.Documents;
-  using ZallaRen.Settings;
   using ZallaRen.WpfClient;
   using ZallaRen.WpfClient.Activities;
   using ZallaRen.WpfClient.Documents;
@@ -17,13 +14,9 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
   using ZallaRen.WpfClient.Modules.MruBrowser;
   using ZallaRen.WpfClient.Modules.Notifications;
   using ZallaRen.WpfClient.Modules.SearchFiltering;
-  using ZallaRen.WpfClient.Modules.TemplateModule.Commands;
-  using ZallaRen.WpfClient.Navigation;
-  using ZallaRen.WpfClient.NavigationMenu;
   using ZallaRen.WpfClient.Settings;
   using ZallaRen.WpfClient.Utilities;
   using ZallaRen.WpfClient.ViewModels;
-  using ZallaRen.WpfClient.Views;
   using Belnetor.MainApp.Documents;
   using Prism.Events;
   using Prism.Regions;

@@ -35,7 +35,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
     /// A tooltip wrapper is created only when a provider is given; placeholder parents pass none
     /// and so have a null ToolTip.
     /// </summary>
-    protected MyListsFileItemViewModelBase(string name, Mri path, MyListToolTipProvider toolTipProvider = null, string sortName = null)
+    protected MyListsFileItemViewModelBase(string name, Mri path = null, MyListToolTipProvider toolTipProvider = null, string sortName = null)
     {
       Name = name;
       Path = path;

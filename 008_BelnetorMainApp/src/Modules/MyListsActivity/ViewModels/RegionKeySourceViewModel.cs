@@ -5,14 +5,14 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.DataSeries;
-using ZallaRen.Entities;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.EntityList;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Communication;
 using ZallaRen.WpfClient.Controls;
+using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Common.Translations;
-using ZallaRen.Entities.EntityList;
 using ZallaRen.Translations;
 
 namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
@@ -74,7 +74,8 @@ public sealed class RegionKeySourceViewModel : SearchableRegionKeySourceViewMode
             var titles = await Task.WhenAll(entities.Select(
                                                         e => Context.TitleGenerator.GetTitleWithTranslationsForEntity(
                                                             e,
-                                                            null)))
+                                                            null,
+                                                            CancellationToken.None)))
                                    .ConfigureAwait(true);
             // Zip pairs each entity with its title by position, which holds because titles were
             // generated from the same ordered list.

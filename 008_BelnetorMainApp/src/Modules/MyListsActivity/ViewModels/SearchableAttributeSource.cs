@@ -7,8 +7,7 @@ using ZallaRen.Common.Translations;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
-using ZallaRen.Entities;
-using ZallaRen.Entities.EntityList;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.EntityList;
 using ZallaRen.Translations;
 using ZallaRen.WpfClient.Communication;
@@ -92,6 +91,6 @@ public class SearchableAttributeSource : ISearchableAttributeSource
             return null;
         }
 
-        return new AttributeValueViewModel(await m_context.TitleGenerator.GetTitleWithTranslationsForEntity(entity, null).ConfigureAwait(false), m_dbLanguageAccessor.Language, entity!.PrimaryName);
+        return new AttributeValueViewModel(await m_context.TitleGenerator.GetTitleWithTranslationsForEntity(entity, null, CancellationToken.None).ConfigureAwait(false), m_dbLanguageAccessor.Language, entity!.PrimaryName);
     }
 }

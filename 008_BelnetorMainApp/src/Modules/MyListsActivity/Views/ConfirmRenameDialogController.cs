@@ -5,6 +5,7 @@ using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.FileStorage;
 using ZallaRen.WpfClient;
+using Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
 
 namespace Belnetor.MainApp.Modules.MyListsActivity.Views
 {

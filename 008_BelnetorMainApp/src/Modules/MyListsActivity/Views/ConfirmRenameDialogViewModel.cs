@@ -10,6 +10,7 @@ using ZallaRen.Common.Extensions;
 using ZallaRen.FileStorage;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient;
+using Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
 using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
 using ZallaRen.WpfClient.ViewModels;
 
