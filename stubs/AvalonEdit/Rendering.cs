@@ -20,7 +20,15 @@ namespace ICSharpCode.AvalonEdit.Rendering
     {
         internal Brush? ForegroundBrush { get; private set; }
 
+        internal Typeface? Typeface { get; private set; }
+
+        internal TextDecorationCollection? TextDecorations { get; private set; }
+
         public void SetForegroundBrush(Brush brush) => ForegroundBrush = brush;
+
+        public void SetTypeface(Typeface typeface) => Typeface = typeface;
+
+        public void SetTextDecorations(TextDecorationCollection textDecorations) => TextDecorations = textDecorations;
     }
 
     public sealed class VisualLineElement
@@ -60,8 +68,16 @@ namespace ICSharpCode.AvalonEdit.Rendering
                 return;
             var element = new VisualLineElement();
             action(element);
-            if (element.TextRunProperties.ForegroundBrush != null)
-                m_text.SetForegroundBrush(element.TextRunProperties.ForegroundBrush, startOffset, endOffset - startOffset);
+            var properties = element.TextRunProperties;
+            if (properties.ForegroundBrush != null)
+                m_text.SetForegroundBrush(properties.ForegroundBrush, startOffset, endOffset - startOffset);
+            if (properties.Typeface != null)
+            {
+                m_text.SetFontWeight(properties.Typeface.Weight, startOffset, endOffset - startOffset);
+                m_text.SetFontStyle(properties.Typeface.Style, startOffset, endOffset - startOffset);
+            }
+            if (properties.TextDecorations != null)
+                m_text.SetTextDecorations(properties.TextDecorations, startOffset, endOffset - startOffset);
         }
     }
 

@@ -4,15 +4,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using ZallaRen.WpfClient.Common;
-using ZallaRen.WpfClient.UserActivity;
+using System.Diagnostics.CodeAnalysis;
 using ZallaRen.Common;
 using ICSharpCode.AvalonEdit;
 using ICSharpCode.AvalonEdit.Document;
 using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Highlighting;
 using ICSharpCode.AvalonEdit.Rendering;
-using ZallaRen.WpfClient.Controls.Windows;
 
 namespace ZallaRen.WpfClient.Controls;
 

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml.Linq;
 using ZallaRen;
-using ZallaRen.Analytics.Properties;
 using ZallaRen.Browse.Actions;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
@@ -22,6 +21,7 @@ using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Modules.ClosingDocumentsDialog;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.MacroActivity.MacroFileStorage;
 using Belnetor.MainApp.Modules.MacroActivity.ViewModels;
 
@@ -227,7 +227,7 @@ namespace Belnetor.MainApp.Modules.MacroActivity
             try
             {
                 var controller = Resolver.Resolve<IMacroFileStoreController>();
-                Mri fileToOpen = controller.ShowOpenDialog();
+                Mri fileToOpen = controller.ShowOpenDialog()?.FirstOrDefault();
                 if (fileToOpen == null)
                     return;
 

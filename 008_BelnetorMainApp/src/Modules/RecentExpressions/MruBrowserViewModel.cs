@@ -123,6 +123,7 @@ namespace Belnetor.MainApp.Modules.RecentExpressions
       // are reused, not fetched again.
       m_recentExpressions.Expressions.CollectionChanged += (_, _) => Update();
       eventAggregator.GetEvent<RefreshSeriesListsEvent>().Subscribe(Update);
+      eventAggregator.GetEvent<ForceRecentExpressionInitializeEvent>().Subscribe(Update);
     }
 
     public static bool ShowLocationsInSeriesList => false;

@@ -22,7 +22,8 @@ namespace Belnetor.MainApp.Modules.RecentExpressions
         {
             // Registrations go straight to the Unity container rather than through the Prism
             // registry passed in.
-            m_container.RegisterType<MruBrowserViewModel>();
+            m_container.RegisterSingleton<RecentExpressionsStore>();
+      m_container.RegisterType<MruBrowserViewModel>();
             m_container.RegisterType<IView<MruBrowserViewModel>, MruBrowserView>();
         }
 

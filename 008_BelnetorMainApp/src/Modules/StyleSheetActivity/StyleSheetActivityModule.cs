@@ -12,7 +12,6 @@ using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
-using ZallaRen.WpfClient.ViewModels.StyleSheet;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Documents;
 using Belnetor.MainApp.Modules.StyleSheetActivity.ViewModels;

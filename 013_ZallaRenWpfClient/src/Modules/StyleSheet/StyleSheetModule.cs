@@ -1,3 +1,5 @@
+using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Utilities;
 using Prism.Ioc;
 using Prism.Modularity;
 using Unity;
@@ -7,7 +9,9 @@ namespace ZallaRen.WpfClient.Modules.StyleSheet;
 
 /// <summary>
 /// The module that the module catalogs name as StyleSheetModule: registers the style sheet
-/// repository (its default style sheet settings are registered with the client's settings).
+/// repository (its default style sheet settings are registered with the client's settings), the
+/// style sheet state and settings (in the user's registry), the recently used style sheets and the
+/// style sheet controller.
 /// </summary>
 public sealed class StyleSheetModule : IModule
 {
@@ -21,6 +25,12 @@ public sealed class StyleSheetModule : IModule
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
         m_container.RegisterType<IStyleSheetRepository, StyleSheetRepository>(new ContainerControlledLifetimeManager());
+        m_container.RegisterRegistrySettings<IStyleSheetState, StyleSheetState>(new ContainerControlledLifetimeManager(), true,
+            RegistryHelper.FormatApplicationStateRegistryKey("Common", "StyleSheet\\State"));
+        m_container.RegisterRegistrySettings<IStyleSheetSettings, StyleSheetSettings>(new ContainerControlledLifetimeManager(), true,
+            RegistryHelper.FormatApplicationStateRegistryKey("Common", "StyleSheet\\Settings"));
+        m_container.RegisterType<IMostRecentlyUsedStyleSheetService, MostRecentlyUsedStyleSheetService>(new ContainerControlledLifetimeManager());
+        m_container.RegisterType<IStyleSheetController, StyleSheetController>(new ContainerControlledLifetimeManager());
     }
 
     public void OnInitialized(IContainerProvider containerProvider)

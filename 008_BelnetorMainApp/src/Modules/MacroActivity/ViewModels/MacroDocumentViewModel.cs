@@ -625,7 +625,7 @@ namespace Belnetor.MainApp.Modules.MacroActivity.ViewModels
                 await macro.Accept(declarationsVisitor).ConfigureAwait(false);
 
                 var context = m_contextFactory();
-                await context.Initialize().ConfigureAwait(false);
+                await context.Initialize(null, CachePreference.DownloadIfExpired).ConfigureAwait(false);
 
                 var typeAnnotationsVisitor = new EditorTypeVisitor(
                     context, errorListener, workItem.Annotations, workItem.EditorAnnotations);
