@@ -13,7 +13,7 @@ namespace Belnetor.MainApp
     /// <see cref="IViewModelNewItem.IsNewItem"/>). Once the new row is no longer new (the user has
     /// filled it in) it is added to the collection and a fresh new row follows it.
     /// </summary>
-    public sealed class BelnetorCollectionViewMap<TSource, TView> : ObservableCollection<TView>
+    public class BelnetorCollectionViewMap<TSource, TView> : ObservableCollection<TView>
         where TView : class, TSource
     {
         private readonly ObservableCollection<TSource> m_source;

@@ -43,7 +43,7 @@ namespace Belnetor.MainApp.Documents
 
             // Functions with a window treat the operand as a length. All the others treat it as a
             // percentage.
-            if (operation.Function == CrossSectionFunction.AverageCorrelation || operation.Function == CrossSectionFunction.focus)
+            if (operation.Function == CrossSectionFunction.AverageCorrelation || operation.Function == CrossSectionFunction.AverageAbsoluteCorrelation)
             {
                 return "length " + operation.GetOperandDescription();
             }
@@ -84,7 +84,7 @@ namespace Belnetor.MainApp.Documents
             {
                 if(columnName == nameof(Parameter))
                 {
-                    if (CrossSectionFunction == CrossSectionFunction.percentile)
+                    if (CrossSectionFunction == CrossSectionFunction.Percentile)
                     {
                         // Both ends are excluded: a value of 0 or 100 is rejected. For example, 50
                         // is valid.
@@ -92,9 +92,8 @@ namespace Belnetor.MainApp.Documents
                             return "Percentile takes a parameter greater than 0 and smaller than 100";
                     }
 
-                    // Median is validated against the same open range 0 to 100, even though the
-                    // message names percentile mean.
-                    if (CrossSectionFunction == CrossSectionFunction.median || CrossSectionFunction == CrossSectionFunction.percentileMean)
+                    // Both percentile means are validated against the same open range 0 to 100.
+                    if (CrossSectionFunction == CrossSectionFunction.LowerPercentileMean || CrossSectionFunction == CrossSectionFunction.UpperPercentileMean)
                     {
                         if (Parameter <= 0 || Parameter >= 100)
                             return "Percentile mean takes a parameter greater than 0 and smaller than 100";
@@ -103,7 +102,7 @@ namespace Belnetor.MainApp.Documents
 
                 if(columnName == nameof(Length))
                 {
-                    if(CrossSectionFunction == CrossSectionFunction.focus || CrossSectionFunction == CrossSectionFunction.AverageCorrelation)
+                    if(CrossSectionFunction == CrossSectionFunction.AverageAbsoluteCorrelation || CrossSectionFunction == CrossSectionFunction.AverageCorrelation)
                     {
                         // The allowed window is 1 to 59999 inclusive.
                         if (Length <= 0 || Length >= 60000)

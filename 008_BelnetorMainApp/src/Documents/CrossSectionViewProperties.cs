@@ -96,12 +96,12 @@ public sealed class CrossSectionViewProperties :
 
         // Tail-mean operations are given the same defaults that their view models display. For
         // example, 5 means 5 percent.
-        if (function == CrossSectionFunction.UpperTailMean)
+        if (function == CrossSectionFunction.UpperPercentileMean)
         {
             newOperation.Parameter = UpperPercentileMeanDefaultValue;
         }
 
-        if (function == CrossSectionFunction.LowerTailMean)
+        if (function == CrossSectionFunction.LowerPercentileMean)
         {
             newOperation.Parameter = LowerPercentileMeanDefaultValue;
         }
@@ -145,38 +145,38 @@ public sealed class CrossSectionViewProperties :
     /// </summary>
     private static ICrossSectionOperationViewModel CreateOperationViewModel(CrossSectionOperation baseOperation)
     {
-        if (baseOperation.Function == CrossSectionFunction.Fdv)
+        if (baseOperation.Function == CrossSectionFunction.Percentile)
         {
             return new CrossSectionParameterOperationViewModel(baseOperation, "Percentile", "%", "50");
         }
 
-        if (baseOperation.Function == CrossSectionFunction.UpperTailMean)
+        if (baseOperation.Function == CrossSectionFunction.UpperPercentileMean)
         {
             return new CrossSectionParameterOperationViewModel(
-                    operationProperties: baseOperation,
+                    baseOperation: baseOperation,
                     parameterName: "Upper tail mean",
-                    unit: "%",
+                    parameterDescription: "%",
                     defaultParameterText:
                     UpperPercentileMeanDefaultValue.ToString(CultureInfo.CurrentCulture));
         }
 
-        if (baseOperation.Function == CrossSectionFunction.LowerTailMean)
+        if (baseOperation.Function == CrossSectionFunction.LowerPercentileMean)
         {
             return new CrossSectionParameterOperationViewModel(
-                    operationProperties: baseOperation,
+                    baseOperation: baseOperation,
                     parameterName: "Lower tail mean",
-                    unit: "%",
+                    parameterDescription: "%",
                     defaultParameterText:
                     LowerPercentileMeanDefaultValue.ToString(CultureInfo.CurrentCulture));
         }
 
-        if (baseOperation.Function == CrossSectionFunction.AntiCorrelationLine ||
-            baseOperation.Function == CrossSectionFunction.CorrelationLine)
+        if (baseOperation.Function == CrossSectionFunction.AverageAbsoluteCorrelation ||
+            baseOperation.Function == CrossSectionFunction.AverageCorrelation)
         {
             return new CrossSectionParameterOperationViewModel(
-                    operationProperties: baseOperation,
+                    baseOperation: baseOperation,
                     parameterName: "Length",
-                    unit: "Correlation length",
+                    parameterDescription: "Correlation length",
                     defaultParameterText: "22");
         }
 
@@ -211,8 +211,8 @@ public sealed class CrossSectionViewProperties :
         this.FillDownHandler = new FillDownHandler<CrossSectionChannelViewProperties>(m_document);
 
         PropertyChangeListener.Listen(
-                instance: this,
-                action: (path, items, name, source) =>
+                target: this,
+                callback: (path, items, name, source) =>
                 {
                     // Changes made while the flag is claimed come from loading results or syncing
                     // selection, not from the user. Reporting them would record spurious undo
@@ -231,9 +231,9 @@ public sealed class CrossSectionViewProperties :
                         var description = ManuscriptPropertiesBase.GetPropertyDescription(source, name);
                         m_document.PropertiesChanged(
                                 analysisId: m_analysisId,
-                                sender: this,
-                                summary: null,
-                                message: $"Change of {description}");
+                                record: this,
+                                propertyName: null,
+                                changeDescription: $"Change of {description}");
                         return;
                     }
 
@@ -253,8 +253,8 @@ public sealed class CrossSectionViewProperties :
     {
         get => m_isInitializedWithData;
         private set => UpdateProperty(
-                currentValue: ref m_isInitializedWithData,
-                newValue: value,
+                storage: ref m_isInitializedWithData,
+                value: value,
                 propertyName: nameof(IsInitializedWithData));
     }
 
@@ -282,9 +282,9 @@ public sealed class CrossSectionViewProperties :
             IncludeNewSeriesAutomatically = value;
             m_document.PropertiesChanged(
                     analysisId: m_analysisId,
-                    sender: this,
-                    summary: null,
-                    message: "Changed include new series series automatically");
+                    record: this,
+                    propertyName: null,
+                    changeDescription: "Changed include new series series automatically");
             transaction.Commit();
         }
     }
@@ -344,9 +344,9 @@ public sealed class CrossSectionViewProperties :
 
                 m_document.PropertiesChanged(
                         analysisId: m_analysisId,
-                        sender: this,
-                        summary: null,
-                        message: "List included in operation");
+                        record: this,
+                        propertyName: null,
+                        changeDescription: "List included in operation");
                 transaction.Commit();
             }
             else
@@ -359,9 +359,9 @@ public sealed class CrossSectionViewProperties :
                 channelDefinition.IsIncluded = channel.IsIncludedInOperation;
                 m_document.PropertiesChanged(
                         analysisId: m_analysisId,
-                        sender: this,
-                        summary: null,
-                        message: "Channel included in operation");
+                        record: this,
+                        propertyName: null,
+                        changeDescription: "Channel included in operation");
             }
         }
         else

@@ -24,10 +24,10 @@ namespace Belnetor.MainApp.Documents
         /// </summary>
         private static readonly ValueDescription<ExpressionDescriptionMode>[] TheExpressionDescriptionModes = new[]
         {
-            new ValueDescription<ExpressionDescriptionMode>(ExpressionDescriptionMode.Automatic, "Automatic"),
+            new ValueDescription<ExpressionDescriptionMode>(ExpressionDescriptionMode.Auto, "Automatic"),
             new ValueDescription<ExpressionDescriptionMode>(ExpressionDescriptionMode.Expression, "Expression"),
             new ValueDescription<ExpressionDescriptionMode>(ExpressionDescriptionMode.Custom, "Custom"),
-            new ValueDescription<ExpressionDescriptionMode>(ExpressionDescriptionMode.Reference, "Reference")
+            new ValueDescription<ExpressionDescriptionMode>(ExpressionDescriptionMode.Entity, "Reference")
         };
 
         /// <summary>
@@ -146,8 +146,8 @@ namespace Belnetor.MainApp.Documents
         {
             // Reference is not offered for lists, so a stored Reference is shown as Automatic
             // without changing the stored mode.
-            get => IsList && base.ExpressionDescriptionMode == ExpressionDescriptionMode.Reference
-                ? ExpressionDescriptionMode.Automatic
+            get => IsList && base.ExpressionDescriptionMode == ExpressionDescriptionMode.Entity
+                ? ExpressionDescriptionMode.Auto
                 : base.ExpressionDescriptionMode;
 
             // Setting goes through the base mode, so picking Automatic on a list replaces a stored
@@ -294,7 +294,7 @@ namespace Belnetor.MainApp.Documents
         private bool HasChanges()
         {
             // Any non-default mode or any non-blank text field counts as a user change.
-            return ExpressionDescriptionMode != ExpressionDescriptionMode.Automatic
+            return ExpressionDescriptionMode != ExpressionDescriptionMode.Auto
                 || !string.IsNullOrWhiteSpace(SeriesExpression)
                 || !string.IsNullOrWhiteSpace(CustomDescription)
                 || !string.IsNullOrWhiteSpace(DescriptionEntity)
