@@ -28,7 +28,7 @@ namespace ZallaRen.WpfClient.Modules.TimeChartCopySpecial
 			: base(view, nameof(TimeChartCopySpecialViewModel), showHelp, CommonHelpTopics.TimeChartCopySpecialDialog)
 		{
 			view.Model = this;
-			OkCommand = new RelayCommand(ExecuteOk, () => Width > 0 && Height > 0);
+			OkCommand = new RelayCommand(ExecuteOk);
 			CancelCommand = new RelayCommand(() => View.Close(false));
 		}
 
@@ -104,8 +104,8 @@ namespace ZallaRen.WpfClient.Modules.TimeChartCopySpecial
 		private void ExecuteOk()
 		{
 			var sizeInUnit = new Size(Width, Height);
-			// The chart is drawn again only at a size other than the one it has.
-			var changed = CanChangeSize && (sizeInUnit != m_args.SizeInUnit || Unit != m_args.Unit);
+			// The chart is drawn again only at another size than the one it has; an empty size keeps it.
+			var changed = CanChangeSize && Width > 0 && Height > 0 && (sizeInUnit != m_args.SizeInUnit || Unit != m_args.Unit);
 			Result = new TimeChartCopySpecialInstruction(
 				SelectedFormat.ClipboardFormats,
 				SelectedFormat.EmbeddedFormats,
