@@ -17,7 +17,6 @@ namespace Belnetor.MainApp.Documents
     using global::ZallaRen.Common.Entities;
     using global::ZallaRen.Communication.Entity;
     using global::ZallaRen.Communication.EntityRestrictions;
-    using global::ZallaRen.Communication.MasterInformation;
     using global::ZallaRen.FileStorage;
     using global::ZallaRen.Translations;
     using global::ZallaRen.UsageStatistics;
@@ -31,7 +30,6 @@ namespace Belnetor.MainApp.Documents
     using global::ZallaRen.WpfClient.Modules.SeriesRevisionHistory;
     using global::ZallaRen.WpfClient.Utilities;
     using global::ZallaRen.WpfClient.ViewModels;
-    using global::Belnetor.MainApp.Common.Interfaces;
     using global::Belnetor.MainApp.Modules.AnalyticsActivity;
     using global::Prism.Commands;
     using global::Prism.Events;
@@ -189,7 +187,7 @@ namespace Belnetor.MainApp.Documents
             foreach (var e in commandParameter)
             {
                 if (e is SeriesListSeriesInfoEntityViewModel instance &&
-                    instance.Entity.MetaAttributes.HasRevisions())
+                    instance.StoresRevisionHistory)
                 {
                     return true;
                 }
@@ -205,7 +203,7 @@ namespace Belnetor.MainApp.Documents
                 if (e is SeriesListSeriesInfoEntityViewModel instance)
                 {
                     var controller = m_resolver.Resolve<ISeriesRevisionHistoryController>();
-                    controller.ShowDialogForSeries(instance.Entity.PrimaryName, showDebugInfo: false);
+                    controller.ShowDialogForSeries(instance.Entity.PrimaryName, showValueErrors: false);
                     // Only one revision history dialog is shown, even for a multiple selection.
                     break;
                 }
@@ -365,8 +363,8 @@ namespace Belnetor.MainApp.Documents
             var viewModel = new SelectColumnsViewModel(new SelectColumnsDialog())
             {
                 StateSelectionMode = m_seriesInfoProperties.IsEnabled
-                    ? StateSelectionMode.Settings
-                    : StateSelectionMode.Session
+                    ? StateSelectionMode.DocumentState
+                    : StateSelectionMode.LocalState
             };
             viewModel.Initialize(columns);
 
@@ -376,7 +374,7 @@ namespace Belnetor.MainApp.Documents
             {
                 using (var transaction = new ManuscriptViewModelUndoTransaction(m_manuscript, "Changed series information columns"))
                 {
-                    if (viewModel.StateSelectionMode == StateSelectionMode.Settings)
+                    if (viewModel.StateSelectionMode == StateSelectionMode.DocumentState)
                     {
                         // Claimed while the settings are rewritten, because setting IsEnabled
                         // raises a change that would otherwise make RefreshColumns rebuild the
@@ -407,9 +405,9 @@ namespace Belnetor.MainApp.Documents
 
                 // Only session choices are broadcast; document settings belong to this manuscript
                 // and are not pushed to other windows.
-                if (viewModel.StateSelectionMode == StateSelectionMode.Session)
+                if (viewModel.StateSelectionMode == StateSelectionMode.LocalState)
                     m_eventAggregator.GetEvent<SeriesInfoColumnsChangedEvent>().Publish(
-                        new SeriesInfoColumnsChangedPayload(this, new ReadOnlyCollection<string>(m_columnStates)));
+                        new SeriesInfoColumnsChangedPayload(this, new System.Collections.ObjectModel.ReadOnlyCollection<string>(m_columnStates)));
             }
             // Always false, even when the user confirmed, because the column state has already
             // been applied here.
@@ -443,7 +441,7 @@ namespace Belnetor.MainApp.Documents
             if (favoriteNames.Count == 0)
                 return;
                 
-            m_entityFavoriteController.ShowDialog(favoriteNames);
+            m_entityFavoriteController.ShowDialog(favoriteNames, null, null);
             m_usageCounter.Increment("MainApp.SeriesInfo.AddFavorite");
         }
 
