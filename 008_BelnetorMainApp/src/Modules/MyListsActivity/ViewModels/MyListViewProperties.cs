@@ -24,6 +24,7 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
+using Belnetor.MainApp.Documents;
 using Belnetor.MainApp.Documents.Lists;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Telerik.Windows.Controls;
@@ -179,7 +180,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
 
     private void ExecuteCustomCopy(CustomCopyEventArgs args)
     {
-      args.SetExpressions<IListChannelProperties>(m_errorSink, r => r.ActualKeyDescription, r => r.ActualExpression);
+      ExpressionCopyHelper.SetExpressions<IListChannelProperties>(args, m_errorSink, r => r.ActualKeyDescription, r => r.ActualExpression);
     }
 
     private void ExecuteCustomPaste(CustomCopyEventArgs args)
