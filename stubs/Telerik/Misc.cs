@@ -59,6 +59,15 @@ namespace Telerik.Windows.Controls
         }
     }
 
+    /// <summary>A text box that offers matching items while the user types: an editable combo box here.</summary>
+    public class RadAutoCompleteBox : ComboBox
+    {
+        public RadAutoCompleteBox()
+        {
+            IsEditable = true;
+        }
+    }
+
     /// <summary>A command over delegates that take the command parameter.</summary>
     public class DelegateCommand : ICommand
     {

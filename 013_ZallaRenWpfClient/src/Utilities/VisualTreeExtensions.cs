@@ -16,5 +16,27 @@ namespace ZallaRen.WpfClient.Utilities
 
             return (T)element;
         }
+
+        /// <summary>
+        /// The first T below the element in the visual tree, breadth first; null when there is none.
+        /// </summary>
+        public static T? GetVisualChild<T>(this DependencyObject element) where T : DependencyObject
+        {
+            var pending = new Queue<DependencyObject>();
+            pending.Enqueue(element);
+            while (pending.Count > 0)
+            {
+                var current = pending.Dequeue();
+                for (var i = 0; i < VisualTreeHelper.GetChildrenCount(current); i++)
+                {
+                    var child = VisualTreeHelper.GetChild(current, i);
+                    if (child is T found)
+                        return found;
+                    pending.Enqueue(child);
+                }
+            }
+
+            return null;
+        }
     }
 }

@@ -9,7 +9,6 @@ using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules;
-using ZallaRen.WpfClient.Modules.EntityBookmarks.ViewModel;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityFavorites;
 using ZallaRen.WpfClient.Modules.EntityFiles;

@@ -12,6 +12,7 @@ using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.SearchActivity.Actions;
 using Belnetor.MainApp.Modules.SearchActivity.View;
+using Belnetor.MainApp.Modules.BrowseActivity.Actions;
 using Belnetor.MainApp.Modules.SearchActivity.ViewModels;
 using Prism.Ioc;
 using Prism.Modularity;

@@ -3,6 +3,7 @@ using System.Windows;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.ViewModels;
+using Belnetor.MainApp.Modules.SearchActivity.ViewModels;
 
 namespace Belnetor.MainApp.Modules.SearchActivity.View
 {

@@ -35,7 +35,6 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 	using Prism.Events;
 	using Telerik.Windows.Controls;
 	using Telerik.Windows.Data;
-	using ZallaRen.Analytics.Wpf;
 	using ZallaRen.Translations;
 	using ZallaRen.UsageStatistics;
 	using ZallaRen.Utilities;

@@ -1,0 +1,87 @@
+using System.Xml.Linq;
+using ZallaRen.Common.Logging;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.Search;
+using ZallaRen.EntityList;
+using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
+using Belnetor.Tests.Communication;
+using Xunit;
+
+namespace Belnetor.Tests.WpfClient;
+
+/// <summary>
+/// The filters of a search view narrow the search that goes to the data server stand-in: the
+/// search builds its list from the filters' entity lists as the search activity does, and the
+/// entity list manager resolves it through the framework's search services.
+/// </summary>
+public sealed class SearchFilterTests : IClassFixture<DataServerFixture>
+{
+    private sealed class Definitions : IEntityDefinitionCollectionSource
+    {
+        public EntityDefinitionCollection EntityDefinitionCollection { get; } = new();
+
+        public Task<EntityDefinitionCollection> EntityDefinitionCollectionAsync => Task.FromResult(EntityDefinitionCollection);
+    }
+
+    private readonly EntityListManager m_manager;
+
+    public SearchFilterTests(DataServerFixture server)
+    {
+        var connector = DataServerFixture.CreateConnector(server.Configuration());
+        var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
+        var loader = new SearchResultLoader(new SearchDownloadController(connector, cache, new Clock(), null, NullLogger.Instance, null), connector);
+        var attributes = DictionaryAttributeCollection.LoadFromXml(XElement.Parse(
+            "<attributes><attribute serverId='1' id='Region' description='Region'/><attribute serverId='2' id='Source' description='Source'/></attributes>"));
+        var definitions = new Definitions();
+        definitions.EntityDefinitionCollection.LoadFromXml(XElement.Parse("<entities><entity name='TimeSeries' id='1'/></entities>"));
+        m_manager = new EntityListManager(null!, definitions, new TestAttributeSource(attributes), loader, null!);
+    }
+
+    private static SearchFiltersViewModel Filters() =>
+        new(DefaultFilterOption.DoNotApplyDefaults, null!, null!, null!, null!, null!);
+
+    private async Task<IEnumerable<string>> Search(SearchFiltersViewModel filters, string query, params string[] types)
+    {
+        var search = new SearchEntityList(types, true, query, null, null, filters.GetEntityLists().ToList(), false);
+        var result = await m_manager.ResolveEntityList(search, CachePreference.AvoidCache, CancellationToken.None);
+        return result.Entities.Select(e => e.PrimaryName);
+    }
+
+    [Fact]
+    public async Task Filters_narrow_the_search_sent_to_the_server()
+    {
+        var filters = Filters();
+        var all = (await Search(filters, "cpi", "TimeSeries")).Order().ToList();
+        Assert.Contains("decpi", all);
+
+        // Values added to an including filter on the same attribute widen that filter.
+        await filters.CombineFilter(new AttributeValueListDataModel("Region", "Region", ["SE"]), including: true);
+        await filters.CombineFilter(new AttributeValueListDataModel("Region", "Region", ["US"]), including: true);
+        Assert.Single(filters.Filters);
+        Assert.True(filters.IsSearchDirty);
+        Assert.Equal(["secpi", "uscpi"], (await Search(filters, "cpi", "TimeSeries")).Order());
+
+        // Excluded, the values leave those series out; switched off, the filter is not sent.
+        filters.Filters[0].IsExclude = true;
+        Assert.Equal(all.Except(["secpi", "uscpi"]), (await Search(filters, "cpi", "TimeSeries")).Order());
+        filters.Filters[0].IsDisabled = true;
+        Assert.Equal(all, (await Search(filters, "cpi", "TimeSeries")).Order());
+    }
+
+    [Fact]
+    public async Task A_filter_without_values_asks_only_for_the_attribute_and_pinned_filters_outlive_the_text()
+    {
+        var filters = Filters();
+        Assert.Contains("useaster", await Search(filters, "United States", "TimeSeries"));
+        await filters.CombineFilter(new AttributeValueListDataModel("Source", "Source", []), including: true);
+        Assert.Equal(["uscpi", "usgdp", "uspop", "usunemp"], (await Search(filters, "United States", "TimeSeries")).Order());
+
+        filters.Filters[0].IsPinned = true;
+        await filters.CombineFilter(new AttributeValueListDataModel("Region", "Region", ["SE"]), including: false);
+        filters.ClearTemporaryFilters();
+        Assert.Equal("Source", Assert.Single(filters.Filters).EntityListViewModel.DataModel.Name);
+    }
+}
