@@ -85,3 +85,33 @@ public sealed class SearchFilterTests : IClassFixture<DataServerFixture>
         Assert.Equal("Source", Assert.Single(filters.Filters).EntityListViewModel.DataModel.Name);
     }
 }
+
+/// <summary>
+/// The rules by which a search view turns its filters into the list it searches.
+/// </summary>
+public sealed class SearchListRuleTests
+{
+    private static Task<IEntityList> Create(string? query, params (IEntityList List, bool Included)[] filters) =>
+        ZallaRen.WpfClient.ViewModels.GenericSearchActivityViewModel.CreateSearchList(filters, query,
+            list => Task.FromResult<IReadOnlyList<object>>(((StaticAttributeValueList)list).AttributeValues
+                .Select(v => list.EntityType == "EntityState" ? Enum.Parse<EntityState>(v) : (object)v).ToList()), null);
+
+    [Fact]
+    public async Task A_list_of_series_stands_alone_and_types_are_all_included_or_all_excluded()
+    {
+        var series = new StaticEntityList("TimeSeries", [("usgdp", null)]);
+        Assert.Same(series, await Create(null, (series, true)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create("gdp", (series, true)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create(null, (series, false)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create(null, (new StaticAttributeValueList("Region", ["SE"]), true), (series, true)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create("gdp",
+            (new StaticAttributeValueList("EntityType", ["TimeSeries"]), true), (new StaticAttributeValueList("EntityType", ["Concept"]), false)));
+
+        var search = Assert.IsType<SearchEntityList>(await Create("gdp",
+            (new StaticAttributeValueList("EntityState", ["Discontinued"]), true),
+            (new StaticAttributeValueList("EntityType", ["TimeSeries"]), true),
+            (new StaticAttributeValueList("Region", ["SE"]), false)));
+        Assert.Equal("gdp", search.Query);
+        Assert.Equal("Region", Assert.Single(search.Filters).List.EntityType);
+    }
+}

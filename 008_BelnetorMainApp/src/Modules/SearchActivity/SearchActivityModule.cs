@@ -81,6 +81,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity
 				}
 			);
 			m_rootContainer.RegisterType<IDialogView<SearchCodeSampleViewModel>, SearchCodeSampleDialog>();
+			m_rootContainer.RegisterType<GenericSearchActivityViewModel, MainAppSearchActivityViewModel>();
 		}
 
 		public void OnInitialized(IContainerProvider containerProvider)
