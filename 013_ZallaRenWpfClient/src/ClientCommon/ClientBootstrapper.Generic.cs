@@ -92,6 +92,9 @@ namespace ZallaRen.WpfClient.ClientCommon
 				new PartialInjectionConstructor(new ResolvedParameter<ISearchFilterGroupSettings>()));
 			Container.RegisterType<IPinnableMruDocumentManager, PinnableMruDocumentManager>(FilterGroupMru, new ContainerControlledLifetimeManager(),
 				new PartialInjectionConstructor(new ResolvedParameter<IPinnableMruRepositoryManager>(FilterGroupMru)));
+			// What the search views build on: the filters on attribute values and the processing of results.
+			Container.RegisterSingleton<ZallaRen.EntityList.IEntityListDirectory, ZallaRen.EntityList.EntityListDirectory>();
+			Container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
 		}
 
 		/// <summary>

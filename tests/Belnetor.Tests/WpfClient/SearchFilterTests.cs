@@ -115,3 +115,38 @@ public sealed class SearchListRuleTests
         Assert.Equal("Region", Assert.Single(search.Filters).List.EntityType);
     }
 }
+
+/// <summary>
+/// The filters that the selected entities offer, and a filter set written and read back.
+/// </summary>
+public sealed class EntityListDirectoryTests
+{
+    [Fact]
+    public async Task The_selection_offers_a_filter_per_searchable_attribute_on_the_values_all_share_and_a_filter_set_reads_back()
+    {
+        var attributes = DictionaryAttributeCollection.LoadFromXml(XElement.Parse(
+            "<attributes><attribute serverId='1' id='Region' description='Region' isSearchable='true'/>" +
+            "<attribute serverId='2' id='Source' description='Source' isSearchable='true'/>" +
+            "<attribute serverId='3' id='Unit' description='Unit'/></attributes>"));
+        var directory = new EntityListDirectory(new TestAttributeSource(attributes), null!);
+        static ZallaRen.Common.Entities.IEntityContent Entity(string region, string source)
+        {
+            var meta = new ZallaRen.Common.Entities.MetaAttributeCollection();
+            meta.Add("Region", region);
+            meta.Add("Source", source);
+            meta.Add("Unit", "Index");
+            return new ZallaRen.Common.Entities.BasicEntity(region + source, "TimeSeries", meta.MakeImmutable());
+        }
+
+        var actions = await directory.FindFilterActions([Entity("SE", "SCB"), Entity("SE", "IMF")]);
+
+        var (category, filter) = Assert.Single(actions);
+        Assert.Equal("Region", category);
+        Assert.True(filter.IsMatch("Region", "SE"));
+
+        var group = new XDocument(new XElement("Set"));
+        directory.Save(filter, group.Root!);
+        var read = await directory.Load(group.Root!);
+        Assert.True(read.IsEquivalentTo(filter));
+    }
+}
