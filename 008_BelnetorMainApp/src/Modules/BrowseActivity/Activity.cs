@@ -156,7 +156,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
 
                 // Presentation is set up only after the entities are in place, so the view starts
                 // with the full set of series.
-                document.ManuscriptView.InitializePresentation(useExisting: true);
+                document.ManuscriptView.InitializePresentation(true);
                 document.Name = templateReference.Definition.Name;
 
 
@@ -345,7 +345,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
         {
             foreach (var document in Documents)
             {
-                (document as DataDocumentBase)?.ManuscriptData.RefreshAll();
+                (document as DataDocumentBase)?.ManuscriptData.RefreshAll(null);
             }
         }
 
@@ -379,12 +379,13 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
                 // changed by the export settings below.
                 var model = document.Resolver.Resolve<ManuscriptDataModel>("TransientManuscriptDataModelName");
 
-                // The copy leaves out the template and turns off point-count limiting, so the sent
-                // document carries all calculated points.
+                // The copy leaves out the template and carries the calculation results, so the
+                // sent document holds all calculated points.
                 await document.ManuscriptData.CopyToWithoutTemplate(
                     model,
-                    pointCountLimiter: false,
-                    paddPartialySupportedSeries: true,
+                    copyCalculationResult: true,
+                    clearDocumentName: false,
+                    newDocumentName: null,
                     calculationContext: null,
                     cancellationToken: cancellationToken)
                     .ConfigureAwait(true);
@@ -399,7 +400,7 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
         {
             // ConfigureAwait(false) is used here because nothing after these awaits touches UI
             // state; the caller resumes on the UI thread through its own ConfigureAwait(true).
-            var templateDownloadResponse = await m_fileLoader.DownloadXmlFileAndDeserializeAsync<ManuscriptDataModel.ManuscriptLoadData>(template.Source, CachePreference.DownloadIfExpired, configSourceSelect: "config.general", cancellationToken: cancellationToken).ConfigureAwait(false);
+            var templateDownloadResponse = await m_fileLoader.DownloadXmlFileAndDeserializeAsync<ManuscriptDataModel.ManuscriptLoadData>(template.Source, CachePreference.DownloadIfExpired, null, "config.general", cancellationToken).ConfigureAwait(false);
             // Result takes the prefix of the message used when the download fails, and that
             // failure reaches the caller's catch block.
             var data = templateDownloadResponse.Result("Failed to download document template. ");
