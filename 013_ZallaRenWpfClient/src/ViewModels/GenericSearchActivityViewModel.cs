@@ -232,8 +232,9 @@ namespace ZallaRen.WpfClient.ViewModels
 				}
 			}
 
-			// No text and no filter: nothing is sent and the view returns to its not-searched state.
-			if (string.IsNullOrEmpty(SearchSuggestion.SearchText) && Filtering.Filters.Count == 0)
+			// No text and at most one filter: nothing is sent and the view returns to its
+			// not-searched state.
+			if (string.IsNullOrEmpty(SearchSuggestion.SearchText) && Filtering.Filters.Count <= 1)
 			{
 				SearchResults.Clear();
 				FilterSuggestions.Clear();
