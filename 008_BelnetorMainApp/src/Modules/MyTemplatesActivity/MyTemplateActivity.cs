@@ -17,6 +17,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
     using ZallaRen.WpfClient.Modules.ClosingDocumentsDialog;
 	using ZallaRen.WpfClient.Modules.MruBrowser;
     using ZallaRen.WpfClient.Utilities;
+    using ZallaRen.WpfClient.ViewModels;
 
     /// <summary>
     ///     The activity related to browsing of template files.
@@ -152,7 +153,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
 
                 // The document is added and recorded as recently used only after Open succeeds. A
                 // failed open leaves the collection unchanged.
-                await document.Open(file).ConfigureAwait(continueOnCapturedContext: true);
+                await document.Open(file, System.Threading.CancellationToken.None).ConfigureAwait(continueOnCapturedContext: true);
                 Documents.Add(document);
                 Documents.ActiveDocument = document;
                 // Keyed by path, so reopening the same template refreshes its timestamp instead of

@@ -299,7 +299,7 @@ public sealed partial class MyTemplateDocument :
     {
         TaskUtilities.VerifyAccess();
 
-        DownloadData<Stream> downloadData = await m_storage.ReadFile(path, cancellationToken: cancellationToken).ConfigureAwait(true);
+        DownloadData<Stream> downloadData = await m_storage.ReadFile(path, CachePreference.DownloadIfExpired, cancellationToken).ConfigureAwait(true);
         // Only the first embedded document is read back as the manuscript model; a template with
         // no embedded documents makes First throw here and the open fails.
         var element = XDocument.Load(downloadData.Data);
@@ -309,7 +309,7 @@ public sealed partial class MyTemplateDocument :
 
         // Metadata is loaded for the single path only, so First is its result; Group comes from
         // the stored template metadata, not from the XML content.
-        FileMetadata metadata = await m_storage.LoadMetadata([path]).First().ConfigureAwait(true);
+        FileMetadata metadata = await m_storage.LoadMetadata([path], CachePreference.DownloadIfExpired).First().ConfigureAwait(true);
         Group = metadata.TemplateFileMeta.Group;
         
         BinderViewModel.Open(element);
