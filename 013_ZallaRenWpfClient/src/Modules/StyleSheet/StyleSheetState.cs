@@ -18,7 +18,7 @@ namespace ZallaRen.WpfClient.Modules.StyleSheet
 		private List<Mri>? m_mostRecentlyUsed;
 
 		public StyleSheetState(ILogger logger, ISettingsMetadata metadata, ISettingsSource settingsSource)
-			: base(logger, metadata, settingsSource, true)
+			: base(logger, metadata, settingsSource, false)
 		{
 		}
 
@@ -61,7 +61,7 @@ namespace ZallaRen.WpfClient.Modules.StyleSheet
 	public sealed class StyleSheetSettings : SettingsViewModel, IStyleSheetSettings
 	{
 		public StyleSheetSettings(ILogger logger, ISettingsMetadata metadata, ISettingsSource settingsSource)
-			: base(logger, metadata, settingsSource, true)
+			: base(logger, metadata, settingsSource, false)
 		{
 		}
 
