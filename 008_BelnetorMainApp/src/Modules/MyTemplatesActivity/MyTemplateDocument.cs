@@ -15,21 +15,14 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Binder;
 using ZallaRen.Common;
 using ZallaRen.Communication;
-using ZallaRen.FileMigration;
 using ZallaRen.FileStorage;
-using ZallaRen.Security;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Activities;
-using ZallaRen.WpfClient.Analytics;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 using ZallaRen.WpfClient.Modules.Binder.Views;
-using ZallaRen.WpfClient.Modules.Pages.Views;
-using ZallaRen.WpfClient.Modules.Spreadsheets.ViewModels;
-using ZallaRen.WpfClient.Modules.Spreadsheets.Views;
-using ZallaRen.WpfClient.Properties;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
@@ -306,7 +299,7 @@ public sealed partial class MyTemplateDocument :
     {
         TaskUtilities.VerifyAccess();
 
-        DownloadData<Stream> downloadData = await m_storage.ReadFile(path, cancellationToken: cancellationToken).ConfigureAwait(true);
+        DownloadData<Stream> downloadData = await m_storage.ReadFile(path, CachePreference.DownloadIfExpired, cancellationToken).ConfigureAwait(true);
         // Only the first embedded document is read back as the manuscript model; a template with
         // no embedded documents makes First throw here and the open fails.
         var element = XDocument.Load(downloadData.Data);
@@ -316,7 +309,7 @@ public sealed partial class MyTemplateDocument :
 
         // Metadata is loaded for the single path only, so First is its result; Group comes from
         // the stored template metadata, not from the XML content.
-        FileMetadata metadata = await m_storage.LoadMetadata([path]).First().ConfigureAwait(true);
+        FileMetadata metadata = await m_storage.LoadMetadata([path], CachePreference.DownloadIfExpired).First().ConfigureAwait(true);
         Group = metadata.TemplateFileMeta.Group;
         
         BinderViewModel.Open(element);
@@ -339,6 +332,36 @@ public sealed partial class MyTemplateDocument :
 
     public void BeforeSave()
     {
+    }
+
+    /// <summary>
+    /// Reads a template written by <see cref="Store"/> (the auto-recovery copy): the binder, and
+    /// its first embedded document as the manuscript.
+    /// </summary>
+    public Task Load(Stream stream, CancellationToken cancellationToken)
+    {
+        BinderViewModel.Open(XDocument.Load(stream));
+        (_, XElement modelElement) = BinderViewModel.EmbeddedDocuments.First();
+        ManuscriptDataModel.ManuscriptLoadData loadData = Resolver.Resolve<ManuscriptDataModel.ManuscriptLoadData>();
+        loadData.LoadFromXml(modelElement);
+        ManuscriptData.LoadFromData(loadData);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Writes the template as a save does, without its file metadata.
+    /// </summary>
+    public Task Store(Stream stream, bool resetDirty, bool catchAndReportCalculationErrors, bool? embedInHouseSeries, CancellationToken cancellationToken = default)
+    {
+        var dataVisitor = new DocumentDataVisitor();
+        Properties.Channels.Accept(dataVisitor);
+        BinderViewModel.Save(stream, new Dictionary<string, Mri>(), [], [], dataVisitor.Documents);
+        if (resetDirty)
+        {
+            ClearDirty();
+        }
+
+        return Task.CompletedTask;
     }
 
     public CancelResult Reload(bool createUndoAction)

@@ -3,7 +3,6 @@ using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.WpfClient.Documents;
 using Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels;
 using Belnetor.MainApp.Modules.MyTemplatesActivity.Views;
-using ZallaRen.WpfClient.Menus;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 using Unity;
 using Unity.Lifetime;
