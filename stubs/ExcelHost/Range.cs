@@ -267,6 +267,10 @@ namespace ExcelHost
         {
         }
 
+        public void Merge(object Across)
+        {
+        }
+
         public object Select()
         {
             Sheet.Selection = this;

@@ -132,6 +132,7 @@ Namespace Microsoft.Office.Interop.Excel
         Function ClearContents() As <Dynamic> Object
         Function Clear() As <Dynamic> Object
         Sub UnMerge()
+        Sub Merge(<[Optional]> Across As Object)
         Function [Select]() As <Dynamic> Object
         Function Activate() As <Dynamic> Object
         Function AddComment(<[Optional]> Text As Object) As Comment

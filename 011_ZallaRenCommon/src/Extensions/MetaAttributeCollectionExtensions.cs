@@ -12,6 +12,12 @@ namespace ZallaRen.Common.Extensions
 	public static class MetaAttributeCollectionExtensions
 	{
 		/// <summary>
+		/// True when the series keeps a revision history (StoresRevisionHistory).
+		/// </summary>
+		public static bool HasRevisions(this MetaAttributeCollection @this) =>
+			@this.TryGetFirstValue("StoresRevisionHistory", out bool storesRevisionHistory) && storesRevisionHistory;
+
+		/// <summary>
 		/// An entity is active unless its "EntityState" says otherwise (0 is active; disabled
 		/// and discontinued entities are not); without the attribute it counts as active.
 		/// </summary>

@@ -52,6 +52,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
         DateTimeOffset? Vintage { get; set; }
 
         IList<string> SuppressedDiscontinuedSeries { get; }
+
+        /// <summary>
+        /// The series whose alternatives the user chose not to be warned about again.
+        /// </summary>
+        IList<string> SuppressedAlternativeSeries { get; }
     }
 
     public enum RevisionVintageUsage

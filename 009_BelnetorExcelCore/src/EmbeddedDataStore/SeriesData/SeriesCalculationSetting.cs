@@ -247,6 +247,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 			}
 		}
 
+		/// <summary>
+		/// True when the series' metadata names alternatives to it (EntityAlternatives).
+		/// </summary>
+		public bool HasAlternatives => m_meta != null && !IsBlank && m_meta.TryGetValues("EntityAlternatives", out var alternatives) && alternatives.Count > 0;
+
 		public MetaAttributeCollection Meta => m_meta;
 
 		public RateOfChangeAnalysisSetting RateOfChangeAnalysis { get; }

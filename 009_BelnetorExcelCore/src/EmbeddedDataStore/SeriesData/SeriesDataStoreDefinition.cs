@@ -31,6 +31,8 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
         public IList<string> SuppressedDiscontinuedSeries { get; } = new List<string>();
 
+        public IList<string> SuppressedAlternativeSeries { get; } = new List<string>();
+
         private readonly ObservableCollection<SeriesCalculationSetting> m_entities = new ObservableCollection<SeriesCalculationSetting>();
 
         private readonly ICollection<MetadataInclusion> m_metaInclusions =
@@ -648,6 +650,12 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                 }
             }
 
+            element = document.Element(nameof(this.SuppressedAlternativeSeries));
+            if (!string.IsNullOrEmpty((string)element))
+            {
+                this.SuppressedAlternativeSeries.AddRange(((string)element).Split(StringConstants.SpaceSeparator, StringSplitOptions.RemoveEmptyEntries));
+            }
+
             // Metadata inclusions use the element name MetaInclusion, not the property name. The
             // element is written only when there is at least one inclusion.
             element = document.Element("MetaInclusion");
@@ -764,6 +772,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                 // The identifiers are joined with a space, which is the separator LoadFromXml
                 // splits on.
                 document.Add(new XElement(nameof(this.SuppressedDiscontinuedSeries), string.Join(" ", this.SuppressedDiscontinuedSeries)));
+            }
+
+            if (this.SuppressedAlternativeSeries.Count > 0)
+            {
+                document.Add(new XElement(nameof(this.SuppressedAlternativeSeries), string.Join(" ", this.SuppressedAlternativeSeries)));
             }
         }
 

@@ -673,10 +673,10 @@ namespace Belnetor.Excel.Core.Modules.InHouse
 
             if (frequency == SeriesCalendarFrequency.Weekly)
             {
-                return Weekdays.AllWeekdays;
+                return Weekdays.MondayToFriday;
             }
 
-            return Weekdays.AllDays;
+            return Weekdays.FullWeek;
         }
 
         private static int Scale(InHouseSeriesData inHouseData)

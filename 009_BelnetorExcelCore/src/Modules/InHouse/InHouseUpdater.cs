@@ -9,7 +9,9 @@ using ZallaRen.Logging;
 using ZallaRen.Translations;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Communication;
+using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Controls;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.CentralDatabaseProvider;
 using ZallaRen.WpfClient.ViewModels;
@@ -504,7 +506,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse
                     {
                         m_errorSink.ReportUserError(response.ServerMessage);
                     }
-                    else if (response.ResponseType == CentralDatabaseResponseType.SystemError)
+                    else if (response.ResponseType == CentralDatabaseResponseType.ServerError)
                     {
                         m_errorSink.ReportError(response.ServerMessage);
                     }

@@ -325,6 +325,12 @@ namespace ZallaRen.Analytics.Analyses.Report
 
         public IReadOnlyCollection<ReportRow> Rows { get; }
 
+        /// <summary>
+        /// The legacy template of a report of an earlier version; such templates are no longer applied.
+        /// </summary>
+        [Obsolete("Legacy report templates are no longer applied.")]
+        public object? Template { get; init; }
+
         public ReportGridData Concat(ReportGridData report)
         {
             // Only grids of equal width can be joined, because rendering reads ColumnCount cells

@@ -47,6 +47,30 @@ namespace ZallaRen.Analytics.Interop.ComTypes
     }
     #endregion
 
+    #region Enums: ObjectVerb, OleCloseOption
+
+    /// <summary>
+    /// The standard verbs that IOleObject.DoVerb takes (OLEIVERB_*, oleidl.h).
+    /// </summary>
+    public enum ObjectVerb
+    {
+        Primary = 0,
+        Show = -1,
+        Open = -2,
+        Hide = -3,
+    }
+
+    /// <summary>
+    /// Whether IOleObject.Close saves the object first (OLECLOSE_*, oleidl.h).
+    /// </summary>
+    public enum OleCloseOption
+    {
+        SaveIfDirty = 0,
+        NoSave = 1,
+        PromptSave = 2,
+    }
+    #endregion
+
     #region Class: OleRect
 
     /// <summary>

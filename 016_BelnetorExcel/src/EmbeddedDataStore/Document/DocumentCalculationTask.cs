@@ -142,8 +142,8 @@ namespace Belnetor.Excel.EmbeddedDataStore.Document {
                     // With an analysis id, only that analysis is calculated. Otherwise the whole
                     // document is calculated.
                     var context = !m_definition.AnalysisId.IsNullOrEmpty()
-                        ? new CalculationContext(new Guid(m_definition.AnalysisId!),
-                            CachePreference.DownloadIfOlder) { OnlyToTarget = true }
+                        ? new CalculationContext(CachePreference.DownloadIfOlder, null,
+                            new Guid(m_definition.AnalysisId!)) { CalculationType = CalculationKind.CalculateToTarget }
                         : new CalculationContext(CachePreference.DownloadIfOlder);
                     await m_dataModel.CalculateAsync(context, CancellationToken.None).ConfigureAwait(true);
                 }
@@ -166,12 +166,12 @@ namespace Belnetor.Excel.EmbeddedDataStore.Document {
                     analysisViewModelNotNull = m_channelLocator.GetAnalysisViewModel();
                 }
 
-                var result = analysisViewModelNotNull.CalculationResult;
+                var result = m_dataModel.GetCalculationResult(analysisViewModelNotNull.AnalysisId!.Value);
                 if (result != null) {
                     if (m_definition.OutputSeriesType == AnalysisDataCapabilities.Matrix) {
                         m_matrix = result.MatrixResult;
                     } else {
-                        var calculationResultGroup = m_definition.OutputSeriesType == AnalysisDataCapabilities.Ordinal
+                        var calculationResultGroup = m_definition.OutputSeriesType == AnalysisDataCapabilities.OrdinalSeries
                             ? result.OrdinalSeries
                             : result.TimeSeries;
                         var lists = result.Lists;
@@ -208,7 +208,7 @@ namespace Belnetor.Excel.EmbeddedDataStore.Document {
                                 }
 
                                 var deletedChannel =
-                                    new ChannelCalculationResult(channelSetting.Id, channelSetting.Id, "Not found, removed from linked document").ToReadOnly();
+                                    new ChannelCalculationResult(channelSetting.Id, channelSetting.Id, "Not found, removed from linked document", m_definition.OutputSeriesType == AnalysisDataCapabilities.OrdinalSeries).ToReadOnly();
                                 outputLines.Add(new ChannelCalculationResultWrapper(deletedChannel, null));
                             }
                         }

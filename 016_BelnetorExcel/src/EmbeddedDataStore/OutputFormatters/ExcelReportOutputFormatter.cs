@@ -12,6 +12,7 @@ using Belnetor.Excel.Core.Facades;
 using Belnetor.Excel.Core.Utilities;
 using ZallaRen;
 using ZallaRen.Analytics.Analyses.Report;
+using ZallaRen.AnalyticsProperties.Analyses.Report;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
@@ -27,6 +28,9 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
 {
     public class ExcelReportOutputFormatter : ExcelOutputFormatter
     {
+        private readonly IExcelApplicationSource m_excelApplicationSource;
+        private IReportsStoreDefinition m_definition;
+
         public ExcelReportOutputFormatter(ILogger logger, IExcelApplicationSource excelApplicationSource,
             IUsageCounter usageCounter, ICultureChanger cultureChanger, IForeground foreground)
             : base(logger, null, usageCounter, cultureChanger, foreground)
@@ -116,7 +120,117 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
             }
         }
 
+        /// <summary>
+        /// Gets or sets whether a row with the report's name is written above the report rows.
+        /// </summary>
+        public bool IncludeHeader { get; set; }
+
         #region Private Methods
+
+        /// <summary>
+        /// Finds the report's OLE object by its name on the sheet the definition names, or on the
+        /// window's active sheet; null when there is none.
+        /// </summary>
+        private IOleObjectFacade GetEmbeddedDataStore(IExcelWindowFacade window)
+        {
+            if (m_definition == null || string.IsNullOrEmpty(m_definition.DataStoreName))
+            {
+                return null;
+            }
+
+            try
+            {
+                IExcelWorksheetFacade sheet = string.IsNullOrEmpty(m_definition.DataStoreSheetName)
+                    ? new ExcelWorksheetFacade(window?.ActiveSheet ?? (_Worksheet) m_excelApplicationSource.ExcelApplication.ActiveSheet)
+                    : ((IExcelApplicationFacade) new ExcelApplicationFacade(m_excelApplicationSource)).Worksheets.GetItem(m_definition.DataStoreSheetName);
+                var oleObject = sheet?.OleObjects(m_definition.DataStoreName) as _OLEObject;
+                if (oleObject == null)
+                {
+                    return null;
+                }
+
+                OleObject = new OleObjectFacade(oleObject);
+                return OleObject;
+            }
+            catch (COMException e)
+            {
+                Logger.LogDebug(e, "No report data store named " + m_definition.DataStoreName);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Writes the report's cells below the data store (the header row first, when included),
+        /// then styles the heading, error and link cells.
+        /// </summary>
+        private Task RunMergeSortAndApplyStyles(ReportGridData gridData, IOleObjectFacade oleObject)
+        {
+            var area = CreateArea(gridData, oleObject);
+            var headerRows = IncludeHeader ? 1 : 0;
+            var values = new object[gridData.Rows.Count + headerRows, gridData.ColumnCount];
+            if (IncludeHeader)
+            {
+                values[0, 0] = m_definition?.DataStoreName;
+            }
+
+            var rowIndex = headerRows;
+            foreach (var row in gridData.Rows)
+            {
+                for (var column = 0; column < gridData.ColumnCount && column < row.Count; column++)
+                {
+                    var cell = row[column];
+                    values[rowIndex, column] = cell == null ? null : GetTypedValue(cell);
+                }
+                rowIndex++;
+            }
+
+            SetValuesToRange(area, XlRangeValueDataType.xlRangeValueDefault, values);
+
+            var sheet = oleObject.Parent;
+            rowIndex = oleObject.StartRow + 1 + headerRows;
+            foreach (var row in gridData.Rows)
+            {
+                for (var column = 0; column < gridData.ColumnCount && column < row.Count; column++)
+                {
+                    var cell = row[column];
+                    if (cell == null)
+                    {
+                        continue;
+                    }
+
+                    var target = sheet.Cells[rowIndex, oleObject.StartColumn + column];
+                    if (cell.CellType == ReportCellType.Url && cell.Value != null)
+                    {
+                        target.SetValueAsLink(Convert.ToString(cell.Content, CultureInfo.CurrentCulture), cell.ToolTip, cell.Value.ToString());
+                    }
+                    if (cell.CellStyle == ReportCellStyle.Heading1 || cell.CellStyle == ReportCellStyle.Heading2 || cell.IsOnFirstLevelHeaderRow)
+                    {
+                        ((Microsoft.Office.Interop.Excel.Range) target.ComObject).Font.Bold = true;
+                    }
+                }
+                rowIndex++;
+            }
+
+            if (ApplyFormatting)
+            {
+                area.Columns.AutoFit();
+            }
+
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// A report without rows leaves a message below the data store instead of an empty area.
+        /// </summary>
+        private void WriteMessageToSheet(ReportGridData gridData, IOleObjectFacade oleObject)
+        {
+            if (gridData.Rows.Count > 0)
+            {
+                return;
+            }
+
+            oleObject.Parent.Cells[oleObject.StartRow + 1, oleObject.StartColumn].Value = Strings.Report_NoRows;
+        }
 
         private Belnetor.Excel.Core.Facades.IExcelRangeFacade CreateArea(ReportGridData gridData, IOleObjectFacade oleObject)
         {
@@ -151,9 +265,9 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
             {
                 switch (reportCell.CellType)
                 {
-                    case ReportCellType.None:
+                    case ReportCellType.Empty:
                         return string.Empty;
-                    case ReportCellType.Numeric:
+                    case ReportCellType.Number:
                         // Numeric cells carry an ObservationValue; any other value type raises
                         // InvalidCastException, which the outer handler rewraps with the value and
                         // cell type.
@@ -166,7 +280,7 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
                         }
 
                         return observationValue.Value;
-                    case ReportCellType.DateTime:
+                    case ReportCellType.PointInTime:
                         try
                         {
                             // get valid excel date from DateTime (excel has no support for dates prior to 1900)

@@ -9,11 +9,12 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 	/// </summary>
 	public sealed class AlwaysOpenExcelFileActionProvider : IExcelFileActionProvider
 	{
-		ExcelFileAction IExcelFileActionProvider.GetAction() => ExcelFileAction.Open;
+		ExcelFileAction IExcelFileActionProvider.GetAction() => ExcelFileAction.SaveAndOpen;
 	}
 
 	public sealed partial class ExcelInProcessStartFileHandler : ZallaRen.WpfClient.Infrastructure.IDownloadedExcelFileHandler
 	{
+		private readonly IExcelApplicationSource m_excelApplicationSource;
 		private readonly ICultureChanger m_cultureChanger;
 
 		public ExcelInProcessStartFileHandler(IExcelApplicationSource excelApplicationSource, ICultureChanger cultureChanger)
@@ -28,7 +29,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 			// disposing the scope ends it when the method returns.
 			using (m_cultureChanger.ChangeCulture())
 			{
-				m_excelApplicationSource.ExcelApplication.Workbooks.Add(pathToFile);
+				m_excelApplicationSource.ExcelApplication.Workbooks.Add(pathToFile.FullName);
 				return;
 			}
 		}

@@ -1,5 +1,6 @@
 using Belnetor.Excel.Core.Facades;
 using Belnetor.Excel.Core.Utilities;
+using Belnetor.Excel.EmbeddedDataStore;
 using Belnetor.Excel.EmbeddedDataStore.Reports;
 using Belnetor.Excel.Utilities;
 using ZallaRen;

@@ -47,6 +47,8 @@ namespace Belnetor.Excel.Modules.ReportBrowser
 			m_container.RegisterType<IReportDataManager, ReportsViewModel>  (new ContainerControlledLifetimeManager());
 			m_container.RegisterType<IEmbeddedReportDataSaver, EmbeddedReportDataSaver>();
 			m_container.RegisterType<Core.Facades.IExcelApplicationFacade, Core.Facades.ExcelApplicationFacade>();
+			m_container.RegisterType<ZallaRen.WpfClient.Modules.EntityFiles.IExcelFileActionProvider, AlwaysOpenExcelFileActionProvider>();
+			m_container.RegisterType<ZallaRen.WpfClient.Infrastructure.IDownloadedExcelFileHandler, ExcelInProcessStartFileHandler>();
 
 			m_container.RegisterType<ZallaRen.Browse.Actions.IActionSource, ReportActionSource>();
 			// The named filter is built with OutputType.Excel, so only Excel output templates pass

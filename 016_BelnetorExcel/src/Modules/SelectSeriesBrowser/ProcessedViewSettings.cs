@@ -5,6 +5,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
+using ZallaRen.Utilities.ValueDescription;
 using ZallaRen.WpfClient.OLE;
 using Prism.Commands;
 using System;
@@ -27,16 +28,16 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         /// </summary>
         private static readonly ValueDescription<Weekdays>[] DayMaskMergeModes = new ValueDescription<Weekdays>[]
         {
-            ValueDescription.Create(Weekdays.Week, "Mon-Sun", "All days of the week"),
-            ValueDescription.Create(Weekdays.Week & ~Weekdays.Friday, "Sat-Thu", "Weekend on Friday"),
-            ValueDescription.Create(Weekdays.Week & ~(Weekdays.Thursday | Weekdays.Friday), "Sat-Wed", "Weekend on Thursday and Friday"),
-            ValueDescription.Create(Weekdays.Week & ~(Weekdays.Friday | Weekdays.Saturday), "Sun-Thu", "Weekend on Friday and Saturday"),
-            ValueDescription.Create(Weekdays.Week & ~(Weekdays.Friday | Weekdays.Sunday), "Mon-Thu+Sat", "Weekend on Friday and Sunday"),
+            ValueDescription.Create(Weekdays.FullWeek, "Mon-Sun", "All days of the week"),
+            ValueDescription.Create(Weekdays.FullWeek & ~Weekdays.Friday, "Sat-Thu", "Weekend on Friday"),
+            ValueDescription.Create(Weekdays.FullWeek & ~(Weekdays.Thursday | Weekdays.Friday), "Sat-Wed", "Weekend on Thursday and Friday"),
+            ValueDescription.Create(Weekdays.FullWeek & ~(Weekdays.Friday | Weekdays.Saturday), "Sun-Thu", "Weekend on Friday and Saturday"),
+            ValueDescription.Create(Weekdays.FullWeek & ~(Weekdays.Friday | Weekdays.Sunday), "Mon-Thu+Sat", "Weekend on Friday and Sunday"),
         };
         private readonly ValueDescription<SeriesCalendarMergeMode>[] m_standardMergeModes = new[] {
-                ValueDescription.Create(SeriesCalendarMergeMode.AnySeries, "Any series", "Include points in time where there is data in any series"),
-                ValueDescription.Create(SeriesCalendarMergeMode.AllSeries, "All series", "Include points in time where there is data in all series"),
-                ValueDescription.Create(SeriesCalendarMergeMode.AllPoints, "All points", "Include all points in time according to the frequency"),
+                ValueDescription.Create(SeriesCalendarMergeMode.AvailableInAny, "Any series", "Include points in time where there is data in any series"),
+                ValueDescription.Create(SeriesCalendarMergeMode.AvailableInAll, "All series", "Include points in time where there is data in all series"),
+                ValueDescription.Create(SeriesCalendarMergeMode.FullCalendar, "All points", "Include all points in time according to the frequency"),
             };
         private static readonly DescriptionWithHelpText AllPointsDescription = new DescriptionWithHelpText("All points", "Include all points in time according to the frequency");
         private static readonly DescriptionWithHelpText NormalWeekDescription = new DescriptionWithHelpText("Mon-Fri", "Weekend on Saturday and Sunday");
@@ -193,7 +194,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             {
                 if (m_selectedMergeMode == null)
                 {
-                    m_selectedMergeMode = SeriesCalendarMergeMode.AnySeries;
+                    m_selectedMergeMode = SeriesCalendarMergeMode.AvailableInAny;
                     if (m_definition.DayMask != default)
                         m_selectedMergeMode = m_definition.DayMask;
                     else
@@ -205,7 +206,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
             // The stored value is either a boxed Weekdays or a SeriesCalendarMergeMode. A day mask
             // leaves MergeMode as it is. Any other value clears DayMask, and null falls back to
-            // AnySeries.
+            // AvailableInAny.
             set
             {
                 if (value != m_selectedMergeMode)
@@ -218,7 +219,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
                     else
                     {
                         m_definition.DayMask = default;
-                        m_definition.MergeMode = (SeriesCalendarMergeMode?)value ?? SeriesCalendarMergeMode.AnySeries;
+                        m_definition.MergeMode = (SeriesCalendarMergeMode?)value ?? SeriesCalendarMergeMode.AvailableInAny;
                     }
 
                     OnPropertyChanged();
@@ -226,7 +227,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             }
         }
 
-        public bool CanSelectMergeMode => m_definition.FrequencyMode == ZallaRen.AnalyticsProperties.Analyses.SeriesList.FrequencyMode.Fixed &&
+        public bool CanSelectMergeMode => m_definition.FrequencyMode == ZallaRen.AnalyticsProperties.Analyses.SeriesList.FrequencyMode.Custom &&
             m_definition.Frequency == SeriesCalendarFrequency.Weekly;
 
         /// <summary>
@@ -248,7 +249,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             // Index 2 is the AllPoints entry. For fixed weekly data it is shown as Mon-Fri, which
             // is why Mon-Fri is missing from DayMaskMergeModes. The array is per instance because
             // this label is changed on it.
-            m_standardMergeModes[2].DescriptionWithHelpText = m_definition.FrequencyMode == FrequencyMode.Fixed && m_definition.Frequency == SeriesCalendarFrequency.Weekly ? NormalWeekDescription : AllPointsDescription;
+            m_standardMergeModes[2].DescriptionWithHelpText = m_definition.FrequencyMode == FrequencyMode.Custom && m_definition.Frequency == SeriesCalendarFrequency.Weekly ? NormalWeekDescription : AllPointsDescription;
         }
 
         public int RateOfChange { get; set; }

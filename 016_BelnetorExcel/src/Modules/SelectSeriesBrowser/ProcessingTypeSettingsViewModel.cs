@@ -236,7 +236,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             if (name != null)
             {
                 var controller = this.Resolver.Resolve<ISeriesRevisionHistoryController>();
-                controller.ShowDialogForSeries(name, inspectItem: false);
+                controller.ShowDialogForSeries(name, false);
             }
         }
 

@@ -21,6 +21,7 @@ using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Communication;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -954,7 +955,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
                         }
                         foreach (var availableCurrency in Currencies)
                         {
-                            if (availableCurrency != null && availableCurrency.ShortName.Equals(Currency, StringComparison.Ordinal))
+                            if (availableCurrency != null && string.Equals(availableCurrency.Code, Currency, StringComparison.Ordinal))
                             {
                                 return string.Empty;
                             }

@@ -25,7 +25,6 @@ using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ZallaRen.WpfClient.Utilities;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using PredicateExtensions = ZallaRen.Interaction.PredicateExtensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,6 +34,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using ZallaRen.Analytics.Interop;
+using ZallaRen.Analytics.Interop.ComTypes;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Xml;
@@ -177,7 +178,6 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         }
 
         [ObservableProperty]
-        [property: ExcludeFromCodeCoverage]
         private bool m_isInternalUser;
 
         /// <summary>
@@ -364,7 +364,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             var dataObject = new DataObject();
             copyPayload.SaveToXml(copyPayloadXml);
 
-            dataObject.SetData(CopyChannelClipboardKey, copyPayloadXml.ToString(SaveOptions.DisableFormatting));
+            dataObject.SetData(CopyChannelClipboardKey, copyPayloadXml.ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
             ClipboardUtilities.SetClipboardDataObject(dataObject, m_errorSink);
         }
 
@@ -393,7 +393,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         /// </summary>
         private bool CanExecuteInsertBlank(ChannelViewModel channel)
         {
-            if (Document is null || Document.SelectedSeriesType == ZallaRen.Analytics.SeriesType.SoleFxRate)
+            if (Document is null || Document.SelectedSeriesType == AnalysisDataCapabilities.Matrix)
             {
                 return false;
             }
@@ -465,7 +465,6 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         [ObservableProperty]
         [NotifyCanExecuteChangedFor(nameof(MoveUpCommand))]
         [NotifyCanExecuteChangedFor(nameof(MoveDownCommand))]
-        [property: ExcludeFromCodeCoverage]
         private int m_selectedIndex;
 
         /// <summary>
@@ -588,7 +587,6 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         public IList Items { get; set; }
 
         [ObservableProperty]
-        [property: ExcludeFromCodeCoverageAttribute]
         private ChannelViewModel m_selectedItem;
 
         [RelayCommand]
@@ -732,7 +730,6 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         }
 
         [ObservableProperty]
-        [property: ExcludeFromCodeCoverageAttribute]
         private SingleDocumentViewModel m_document;
 
         /// <summary>
@@ -792,7 +789,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
 
                     oleObject.SetClientSite(embeddedDialog);
                     embeddedDialog.Initialize(oleObject, storage, isLinked);
-                    m_dialogHost.ShowDialog(embeddedDialog.View);
+                    m_dialogHost.ShowDialog((Window)embeddedDialog.View);
                     // SaveIfDirty writes the program's edits back into the storage before
                     // UpdateDataStore reads it.
                     oleObject.Close((int)OleCloseOption.SaveIfDirty);
@@ -963,12 +960,12 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         }
 
         /// <summary>
-        /// Dropping onto a list channel in grouped view targets the list's last channel, so the
+        /// Dropping after a list channel in grouped view targets the list's last channel, so the
         /// item lands after the group. Example: list channels at 3, 4 and 5 give 5.
         /// </summary>
         int IDragDropOwner<ChannelViewModel>.GetTargetIndex(ChannelViewModel target, DropInsertLocation location)
         {
-            if (target.IsList && !Document.UseFlatListView && location == DropInsertLocation.OnTarget)
+            if (target.IsList && !Document.UseFlatListView && location == DropInsertLocation.After)
             {
                 return Document.VisibleChannels.LastIndexOf(c => c.ListId == target.ListId);
             }

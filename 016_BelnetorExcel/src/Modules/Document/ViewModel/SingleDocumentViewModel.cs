@@ -17,10 +17,12 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
+using ZallaRen.Communication;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
+using ZallaRen;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Modules.DiscontinuedEntities;
@@ -61,6 +63,12 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         /// Claimed while list changes are pushed to members, so member change events are ignored.
         /// </summary>
         private readonly InProgressFlag m_isDoingInternalUpdates = new();
+
+        /// <summary>
+        /// Calculation results carry no alternative series (ManuscriptDataModel counts none either),
+        /// so none are offered or suppressed here.
+        /// </summary>
+        private static readonly IReadOnlyCollection<(string Name, string ProviderName)> NoAlternativeSeries = Array.Empty<(string Name, string ProviderName)>();
 
         public SingleDocumentViewModel(ILogger logger,
                                        IManuscriptDataChannelLocator channelLocator,
@@ -114,7 +122,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             {
                 m_dataModel.CalculationsCompleted += CalculationsCompleted;
                 // The calculation is not awaited. Results arrive through CalculationsCompleted.
-                m_dataModel.CalculateAsync().IgnoreExceptions(m_logger);
+                m_dataModel.CalculateAsync(new CalculationContext(CachePreference.DownloadIfOlder), CancellationToken.None).IgnoreExceptions(m_logger);
             }
 
             AnalysisTree = GetAvailableAnalysis();
@@ -172,19 +180,19 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
 
                 // The "D" format (32 hyphenated hex digits) must match the ordinal comparison made
                 // when building the tree.
-                m_dataStore.AnalysisId = newSelectedAnalysis.TreeNode.AnalysisId.ToString("D",
+                m_dataStore.AnalysisId = newSelectedAnalysis.AnalysisId!.Value.ToString("D",
                     CultureInfo.InvariantCulture);
             }
 
             m_analysis = newSelectedAnalysis;
 
-            if (!m_channelLocator.TryGetAnalysisDescription(m_analysis.TreeNode.AnalysisId, out var analysisName))
+            if (!m_channelLocator.TryGetAnalysisDescription(m_analysis.AnalysisId!.Value, out var analysisName))
             {
-                analysisName = newSelectedAnalysis.AnalysisDisplayName;
+                analysisName = newSelectedAnalysis.AnalysisName;
             }
 
             SelectedAnalysisName = analysisName;
-            CalculationResult = m_analysis.CalculationResult;
+            CalculationResult = GetCalculationResultForAnalysisId(m_analysis.AnalysisId!.Value);
 
             return result;
         }
@@ -196,7 +204,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 if (m_channelLocator.TryGetAnalysisViewModel(analysisId, true,
                         out var analysisViewModel))
                 {
-                    return analysisViewModel.CalculationResult;
+                    return m_dataModel.GetCalculationResult(analysisId);
                 }
             }
 
@@ -273,7 +281,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         private static bool IsSupportedAnalysis(AnalysisDataCapabilities capabilities)
         {
             // An analysis is supported if it produces at least one of the three output types.
-            return (capabilities & (AnalysisDataCapabilities.Timeseries | AnalysisDataCapabilities.Categories |
+            return (capabilities & (AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries |
                                     AnalysisDataCapabilities.Matrix)) != 0;
         }
 
@@ -340,7 +348,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 // Each Initialize subscribes for one completion, so the handler detaches itself
                 // first.
                 m_dataModel.CalculationsCompleted -= CalculationsCompleted;
-                CalculationResult = m_analysis.CalculationResult;
+                CalculationResult = GetCalculationResultForAnalysisId(m_analysis.AnalysisId!.Value);
                 m_isCalculated = true;
                 var anyDiscontinuedChannelsRemoved = SelectChannelsFromCalculationResult();
                 // Warnings are raised only after the first completed calculation of this instance.
@@ -422,16 +430,15 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 return anyDiscontinuedChannelsRemoved;
             }
 
-            bool isOrdinal = SelectedSeriesType == AnalysisDataCapabilities.Categories;
-            // Categories use the non-trading-day calendar, and every other type uses the scheduled
-            // calendar.
+            bool isOrdinal = SelectedSeriesType == AnalysisDataCapabilities.OrdinalSeries;
+            // Categories use the ordinal calendar, and every other type uses the date calendar.
             if (isOrdinal)
             {
-                PointInTimeCalendarType = PointInTimeCalendarType.NonTradingDay;
+                PointInTimeCalendarType = PointInTimeCalendarType.Ordinal;
             }
             else
             {
-                PointInTimeCalendarType = PointInTimeCalendarType.Scheduled;
+                PointInTimeCalendarType = PointInTimeCalendarType.Date;
             }
 
             // Keyed by channel id. Duplicate ids make ToDictionary throw. Matched entries are
@@ -455,7 +462,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             DocumentHasLists = listsToDisplay.Count != 0;
 
             this.SuppressedDiscontinuedSeries = CalculationResult.SuppressedDiscontinuedSeries;
-            this.SuppressedAlternativeSeries = CalculationResult.SuppressedAlternativeSeries;
+            this.SuppressedAlternativeSeries = Array.Empty<string>();
 
             SeriesListInternalData seriesListInternalData = null;
             if (CalculationResult.InternalSettings is SeriesListInternalData settings)
@@ -593,7 +600,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 {
                     foreach (var discontinuedChannel in CalculationResult.DiscontinuedSeries)
                     {
-                        var mri = discontinuedChannel.channelName;
+                        var mri = discontinuedChannel.Item1;
                         var channels = properties.SuppressedDiscontinuedSeriesProperties.Channels;
                         var suppressedDiscontinuedChannel = new SeriesListSuppressedDiscontinuedSeriesChannelProperties
                         {
@@ -608,9 +615,9 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                     // The stored alternative suppression list may be null and is created when
                     // needed.
                     properties.SuppressedAlternativeSeriesProperties ??= new();
-                    foreach (var alternativeChannel in CalculationResult.AlternativeSeries)
+                    foreach (var alternativeChannel in NoAlternativeSeries)
                     {
-                        var mri = alternativeChannel.channelName;
+                        var mri = alternativeChannel.Name;
                         var channels = properties.SuppressedAlternativeSeriesProperties.Items;
                         var alternativeChannelProperties = new SeriesListSuppressedDiscontinuedSeriesChannelProperties
                         {
@@ -685,7 +692,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             calculationResult ??= CalculationResult;
             var discontinuedSeries = (kind == ReplacementKind.DiscontinuedSeries
                     ? calculationResult.DiscontinuedSeries
-                    : calculationResult.AlternativeSeries)
+                    : NoAlternativeSeries)
                 .Where(x => !Identifier.IsMacro(x.Item2))
                 .Distinct()
                 .ToList();
@@ -710,7 +717,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                     // The trailing comment in the expression keeps the replaced identifier visible
                     // next to the new series.
                     seriesProperties.StoreProperty("SeriesExpression",
-                        Identifier.CreateSeriesExpression(referencingMri) + "  // Replaces " +
+                        Identifier.CreateSeriesExpression(referencingMri, null) + "  // Replaces " +
                         replacedMri);
 
                     analysisProperties.StoreChannelProperties(seriesProperties);
@@ -909,8 +916,8 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         private static readonly IEnumerable<SeriesTypeViewModel> SupportedOutputTypes =
             new List<SeriesTypeViewModel>
             {
-                new(AnalysisDataCapabilities.Timeseries, "Time series"),
-                new(AnalysisDataCapabilities.Categories, "Category series"),
+                new(AnalysisDataCapabilities.TimeSeries, "Time series"),
+                new(AnalysisDataCapabilities.OrdinalSeries, "Category series"),
                 new(AnalysisDataCapabilities.Matrix, "Matrix")
             };
 
@@ -974,14 +981,14 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 return actual;
             }
 
-            if ((capabilities & AnalysisDataCapabilities.Timeseries) != 0)
+            if ((capabilities & AnalysisDataCapabilities.TimeSeries) != 0)
             {
-                return AnalysisDataCapabilities.Timeseries;
+                return AnalysisDataCapabilities.TimeSeries;
             }
 
-            if ((capabilities & AnalysisDataCapabilities.Categories) != 0)
+            if ((capabilities & AnalysisDataCapabilities.OrdinalSeries) != 0)
             {
-                return AnalysisDataCapabilities.Categories;
+                return AnalysisDataCapabilities.OrdinalSeries;
             }
 
             if ((capabilities & AnalysisDataCapabilities.Matrix) != 0)
