@@ -53,9 +53,10 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
             IExcelWindowFacade window)
         {
             // Formatting touches the spreadsheet object model, so it is marshalled onto the
-            // foreground thread; the title arguments are not passed on.
+            // foreground thread; the title arguments are not passed on. The task ends when the
+            // formatting has.
             return Foreground.BeginInvoke<object, IExcelWindowFacade, Task>(DoFormat, ForegroundPriority.Normal, data,
-                window);
+                window).Unwrap();
         }
 
         private async Task DoFormat(object data, IExcelWindowFacade window)
