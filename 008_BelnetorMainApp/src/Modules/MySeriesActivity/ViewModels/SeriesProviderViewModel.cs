@@ -85,6 +85,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             // Both the "go to" and "delete" actions from elsewhere in the app reach this view
             // model through this event.
             eventAggregator.GetEvent<EditInHouseSeriesEvent>().Subscribe(HandleEditInHouseSeriesEvent);
+            BrowseTree.Reload();
         }
 
         private bool CanCreateNewSeries(object? arg) 
