@@ -1,5 +1,6 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.WpfClient.Controls;
 
 namespace ZallaRen.WpfClient.Modules.EntityFavorites;
 
@@ -10,6 +11,7 @@ public sealed class EntityFavoritesModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<IView<EntityFavoritesViewModel>, GenericView<EntityFavoritesViewModel>>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)

@@ -1,0 +1,203 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Belnetor.MainApp.Modules.MySeriesActivity;
+using ZallaRen;
+using ZallaRen.Browse.TreeModel;
+using ZallaRen.Common;
+using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Download;
+using ZallaRen.Communication.EntityLocations;
+using ZallaRen.DataSeries;
+using ZallaRen.FileStorage;
+using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.Modules.EntityBrowser;
+using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
+using Xunit;
+
+namespace Belnetor.Tests.MainApp
+{
+    // The My series browse tree: the series stores' trees through MySeriesBrowseCatalog into the
+    // entity browser, as SeriesProviderViewModel reads them (root nodes and their provider prefix).
+    public sealed class MySeriesBrowseTreeTests
+    {
+        private const string StoreTree = "<Tree><Node Id='a' Title='Sales'><Node Id='a1' Title='North' EntityName='ih:mb:s1'/></Node><Node Id='b' Title='Costs'/></Tree>";
+
+        [Fact]
+        public async Task MySeriesShowsTheWritableStoresRootsAndSelectsTheFirst()
+        {
+            var manager = new Providers(new Provider("mb", false, StoreTree), new Provider("ro", true, StoreTree));
+            var browser = new EntityBrowseViewModel(new View(), new MySeriesBrowseCatalog(manager), new Errors()) { TreeName = "inhouse" };
+
+            await browser.LoadAsync(CachePreference.DownloadIfExpired);
+
+            Assert.Equal(new[] { "Sales", "Costs" }, browser.Tree.Select(i => i.Title));
+            Assert.All(browser.Tree, i => Assert.Equal("mb", i.TreeSource.ProviderPrefix));
+            Assert.Equal("mb", browser.SelectedRootNode!.Node.ProviderPrefix);
+            Assert.Equal("inhouse", manager.Get("mb").AskedFor);
+        }
+
+        [Fact]
+        public async Task AStoreWhoseTreeFailsIsReportedAndTheOthersStillShow()
+        {
+            var errors = new Errors();
+            var manager = new Providers(new Provider("xl", false, null), new Provider("mb", false, StoreTree));
+            var browser = new EntityBrowseViewModel(new View(), new BrowseCatalog(manager), errors) { TreeName = "inhouse" };
+
+            await browser.LoadAsync(CachePreference.DownloadIfExpired);
+
+            Assert.Single(errors.Messages);
+            Assert.Equal(2, browser.Tree.Count);
+        }
+
+        [Fact]
+        public async Task ExpandToPathOpensEachLevelAndSelectsTheEntityBelow()
+        {
+            var browser = new EntityBrowseViewModel(new View(), new BrowseCatalog(new Providers(new Provider("mb", false, StoreTree))), new Errors()) { TreeName = "browse" };
+            await browser.LoadAsync(CachePreference.DownloadIfExpired);
+            browser.SelectedItem = browser.Tree[1];
+
+            await browser.ExpandToPathAsync(new TreePathDefinition("Sales", new TreePathDefinition("North", null)));
+
+            Assert.Equal("ih:mb:s1", browser.SelectedItem!.Node.EntityName);
+            Assert.True(browser.Tree[0].IsExpanded);
+            Assert.Same(browser.Tree[0], browser.SelectedRootNode);
+        }
+
+        private sealed class View : IView<IEntityBrowseViewModel>
+        {
+            public IEntityBrowseViewModel Model { get; set; } = null!;
+        }
+
+        private sealed class Errors : IErrorSink
+        {
+            public List<string> Messages { get; } = new();
+
+            public void ReportUserError(Exception exception) => Messages.Add(exception.Message);
+            public void ReportUserError(string format, params object[] arguments) => Messages.Add(format);
+            public void ReportUserError(Exception exception, string format, params object[] arguments) => Messages.Add(format);
+            public void ReportError(Exception exception) => Messages.Add(exception.Message);
+            public void ReportError(string format, params object[] arguments) => Messages.Add(format);
+            public void ReportError(Exception exception, string format, params object[] arguments) => Messages.Add(format);
+            public void ReportWarning(Exception exception) => Messages.Add(exception.Message);
+            public void ReportWarning(string format, params object[] arguments) => Messages.Add(format);
+            public void ReportWarning(Exception exception, string format, params object[] arguments) => Messages.Add(format);
+            public void ReportInfo(Exception exception) { }
+            public void ReportInfo(string format, params object[] arguments) { }
+            public void ReportInfo(Exception exception, string format, params object[] arguments) { }
+        }
+
+        private sealed class Providers : ISeriesProviderManager
+        {
+            private readonly Provider[] m_providers;
+
+            public Providers(params Provider[] providers) => m_providers = providers;
+
+            public Provider Get(string prefix) => m_providers.Single(p => p.Prefix == prefix);
+
+            public ICollection<SeriesProviderDescriptor> GetDescriptors(bool includeDisabled = false) =>
+                m_providers.Select(p => new SeriesProviderDescriptor(p.Prefix + "Provider", p.Prefix, p.Prefix, false)).ToList();
+
+            public void Update(ICollection<SeriesProviderDescriptor> descriptors) => throw new NotSupportedException();
+
+            public bool TryGetSeriesProvider(string providerPrefix, [NotNullWhen(true)] out ISeriesProvider? provider)
+            {
+                provider = null;
+                return false;
+            }
+
+            public bool TryGetBrowseProvider(string providerPrefix, [NotNullWhen(true)] out IBrowseProvider? provider)
+            {
+                provider = m_providers.FirstOrDefault(p => p.Prefix == providerPrefix);
+                return provider != null;
+            }
+
+            public ICollection<IBrowseProvider> GetAllBrowseProviders() => m_providers.ToList<IBrowseProvider>();
+
+            public ICollection<IStorageLocation> GetAllStorageLocationProviders() => Array.Empty<IStorageLocation>();
+        }
+
+        // A store whose tree is read from XML; with no XML its download fails.
+        private sealed class Provider : IBrowseProvider
+        {
+            private readonly bool m_readOnly;
+            private readonly string? m_xml;
+
+            public Provider(string prefix, bool readOnly, string? xml)
+            {
+                Prefix = prefix;
+                m_readOnly = readOnly;
+                m_xml = xml;
+            }
+
+            public string Prefix { get; }
+
+            public string? AskedFor { get; private set; }
+
+            public Task<INavigationTree> LoadTree(string name, CachePreference cachePreference) => LoadTree(name, cachePreference, null!, CancellationToken.None);
+
+            public Task<INavigationTree> LoadTree(string name, CachePreference cachePreference, WebRequestContext requestContext, CancellationToken cancellationToken)
+            {
+                AskedFor = name;
+                if (m_xml == null)
+                {
+                    return Task.FromException<INavigationTree>(new DownloadException("The server did not answer"));
+                }
+                var tree = new Tree(Prefix);
+                ((IXmlLoadSave)tree).LoadFromXml(XElement.Parse(m_xml));
+                return Task.FromResult<INavigationTree>(tree);
+            }
+
+            public Task<IReadOnlyCollection<IEntity>> Search(ISearchContext context, string query, ISearchFilter searchFilter, CancellationToken cancellationToken) => throw new NotSupportedException();
+            public string Description => Prefix;
+            public Task<bool> IsReadOnly() => Task.FromResult(m_readOnly);
+            public bool SupportsSearchFiltering => false;
+            public bool SupportsBrowseContext => false;
+            public bool AllowManualRefresh => false;
+            public Task ClearCache() => Task.CompletedTask;
+        }
+
+        private sealed class Tree : NavigationTreeBase
+        {
+            private readonly string m_prefix;
+
+            public Tree(string prefix) => m_prefix = prefix;
+
+            public override string ProviderPrefix => m_prefix;
+
+            protected override NavigationTreeNodeBase CreateChildNode(string name) => new Node(m_prefix);
+        }
+
+        private sealed class Node : NavigationTreeNodeBase
+        {
+            private readonly string m_prefix;
+            private IReadOnlyList<XElement> m_children = Array.Empty<XElement>();
+
+            public Node(string prefix) : base(null!) => m_prefix = prefix;
+
+            public override string ProviderPrefix => m_prefix;
+
+            public override Task<IReadOnlyCollection<INavigationTreeNode>> LoadChildren(CachePreference cachePreference, WebRequestContext requestContext, CancellationToken cancellationToken) =>
+                Task.FromResult<IReadOnlyCollection<INavigationTreeNode>>(m_children.Select(element =>
+                {
+                    var node = new Node(m_prefix);
+                    ((IXmlLoadSave)node).LoadFromXml(element);
+                    return (INavigationTreeNode)node;
+                }).ToList());
+
+            protected override Task<IEnumerable<IEntity>> LoadEntitiesOverride(string rawQuery, ISearchFilter filter, CachePreference cachePreference, CancellationToken cancellationToken) =>
+                Task.FromResult(Enumerable.Empty<IEntity>());
+
+            protected override void LoadFromXml(XElement element)
+            {
+                m_children = element.Elements().ToList();
+                HasChildren = m_children.Count > 0;
+            }
+        }
+    }
+}
