@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 namespace ZallaRen.Communication.Download
 {
     /// <summary>
-    /// JSON calls and calls without an answer over a connector; an error status from the server
+    /// JSON and XML calls and calls without an answer over a connector; an error status from the server
     /// becomes a <see cref="WebConnectorException"/>.
     /// </summary>
     public static class WebConnectorExtensions
@@ -33,6 +33,17 @@ namespace ZallaRen.Communication.Download
         public static Task<IWebConnectorResponse> DownloadJsonAsync(this IWebConnector webConnector, string pathAndQuery, JsonRequestData requestData, CancellationToken cancellationToken)
         {
             return webConnector.DownloadAsync(pathAndQuery, requestData, cancellationToken);
+        }
+
+        /// <summary>
+        /// The response of a request answered with XML; an error status throws. The caller
+        /// disposes it.
+        /// </summary>
+        public static async Task<IWebConnectorResponse> DownloadXmlAsync(this IWebConnector webConnector, string pathAndQuery, XmlRequestData requestData = null, CancellationToken cancellationToken = default)
+        {
+            var response = await webConnector.DownloadAsync(pathAndQuery, requestData ?? XmlRequestData.Get(), cancellationToken).ConfigureAwait(false);
+            ThrowOnError(response);
+            return response;
         }
 
         public static async Task CallWithoutResponse(this IWebConnector webConnector, string pathAndQuery, RequestData requestData, CancellationToken cancellationToken = default)

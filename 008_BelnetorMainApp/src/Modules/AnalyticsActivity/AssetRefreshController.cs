@@ -26,6 +26,7 @@ using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
 using ChartResource = ZallaRen.Analytics.PublishedAssetDtoService.ChartResource;
+using AssetDocument = ZallaRen.AnalyticsProperties.PublishedAssets.AssetDocument;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity
 {
@@ -392,7 +393,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             await loadData.Validate().ConfigureAwait(true);
 
             document.ManuscriptData.LoadFromData(loadData);
-            document.ManuscriptView.InitializePresentation(suppressMinimalGraphs: true);
+            document.ManuscriptView.InitializePresentation();
             document.ShowInDocumentList = false;
 
             return document;

@@ -142,7 +142,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
                 // removed folder selected and the parent's children can be reloaded.
                 SelectedDirectory = (DirectoryViewModel?)SelectedDirectory!.Parent;
                 // The folder captured before the selection moved is the one deleted.
-                await directoryToDelete!.DirectoryItem.Delete().ConfigureAwait(true);
+                await directoryToDelete!.DirectoryItem.Delete(CancellationToken.None).ConfigureAwait(true);
                 await SelectedDirectory!.ResetChildren().ConfigureAwait(true);
             }
             catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
@@ -207,7 +207,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
             try
             {
                 var dirs = await m_storageRepository
-                    .ListDirectories(StorageGroup.Analytics, CachePreference.DownloadIfOlder)
+                    .ListDirectories(StorageGroup.File, CachePreference.DownloadIfOlder)
                     .ConfigureAwait(true);
                 Directories = dirs
                     .Select(d => new DirectoryViewModel(CachePreference.DownloadIfExpired,
