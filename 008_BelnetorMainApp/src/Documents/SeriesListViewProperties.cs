@@ -10,6 +10,7 @@ using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
 using ZallaRen.UsageStatistics;
@@ -160,7 +161,7 @@ namespace Belnetor.MainApp.Documents
     /// <summary>
     /// Does nothing when the result or its analysis properties are null.
     /// </summary>
-    private void UpdateChannels(ReadOnlyCalculationResult calculationResult)
+    private void UpdateChannels(FullReadOnlyCalculationResult calculationResult)
     {
       if (calculationResult?.AnalysisProperties == null)
         return;

@@ -29,6 +29,11 @@ namespace ZallaRen.WpfClient.Modules.ExcelProvider
             return new AttributeValueViewModel(newDescription, Value);
         }
 
+        /// <summary>
+        /// The "Not specified" choice.
+        /// </summary>
+        public static AttributeValueViewModel None { get; } = new AttributeValueViewModel("Not specified", null);
+
         public object Value { get; }
 
         public string Description { get; }
