@@ -24,5 +24,9 @@ public enum CalculationKind
 	/// <summary>
 	/// first do "announce all", then do "calculate to target"
 	/// </summary>
-	AnnounceAllAndCalculateToTarget
+	AnnounceAllAndCalculateToTarget,
+	/// <summary>
+	/// a full calculation of a stored document that is refreshed (as "calculate all")
+	/// </summary>
+	Refresh
 }

@@ -21,5 +21,9 @@ public enum ForegroundPriority
 	/// <summary>
 	/// with the rendering work, after the pending layout (a refresh of what is shown)
 	/// </summary>
-	Render
+	Render,
+	/// <summary>
+	/// with the user's input: work that the user waits on, ahead of rendering and background work
+	/// </summary>
+	UserInteraction
 }

@@ -89,6 +89,9 @@ namespace ZallaRen.WpfClient
 				case ForegroundPriority.Render:
 					return DispatcherPriority.Render;
 
+				case ForegroundPriority.UserInteraction:
+					return DispatcherPriority.Input;
+
 				default:
 					throw new ArgumentOutOfRangeException(nameof(priority), priority, "Not a valid priority.");
 			}

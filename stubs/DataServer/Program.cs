@@ -28,6 +28,12 @@
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
 //   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&hasattr=Name][&noattr=Name][&notattr=Name:v1,v2][&max=N]  the entities that
 //                                match, as XML, at most N (100); truncated="1" when there were more
+//   POST PublishDocument (publishdocument XML)  publishes a document of the user's files (its
+//                                path): the publication comes back with its id and web addresses;
+//                                an unknown path gets an error element
+//   GET  PublishedDocuments      the user's publications, as XML
+//   GET  PublishedDocument?id=I  one publication, as XML; an unknown id gets an error element
+//   POST DeletePublishedDocuments (delete XML of ids)  removes the user's publications
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Xml.Linq;
@@ -38,6 +44,7 @@ var app = builder.Build();
 var data = DataFile.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
 var sessions = new ConcurrentDictionary<string, DataUser>();
 var files = new ConcurrentDictionary<(string User, string Path), (byte[] Content, string ContentType, DateTimeOffset LastModified)>();
+var publications = new ConcurrentDictionary<(string User, string Id), XElement>();
 
 // Every request but those that come before sign-in goes under a live session.
 string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider", "/PasswordReset"];
@@ -271,6 +278,59 @@ app.MapGet("/Search", (HttpRequest request) =>
         results.Add(new XAttribute("truncated", "1"));
     }
     return Results.Text(results.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+// Publications: the document is one of the user's files (or a shared one); the server gives it an
+// id and the addresses where it is seen.
+app.MapPost("/PublishDocument", async (HttpContext context) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    var publication = (await XDocument.LoadAsync(context.Request.Body, LoadOptions.None, context.RequestAborted)).Root!;
+    var path = "/" + ((string?)publication.Element("path") ?? string.Empty).TrimStart('/');
+    if (!files.ContainsKey((user, path)) && !(data.Files?.ContainsKey(path) ?? false))
+    {
+        return Results.Text(new XElement("publisheddocument", new XElement("error", "No file " + path)).ToString(), "text/xml");
+    }
+    var id = string.IsNullOrEmpty((string?)publication.Element("id")) ? Guid.NewGuid().ToString("N") : (string)publication.Element("id")!;
+    var address = $"{context.Request.Scheme}://{context.Request.Host}/published/{id}";
+    publication.Name = "publisheddocument";
+    publication.SetElementValue("id", id);
+    publication.SetElementValue("path", path);
+    publication.SetElementValue("publishinguri", address);
+    publication.SetElementValue("presentationuri", address + "." + ((string?)publication.Element("imageformat") ?? "png").ToLowerInvariant());
+    publication.Elements("image").Remove();
+    publication.Elements("svgimage").Remove();
+    publications[(user, id)] = publication;
+    return Results.Text(publication.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+app.MapGet("/PublishedDocuments", (HttpContext context) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    var list = new XElement("publisheddocuments", publications.Where(p => p.Key.User == user).Select(p => p.Value));
+    return Results.Text(list.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+app.MapGet("/PublishedDocument", (HttpContext context, string? id) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    var found = publications.TryGetValue((user, id ?? string.Empty), out var publication)
+        ? publication
+        : new XElement("publisheddocument", new XElement("error", "No publication " + id));
+    return Results.Text(found.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
+
+app.MapPost("/DeletePublishedDocuments", async (HttpContext context) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    var request = (await XDocument.LoadAsync(context.Request.Body, LoadOptions.None, context.RequestAborted)).Root!;
+    var unknown = request.Elements("id").Select(e => e.Value).Where(id => !publications.TryRemove((user, id), out _)).ToList();
+    var result = new XElement("result");
+    if (unknown.Count > 0)
+    {
+        result.Add(new XElement("error", "No publication " + string.Join(", ", unknown)));
+    }
+    return Results.Text(result.ToString(), "text/xml");
 });
 
 app.Run();

@@ -3,7 +3,7 @@ using System.Windows;
 
 namespace BCDev.XamlToys
 {
-    public static class Utility
+    public static partial class Utility
     {
         /// <summary>
         /// Lays out an element that has no window: measures it at its own size (unbounded where it

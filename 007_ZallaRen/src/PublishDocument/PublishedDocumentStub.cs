@@ -9,7 +9,10 @@ namespace ZallaRen.PublishDocument;
 /// A published document as the publishing server lists it: its id, title, comment, kind, file name
 /// and the addresses where it is published and presented.
 /// </summary>
-public class PublishedDocumentStub
+/// <summary>
+/// A published document as the server lists it, in the form that <see cref="PublishDocumentFormatter"/> writes.
+/// </summary>
+public class PublishedDocumentStub : IPublishableDocument
 {
     public string PublishId { get; private set; } = string.Empty;
 
@@ -25,6 +28,31 @@ public class PublishedDocumentStub
 
     public Uri? PresentationUri { get; private set; }
 
+    public PublishDocumentImageFormat ImageFormat { get; private set; }
+
+    public string? AnalysisId { get; private set; }
+
+    public string? SourcePath { get; private set; }
+
+    public bool IsFixedSize { get; private set; }
+
+    public double DisplayWidth { get; private set; }
+
+    public double DisplayHeight { get; private set; }
+
+    public ZallaRen.Common.Enums.ChartSizeUnit Unit { get; private set; }
+
+    public bool UseAnimation { get; private set; }
+
+    public bool UseHoverPopup { get; private set; }
+
+    /// <summary>
+    /// The images stay on the server (<see cref="PresentationUri"/>); a listing holds none.
+    /// </summary>
+    public byte[]? Image => null;
+
+    public byte[]? SvgImage => null;
+
     public virtual void LoadFromXml(XElement document)
     {
         PublishId = (string)document.ElementOrThrow("id");
@@ -37,6 +65,15 @@ public class PublishedDocumentStub
         }
         PublishingUri = ToUri((string?)document.Element("publishinguri"));
         PresentationUri = ToUri((string?)document.Element("presentationuri"));
+        ImageFormat = Enum.TryParse<PublishDocumentImageFormat>((string?)document.Element("imageformat"), true, out var format) ? format : PublishDocumentImageFormat.Unknown;
+        AnalysisId = (string?)document.Element("analysisid");
+        SourcePath = (string?)document.Element("path");
+        IsFixedSize = (bool?)document.Element("fixedsize") ?? false;
+        DisplayWidth = (double?)document.Element("width") ?? 0;
+        DisplayHeight = (double?)document.Element("height") ?? 0;
+        Unit = Enum.TryParse<ZallaRen.Common.Enums.ChartSizeUnit>((string?)document.Element("unit"), true, out var unit) ? unit : default;
+        UseAnimation = (bool?)document.Element("animation") ?? false;
+        UseHoverPopup = (bool?)document.Element("hoverpopup") ?? false;
     }
 
     private static Uri? ToUri(string? text) =>

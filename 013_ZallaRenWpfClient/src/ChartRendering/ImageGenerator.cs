@@ -27,6 +27,15 @@ namespace ZallaRen.WpfClient.ChartRendering
         }
 
         /// <summary>
+        /// As <see cref="Render(IPresentationViewModel, Size)"/>, for an SVG that the transformer
+        /// makes interactive afterwards (it reads the rendered element).
+        /// </summary>
+        public RenderResult? Render(IPresentationViewModel viewModel, Size size, Svg.Interactive.SvgTransformer? transformer)
+        {
+            return Render(viewModel, size);
+        }
+
+        /// <summary>
         /// The view model rendered at the given size and resolution as PNG bytes; null on failure.
         /// </summary>
         public byte[]? CreateImageAsBytes(IPresentationViewModel viewModel, Size size, bool fillTransparentWithWhite, int dpi)

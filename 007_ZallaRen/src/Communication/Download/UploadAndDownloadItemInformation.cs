@@ -10,5 +10,14 @@ namespace ZallaRen.Communication.Download
             : base(id, avoidCache, cachePolicyName, requestContext)
         {
         }
+
+        /// <summary>
+        /// An item asked for only if it changed after the given time (none: always).
+        /// </summary>
+        public UploadAndDownloadItemInformation(string id, string cachePolicyName, System.DateTime? conditionalTime)
+            : base(id, false, cachePolicyName, null)
+        {
+            ConditionalTime = conditionalTime;
+        }
     }
 }

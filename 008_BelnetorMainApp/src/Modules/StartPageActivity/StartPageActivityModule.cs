@@ -4,6 +4,7 @@ using ZallaRen.Unity;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Controls;
+using ZallaRen.WpfClient.Modules.EventSubscriptions.ViewModels;
 using ZallaRen.WpfClient.Modules.Newsfeed;
 using ZallaRen.WpfClient.Modules.Notifications;
 using ZallaRen.WpfClient.Settings;
@@ -68,6 +69,8 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
                 new ContainerControlledLifetimeManager(),
                 removeIfDefault: true,
                 RegistryHelper.FormatApplicationStateRegistryKey(applicationName, @"StartPageActivity\StartPageState"));
+            // The notification list (resolved with the state) takes it as its INotificationListState.
+            m_container.RegisterFactory<INotificationListState>(c => c.Resolve<StartPageState>());
 
             // These key names are how links find their action; renaming one breaks links that use
             // it.

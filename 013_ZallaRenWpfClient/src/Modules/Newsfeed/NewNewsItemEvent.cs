@@ -1,6 +1,10 @@
+using Prism.Events;
+
 namespace ZallaRen.WpfClient.Modules.Newsfeed;
 
 /// <summary>
-/// Immutable payload; false means listeners hide the new-items notice.
+/// Whether there are news items the user has not seen; the start page publishes false when it is shown.
 /// </summary>
-public record NewNewsItemEvent(bool HasNewItems);
+public sealed class NewNewsItemEvent : PubSubEvent<bool>
+{
+}

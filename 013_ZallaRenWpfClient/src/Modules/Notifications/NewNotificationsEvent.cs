@@ -1,8 +1,9 @@
+using Prism.Events;
+
 namespace ZallaRen.WpfClient.Modules.Notifications
 {
     /// <summary>
-    /// Event for when new notifications are available.
+    /// Whether there are notifications the user has not seen; the start page publishes false when it is shown.
     /// </summary>
-    /// <param name="HasNewNotifications">Whether new notifications exist.</param>
-    public record NewNotificationsEvent(bool HasNewNotifications = false) { }
+    public sealed class NewNotificationsEvent : PubSubEvent<bool> { }
 }

@@ -323,7 +323,7 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
 
          try
          {
-            await doc.Save(cancellationToken).ConfigureAwait(true);
+            await doc.Save(doc.Path, null, cancellationToken).ConfigureAwait(true);
          }
          catch (AggregateException ae)
          {

@@ -8,6 +8,7 @@ using ZallaRen.Common.Enums;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.PublishDocument;
+using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Activities;
@@ -313,8 +314,8 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
             Document.AnalysisId = analysisId.ToString("D");
             m_hasInhouseSeries = await GetHasInhouseSeries(m_document, cancellationToken).ConfigureAwait(true);
             Thumbnail = m_document.CreateThumbnail(analysisId, information, out _);
-            // The capability flag IsVariableSize makes the size read-only.
-            IsSizeReadOnly = (information.OutputCapabilities & AnalysisOutputCapability.IsVariableSize) != 0;
+            // An analysis that gives its own presentation size (ProvidesPresentationSize) makes the size read-only.
+            IsSizeReadOnly = (information.OutputCapabilities & AnalysisDataCapabilities.ProvidesPresentationSize) != 0;
             var analysis = m_document.Resolver.Resolve<IAnalysisViewModel>(information.AnalysisName);
             analysis.Initialize(analysisId, m_document.ManuscriptView, true);
             m_presentation = (IPresentationViewModel)analysis;
@@ -331,7 +332,7 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
             {
                 // Any failure here, apart from cancellation, is reported and treated as "no
                 // in-house series", so it never blocks publishing.
-                var series = await document.ManuscriptData.GetUsedSeriesNames(cancellationToken).ConfigureAwait(false);
+                var series = await document.ManuscriptData.GetUsedSeriesNames(null, cancellationToken).ConfigureAwait(false);
                 foreach (var name in series)
                 {
                     if (Identifier.IsInHouse(name))
@@ -384,7 +385,7 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
             }
 
             var drawing = Utility.GetDrawingFromXaml(frameworkElement, false, SvgTransformer.GetDrawingFromXamlVisualCallback);
-            var svgRenderer = new SvgRenderer(drawing, new Rect(new Size(frameworkElement.ActualWidth, frameworkElement.ActualHeight)), FontRenderingPolicy.OutlineAll,
+            var svgRenderer = new SvgRenderer(drawing, new Rect(new Size(frameworkElement.ActualWidth, frameworkElement.ActualHeight)), FontRenderingPolicy.AlwaysVectorize,
                                  Array.Empty<string>(), transformer.SvgRendererElementCallback);
             var result = svgRenderer.Result;
             if (transformer is { Config: { IsEnabled: true } })

@@ -270,7 +270,7 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
         /// </summary>
         /// <value>
         /// <c>true</c> if to show the animation Settings.</value>
-        public bool ShowAnimationSettings => Details?.ImageFormat == PublishDocumentImageFormat.Html;
+        public bool ShowAnimationSettings => Details?.ImageFormat == PublishDocumentImageFormat.Svg;
 
         /// <summary>
         /// An image source for <see cref="Details"/>

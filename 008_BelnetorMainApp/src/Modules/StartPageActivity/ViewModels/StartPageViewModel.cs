@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using ZallaRen;
 using ZallaRen.AnalyticsProperties;
-using ZallaRen.Browse.ViewModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Extensions;
@@ -14,17 +13,13 @@ using ZallaRen.Communication;
 using ZallaRen.Communication.AccountInformation;
 using ZallaRen.FileStorage;
 using ZallaRen.Settings2;
-using ZallaRen.SpecializedTypes;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Account;
 using ZallaRen.WpfClient.Activities;
-using ZallaRen.WpfClient.Activities.ViewModel;
 using static ZallaRen.WpfClient.CommonCommands;
 using ZallaRen.WpfClient.Controls;
-using ZallaRen.WpfClient.Controls.AccountControls;
-using ZallaRen.WpfClient.Extensions;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.EventSubscriptions.ViewModels;
 using ZallaRen.WpfClient.Modules.FileStore;
@@ -34,10 +29,10 @@ using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
-using Belnetor.Interfaces;
 using Prism.Commands;
 using Prism.Events;
 using Telerik.Windows.Controls;
+using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace Belnetor.MainApp.Modules.StartPageActivity.ViewModels
 {
