@@ -11,8 +11,9 @@ namespace Belnetor
 
         /// <summary>
         /// Starts a WPF application once per user session. The first start creates the application
-        /// and hands it to the caller to run; a later start tells the running one, which brings its
-        /// main window to the front, and ends.
+        /// and hands it to the caller to run; a later start hands its command line to the running
+        /// one, which brings its main window to the front and (a client application) opens the links
+        /// of that command line, and ends.
         /// </summary>
         public static class SingleInstanceEntryPoint
         {
@@ -24,7 +25,7 @@ namespace Belnetor
                 using var mutex = new Mutex(true, @"Local\" + name, out bool createdNew);
                 if (!createdNew)
                 {
-                    SignalRunningInstance(name);
+                    SignalRunningInstance(name, args);
                     return;
                 }
 
@@ -34,12 +35,15 @@ namespace Belnetor
                 run(application);
             }
 
-            private static void SignalRunningInstance(string name)
+            private static void SignalRunningInstance(string name, string[] args)
             {
                 try
                 {
                     using var pipe = new NamedPipeClientStream(".", name, PipeDirection.Out);
                     pipe.Connect(5000);
+                    // One argument a line (a command line argument holds no line break).
+                    using var writer = new StreamWriter(pipe);
+                    writer.Write(string.Join("\n", args));
                 }
                 catch (Exception ex) when (ex is TimeoutException or IOException)
                 {
@@ -53,8 +57,11 @@ namespace Belnetor
                 {
                     using var pipe = new NamedPipeServerStream(name, PipeDirection.In);
                     pipe.WaitForConnection();
+                    string text = new StreamReader(pipe).ReadToEnd();
+                    string[] args = text.Length == 0 ? Array.Empty<string>() : text.Split('\n');
                     application.Dispatcher.BeginInvoke(() =>
                     {
+                        (application as ZallaRen.WpfClient.Controls.ClientApplication)?.OpenCommandLine(args);
                         var window = application.MainWindow;
                         if (window == null)
                             return;

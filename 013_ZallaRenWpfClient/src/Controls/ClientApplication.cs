@@ -41,6 +41,16 @@ namespace ZallaRen.WpfClient.Controls
 			OpenShell(commandLineHandler.Links);
 		}
 
+		/// <summary>
+		/// Opens the links of a command line handed over by a later start of the program (once the
+		/// shell is open).
+		/// </summary>
+		public void OpenCommandLine(string[] args)
+		{
+			if (Resolver != null)
+				OpenShell(new CommandLineHandler(args).Links);
+		}
+
 		protected override void OnExit(ExitEventArgs e)
 		{
 			m_bootstrapper?.Dispose();
