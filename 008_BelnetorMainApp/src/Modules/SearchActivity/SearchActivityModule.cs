@@ -12,6 +12,7 @@ using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.SearchActivity.Actions;
 using Belnetor.MainApp.Modules.SearchActivity.View;
+using Belnetor.MainApp.Modules.BrowseActivity.Actions;
 using Belnetor.MainApp.Modules.SearchActivity.ViewModels;
 using Prism.Ioc;
 using Prism.Modularity;
@@ -80,6 +81,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity
 				}
 			);
 			m_rootContainer.RegisterType<IDialogView<SearchCodeSampleViewModel>, SearchCodeSampleDialog>();
+			m_rootContainer.RegisterType<GenericSearchActivityViewModel, MainAppSearchActivityViewModel>();
 		}
 
 		public void OnInitialized(IContainerProvider containerProvider)
