@@ -8,6 +8,11 @@ namespace ZallaRen.AnalyticsProperties.PublishedAssets;
 public record PublishProfile(string Name, PublishProfileSizeItem[] Sizes)
 {
 	/// <summary>
+	/// The profile of a chart resource that no publish profile was chosen for: no sizes.
+	/// </summary>
+	public static PublishProfile Internal { get; } = new("Internal", []);
+
+	/// <summary>
 	/// Default record equality would compare the array by reference, so this compares the sizes
 	/// element by element instead.
 	/// </summary>

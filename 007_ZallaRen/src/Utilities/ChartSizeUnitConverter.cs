@@ -16,6 +16,9 @@ namespace ZallaRen.Utilities
             _ => x
         };
 
+        public static System.Windows.Size TransformUnitToPixel(System.Windows.Size size, ChartSizeUnit unit) =>
+            new(TransformUnitToPixel(size.Width, unit), TransformUnitToPixel(size.Height, unit));
+
         public static double TransformPixelToUnit(double x, ChartSizeUnit unit) => unit switch
         {
             ChartSizeUnit.Pixel => x,

@@ -18,5 +18,10 @@ public enum WidthMode
   /// <summary>
   /// The content has a custom width.
   /// </summary>
-  Custom
+  Custom,
+
+  /// <summary>
+  /// The content takes the standard chart width of the publish profile's width.
+  /// </summary>
+  StandardizeChartWidth
 }

@@ -11,6 +11,7 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
+using ZallaRen.WpfClient.Modules.Binder.Views;
 using ZallaRen.WpfClient.Modules.DocumentBrowser.ViewModels;
 using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
 using ZallaRen.WpfClient.Modules.EntityBrowser;

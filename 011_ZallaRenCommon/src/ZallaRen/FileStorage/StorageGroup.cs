@@ -31,4 +31,9 @@ public enum StorageGroup
   /// the series of one series prefix.
   /// </summary>
   IHCentralDatabase,
+
+  /// <summary>
+  /// The directories that chart resources (one-chart published assets) are saved to.
+  /// </summary>
+  ChartResource,
 }

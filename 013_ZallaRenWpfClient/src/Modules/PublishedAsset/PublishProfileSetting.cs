@@ -13,5 +13,10 @@ namespace ZallaRen.WpfClient.Modules.PublishedAsset
         /// A width profile's first size has no height; a profile with no sizes is none.
         /// </summary>
         public bool IsWidth => Sizes is { Length: > 0 } && Sizes[0].Height == null;
+
+        /// <summary>
+        /// The "No profile" entry: no sizes, and the current size not added either.
+        /// </summary>
+        public bool IsEmpty() => !UseCurrentSize && Sizes is not { Length: > 0 };
     }
 }

@@ -14,6 +14,7 @@ using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.Common.Utilities;
 using ZallaRen.Communication;
+using ZallaRen.Communication.Cache;
 using ZallaRen.Communication.Download;
 using ZallaRen.FileStorage;
 using ZallaRen.Settings2;
@@ -28,6 +29,8 @@ using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
 using ZallaRen.WpfClient.Modules.PublishedAsset;
 using ZallaRen.WpfClient.Settings;
 using ZallaRen.WpfClient.Utilities;
+using Belnetor.MainApp.Modules.AnalyticsActivity;
+using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 using ZallaRen.WpfClient.ViewModels;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -164,7 +167,7 @@ public partial class BinderToChartResourceViewModelBase : WindowViewModelBase<ID
             new ChartWidth.ChartWidth(
                 "Default width",
                 1000, 1000,
-                ChartSizeUnit.Millimeters,
+                ChartSizeUnit.Millimeter,
                 "Application",
                 true, true), false);
         return vm;
@@ -278,7 +281,7 @@ public partial class BinderToChartResourceViewModelBase : WindowViewModelBase<ID
 
         var result = await m_downloadAndDeserialize.Download<DataTermsCollection>(
                 "GetEntityRestrictions" + "?" + "ids" + '=' + nonInHouseSeries.Select(Uri.EscapeDataString).JoinStrings(";"),
-                cachePreference: CachePreference.DownloadIfExpired)
+                null, null, null, WellKnownCachePolicyNames.Config, CachePreference.DownloadIfExpired, CancellationToken.None)
             .ConfigureAwait(false);
         if (result.Result(out var dataTerms, out var downloadError))
         {
@@ -369,7 +372,7 @@ public partial class BinderToChartResourceViewModelBase : WindowViewModelBase<ID
             // deleted entry disappears. The cast requires the parent to be a DirectoryViewModel.
             SelectedDirectory = (DirectoryViewModel?)SelectedDirectory!.Parent;
 
-            await directory.DirectoryItem.Delete().ConfigureAwait(true);
+            await directory.DirectoryItem.Delete(CancellationToken.None).ConfigureAwait(true);
             await SelectedDirectory.ResetChildren().ConfigureAwait(true);
         }
         catch (Exception e)

@@ -106,11 +106,11 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 			// Each chart path must carry a chart id; the document itself is then loaded from the
 			// path with its query removed.
 			Guid presentationId = path.ChartId.Value;
-			using (var loadedDocument = await m_documentManager.LoadDocument(path.WithoutQuery()).ConfigureAwait(true))
+			using (var loadedDocument = await m_documentManager.LoadDocument(path.WithoutQuery(), null, null, CancellationToken.None).ConfigureAwait(true))
 			{
 				// The keep-alive gets its own shared reference for five minutes, because
 				// pi.Document is still used after this using block disposes its handle.
-				DocumentKeepAlive.KeepAlive(loadedDocument.Share(), TimeSpan.FromMinutes(5));
+				DocumentKeepAlive.KeepAlive(loadedDocument.Document.Share(), TimeSpan.FromMinutes(5));
 				var document = (DataDocumentBase)(object)loadedDocument.Document;
 
 				CalculationResultSnapshot resultSnapshot = await document.CalculateAsync(new CalculationContext()).ConfigureAwait(true);

@@ -23,7 +23,6 @@ using System.Threading.Tasks;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Utilities.Async;
 using ZallaRen.Common;
-using ZallaRen.Common.Mutable;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 
 namespace ZallaRen.WpfClient.Modules.Binder.ViewModels;

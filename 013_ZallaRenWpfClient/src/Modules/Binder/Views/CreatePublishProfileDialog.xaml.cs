@@ -1,10 +1,9 @@
 using ZallaRen.WpfClient.Controls;
-using ZallaRen.WpfClient;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views
+namespace ZallaRen.WpfClient.Modules.Binder.Views
 {
     /// <summary>
     /// Interaction logic for CreatePublishProfileDialog.xaml
