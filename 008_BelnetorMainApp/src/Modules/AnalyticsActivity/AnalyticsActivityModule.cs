@@ -11,6 +11,7 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
+using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 using ZallaRen.WpfClient.Modules.Binder.Views;
 using ZallaRen.WpfClient.Modules.DocumentBrowser.ViewModels;
 using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
@@ -251,6 +252,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 defaultSettings: new Dictionary<string, Object> { { "Height", 600.0 }, { "Width", 800.0 } });
 
             m_container.RegisterType<IDialogView<CreateChartResourceViewModel>, CreateChartResourceView>();
+            // The chart resource dialog of several charts (DocumentsToChartResourceViewModel) keeps
+            // its state under the name its base passes.
+            SettingsUtilities.RegisterRegistrySetting<BinderToChartResourceDialogState, BinderToChartResourceDialogState>(m_settingsRepository,
+                "BinderToChartResourceViewModel", true, GetRegistryKey("BinderToChartResourceDialog"));
+            m_container.RegisterType<IDialogView<BinderToChartResourceViewModelBase>, BinderToChartResourceView>();
 
             // DocumentSeriesDialogViewModel and EditDocumentPropertiesViewModel use the same
             // DocumentPropertiesDialog registry key path.
