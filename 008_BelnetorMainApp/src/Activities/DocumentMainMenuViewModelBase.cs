@@ -73,11 +73,11 @@ public abstract class DocumentMainMenuViewModelBase<TView> : MainMenuWithStyleSh
 	/// <summary>
 	/// Width favorites take precedence; a chart without that flag offers size favorites instead.
 	/// </summary>
-	public bool SupportsCopySpecialWidthFavorites => (m_viewModelCapabilities & AnalysisViewModelCapabilities.CopySpecialWidthFavorites) != 0;
+	public bool SupportsCopySpecialWidthFavorites => (m_viewModelCapabilities & AnalysisViewModelCapabilities.CopySpecialWidth) != 0;
 
 	public bool SupportsCopySpecialSizeFavorites => IsChart && !SupportsCopySpecialWidthFavorites;
 
-	public bool SupportsEditExpression => (m_viewModelCapabilities & AnalysisViewModelCapabilities.MriExpressionParameter) != 0;
+	public bool SupportsEditExpression => (m_viewModelCapabilities & AnalysisViewModelCapabilities.EditExpression) != 0;
 
 	public bool SupportsStyleSheet => (m_viewModelCapabilities & AnalysisViewModelCapabilities.StyleSheet) != 0;
 
@@ -139,7 +139,7 @@ public abstract class DocumentMainMenuViewModelBase<TView> : MainMenuWithStyleSh
 			var analysisInformation = viewModel?.ManuscriptView.GetAnalysisInformation(viewModel.ManuscriptData.PrimaryAnalysisId);
 			// A document counts as a chart only when its primary analysis can output a graph
 			// without statistics; with no analysis information it is false.
-			IsChart = analysisInformation is not null ? (analysisInformation.OutputCapabilities & OutputCapabilities.GraphWithoutStatistics) != 0 : false;
+			IsChart = analysisInformation is not null ? (analysisInformation.OutputCapabilities & AnalysisDataCapabilities.Chart) != 0 : false;
 			m_viewModelCapabilities = LookupCurrentViewModelCapabilities();
 		}
 

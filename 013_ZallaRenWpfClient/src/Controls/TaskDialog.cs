@@ -12,7 +12,9 @@ public enum TaskDialogIcon
 	Information,
 	Question,
 	Warning,
-	Error
+	Error,
+	Exclamation,
+	Shield
 }
 
 public enum TaskDialogButton

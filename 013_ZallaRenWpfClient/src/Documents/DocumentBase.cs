@@ -132,6 +132,8 @@ namespace ZallaRen.WpfClient.Documents
 			m_handlers.CanExecute(ChildCommandTarget, e);
 		}
 
+		public bool Disposed => m_isDisposed;
+
 		public void Dispose()
 		{
 			if (m_isDisposed)

@@ -21,6 +21,11 @@ namespace ZallaRen.WpfClient.Documents
 
 		bool IsEmbedded { get; set; }
 
+		/// <summary>
+		/// Closed and disposed (for example while it was still loading).
+		/// </summary>
+		bool Disposed { get; }
+
 		Func<IFileDocument, CancelResult>? SaveRequestAction { get; set; }
 
 		Func<IFileDocument, CloseMode, CancelResult>? CloseRequestAction { get; set; }

@@ -10,6 +10,11 @@ namespace ZallaRen.WpfClient.ViewModels
 	{
 		public static readonly DocumentHeaderInfo Empty = new();
 
+		public DocumentHeaderInfo(string? name = null)
+		{
+			Name = name;
+		}
+
 		public string? Name { get; private set; }
 
 		public Mri? Path { get; private set; }

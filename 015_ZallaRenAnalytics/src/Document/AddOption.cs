@@ -11,5 +11,7 @@ namespace ZallaRen.Analytics.Document
         None = 0x00,
         ReplaceAll = 0x01, 
         ReplaceLast = 0x02,
+        Append = 0x04,
+        AddAfterCurrentSelection = 0x08,
     }
 }

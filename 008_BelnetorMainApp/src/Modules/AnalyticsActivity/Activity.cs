@@ -621,7 +621,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
 
       if (o is AnalyticsDocument analyticDocument)
       {
-        analyticDocument.Reload();
+        analyticDocument.Reload(false);
       }
       else if (o is PreviewBinderDocument previewDocument)
       {
@@ -809,11 +809,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       AnalyticsDocument document = m_documentFactory.Create<AnalyticsDocument>();
       try
       {
-        AnalysisProperties analysisProperties = DataModel.CreateNewAnalysis(nameof(AnalysisNames.SeriesList));
+        AnalysisProperties analysisProperties = DataModel.CreateNewAnalysis(WellKnownAnalysisNames.SeriesList);
         document.ManuscriptData.AddRootAnalysis(analysisProperties);
 
         await document.ManuscriptView.AddAnalysisAfter(document.ManuscriptView.AnalysisTreeRoot,
-          Resolver.Resolve<IAnalysisInformation>(nameof(AnalysisNames.TimeChart))).ConfigureAwait(true);
+          Resolver.Resolve<IAnalysisInformation>(WellKnownAnalysisNames.TimeChart)).ConfigureAwait(true);
 
         // The time chart added above is the first child of the root, and it becomes the primary
         // analysis. The id must be set before the default style sheet is applied to it.
@@ -885,8 +885,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
 
         try
         {
-          m_progressTracker.Await(model.CopyToWithoutTemplate(newDocument.ManuscriptData, false, append: true,
-            name: null, pruneMacro, vintage: vintage, cc: null,
+          m_progressTracker.Await(model.CopyToWithoutTemplate(newDocument.ManuscriptData, false, clearDocumentName: true,
+            newDocumentName: null, pruneMacro, vintage: vintage, calculationContext: null,
             cancellationToken: CancellationToken.None), message: "Creating document...");
         }
         catch (Exception e)
@@ -1310,7 +1310,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       var jsonDocuments = await Resolver.Resolve<IWebConnector>().DownloadJsonAsync<JsonDocument[]>($"ClientsFile?a=get_asset_resources&id={path.Id}&resource_ids={path.ChartId.ToString().DocumentResource()}").ConfigureAwait(false);
       // The response holds one JSON object per requested resource. The first one is read and
       // looked up by the chart's resource key.
-      var assetDocument = PublishedAssetDtoService.ReadResource<AssetDocument>(JsonSerializer.Deserialize<Dictionary<string, string>>(jsonDocuments[0])[path.ChartId.ToString().DocumentResource()]);
+      var assetDocument = PublishedAssetDtoService.ReadResource<ZallaRen.Analytics.PublishedAssetDtoService.AssetDocument>(JsonSerializer.Deserialize<Dictionary<string, string>>(jsonDocuments[0])[path.ChartId.ToString().DocumentResource()]);
       var xml = XDocument.Load(new StringReader(assetDocument.EmbeddedDataXml));
 
       var doc = m_documentFactory.Create<AnalyticsDocument>();
@@ -1651,7 +1651,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
         {
           ("_OK", "ok"),
           ("Cancel", null)
-        }, "ok", icon: TaskDialogIcon.Question);
+        }, "ok", null, TaskDialogIcon.Question);
 
       if (result != "ok")
       {
@@ -1701,10 +1701,10 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       // command.
       return analysisInformation.AnalysisName switch
       {
-        nameof(AnalysisNames.CategoryChart) or nameof(AnalysisNames.OrdinalScatterChart) or
-        nameof(AnalysisNames.TimeChart) or
-        nameof(AnalysisNames.ScatterChart) or
-        nameof(AnalysisNames.OrdinalBarChart) or nameof(AnalysisNames.OrdinalPieChart) => true,
+        WellKnownAnalysisNames.OrdinalChart or WellKnownAnalysisNames.OrdinalScatterChart or
+        WellKnownAnalysisNames.TimeChart or
+        WellKnownAnalysisNames.ScatterChart or
+        WellKnownAnalysisNames.OrdinalBarChart or WellKnownAnalysisNames.OrdinalPieChart => true,
         _ => false
       };
     }

@@ -1,10 +1,12 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.Settings2;
 
 namespace ZallaRen.WpfClient.Modules.DocumentTemplates;
 
 /// <summary>
-/// The module that the module catalogs name as DocumentTemplatesModule.
+/// The module that the module catalogs name as DocumentTemplatesModule: registers the template
+/// settings (default template and shortcut templates).
 /// </summary>
 public sealed class DocumentTemplatesModule : IModule
 {
@@ -14,5 +16,7 @@ public sealed class DocumentTemplatesModule : IModule
 
     public void OnInitialized(IContainerProvider containerProvider)
     {
+        containerProvider.Resolve<ISettingsRepository>()
+            .RegisterRegistrySetting<DocumentTemplateSettings, DocumentTemplateSettings>(false, "DocumentTemplates");
     }
 }
