@@ -1781,7 +1781,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       if (!(await m_amplifyAccess.CheckEula().ConfigureAwait(true)))
       {
         if (MessageBoxFacade.ShowDialog("You must accept the End User License Agreement before saving charts to Amplify.\nDo you want to visit the Amplify website to read and accept the EULA now?", "Quanovel",
-              new List<(string, string)> { ("OK", "ok"), ("Cancel", "cancel") }, "ok", icon: TaskDialogIcon.Exclamation) == "ok")
+              new List<(string, string)> { ("OK", "ok"), ("Cancel", "cancel") }, "ok", "cancel", TaskDialogIcon.Exclamation) == "ok")
         {
           m_browser.BrowseTo(new Uri(m_amplifyConfiguration.AmplifyUrl));
         }
