@@ -26,7 +26,6 @@ using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
-using ZallaRen.WpfClient.Infrastructure.Commands;
 using ZallaRen.WpfClient.Modules.ActionBrowser;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
@@ -167,7 +166,7 @@ namespace Belnetor.MainApp.Modules.RecentExpressions
     {
       // Delete is only published as an event here; the list refreshes once the store raises
       // CollectionChanged.
-      var expressions = arg.OfType<GroupedEntityViewModel>().Select(x => x.PreferredName);
+      var expressions = arg.OfType<GroupedEntityViewModel>().Select(x => x.PreferredName());
       m_eventAggregator.GetEvent<DeleteRecentExpressionsEvent>().Publish(expressions);
     }
 
@@ -240,7 +239,7 @@ namespace Belnetor.MainApp.Modules.RecentExpressions
         return;
       }
 
-      m_eventAggregator.GetEvent<ShowReplaceSeriesEvent>().Publish(new ShowReplaceSeriesEventPayload(selectedSeries.PreferredName, selectedSeries.Title));
+      m_eventAggregator.GetEvent<ShowReplaceSeriesEvent>().Publish(new ShowReplaceSeriesEventPayload(selectedSeries.PreferredName(), selectedSeries.Description));
     }
 
     private bool CanExecuteReplaceSeries(IList commandParameter)
@@ -352,7 +351,7 @@ namespace Belnetor.MainApp.Modules.RecentExpressions
                   var entityInstanceThatHasAnInstanceView = new EntityInstanceThatHasAnInstanceViewModel(new(title), entity, false, 0, false, false, false, false, m_attributeSource, m_titleGenerator, m_dbLanguageAccessor, m_entityRestrictions)
                   {
                     OriginalName = e,
-                    Source = EntitySourceInformation.Recent
+                    Source = EntitySourceInformation.RecentExpressions
                   };
                   entityInstanceThatHasAnInstanceView.EnablePreview(m_previewProvider);
                   return new GroupedEntityViewModel(
