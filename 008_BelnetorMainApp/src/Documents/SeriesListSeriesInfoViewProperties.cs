@@ -225,7 +225,7 @@ namespace Belnetor.MainApp.Documents
                     if (channels.Count == 0)
                         return;
 
-                    m_resolver.Resolve<ChangeDocumentRegionController>().Show(m_manuscript, channels, showError: false);
+                    m_resolver.Resolve<ChangeDocumentRegionController>().Show(m_manuscript, channels, enableDuplication: false);
                 });
         }
 

@@ -24,11 +24,20 @@ namespace ZallaRen.WpfClient.ViewModels
             ConfigurationName = configurationName;
             m_showHelp = showHelp;
             m_helpTopic = helpTopic;
-            view.Closing += (s, e) => OnClosing(e);
+            view.Closing += (s, e) =>
+            {
+                Closing?.Invoke(this, e);
+                OnClosing(e);
+            };
             HelpCommand = new RelayCommand(() => m_showHelp.Show(m_helpTopic), () => CanShowHelp);
         }
 
         public TView View { get; }
+
+        /// <summary>
+        /// Raised when the view is closing, before <see cref="OnClosing"/>; a handler may set Cancel.
+        /// </summary>
+        public event CancelEventHandler Closing;
 
         public string ConfigurationName { get; }
 

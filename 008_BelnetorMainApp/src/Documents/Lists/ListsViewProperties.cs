@@ -17,6 +17,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Logging;
+using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;

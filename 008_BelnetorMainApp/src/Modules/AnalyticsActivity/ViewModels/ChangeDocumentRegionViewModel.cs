@@ -322,6 +322,82 @@ public sealed partial class ChangeDocumentRegionViewModel : WindowViewModelBase<
 		}
 	}
 
+	/// <summary>
+	/// Loads the series of the documents (or only the given series, each with the channels that
+	/// hold it), sorts them into those with a region key and those without, and finds the regions
+	/// that their region keys reach.
+	/// </summary>
+	private async Task InternalInitialize(IReadOnlyCollection<ChannelEntity>? seriesIds = null)
+	{
+		TaskUtilities.VerifyAccess();
+		var attrs      = await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(true);
+		var regionKeys = attrs["RegionKey"];
+		var regions    = attrs["Region"];
+
+		var series = new Dictionary<string, HashSet<string>?>();
+		if (seriesIds != null)
+		{
+			foreach (var s in seriesIds)
+			{
+				if (!series.TryGetValue(s.PrimaryName, out var channels))
+					series[s.PrimaryName] = channels = new HashSet<string>();
+				if (s.AnalysisChannelId != null)
+					channels!.Add(s.AnalysisChannelId);
+			}
+		}
+		else
+		{
+			foreach (var view in m_views)
+				foreach (var name in await view.GetUsedTimeSeries(EntitySourceFilter.All, m_cts.Token).ConfigureAwait(true))
+					series.TryAdd(name, null);
+		}
+
+		var settings     = m_views.Select(v => v.RegionChangeSettings).Where(s => s != null).ToList();
+		var initialState = GetInitialSeriesState(settings.Count == 0 ? null : settings.SelectMany(s => s!).ToList());
+		var names        = series.Keys.ToList();
+		var loaded       = await Task.WhenAll(m_entityCatalog.LoadEntitiesAsync(names, m_cts.Token)).ConfigureAwait(true);
+		MatchedSeries.Clear();
+		UnmatchedSeries.Clear();
+		foreach (var (name, result) in names.Zip(loaded))
+		{
+			var definition = new ChangeDocumentSeriesDefinition(name, series[name]);
+			if (result.Data is { } entity)
+			{
+				await definition.Initialize(entity, regionKeys, regions, !string.Equals(name, entity.PrimaryName, StringComparison.OrdinalIgnoreCase)).ConfigureAwait(true);
+				if (initialState != null && initialState.TryGetValue(name, out var key) && definition.RegionKeys.Any(k => Equals(k.Value, key)))
+					definition.SelectedRegionKey = key;
+			}
+			else
+				definition.HasError = true;
+
+			if (definition.RegionKeys.Count > 0)
+			{
+				definition.PropertyChanged += OnChange;
+				MatchedSeries.Add(definition);
+			}
+			else
+				UnmatchedSeries.Add(definition);
+		}
+
+		var requiredKeys = MatchedSeries.SelectMany(s => s.RegionKeys.Select(k => k.Value)).ToHashSet();
+		if (requiredKeys.Count > 0)
+		{
+			var (common, used) = await FindUsedRegions(requiredKeys, regionKeys, regions).ConfigureAwait(true);
+			var all = new List<ChangeDocumentRegionDefinition>();
+			foreach (var (value, keys) in used)
+			{
+				var description = await regions.GetValuePresentationStringWithTranslationsWithSourceIndication(value.Value, System.Globalization.CultureInfo.CurrentCulture, null, m_cts.Token).ConfigureAwait(true);
+				all.Add(new ChangeDocumentRegionDefinition((string)value.Value, description.Text, keys, m_dbLanguageAccessor));
+			}
+
+			m_allRegions             = all.ToArray();
+			CommonRegionDescription  = common;
+			CommonTitle              = await UpdateTitles(MatchedSeries.ToArray()).ConfigureAwait(true);
+		}
+
+		OnChange(this, new PropertyChangedEventArgs(null));
+	}
+
 	private async Task<(string? Common, IReadOnlyCollection<(DictionaryAttributeValue, HashSet<object>)> Regions)> FindUsedRegions(HashSet<object> requiredKeys, DictionaryAttributeDefinition regionKeyDefinition, DictionaryAttributeDefinition regionDefinition)
 	{
 		var regions      = new Dictionary<RegionKey, HashSet<object>>();

@@ -29,7 +29,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 /// Chooses the destination folder and renaming rule for several analysis documents, and previews a
 /// unique output name for each. Also validates the replace pattern through IDataErrorInfo.
 /// </summary>
-public sealed class MultipleDocumentsChangeRegionDestinationViewModel : PropertyChangedBase, IDataErrorInfo
+public sealed class MultipleDocumentsChangeRegionDestinationViewModel : PropertyChangedBase, IDataErrorInfo, IMultipleDocumentListDestinationViewModel
 {
 	public record struct NameReplacementDefinition(string Old, string Replacement, string FileExtension);
 
@@ -108,7 +108,7 @@ public sealed class MultipleDocumentsChangeRegionDestinationViewModel : Property
 	private async Task LoadDirectories(Mri startDirectory)
 	{
 		TaskUtilities.VerifyAccess();
-		IEnumerable<IDirectoryItem> directories = await m_storageRepository.ListDirectories(StorageGroup.Main, CachePreference.DownloadIfExpired).ConfigureAwait(continueOnCapturedContext: true);
+		IEnumerable<IDirectoryItem> directories = await m_storageRepository.ListDirectories(StorageGroup.File, CachePreference.DownloadIfExpired).ConfigureAwait(continueOnCapturedContext: true);
 		Directories.Clear();
 		// Read-only directories are left out, so only folders that can take output files are
 		// offered.
@@ -291,7 +291,7 @@ public sealed class MultipleDocumentsChangeRegionDestinationViewModel : Property
 		if (SelectedDirectory != null)
 		{
 			// Only analyses already in the target folder count as collisions.
-			existingMri = (from f in await m_storageRepository.ListFiles(SelectedDirectory.DirectoryItem.Path, onlyAnalyses: true, CachePreference.DownloadIfOlder, token).ConfigureAwait(continueOnCapturedContext: true)
+			existingMri = (from f in await m_storageRepository.ListFiles(SelectedDirectory.DirectoryItem.Path, skipThumbnails: true, CachePreference.DownloadIfOlder, token).ConfigureAwait(continueOnCapturedContext: true)
 				select f.Path).ToHashSet();
 		}
 		foreach (var (name, extension) in m_existingFiles)

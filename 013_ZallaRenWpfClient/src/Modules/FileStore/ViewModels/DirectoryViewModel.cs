@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows;
 using ZallaRen.Common;
 using ZallaRen.Communication;
 using ZallaRen.FileStorage;
 using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 
 namespace ZallaRen.WpfClient.Modules.FileStore.ViewModels
@@ -106,6 +109,20 @@ namespace ZallaRen.WpfClient.Modules.FileStore.ViewModels
 				return null;
 
 			return CreateFolder(name);
+		}
+
+		/// <summary>
+		/// Asks whether to delete the folder with all its content and deletes it while the
+		/// progress tracker shows; true once deleted, false when the user declines.
+		/// </summary>
+		public bool? Delete()
+		{
+			if (m_resolver.Resolve<IMessageBoxFacade>().ShowDialog("Deleting a folder with will also delete all its content.\n\rAre you sure?", "Delete directory", MessageBoxButton.YesNo, MessageBoxImage.Warning) != MessageBoxResult.Yes)
+				return false;
+
+			var cts = new CancellationTokenSource();
+			m_progressTracker.Await(DirectoryItem.Delete(cts.Token), cts, $"Deleting {Name}");
+			return true;
 		}
 
 		private async Task<string> CreateFolder(string name)
