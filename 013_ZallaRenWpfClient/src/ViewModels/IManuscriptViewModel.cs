@@ -19,6 +19,11 @@ namespace ZallaRen.WpfClient.ViewModels
 {
     public interface IManuscriptViewModel : IManuscriptDataViewModel, IUndoTransactionTarget, IStyleSheetTarget
     {
+        /// <summary>
+        /// The document's undo transaction, as both the undo source and the style sheet target name it.
+        /// </summary>
+        new IUndoTransaction BeginUndoTransaction(string description = null);
+
         IEnumerable<AnalysisViewModel> AnalysisTree { get; }
 
         AnalysisViewModel AnalysisTreeRoot { get; }

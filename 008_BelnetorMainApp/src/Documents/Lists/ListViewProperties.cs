@@ -426,7 +426,7 @@ namespace Belnetor.MainApp.Documents.Lists
                 int newIndex = m_list.Channels.IndexOf(source);
 
                 // Dropping after the target moves the insertion point one slot further down.
-                if (dropData.InsertLocation == DropInsertLocation.AfterItem)
+                if (dropData.InsertLocation == DropInsertLocation.After)
                     oldIndex++;
 
                 using (var transaction = m_list.BeginUndoTransaction("List order update"))
