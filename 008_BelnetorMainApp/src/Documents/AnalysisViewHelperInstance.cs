@@ -33,19 +33,19 @@ namespace Belnetor.MainApp.Documents
         private bool m_isUpdating;
 
         public AnalysisViewHelperInstance(IManuscriptDataViewModel document, IConverter converter, ObservableCollection<TChannel> visibleChannels,
-            Guid analysisId, Func<TChannel> createChannel, Action? onChannelsUpdated = null)
-            : this(document, converter, null, null, visibleChannels, analysisId, createChannel, onChannelsUpdated)
+            Guid analysisId, Func<TChannel> newChannel, Action? onChannelsUpdated = null)
+            : this(document, converter, null, null, visibleChannels, analysisId, newChannel, onChannelsUpdated)
         {
         }
 
         public AnalysisViewHelperInstance(IManuscriptDataViewModel document, IConverter converter, IRecordFactory? recordFactory,
-            ObservableCollection<TChannel> visibleChannels, Guid analysisId, Func<TChannel> createChannel, Action? onChannelsUpdated = null)
-            : this(document, converter, recordFactory, null, visibleChannels, analysisId, createChannel, onChannelsUpdated)
+            ObservableCollection<TChannel> visibleChannels, Guid analysisId, Func<TChannel> newChannel, Action? onChannelsUpdated = null)
+            : this(document, converter, recordFactory, null, visibleChannels, analysisId, newChannel, onChannelsUpdated)
         {
         }
 
         public AnalysisViewHelperInstance(IManuscriptDataViewModel document, IConverter converter, IRecordFactory? recordFactory,
-            IList<TChannel>? channels, ObservableCollection<TChannel> visibleChannels, Guid analysisId, Func<TChannel> createChannel,
+            IList<TChannel>? channels, ObservableCollection<TChannel> visibleChannels, Guid analysisId, Func<TChannel> newChannel,
             Action? onChannelsUpdated = null)
         {
             m_document = document ?? throw new ArgumentNullException(nameof(document));
@@ -54,7 +54,7 @@ namespace Belnetor.MainApp.Documents
             m_channels = channels;
             m_visibleChannels = visibleChannels;
             m_analysisId = analysisId;
-            m_createChannel = createChannel;
+            m_createChannel = newChannel;
             m_onChannelsUpdated = onChannelsUpdated;
             ManuscriptDataChangedEventManager.AddHandler(document, ManuscriptChanged);
             UpdateChannels(document.GetCalculationResult(analysisId));

@@ -134,8 +134,8 @@ namespace Belnetor.MainApp.Documents
 
         private readonly ValueDescription<SeriesCalendarMergeMode>[] m_standardMergeModes = new[]
         {
-            ValueDescription.Create(SeriesCalendarMergeMode.Any, "Any series", "Include points in time where there is data in any series"),
-            ValueDescription.Create(SeriesCalendarMergeMode.All, "All points", "Include all points in time according to the frequency"),
+            ValueDescription.Create(SeriesCalendarMergeMode.AvailableInAny, "Any series", "Include points in time where there is data in any series"),
+            ValueDescription.Create(SeriesCalendarMergeMode.FullCalendar, "All points", "Include all points in time according to the frequency"),
         };
 
         public IEnumerable<ValueDescription<SeriesCalendarMergeMode>> MergeModes => m_standardMergeModes.Wrap();
