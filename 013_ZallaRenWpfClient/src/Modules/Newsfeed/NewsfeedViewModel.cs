@@ -53,8 +53,8 @@ public sealed class NewsfeedViewModel : ViewModelBase
             var (feed, isCache) = await m_downloader.DownloadFeed(FeedName).ConfigureAwait(true);
             var known = new HashSet<string>(Items.Select(i => i.Id));
             var items = feed.Items
-                .OrderByDescending(i => i.PublishDate)
                 .Select(i => new SyndicationItemContainer(i, m_isLoaded && !known.Contains(i.Id)))
+                .OrderByDescending(i => i.PublishDate)
                 .ToList();
             Items.Clear();
             foreach (var item in items)

@@ -28,5 +28,8 @@ public sealed class SyndicationItemContainer
 
     public Uri? Link => Item.Links.FirstOrDefault()?.Uri;
 
-    public DateTimeOffset PublishDate => Item.PublishDate;
+    /// <summary>
+    /// When the item was published; an Atom entry without a publication date: when it was last updated.
+    /// </summary>
+    public DateTimeOffset PublishDate => Item.PublishDate != default ? Item.PublishDate : Item.LastUpdatedTime;
 }

@@ -8,9 +8,9 @@ using ZallaRen.WpfClient.ViewModels;
 namespace ZallaRen.WpfClient.Modules.EventSubscriptions.ViewModels
 {
 	/// <summary>
-	/// The notifications of the start page: the updates of subscribed documents and folders, newest
-	/// first, of the kinds that the filter of the state leaves shown (a kind not in the filter is
-	/// shown). An update that is not the user's own makes the notifications new
+	/// The notifications of the start page: the updates of documents and folders whose subscription
+	/// shows them on the start page, newest first, of the kinds that the filter of the state leaves
+	/// shown (a kind not in the filter is shown). An update that is not the user's own makes the notifications new
 	/// (<see cref="NewNotificationsEvent"/>).
 	/// </summary>
 	public sealed class NotificationList : ViewModelBase
@@ -34,7 +34,7 @@ namespace ZallaRen.WpfClient.Modules.EventSubscriptions.ViewModels
 
 		private Task HandleUpdate(SubscriptionUpdatedPayload update)
 		{
-			if (update.IsOwnChange || !IsShown(update.Payload))
+			if (update.IsOwnChange || !update.Subscription.ShowOnStartPage || !IsShown(update.Payload))
 				return Task.CompletedTask;
 
 			return Task.Factory.StartNew(() =>
