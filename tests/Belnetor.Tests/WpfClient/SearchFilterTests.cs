@@ -85,3 +85,68 @@ public sealed class SearchFilterTests : IClassFixture<DataServerFixture>
         Assert.Equal("Source", Assert.Single(filters.Filters).EntityListViewModel.DataModel.Name);
     }
 }
+
+/// <summary>
+/// The rules by which a search view turns its filters into the list it searches.
+/// </summary>
+public sealed class SearchListRuleTests
+{
+    private static Task<IEntityList> Create(string? query, params (IEntityList List, bool Included)[] filters) =>
+        ZallaRen.WpfClient.ViewModels.GenericSearchActivityViewModel.CreateSearchList(filters, query,
+            list => Task.FromResult<IReadOnlyList<object>>(((StaticAttributeValueList)list).AttributeValues
+                .Select(v => list.EntityType == "EntityState" ? Enum.Parse<EntityState>(v) : (object)v).ToList()), null);
+
+    [Fact]
+    public async Task A_list_of_series_stands_alone_and_types_are_all_included_or_all_excluded()
+    {
+        var series = new StaticEntityList("TimeSeries", [("usgdp", null)]);
+        Assert.Same(series, await Create(null, (series, true)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create("gdp", (series, true)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create(null, (series, false)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create(null, (new StaticAttributeValueList("Region", ["SE"]), true), (series, true)));
+        await Assert.ThrowsAsync<ZallaRen.Common.UserErrorException>(() => Create("gdp",
+            (new StaticAttributeValueList("EntityType", ["TimeSeries"]), true), (new StaticAttributeValueList("EntityType", ["Concept"]), false)));
+
+        var search = Assert.IsType<SearchEntityList>(await Create("gdp",
+            (new StaticAttributeValueList("EntityState", ["Discontinued"]), true),
+            (new StaticAttributeValueList("EntityType", ["TimeSeries"]), true),
+            (new StaticAttributeValueList("Region", ["SE"]), false)));
+        Assert.Equal("gdp", search.Query);
+        Assert.Equal("Region", Assert.Single(search.Filters).List.EntityType);
+    }
+}
+
+/// <summary>
+/// The filters that the selected entities offer, and a filter set written and read back.
+/// </summary>
+public sealed class EntityListDirectoryTests
+{
+    [Fact]
+    public async Task The_selection_offers_a_filter_per_searchable_attribute_on_the_values_all_share_and_a_filter_set_reads_back()
+    {
+        var attributes = DictionaryAttributeCollection.LoadFromXml(XElement.Parse(
+            "<attributes><attribute serverId='1' id='Region' description='Region' isSearchable='true'/>" +
+            "<attribute serverId='2' id='Source' description='Source' isSearchable='true'/>" +
+            "<attribute serverId='3' id='Unit' description='Unit'/></attributes>"));
+        var directory = new EntityListDirectory(new TestAttributeSource(attributes), null!);
+        static ZallaRen.Common.Entities.IEntityContent Entity(string region, string source)
+        {
+            var meta = new ZallaRen.Common.Entities.MetaAttributeCollection();
+            meta.Add("Region", region);
+            meta.Add("Source", source);
+            meta.Add("Unit", "Index");
+            return new ZallaRen.Common.Entities.BasicEntity(region + source, "TimeSeries", meta.MakeImmutable());
+        }
+
+        var actions = await directory.FindFilterActions([Entity("SE", "SCB"), Entity("SE", "IMF")]);
+
+        var (category, filter) = Assert.Single(actions);
+        Assert.Equal("Region", category);
+        Assert.True(filter.IsMatch("Region", "SE"));
+
+        var group = new XDocument(new XElement("Set"));
+        directory.Save(filter, group.Root!);
+        var read = await directory.Load(group.Root!);
+        Assert.True(read.IsEquivalentTo(filter));
+    }
+}
