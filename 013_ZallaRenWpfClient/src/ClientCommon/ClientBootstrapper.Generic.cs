@@ -132,6 +132,7 @@ namespace ZallaRen.WpfClient.ClientCommon
 				.AddModule(typeof(NewsfeedModule))
 				.AddModule(typeof(StyleSheetModule))
 				.AddModule(typeof(FileStoreModule))
+				.AddModule(typeof(ZallaRen.WpfClient.Modules.Binder.BinderModule))
 				.AddModule(typeof(SeriesTableLayoutModule))
 				.AddModule(typeof(EntityBookmarksModule))
 				.AddModule(typeof(DynamicTextModule))
@@ -141,7 +142,8 @@ namespace ZallaRen.WpfClient.ClientCommon
 				.AddModule(typeof(EntityHighlightModule))
 				.AddModule(typeof(EntityFavoritesModule))
 				.AddModule(typeof(CalendarReleaseModule))
-				.AddModule(typeof(ToastNotificationsModule));
+				.AddModule(typeof(ToastNotificationsModule))
+				.AddModule(typeof(Modules.TimeChartCopySpecial.TimeChartCopySpecialModule));
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace ZallaRen.WpfClient.Utilities
     /// for the next target. With a child target, the commands that it has no handler for go to
     /// the child of the moment (when that is an <see cref="ICommandTarget"/>).
     /// </summary>
-    public sealed class RoutedCommandHelper
+    public sealed class RoutedCommandHelper : ICommandTarget
     {
         private readonly Dictionary<ICommand, Action<object?>> m_handlers = new();
         private readonly Dictionary<ICommand, Func<object?, bool>> m_canExecute = new();

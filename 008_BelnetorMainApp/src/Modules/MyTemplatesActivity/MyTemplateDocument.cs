@@ -15,21 +15,14 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Binder;
 using ZallaRen.Common;
 using ZallaRen.Communication;
-using ZallaRen.FileMigration;
 using ZallaRen.FileStorage;
-using ZallaRen.Security;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Activities;
-using ZallaRen.WpfClient.Analytics;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 using ZallaRen.WpfClient.Modules.Binder.Views;
-using ZallaRen.WpfClient.Modules.Pages.Views;
-using ZallaRen.WpfClient.Modules.Spreadsheets.ViewModels;
-using ZallaRen.WpfClient.Modules.Spreadsheets.Views;
-using ZallaRen.WpfClient.Properties;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
@@ -339,6 +332,36 @@ public sealed partial class MyTemplateDocument :
 
     public void BeforeSave()
     {
+    }
+
+    /// <summary>
+    /// Reads a template written by <see cref="Store"/> (the auto-recovery copy): the binder, and
+    /// its first embedded document as the manuscript.
+    /// </summary>
+    public Task Load(Stream stream, CancellationToken cancellationToken)
+    {
+        BinderViewModel.Open(XDocument.Load(stream));
+        (_, XElement modelElement) = BinderViewModel.EmbeddedDocuments.First();
+        ManuscriptDataModel.ManuscriptLoadData loadData = Resolver.Resolve<ManuscriptDataModel.ManuscriptLoadData>();
+        loadData.LoadFromXml(modelElement);
+        ManuscriptData.LoadFromData(loadData);
+        return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Writes the template as a save does, without its file metadata.
+    /// </summary>
+    public Task Store(Stream stream, bool resetDirty, bool catchAndReportCalculationErrors, bool? embedInHouseSeries, CancellationToken cancellationToken = default)
+    {
+        var dataVisitor = new DocumentDataVisitor();
+        Properties.Channels.Accept(dataVisitor);
+        BinderViewModel.Save(stream, new Dictionary<string, Mri>(), [], [], dataVisitor.Documents);
+        if (resetDirty)
+        {
+            ClearDirty();
+        }
+
+        return Task.CompletedTask;
     }
 
     public CancelResult Reload(bool createUndoAction)
