@@ -42,6 +42,7 @@ using ZallaRen.WpfClient.Modules.RecentSearches;
 using ZallaRen.WpfClient.Modules.SeriesTableLayout;
 using ZallaRen.WpfClient.Modules.SeriesWithRevisionsDialog;
 using ZallaRen.WpfClient.Modules.StyleSheet;
+using ZallaRen.WpfClient.Modules.TimeChartCopySpecial;
 using ZallaRen.WpfClient.Modules.TimeRangeStore;
 using ZallaRen.WpfClient.Modules.UsageStatistics;
 using ZallaRen.WpfClient.Utilities;
