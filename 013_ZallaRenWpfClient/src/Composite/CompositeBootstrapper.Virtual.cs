@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using ZallaRen.Analytics.Analyses.AnalysisCache;
 using ZallaRen.Services.Events;
+using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Async;
@@ -121,6 +122,9 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IShareData, ShareData>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<IShowHelpTopic, ShowHelpTopic>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<Svg.IRenderToSvg, Svg.RenderToSvg>(new ContainerControlledLifetimeManager());
+			// The export favorites that the chart views offer, kept for all the programs.
+			Container.RegisterRegistrySettings<Modules.ExportChart.ExportFavoriteSettings>(new ContainerControlledLifetimeManager(), false,
+				RegistryHelper.FormatApplicationStateRegistryKey("Common", "ExportFavorites"));
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();
