@@ -10,7 +10,7 @@ namespace ZallaRen.WpfClient.Utilities
 	public static class ChartSizeExtensions
 	{
 		public static Size ToPixel(this Size sizeInUnit, ChartSizeUnit unit) =>
-			new(ChartSizeUnitConverter.TransformUnitToPixel(sizeInUnit.Width, unit), ChartSizeUnitConverter.TransformUnitToPixel(sizeInUnit.Height, unit));
+			ChartSizeUnitConverter.TransformUnitToPixel(sizeInUnit, unit);
 
 		public static Size ToUnit(this Size sizeInPixels, ChartSizeUnit unit) =>
 			new(ChartSizeUnitConverter.TransformPixelToUnit(sizeInPixels.Width, unit), ChartSizeUnitConverter.TransformPixelToUnit(sizeInPixels.Height, unit));
