@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows;
 using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
@@ -14,7 +15,7 @@ namespace Belnetor.MainApp.Documents
     /// Search view settings; each property is read and written through the auto-saving settings
     /// base.
     /// </summary>
-    public class SearchActivityViewState : AutoSaveSettingsViewModel, ISearchActivityViewState
+    public class SearchActivityViewState : AutoSaveSettingsViewModel, ISearchActivityViewState, ZallaRen.WpfClient.Modules.SearchFiltering.ISearchActivityViewState
     {
         public SearchActivityViewState(ILogger logger, IErrorSink errorSink, ISettingsMetadata metadata, ISettingsSource settingsSource)
             : base(logger, errorSink, metadata, settingsSource, true)
@@ -36,6 +37,27 @@ namespace Belnetor.MainApp.Documents
         public int Version
         {
             get => (int)GetValue();
+            set => SetValue(value);
+        }
+
+        [Setting("*")]
+        public GridLength TreeHeight
+        {
+            get => (GridLength)GetValue();
+            set => SetValue(value);
+        }
+
+        [Setting(true)]
+        public bool ShowFacetingOptions
+        {
+            get => (bool)GetValue();
+            set => SetValue(value);
+        }
+
+        [Setting(250d)]
+        public double FilterWidth
+        {
+            get => (double)GetValue();
             set => SetValue(value);
         }
     }

@@ -82,6 +82,8 @@ namespace Belnetor.MainApp.Modules.SearchActivity
 			);
 			m_rootContainer.RegisterType<IDialogView<SearchCodeSampleViewModel>, SearchCodeSampleDialog>();
 			m_rootContainer.RegisterType<GenericSearchActivityViewModel, MainAppSearchActivityViewModel>();
+			// The search view state is kept in the registry and shared by every search view.
+			m_rootContainer.RegisterRegistrySettings<ZallaRen.WpfClient.Modules.SearchFiltering.ISearchActivityViewState, Belnetor.MainApp.Documents.SearchActivityViewState>(new ContainerControlledLifetimeManager(), true, RegistryHelper.FormatApplicationStateRegistryKey("MainApp", "SearchActivity"));
 		}
 
 		public void OnInitialized(IContainerProvider containerProvider)

@@ -1,5 +1,7 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.WpfClient.Controls;
+using ZallaRen.WpfClient.Modules.EntityBookmarks.ViewModel;
 
 namespace ZallaRen.WpfClient.Modules.EntityBookmarks;
 
@@ -10,6 +12,7 @@ public sealed class EntityBookmarksModule : IModule
 {
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
+        containerRegistry.Register<IView<BookmarksViewModel>, GenericView<BookmarksViewModel>>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)

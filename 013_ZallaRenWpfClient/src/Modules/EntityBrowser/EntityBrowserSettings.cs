@@ -41,5 +41,24 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser
         public IDictionary<string, double> ColumnWidth { get; } = new Dictionary<string, double>();
 
         public IList<string> ColumnDefinitions { get; } = new List<string>();
+
+        /// <summary>The layout version that a state saved by this version carries.</summary>
+        private const int CurrentVersion = 1;
+
+        /// <summary>
+        /// A state saved by an older version drops its stored series list columns, so the list
+        /// opens with the current default columns; the state then carries the current version.
+        /// </summary>
+        public static void ApplyVersionAdjustmentsOnState(IEntityBrowserState state)
+        {
+            if (state.Version >= CurrentVersion)
+            {
+                return;
+            }
+
+            state.ColumnDefinitions.Clear();
+            state.ColumnWidth.Clear();
+            state.Version = CurrentVersion;
+        }
     }
 }

@@ -12,6 +12,7 @@ public sealed class EntityFavoritesModule : IModule
     public void RegisterTypes(IContainerRegistry containerRegistry)
     {
         containerRegistry.Register<IView<EntityFavoritesViewModel>, GenericView<EntityFavoritesViewModel>>();
+        containerRegistry.RegisterSingleton<IRemoteSettingsRepository<IFavoriteSettings>, RemoteFavoriteSettingsRepository>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
