@@ -101,7 +101,7 @@ namespace ZallaRen.WpfClient.ViewModels
 
         public void RemoveHighlights(HighlightProviderType providerType)
         {
-            foreach (var highlight in m_highlights.Where(h => h.ProviderType == providerType).ToList())
+            foreach (var highlight in m_highlights.Where(h => h.ProviderType == providerType || providerType == HighlightProviderType.OnlyHighlightsProvider).ToList())
                 m_highlights.Remove(highlight);
             OnPropertyChanged(nameof(HighlightRelevance));
         }

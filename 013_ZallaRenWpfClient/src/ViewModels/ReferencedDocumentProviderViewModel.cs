@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ZallaRen.FileStorage;
 
 namespace ZallaRen.WpfClient.ViewModels
 {
@@ -11,15 +14,16 @@ namespace ZallaRen.WpfClient.ViewModels
     public sealed class ReferencedDocumentProviderViewModel
     {
         private Func<IList, string?>? m_getPrimaryName;
-        private Func<IList, string?>? m_getRevision;
+        private Func<string, Task<IReadOnlyList<ReferringFileItem>>>? m_loadReferrers;
 
         /// <summary>
-        /// getRevision may be null where the selection names no revision.
+        /// loadReferrers may be null where the view has no own way to find the documents that refer
+        /// to the named item.
         /// </summary>
-        public void Initialize(Func<IList, string?> getPrimaryName, Func<IList, string?>? getRevision)
+        public void Initialize(Func<IList, string?> getPrimaryName, Func<string, Task<IReadOnlyList<ReferringFileItem>>>? loadReferrers = null)
         {
             m_getPrimaryName = getPrimaryName;
-            m_getRevision = getRevision;
+            m_loadReferrers = loadReferrers;
         }
     }
 }

@@ -34,6 +34,7 @@ using ZallaRen.WpfClient.Modules.EntityHighlighting;
 using ZallaRen.WpfClient.Modules.MruBrowser;
 using ZallaRen.WpfClient.Modules.SeriesRevisionHistory;
 using ZallaRen.WpfClient.ViewModels;
+using Belnetor.MainApp.Documents;
 using Prism.Commands;
 using Prism.Events;
 

@@ -7,5 +7,7 @@ namespace ZallaRen.WpfClient.Modules.EntityHighlighting {
 		Favorites,
 		RevisionHistoryAvailable,	
 		HiddenLevels,
+		/// <summary>Names no provider of its own: clearing it clears the highlights of every provider.</summary>
+		OnlyHighlightsProvider,
 	}
 }
