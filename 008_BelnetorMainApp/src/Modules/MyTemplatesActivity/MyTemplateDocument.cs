@@ -13,6 +13,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Binder;
+using ZallaRen.AnalyticsProperties.Binder;
 using ZallaRen.Common;
 using ZallaRen.Communication;
 using ZallaRen.FileStorage;

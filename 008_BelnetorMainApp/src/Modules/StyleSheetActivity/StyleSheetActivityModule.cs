@@ -14,6 +14,7 @@ using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Documents;
+using Belnetor.MainApp.Modules.Common;
 using Belnetor.MainApp.Modules.StyleSheetActivity.ViewModels;
 using Belnetor.MainApp.Modules.StyleSheetActivity.Views;
 using Prism.Ioc;
