@@ -165,4 +165,15 @@ public static class TaskExtensions
 		Exception exp = task.Exception;
 		logger.LogError(exp, "IgnoreExceptions");
 	}
+
+	/// <summary>Continues a successful task with a function of its result; a fault or cancellation passes through.</summary>
+	public static async Task<TResult> Then<T, TResult>(this Task<T> task, Func<T, TResult> next)
+		=> next(await task.ConfigureAwait(true));
+
+	/// <summary>Runs the next asynchronous step once the task has succeeded.</summary>
+	public static async Task ThenTask<T>(this Task<T> task, Func<Task> next)
+	{
+		await task.ConfigureAwait(false);
+		await next().ConfigureAwait(false);
+	}
 }

@@ -10,12 +10,15 @@ using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
+using ZallaRen.Communication;
 using ZallaRen.FileStorage;
+using ZallaRen.Services.Events;
 using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient.ChartRendering;
 using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
+using ZallaRen.WpfClient.Modules.EventSubscriptions;
 using ZallaRen.WpfClient.Modules.Sharing;
 using ZallaRen.WpfClient.Modules.StyleSheet;
 using ZallaRen.WpfClient.ViewModels;
@@ -29,7 +32,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity;
 /// auto-recovery while it is open. A document made by a macro calculation of another document
 /// (<see cref="IsMacroDocument"/>) holds a reference to that source document.
 /// </summary>
-public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver
+public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatableFileDocument, IDocumentWithUpdateCheck
 {
 	public const string DocumentTypeName = nameof(AnalyticsDocument);
 
@@ -38,6 +41,7 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver
 	private readonly IAutoRecovery m_autoRecovery;
 	private readonly int m_index;
 	private bool m_canAutoSave;
+	private readonly IDisposable m_itemUpdatedSubscription;
 
 	public AnalyticsDocument(
 		IUnityContainer container,
@@ -61,6 +65,54 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver
 		m_index = Interlocked.Increment(ref CreationCounter);
 		Id = Guid.NewGuid().ToString();
 		ManuscriptData.IsManuscriptDirtyChanged += (s, e) => StartAutoSave();
+		DocumentChangeState = new AnalyticsDocumentChangeState(container.Resolve<IForeground>(), storageRepository, this, usageCounter, errorSink);
+		PropertyChanged += (s, e) =>
+		{
+			if (e.PropertyName == nameof(Path))
+				LastModified = DateTimeOffset.Now;
+		};
+		m_itemUpdatedSubscription = container.Resolve<IEventAgency>().GetEvent<EventSubscriptionEvent, SubscriptionUpdatedPayload>().Subscribe(OnItemUpdated);
+	}
+
+	/// <summary>
+	/// What another user has done to the document's file since it was opened or saved.
+	/// </summary>
+	public WpfDocumentChangeState DocumentChangeState { get; }
+
+	/// <summary>
+	/// When the document was last read from or written to its file.
+	/// </summary>
+	public DateTimeOffset? LastModified { get; private set; }
+
+	/// <summary>
+	/// Announces the document's series and analyses, loading what they need with the given cache
+	/// preference.
+	/// </summary>
+	public Task AnnounceAsync(CachePreference cachePreference, CancellationToken cancellationToken)
+		=> ManuscriptData.AnnounceAsync(new CalculationContext(cachePreference), cancellationToken);
+
+	public bool IsDocumentChangedOnStorage() => DocumentChangeState.State == DocumentChangeStatus.Modified;
+
+	private Task OnItemUpdated(SubscriptionUpdatedPayload update)
+		=> !update.IsOwnChange && Path is { } path && path.Equals(update.Payload.Path)
+			? DocumentChangeState.DocumentChanged(update.Payload)
+			: Task.CompletedTask;
+
+	/// <summary>
+	/// Reads the document again from its file, or from the new path that its file was renamed or
+	/// moved to.
+	/// </summary>
+	public CancelResult Reload(bool createUndoAction, Mri? newPath = null)
+	{
+		if (newPath != null)
+			Path = newPath;
+		var result = base.Reload(createUndoAction);
+		if (result == CancelResult.Success)
+		{
+			LastModified = DateTimeOffset.Now;
+			DocumentChangeState.Dismiss();
+		}
+		return result;
 	}
 
 	public override string DocumentType => DocumentTypeName;
@@ -151,6 +203,7 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver
 		if (!Disposed)
 		{
 			Disposed = true;
+			m_itemUpdatedSubscription.Dispose();
 			m_autoRecovery.DocumentClosed(this);
 			ReferencedDocument?.Dispose();
 			ReferencedDocument = null;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.AnalyticsProperties.Services;
+using EventSubscription = ZallaRen.AnalyticsProperties.Services.EventSubscription;
 using ZallaRen.Common;
 using ZallaRen.FileStorage;
 using ZallaRen.UsageStatistics;
@@ -97,10 +98,10 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
     protected override async Task HandleDocumentChanged(ItemUpdatedPayload payload) {
       m_usageCounter.Increment("MainApp.Document.AnalyticsDocumentChangeState.WpfDocumentChangeState.HandleDocumentChanged." + payload.Update.ToString());
       switch (payload.Update) {
-        case EventSubscription.UpdateType.Modified:
+        case EventSubscription.UpdateType.Update:
         // Created is handled like Modified: either way the stored content differs from what was
         // loaded.
-        case EventSubscription.UpdateType.Created:
+        case EventSubscription.UpdateType.Add:
           await Updated().ConfigureAwait(false);
 
           break;
@@ -114,7 +115,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
           await Moved(payload.NewPath!).ConfigureAwait(false);
 
           break;
-        case EventSubscription.UpdateType.SoftDelete:
+        case EventSubscription.UpdateType.Delete:
           // A soft delete passes no path, so its metadata lookup has nothing to point at, while a
           // hard delete passes the payload's NewPath.
           await DeletedOrHardDeleted(null, DocumentChangeStatus.DeletedSoftly).ConfigureAwait(false);

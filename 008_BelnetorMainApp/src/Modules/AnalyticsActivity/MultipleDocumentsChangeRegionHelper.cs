@@ -196,11 +196,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 }
                 else
                 {
-                    // The document is keyed by its path before SaveAs, which presumably changes
+                    // The document is keyed by its path before the save, which changes
                     // document.Path to the copy. Binders look documents up by the path they
                     // originally referenced.
                     pathToDocument[document.Path] = document;
-                    await document.SaveAs(copyPath, token).ConfigureAwait(true);
+                    await ((DataDocumentBase)document).Save(copyPath, null, token).ConfigureAwait(true);
                 }
             }
         }
@@ -217,7 +217,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 var binderRealPaths = GatherBinderDocumentPaths(binderViewModel).Select(p => (p.Item1, p.Item2, pathToDocument.TryGetValue(p.Item2, out var d) ? d : null)).Where(t => t.Item3 != null).ToList();
                 ////Create new identification dictionaries
                 var pathtoId = binderRealPaths.Where(x => x.Item3 != null && x.Item3.Path != null).ToDictionary(x => x.Item1, x => x.Item3.Path);
-                var validPaths = new HashSet<Mri>(binderRealPaths.Where(x => x.Item3 != null && x.Item3.Path != null).Select(x => x.Item3?.Path).NonNull());
+                var validPaths = new HashSet<Mri>(binderRealPaths.Where(x => x.Item3 != null && x.Item3.Path != null).Select(x => x.Item3?.Path).WhereNotNull());
                 var files = Array.Empty<string>();
                 var viewProperties = new Dictionary<string, XElement>();
                 binderViewModel.Save(stream, pathtoId, validPaths, files, viewProperties);
@@ -269,9 +269,9 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             AnalysisProperties properties = model.DataModel.GetPropertiesSnapshot().AsAnalysisProperties();
             foreach (var channel in ((ManuscriptPropertiesBase)properties).Channels.SelectRecursive(c => ((ManuscriptPropertiesBase)c).Channels))
             {
-                // Only FileDocument items refer to other files. DocumentPath2 takes precedence
+                // Only Presentation items refer to other files. DocumentPath2 takes precedence
                 // over the older DocumentPath property.
-                if (((ManuscriptPropertiesBase)channel).GetProperty<BinderItemType>("ItemType", default(BinderItemType), m_converter) == BinderItemType.FileDocument)
+                if (((ManuscriptPropertiesBase)channel).GetProperty<BinderItemType>("ItemType", default(BinderItemType), m_converter) == BinderItemType.Presentation)
                 {
                     string id = channel.Id;
                     if (((ManuscriptPropertiesBase)channel).TryGetProperty<string>("DocumentPath2", m_converter, out var documentPath2))

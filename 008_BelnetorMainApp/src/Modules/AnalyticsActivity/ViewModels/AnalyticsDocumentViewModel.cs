@@ -506,7 +506,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
     }
 
     private void HandleDocumentChanged(object sender, PropertyChangedEventArgs e) {
-      if (e.PropertyName == nameof(IFileDocument.DocumentChangeState) ||
+      if (e.PropertyName == nameof(IUpdatableFileDocument.DocumentChangeState) ||
           e.PropertyName == nameof(IFileDocument.Name) ||
           e.PropertyName == nameof(IFileDocument.State)) {
         OnPropertyChanged(nameof(this.HeaderInfo));
