@@ -68,8 +68,12 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatable
 		DocumentChangeState = new AnalyticsDocumentChangeState(container.Resolve<IForeground>(), storageRepository, this, usageCounter, errorSink);
 		PropertyChanged += (s, e) =>
 		{
+			// A new file (opened, saved as, or moved to) leaves nothing to warn about.
 			if (e.PropertyName == nameof(Path))
+			{
 				LastModified = DateTimeOffset.Now;
+				DocumentChangeState.Dismiss();
+			}
 		};
 		m_itemUpdatedSubscription = container.Resolve<IEventAgency>().GetEvent<EventSubscriptionEvent, SubscriptionUpdatedPayload>().Subscribe(OnItemUpdated);
 	}
