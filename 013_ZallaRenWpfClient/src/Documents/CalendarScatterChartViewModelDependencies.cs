@@ -1,5 +1,4 @@
 using ZallaRen.WpfClient.ChartRendering;
-using ZallaRen.WpfClient.Modules.AttributeLists;
 using ZallaRen.WpfClient.Modules.ExportChart;
 using ZallaRen.WpfClient.Modules.TimeChartCopySpecial;
 using ZallaRen.WpfClient.Utilities;
@@ -8,8 +7,8 @@ using ZallaRen.Utilities;
 namespace ZallaRen.WpfClient.Documents;
 
 /// <summary>
-/// Passing this one value stands in for ten constructor arguments. Being a record, its properties
-/// are init-only and equality compares all ten members.
+/// Passing this one value stands in for nine constructor arguments. Being a record, its properties
+/// are init-only and equality compares all nine members.
 /// </summary>
 public sealed record CalendarScatterChartViewModelDependencies(
     ITemporaryFileManager TemporaryFileManager,
@@ -19,7 +18,6 @@ public sealed record CalendarScatterChartViewModelDependencies(
     IClipboardAccessor Clipboard,
     TimeChartCopySpecialTemplateProvider CopySpecialTemplateProvider,
     ExportFavoriteSettings ExportFavoriteSettings,
-    IAttributeLists AttributeLists,
     IApplicationInformation ApplicationInformation,
     ImageGenerator ImageGenerator
     );

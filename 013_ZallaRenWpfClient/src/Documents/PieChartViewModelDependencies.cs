@@ -1,19 +1,13 @@
-using ZallaRen.Charts;
-using ZallaRen.Charts.PieCharts;
 using ZallaRen.Common.Utilities;
-using ZallaRen.ExportDescription;
 using ZallaRen.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using ZallaRen.Utilities.Extensions;
 using ZallaRen.WpfClient.ChartRendering;
-using ZallaRen.WpfClient.Modules.ChartCopySpecial;
 using ZallaRen.WpfClient.Modules.ExportChart;
 using ZallaRen.WpfClient.Modules.Sharing;
 using ZallaRen.WpfClient.Modules.TimeChartCopySpecial;
 using ZallaRen.WpfClient.Utilities;
-using ZallaRen.WpfClient.Utilities.Extensions;
-using SharpVectors.Converters;
 
 namespace ZallaRen.WpfClient.Documents;
 

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using ZallaRen.AnalyticsProperties.Analyses;
-using ZallaRen.AnalyticsProperties.Calendars;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
 using ZallaRen.WpfClient.Chart;
-using ZallaRen.WpfClient.Documents.Common;
 
 namespace ZallaRen.WpfClient.Documents
 {

@@ -13,5 +13,7 @@ namespace ZallaRen.WpfClient.ViewModels
         EditExpression = 1 << 1,
         Ruler = 1 << 2,
         CopySpecialWidth = 1 << 3,
+        CanShowAnnotations = 1 << 4,
+        CopyrightSettings = 1 << 5,
     }
 }

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Input;
+using ZallaRen.Analytics.Document;
+using ZallaRen.Analytics.DynamicText;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
+using Unity.Resolution;
+using ZallaRen.Common;
+using ZallaRen.Common.Logging;
+using ZallaRen.UsageStatistics;
+using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Chart;
+using ZallaRen.WpfClient.CommonViewProperties;
+using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WpfClient.ViewModels;
+
+namespace ZallaRen.WpfClient.Documents
+{
+    /// <summary>
+    /// The view model of a chart analysis (time, category and scatter charts): the chart's
+    /// properties as the manuscript holds them, loaded again after each calculation, with each edit
+    /// written back to the document. The chart is drawn from these properties by the chart renderer.
+    /// </summary>
+    public abstract class ChartViewModel : TimeChartProperties, IAnalysisViewModel, ICommandTarget, ICommandBarSource, IUndoTransactionSource
+    {
+        private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
+        private readonly RecursiveFlag m_isUpdatingFromCalculationResult = new RecursiveFlag();
+        private readonly RecordFactory m_recordFactory;
+        private readonly ChartCommandBar m_chartCommandBar;
+        private IManuscriptDataViewModel m_document;
+        private bool m_isInitializedWithData;
+
+        static ChartViewModel()
+        {
+            ManuscriptUtilities.RegisterApplyVariables<ChartViewModel>((store, variables, converter) => ManuscriptUtilities.ApplyVariables(typeof(TimeChartProperties), store, variables, converter));
+        }
+
+        protected ChartViewModel(ILogger logger, IErrorSink errorSink, ChartViewPropertiesDependencies baseDependencies, CalendarScatterChartViewModelDependencies dependencies)
+        {
+            Logger = logger;
+            ErrorSink = errorSink;
+            Resolver = baseDependencies.Resolver;
+            Converter = baseDependencies.Converter;
+            DialogHost = baseDependencies.DialogHost;
+            CommandBarService = baseDependencies.CommandBarService;
+            UsageCounter = baseDependencies.UsageCounter;
+            ChartSizes = dependencies.ChartSizeViewModel;
+            // The panes and the copyright are made as their view forms, so the range paint dialog
+            // and the copyright commands find them.
+            m_recordFactory = new RecordFactory(Resolver)
+                .RegisterType<PaneProperties, PaneViewProperties>()
+                .RegisterType<CopyrightProperties, Chart.CopyrightViewProperties>();
+            m_chartCommandBar = new ChartCommandBar { Properties = this };
+        }
+
+        public ILogger Logger { get; }
+
+        public IErrorSink ErrorSink { get; }
+
+        public IPerDocumentResolver Resolver { get; }
+
+        public IConverter Converter { get; }
+
+        public IModalDialogHost DialogHost { get; }
+
+        public ICommandBarService CommandBarService { get; }
+
+        public IUsageCounter UsageCounter { get; }
+
+        public ChartSizeViewModel ChartSizes { get; }
+
+        public Guid AnalysisId { get; private set; }
+
+        public bool IsBackgroundRender { get; private set; }
+
+        /// <summary>
+        /// The name of the analysis kind this chart shows ("TimeChart", "CategoryChart",
+        /// "ScatterChart" ...).
+        /// </summary>
+        public string AnalysisName => m_document?.GetAnalysisInformation(AnalysisId)?.AnalysisName;
+
+        /// <summary>
+        /// The chart elements the user has selected (copyright, panes, graphs ...).
+        /// </summary>
+        public ObservableCollection<object> SelectedValues { get; } = new ObservableCollection<object>();
+
+        /// <summary>
+        /// The panes the chart draws, each a <see cref="IPaneViewProperties"/>.
+        /// </summary>
+        public IEnumerable<PaneProperties> ActualPanes => Panes?.Channels ?? Enumerable.Empty<PaneProperties>();
+
+        public virtual AnalysisViewModelCapabilities Capabilities => AnalysisViewModelCapabilities.StyleSheet | AnalysisViewModelCapabilities.EditExpression;
+
+        public bool IsBusyDuringCalculate => false;
+
+        public bool IsInitializedWithData
+        {
+            get => m_isInitializedWithData;
+            private set => UpdateProperty(ref m_isInitializedWithData, value);
+        }
+
+        public bool IsUpdatingFromCalculationResult => m_isUpdatingFromCalculationResult.IsClaimed;
+
+        public IReadOnlyList<ICommandBar> CommandBars
+        {
+            get
+            {
+                var commandBars = new List<ICommandBar>();
+                GetCommandBarsOverride(commandBars);
+                return commandBars;
+            }
+        }
+
+        void IAnalysisViewModel.Initialize(Guid analysisId, IManuscriptDataViewModel document, bool isBackgroundRender)
+        {
+            AnalysisId = analysisId;
+            m_document = document ?? throw new ArgumentNullException(nameof(document));
+            IsBackgroundRender = isBackgroundRender;
+            m_document.ManuscriptDataChanged += (sender, e) => RefreshPropertiesFromCalculationResult();
+            RefreshPropertiesFromCalculationResult();
+            // Edits made while the properties are loaded from the result are not written back.
+            PropertyChangeListener.Listen(this, (path, itemsInPath, propertyName, source) =>
+            {
+                if (!IsUpdatingFromCalculationResult)
+                    m_document.PropertiesChanged(AnalysisId, path, itemsInPath, source, propertyName);
+            });
+            if (!isBackgroundRender)
+                ChartSizes.Initialize(this as IPresentationSizeProvider);
+            IsInitializedWithData = true;
+        }
+
+        /// <summary>
+        /// Loads the chart's properties from the analysis' latest calculation result.
+        /// </summary>
+        protected void RefreshPropertiesFromCalculationResult()
+        {
+            var result = m_document?.GetCalculationResult(AnalysisId);
+            if (result?.AnalysisProperties == null)
+                return;
+            using (BlockDataModelUpdates())
+            {
+                result.AnalysisProperties.LoadRecord(this, Converter, m_recordFactory);
+            }
+            OnPropertyChanged(nameof(ActualPanes));
+        }
+
+        /// <summary>
+        /// While the returned scope is open, changes to the properties are not written to the
+        /// document.
+        /// </summary>
+        protected IDisposable BlockDataModelUpdates() => m_isUpdatingFromCalculationResult.Claim();
+
+        /// <summary>
+        /// Writes the whole chart, its panes included, to the document as one change.
+        /// </summary>
+        protected void UpdateManuscriptFromChannels(string description)
+        {
+            m_document.PropertiesChanged(AnalysisId, this, null, description);
+        }
+
+        public IUndoTransaction BeginUndoTransaction(string description) => m_document.BeginUndoTransaction(description);
+
+        protected void AddHandler(ICommand command, Action<object> handler) => m_routedCommandHelper.AddHandler(command, handler);
+
+        protected void AddHandler(ICommand command, Action<object> handler, Func<object, bool> canExecute) => m_routedCommandHelper.AddHandler(command, handler, canExecute);
+
+        void ICommandTarget.PreviewExecute(ExecutedRoutedEventArgs e) => m_routedCommandHelper.PreviewExecute(e);
+
+        void ICommandTarget.Execute(ExecutedRoutedEventArgs e) => m_routedCommandHelper.Execute(e);
+
+        void ICommandTarget.CanExecute(CanExecuteRoutedEventArgs e) => m_routedCommandHelper.CanExecute(e);
+
+        /// <summary>
+        /// Shows the pane layout dialog; the changes are kept only when it closes with OK.
+        /// </summary>
+        protected void ExecuteLayout(object parameter)
+        {
+            var dialog = Resolver.Resolve<GraphLayoutViewModel>(new ParameterOverride(typeof(ChartViewModel), this));
+            // The panes are edited in place; the changes are kept only when the dialog closes with OK.
+            using (var transaction = BeginUndoTransaction("Change of graph layout"))
+            {
+                if (DialogHost.ShowDialog(dialog) == true)
+                    transaction.Commit();
+            }
+            UsageCounter.Increment("WpfClient.Document.TimeChart.Layout");
+        }
+
+        protected bool CanExecuteEditDynamicText(object value)
+        {
+            value ??= SelectedValues.FirstOrDefault();
+            var item = value is IEditableDynamicTextItemSource source ? source.EditableItem : value as IEditableDynamicTextItem;
+            return item?.ExpressionContext != null;
+        }
+
+        /// <summary>
+        /// Selects the text item and shows its properties, where its dynamic text is edited.
+        /// </summary>
+        protected void ExecuteEditDynamicText(object value)
+        {
+            value ??= SelectedValues.FirstOrDefault();
+            if (value == null)
+                return;
+            if (!SelectedValues.Contains(value))
+            {
+                SelectedValues.Clear();
+                SelectedValues.Add(value);
+            }
+            ShowPropertiesForSelectedElement();
+        }
+
+        /// <summary>
+        /// Replaces the copyright's logotype with an SVG file that the user picks.
+        /// </summary>
+        protected void ExecuteEditSvg(object value)
+        {
+            if (value is not CopyrightProperties copyright)
+                return;
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "SVG files (*.svg)|*.svg", CheckFileExists = true };
+            if (dialog.ShowDialog() != true)
+                return;
+            try
+            {
+                copyright.Svg = File.ReadAllText(dialog.FileName);
+            }
+            catch (IOException ex)
+            {
+                ErrorSink.ReportError(ex, "The SVG file could not be read.");
+            }
+        }
+
+        /// <summary>
+        /// Shows the command bars of the selected chart element.
+        /// </summary>
+        public virtual void ShowPropertiesForSelectedElement()
+        {
+            CommandBarService.NotifyRefresh(true);
+        }
+
+        /// <summary>
+        /// The bars of the selected elements, then the chart's own bar, which is always last.
+        /// </summary>
+        protected virtual void GetCommandBarsOverride(IList<ICommandBar> commandBars)
+        {
+            foreach (var selection in SelectedValues.OfType<ISelectionInformation>())
+            {
+                foreach (var commandBar in selection.CommandBars)
+                    commandBars.Add(commandBar);
+            }
+            commandBars.Add(m_chartCommandBar);
+        }
+    }
+}
