@@ -50,7 +50,6 @@ namespace ZallaRen.WpfClient.Documents
             DialogHost = baseDependencies.DialogHost;
             CommandBarService = baseDependencies.CommandBarService;
             UsageCounter = baseDependencies.UsageCounter;
-            ChartSizes = dependencies.ChartSizeViewModel;
             // The panes and the copyright are made as their view forms, so the range paint dialog
             // and the copyright commands find them.
             m_recordFactory = new RecordFactory(Resolver)
@@ -72,8 +71,6 @@ namespace ZallaRen.WpfClient.Documents
         public ICommandBarService CommandBarService { get; }
 
         public IUsageCounter UsageCounter { get; }
-
-        public ChartSizeViewModel ChartSizes { get; }
 
         public Guid AnalysisId { get; private set; }
 
@@ -130,8 +127,6 @@ namespace ZallaRen.WpfClient.Documents
                 if (!IsUpdatingFromCalculationResult)
                     m_document.PropertiesChanged(AnalysisId, path, itemsInPath, source, propertyName);
             });
-            if (!isBackgroundRender)
-                ChartSizes.Initialize(this as IPresentationSizeProvider);
             IsInitializedWithData = true;
         }
 
