@@ -78,5 +78,17 @@ namespace ZallaRen.AnalyticsProperties
         ///     This analysis puts out a series with its metadata as an entity (a macro document).
         /// </summary>
         EntityOutput = 0x2000,
+        /// <summary>
+        ///     This analysis gives analysis properties that can be copied to another document.
+        /// </summary>
+        AnalysisProperties = 0x10000,
+        /// <summary>
+        ///     This analysis gives a parameter set rather than data; it is never duplicated.
+        /// </summary>
+        ParameterSet = 0x20000,
+        /// <summary>
+        ///     This analysis is placed under a parent of its own that only carries it in the tree.
+        /// </summary>
+        NeedsFakeParent = 0x40000,
     }
 }

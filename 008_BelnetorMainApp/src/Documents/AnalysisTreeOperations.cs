@@ -143,7 +143,7 @@ namespace Belnetor.MainApp.Documents {
             AnalysisDataCapabilities at = analysis.CalculateOutputCapabilities();
             // Copying needs output carrying either analysis properties or raw series; any other
             // capability mix leaves nothing to put on the clipboard.
-            return (at & (AnalysisDataCapabilities.AnalysisProperties | AnalysisDataCapabilities.RawSeries)) != 0;
+            return (at & (AnalysisDataCapabilities.AnalysisProperties | AnalysisDataCapabilities.TimeSeries)) != 0;
         }
 
         [RelayCommand(CanExecute = nameof(CanCopyAnalysis))]
@@ -222,7 +222,7 @@ namespace Belnetor.MainApp.Documents {
                 return false;
             }
 
-            return (analysis.AnalysisInformation.InputCapabilities & AnalysisDataCapabilities.SourceData) == 0;
+            return (analysis.AnalysisInformation.InputCapabilities & AnalysisDataCapabilities.Source) == 0;
         }
 
         [RelayCommand(CanExecute = nameof(CanDuplicateAnalysis))]
@@ -247,7 +247,7 @@ namespace Belnetor.MainApp.Documents {
             }
 
             // The node must accept what the grandparent outputs; for example a grandparent giving
-            // RawSeries and a node wanting only SourceData share no flag and the move is refused.
+            // TimeSeries and a node wanting only Source share no flag and the move is refused.
             AnalysisDataCapabilities ic2 = analysis.Parent.Parent.CalculateOutputCapabilities();
             if ((ic2 & analysis.AnalysisInformation.InputCapabilities) == AnalysisDataCapabilities.None) {
                 return false;

@@ -31,7 +31,7 @@ namespace Belnetor.MainApp.Documents
         {
             try
             {
-                return m_indexBuilder.Method == IndexBuilderMethod.ConstantWeighted
+                return m_indexBuilder.Method == IndexBuilderMethod.IndexConstantWeights
                     ? ImportConstantWeights(importContent)
                     : ImportChannelWeights(importContent, cellDate, cellIndex);
             }

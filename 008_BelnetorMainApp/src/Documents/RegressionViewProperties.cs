@@ -239,7 +239,7 @@ public sealed class RegressionViewProperties : RegressionProperties, IAnalysisVi
             return;
         using (m_isDoingInternalUpdates.Claim())
         {
-            ManuscriptUtilities.ApplyProperties2(((RegressionAnalysisState)analysis.InternalSettings).Properties, this, m_recordFactory);
+            ManuscriptUtilities.ApplyProperties2(typeof(RegressionProperties), ((RegressionAnalysisState)analysis.InternalSettings).Properties, this, m_recordFactory);
             // Keeps an existing selection across refreshes; otherwise falls back to the last
             // model.
             if (SelectedModel == null)

@@ -96,9 +96,9 @@ public sealed class SeriesListEmbeddedSeriesParser : ISeriesListEmbeddedSeriesPa
                     }
 
                     var obs = ObservationRow.ParseObservation(value);
-                    if (obs.Properties.HasFlag(ObservationProperties.Suppressed))
+                    if (obs.Properties.HasFlag(ObservationProperties.Skip))
                     {
-                        // Suppressed cells are stored as null so column positions stay aligned;
+                        // Skipped cells are stored as null so column positions stay aligned;
                         // they are later dropped instead of becoming values.
                         dataSet?.Add(isDate, null);
                     }

@@ -82,5 +82,18 @@ namespace ZallaRen.WpfClient.ViewModels
 
             return (Parent.CalculateOutputCapabilities() & AnalysisInformation.TransitiveCapabilities) | AnalysisInformation.OutputCapabilities;
         }
+
+        /// <summary>
+        /// True when this analysis takes something of <paramref name="inputCapabilities"/>, and each
+        /// analysis below it still takes what it would then be handed.
+        /// </summary>
+        public bool CheckInputRequirementsConsistency(AnalysisDataCapabilities inputCapabilities)
+        {
+            if ((inputCapabilities & AnalysisInformation.InputCapabilities) == AnalysisDataCapabilities.None)
+                return false;
+
+            var output = (inputCapabilities & AnalysisInformation.TransitiveCapabilities) | AnalysisInformation.OutputCapabilities;
+            return Children.All(child => child.CheckInputRequirementsConsistency(output));
+        }
     }
 }
