@@ -19,6 +19,12 @@ namespace Telerik.Windows
         {
         }
     }
+
+    /// <summary>Routed event arguments whose handler can cancel the control's own handling.</summary>
+    public class CancelRoutedEventArgs : RadRoutedEventArgs
+    {
+        public bool Cancel { get; set; }
+    }
 }
 
 namespace Telerik.Windows.Automation.Peers

@@ -797,8 +797,8 @@ namespace Belnetor.MainApp.Documents
             // the same key replaces the built-in one.
             var availableRawFunctions = formulaData
                 .BuiltInFunctions
-                .ToDictionary(f => (f.UpperName, f.ParameterTypes.Count),
-                    f => new FormulaLanguageEditorFunction(f.Signature, f.Description + "\n\n" + f.ParameterDescription, f.Group, f.Name, f.ParameterTypes.Count));
+                .ToDictionary(f => (f.Name.ToUpperInvariant(), f.ParameterTypes.Count),
+                    f => new FormulaLanguageEditorFunction(f.Signature.ToString(), f.Description + "\n\n" + f.ParameterReference, f.Group, f.Name, f.ParameterTypes.Count));
 
             var functions = formulaData.Functions;
             if (functions != null)

@@ -13,5 +13,6 @@ namespace ZallaRen.WpfClient.ViewModels
         EditExpression = 1 << 1,
         Ruler = 1 << 2,
         CopySpecialWidth = 1 << 3,
+        BackgroundRender = 1 << 4,
     }
 }

@@ -61,5 +61,10 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         internal FormulaSemantics Analysis { get; }
 
         public override string ToString() => UpperName + "/" + ParameterCount;
+
+        /// <summary>
+        /// The parameter names in order, for the function list's help text.
+        /// </summary>
+        public string CreateParameterDescription() => "Parameters: " + string.Join(", ", Parameters);
     }
 }
