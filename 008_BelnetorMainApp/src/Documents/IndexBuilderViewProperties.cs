@@ -83,27 +83,27 @@ namespace Belnetor.MainApp.Documents
             new ValueDescription<IndexBuilderMethod>[]
             {
                 new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.None, "None", "None"),
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.ConstantUserWeights,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.IndexConstantWeights,
                                                          "Constant user weights",
                                                          "Calculate index with constant user weights. The input series are typically the value or price of some asset."),
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.WeightsFromSeries,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.IndexSeriesWeights,
                                                          "Weights from series",
                                                          "Calculate index where another series contains the weights. The primary input series are typically the value or price of some asset."),
 
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.VariableUserWeights,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.IndexCustomWeights,
                                                          "Variable user weights",
                                                          "Calculate index with user weights that can vary over time. The input series are typically the value or price of some asset."),
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.MarketCapWeights,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.IndexMarketCapWeights,
                                                          "Market cap weights",
                                                          "Calculate index where the relative market cap determines the weights. The input series are typically the market capitalization of some asset."),
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.VariableUserUnits,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.IndexCustomUnits,
                                                          "Variable user units",
                                                          "Calculate the index based on the the number of securities that can vary over time. The input series are typically the value or price of some asset."),
 
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.ListWeight,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.AggregateSeriesWeights,
                                                          "Aggregate, weights from series",
                                                          "Calculate the aggregate where another series contains the weights. The primary input series are typically the level of some variable."),
-                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.VariableUserWeightsSum,
+                new ValueDescription<IndexBuilderMethod>(IndexBuilderMethod.AggregateCustomWeights,
                                                          "Aggregate, variable user weights",
                                                          "Calculate the aggregate with users weights that can vary over time. The input series are typically the level of some variable.")
             };
@@ -180,7 +180,7 @@ namespace Belnetor.MainApp.Documents
         private void UpdateFromCalulationResult()
         {
             FullReadOnlyCalculationResult result = this.Document.GetCalculationResult(m_analysisId);
-            AnalysisRecord analysisProperties = result?.AnalysisProperties;
+            var analysisProperties = result?.AnalysisProperties;
             analysisProperties?.LoadRecord(this, m_converter, m_recordFactory);
         }
 
@@ -389,7 +389,7 @@ namespace Belnetor.MainApp.Documents
                 //use the weight's date, if any are selected
                 DateTime? startTime = default(DateTime?);
                 var selectedCustomWeightViewDefinition =
-                    gridControl.BindableSelectedItems.Cast<object>().FirstOrDefault() as CustomWeightViewDefinition;
+                    gridControl.SelectedItems.Cast<object>().FirstOrDefault() as CustomWeightViewDefinition;
                 // The placeholder new-item row has no date of its own, so only an existing row
                 // supplies the start time.
                 if (selectedCustomWeightViewDefinition != null && !selectedCustomWeightViewDefinition.IsNewItem)
@@ -474,7 +474,7 @@ namespace Belnetor.MainApp.Documents
                 // whenever Method changes.
                 switch (Method)
                 {
-                    case IndexBuilderMethod.ConstantUserWeights:
+                    case IndexBuilderMethod.IndexConstantWeights:
                         return @"Import the weights from a file with rows of series names and weight value pairs separated by tab.
 
 The series name column is optional, if the file only contains rows with single values
@@ -488,9 +488,9 @@ sek 4
 nok 7
 dkk 7
 ";
-                    case IndexBuilderMethod.VariableUserUnits:
-                    case IndexBuilderMethod.VariableUserWeights:
-                    case IndexBuilderMethod.VariableUserWeightsSum:
+                    case IndexBuilderMethod.IndexCustomUnits:
+                    case IndexBuilderMethod.IndexCustomWeights:
+                    case IndexBuilderMethod.AggregateCustomWeights:
                     {
                         // The example dates use the current culture and the short date format "d"
                         // so that they match how TryParse reads dates in GetImportHeader.
