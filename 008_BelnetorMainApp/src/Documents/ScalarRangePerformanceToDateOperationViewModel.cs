@@ -27,7 +27,7 @@ namespace Belnetor.MainApp.Documents
         /// </summary>
         public bool IsRateOfChange
         {
-            get { return BaseOperation.Function == ScalarFunction.RateOfChange; }
+            get { return BaseOperation.Function == ScalarFunction.RateOfChangeSince; }
         }
 
         public PointInTime RangeEnd
