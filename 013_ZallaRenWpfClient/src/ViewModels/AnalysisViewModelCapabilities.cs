@@ -15,5 +15,6 @@ namespace ZallaRen.WpfClient.ViewModels
         CopySpecialWidth = 1 << 3,
         CanShowAnnotations = 1 << 4,
         CopyrightSettings = 1 << 5,
+        BackgroundRender = 1 << 6,
     }
 }
