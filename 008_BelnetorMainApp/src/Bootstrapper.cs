@@ -311,6 +311,7 @@ namespace Belnetor.MainApp
 			Container.RegisterSingleton<IApplicationCapabilities, ApplicationCapabilities>();
 			Container.RegisterSingleton<IBinderWindowConfiguration, MainAppBinderWindowConfiguration>();
 			Container.RegisterType<IDiscontinuedEntityPreviewer, DiscontinuedEntityPreviewer>();
+			Container.RegisterType<IFunctionEditorController, FunctionEditorController>();
 			Container.RegisterSingleton<IHelpUriProvider, MainAppHelpUriProvider>();
 
 			// The web connector that RunCore signs in with, as the other programs register it.

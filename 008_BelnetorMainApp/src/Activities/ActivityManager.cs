@@ -18,6 +18,7 @@ using ZallaRen.Common.Entities;
 using ZallaRen.Common.Extensions;
 using ZallaRen.WpfClient.Modules.EventSubscriptions;
 using ZallaRen.Utilities;
+using ZallaRen.Utilities.ValueDescription;
 using ZallaRen.Utilities.Async;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Controls;
