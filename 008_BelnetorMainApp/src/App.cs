@@ -30,6 +30,27 @@ namespace Belnetor.MainApp
             this.Resolver.Resolve<IActivityManager>().OpenShell(links);
         }
 
+        /// <summary>
+        /// Raised when Windows asks whether the session may end (log off or shut down); a handler
+        /// that sets Cancel keeps it running.
+        /// </summary>
+        public event SessionEndingCancelEventHandler? QueryEndSession;
+
+        /// <summary>
+        /// Raised when the session ends, once no handler of <see cref="QueryEndSession"/> kept it.
+        /// </summary>
+        public event EventHandler? EndSession;
+
+        protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
+        {
+            base.OnSessionEnding(e);
+            QueryEndSession?.Invoke(this, e);
+            if (!e.Cancel)
+            {
+                EndSession?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
         protected override IClientBootstrapper CreateBootstrapper(CommandLineHandler commandLineHandler)
         {
             return new Bootstrapper(commandLineHandler);
