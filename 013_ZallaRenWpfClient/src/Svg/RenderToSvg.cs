@@ -12,8 +12,6 @@ namespace ZallaRen.WpfClient.Svg
 {
     public sealed class RenderToSvg : IRenderToSvg
     {
-        private static readonly XNamespace SvgNamespace = "http://www.w3.org/2000/svg";
-
         private readonly ITemporaryFileManager m_temporaryFileManager;
 
         public RenderToSvg(ITemporaryFileManager temporaryFileManager)
@@ -30,21 +28,7 @@ namespace ZallaRen.WpfClient.Svg
             int width = Math.Max(1, (int)Math.Ceiling(element.ActualWidth));
             int height = Math.Max(1, (int)Math.Ceiling(element.ActualHeight));
 
-            var bitmap = new RenderTargetBitmap(width, height, 96, 96, PixelFormats.Pbgra32);
-            bitmap.Render(element);
-            var encoder = new PngBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(bitmap));
-            using var png = new MemoryStream();
-            encoder.Save(png);
-
-            var svg = new XElement(SvgNamespace + "svg",
-                new XAttribute("width", width),
-                new XAttribute("height", height),
-                new XAttribute("viewBox", $"0 0 {width} {height}"),
-                new XElement(SvgNamespace + "image",
-                    new XAttribute("width", width),
-                    new XAttribute("height", height),
-                    new XAttribute("href", "data:image/png;base64," + Convert.ToBase64String(png.ToArray()))));
+            var svg = SvgRenderer.ToSvg(element, width, height);
 
             string path = m_temporaryFileManager.GenerateTemporaryFilePath(".svg");
             new XDocument(svg).Save(path);

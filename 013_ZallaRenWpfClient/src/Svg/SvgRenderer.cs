@@ -28,6 +28,15 @@ namespace ZallaRen.WpfClient.Svg
                 context.PushTransform(new TranslateTransform(-bounds.X, -bounds.Y));
                 context.DrawDrawing(drawing);
             }
+            Result = ToSvg(visual, width, height);
+            elementCallback?.Invoke((XElement)Result.FirstNode!, drawing);
+        }
+
+        /// <summary>
+        /// An SVG of the given size whose one image is the visual rendered to a bitmap.
+        /// </summary>
+        internal static XElement ToSvg(Visual visual, int width, int height)
+        {
             var bitmap = new RenderTargetBitmap(width, height, 96, 96, PixelFormats.Pbgra32);
             bitmap.Render(visual);
             var encoder = new PngBitmapEncoder();
@@ -35,16 +44,14 @@ namespace ZallaRen.WpfClient.Svg
             using var png = new MemoryStream();
             encoder.Save(png);
 
-            var image = new XElement(SvgNamespace + "image",
-                new XAttribute("width", width),
-                new XAttribute("height", height),
-                new XAttribute("href", "data:image/png;base64," + Convert.ToBase64String(png.ToArray())));
-            Result = new XElement(SvgNamespace + "svg",
+            return new XElement(SvgNamespace + "svg",
                 new XAttribute("width", width),
                 new XAttribute("height", height),
                 new XAttribute("viewBox", $"0 0 {width} {height}"),
-                image);
-            elementCallback?.Invoke(image, drawing);
+                new XElement(SvgNamespace + "image",
+                    new XAttribute("width", width),
+                    new XAttribute("height", height),
+                    new XAttribute("href", "data:image/png;base64," + Convert.ToBase64String(png.ToArray()))));
         }
 
         public XElement Result { get; }
