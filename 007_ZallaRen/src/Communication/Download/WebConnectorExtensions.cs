@@ -42,7 +42,15 @@ namespace ZallaRen.Communication.Download
         public static async Task<IWebConnectorResponse> DownloadXmlAsync(this IWebConnector webConnector, string pathAndQuery, XmlRequestData requestData = null, CancellationToken cancellationToken = default)
         {
             var response = await webConnector.DownloadAsync(pathAndQuery, requestData ?? XmlRequestData.Get(), cancellationToken).ConfigureAwait(false);
-            ThrowOnError(response);
+            try
+            {
+                ThrowOnError(response);
+            }
+            catch
+            {
+                response.Dispose();
+                throw;
+            }
             return response;
         }
 

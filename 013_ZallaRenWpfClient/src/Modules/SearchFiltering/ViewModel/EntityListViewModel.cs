@@ -41,7 +41,8 @@ namespace ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel
 			get => m_isSearchDirty;
 			set
 			{
-				if (UpdateProperty(ref m_isSearchDirty, value) && value)
+				UpdateProperty(ref m_isSearchDirty, value);
+				if (value)
 					OnSearchFilterDirtyEvent?.Invoke(this, EventArgs.Empty);
 			}
 		}
