@@ -97,11 +97,8 @@ namespace ZallaRen.EntityList
             var group = new XElement(GroupElementName);
             foreach (var model in models)
             {
-                var filter = new XElement(FilterElementName,
-                    new XAttribute("FilterName", model.FilterName ?? string.Empty),
-                    new XAttribute("IsInclude", model.IsInclude),
-                    new XAttribute("IsDisabled", model.IsDisabled));
-                Save(model.EntityList, filter);
+                var filter = new XElement(FilterElementName);
+                model.SaveToXml(filter);
                 group.Add(filter);
             }
             return WriteXml(path, new XDocument(group));

@@ -142,14 +142,6 @@ namespace Belnetor.MainApp.Documents
         }
 
         /// <summary>
-        /// Puts the expressions on the clipboard for a list or document to paste.
-        /// </summary>
-        public static void AddExpressions(IClipboardAccessor clipboardAccessor, IEnumerable<ExpressionDescription> expressions, IErrorSink errorSink)
-        {
-            SetExpressions(expressions, errorSink);
-        }
-
-        /// <summary>
         /// True when every selected cell is in the column of that name.
         /// </summary>
         public static bool IsOnlyDescriptionColumnSelected(CustomCopyEventArgs args, string descriptionColumn)

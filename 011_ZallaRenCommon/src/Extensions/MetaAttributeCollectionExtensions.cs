@@ -15,7 +15,7 @@ namespace ZallaRen.Common.Extensions
 		/// True when the series keeps a revision history (StoresRevisionHistory).
 		/// </summary>
 		public static bool HasRevisions(this MetaAttributeCollection @this) =>
-			@this.TryGetFirstValue("StoresRevisionHistory", out bool storesRevisionHistory) && storesRevisionHistory;
+			@this.TryGetFirstValue(WellKnownAttributeNames.SeriesStoresRevisionHistory, out bool storesRevisionHistory) && storesRevisionHistory;
 
 		/// <summary>
 		/// An entity is active unless its "EntityState" says otherwise (0 is active; disabled

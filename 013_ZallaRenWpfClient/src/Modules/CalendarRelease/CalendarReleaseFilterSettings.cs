@@ -19,7 +19,7 @@ public class CalendarReleaseFilterSettings : SettingsBase, ICalendarReleaseFilte
             if (m_favorites == null)
             {
                 m_favorites = new ObservableCollection<string>(StoredFavorites ?? Array.Empty<string>());
-                m_favorites.CollectionChanged += (s, e) => StoredFavorites = new List<string>(m_favorites).ToArray();
+                m_favorites.CollectionChanged += (s, e) => StoredFavorites = m_favorites.ToArray();
             }
             return m_favorites;
         }

@@ -24,14 +24,16 @@ namespace ZallaRen.WpfClient.Modules.EntityFavorites
         /// <summary>
         /// The favourite maps are immutable and shared; the folder dictionary is copied.
         /// </summary>
-        public object Clone()
+        public object Clone() => CopyOf(this);
+
+        public static FavoriteSettings CopyOf(IFavoriteSettings settings)
         {
-            var clone = new FavoriteSettings { Version = Version, Favorites = Favorites };
-            foreach (var folder in Folders)
+            var copy = new FavoriteSettings { Version = settings.Version, Favorites = settings.Favorites };
+            foreach (var folder in settings.Folders)
             {
-                clone.Folders.Add(folder.Key, folder.Value);
+                copy.Folders.Add(folder.Key, folder.Value);
             }
-            return clone;
+            return copy;
         }
 
         public XDocument ToXml()

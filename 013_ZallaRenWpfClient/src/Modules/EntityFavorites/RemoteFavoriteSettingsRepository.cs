@@ -80,14 +80,7 @@ namespace ZallaRen.WpfClient.Modules.EntityFavorites
 
         private async Task Save(IDirectoryItem directory, IFavoriteSettings settings)
         {
-            if (settings is not FavoriteSettings stored)
-            {
-                stored = new FavoriteSettings { Version = settings.Version, Favorites = settings.Favorites };
-                foreach (var folder in settings.Folders)
-                {
-                    stored.Folders.Add(folder.Key, folder.Value);
-                }
-            }
+            var stored = settings as FavoriteSettings ?? FavoriteSettings.CopyOf(settings);
             using var stream = new MemoryStream();
             stored.ToXml().Save(stream);
             await m_storage.WriteFile(directory.Path.Combine(FileName), stream.ToArray(), (int)stream.Length, new FileMetadata(), true).ConfigureAwait(false);
