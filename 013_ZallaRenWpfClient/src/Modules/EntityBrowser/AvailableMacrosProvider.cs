@@ -38,8 +38,7 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser
                     row.AvailableMacros.Clear();
                     foreach (var definition in definitions)
                     {
-                        var call = "#" + definition.Name + "(" + row.PrimaryName + ")";
-                        row.AvailableMacros.Add(new MultipleMacroDefinitionViewModel(new IEntityIdentifier[] { new EntityViewModel(new StringWithTranslation(call), call, "TimeSeries") })
+                        row.AvailableMacros.Add(new MultipleMacroDefinitionViewModel(new[] { MacroCall(definition, row.PrimaryName) })
                         {
                             Definition = definition
                         });
@@ -52,6 +51,15 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser
             {
                 m_errorSink.ReportError(exception, "Unable to load the macros of the series");
             }
+        }
+
+        /// <summary>
+        /// The series that the macro makes of the named series: "#macro(name)".
+        /// </summary>
+        internal static IEntityIdentifier MacroCall(MacroDefinition definition, string primaryName)
+        {
+            var call = "#" + definition.Name + "(" + primaryName + ")";
+            return new EntityViewModel(new StringWithTranslation(call), call, "TimeSeries");
         }
     }
 }

@@ -52,8 +52,7 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
                 foreach (var (definition, nonMatching) in await m_macroProvider.ListMacrosMatchingAll(found!).ConfigureAwait(true))
                 {
                     var calls = found.Except(nonMatching)
-                        .Select(e => "#" + definition.Name + "(" + e!.PrimaryName + ")")
-                        .Select(call => (IEntityIdentifier)new EntityViewModel(new StringWithTranslation(call), call, "TimeSeries"))
+                        .Select(e => AvailableMacrosProvider.MacroCall(definition, e!.PrimaryName))
                         .ToList();
                     AvailableMacros.Add(new MultipleMacroDefinitionViewModel(calls) { Definition = definition });
                 }
