@@ -31,6 +31,7 @@ namespace ZallaRen.WpfClient.Utilities
         public void AddHandler(ICommand command, Action<object?> handler)
         {
             m_handlers[command] = handler;
+            m_canExecute.Remove(command);
         }
 
         /// <summary>
