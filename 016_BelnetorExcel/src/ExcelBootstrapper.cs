@@ -27,6 +27,7 @@ using ZallaRen.Logging;
 using ZallaRen.Logging.Log4Net;
 using ZallaRen.Services.Events;
 using ZallaRen.Settings2;
+using ZallaRen.Translations;
 using ZallaRen.Unity;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
@@ -204,6 +205,7 @@ namespace Belnetor.Excel
             Container
 
 				.RegisterInstance<ICultureChanger>(new CultureChanger(1033))
+				.RegisterInstance<IDbLanguageAccessor>(DbLanguageAccessor.Default)
 				.RegisterInstance<IExcelApplicationSource>(m_application)
 				.RegisterSingleton<IAccountRoleSourceFacade, AccountRoleSourceFacade>()
 				.RegisterType<ExcelModalDialogHost>(new ContainerControlledLifetimeManager())

@@ -1,6 +1,12 @@
 using ZallaRen;
+using ZallaRen.Common;
+using ZallaRen.EntityList;
 using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Modules.EntityBrowser;
+using ZallaRen.WpfClient.Modules.EntityHighlighting;
+using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WpfClient.ViewModels;
 using Prism.Ioc;
 using Prism.Modularity;
 using Unity;
@@ -9,8 +15,8 @@ using Unity.Lifetime;
 namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 {
     /// <summary>
-    /// Registers the select series dialog's controller and the states of its browser and entity
-    /// basket (kept in the application's registry key).
+    /// Registers the select series dialog's controller, its search pane and the states of its
+    /// browser, search and entity basket (kept in the application's registry key).
     /// </summary>
     public sealed class SelectSeriesModule : IModule
     {
@@ -27,7 +33,18 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         {
             m_container.RegisterRegistrySettings<ISelectSeriesBrowserState, SelectSeriesBrowserSettings>(new ContainerControlledLifetimeManager(), true, RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "SelectSeriesBrowser"));
             m_container.RegisterRegistrySettings<IEntityBasketState, EntityBasketState>(new ContainerControlledLifetimeManager(), true, RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "SelectSeriesBrowser\\Basket"));
+            m_container.RegisterRegistrySettings<ISearchActivityViewState, SearchViewState>(new ContainerControlledLifetimeManager(), true, RegistryHelper.FormatApplicationStateRegistryKey(m_applicationInformation.ClientApplicationName, "SelectSeriesBrowser\\Search"));
             m_container.RegisterType<ISelectSeriesController, SelectSeriesController>();
+            m_container.RegisterType<GenericSearchActivityViewModel, ExcelSearchActivityViewModel>();
+
+            // What the search pane builds on, as the main application's bootstrapper registers it: the
+            // search filter sets (the user's, shared with it), the filters on attribute values, the
+            // processing of results and their rows' highlights and macros.
+            SearchFilterModule.RegisterStorageLocations(m_container, WellKnownFileExtensions.QuanovelSearchFilterGroup, "/private/filestore/filtergroups.config");
+            m_container.RegisterSingleton<IEntityListDirectory, EntityListDirectory>();
+            m_container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
+            m_container.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
+            m_container.RegisterType<IAvailableMacrosProvider, AvailableMacrosProvider>();
         }
 
         public void OnInitialized(IContainerProvider containerProvider)

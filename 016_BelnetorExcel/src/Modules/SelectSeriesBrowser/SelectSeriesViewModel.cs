@@ -4,6 +4,7 @@ using Belnetor.Excel.Core.EmbeddedDataStore.SeriesData;
 using Belnetor.Excel.Core.Facades;
 using Belnetor.Excel.Modules.Overview;
 using ZallaRen;
+using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Commands;
 
@@ -12,6 +13,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
     /// <summary>
     /// The select series dialog: the data set's definition, and its settings as processed series
     /// (on a common calendar, with analyses) or raw series; the one chosen sets the data set's type.
+    /// The series are found in its search pane.
     /// OK writes the data set to the sheet.
     /// </summary>
     public sealed class SelectSeriesViewModel : ViewModelBase
@@ -37,6 +39,8 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         public SelectSeriesDialog View { get; set; }
 
         public DataStoreDefinitionViewModel DataStoreDefinition { get; private set; }
+
+        public SearchActivity Search { get; private set; }
 
         public IReadOnlyList<ProcessingTypeSettingsViewModel> SettingsViews { get; private set; }
 
@@ -73,6 +77,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             raw.Init(DataStoreDefinition, definition.IsCreate);
             SettingsViews = new ProcessingTypeSettingsViewModel[] { processed, raw };
             m_selectedSettings = definition.DataStoreType == RawType ? raw : processed;
+            Search = new SearchActivity("Search", m_resolver.Resolve<GenericSearchActivityViewModel>(DefaultFilterOption.View));
 
             // A data set that can choose its target is a new one; an embedded one is updated.
             DialogTitle = definition.CanSelectTarget ? "Create data set" : "Edit data set";
