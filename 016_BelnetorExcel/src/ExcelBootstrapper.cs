@@ -40,6 +40,7 @@ using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.Modules.AutomaticUpdates;
 using ZallaRen.WpfClient.Modules.ChartSize;
 using ZallaRen.WpfClient.Modules.DiscontinuedEntities;
+using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityFavorites;
 using ZallaRen.WpfClient.Modules.EntityInformation;
 using ZallaRen.WpfClient.Modules.ExportChart;
@@ -106,6 +107,8 @@ namespace Belnetor.Excel
 			.AddModule(typeof(ActionBrowserModule), typeof(UsageStatisticsModule).Name)
 			.AddModule(typeof(ExportChartModule))
 			.AddModule(typeof(EntityInformationModule), typeof(StyleSheetModule).Name)
+			// The entity browser that the overview and report browser show, and the macros offered for search results.
+			.AddModule(typeof(EntityBrowserModule))
 			.AddModule(typeof(SelectSeriesModule), typeof(EntityInformationModule).Name, typeof(SeriesAnalysisEditorModule).Name, typeof(RecentSearchesModule).Name, typeof(OutputSettingsModule).Name, typeof(AdditionalMetadataSelectorModule).Name)
 			.AddModule(typeof(CalculationProgressModule))
 			.AddModule(typeof(InHouseModule))
@@ -217,6 +220,8 @@ namespace Belnetor.Excel
 				.RegisterInstance<IPerDocumentResolver>(new PerDocumentUnityContainerAdapter(Container))
 
 				.RegisterType<IEntityDataStore, EntityDataStore>()
+				// Each processed data set's calculation task gets a manager of its own document model.
+				.RegisterType<ICalculationManager, Belnetor.Excel.Core.EmbeddedDataStore.SeriesData.CalculationManager>()
 				.RegisterType<IAutomationAddInRegister, AutomationAddInRegister>(new ContainerControlledLifetimeManager())
 				.RegisterType<IManuscriptViewModel, ManuscriptViewModel>()
 				.RegisterType<IUdfDataRetriever, UdfDataRetriever>(new ContainerControlledLifetimeManager())
@@ -233,6 +238,9 @@ namespace Belnetor.Excel
 				.RegisterType<IEmbeddedDataDiscontinuedDetector, DocumentDataStoreEmbeddedDataDiscontinuedDetector>("DocumentDataStoreDefinition")
 				
 				.RegisterType<IFileSystemItemNameController, FileSystemItemNameController>()
+				.RegisterSingleton<ZallaRen.Utilities.IHelpUriProvider, ExcelHelpUriProvider>()
+				// The help, support and policy addresses that the help provider and the about box read.
+				.RegisterRegistrySettings<IServerUrlConfiguration, ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls")
 				.RegisterSingleton<IApplicationCapabilities, ExcelAddInApplicationCapabilities>()
 				.RegisterInstance<IEnableLocationsForFavoritesInSeriesList>(new ExcelEnableLocationsForFavoritesInSeriesList())
 				.RegisterType<ISettingsMetadata, SettingsMetadata>()

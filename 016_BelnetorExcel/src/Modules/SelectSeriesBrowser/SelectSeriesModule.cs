@@ -2,7 +2,6 @@ using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.EntityList;
 using ZallaRen.Settings2;
-using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityHighlighting;
 using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.Utilities;
@@ -39,12 +38,12 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
             // What the search pane builds on, as the main application's bootstrapper registers it: the
             // search filter sets (the user's, shared with it), the filters on attribute values, the
-            // processing of results and their rows' highlights and macros.
+            // processing of results and their rows' highlights (the macros offered come from the entity
+            // browser module).
             SearchFilterModule.RegisterStorageLocations(m_container, WellKnownFileExtensions.QuanovelSearchFilterGroup, "/private/filestore/filtergroups.config");
             m_container.RegisterSingleton<IEntityListDirectory, EntityListDirectory>();
             m_container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
             m_container.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
-            m_container.RegisterType<IAvailableMacrosProvider, AvailableMacrosProvider>();
         }
 
         public void OnInitialized(IContainerProvider containerProvider)
