@@ -26,6 +26,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         private TaskPerformer m_taskPerformer;
         private IExcelWindowFacade m_window;
         private ProcessingTypeSettingsViewModel m_selectedSettings;
+        private SearchActivity m_search;
 
         public SelectSeriesViewModel(IResolver resolver, ISelectSeriesBrowserState controlState)
         {
@@ -40,7 +41,10 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
 
         public DataStoreDefinitionViewModel DataStoreDefinition { get; private set; }
 
-        public SearchActivity Search { get; private set; }
+        /// <summary>
+        /// The search tab, made when the view first shows it.
+        /// </summary>
+        public SearchActivity Search => m_search ??= new SearchActivity("Search", m_resolver.Resolve<GenericSearchActivityViewModel>(DefaultFilterOption.View));
 
         public IReadOnlyList<ProcessingTypeSettingsViewModel> SettingsViews { get; private set; }
 
@@ -77,7 +81,6 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             raw.Init(DataStoreDefinition, definition.IsCreate);
             SettingsViews = new ProcessingTypeSettingsViewModel[] { processed, raw };
             m_selectedSettings = definition.DataStoreType == RawType ? raw : processed;
-            Search = new SearchActivity("Search", m_resolver.Resolve<GenericSearchActivityViewModel>(DefaultFilterOption.View));
 
             // A data set that can choose its target is a new one; an embedded one is updated.
             DialogTitle = definition.CanSelectTarget ? "Create data set" : "Edit data set";
