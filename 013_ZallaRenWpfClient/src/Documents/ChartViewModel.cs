@@ -88,6 +88,12 @@ namespace ZallaRen.WpfClient.Documents
         public ObservableCollection<object> SelectedValues { get; } = new ObservableCollection<object>();
 
         /// <summary>
+        /// The chart elements the user can pick from the menu's selection list; the elements of a
+        /// time, category or scatter chart are picked on the chart itself, so it stays empty.
+        /// </summary>
+        public ObservableCollection<ISelectableViewModel> SelectableItems { get; } = new ObservableCollection<ISelectableViewModel>();
+
+        /// <summary>
         /// The panes the chart draws, each a <see cref="IPaneViewProperties"/>.
         /// </summary>
         public IEnumerable<PaneProperties> ActualPanes => Panes?.Channels ?? Enumerable.Empty<PaneProperties>();
@@ -214,18 +220,29 @@ namespace ZallaRen.WpfClient.Documents
         /// </summary>
         protected void ExecuteEditSvg(object value)
         {
-            if (value is not CopyrightProperties copyright)
-                return;
+            if (value is CopyrightProperties copyright && TryReadSvgFile(ErrorSink, out var svg))
+                copyright.Svg = svg;
+        }
+
+        /// <summary>
+        /// Reads an SVG file that the user picks (a copyright logotype); false when none is picked
+        /// or it can't be read.
+        /// </summary>
+        public static bool TryReadSvgFile(IErrorSink errorSink, out string svg)
+        {
+            svg = null;
             var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "SVG files (*.svg)|*.svg", CheckFileExists = true };
             if (dialog.ShowDialog() != true)
-                return;
+                return false;
             try
             {
-                copyright.Svg = File.ReadAllText(dialog.FileName);
+                svg = File.ReadAllText(dialog.FileName);
+                return true;
             }
             catch (IOException ex)
             {
-                ErrorSink.ReportError(ex, "The SVG file could not be read.");
+                errorSink.ReportError(ex, "The SVG file could not be read.");
+                return false;
             }
         }
 
