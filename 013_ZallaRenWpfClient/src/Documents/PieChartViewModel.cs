@@ -16,16 +16,13 @@ using ZallaRen.Common;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
-using ZallaRen.UI.Modularity.Views;
-using ZallaRen.UI.Windows;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Chart;
 using ZallaRen.WpfClient.ChartCommon;
 using ZallaRen.WpfClient.Collections;
-using ZallaRen.WpfClient.Extensions;
 using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Metadata.Style.Chart;
 using ZallaRen.WpfClient.Modules.ChartSize;
-using ZallaRen.WpfClient.Modules.DocumentOpenSave;
 using ZallaRen.WpfClient.Modules.ExportChart;
 using ZallaRen.WpfClient.Modules.ExportChart.ViewModel;
 using ZallaRen.WpfClient.Modules.Sharing;
@@ -67,10 +64,10 @@ namespace ZallaRen.WpfClient.Documents {
             TemplateCopySpecialCommand = new DelegateCommand<object>(ExecuteTemplateCopySpecial);
             PasteStyleCommand = new DelegateCommand<object>(ExecutePasteStyle, CanExecutePasteStyle);
             DeleteElementCommand = new DelegateCommand<object>(ExecuteDeleteElement, CanExecuteDeleteElement);
-            // Only SVG, PNG and JPG favorites with a non-zero height are offered.
+            // Only SVG and PNG favorites with a non-zero height are offered.
             ExportFavorites = new FilteringCollectionView<ExportFavorite>(
                 viewModelDependencies.ExportFavoriteSettings.Favorites, f => f.ExportFormat switch {
-                    ImageExportFormat.Svg or ImageExportFormat.Png or ImageExportFormat.Jpg =>
+                    ImageExportFormat.Svg or ImageExportFormat.Png =>
                         f.Height != 0, _ => false
                 });
             // HasExportFavorites is computed, so it is raised whenever the filtered view changes.
@@ -146,7 +143,7 @@ namespace ZallaRen.WpfClient.Documents {
                     unit = ChartSizes.SelectedChartUnit;
                     sizeInUnit = new Size(ChartSizes.FixedWidthInUnit, ChartSizes.FixedHeightInUnit);
                 } else {
-                    unit = ChartSizeUnit.Pixels;
+                    unit = ChartSizeUnit.Pixel;
                     sizeInUnit = new Size(ActualWidth, ActualHeight);
                 }
                 dataObject.InitFromDocument(
@@ -190,7 +187,7 @@ namespace ZallaRen.WpfClient.Documents {
         {
             bool hasFileSource = Resolver.TryResolve<IFileDocument>(out IFileDocument? fileDocument) && fileDocument.HasSource;
             ChartSizeUnit unit = ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed ?
-                ChartSizes.SelectedChartUnit : ChartSizeUnit.Pixels;
+                ChartSizes.SelectedChartUnit : ChartSizeUnit.Pixel;
             Size sizeInUnit = ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed ?
                 new Size(ChartSizes.FixedWidthInUnit, ChartSizes.FixedHeightInUnit) : element.RenderSize;
 
@@ -230,7 +227,7 @@ namespace ZallaRen.WpfClient.Documents {
             Size sizeInUnit = ChartSizes.SizeMode != ChartSizeMode.ApplicationFixed ?
                 new Size(ChartSizes.FixedWidthInUnit, ChartSizes.FixedHeightInUnit) : element.RenderSize;
 
-            CopyChartToClipboard(element, ChartClipboardFormats.ImageAndLink, ChartClipboardFormats.ImageAndLink, false, sizeInUnit, ChartSizeUnit.Pixels,
+            CopyChartToClipboard(element, ChartClipboardFormats.ImageAndLink, ChartClipboardFormats.ImageAndLink, false, sizeInUnit, ChartSizeUnit.Pixel,
                 FontRenderingPolicy.Selective, fileDocument);
         }
 
@@ -252,13 +249,13 @@ namespace ZallaRen.WpfClient.Documents {
                 if (favorite.Size.IsEmpty) {
                     pixelSize = new Size(ActualWidth, ActualHeight);
                     copySize = pixelSize;
-                    unit = ChartSizeUnit.Pixels;
+                    unit = ChartSizeUnit.Pixel;
                 } else {
                     pixelSize = favorite.Size;
                     copySize = favorite.SizeInUnits;
                     unit = favorite.Unit;
                 }
-                UsageCounter.Increment("WpfClient.Document.PieChart.Copy.FromFavorite." + favorite.Source());
+                UsageCounter.Increment("WpfClient.Document.PieChart.Copy.FromFavorite." + favorite.Name);
 
                 // The result is ignored, so the document stays null when none resolves. It is
                 // passed on as null in that case.
@@ -266,7 +263,7 @@ namespace ZallaRen.WpfClient.Documents {
 
                 FrameworkElement element = AdjustChartToSize(pixelSize);
                 CopyChartToClipboard(
-                    element, favorite.ActualFormats, favorite.Formats,
+                    element, favorite.Formats, favorite.Formats,
                     favorite.CopyAsLink, copySize, unit, FontRenderingPolicy.Selective, document);
             } catch (InvalidOperationException ex) {
                 ErrorSink.ReportUserError(ex);
@@ -393,9 +390,9 @@ namespace ZallaRen.WpfClient.Documents {
                 // The listener is removed once a source exists, so linking is enabled at most
                 // once. Every event from this manager is reported as handled, including changes to
                 // other properties.
-                if (((PropertyChangedEventArgs)e).PropertyName == nameof(IDocument.Path) &&
+                if (((PropertyChangedEventArgs)e).PropertyName == nameof(IFileDocument.Path) &&
                     Resolver.TryResolve<IFileDocument>(out IFileDocument? file) && file.HasSource) {
-                    PropertyChangedEventManager.RemoveListener(file, this, nameof(IDocument.Path));
+                    PropertyChangedEventManager.RemoveListener(file, this, nameof(IFileDocument.Path));
                     CanCopyAsLink = true;
                 }
                 return true;
@@ -426,7 +423,7 @@ namespace ZallaRen.WpfClient.Documents {
             // returns nothing.
             var generator = Resolver.Resolve<ChartRendering.ChartRenderer>();
             generator.AnalysisId = AnalysisId;
-            return m_imageGenerator.Render(generator.ViewModel, size, null, null)?.Element;
+            return m_imageGenerator.Render(generator.ViewModel, size, null)?.Element;
         }
 
         public void CopyChartToClipboard(
@@ -473,7 +470,7 @@ namespace ZallaRen.WpfClient.Documents {
                 ClipboardUtilities.SetClipboardDataObject(dataObject, ErrorSink);
                 // The copy is counted only after the clipboard was set, so failures caught below
                 // are not counted.
-                ChartCopyCounter.CountCopy(UsageCounter, nameof(DocumentType.PieChart), includeLink, clipboardFormats);
+                ChartCopyCounter.CountCopy(UsageCounter, "PieChart", includeLink, clipboardFormats);
             } catch (Exception ex) {
                 ErrorSink.ReportError(ex, "Failed to create copy");
             } finally {

@@ -191,5 +191,29 @@ namespace ZallaRen.WpfClient.ViewModels
             if (property?.CanWrite == true && property.SetMethod?.IsPublic == true)
                 property.SetValue(target, value);
         }
+
+        /// <summary>
+        /// The inputs of an analysis that a chart element can be given: each input series, or, for
+        /// series that are members of a list, the list once in their place.
+        /// </summary>
+        public static List<object> PrepareInputs(ReadOnlyCalculationResult result, IReadOnlyDictionary<string, ReadOnlyListChannelCalculationResult> lists)
+        {
+            var inputs = new List<object>();
+            var channels = (result.TimeSeries?.ChannelCalculationResults ?? Enumerable.Empty<ReadOnlyChannelCalculationResult>())
+                .Concat(result.OrdinalSeries?.ChannelCalculationResults ?? Enumerable.Empty<ReadOnlyChannelCalculationResult>());
+            foreach (var channel in channels)
+            {
+                if (channel.ListId != null && lists.TryGetValue(channel.ListId, out var list))
+                {
+                    if (!inputs.Contains(list))
+                        inputs.Add(list);
+                }
+                else
+                {
+                    inputs.Add(channel);
+                }
+            }
+            return inputs;
+        }
     }
 }
