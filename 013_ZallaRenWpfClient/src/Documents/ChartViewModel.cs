@@ -192,9 +192,13 @@ namespace ZallaRen.WpfClient.Documents
             UsageCounter.Increment("WpfClient.Document.TimeChart.Layout");
         }
 
-        protected bool CanExecuteEditDynamicText(object value)
+        protected bool CanExecuteEditDynamicText(object value) => CanEditDynamicText(value ?? SelectedValues.FirstOrDefault());
+
+        /// <summary>
+        /// Whether the value is a text item (or holds one) whose dynamic text can be edited.
+        /// </summary>
+        public static bool CanEditDynamicText(object value)
         {
-            value ??= SelectedValues.FirstOrDefault();
             var item = value is IEditableDynamicTextItemSource source ? source.EditableItem : value as IEditableDynamicTextItem;
             return item?.ExpressionContext != null;
         }
@@ -204,15 +208,25 @@ namespace ZallaRen.WpfClient.Documents
         /// </summary>
         protected void ExecuteEditDynamicText(object value)
         {
-            value ??= SelectedValues.FirstOrDefault();
+            if (SelectOnly(SelectedValues, value))
+                ShowPropertiesForSelectedElement();
+        }
+
+        /// <summary>
+        /// Makes the value (with none, the first selected element) the only selected element;
+        /// false when there is none.
+        /// </summary>
+        public static bool SelectOnly(ObservableCollection<object> selectedValues, object value)
+        {
+            value ??= selectedValues.FirstOrDefault();
             if (value == null)
-                return;
-            if (!SelectedValues.Contains(value))
+                return false;
+            if (!selectedValues.Contains(value))
             {
-                SelectedValues.Clear();
-                SelectedValues.Add(value);
+                selectedValues.Clear();
+                selectedValues.Add(value);
             }
-            ShowPropertiesForSelectedElement();
+            return true;
         }
 
         /// <summary>

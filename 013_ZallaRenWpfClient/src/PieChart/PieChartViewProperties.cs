@@ -158,6 +158,15 @@ namespace ZallaRen.WpfClient.PieChart
         void ICommandTarget.CanExecute(CanExecuteRoutedEventArgs e) => m_routedCommandHelper.CanExecute(e);
 
         /// <summary>
+        /// Selects the text item and shows its properties, where its dynamic text is edited.
+        /// </summary>
+        protected void ExecuteEditDynamicText(object value)
+        {
+            if (ChartViewModel.SelectOnly(SelectedValues, value))
+                ShowPropertiesForSelectedElement();
+        }
+
+        /// <summary>
         /// Shows the command bars of the selected chart element.
         /// </summary>
         public virtual void ShowPropertiesForSelectedElement()
