@@ -1,7 +1,7 @@
 using System;
-using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.Common;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.ViewModels;
@@ -9,8 +9,9 @@ using ZallaRen.WpfClient.ViewModels;
 namespace ZallaRen.WpfClient.Documents
 {
     /// <summary>
-    /// Joins the properties of a bar or pie chart view model to its analysis in the document: they
-    /// are loaded from each calculation result, and each edit the user makes is written back.
+    /// Joins the properties of a chart's (or matrix table's) view model to its analysis in the
+    /// document: they are loaded from each calculation result, and each edit the user makes is
+    /// written back.
     /// </summary>
     public sealed class ChartPropertiesConnection
     {
@@ -36,7 +37,7 @@ namespace ZallaRen.WpfClient.Documents
         /// Loads the properties now and after each calculation (<paramref name="loaded"/> is called
         /// with each result), and from then on writes each edit to the document.
         /// </summary>
-        public void Initialize(Guid analysisId, IManuscriptDataViewModel document, Action<FullReadOnlyCalculationResult> loaded)
+        public void Initialize(Guid analysisId, IManuscriptDataViewModel document, Action<ReadOnlyCalculationResult> loaded)
         {
             AnalysisId = analysisId;
             Document = document ?? throw new ArgumentNullException(nameof(document));
@@ -53,7 +54,7 @@ namespace ZallaRen.WpfClient.Documents
         /// <summary>
         /// Loads the properties from the analysis' latest calculation result.
         /// </summary>
-        public void Refresh(Action<FullReadOnlyCalculationResult> loaded)
+        public void Refresh(Action<ReadOnlyCalculationResult> loaded)
         {
             var result = Document?.GetCalculationResult(AnalysisId);
             if (result?.AnalysisProperties == null)

@@ -30,10 +30,8 @@ namespace ZallaRen.WpfClient.Documents
     public abstract class ChartViewModel : TimeChartProperties, IAnalysisViewModel, ICommandTarget, ICommandBarSource, IUndoTransactionSource
     {
         private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
-        private readonly RecursiveFlag m_isUpdatingFromCalculationResult = new RecursiveFlag();
-        private readonly RecordFactory m_recordFactory;
+        private readonly ChartPropertiesConnection m_connection;
         private readonly ChartCommandBar m_chartCommandBar;
-        private IManuscriptDataViewModel m_document;
         private bool m_isInitializedWithData;
 
         static ChartViewModel()
@@ -52,9 +50,9 @@ namespace ZallaRen.WpfClient.Documents
             UsageCounter = baseDependencies.UsageCounter;
             // The panes and the copyright are made as their view forms, so the range paint dialog
             // and the copyright commands find them.
-            m_recordFactory = new RecordFactory(Resolver)
+            m_connection = new ChartPropertiesConnection(this, Converter, new RecordFactory(Resolver)
                 .RegisterType<PaneProperties, PaneViewProperties>()
-                .RegisterType<CopyrightProperties, Chart.CopyrightViewProperties>();
+                .RegisterType<CopyrightProperties, Chart.CopyrightViewProperties>());
             m_chartCommandBar = new ChartCommandBar { Properties = this };
         }
 
@@ -72,7 +70,7 @@ namespace ZallaRen.WpfClient.Documents
 
         public IUsageCounter UsageCounter { get; }
 
-        public Guid AnalysisId { get; private set; }
+        public Guid AnalysisId => m_connection.AnalysisId;
 
         public bool IsBackgroundRender { get; private set; }
 
@@ -80,7 +78,7 @@ namespace ZallaRen.WpfClient.Documents
         /// The name of the analysis kind this chart shows ("TimeChart", "CategoryChart",
         /// "ScatterChart" ...).
         /// </summary>
-        public string AnalysisName => m_document?.GetAnalysisInformation(AnalysisId)?.AnalysisName;
+        public string AnalysisName => m_connection.Document?.GetAnalysisInformation(AnalysisId)?.AnalysisName;
 
         /// <summary>
         /// The chart elements the user has selected (copyright, panes, graphs ...).
@@ -108,7 +106,7 @@ namespace ZallaRen.WpfClient.Documents
             private set => UpdateProperty(ref m_isInitializedWithData, value);
         }
 
-        public bool IsUpdatingFromCalculationResult => m_isUpdatingFromCalculationResult.IsClaimed;
+        public bool IsUpdatingFromCalculationResult => m_connection.IsUpdatingFromCalculationResult;
 
         public IReadOnlyList<ICommandBar> CommandBars
         {
@@ -122,50 +120,33 @@ namespace ZallaRen.WpfClient.Documents
 
         void IAnalysisViewModel.Initialize(Guid analysisId, IManuscriptDataViewModel document, bool isBackgroundRender)
         {
-            AnalysisId = analysisId;
-            m_document = document ?? throw new ArgumentNullException(nameof(document));
             IsBackgroundRender = isBackgroundRender;
-            m_document.ManuscriptDataChanged += (sender, e) => RefreshPropertiesFromCalculationResult();
-            RefreshPropertiesFromCalculationResult();
-            // Edits made while the properties are loaded from the result are not written back.
-            PropertyChangeListener.Listen(this, (path, itemsInPath, propertyName, source) =>
-            {
-                if (!IsUpdatingFromCalculationResult)
-                    m_document.PropertiesChanged(AnalysisId, path, itemsInPath, source, propertyName);
-            });
+            m_connection.Initialize(analysisId, document, OnLoaded);
             IsInitializedWithData = true;
         }
 
         /// <summary>
         /// Loads the chart's properties from the analysis' latest calculation result.
         /// </summary>
-        protected void RefreshPropertiesFromCalculationResult()
-        {
-            var result = m_document?.GetCalculationResult(AnalysisId);
-            if (result?.AnalysisProperties == null)
-                return;
-            using (BlockDataModelUpdates())
-            {
-                result.AnalysisProperties.LoadRecord(this, Converter, m_recordFactory);
-            }
-            OnPropertyChanged(nameof(ActualPanes));
-        }
+        protected void RefreshPropertiesFromCalculationResult() => m_connection.Refresh(OnLoaded);
+
+        private void OnLoaded(ReadOnlyCalculationResult result) => OnPropertyChanged(nameof(ActualPanes));
 
         /// <summary>
         /// While the returned scope is open, changes to the properties are not written to the
         /// document.
         /// </summary>
-        protected IDisposable BlockDataModelUpdates() => m_isUpdatingFromCalculationResult.Claim();
+        protected IDisposable BlockDataModelUpdates() => m_connection.BlockUpdates();
 
         /// <summary>
         /// Writes the whole chart, its panes included, to the document as one change.
         /// </summary>
         protected void UpdateManuscriptFromChannels(string description)
         {
-            m_document.PropertiesChanged(AnalysisId, this, null, description);
+            m_connection.Document.PropertiesChanged(AnalysisId, this, null, description);
         }
 
-        public IUndoTransaction BeginUndoTransaction(string description) => m_document.BeginUndoTransaction(description);
+        public IUndoTransaction BeginUndoTransaction(string description) => m_connection.BeginUndoTransaction(description);
 
         protected void AddHandler(ICommand command, Action<object> handler) => m_routedCommandHelper.AddHandler(command, handler);
 
