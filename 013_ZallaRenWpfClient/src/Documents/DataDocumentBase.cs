@@ -194,10 +194,15 @@ namespace ZallaRen.WpfClient.Documents
 			BeforeSave();
 			using var stream = new MemoryStream();
 			SaveToXmlDocument(embedInHouseSeries).Save(stream);
-			await StorageRepository.WriteFile(path, stream.GetBuffer(), (int)stream.Length, new FileMetadata(), false, cancellationToken).ConfigureAwait(true);
+			await StorageRepository.WriteFile(path, stream.GetBuffer(), (int)stream.Length, GetFileMetadataToSave(), false, cancellationToken).ConfigureAwait(true);
 			Path = path;
 			ManuscriptData.IsManuscriptDirty = false;
 		}
+
+		/// <summary>
+		/// The metadata written with the file on save.
+		/// </summary>
+		protected virtual FileMetadata GetFileMetadataToSave() => new();
 
 		protected virtual XDocument SaveToXmlDocument(bool? embedInHouseSeries) => ManuscriptData.SaveToXmlDocument(embedInHouseSeries);
 

@@ -32,7 +32,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity;
 /// auto-recovery while it is open. A document made by a macro calculation of another document
 /// (<see cref="IsMacroDocument"/>) holds a reference to that source document.
 /// </summary>
-public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatableFileDocument, IDocumentWithUpdateCheck
+public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatableFileDocument, IDocumentWithUpdateCheck, IDocumentWithFileMeta
 {
 	public const string DocumentTypeName = nameof(AnalyticsDocument);
 
@@ -42,6 +42,7 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatable
 	private readonly int m_index;
 	private bool m_canAutoSave;
 	private readonly IDisposable m_itemUpdatedSubscription;
+	private FileMetadata? m_fileMeta;
 
 	public AnalyticsDocument(
 		IUnityContainer container,
@@ -73,6 +74,8 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatable
 			{
 				LastModified = DateTimeOffset.Now;
 				DocumentChangeState.Dismiss();
+				if (Path is { } path)
+					LoadFileMeta(path).IgnoreExceptions(logger);
 			}
 		};
 		m_itemUpdatedSubscription = container.Resolve<IEventAgency>().GetEvent<EventSubscriptionEvent, SubscriptionUpdatedPayload>().Subscribe(OnItemUpdated);
@@ -94,6 +97,33 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatable
 	/// </summary>
 	public Task AnnounceAsync(CachePreference cachePreference, CancellationToken cancellationToken)
 		=> ManuscriptData.AnnounceAsync(new CalculationContext(cachePreference), cancellationToken);
+
+	/// <summary>
+	/// The metadata of the document's file; its keywords are the document's labels.
+	/// </summary>
+	public FileMetadata? FileMeta
+	{
+		get => m_fileMeta;
+		private set => UpdateProperty(ref m_fileMeta, value);
+	}
+
+	private async Task LoadFileMeta(Mri path)
+	{
+		var meta = await StorageRepository.LoadMetadata(new[] { path }, CachePreference.DownloadIfExpired).Single().ConfigureAwait(true);
+		if (path.Equals(Path))
+			FileMeta = meta;
+	}
+
+	/// <summary>
+	/// The user changed the document's labels: they become its file's keywords when it is saved next.
+	/// </summary>
+	public void ExecuteOnDocumentLabelsChanged(IReadOnlyList<string> labels)
+	{
+		FileMeta = (FileMeta ?? new FileMetadata()) with { Keywords = labels };
+		ManuscriptData.IsManuscriptDirty = true;
+	}
+
+	protected override FileMetadata GetFileMetadataToSave() => new(Keywords: FileMeta?.Keywords);
 
 	public bool IsDocumentChangedOnStorage() => DocumentChangeState.State == DocumentChangeStatus.Modified;
 

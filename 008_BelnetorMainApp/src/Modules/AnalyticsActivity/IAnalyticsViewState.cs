@@ -1,9 +1,11 @@
+using System.ComponentModel;
+
 namespace Belnetor.MainApp.Modules.AnalyticsActivity;
 
 /// <summary>
-/// Represents analytics view state.
+/// Represents analytics view state; its views follow its changes.
 /// </summary>
-public interface IAnalyticsViewState
+public interface IAnalyticsViewState : INotifyPropertyChanged
 {
     /// <summary>
     /// Gets or sets a value indicating how the comment fields is shown (if at all)

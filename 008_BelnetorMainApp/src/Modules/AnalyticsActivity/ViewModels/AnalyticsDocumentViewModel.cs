@@ -1,5 +1,6 @@
 using System.Collections.Specialized;
 using ZallaRen;
+using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
@@ -252,7 +253,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
     public bool ShowCommentButton {
       // The button is hidden in AlwaysShow and always shown in Auto. In any other mode it appears
       // only when a comment exists.
-      get { return m_analyticsViewState.CommentsFieldMode != CommentsFieldMode.AlwaysShow && (m_analyticsViewState.CommentsFieldMode == CommentsFieldMode.Auto || !String.IsNullOrWhiteSpace(this.Output.AnalysisComment)); }
+      get { return m_analyticsViewState.CommentsFieldMode != CommentsFieldMode.AlwaysShow && (m_analyticsViewState.CommentsFieldMode == CommentsFieldMode.Automatic || !String.IsNullOrWhiteSpace(this.Output.AnalysisComment)); }
     }
 
     /// <summary>
@@ -344,12 +345,12 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
     }
 
     /// <summary>
-    /// At least one of TimeSeries, OrdinalSeries or Dataset must be present. A null analysis or
+    /// At least one of TimeSeries, OrdinalSeries or Matrix must be present. A null analysis or
     /// missing AnalysisInformation disables the command.
     /// </summary>
     private static bool CanCopyDataSet([CanBeNull] AnalysisViewModel analysis) {
       return analysis?.AnalysisInformation != null &&
-        (analysis.CalculateOutputCapabilities() & (AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries | AnalysisDataCapabilities.Dataset)) != AnalysisDataCapabilities.None;
+        (analysis.CalculateOutputCapabilities() & (AnalysisDataCapabilities.TimeSeries | AnalysisDataCapabilities.OrdinalSeries | AnalysisDataCapabilities.Matrix)) != AnalysisDataCapabilities.None;
     }
 
 
@@ -370,7 +371,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
                                            .ShowDialog("There are unsaved changes in this document.\nTo copy as linked data set, the document needs to be saved.", "Quanovel",  new[] {
                                                ("_Save and copy", "save"),
                                                ("Cancel", (string) null),
-                                           }, "save", urls: null, icon: TaskDialogIcon.Warning);
+                                           }, "save", null, TaskDialogIcon.Warning);
           if (result != "save")
             return;
 
@@ -380,7 +381,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
         var calculationResult = Output.GetCalculationResult(analysis.AnalysisId.Value);
         if (CalculationResultContainsDisplayOnlyData(calculationResult)) {
           m_messageBoxFacade.ShowDialog("The analysis contains display-only data and cannot be copied as data set.",
-                                        "Quanovel", new[] { ("OK", (string) null) }, "ok", urls: null, icon: TaskDialogIcon.OK);
+                                        "Quanovel", new[] { ("OK", (string) null) }, "ok", null, TaskDialogIcon.Information);
           return;
         }
 
@@ -400,8 +401,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
             foreach (var channelCalculationResult in ordinal ? calculationResult.OrdinalSeries.ChannelCalculationResults : calculationResult.TimeSeries.ChannelCalculationResults)
               store.ChannelSettings.Add(new ChannelSetting(channelCalculationResult.Id, true, 0, false));
           }
-          else if ((capabilities & AnalysisDataCapabilities.Dataset) != 0) {
-            store.OutputSeriesType = AnalysisDataCapabilities.Dataset;
+          else if ((capabilities & AnalysisDataCapabilities.Matrix) != 0) {
+            store.OutputSeriesType = AnalysisDataCapabilities.Matrix;
           }
           else {
             // Reached only for results with none of the three capabilities, which CanCopyDataSet
@@ -442,8 +443,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 
         async Task PrepareDocument(CancellationToken token) {
           TaskUtilities.VerifyAccess();
-          await dataModel.CopyToWithoutTemplate(newManuscriptDataModel, false, token: token).ConfigureAwait(true);
-          await newManuscriptDataModel.CalculateAsync(new CalculationContext() { CalculationType = CalculationKind.Manual }, token).ConfigureAwait(true);
+          await dataModel.CopyToWithoutTemplate(newManuscriptDataModel, false, true, null, null, token).ConfigureAwait(true);
+          await newManuscriptDataModel.CalculateAsync(new CalculationContext() { CalculationType = CalculationKind.AnnounceAll }, token).ConfigureAwait(true);
         }
 
         m_progressTracker.ShowProgressTracker(PrepareDocument(cts.Token), cts, "Preparing document");
@@ -456,7 +457,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
       // The display-only check uses the result of this document, not the copy.
       if (CalculationResultContainsDisplayOnlyData(calculationResult)) {
         m_messageBoxFacade.ShowDialog("The analysis contains display-only data and cannot be copied as data set.",
-                                      "Quanovel", new[] { ("OK", (string) null) }, "ok", urls: null, icon: TaskDialogIcon.OK);
+                                      "Quanovel", new[] { ("OK", (string) null) }, "ok", null, TaskDialogIcon.Information);
         return;
       }
 
@@ -468,8 +469,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
         foreach (var channelCalculationResult in ordinal ? calculationResult.OrdinalSeries.ChannelCalculationResults : calculationResult.TimeSeries.ChannelCalculationResults)
           store.ChannelSettings.Add(new ChannelSetting(channelCalculationResult.Id, true, 0, false));
       }
-      else if ((capabilities & AnalysisDataCapabilities.Dataset) != 0) {
-        store.OutputSeriesType = AnalysisDataCapabilities.Dataset;
+      else if ((capabilities & AnalysisDataCapabilities.Matrix) != 0) {
+        store.OutputSeriesType = AnalysisDataCapabilities.Matrix;
       }
       else {
         return;
@@ -481,7 +482,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 
     private bool CalculationResultContainsDisplayOnlyData(FullReadOnlyCalculationResult result) {
       // A null result counts as having no display-only data.
-      return result != null && result.AllChannelCalculationResults.Any(a => a.MetaAttributes.IsEntityDisplayOnly());
+      return result != null && result.AllChannelCalculationResults.Any(a => a.MetaAttributes.TryGetFirstValue(WellKnownAttributeNames.TalrotroDisableCopy, out bool disableCopy) && disableCopy);
     }
 
     private void ExecuteCopySpecial([CanBeNull] AnalysisViewModel analysis) {
