@@ -29,6 +29,7 @@ using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
 using ZallaRen.WpfClient.Modules.MruBrowser;
 using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.ViewModels;
+using ZallaRen.WpfClient.Utilities;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Documents;
 using Belnetor.MainApp.Modules.MyListsActivity.ViewModels;
@@ -292,11 +293,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             {
                 try
                 {
-                    Task[] tasks = { m_activity.CreateNew(entities, false) };
+                    Task[] tasks = { m_activity.CreateNew(entities, false, CancellationToken.None) };
                     m_progressTrackerController.Await(tasks.Single(), null, "Creating document");
                     m_usageCounter.Increment(
                         "MainApp.AnalyticsActivity.AddEntity",
-                        entities.OfType<IEntitySourceInformation>().FirstOrDefault()?.Source);
+                        entities.OfType<IEntitySourceInformation>().FirstOrDefault()?.Source.ToString());
                 }
                 catch (Exception ex)
                 {
@@ -317,7 +318,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
                 }
                 else if (ActiveDocument is TemplateBinderDocument binder)
                 {
-                    binder.ManuscriptView.AddTemplateExpressions(entities.ToList());
+                    binder.ManuscriptView.AddTemplateExpressions(entities.ToList(), AddOption.Append);
                 }
             }
             catch (Exception ex)
