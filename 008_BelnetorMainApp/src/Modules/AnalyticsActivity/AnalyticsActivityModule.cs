@@ -201,8 +201,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             m_documentFactory.Register<AnalyticsDocument>(typeof(MyCalculatedSeriesDocumentFactory).FullName,
                 new MyCalculatedSeriesDocumentFactory(m_container));
 
-            m_container.RegisterType<IView<MainMenuViewModel>, GenericView<MainMenuViewModel>>();
-            m_container.RegisterType<IView<ToolBarViewModel>, GenericView<ToolBarViewModel>>();
+            m_container.RegisterType<IView<ViewModels.MainMenuViewModel>, GenericView<ViewModels.MainMenuViewModel>>();
+            m_container.RegisterType<IView<ViewModels.ToolBarViewModel>, GenericView<ViewModels.ToolBarViewModel>>();
 
             m_container.RegisterType<IDocumentCollection, DocumentCollection>(new ContainerControlledLifetimeManager());
             m_container.RegisterType<IDocumentCalculator, DocumentCalculator>(new ContainerControlledLifetimeManager());
