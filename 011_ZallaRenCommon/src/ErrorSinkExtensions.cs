@@ -36,6 +36,18 @@ namespace ZallaRen.Common
 	
 
 		/// <summary>
+		/// Reports a fault of a file operation: one the user can mend (the file is missing, locked or
+		/// not permitted, or a <see cref="UserErrorException"/>) as a user error, any other as an error.
+		/// </summary>
+		public static void ReportFileError(this IErrorSink @this, Exception exception, string format, params object[] arguments)
+		{
+			if (exception is IOException || exception is UnauthorizedAccessException || exception is UserErrorException)
+				@this.ReportUserError(exception, format, arguments);
+			else
+				@this.ReportError(exception, format, arguments);
+		}
+
+		/// <summary>
 		/// Runs the action; a fault is reported as an error and false returned. A cancellation through
 		/// <paramref name="cancellationTokenSource"/> is reported nowhere.
 		/// </summary>

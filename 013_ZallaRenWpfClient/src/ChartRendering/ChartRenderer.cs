@@ -28,6 +28,11 @@ namespace ZallaRen.WpfClient.ChartRendering
 
         public IPresentationViewModel ViewModel => m_viewModel ??= CreateViewModel();
 
+        /// <summary>
+        /// The size in pixels at which the analysis' view model stands now.
+        /// </summary>
+        public System.Windows.Size ActualSize => new System.Windows.Size(ViewModel.ActualWidth, ViewModel.ActualHeight);
+
         private IPresentationViewModel CreateViewModel()
         {
             var information = m_manuscript.GetAnalysisInformation(AnalysisId);

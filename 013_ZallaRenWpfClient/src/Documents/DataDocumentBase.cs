@@ -124,7 +124,7 @@ namespace ZallaRen.WpfClient.Documents
 		public Mri? Path
 		{
 			get => m_path;
-			protected set
+			set
 			{
 				if (UpdateProperty(ref m_path, value) && value != null)
 					Name = value.FileNameWithoutExtension;

@@ -30,13 +30,7 @@ namespace ZallaRen.WpfClient.ViewModels
 		/// </summary>
 		public static IEnumerable<TreePathDefinitionViewModel> CreateViewModels(IEnumerable<TreePathDefinition> roots, string primaryName)
 		{
-			return roots.Select(root => new TreePathDefinitionViewModel(string.Join(" / ", Nodes(root).Select(node => node.Description)), root, primaryName)).ToList();
-		}
-
-		private static IEnumerable<TreePathDefinition> Nodes(TreePathDefinition root)
-		{
-			for (var node = root; node != null; node = node.Child)
-				yield return node;
+			return roots.Select(root => new TreePathDefinitionViewModel(root.PathText, root, primaryName)).ToList();
 		}
 
 		public override string ToString() => m_text;

@@ -144,6 +144,12 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatable
 
 	public void AddExpressions(IEnumerable<IEntityIdentifier> expressions) => ManuscriptView.AddExpressions(expressions, false);
 
+	/// <summary>
+	/// Whether series can be added: the document is ready and keeps no series or lists of its own.
+	/// </summary>
+	public bool CanAdd(IEnumerable<IEntityIdentifier> expressions)
+		=> State == DocumentState.Ready && !ManuscriptData.UsesEmbeddedSeries && !ManuscriptData.UsesEmbeddedLists;
+
 	public void ReportMissingPresentation()
 		=> ErrorSink.ReportUserError("The presentation in the link is no longer in the document '{0}'.", Name ?? DocumentType);
 

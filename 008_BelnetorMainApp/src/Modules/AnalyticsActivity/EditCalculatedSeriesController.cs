@@ -208,7 +208,7 @@ public sealed class EditCalculatedSeriesController : IEditCalculatedSeriesContro
 			document.SaveRequestAction = d => Save(path, document, calculatedSeriesDataModel);
 			document.CloseRequestAction = (d, mode) => Close(path, document, calculatedSeriesDataModel, documentCollection, mode);
 
-			document.ManuscriptView.InitializePresentation(postAdjustLoad: true);
+			document.ManuscriptView.InitializePresentation();
 		}
 		catch (Exception)
 		{

@@ -119,7 +119,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Actions
 			// Template commands are not offered while the Browse activity is current.
 			if (m_activityManager.Current?.Name != "Browse")
 				actions.AddRange((await Task.WhenAll((await m_storageRepository.ListDirectories(StorageGroup.Templates, CachePreference.DownloadIfExpired).ConfigureAwait(false)).Select(async d =>
-					  (await d.ListFiles(CachePreference.DownloadIfExpired).ConfigureAwait(false)).FilterTemplateVersions(!d.Path.IsQuanovelStore())))).ConfigureAwait(false)
+					  (await d.ListFiles(CachePreference.DownloadIfExpired).ConfigureAwait(false)).FilterTemplateVersions(!d.Path.IsQuanovelStore()))).ConfigureAwait(false))
 					  .SelectMany(f => f)
 					  .Select(f => m_resolver.Resolve<CreateOrReplaceTemplateCommand>(f, names))
 					  .ToList());

@@ -64,7 +64,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Actions
 		{
 			// Names is logged as the enumerable object, not its items.
 			m_logger.LogDebug($"Executing action. Document={m_document.Name}, EntityPrimNames={Names}");
-			m_document.Add(Names!);
+			m_document.AddExpressions(Names!);
 			// The activity is activated before the document so the document becomes active within
 			// the visible activity.
 			m_activityManager.Activate(m_activity);

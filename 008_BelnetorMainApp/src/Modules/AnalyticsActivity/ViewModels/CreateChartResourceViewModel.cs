@@ -124,7 +124,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 			// The rendered size in pixels is kept as a size item so that profiles with
 			// UseCurrentSize can append it in Sizes and GetPickedProfile.
 			m_currentSize = new PublishProfileSizeItem("Current size", currentSize.Width, currentSize.Height, ChartSizeUnit.Pixel);
-			CurrentSize = $"Current chart size: {new ChartSizeItem(string.Empty, currentSize, string.Empty, true)}";
+			CurrentSize = $"Current chart size: {new ChartSizeItem(string.Empty, currentSize, string.Empty, true, false)}";
 
 			m_sizeMode = info.SizeMode;
 #pragma warning disable CA1508
@@ -136,7 +136,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 			// Bar charts never use size favorites. They use width favorites only when their width
 			// is set automatically by bar count, so both flags can be false at once.
 			IsSizeFavoritesEnabled = renderer.ViewModel is not BarChartViewProperties;
-			IsWidthFavoritesEnabled = (renderer.ViewModel is BarChartViewProperties barChart) && barChart.WidthMode == WidthMode.AutomaticWidthByBarCount;
+			IsWidthFavoritesEnabled = (renderer.ViewModel is BarChartViewProperties barChart) && barChart.WidthMode == WidthMode.Auto;
 			if (IsSizeFavoritesEnabled) {
 				// The dummy provider reports the rendered size as a fixed presentation size, so
 				// the size favorites start out from the chart as it is now drawn.
@@ -317,7 +317,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 				// folder that no longer exists. Its children are then reloaded so the deleted
 				// folder is dropped from the tree.
 				SelectedDirectory = (DirectoryViewModel?)folderViewModel!.Parent;
-				await folderViewModel.DirectoryItem.Delete().ConfigureAwait(true);
+				await folderViewModel.DirectoryItem.Delete(CancellationToken.None).ConfigureAwait(true);
 				await SelectedDirectory!.ResetChildren().ConfigureAwait(true);
 			} catch (Exception e) {
 				// IO and permission failures are reported as user errors. Any other failure is
@@ -585,14 +585,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 			if (SelectedProfile is { UseCurrentSize: true }) {
 				// The selected profile is copied with a with-expression so that appending the
 				// current size does not change the stored setting.
-				var copy = (PublishProfileSetting)SelectedProfile with { };
-				var copyProfile = copy;
-
 				var sizes = new List<PublishProfileSizeItem>();
 				sizes.AddRange(SelectedProfile.Sizes);
 				sizes.Add(m_currentSize);
 
-				copyProfile.Sizes = sizes.ToArray();
+				var copy = (PublishProfileSetting)SelectedProfile with { Sizes = sizes.ToArray() };
 				return copy;
 			}
 

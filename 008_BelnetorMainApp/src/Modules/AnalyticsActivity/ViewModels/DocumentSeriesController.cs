@@ -69,7 +69,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 			async Task InitializeDialog(DocumentSeriesDialogViewModel _viewModel)
 			{
 				TaskUtilities.VerifyAccess();
-				Series series = m_seriesSerializer.LoadFromXml(XElement.Parse(seriesData));
+				Series series = m_seriesSerializer.LoadFromXml(XElement.Parse(seriesData), false);
 				await _viewModel.Initialize([series], false).ConfigureAwait(continueOnCapturedContext: true);
 			}
 		}
@@ -112,7 +112,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 								// Series names are prefixed with "ih:mb:doc:" to mark them as
 								// document-held.
 								Series actualSeries = groupedSeries.ToActualSeries((string p) => "ih:mb:doc:" + p, null, Array.Empty<Tuple<string, object>>(), true);
-								string value = m_seriesSerializer.SaveToXml(actualSeries).ToString();
+								string value = m_seriesSerializer.SaveToXml(actualSeries, false).ToString();
 								saveCallback(actualSeries.PrimaryName, value);
 							}
 						}
