@@ -15,6 +15,6 @@ public sealed class MyCalculatedSeriesDocumentFactory : AnalyticsDocumentFactory
 		// the earlier one.
 		base.DoRegistration(documentContainer);
 
-		documentContainer.RegisterMyCalculatedSeries();
+		DefaultAnalysisRegistration.RegisterMyCalculatedSeries(documentContainer);
 	}
 }
