@@ -28,6 +28,18 @@ namespace Telerik.Windows.Controls.GridView
     public class GridViewCell : DataGridCell
     {
         public new GridViewColumn? Column { get; set; }
+
+        /// <summary>The row that holds the cell: its nearest row ancestor.</summary>
+        public GridViewRowItem? ParentRow
+        {
+            get
+            {
+                DependencyObject? parent = this;
+                while (parent != null && parent is not GridViewRowItem)
+                    parent = System.Windows.Media.VisualTreeHelper.GetParent(parent);
+                return (GridViewRowItem?)parent;
+            }
+        }
     }
 
     public class RowEventArgs : RadRoutedEventArgs

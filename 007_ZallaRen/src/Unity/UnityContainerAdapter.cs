@@ -31,13 +31,30 @@ namespace ZallaRen.Unity
 		public T Resolve<T>(params ResolverOverride[] resolverOverrides) => Container.Resolve<T>(resolverOverrides);
 
 		/// <summary>
-		/// Each value overrides the constructor parameter of its type; a ResolverOverride is passed on as it is.
+		/// Each value overrides the constructor parameters of its type, of the classes it derives
+		/// from, of the interfaces it implements and of type object, as the callers hand in a
+		/// document or a variable for a parameter declared as its interface or base class; where
+		/// two values fit one parameter, the first wins (Unity takes the last override that fits,
+		/// so they go in reverse). A ResolverOverride is passed on as it is.
 		/// </summary>
 		public T Resolve<T>(params object[] resolverOverrides)
 		{
-			return Container.Resolve<T>(resolverOverrides
-				.Select(o => o as ResolverOverride ?? new DependencyOverride(o.GetType(), o))
-				.ToArray());
+			return Container.Resolve<T>(Enumerable.Reverse(resolverOverrides).SelectMany(Overrides).ToArray());
+		}
+
+		private static IEnumerable<ResolverOverride> Overrides(object value)
+		{
+			if (value is ResolverOverride resolverOverride)
+			{
+				yield return resolverOverride;
+				yield break;
+			}
+
+			for (Type? type = value.GetType(); type != null && type != typeof(object); type = type.BaseType)
+				yield return new DependencyOverride(type, value);
+			foreach (Type type in value.GetType().GetInterfaces())
+				yield return new DependencyOverride(type, value);
+			yield return new DependencyOverride(typeof(object), value);
 		}
 
 		public IEnumerable<T> ResolveAll<T>() => Container.ResolveAll<T>();

@@ -88,7 +88,7 @@ namespace Belnetor.MainApp.Documents
                     ScalarOperation operation = new ScalarOperation()
                     {
                         ChannelId = Manuscript.CreateChannelId(),
-                        Function = ScalarFunction.PointInTime,
+                        Function = ScalarFunction.ValueAt,
                         Strict = true,
                         Date = pit,
                         Index = startIndex
@@ -121,9 +121,9 @@ namespace Belnetor.MainApp.Documents
                 Strict = true,
             };
 
-            if (function == ScalarFunction.Percentile || function == ScalarFunction.ExponentialPercentile)
+            if (function == ScalarFunction.Percentile || function == ScalarFunction.LowerPercentileMean || function == ScalarFunction.UpperPercentileMean)
             {
-                // Percentile functions start at 5.
+                // Percentile and tail-mean functions start at 5.
                 operation.Percentile = 5;
             }
 
@@ -359,42 +359,42 @@ namespace Belnetor.MainApp.Documents
         {
             return baseOperation.Function switch
             {
-                ScalarFunction.RangeArithmeticAverage or
-                ScalarFunction.RangeArithmeticMedian or
-                ScalarFunction.RangeExponentialMedian or
-                ScalarFunction.RangeLogarithmicMedian or
-                ScalarFunction.RangeMinimum or
-                ScalarFunction.RangeMaximum or
-                ScalarFunction.RangeStandardDeviation or
-                ScalarFunction.RangeRateOfChange
+                ScalarFunction.Close or
+                ScalarFunction.High or
+                ScalarFunction.Low or
+                ScalarFunction.Mean or
+                ScalarFunction.Median or
+                ScalarFunction.Open or
+                ScalarFunction.StandardDeviation or
+                ScalarFunction.Standardize
                 => new ScalarRangeOperationViewModel(baseOperation),
                 ScalarFunction.StandardizeAt => new ScalarStandardizeAtOperationViewModel(baseOperation),
 
-                ScalarFunction.Difference or 
-                ScalarFunction.YearOverYear or 
-                ScalarFunction.AnnualizedRateOfChange
+                ScalarFunction.Last or 
+                ScalarFunction.LastCommon or 
+                ScalarFunction.LastNonForecast
                 => new ScalarOperationViewModel(baseOperation),
-                ScalarFunction.ArithmeticPerformanceToDate or
-                ScalarFunction.LogarithmicPerformanceToDate or
-                ScalarFunction.ExponentialPerformanceToDate or
-                ScalarFunction.AnnualComparisonToDate
+                ScalarFunction.PerformanceYearToDate or
+                ScalarFunction.PerformanceQuarterToDate or
+                ScalarFunction.PerformanceMonthToDate or
+                ScalarFunction.PerformanceWeekToDate
                 => new ScalarPerformanceToDateOperationViewModel(baseOperation),
-                ScalarFunction.RangeArithmeticPerformanceToDate or
-                ScalarFunction.RangeAnnualComparisonToDate
+                ScalarFunction.PerformanceSpecificDate or
+                ScalarFunction.RateOfChangeSince
                 => new ScalarRangePerformanceToDateOperationViewModel(baseOperation),
-                ScalarFunction.ArithmeticPerformanceBack or
-                ScalarFunction.LogarithmicPerformanceBack or
-                ScalarFunction.ExponentialPerformanceBack or
-                ScalarFunction.AnnualComparisonBack
+                ScalarFunction.PerformanceYearBack or
+                ScalarFunction.PerformanceQuartersBack or
+                ScalarFunction.PerformanceMonthsBack or
+                ScalarFunction.PerformanceWeeksBack
                 => new ScalarPerformanceBackOperationViewModel(baseOperation),
-                ScalarFunction.ReferenceAt or
-                ScalarFunction.PointInTime
+                ScalarFunction.ValueAt or
+                ScalarFunction.PercentageProportion
                 => new ScalarPointInTimeOperationViewModel(baseOperation),
-                ScalarFunction.IndexFromLast => new ScalarIndexFromLastOperationViewModel(baseOperation, minValue: 1),
+                ScalarFunction.NthLastValue => new ScalarIndexFromLastOperationViewModel(baseOperation, minValue: 1),
                 ScalarFunction.Percentile or
-                ScalarFunction.TrippedPercentile or
-                ScalarFunction.ExponentialPercentile or
-                ScalarFunction.ExponentialTrippedPercentile
+                ScalarFunction.UpperPercentileMean or
+                ScalarFunction.LowerPercentileMean or
+                ScalarFunction.TrimPercentileMean
                 => new ScalarPercentileOperationViewModel(baseOperation),
                 _ => throw new ArgumentOutOfRangeException(nameof(baseOperation), baseOperation, "Unknown base operation function.")
             };
@@ -439,7 +439,7 @@ namespace Belnetor.MainApp.Documents
                         // Dropping an item on itself changes nothing and records no undo step.
                         if (draggedIndex != targetIndex)
                         {
-                            if (dropData.InsertLocation == DropInsertLocation.TopOfItem)
+                            if (dropData.InsertLocation == DropInsertLocation.Before)
                             {
                                 // Move removes the item and then inserts it at newIndex, so a
                                 // later target has already shifted up by one. For example,

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZallaRen.Common.Extensions;
 
@@ -35,6 +37,19 @@ public static class CollectionExtensions
         // One Remove per item. Duplicates in items remove that many occurrences, and items that
         // are not present are skipped.
         foreach (T item in items)
+            list.Remove(item);
+    }
+
+    /// <summary>
+    /// Removes every item of the specified collection that matches the predicate.
+    /// </summary>
+    /// <typeparam name="T">Item type of the collection.</typeparam>
+    /// <param name="list">Collection from which the items should be removed.</param>
+    /// <param name="predicate">Condition that the items to remove meet.</param>
+    public static void Remove<T>(this ICollection<T> list, Func<T, bool> predicate)
+    {
+        // The matches are gathered first, so the collection is not changed while it is read.
+        foreach (T item in list.Where(predicate).ToList())
             list.Remove(item);
     }
 }

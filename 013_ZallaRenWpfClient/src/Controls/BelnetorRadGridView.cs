@@ -19,6 +19,17 @@ namespace ZallaRen.WpfClient.Controls
 
 		public static void SetSelectRowOnFocus(DependencyObject element, bool value) => element.SetValue(SelectRowOnFocusProperty, value);
 
+		/// <summary>
+		/// Marks a column built in code whose width its owner restores from saved view state (the
+		/// Scalar2 table's columns).
+		/// </summary>
+		public static readonly DependencyProperty BindWidthProperty = DependencyProperty.RegisterAttached(
+			"BindWidth", typeof(bool), typeof(BelnetorRadGridView), new PropertyMetadata(false));
+
+		public static bool GetBindWidth(DependencyObject element) => (bool)element.GetValue(BindWidthProperty);
+
+		public static void SetBindWidth(DependencyObject element, bool value) => element.SetValue(BindWidthProperty, value);
+
 		private static void OnSelectRowOnFocusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			if (d is not UIElement element)

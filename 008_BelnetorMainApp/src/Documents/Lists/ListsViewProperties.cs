@@ -33,6 +33,8 @@ using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using Prism.Commands;
 using IResolver = ZallaRen.IResolver;
 using AnalyticsManuscript = ZallaRen.AnalyticsProperties.Manuscript;
+using VariableFactory = ZallaRen.AnalyticsProperties.VariableFactory;
+using VariableType = ZallaRen.AnalyticsProperties.Analyses.VariableType;
 
 namespace Belnetor.MainApp.Documents.Lists
 {
@@ -230,7 +232,7 @@ namespace Belnetor.MainApp.Documents.Lists
         /// </summary>
         private List<string> CurrentNames(ListViewProperties properties = null)
         {
-            return ListUtilities.AllNames(Lists.Append(properties).WhereNotNull());
+            return ZallaRen.Analytics.Lists.ListUtilities.AllNames(Lists.Append(properties).WhereNotNull());
         }
 
         #region Clipboard
@@ -335,9 +337,9 @@ namespace Belnetor.MainApp.Documents.Lists
 
         private void ExecutePasteAsChild(object obj)
         {
-            // suppressErrors is false here, unlike in CanExecute, so clipboard failures surface
+            // ignoreErrors is false here, unlike in CanExecute, so clipboard failures surface
             // when the user actually pastes.
-            if (m_clipboard.GetClipboardDataObject(suppressErrors: false)?.GetData<List<SerializableList>>() is not { } dataList || obj is not ListViewProperties target)
+            if (m_clipboard.GetClipboardDataObject(ignoreErrors: false)?.GetData<List<SerializableList>>() is not { } dataList || obj is not ListViewProperties target)
                 return;
 
             foreach (var serializableList in dataList)
@@ -385,7 +387,7 @@ namespace Belnetor.MainApp.Documents.Lists
                 routedEventArgs.Handled = true;
             }
 
-            var dataObject = m_clipboard.GetClipboardDataObject(suppressErrors: false);
+            var dataObject = m_clipboard.GetClipboardDataObject(ignoreErrors: false);
             if (dataObject?.GetData<List<SerializableList>>() is not { } dataList)
                 return;
 
@@ -506,10 +508,10 @@ namespace Belnetor.MainApp.Documents.Lists
         [RelayCommand(CanExecute = nameof(CanCreateListVariable))]
         private void CreateListVariable(ListPropertiesBase list)
         {
-            // The cast assumes that VariableFactory returns a ListVariable for
-            // VariableType.AxiomaList.
-            var listVariable = (ListVariable)VariableFactory.FromType(VariableType.AxiomaList);
-            listVariable.Restriction.Lists.Items.Add(new()
+            // The casts assume that VariableFactory returns a ListVariable with a ListRestriction
+            // for VariableType.List.
+            var listVariable = (ListVariable)VariableFactory.FromType(VariableType.List);
+            ((ListRestriction)listVariable.Restriction).Lists.Items.Add(new()
             {
                 AnalysisChannelId = AnalyticsManuscript.CreateChannelId(),
                 Identifier = $"list:doc:{list.Name}",
@@ -549,7 +551,7 @@ namespace Belnetor.MainApp.Documents.Lists
             // The CanExecute check guarantees a ListViewProperties here.
             var arg = (ListViewProperties)list;
 
-            var listVariable = (ListItemVariable)VariableFactory.FromType(VariableType.AxiomaListItem);
+            var listVariable = (ListItemVariable)VariableFactory.FromType(VariableType.ListItem);
             listVariable.ListIdentifier = arg.FullName;
             listVariable.Name = arg.Name;
             listVariable.ListKeyItems.AddRange(

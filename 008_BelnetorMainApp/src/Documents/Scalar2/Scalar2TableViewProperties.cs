@@ -431,7 +431,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                     // same happens when the drop is not on a channel column.
                     if (s2DraggedSelection.DraggedChannel.IsList)
                     {
-                        dropData.InsertLocation = DropInsertLocation.Replacement;
+                        dropData.InsertLocation = DropInsertLocation.AddToGrid;
                         dropData.VisualTargetItem = null;
                         return true;
                     }
@@ -439,7 +439,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                     if (!(dropData.CellTarget is GridViewCell cell)
                         || cell.Column?.DataContext is not Scalar2TableChannelViewProperties channel)
                     {
-                        dropData.InsertLocation = DropInsertLocation.Replacement;
+                        dropData.InsertLocation = DropInsertLocation.AddToGrid;
                         dropData.VisualTargetItem = null;
                         return true;
                     }
@@ -465,7 +465,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                         || (dropData.DropPosition > (top ? .5 : .2)
                             && dropData.DropPosition < (bottom ? .5 : .8)))
                     {
-                        dropData.InsertLocation = DropInsertLocation.OnItem;
+                        dropData.InsertLocation = DropInsertLocation.AddToCell;
                     }
 
                     return true;
@@ -484,7 +484,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                 var s2 = data.GetData<Scalar2DraggedSelection>();
                 if (s2 != null)
                 {
-                    if (dropData.InsertLocation == DropInsertLocation.Replacement)
+                    if (dropData.InsertLocation == DropInsertLocation.AddToGrid)
                     {
                         // New item.
                         if (s2.DraggedChannel?.AnalysisChannelId == null)
@@ -514,7 +514,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                         var dragCount = s2.Selection.Count;
                         var dropIndex = ((dropData.OriginalTargetItem as Scalar2TableRowViewModel)
                             ?.Label.Index ?? m_table.Labels.Items.Count);
-                        if (dropData.InsertLocation == DropInsertLocation.OnItem)
+                        if (dropData.InsertLocation == DropInsertLocation.AddToCell)
                         {
                             if (chan.ConstantChannelId != null)
                             {
@@ -579,7 +579,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                         using var t = new ManuscriptViewModelUndoTransaction(m_table.ViewProperties.Document, "Reording rows");
                         // After an "After" drop the target index moves up by one, so the dragged
                         // row lands below the target row.
-                        var droppedIndex = m_table.Rows.IndexOf(dropData.TargetItem);
+                        var droppedIndex = m_table.Rows.IndexOf(dropData.TargetItem as Scalar2TableRowViewModel);
                         var draggedIndex = m_table.Rows.IndexOf(draggedItem);
                         if (dropData.InsertLocation == DropInsertLocation.After)
                         {
@@ -605,7 +605,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                         // reorder, so the document is told explicitly that the analysis properties
                         // changed.
                         m_table.ViewProperties.Document.PropertiesChanged(m_table.ViewProperties.AnalysisId,
-                            m_table.ViewProperties);
+                            m_table.ViewProperties, null);
                         t.Commit();
                     }
                 }

@@ -16,6 +16,7 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar;
 using ZallaRen.AnalyticsProperties.Analyses.Scalar2;
 using Scalar2OutputType = ZallaRen.AnalyticsProperties.Analyses.Scalar2.Scalar2OutputType;
+using MissingInputMode = ZallaRen.AnalyticsProperties.Analyses.MissingInputMode;
 using ZallaRen.Common;
 using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Utilities;
@@ -334,8 +335,8 @@ namespace Belnetor.MainApp.Documents.Scalar2
                         }
                     }
 
-                    // DisplayText is reset to ShowBlankAndWarn whenever the output type becomes
-                    // OneSeriesPerInput. Switching back to OneSeriesPerCalculation does not
+                    // Exclude is reset to Error whenever the output type becomes PerInput, which
+                    // offers only Error and Missing. Switching back to PerCalculation does not
                     // restore the old mode.
                     if (propertyName == nameof(OutputType) && this.OutputType == Scalar2OutputType.PerInput)
                     {
@@ -345,8 +346,8 @@ namespace Belnetor.MainApp.Documents.Scalar2
                             // if so reset them.
                             foreach (Scalar2TableProperties table in this.TableProperties.Items)
                             {
-                                if(table.SelectedMissingInputMode == MissingInputMode.DisplayText)
-                                    table.SelectedMissingInputMode = MissingInputMode.ShowBlankAndWarn;
+                                if(table.SelectedMissingInputMode == MissingInputMode.Exclude)
+                                    table.SelectedMissingInputMode = MissingInputMode.Error;
                             }
 
                             this.Document.PropertiesChanged(this.m_analysisId, this, null,
