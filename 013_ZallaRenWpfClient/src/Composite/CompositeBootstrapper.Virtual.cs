@@ -137,6 +137,7 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterType<IMessageBoxFacade, MessageBoxFacade>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterTypeIfMissing<IOpenDialogFacade, OpenDialogFacade>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<ISaveDialogFacade, SaveDialogFacade>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<ISendDocumentAsEmailController, SendDocumentAsEmailController>(new ContainerControlledLifetimeManager());
 
 			// A null catalog leaves IModuleCatalog unregistered, which makes InitializeModules
 			// fail when it resolves the module manager.
