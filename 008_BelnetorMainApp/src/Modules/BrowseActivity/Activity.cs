@@ -323,9 +323,8 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
         {
             var documentNotToClose = parameter as IDocument;
 
-            // Documents are removed while the collection is being enumerated, so this relies on
-            // the collection allowing removal during iteration.
-            foreach (var document in Documents)
+            // A copy is enumerated, because the documents are removed from the collection.
+            foreach (var document in Documents.ToArray())
             {
                 if (document != documentNotToClose)
                 {
