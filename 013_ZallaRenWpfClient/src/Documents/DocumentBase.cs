@@ -22,6 +22,7 @@ namespace ZallaRen.WpfClient.Documents
 		private string m_id = Guid.NewGuid().ToString();
 		private string? m_name;
 		private DocumentState m_state;
+		private string? m_errorMessage;
 		private bool m_isDocumentDirty;
 		private bool m_showInDocumentList = true;
 		private bool m_isHighlighted;
@@ -55,6 +56,15 @@ namespace ZallaRen.WpfClient.Documents
 		{
 			get => m_state;
 			protected set => UpdateProperty(ref m_state, value);
+		}
+
+		/// <summary>
+		/// Why the document is in the error state.
+		/// </summary>
+		public string? ErrorMessage
+		{
+			get => m_errorMessage;
+			protected set => UpdateProperty(ref m_errorMessage, value);
 		}
 
 		public bool IsDocumentDirty

@@ -88,7 +88,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
                     document.ManuscriptData.CreateDocumentList("template_list");
                     // Seeds the new template with a single chart for the "usgdp" expression and
                     // adds the document list to the view.
-                    document.ManuscriptData.AddExpressionsToTemplate(new[] { "usgdp" }, AddOption.CreateNewChart);
+                    document.ManuscriptData.AddExpressionsToTemplate(new[] { "usgdp" }, AddOption.Append);
                     document.ManuscriptView.AddExpressions(EntityIdentifier.List("list:doc:template_list").Yield(), true);
                     var newAnalysisId = document.ManuscriptData.GetAnalysisTreeRootOrThrow().AnalysisId;
 #pragma warning disable CA1508 // null reference

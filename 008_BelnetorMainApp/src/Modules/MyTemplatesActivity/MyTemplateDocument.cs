@@ -162,8 +162,8 @@ public sealed partial class MyTemplateDocument :
         }
 
         var oc = analysis.CalculateOutputCapabilities();
-        // All AddToPresentation flags must be present, not just any overlapping bit.
-        return (oc & OutputCapabilities.AddToPresentation) == OutputCapabilities.AddToPresentation;
+        // Only an analysis that outputs a presentation can be added to one.
+        return (oc & AnalysisDataCapabilities.Presentation) == AnalysisDataCapabilities.Presentation;
     }
 
     private void ExecuteAddToPresentation(object target)
@@ -322,7 +322,7 @@ public sealed partial class MyTemplateDocument :
         // Every opened template gets this expression added to its full expanded expression.
         ManuscriptData.AddExpressionsToTemplate(
             ["usgdp"],
-            AddOption.ToFullExpandedExpression);
+            AddOption.Append);
 
         await ManuscriptView.ApplyDefaultStyleSheet().ConfigureAwait(true);
         
@@ -411,7 +411,7 @@ public sealed partial class MyTemplateDocument :
             return CancelResult.Cancel;
         }
 
-        var dialogViewModel = Resolver.Resolve<TemplateStoreViewModel>(TemplateStoreMode.Template);
+        var dialogViewModel = Resolver.Resolve<TemplateStoreViewModel>(TemplateStoreMode.Save);
         dialogViewModel.NewFileName = Name;
         dialogViewModel.Group = Group;
         // A null dialog result counts as cancel, as does false; only an explicit true continues to

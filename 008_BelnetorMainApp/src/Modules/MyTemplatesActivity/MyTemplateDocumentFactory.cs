@@ -1,4 +1,5 @@
 using ZallaRen.Unity;
+using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ViewModels;
 using ZallaRen.WpfClient.Documents;
 using Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels;

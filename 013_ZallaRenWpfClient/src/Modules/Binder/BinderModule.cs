@@ -1,10 +1,13 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 
 namespace ZallaRen.WpfClient.Modules.Binder;
 
 /// <summary>
-/// Registers the binder windows' controller.
+/// Registers the binder windows' controller, and the window positions of the template store and
+/// bento layout dialogs.
 /// </summary>
 public sealed class BinderModule : IModule
 {
@@ -15,5 +18,10 @@ public sealed class BinderModule : IModule
 
     public void OnInitialized(IContainerProvider containerProvider)
     {
+        var settingsRepository = containerProvider.Resolve<ISettingsRepository>();
+        settingsRepository.RegisterRegistrySetting<TemplateStoreViewModel.TemplateStoreDialogState, TemplateStoreViewModel.TemplateStoreDialogState>(
+            nameof(TemplateStoreViewModel), true, "TemplateStoreDialog");
+        settingsRepository.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
+            nameof(EditBentoLayoutDialogViewModel), true, "EditBentoLayoutDialog");
     }
 }

@@ -302,7 +302,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
                         if (!targetPage.IsExpanded)
                         {
                             // Add to end of parent page
-                            dropData.InsertLocation = DropInsertLocation.Onto;
+                            dropData.InsertLocation = DropInsertLocation.Add;
                         }
                         else
                         {
@@ -419,10 +419,10 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
                                 PresentationViewProperties newPresentation = new PresentationViewProperties(viewModel.Properties)
                                 {
                                     AnalysisChannelId = Manuscript.CreateChannelId(),
-                                    DocumentInstanceId = nodeData.InstanceId,
-                                    Name = nodeData.AnalysisDescription,
+                                    DocumentInstanceId = nodeData.DocumentId,
+                                    Name = nodeData.Name,
                                     PresentationId = nodeData.AnalysisId,
-                                    DocumentBase = viewModel.Document
+                                    DocumentBase = viewModel.m_document
                                 };
                                 item = newPresentation;
                             }
@@ -435,7 +435,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
 
                         if (target is PageViewProperties)
                         {
-                            if (dropData.InsertLocation == DropInsertLocation.Onto)
+                            if (dropData.InsertLocation == DropInsertLocation.Add)
                             {
                                 // Appending at Count gives the new last index directly, so no
                                 // renumbering is needed.

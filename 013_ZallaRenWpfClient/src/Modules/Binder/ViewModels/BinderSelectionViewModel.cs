@@ -1,5 +1,6 @@
 using ZallaRen.AnalyticsProperties.Analyses.Binder;
 using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Infrastructure;
 
 namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 {
@@ -29,7 +30,18 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 					m_documentManager.RemoveSelectedItem(previous);
 				if (value != null)
 					m_documentManager.AddSelectedItem(value);
+				OnPropertyChanged(nameof(ActivePage));
 			}
 		}
+
+		/// <summary>
+		/// The selected page, or the page that holds the selected presentation.
+		/// </summary>
+		public PageProperties? ActivePage => m_selectedItem as PageProperties ?? m_selectedItem?.Parent as PageProperties;
+
+		/// <summary>
+		/// The command bars of the selected item, when it has any.
+		/// </summary>
+		public IReadOnlyList<ICommandBar> CommandBars => (m_selectedItem as ICommandBarSource)?.CommandBars ?? Array.Empty<ICommandBar>();
 	}
 }

@@ -18,5 +18,16 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 		public BinderViewProperties Requirement { get; set; }
 
 		public PageDefaultProperties Defaults { get; }
+
+		private bool m_isExpanded;
+
+		/// <summary>
+		/// Whether the binder tree shows the page's presentations.
+		/// </summary>
+		public bool IsExpanded
+		{
+			get => m_isExpanded;
+			set => SetProperty(ref m_isExpanded, value);
+		}
 	}
 }
