@@ -115,10 +115,13 @@ public sealed class AnalyticsDocument : DataDocumentBase, IAutoSaver, IUpdatable
 	}
 
 	/// <summary>
-	/// The user changed the document's labels: they become its file's keywords when it is saved next.
+	/// The document's labels changed: they become its file's keywords when it is saved next.
 	/// </summary>
 	public void ExecuteOnDocumentLabelsChanged(IReadOnlyList<string> labels)
 	{
+		// The view model also hands back the labels that it took from the file's keywords.
+		if ((FileMeta?.Keywords ?? Array.Empty<string>()).SequenceEqual(labels))
+			return;
 		FileMeta = (FileMeta ?? new FileMetadata()) with { Keywords = labels };
 		ManuscriptData.IsManuscriptDirty = true;
 	}
