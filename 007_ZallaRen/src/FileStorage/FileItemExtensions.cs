@@ -22,6 +22,12 @@ namespace ZallaRen.FileStorage
 				.Select(g => g.OrderByDescending(f => TemplateVersion(f.Path)).First());
 		}
 
+		/// <summary>
+		/// The name of a template file: its file name without version and extension ("report" for
+		/// "report___2.mbndt").
+		/// </summary>
+		public static string TemplateName(this IFileItem file) => file.Path.PruneTemplateVersion().FileNameWithoutExtension;
+
 		private static int TemplateVersion(Mri path)
 		{
 			var name = path.FileNameWithoutExtension;

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using ZallaRen.Browse.Actions;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient.Documents;
@@ -82,11 +83,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Actions
 
 			static ZallaRen.Analytics.Document.AddOption GetOption()
 			{
-				// Ctrl is checked first, so Ctrl and Alt held together give Add.
+				// Ctrl is checked first, so Ctrl and Alt held together append.
 				if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
-					return ZallaRen.Analytics.Document.AddOption.Add;
+					return ZallaRen.Analytics.Document.AddOption.Append;
 				if (Keyboard.IsKeyDown(Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt))
-					return ZallaRen.Analytics.Document.AddOption.Replace;
+					return ZallaRen.Analytics.Document.AddOption.ReplaceLast;
 				return ZallaRen.Analytics.Document.AddOption.ReplaceAll;
 			}
 		}
