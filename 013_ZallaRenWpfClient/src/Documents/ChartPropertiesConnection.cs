@@ -17,10 +17,10 @@ namespace ZallaRen.WpfClient.Documents
     {
         private readonly object m_properties;
         private readonly IConverter m_converter;
-        private readonly RecordFactory m_recordFactory;
+        private readonly IRecordFactory m_recordFactory;
         private readonly RecursiveFlag m_isUpdatingFromCalculationResult = new RecursiveFlag();
 
-        public ChartPropertiesConnection(object properties, IConverter converter, RecordFactory recordFactory)
+        public ChartPropertiesConnection(object properties, IConverter converter, IRecordFactory recordFactory)
         {
             m_properties = properties;
             m_converter = converter;

@@ -2,7 +2,6 @@ using System;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesMatrix;
 using ZallaRen.Common;
-using ZallaRen.WpfClient.Documents;
 
 namespace ZallaRen.WpfClient.ViewModels
 {
@@ -12,12 +11,14 @@ namespace ZallaRen.WpfClient.ViewModels
 	/// </summary>
 	public sealed class SeriesMatrixViewProperties : SeriesMatrixProperties, IAnalysisViewModel
 	{
-		private readonly ChartPropertiesConnection m_connection;
+		private readonly IConverter m_converter;
+		private readonly RecordFactory m_recordFactory;
 		private bool m_isInitializedWithData;
 
 		public SeriesMatrixViewProperties(IConverter converter, RecordFactory recordFactory)
 		{
-			m_connection = new ChartPropertiesConnection(this, converter, recordFactory);
+			m_converter = converter;
+			m_recordFactory = recordFactory;
 		}
 
 		public bool IsBusyDuringCalculate => false;
@@ -32,7 +33,7 @@ namespace ZallaRen.WpfClient.ViewModels
 
 		public void Initialize(Guid analysisId, IManuscriptDataViewModel document, bool isBackgroundRender)
 		{
-			m_connection.Initialize(analysisId, document, _ => { });
+			StoredAnalysisProperties.Bind(this, analysisId, document ?? throw new ArgumentNullException(nameof(document)), m_converter, m_recordFactory);
 			IsInitializedWithData = true;
 		}
 	}

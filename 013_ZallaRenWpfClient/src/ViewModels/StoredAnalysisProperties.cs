@@ -1,7 +1,7 @@
 using System;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.Common;
-using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Documents;
 
 namespace ZallaRen.WpfClient.ViewModels
 {
@@ -13,27 +13,7 @@ namespace ZallaRen.WpfClient.ViewModels
 	{
 		public static void Bind(object viewProperties, Guid analysisId, IManuscriptDataViewModel document, IConverter converter, IRecordFactory recordFactory)
 		{
-			var isLoading = new RecursiveFlag();
-
-			void Load()
-			{
-				var result = document.GetCalculationResult(analysisId);
-				if (result?.AnalysisProperties == null)
-					return;
-				using (isLoading.Claim())
-				{
-					result.AnalysisProperties.LoadRecord(viewProperties, converter, recordFactory);
-				}
-			}
-
-			document.ManuscriptDataChanged += (sender, e) => Load();
-			Load();
-			// Edits made while the properties are loaded from the result are not written back.
-			PropertyChangeListener.Listen(viewProperties, (path, itemsInPath, propertyName, source) =>
-			{
-				if (!isLoading.IsClaimed)
-					document.PropertiesChanged(analysisId, path, itemsInPath, source, propertyName);
-			});
+			new ChartPropertiesConnection(viewProperties, converter, recordFactory).Initialize(analysisId, document, _ => { });
 		}
 	}
 }
