@@ -81,7 +81,8 @@ namespace ZallaRen.WpfClient.PieChart
         public IAnalysisInformation AnalysisInformation => m_manuscript?.GetAnalysisInformation(AnalysisId);
 
         /// <summary>
-        /// The size the chart is shown at, which the chart view sets when it is laid out.
+        /// The size the chart is shown at, for the chart's view to write as it lays the chart out
+        /// (zero until then).
         /// </summary>
         public double ActualWidth { get; set; }
 
