@@ -208,7 +208,6 @@ namespace Belnetor.Excel
             Container
 
 				.RegisterInstance<ICultureChanger>(new CultureChanger(1033))
-				.RegisterInstance<IDbLanguageAccessor>(DbLanguageAccessor.Default)
 				.RegisterInstance<IExcelApplicationSource>(m_application)
 				.RegisterSingleton<IAccountRoleSourceFacade, AccountRoleSourceFacade>()
 				.RegisterType<ExcelModalDialogHost>(new ContainerControlledLifetimeManager())
@@ -239,11 +238,8 @@ namespace Belnetor.Excel
 				
 				.RegisterType<IFileSystemItemNameController, FileSystemItemNameController>()
 				.RegisterSingleton<ZallaRen.Utilities.IHelpUriProvider, ExcelHelpUriProvider>()
-				// The help, support and policy addresses that the help provider and the about box read.
-				.RegisterRegistrySettings<IServerUrlConfiguration, ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls")
 				.RegisterSingleton<IApplicationCapabilities, ExcelAddInApplicationCapabilities>()
 				.RegisterInstance<IEnableLocationsForFavoritesInSeriesList>(new ExcelEnableLocationsForFavoritesInSeriesList())
-				.RegisterType<ISettingsMetadata, SettingsMetadata>()
 				;
 
 			// Needs IEventAggregator, so it runs after the base container setup.

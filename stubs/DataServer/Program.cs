@@ -34,6 +34,8 @@
 //   GET  PublishedDocuments      the user's publications, as XML
 //   GET  PublishedDocument?id=I  one publication, as XML; an unknown id gets an error element
 //   POST DeletePublishedDocuments (delete XML of ids)  removes the user's publications
+//   POST SupportRequest (JSON message, email)  records the user's message to support (logged)
+//   GET  SupportRequests         the user's recorded messages to support, as JSON
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Xml.Linq;
@@ -45,6 +47,7 @@ var data = DataFile.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
 var sessions = new ConcurrentDictionary<string, DataUser>();
 var files = new ConcurrentDictionary<(string User, string Path), (byte[] Content, string ContentType, DateTimeOffset LastModified)>();
 var publications = new ConcurrentDictionary<(string User, string Id), XElement>();
+var supportRequests = new ConcurrentQueue<(string User, SupportRequest Request)>();
 
 // Every request but those that come before sign-in goes under a live session.
 string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider", "/PasswordReset"];
@@ -333,4 +336,26 @@ app.MapPost("/DeletePublishedDocuments", async (HttpContext context) =>
     return Results.Text(result.ToString(), "text/xml");
 });
 
+// Messages to support: recorded with the user who sent them; support reads them from the log.
+app.MapPost("/SupportRequest", async (HttpContext context) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    var request = await JsonSerializer.DeserializeAsync<SupportRequest>(context.Request.Body, JsonSerializerOptions.Web, context.RequestAborted);
+    if (request == null || string.IsNullOrWhiteSpace(request.Message))
+    {
+        return Results.BadRequest("A message to support needs a message.");
+    }
+    supportRequests.Enqueue((user, request));
+    app.Logger.LogInformation("Support request from {User} ({Email}): {Message}", user, request.Email, request.Message);
+    return Results.NoContent();
+});
+
+app.MapGet("/SupportRequests", (HttpContext context) =>
+{
+    var user = ((DataUser)context.Items["user"]!).Name;
+    return Results.Json(supportRequests.Where(r => r.User == user).Select(r => r.Request).ToList());
+});
+
 app.Run();
+
+record SupportRequest(string Message, string? Email);

@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.AnalysisCache;
 using ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13;
 using ZallaRen.Analytics.Analyses.SeriesList;
+using ZallaRen.Analytics.AutomaticUpdates;
 using ZallaRen.Analytics.CalculatedSeries;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.Lists;
@@ -15,9 +16,14 @@ using ZallaRen.Analytics.Providers.Talrotro;
 using ZallaRen.DataSeries;
 using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
+using ZallaRen.Translations;
 using ZallaRen.Unity;
+using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Account;
+using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.StyleSheet;
 using Unity;
+using Unity.Lifetime;
 
 namespace ZallaRen.WpfClient.Composite
 {
@@ -82,6 +88,26 @@ namespace ZallaRen.WpfClient.Composite
 			// The analyses with their chart kinds (this registers the analytics' own analyses too).
 			ZallaRen.Analytics.Analyses.DefaultWpfAnalysisRegistration.Register(container);
 
+			// The update check of the about boxes and the automatic updates.
+			container.RegisterSingleton<IUserInformation, UserInformation>();
+			container.RegisterType<IUpdateCheckFileLoader, UpdateCheckFileLoader>();
+			container.RegisterType<IUpdateProvider, UpdateProvider>();
+
+			// What every program's views, help and about box read: the server addresses, the
+			// language of database texts and the account type of the signed-in user.
+			container.RegisterType<ISettingsMetadata, SettingsMetadata>();
+			container.RegisterRegistrySettings<IServerUrlConfiguration, ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls");
+			container.RegisterInstance<IDbLanguageAccessor>(DbLanguageAccessor.Default);
+			container.RegisterSingleton<IAccountTypeInformation, AccountTypeInformation>();
+
+			// The feedback dialog (the shell's and the add-ins' message to support).
+			container.RegisterType<ZallaRen.ClientContract.Feedback.IFeedbackService, ZallaRen.ClientContract.Feedback.FeedbackService>();
+			container.RegisterType<Modules.Feedback.IFeedbackDialogView, Modules.Feedback.FeedbackDialogView>(new TransientLifetimeManager());
+			container.RegisterSingleton<IFeedbackController, Modules.Feedback.FeedbackController>();
+
+			// The chart previews of the search and recent-list rows.
+			container.RegisterType<ViewModels.ITimeChartPreviewProvider, ViewModels.TimeChartPreviewProvider>();
+
 			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
 		}
 
@@ -93,6 +119,7 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
+			settings.RegisterRegistrySetting<IAutomaticUpdateConfiguration, AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
 		}
 	}
 }

@@ -18,6 +18,15 @@ namespace ZallaRen.WpfClient.Documents
 		protected override void DoRegistration(IUnityContainer documentContainer)
 		{
 			base.DoRegistration(documentContainer);
+			RegisterManuscript(documentContainer);
+		}
+
+		/// <summary>
+		/// The manuscript of one document in its container, also for a manuscript that no document
+		/// holds (the chart previews).
+		/// </summary>
+		internal static void RegisterManuscript(IUnityContainer documentContainer)
+		{
 			documentContainer.RegisterType<ManuscriptDataModel>(new ContainerControlledLifetimeManager());
 			documentContainer.RegisterInstance<IPerDocumentResolver>(new PerDocumentUnityContainerAdapter(documentContainer));
 			documentContainer.RegisterType<IUndoManager, UndoManager>(new ContainerControlledLifetimeManager());

@@ -131,7 +131,7 @@ namespace Belnetor.Excel.Modules.AboutBox
             try
             {
                 // Errors are reported and swallowed, so the Result stays null.
-                e.Result = m_updateProvider.DownloadUpdate(false, CancellationToken.None);
+                e.Result = m_updateProvider.DownloadUpdate(false, CancellationToken.None).GetAwaiter().GetResult();
             }
             catch (Exception exception)
             {
