@@ -107,6 +107,8 @@ namespace ZallaRen.WpfClient.Composite
 
 			// The chart previews of the search and recent-list rows.
 			container.RegisterType<ViewModels.ITimeChartPreviewProvider, ViewModels.TimeChartPreviewProvider>();
+			// The file dialogs of the search filters.
+			container.RegisterType<Modules.SearchFiltering.ViewModel.FilterStorage.ISearchFilterStorageController, Modules.SearchFiltering.ViewModel.FilterStorage.SearchFilterStorageController>();
 
 			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
 		}
