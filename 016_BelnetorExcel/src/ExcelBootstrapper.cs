@@ -240,6 +240,7 @@ namespace Belnetor.Excel
 				.RegisterSingleton<ZallaRen.Utilities.IHelpUriProvider, ExcelHelpUriProvider>()
 				.RegisterSingleton<IApplicationCapabilities, ExcelAddInApplicationCapabilities>()
 				.RegisterInstance<IEnableLocationsForFavoritesInSeriesList>(new ExcelEnableLocationsForFavoritesInSeriesList())
+				.RegisterType<ISettingsMetadata, SettingsMetadata>()
 				;
 
 			// Needs IEventAggregator, so it runs after the base container setup.

@@ -1,39 +1,34 @@
-using System;
-using System.ComponentModel;
 using ZallaRen.AccountSettings;
+using ZallaRen.Utilities;
 
 namespace ZallaRen.WpfClient.Account {
     /// <summary>
-    /// The account type of the signed-in user, from the profile that the account's roles name
-    /// (<see cref="IAccountRoleSource"/>); changes when the account's roles change. An account
-    /// whose roles have arrived without a profile is a legacy account.
+    /// The signed-in account's type, from the account role source: the program's name with the
+    /// profile title of the account's role, and whether the account has no role of the current
+    /// account model (legacy). Both change when the role source receives the account's access.
     /// </summary>
-    public sealed class AccountTypeInformation : IAccountTypeInformation {
+    public sealed class AccountTypeInformation : PropertyChangedBase, IAccountTypeInformation {
         private readonly IApplicationInformation m_applicationInformation;
         private readonly IAccountRoleSource m_accountRoleSource;
 
         public AccountTypeInformation(IApplicationInformation applicationInformation, IAccountRoleSource accountRoleSource) {
             m_applicationInformation = applicationInformation;
             m_accountRoleSource = accountRoleSource;
-            m_accountRoleSource.UserRoleChanged += OnUserRoleChanged;
+            accountRoleSource.UserRoleChanged += (sender, e) => {
+                OnPropertyChanged(nameof(TitleWithAccount));
+                OnPropertyChanged(nameof(IsLegacy));
+            };
         }
-
-        public event PropertyChangedEventHandler? PropertyChanged;
 
         public string TitleWithAccount {
             get {
-                string profile = m_accountRoleSource.GetProfileTitle();
-                return string.IsNullOrEmpty(profile)
+                var profileTitle = m_accountRoleSource.GetProfileTitle();
+                return string.IsNullOrEmpty(profileTitle)
                     ? m_applicationInformation.ClientApplicationName
-                    : m_applicationInformation.ClientApplicationName + " - " + profile;
+                    : $"{m_applicationInformation.ClientApplicationName} - {profileTitle}";
             }
         }
 
         public bool IsLegacy => m_accountRoleSource.IsReady && string.IsNullOrEmpty(m_accountRoleSource.GetProfileTitle());
-
-        private void OnUserRoleChanged(object? sender, EventArgs e) {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(TitleWithAccount)));
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsLegacy)));
-        }
     }
 }

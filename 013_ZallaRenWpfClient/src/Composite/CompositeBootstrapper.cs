@@ -5,7 +5,6 @@ using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.AnalysisCache;
 using ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13;
 using ZallaRen.Analytics.Analyses.SeriesList;
-using ZallaRen.Analytics.AutomaticUpdates;
 using ZallaRen.Analytics.CalculatedSeries;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Analytics.Lists;
@@ -13,15 +12,15 @@ using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Analytics.Providers.Excel;
 using ZallaRen.Analytics.Providers.Macro;
 using ZallaRen.Analytics.Providers.Talrotro;
+using ZallaRen.Communication;
 using ZallaRen.DataSeries;
 using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
-using ZallaRen.Translations;
 using ZallaRen.Unity;
-using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Account;
 using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.StyleSheet;
+using ZallaRen.WpfClient.Settings;
 using Unity;
 using Unity.Lifetime;
 
@@ -70,6 +69,17 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterFactory<IFrameworkConfigurator>(c => c.Resolve<TConfigurator>());
 
 			DefaultFrameworkRegistration.Register(container);
+			container.RegisterSingleton<IAccountTypeInformation, AccountTypeInformation>();
+
+			// The addresses of help, support and the web pages that the views link to (registry
+			// settings under "ServerUrls", as the Excel add-in keeps them, with their defaults
+			// otherwise), under each interface that its users take.
+			container.RegisterRegistrySettings<ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls");
+			container.RegisterFactory<IServerUrlConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IHelpMenus>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IStartPageHelpItems>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IDataComplianceConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<ISearchCodeSamplesConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
 
 			// The analytics registrations, as AnalyticsBootstrapper makes them.
 			container.RegisterSingleton<ISeriesProviderManager, ClientSeriesProviderManager>();
@@ -89,16 +99,12 @@ namespace ZallaRen.WpfClient.Composite
 			ZallaRen.Analytics.Analyses.DefaultWpfAnalysisRegistration.Register(container);
 
 			// The update check of the about boxes and the automatic updates.
-			container.RegisterSingleton<IUserInformation, UserInformation>();
-			container.RegisterType<IUpdateCheckFileLoader, UpdateCheckFileLoader>();
-			container.RegisterType<IUpdateProvider, UpdateProvider>();
+			container.RegisterSingleton<ZallaRen.Utilities.IUserInformation, ZallaRen.Utilities.UserInformation>();
+			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdateCheckFileLoader, ZallaRen.Analytics.AutomaticUpdates.UpdateCheckFileLoader>();
+			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdateProvider, ZallaRen.Analytics.AutomaticUpdates.UpdateProvider>();
 
-			// What every program's views, help and about box read: the server addresses, the
-			// language of database texts and the account type of the signed-in user.
-			container.RegisterType<ISettingsMetadata, SettingsMetadata>();
-			container.RegisterRegistrySettings<IServerUrlConfiguration, ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls");
-			container.RegisterInstance<IDbLanguageAccessor>(DbLanguageAccessor.Default);
-			container.RegisterSingleton<IAccountTypeInformation, AccountTypeInformation>();
+			// The language of database texts (every program, not the Excel add-in alone).
+			container.RegisterInstance<ZallaRen.Translations.IDbLanguageAccessor>(ZallaRen.Translations.DbLanguageAccessor.Default);
 
 			// The feedback dialog (the shell's and the add-ins' message to support).
 			container.RegisterType<ZallaRen.ClientContract.Feedback.IFeedbackService, ZallaRen.ClientContract.Feedback.FeedbackService>();
@@ -107,8 +113,6 @@ namespace ZallaRen.WpfClient.Composite
 
 			// The chart previews of the search and recent-list rows.
 			container.RegisterType<ViewModels.ITimeChartPreviewProvider, ViewModels.TimeChartPreviewProvider>();
-			// The file dialogs of the search filters.
-			container.RegisterType<Modules.SearchFiltering.ViewModel.FilterStorage.ISearchFilterStorageController, Modules.SearchFiltering.ViewModel.FilterStorage.SearchFilterStorageController>();
 
 			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
 		}
@@ -121,7 +125,7 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
-			settings.RegisterRegistrySetting<IAutomaticUpdateConfiguration, AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
+			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
 		}
 	}
 }
