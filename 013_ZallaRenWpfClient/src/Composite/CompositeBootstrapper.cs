@@ -12,12 +12,17 @@ using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Analytics.Providers.Excel;
 using ZallaRen.Analytics.Providers.Macro;
 using ZallaRen.Analytics.Providers.Talrotro;
+using ZallaRen.Communication;
 using ZallaRen.DataSeries;
 using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
+using ZallaRen.WpfClient.Account;
+using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.StyleSheet;
+using ZallaRen.WpfClient.Settings;
 using Unity;
+using Unity.Lifetime;
 
 namespace ZallaRen.WpfClient.Composite
 {
@@ -64,6 +69,17 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterFactory<IFrameworkConfigurator>(c => c.Resolve<TConfigurator>());
 
 			DefaultFrameworkRegistration.Register(container);
+			container.RegisterSingleton<IAccountTypeInformation, AccountTypeInformation>();
+
+			// The addresses of help, support and the web pages that the views link to (registry
+			// settings under "ServerUrls", as the Excel add-in keeps them, with their defaults
+			// otherwise), under each interface that its users take.
+			container.RegisterRegistrySettings<ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls");
+			container.RegisterFactory<IServerUrlConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IHelpMenus>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IStartPageHelpItems>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IDataComplianceConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<ISearchCodeSamplesConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
 
 			// The analytics registrations, as AnalyticsBootstrapper makes them.
 			container.RegisterSingleton<ISeriesProviderManager, ClientSeriesProviderManager>();
@@ -82,6 +98,22 @@ namespace ZallaRen.WpfClient.Composite
 			// The analyses with their chart kinds (this registers the analytics' own analyses too).
 			ZallaRen.Analytics.Analyses.DefaultWpfAnalysisRegistration.Register(container);
 
+			// The update check of the about boxes and the automatic updates.
+			container.RegisterSingleton<ZallaRen.Utilities.IUserInformation, ZallaRen.Utilities.UserInformation>();
+			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdateCheckFileLoader, ZallaRen.Analytics.AutomaticUpdates.UpdateCheckFileLoader>();
+			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdateProvider, ZallaRen.Analytics.AutomaticUpdates.UpdateProvider>();
+
+			// The language of database texts (every program, not the Excel add-in alone).
+			container.RegisterInstance<ZallaRen.Translations.IDbLanguageAccessor>(ZallaRen.Translations.DbLanguageAccessor.Default);
+
+			// The feedback dialog (the shell's and the add-ins' message to support).
+			container.RegisterType<ZallaRen.ClientContract.Feedback.IFeedbackService, ZallaRen.ClientContract.Feedback.FeedbackService>();
+			container.RegisterType<Modules.Feedback.IFeedbackDialogView, Modules.Feedback.FeedbackDialogView>(new TransientLifetimeManager());
+			container.RegisterSingleton<IFeedbackController, Modules.Feedback.FeedbackController>();
+
+			// The chart previews of the search and recent-list rows.
+			container.RegisterType<ViewModels.ITimeChartPreviewProvider, ViewModels.TimeChartPreviewProvider>();
+
 			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
 		}
 
@@ -93,6 +125,7 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
+			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
 		}
 	}
 }
