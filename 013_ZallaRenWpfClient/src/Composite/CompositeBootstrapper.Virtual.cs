@@ -166,6 +166,7 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterSingleton<AnalysisResultCache>();
 			Container.RegisterTypeIfMissing<IChartPermissions, DefaultChartPermissions>(new ContainerControlledLifetimeManager());
 			Container.RegisterSingleton<CuratedRegionsSource>();
+			Container.RegisterTypeIfMissing<Modules.SeriesEditor.IInHouseAttributeValueProvider, Modules.SeriesEditor.SortedAttributeValueProvider>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<ICuratedAttributeValueProvider, CuratedAttributeValueProvider>(new ContainerControlledLifetimeManager());
 
 			// Dialogs, the progress tracker and the errors dialog; a program that hosts them otherwise

@@ -24,6 +24,7 @@ using ZallaRen.WpfClient.Modules.FileStore.Views;
 using ZallaRen.WpfClient.Modules.OpenDocuments.ViewModels;
 using ZallaRen.WpfClient.Modules.OpenDocuments.Views;
 using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
+using ZallaRen.WpfClient.Modules.SeriesEditor;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
@@ -174,6 +175,11 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             m_parentContainer.RegisterType<IEditCalculatedSeriesController, EditCalculatedSeriesController>();
             m_parentContainer.RegisterType<ICalculatedSeriesLoader, EditCalculatedSeriesController>();
             m_parentContainer.RegisterType<IDocumentSeriesController, DocumentSeriesController>();
+            // The document series dialog (opened by the controller above from a child of the parent
+            // container) pastes observations and series from the clipboard.
+            m_parentContainer.RegisterType<IClipboardDataProvider, ClipboardDataProvider>();
+            m_parentContainer.RegisterType<IClipboardToObservationTransformer, ClipboardToObservationTransformer>();
+            m_parentContainer.RegisterType<ISeriesListEmbeddedSeriesParser, SeriesListEmbeddedSeriesParser>();
 
             m_container.RegisterType<ZallaRen.Browse.Actions.IActionSource, ActionSource>(new ContainerControlledLifetimeManager());
             m_container.RegisterType<IView<AnalyticsActivityViewModel>, AnalyticsActivityView>();
