@@ -95,6 +95,8 @@ namespace ZallaRen.WpfClient.ClientCommon
 			// What the search views build on: the filters on attribute values and the processing of results.
 			Container.RegisterSingleton<ZallaRen.EntityList.IEntityListDirectory, ZallaRen.EntityList.EntityListDirectory>();
 			Container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
+			Container.RegisterType<ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel.FilterStorage.ISearchFilterStorageController,
+				ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel.FilterStorage.SearchFilterStorageController>();
 		}
 
 		/// <summary>

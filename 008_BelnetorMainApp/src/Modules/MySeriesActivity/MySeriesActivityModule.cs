@@ -78,6 +78,11 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity
                 RegistryHelper.FormatApplicationStateRegistryKey("Common", @"MySeries\SelectSeries"));
             m_container.RegisterType<IView<SeriesProviderViewModel>, SeriesProviderView>();
 
+            // The editor of the central database's in-house series, found by the provider's name.
+            m_container.RegisterType<IView<InHouseSeriesEditorViewModel>, InHouseSeriesEditorView>();
+            m_container.RegisterType<ZallaRen.DataSeries.ISeriesProviderEditorViewModel, InHouseSeriesEditorViewModel>(InHouseSeriesEditorViewModel.ProviderName);
+            m_container.RegisterType<ZallaRen.DataSeries.ISeriesProviderEditorController, InHouseSeriesEditorViewModel>(InHouseSeriesEditorViewModel.ProviderName);
+
             // MySeries-specific settings
             m_container.RegisterRegistrySettings<ISeriesProviderViewModelState, SeriesProviderViewModelState>(
                 new ContainerControlledLifetimeManager(),
