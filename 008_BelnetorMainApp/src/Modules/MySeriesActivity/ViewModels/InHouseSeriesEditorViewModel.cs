@@ -30,6 +30,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
         private readonly IErrorSink m_errorSink;
         private ISeriesProvider? m_provider;
         private Series? m_series;
+        private string? m_seriesName;
 
         public InHouseSeriesEditorViewModel(IView<InHouseSeriesEditorViewModel> view, ICentralDatabaseCommunicator communicator,
             IMoveOrCopyInHouseSeriesController moveOrCopyController, IErrorSink errorSink)
@@ -59,6 +60,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
         public async void Initialize(ISeriesProvider provider, string? seriesName)
         {
             m_provider = provider;
+            m_seriesName = seriesName;
             Series = null;
             if (string.IsNullOrEmpty(seriesName))
                 return;
@@ -67,7 +69,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             {
                 var download = await m_communicator.GetEntities(new[] { seriesName }, CachePreference.DownloadIfExpired, CancellationToken.None).Single().ConfigureAwait(true);
                 // A later pick replaces this one when it comes first.
-                if (m_provider != provider)
+                if (m_provider != provider || m_seriesName != seriesName)
                     return;
                 if (download.Result(out var series, out var error))
                     Series = series;
