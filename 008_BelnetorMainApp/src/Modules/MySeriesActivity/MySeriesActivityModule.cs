@@ -80,8 +80,8 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity
 
             // The editor of the central database's in-house series, found by the provider's name.
             m_container.RegisterType<IView<InHouseSeriesEditorViewModel>, InHouseSeriesEditorView>();
-            m_container.RegisterType<ZallaRen.DataSeries.ISeriesProviderEditorViewModel, InHouseSeriesEditorViewModel>(InHouseSeriesEditorViewModel.ProviderName);
-            m_container.RegisterType<ZallaRen.DataSeries.ISeriesProviderEditorController, InHouseSeriesEditorViewModel>(InHouseSeriesEditorViewModel.ProviderName);
+            m_container.RegisterType<ZallaRen.DataSeries.ISeriesProviderEditorViewModel, InHouseSeriesEditorViewModel>(ZallaRen.Providers.WellKnownProviderNames.CentralDatabaseSeriesProvider);
+            m_container.RegisterType<ZallaRen.DataSeries.ISeriesProviderEditorController, InHouseSeriesEditorViewModel>(ZallaRen.Providers.WellKnownProviderNames.CentralDatabaseSeriesProvider);
 
             // MySeries-specific settings
             m_container.RegisterRegistrySettings<ISeriesProviderViewModelState, SeriesProviderViewModelState>(

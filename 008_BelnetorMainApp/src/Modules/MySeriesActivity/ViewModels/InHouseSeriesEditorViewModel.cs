@@ -11,6 +11,7 @@ using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.DataSeries;
+using ZallaRen.Providers;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ViewModels;
 
@@ -19,12 +20,11 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
     /// <summary>
     /// The editor of the in-house series of the central database in My series: shows the series
     /// picked in the tree, deletes series from the database and moves or copies them to another.
-    /// Registered under the provider's name (<see cref="ProviderName"/>) as the editor and its controller.
+    /// Registered under the provider's name (<see cref="WellKnownProviderNames.CentralDatabaseSeriesProvider"/>)
+    /// as the editor and its controller.
     /// </summary>
     public sealed class InHouseSeriesEditorViewModel : ViewModelBase, ISeriesProviderEditorViewModel, ISeriesProviderEditorController
     {
-        public const string ProviderName = "CentralDatabaseSeriesProvider";
-
         private readonly ICentralDatabaseCommunicator m_communicator;
         private readonly IMoveOrCopyInHouseSeriesController m_moveOrCopyController;
         private readonly IErrorSink m_errorSink;
