@@ -18,7 +18,7 @@ public class CalendarReleaseFilterSettings : SettingsBase, ICalendarReleaseFilte
         {
             if (m_favorites == null)
             {
-                m_favorites = new ObservableCollection<string>(StoredFavorites ?? Array.Empty<string>());
+                m_favorites = new FavoriteCollection(StoredFavorites ?? Array.Empty<string>());
                 m_favorites.CollectionChanged += (s, e) => StoredFavorites = m_favorites.ToArray();
             }
             return m_favorites;
@@ -30,5 +30,19 @@ public class CalendarReleaseFilterSettings : SettingsBase, ICalendarReleaseFilte
     {
         get => GetValue<string[]?>();
         set => SetValue(value);
+    }
+
+    /// <summary>
+    /// A release is a favorite once: adding one that is already there changes nothing.
+    /// </summary>
+    private sealed class FavoriteCollection(IEnumerable<string> favorites) : ObservableCollection<string>(favorites)
+    {
+        protected override void InsertItem(int index, string item)
+        {
+            if (!Contains(item))
+            {
+                base.InsertItem(index, item);
+            }
+        }
     }
 }
