@@ -43,6 +43,23 @@ public sealed class DiscontinuedEntitiesTests
         public void Close(bool result) => DialogResult = result;
     }
 
+    private sealed class Warnings : ZallaRen.Common.IErrorSink
+    {
+        public List<string> Reported { get; } = new();
+        public void ReportUserError(Exception exception) => throw exception;
+        public void ReportUserError(string format, params object[] arguments) => throw new Exception(format);
+        public void ReportUserError(Exception exception, string format, params object[] arguments) => throw exception;
+        public void ReportError(Exception exception) => throw exception;
+        public void ReportError(string format, params object[] arguments) => throw new Exception(format);
+        public void ReportError(Exception exception, string format, params object[] arguments) => throw exception;
+        public void ReportWarning(Exception exception) => Reported.Add(exception.Message);
+        public void ReportWarning(string format, params object[] arguments) => Reported.Add(format);
+        public void ReportWarning(Exception exception, string format, params object[] arguments) => Reported.Add(exception.Message);
+        public void ReportInfo(Exception exception) => throw exception;
+        public void ReportInfo(string format, params object[] arguments) => throw new Exception(format);
+        public void ReportInfo(Exception exception, string format, params object[] arguments) => throw exception;
+    }
+
     private static IEntity Series(string name, int state, params string[] replacements)
     {
         var meta = new MetaAttributeCollection(new Dictionary<string, object> { ["EntityState"] = state, ["Region"] = name });
@@ -53,17 +70,22 @@ public sealed class DiscontinuedEntitiesTests
         return new BasicEntity(name, "TimeSeries", meta.MakeImmutable());
     }
 
-    [Fact]
-    public void ReplaceAllTakesTheOnlyActiveReplacementAndOkHidesTheUnsuppressedWarnings()
+    private static UnityContainerAdapter Resolver(Catalog catalog)
     {
-        var catalog = new Catalog(Series("usgdpold", 2, "usgdp", "usgdpgone"), Series("usgdp", 0), Series("usgdpgone", 2),
-                                  Series("uscpiold", 2, "uscpi1", "uscpi2"), Series("uscpi1", 0), Series("uscpi2", 0));
         var definitions = new Definitions();
         definitions.EntityDefinitionCollection.LoadFromXml(XElement.Parse("<entities><entity name='TimeSeries' id='1'><title><attr>Region</attr></title></entity></entities>"));
         var container = new UnityContainer();
         container.RegisterInstance<IEntityCatalog>(catalog);
         container.RegisterInstance<ITitleGenerator>(new TitleGenerator(definitions, new TestAttributeSource(new EmptyDictionaryAttributeCollection())));
-        var resolver = new UnityContainerAdapter(container);
+        return new UnityContainerAdapter(container);
+    }
+
+    [Fact]
+    public void ReplaceAllTakesTheOnlyActiveReplacementAndOkHidesTheUnsuppressedWarnings()
+    {
+        var catalog = new Catalog(Series("usgdpold", 2, "usgdp", "usgdpgone"), Series("usgdp", 0), Series("usgdpgone", 2),
+                                  Series("uscpiold", 2, "uscpi1", "uscpi2"), Series("uscpi1", 0), Series("uscpi2", 0));
+        var resolver = Resolver(catalog);
         var suppressed = new SeriesListSuppressedDiscontinuedProperties();
         suppressed.Channels.Add(new SeriesListSuppressedDiscontinuedSeriesChannelProperties { ChannelId = "c", Name = "uscpiold" });
 
@@ -84,5 +106,24 @@ public sealed class DiscontinuedEntitiesTests
         Assert.Equal(new Dictionary<string, string> { ["usgdpold"] = "usgdp", ["uscpiold"] = "uscpi2" }, dialog.Result.Replacements);
         Assert.False(dialog.Result.IsSampleRequested);
         Assert.True(dialog.Result.HideAllWarnings);
+    }
+
+    [Fact]
+    public void ASeriesThatCannotBeLoadedIsReportedAndLeftOutAndSuppressedOnesAreNotHiddenAgain()
+    {
+        var catalog = new Catalog(Series("uscpiold", 2, "uscpi1"), Series("uscpi1", 0));
+        var warnings = new Warnings();
+        var suppressed = new SeriesListSuppressedDiscontinuedProperties();
+        suppressed.Channels.Add(new SeriesListSuppressedDiscontinuedSeriesChannelProperties { ChannelId = "c", Name = "uscpiold" });
+
+        var view = new DialogView();
+        var dialog = new DiscontinuedEntityInformationViewModel(view, null, catalog, warnings, Resolver(catalog));
+        dialog.Initialize(new[] { ("usgdpold", "usgdpold"), ("uscpiold", "uscpiold") }, suppressed);
+        dialog.OkCommand.Execute(null);
+
+        Assert.Equal(new[] { "not found: usgdpold" }, warnings.Reported);
+        Assert.Equal(new[] { "uscpiold" }, dialog.Entities.Select(e => e.Identifier));
+        Assert.Empty(dialog.Result.Replacements);
+        Assert.False(dialog.Result.HideAllWarnings);
     }
 }
