@@ -4,6 +4,7 @@ using ZallaRen.EntityList;
 using ZallaRen.Settings2;
 using ZallaRen.WpfClient.Modules.EntityHighlighting;
 using ZallaRen.WpfClient.Modules.SearchFiltering;
+using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel.FilterStorage;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
 using Prism.Ioc;
@@ -37,10 +38,11 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             m_container.RegisterType<GenericSearchActivityViewModel, ExcelSearchActivityViewModel>();
 
             // What the search pane builds on, as the main application's bootstrapper registers it: the
-            // search filter sets (the user's, shared with it), the filters on attribute values, the
+            // search filter sets (the user's, shared with it) and where they are loaded and saved, the filters on attribute values, the
             // processing of results and their rows' highlights (the macros offered come from the entity
             // browser module).
             SearchFilterModule.RegisterStorageLocations(m_container, WellKnownFileExtensions.QuanovelSearchFilterGroup, "/private/filestore/filtergroups.config");
+            m_container.RegisterType<ISearchFilterStorageController, SearchFilterStorageController>();
             m_container.RegisterSingleton<IEntityListDirectory, EntityListDirectory>();
             m_container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
             m_container.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
