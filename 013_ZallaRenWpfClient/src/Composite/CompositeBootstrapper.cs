@@ -93,6 +93,11 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
+
+			// The window positions of the closing dialogs that the framework registers for every program.
+			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog" })
+				settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
+					dialog, true, Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", dialog));
 		}
 	}
 }
