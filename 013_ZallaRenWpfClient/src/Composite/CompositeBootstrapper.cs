@@ -98,6 +98,11 @@ namespace ZallaRen.WpfClient.Composite
 			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog" })
 				settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
 					dialog, true, Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", dialog));
+			// The charts' copy special dialog, 590 by 500 until a position is stored (the main application registers its own).
+			settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
+				nameof(Modules.TimeChartCopySpecial.TimeChartCopySpecialViewModel), true,
+				Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", nameof(Modules.TimeChartCopySpecial.TimeChartCopySpecialDialog)),
+				new System.Collections.Generic.Dictionary<string, object> { { WindowPositionConfiguration.HeightName, 500.0 }, { WindowPositionConfiguration.WidthName, 590.0 } });
 		}
 	}
 }
