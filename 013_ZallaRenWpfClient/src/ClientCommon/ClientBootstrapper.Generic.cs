@@ -95,6 +95,7 @@ namespace ZallaRen.WpfClient.ClientCommon
 			// What the search views build on: the filters on attribute values and the processing of results.
 			Container.RegisterSingleton<ZallaRen.EntityList.IEntityListDirectory, ZallaRen.EntityList.EntityListDirectory>();
 			Container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
+			Container.RegisterType<ZallaRen.EntityList.ISearchResultUsageReporter, SearchResultUsageReporter>();
 		}
 
 		/// <summary>

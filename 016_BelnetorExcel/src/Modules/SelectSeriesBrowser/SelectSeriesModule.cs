@@ -43,6 +43,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             SearchFilterModule.RegisterStorageLocations(m_container, WellKnownFileExtensions.QuanovelSearchFilterGroup, "/private/filestore/filtergroups.config");
             m_container.RegisterSingleton<IEntityListDirectory, EntityListDirectory>();
             m_container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
+            m_container.RegisterType<ISearchResultUsageReporter, SearchResultUsageReporter>();
             m_container.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
         }
 
