@@ -126,6 +126,16 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
 			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
+
+			// The window positions of the closing dialogs that the framework registers for every program.
+			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog" })
+				settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
+					dialog, true, Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", dialog));
+			// The charts' copy special dialog, 590 by 500 until a position is stored (the main application registers its own).
+			settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
+				nameof(Modules.TimeChartCopySpecial.TimeChartCopySpecialViewModel), true,
+				Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", nameof(Modules.TimeChartCopySpecial.TimeChartCopySpecialDialog)),
+				new System.Collections.Generic.Dictionary<string, object> { { WindowPositionConfiguration.HeightName, 500.0 }, { WindowPositionConfiguration.WidthName, 590.0 } });
 		}
 	}
 }

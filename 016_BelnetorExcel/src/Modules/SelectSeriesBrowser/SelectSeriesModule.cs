@@ -45,6 +45,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             m_container.RegisterType<ISearchFilterStorageController, SearchFilterStorageController>();
             m_container.RegisterSingleton<IEntityListDirectory, EntityListDirectory>();
             m_container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
+            m_container.RegisterType<ISearchResultUsageReporter, SearchResultUsageReporter>();
             m_container.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
         }
 
