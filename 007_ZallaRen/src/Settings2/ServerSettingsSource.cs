@@ -27,11 +27,15 @@ namespace ZallaRen.Settings2
 	/// </summary>
 	public sealed class ServerSettingsSource : ISettingsSource
 	{
-		private readonly IFileTransactionLoader m_loader;
+		private readonly Func<IFileTransactionLoader> m_loader;
 		private string? m_fileId;
 		private string? m_versionTag;
 
-		public ServerSettingsSource(IFileTransactionLoader loader)
+		/// <summary>
+		/// The loader is taken on first use: the bootstrappers configure sources before the program
+		/// registers the web connector that the loader must send through.
+		/// </summary>
+		public ServerSettingsSource(Func<IFileTransactionLoader> loader)
 		{
 			m_loader = loader;
 		}
@@ -51,7 +55,7 @@ namespace ZallaRen.Settings2
 
 		public async Task<PropertyData> Load(IReadOnlyCollection<PropertyMetadata> properties, PropertyData propertyData, SettingsSourceContext context)
 		{
-			var result = await m_loader.Download(FileId, context.CachePreference, CancellationToken.None).ConfigureAwait(false);
+			var result = await m_loader().Download(FileId, context.CachePreference, CancellationToken.None).ConfigureAwait(false);
 			if (!result.Result(out var document, out _) || document.Root == null)
 				return propertyData;
 
@@ -82,9 +86,9 @@ namespace ZallaRen.Settings2
 					: new XElement(property.Name, Format(value)));
 			}
 
-			var result = await m_loader.Upload(FileId, m_versionTag!, new XDocument(root)).ConfigureAwait(false);
+			var result = await m_loader().Upload(FileId, m_versionTag!, new XDocument(root)).ConfigureAwait(false);
 			result.Result();
-			m_loader.ExpireItem(FileId);
+			m_loader().ExpireItem(FileId);
 			return propertyData;
 		}
 

@@ -19,6 +19,7 @@ namespace ZallaRen.Unity
 		{
 			container.RegisterSingleton<IResetManager, ResetManager>();
 			container.RegisterSingleton<IRuntimeInformation, OperatingSystemInformationProvider>();
+			container.RegisterSingleton<Common.Utilities.IMonotonicClock, Common.Utilities.MonotonicClock>();
 			container.RegisterSingleton<Utilities.IDefaultBrowser, Utilities.DefaultBrowser>();
 			container.RegisterSingleton<Utilities.IOpenLinkInBrowser, Utilities.DefaultBrowser>();
 			container.RegisterSingleton<Browse.Actions.IActionGroupsLoader, Browse.Actions.ActionGroupsLoader>();

@@ -13,15 +13,19 @@ namespace ZallaRen
                 public class FileTokenCacheHelper
                 {
                     private readonly string m_cacheFilePath;
-                    private readonly byte[] m_additionalEntropy;
+                    private readonly string m_additionalEntropyBase64;
 
                     public FileTokenCacheHelper(string cacheFilePath, string additionalEntropyBase64)
                     {
                         m_cacheFilePath = cacheFilePath;
-                        // Throws on a null or malformed Base64 string. The same entropy must be
-                        // used for reading and writing, or Unprotect fails.
-                        m_additionalEntropy = Convert.FromBase64String(additionalEntropyBase64);
+                        m_additionalEntropyBase64 = additionalEntropyBase64;
                     }
+
+                    // Read when the token cache is first read or written, so that a program whose
+                    // users sign in with a password is not stopped by it. Throws on a null or
+                    // malformed Base64 string. The same entropy must be used for reading and
+                    // writing, or Unprotect fails.
+                    private byte[] AdditionalEntropy => Convert.FromBase64String(m_additionalEntropyBase64);
 
                     public void RegisterCache(Microsoft.Identity.Client.ITokenCache tokenCache)
                     {
@@ -38,7 +42,7 @@ namespace ZallaRen
                             byte[] encryptedData = File.ReadAllBytes(m_cacheFilePath);
                             // CurrentUser scope means only the same Windows account can decrypt;
                             // otherwise a CryptographicException is thrown.
-                            byte[] decryptedData = ProtectedData.Unprotect(encryptedData, m_additionalEntropy, DataProtectionScope.CurrentUser);
+                            byte[] decryptedData = ProtectedData.Unprotect(encryptedData, AdditionalEntropy, DataProtectionScope.CurrentUser);
                             // Merges into the in-memory cache instead of replacing it.
                             args.TokenCache.DeserializeMsalV3(decryptedData, shouldClearExistingCache:false);
                         }
@@ -50,7 +54,7 @@ namespace ZallaRen
                         if (args.HasStateChanged)
                         {
                             byte[] dataToProtect = args.TokenCache.SerializeMsalV3();
-                            byte[] encryptedData = ProtectedData.Protect(dataToProtect, m_additionalEntropy, DataProtectionScope.CurrentUser);
+                            byte[] encryptedData = ProtectedData.Protect(dataToProtect, AdditionalEntropy, DataProtectionScope.CurrentUser);
                             // Overwrites the whole file with the full serialized cache.
                             File.WriteAllBytes(m_cacheFilePath, encryptedData);
                         }

@@ -12,12 +12,17 @@ using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Analytics.Providers.Excel;
 using ZallaRen.Analytics.Providers.Macro;
 using ZallaRen.Analytics.Providers.Talrotro;
+using ZallaRen.Communication;
 using ZallaRen.DataSeries;
 using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
+using ZallaRen.WpfClient.Account;
+using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.StyleSheet;
+using ZallaRen.WpfClient.Settings;
 using Unity;
+using Unity.Lifetime;
 
 namespace ZallaRen.WpfClient.Composite
 {
@@ -64,6 +69,17 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterFactory<IFrameworkConfigurator>(c => c.Resolve<TConfigurator>());
 
 			DefaultFrameworkRegistration.Register(container);
+			container.RegisterSingleton<IAccountTypeInformation, AccountTypeInformation>();
+
+			// The addresses of help, support and the web pages that the views link to (registry
+			// settings under "ServerUrls", as the Excel add-in keeps them, with their defaults
+			// otherwise), under each interface that its users take.
+			container.RegisterRegistrySettings<ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls");
+			container.RegisterFactory<IServerUrlConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IHelpMenus>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IStartPageHelpItems>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<IDataComplianceConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			container.RegisterFactory<ISearchCodeSamplesConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
 
 			// The analytics registrations, as AnalyticsBootstrapper makes them.
 			container.RegisterSingleton<ISeriesProviderManager, ClientSeriesProviderManager>();
