@@ -30,10 +30,8 @@ namespace ZallaRen.WpfClient.Documents
     public abstract class ChartViewModel : TimeChartProperties, IAnalysisViewModel, ICommandTarget, ICommandBarSource, IUndoTransactionSource
     {
         private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
-        private readonly RecursiveFlag m_isUpdatingFromCalculationResult = new RecursiveFlag();
-        private readonly RecordFactory m_recordFactory;
+        private readonly ChartPropertiesConnection m_connection;
         private readonly ChartCommandBar m_chartCommandBar;
-        private IManuscriptDataViewModel m_document;
         private bool m_isInitializedWithData;
 
         static ChartViewModel()
@@ -52,9 +50,9 @@ namespace ZallaRen.WpfClient.Documents
             UsageCounter = baseDependencies.UsageCounter;
             // The panes and the copyright are made as their view forms, so the range paint dialog
             // and the copyright commands find them.
-            m_recordFactory = new RecordFactory(Resolver)
+            m_connection = new ChartPropertiesConnection(this, Converter, new RecordFactory(Resolver)
                 .RegisterType<PaneProperties, PaneViewProperties>()
-                .RegisterType<CopyrightProperties, Chart.CopyrightViewProperties>();
+                .RegisterType<CopyrightProperties, Chart.CopyrightViewProperties>());
             m_chartCommandBar = new ChartCommandBar { Properties = this };
         }
 
@@ -72,7 +70,7 @@ namespace ZallaRen.WpfClient.Documents
 
         public IUsageCounter UsageCounter { get; }
 
-        public Guid AnalysisId { get; private set; }
+        public Guid AnalysisId => m_connection.AnalysisId;
 
         public bool IsBackgroundRender { get; private set; }
 
@@ -80,12 +78,18 @@ namespace ZallaRen.WpfClient.Documents
         /// The name of the analysis kind this chart shows ("TimeChart", "CategoryChart",
         /// "ScatterChart" ...).
         /// </summary>
-        public string AnalysisName => m_document?.GetAnalysisInformation(AnalysisId)?.AnalysisName;
+        public string AnalysisName => m_connection.Document?.GetAnalysisInformation(AnalysisId)?.AnalysisName;
 
         /// <summary>
         /// The chart elements the user has selected (copyright, panes, graphs ...).
         /// </summary>
         public ObservableCollection<object> SelectedValues { get; } = new ObservableCollection<object>();
+
+        /// <summary>
+        /// The chart elements the user can pick from the menu's selection list; the elements of a
+        /// time, category or scatter chart are picked on the chart itself, so it stays empty.
+        /// </summary>
+        public ObservableCollection<ISelectableViewModel> SelectableItems { get; } = new ObservableCollection<ISelectableViewModel>();
 
         /// <summary>
         /// The panes the chart draws, each a <see cref="IPaneViewProperties"/>.
@@ -102,7 +106,7 @@ namespace ZallaRen.WpfClient.Documents
             private set => UpdateProperty(ref m_isInitializedWithData, value);
         }
 
-        public bool IsUpdatingFromCalculationResult => m_isUpdatingFromCalculationResult.IsClaimed;
+        public bool IsUpdatingFromCalculationResult => m_connection.IsUpdatingFromCalculationResult;
 
         public IReadOnlyList<ICommandBar> CommandBars
         {
@@ -116,50 +120,33 @@ namespace ZallaRen.WpfClient.Documents
 
         void IAnalysisViewModel.Initialize(Guid analysisId, IManuscriptDataViewModel document, bool isBackgroundRender)
         {
-            AnalysisId = analysisId;
-            m_document = document ?? throw new ArgumentNullException(nameof(document));
             IsBackgroundRender = isBackgroundRender;
-            m_document.ManuscriptDataChanged += (sender, e) => RefreshPropertiesFromCalculationResult();
-            RefreshPropertiesFromCalculationResult();
-            // Edits made while the properties are loaded from the result are not written back.
-            PropertyChangeListener.Listen(this, (path, itemsInPath, propertyName, source) =>
-            {
-                if (!IsUpdatingFromCalculationResult)
-                    m_document.PropertiesChanged(AnalysisId, path, itemsInPath, source, propertyName);
-            });
+            m_connection.Initialize(analysisId, document, OnLoaded);
             IsInitializedWithData = true;
         }
 
         /// <summary>
         /// Loads the chart's properties from the analysis' latest calculation result.
         /// </summary>
-        protected void RefreshPropertiesFromCalculationResult()
-        {
-            var result = m_document?.GetCalculationResult(AnalysisId);
-            if (result?.AnalysisProperties == null)
-                return;
-            using (BlockDataModelUpdates())
-            {
-                result.AnalysisProperties.LoadRecord(this, Converter, m_recordFactory);
-            }
-            OnPropertyChanged(nameof(ActualPanes));
-        }
+        protected void RefreshPropertiesFromCalculationResult() => m_connection.Refresh(OnLoaded);
+
+        private void OnLoaded(ReadOnlyCalculationResult result) => OnPropertyChanged(nameof(ActualPanes));
 
         /// <summary>
         /// While the returned scope is open, changes to the properties are not written to the
         /// document.
         /// </summary>
-        protected IDisposable BlockDataModelUpdates() => m_isUpdatingFromCalculationResult.Claim();
+        protected IDisposable BlockDataModelUpdates() => m_connection.BlockUpdates();
 
         /// <summary>
         /// Writes the whole chart, its panes included, to the document as one change.
         /// </summary>
         protected void UpdateManuscriptFromChannels(string description)
         {
-            m_document.PropertiesChanged(AnalysisId, this, null, description);
+            m_connection.Document.PropertiesChanged(AnalysisId, this, null, description);
         }
 
-        public IUndoTransaction BeginUndoTransaction(string description) => m_document.BeginUndoTransaction(description);
+        public IUndoTransaction BeginUndoTransaction(string description) => m_connection.BeginUndoTransaction(description);
 
         protected void AddHandler(ICommand command, Action<object> handler) => m_routedCommandHelper.AddHandler(command, handler);
 
@@ -186,9 +173,13 @@ namespace ZallaRen.WpfClient.Documents
             UsageCounter.Increment("WpfClient.Document.TimeChart.Layout");
         }
 
-        protected bool CanExecuteEditDynamicText(object value)
+        protected bool CanExecuteEditDynamicText(object value) => CanEditDynamicText(value ?? SelectedValues.FirstOrDefault());
+
+        /// <summary>
+        /// Whether the value is a text item (or holds one) whose dynamic text can be edited.
+        /// </summary>
+        public static bool CanEditDynamicText(object value)
         {
-            value ??= SelectedValues.FirstOrDefault();
             var item = value is IEditableDynamicTextItemSource source ? source.EditableItem : value as IEditableDynamicTextItem;
             return item?.ExpressionContext != null;
         }
@@ -198,15 +189,25 @@ namespace ZallaRen.WpfClient.Documents
         /// </summary>
         protected void ExecuteEditDynamicText(object value)
         {
-            value ??= SelectedValues.FirstOrDefault();
+            if (SelectOnly(SelectedValues, value))
+                ShowPropertiesForSelectedElement();
+        }
+
+        /// <summary>
+        /// Makes the value (with none, the first selected element) the only selected element;
+        /// false when there is none.
+        /// </summary>
+        public static bool SelectOnly(ObservableCollection<object> selectedValues, object value)
+        {
+            value ??= selectedValues.FirstOrDefault();
             if (value == null)
-                return;
-            if (!SelectedValues.Contains(value))
+                return false;
+            if (!selectedValues.Contains(value))
             {
-                SelectedValues.Clear();
-                SelectedValues.Add(value);
+                selectedValues.Clear();
+                selectedValues.Add(value);
             }
-            ShowPropertiesForSelectedElement();
+            return true;
         }
 
         /// <summary>
@@ -214,18 +215,29 @@ namespace ZallaRen.WpfClient.Documents
         /// </summary>
         protected void ExecuteEditSvg(object value)
         {
-            if (value is not CopyrightProperties copyright)
-                return;
+            if (value is CopyrightProperties copyright && TryReadSvgFile(ErrorSink, out var svg))
+                copyright.Svg = svg;
+        }
+
+        /// <summary>
+        /// Reads an SVG file that the user picks (a copyright logotype); false when none is picked
+        /// or it can't be read.
+        /// </summary>
+        public static bool TryReadSvgFile(IErrorSink errorSink, out string svg)
+        {
+            svg = null;
             var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "SVG files (*.svg)|*.svg", CheckFileExists = true };
             if (dialog.ShowDialog() != true)
-                return;
+                return false;
             try
             {
-                copyright.Svg = File.ReadAllText(dialog.FileName);
+                svg = File.ReadAllText(dialog.FileName);
+                return true;
             }
             catch (IOException ex)
             {
-                ErrorSink.ReportError(ex, "The SVG file could not be read.");
+                errorSink.ReportError(ex, "The SVG file could not be read.");
+                return false;
             }
         }
 
