@@ -50,7 +50,7 @@ namespace ZallaRen.WpfClient.BarChart
         {
             Rules = rules;
             View.Model = this;
-            AddRuleCommand = new DelegateCommand(() => Rules.Rules.Add(new FormatRuleProperties { AnalysisChannelId = AnalyticsProperties.Manuscript.CreateChannelId(), Index = Rules.Rules.Count }));
+            AddRuleCommand = new DelegateCommand(() => Rules.Rules.Add(new FormatRuleProperties { AnalysisChannelId = AnalyticsProperties.Manuscript.CreateChannelId(), Index = Rules.Rules.Count == 0 ? 0 : Rules.Rules.Max(r => r.Index) + 1 }));
             RemoveRuleCommand = new DelegateCommand<FormatRuleProperties>(rule => Rules.Rules.Remove(rule), rule => rule != null);
             OkCommand = new DelegateCommand(() => View.Close(true));
             CancelCommand = new DelegateCommand(() => View.Close(false));

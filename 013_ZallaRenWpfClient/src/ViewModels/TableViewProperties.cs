@@ -33,7 +33,7 @@ namespace ZallaRen.WpfClient.ViewModels
 
 		public void Initialize(Guid analysisId, IManuscriptDataViewModel document, bool isBackgroundRender)
 		{
-			StoredAnalysisProperties.Bind(this, analysisId, document ?? throw new ArgumentNullException(nameof(document)), m_converter, m_recordFactory);
+			new Documents.ChartPropertiesConnection(this, m_converter, m_recordFactory).Initialize(analysisId, document ?? throw new ArgumentNullException(nameof(document)), _ => { });
 			IsInitializedWithData = true;
 		}
 	}
