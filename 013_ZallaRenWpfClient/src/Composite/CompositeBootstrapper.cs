@@ -127,10 +127,12 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
 			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
 
-			// The window positions of the closing dialogs that the framework registers for every program.
-			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog" })
+			// The window positions of the closing and feedback dialogs that the framework registers for every program.
+			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog", "FeedbackDialog" })
 				settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
 					dialog, true, Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", dialog));
+			settings.RegisterRegistrySetting<Modules.DocumentVariables.ViewModels.CreateVariableDialogState, Modules.DocumentVariables.ViewModels.CreateVariableDialogState>(
+				"CreateVariableDialogViewModel", true, Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", "CreateVariableDialog"));
 			// The charts' copy special dialog, 590 by 500 until a position is stored (the main application registers its own).
 			settings.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
 				nameof(Modules.TimeChartCopySpecial.TimeChartCopySpecialViewModel), true,

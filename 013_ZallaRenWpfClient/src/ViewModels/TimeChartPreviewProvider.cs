@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Analytics.Document;
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
@@ -57,7 +58,8 @@ namespace ZallaRen.WpfClient.ViewModels
                 var analysisId = manuscript.SelectedAnalysisId;
                 var preview = container.Resolve<IAnalysisViewModel>(manuscript.GetAnalysisInformation(analysisId).AnalysisName);
                 preview.Initialize(analysisId, manuscript, true);
-                _ = model.CalculateAsync(new CalculationContext(null, EntityDownloadReason.EntityToolTipPreview), CancellationToken.None);
+                model.CalculateAsync(new CalculationContext(null, EntityDownloadReason.EntityToolTipPreview), CancellationToken.None)
+                    .ReportError(m_errorSink, "The preview of " + entity.PrimaryName + " could not be calculated.");
                 return preview;
             }
             catch (Exception ex)

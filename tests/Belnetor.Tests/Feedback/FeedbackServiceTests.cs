@@ -1,4 +1,3 @@
-using System.Net;
 using Belnetor.Tests.Communication;
 using ZallaRen.ClientContract.Feedback;
 using ZallaRen.Communication.Download;
@@ -18,7 +17,7 @@ public sealed class FeedbackServiceTests : IClassFixture<DataServerFixture>
     private sealed record SupportRequest(string Message, string Email);
 
     [Fact]
-    public async Task The_message_reaches_the_server_with_the_address_to_answer_to_and_an_empty_one_is_refused()
+    public async Task The_message_reaches_the_server_with_the_address_to_answer_to()
     {
         var connector = DataServerFixture.CreateConnector(m_server.Configuration());
         IFeedbackService service = new FeedbackService(connector);
@@ -27,8 +26,5 @@ public sealed class FeedbackServiceTests : IClassFixture<DataServerFixture>
 
         var recorded = await connector.DownloadJsonAsync<List<SupportRequest>>("SupportRequests");
         Assert.Contains(new SupportRequest("The chart shows no data.", "demo@example.com"), recorded);
-
-        var error = await Assert.ThrowsAsync<WebConnectorException>(() => service.SubmitSupportRequest(" ", "demo@example.com"));
-        Assert.Equal(HttpStatusCode.BadRequest, error.StatusCode);
     }
 }

@@ -26,6 +26,8 @@ public sealed class ChartSizeModule : IModule
             RegistryHelper.FormatApplicationStateRegistryKey("Common", "ChartSize"));
         m_container.Resolve<ISettingsRepository>().RegisterRegistrySetting<IChartSizeOptionFavoriteSettings, ChartSizeOptionFavoriteSettings>(
             false, RegistryHelper.FormatApplicationStateRegistryKey("Common", "ChartSizeOptionFavorites"), null);
+        // The copy-special template provider takes the favorites in its constructor.
+        m_container.RegisterFactory<IChartSizeOptionFavoriteSettings>(c => c.Resolve<ISettingsRepository>().Load<IChartSizeOptionFavoriteSettings>().Result, new ContainerControlledLifetimeManager());
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
