@@ -9,6 +9,7 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.BarChart;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.Common;
+using ZallaRen.Common.Enums;
 using ZallaRen.Common.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient.CommonViewProperties;
@@ -24,7 +25,7 @@ namespace ZallaRen.WpfClient.BarChart
     /// again after each calculation, with each edit written back to the document. The chart is
     /// drawn from these properties by the chart renderer.
     /// </summary>
-    public abstract class BarChartViewProperties : BarChartProperties, IAnalysisViewModel, ICommandTarget, ICommandBarSource, IUndoTransactionSource
+    public abstract class BarChartViewProperties : BarChartProperties, IPresentationViewModel, ICommandTarget, ICommandBarSource
     {
         private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
         private readonly ChartPropertiesConnection m_connection;
@@ -62,7 +63,36 @@ namespace ZallaRen.WpfClient.BarChart
 
         public Guid AnalysisId => m_connection.AnalysisId;
 
-        public bool IsBackgroundRender { get; private set; }
+        /// <summary>
+        /// Whether the chart is drawn for an image rather than shown; the binder's page builders
+        /// set it while they render.
+        /// </summary>
+        public bool IsBackgroundRender { get; set; }
+
+        /// <summary>
+        /// The size in pixels the chart is shown at, for the chart's view to write as it lays the
+        /// chart out (zero until then).
+        /// </summary>
+        public double ActualWidth { get; set; }
+
+        public double ActualHeight { get; set; }
+
+        public ChartSizeUnit PresentationViewModelUnit => SelectedChartUnit;
+
+        public string PresentationTitle => MainTitle?.TextOutput;
+
+        /// <summary>
+        /// A bar chart takes the size its columns need (its width fitted to the page where its
+        /// width mode says so), so it is never sized to its container.
+        /// </summary>
+        public bool IsSizeDynamic => false;
+
+        /// <summary>
+        /// A bar chart is not animated.
+        /// </summary>
+        public TimeSpan GetFullAnimationDuration() => TimeSpan.Zero;
+
+        public TimeSpan GetFullAnimationDurationWithOutEndDelay() => TimeSpan.Zero;
 
         /// <summary>
         /// The chart elements the user has selected (copyright, graphs, columns ...).

@@ -29,9 +29,10 @@ namespace ZallaRen.WpfClient.ChartRendering
         public IPresentationViewModel ViewModel => m_viewModel ??= CreateViewModel();
 
         /// <summary>
-        /// The size in pixels at which the analysis' view model stands now.
+        /// The size in pixels at which the document's chart is shown now; empty when the shown
+        /// analysis is no chart.
         /// </summary>
-        public System.Windows.Size ActualSize => new System.Windows.Size(ViewModel.ActualWidth, ViewModel.ActualHeight);
+        public System.Windows.Size ActualSize => m_manuscript.ActivePresentationViewModel is IPresentationViewModel shown ? new System.Windows.Size(shown.ActualWidth, shown.ActualHeight) : System.Windows.Size.Empty;
 
         private IPresentationViewModel CreateViewModel()
         {

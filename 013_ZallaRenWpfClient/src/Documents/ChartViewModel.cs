@@ -11,6 +11,7 @@ using ZallaRen.AnalyticsProperties.Analyses;
 using ZallaRen.AnalyticsProperties.Analyses.TimeChart;
 using Unity.Resolution;
 using ZallaRen.Common;
+using ZallaRen.Common.Enums;
 using ZallaRen.Common.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
@@ -27,7 +28,7 @@ namespace ZallaRen.WpfClient.Documents
     /// properties as the manuscript holds them, loaded again after each calculation, with each edit
     /// written back to the document. The chart is drawn from these properties by the chart renderer.
     /// </summary>
-    public abstract class ChartViewModel : TimeChartProperties, IAnalysisViewModel, ICommandTarget, ICommandBarSource, IUndoTransactionSource
+    public abstract class ChartViewModel : TimeChartProperties, IPresentationViewModel, ICommandTarget, ICommandBarSource
     {
         private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
         private readonly ChartPropertiesConnection m_connection;
@@ -72,7 +73,29 @@ namespace ZallaRen.WpfClient.Documents
 
         public Guid AnalysisId => m_connection.AnalysisId;
 
-        public bool IsBackgroundRender { get; private set; }
+        /// <summary>
+        /// Whether the chart is drawn for an image rather than shown; the binder's page builders
+        /// set it while they render.
+        /// </summary>
+        public bool IsBackgroundRender { get; set; }
+
+        /// <summary>
+        /// The size in pixels the chart is shown at, for the chart's view to write as it lays the
+        /// chart out (zero until then).
+        /// </summary>
+        public double ActualWidth { get; set; }
+
+        public double ActualHeight { get; set; }
+
+        public ChartSizeUnit PresentationViewModelUnit => Unit;
+
+        public string PresentationTitle => MainTitle?.TitleResult;
+
+        public bool IsSizeDynamic => !IsFixedSize;
+
+        public TimeSpan GetFullAnimationDuration() => GetFullAnimationDurationWithOutEndDelay() + TimeSpan.FromSeconds(AnimationEndDelay);
+
+        public TimeSpan GetFullAnimationDurationWithOutEndDelay() => TimeSpan.FromSeconds(AnimationDelay + AnimationDuration);
 
         /// <summary>
         /// The name of the analysis kind this chart shows ("TimeChart", "CategoryChart",

@@ -10,6 +10,7 @@ using ZallaRen.AnalyticsProperties.Analyses.PieChart;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
 using ZallaRen.AccountSettings;
 using ZallaRen.Common;
+using ZallaRen.Common.Enums;
 using ZallaRen.Common.Logging;
 using ZallaRen.UsageStatistics;
 using ZallaRen.WpfClient.CommonViewProperties;
@@ -25,7 +26,7 @@ namespace ZallaRen.WpfClient.PieChart
     /// again after each calculation, with each edit written back to the document. The chart is
     /// drawn from these properties by the chart renderer.
     /// </summary>
-    public abstract class PieChartViewProperties : PieChartProperties, IAnalysisViewModel, ICommandTarget, ICommandBarSource, IUndoTransactionSource
+    public abstract class PieChartViewProperties : PieChartProperties, IPresentationViewModel, ICommandTarget, ICommandBarSource
     {
         private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
         private readonly ChartPropertiesConnection m_connection;
@@ -73,20 +74,33 @@ namespace ZallaRen.WpfClient.PieChart
         public Guid AnalysisId => m_connection.AnalysisId;
 
         /// <summary>
-        /// Whether the chart is drawn for an image rather than shown; a copy sets it while it
-        /// renders.
+        /// Whether the chart is drawn for an image rather than shown; a copy and the binder's page
+        /// builders set it while they render.
         /// </summary>
-        public bool IsBackgroundRender { get; protected set; }
+        public bool IsBackgroundRender { get; set; }
 
         public IAnalysisInformation AnalysisInformation => m_manuscript?.GetAnalysisInformation(AnalysisId);
 
         /// <summary>
-        /// The size the chart is shown at, for the chart's view to write as it lays the chart out
+        /// The size in pixels the chart is shown at, for the chart's view to write as it lays the chart out
         /// (zero until then).
         /// </summary>
         public double ActualWidth { get; set; }
 
         public double ActualHeight { get; set; }
+
+        public ChartSizeUnit PresentationViewModelUnit => Unit;
+
+        public string PresentationTitle => MainTitle?.TextOutput;
+
+        public bool IsSizeDynamic => !IsFixedSize;
+
+        /// <summary>
+        /// A pie chart is not animated.
+        /// </summary>
+        public TimeSpan GetFullAnimationDuration() => TimeSpan.Zero;
+
+        public TimeSpan GetFullAnimationDurationWithOutEndDelay() => TimeSpan.Zero;
 
         /// <summary>
         /// Whether the user's account may use document variables.
