@@ -29,10 +29,10 @@ namespace ZallaRen.WpfClient.ChartRendering
         public IPresentationViewModel ViewModel => m_viewModel ??= CreateViewModel();
 
         /// <summary>
-        /// The size in pixels at which the document's chart is shown now; empty when the shown
+        /// The size in pixels at which the document's chart is shown now; 0 by 0 when the shown
         /// analysis is no chart.
         /// </summary>
-        public System.Windows.Size ActualSize => m_manuscript.ActivePresentationViewModel is IPresentationViewModel shown ? new System.Windows.Size(shown.ActualWidth, shown.ActualHeight) : System.Windows.Size.Empty;
+        public System.Windows.Size ActualSize => m_manuscript.ActivePresentationViewModel is IPresentationViewModel shown ? new System.Windows.Size(shown.ActualWidth, shown.ActualHeight) : default;
 
         private IPresentationViewModel CreateViewModel()
         {
