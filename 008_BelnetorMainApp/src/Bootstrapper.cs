@@ -28,6 +28,7 @@ using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.ActionBrowser;
 using ZallaRen.WpfClient.Modules.AdditionalMetadataSelector;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
+using ZallaRen.WpfClient.Modules.AutomaticUpdates;
 using ZallaRen.WpfClient.Modules.Binder;
 using ZallaRen.WpfClient.Modules.CalendarRelease;
 using ZallaRen.WpfClient.Modules.DocumentTemplates;
@@ -313,6 +314,9 @@ namespace Belnetor.MainApp
 			Container.RegisterType<IDiscontinuedEntityPreviewer, DiscontinuedEntityPreviewer>();
 			Container.RegisterType<IFunctionEditorController, FunctionEditorController>();
 			Container.RegisterSingleton<IHelpUriProvider, MainAppHelpUriProvider>();
+			// The window that an update's installation is started over: the dialog host's, as in the
+			// Excel add-in (the host is the one that IModalDialogHost resolves to).
+			Container.RegisterFactory<ICurrentWindow>(c => (ModalDialogHost)c.Resolve<IModalDialogHost>());
 
 			// The web connector that RunCore signs in with, as the other programs register it.
 			OAuthConnectorConfiguration.RegisterFacadeWebConnector(Container);
@@ -432,7 +436,9 @@ namespace Belnetor.MainApp
 				.AddModule(
 					typeof(MyTemplatesActivityModule))
 				.AddModule(
-					typeof(MacroActivityModule));
+					typeof(MacroActivityModule))
+				.AddModule(
+					typeof(SoftwareUpdatesModule));
 		}
 
 		/// <summary>

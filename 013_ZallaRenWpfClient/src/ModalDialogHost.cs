@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Interop;
 using ZallaRen.Communication;
 using ZallaRen.Settings2;
 
@@ -8,9 +10,10 @@ namespace ZallaRen.WpfClient
 {
     /// <summary>
     /// Shows dialogs owned by the active window; a state that is an IWindowPositionConfiguration
-    /// places the window when it opens and records where it was when it closes.
+    /// places the window when it opens and records where it was when it closes. As the program's
+    /// <see cref="ICurrentWindow"/> it names the window that its dialogs are shown over.
     /// </summary>
-    public sealed class ModalDialogHost : IModalDialogHost
+    public sealed class ModalDialogHost : IModalDialogHost, ICurrentWindow
     {
         private readonly ISettingsRepository m_settingsRepository;
         private readonly Stack<Window> m_openDialogs = new Stack<Window>();
@@ -18,6 +21,19 @@ namespace ZallaRen.WpfClient
         public ModalDialogHost(ISettingsRepository settingsRepository)
         {
             m_settingsRepository = settingsRepository;
+        }
+
+        /// <summary>
+        /// The innermost dialog open through this host, else the window a dialog would be shown
+        /// over; zero when there is none.
+        /// </summary>
+        public IntPtr Handle
+        {
+            get
+            {
+                var window = m_openDialogs.Count != 0 ? m_openDialogs.Peek() : ActiveWindow();
+                return window != null ? new WindowInteropHelper(window).Handle : IntPtr.Zero;
+            }
         }
 
         public bool? ShowDialog<TView, TState>(IWindowViewModel<TView, TState> viewModel) where TView : IWindowView
@@ -51,6 +67,11 @@ namespace ZallaRen.WpfClient
             }
         }
 
+        private static Window ActiveWindow()
+        {
+            return Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ?? Application.Current?.MainWindow;
+        }
+
         private static T Load<T>(ISettingsRepository settingsRepository, string name)
         {
             return settingsRepository.Load<T>(name, LoadOptions.None, CachePreference.DownloadIfExpired).Result;
@@ -69,9 +90,7 @@ namespace ZallaRen.WpfClient
                 window.Height = position.Height;
             }
 
-            var owner = m_openDialogs.Count != 0
-                ? m_openDialogs.Peek()
-                : Application.Current?.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ?? Application.Current?.MainWindow;
+            var owner = m_openDialogs.Count != 0 ? m_openDialogs.Peek() : ActiveWindow();
             if (owner != null && owner != window && owner.IsVisible)
             {
                 window.Owner = owner;

@@ -98,10 +98,12 @@ namespace ZallaRen.WpfClient.Composite
 			// The analyses with their chart kinds (this registers the analytics' own analyses too).
 			ZallaRen.Analytics.Analyses.DefaultWpfAnalysisRegistration.Register(container);
 
-			// The update check of the about boxes and the automatic updates.
+			// The update check of the about boxes and the automatic updates, and the download and
+			// installation of the update found (the program registers the ICurrentWindow that owns it).
 			container.RegisterSingleton<ZallaRen.Utilities.IUserInformation, ZallaRen.Utilities.UserInformation>();
 			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdateCheckFileLoader, ZallaRen.Analytics.AutomaticUpdates.UpdateCheckFileLoader>();
 			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdateProvider, ZallaRen.Analytics.AutomaticUpdates.UpdateProvider>();
+			container.RegisterType<ZallaRen.Analytics.AutomaticUpdates.IUpdater, ZallaRen.Analytics.AutomaticUpdates.Updater>();
 
 			// The language of database texts (every program, not the Excel add-in alone).
 			container.RegisterInstance<ZallaRen.Translations.IDbLanguageAccessor>(ZallaRen.Translations.DbLanguageAccessor.Default);
