@@ -9,7 +9,13 @@ namespace DataServer;
 /// A user: QuanovelLogin users sign in with their password; ThirdParty users have none here and
 /// sign in through their Provider.
 /// </summary>
-public sealed record DataUser(string Name, string? Password, string DisplayName, string LoginType, DataProvider? Provider, List<string>? Packages = null);
+public sealed record DataUser(string Name, string? Password, string DisplayName, string LoginType, DataProvider? Provider, List<string>? Packages = null,
+    List<string>? Roles = null, DataAccountConfiguration? AccountConfiguration = null);
+
+/// <summary>
+/// A user's web publishing limits; a user without one may not publish.
+/// </summary>
+public sealed record DataAccountConfiguration(int WebPublishMaxCountDynamic, int WebPublishMaxCountStatic, bool IsWebPublishEnabled);
 
 /// <summary>
 /// The add-on datasets on offer: classifications holding groups of packages.

@@ -14,6 +14,9 @@
 //                                unknown user, bad request for a user of an account provider
 //   POST Logout                  ends the session
 //   GET  CachePolicies           the cache policies, as JSON
+//   GET  AccountRoles            the names of the user's roles (of the shared file
+//                                /client/config/UserRoles.xml), as JSON
+//   GET  UserAccountConfiguration  the user's web publishing limits, as JSON (none: nothing enabled)
 //   GET  AddOnDatabases          the add-on datasets, as JSON; a package is active when the user owns it
 //   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result
 //   ClientsFile?a=get|put|del&path=/client/...  the user's files (put stores the request body, del
@@ -106,6 +109,11 @@ app.MapPost("/Logout", (HttpContext context) =>
 });
 
 app.MapGet("/CachePolicies", () => Results.Json(data.CachePolicies));
+
+app.MapGet("/AccountRoles", (HttpContext context) => Results.Json(((DataUser)context.Items["user"]!).Roles ?? []));
+
+app.MapGet("/UserAccountConfiguration", (HttpContext context) =>
+    Results.Json(((DataUser)context.Items["user"]!).AccountConfiguration ?? new DataAccountConfiguration(0, 0, false)));
 
 // The add-on datasets, each package Active when the signed-in user owns it.
 app.MapGet("/AddOnDatabases", (HttpContext context) =>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.AccountSettings;
@@ -23,25 +24,37 @@ namespace ZallaRen.Communication
 		private readonly IAccountInformationHandler m_accountInformationHandler;
 		private readonly Func<IConnectorConfiguration> m_configuration;
 		private readonly ILogger m_logger;
+		private readonly IUserRoleDownloader m_userRoleDownloader;
+		private readonly IAccountRoleSource m_accountRoleSource;
 
-		public AccountVerifier(IWebConnector webConnector, IAccountInformationHandler accountInformationHandler, Func<IConnectorConfiguration> configuration, ILogger logger)
+		public AccountVerifier(IWebConnector webConnector, IAccountInformationHandler accountInformationHandler, Func<IConnectorConfiguration> configuration, ILogger logger,
+			IUserRoleDownloader userRoleDownloader, IAccountRoleSource accountRoleSource)
 		{
 			m_webConnector = webConnector;
 			m_accountInformationHandler = accountInformationHandler;
 			m_configuration = configuration;
 			m_logger = logger;
+			m_userRoleDownloader = userRoleDownloader;
+			m_accountRoleSource = accountRoleSource;
 		}
 
 		public Task VerifyAsync() => VerifyAsync(CancellationToken.None);
 
 		/// <summary>
 		/// Signs in with the saved settings; a refused account or an unreachable server is an
-		/// exception.
+		/// exception. The account's access is then handed to the role source: the access of the
+		/// roles of the shared role configuration that the server names for the account.
 		/// </summary>
 		public async Task VerifyAsync(CancellationToken cancellationToken)
 		{
 			cancellationToken.ThrowIfCancellationRequested();
 			await m_webConnector.EnsureLoggedIn().WaitAsync(cancellationToken).ConfigureAwait(false);
+
+			var accountRoles = await m_webConnector.DownloadJsonAsync<string[]>("AccountRoles", null, cancellationToken).ConfigureAwait(false) ?? Array.Empty<string>();
+			var roles = (await m_userRoleDownloader.DownloadUserRoles().ConfigureAwait(false))
+				.Where(role => accountRoles.Contains(role.Item1)).Select(role => role.Item2).ToList();
+			m_accountRoleSource.SetAccountAccess(string.Join(", ", roles.Select(role => role.Title).Where(title => title.Length > 0)),
+				roles.SelectMany(role => role.Access ?? Enumerable.Empty<string>()).ToHashSet());
 		}
 
 		/// <summary>

@@ -31,6 +31,7 @@ namespace ZallaRen.Communication
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
 			container.RegisterSingleton<IAccountInformationHandler, AccountInformationHandler>();
+			container.RegisterType<IUserRoleDownloader, UserRoleDownloader>();
 			container.RegisterSingleton<AccountInformation.IAddOnDatabaseProvider, AccountInformation.AddOnDatabaseProvider>();
 
 			container.RegisterSingleton<ICachePolicyManager, CachePolicyManager>();

@@ -70,6 +70,7 @@ namespace ZallaRen.WpfClient.Composite
 
 			DefaultFrameworkRegistration.Register(container);
 			container.RegisterSingleton<IAccountTypeInformation, AccountTypeInformation>();
+			container.RegisterSingleton<IUserAccountConfiguration, UserAccountConfiguration>();
 
 			// The addresses of help, support and the web pages that the views link to (registry
 			// settings under "ServerUrls", as the Excel add-in keeps them, with their defaults

@@ -112,6 +112,20 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
     }
 
     [Fact]
+    public async Task Signing_in_hands_the_access_of_the_accounts_roles_to_the_role_source()
+    {
+        var container = SignedInClient();
+        var roles = container.Resolve<ZallaRen.AccountSettings.IAccountRoleSource>();
+        Assert.False(roles.HasAccess("FeatureRevisions"));
+
+        await container.Resolve<AccountVerifier>().VerifyAsync();
+
+        Assert.Equal("Analyst", roles.GetProfileTitle());
+        Assert.True(roles.HasAccess("FeatureRevisions"));
+        Assert.False(roles.HasAccess("FeatureInternalTools"));
+    }
+
+    [Fact]
     public async Task The_entity_dictionary_comes_from_the_servers_file()
     {
         var source = SignedInClient().Resolve<IEntityDefinitionCollectionSource>();
