@@ -112,6 +112,9 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterType<Modules.Feedback.IFeedbackDialogView, Modules.Feedback.FeedbackDialogView>(new TransientLifetimeManager());
 			container.RegisterSingleton<IFeedbackController, Modules.Feedback.FeedbackController>();
 
+			// The event subscriptions dialog (the main application's Subscription command).
+			container.RegisterType<Modules.EventSubscriptions.ISubscriptionController, Modules.EventSubscriptions.SubscriptionController>();
+
 			// The chart previews of the search and recent-list rows.
 			container.RegisterType<ViewModels.ITimeChartPreviewProvider, ViewModels.TimeChartPreviewProvider>();
 
@@ -124,6 +127,7 @@ namespace ZallaRen.WpfClient.Composite
 
 			settings.RegisterSetting<IExcelDefinitionConfiguration, ExcelDefinitionConfiguration>(null, configurator.ConfigureExcelDefinitionConfiguration(), null);
 			settings.RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
+			settings.RegisterServerSetting<Modules.EventSubscriptions.EventSubscriptionSettings, Modules.EventSubscriptions.EventSubscriptionSettings>("/private/filestore/eventsubscriptions.config");
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
 			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");

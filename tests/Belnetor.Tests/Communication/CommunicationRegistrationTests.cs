@@ -126,6 +126,25 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
     }
 
     [Fact]
+    public async Task The_subscription_dialogs_list_is_kept_with_the_users_settings_on_the_server()
+    {
+        const string file = "/private/filestore/eventsubscriptions.config";
+        var first = SignedInClient().Resolve<ISettingsRepository>();
+        first.RegisterServerSetting<ZallaRen.WpfClient.Modules.EventSubscriptions.EventSubscriptionSettings, ZallaRen.WpfClient.Modules.EventSubscriptions.EventSubscriptionSettings>(file);
+        var saved = await first.Load<ZallaRen.WpfClient.Modules.EventSubscriptions.EventSubscriptionSettings>();
+        saved.Subscriptions = [new(new Mri("quanovel://remoteprivatefilestore/private/filestore/gdp.qdoc", false), false, true, false, ["Updated"])];
+        await first.Save(saved);
+
+        var second = SignedInClient().Resolve<ISettingsRepository>();
+        second.RegisterServerSetting<ZallaRen.WpfClient.Modules.EventSubscriptions.EventSubscriptionSettings, ZallaRen.WpfClient.Modules.EventSubscriptions.EventSubscriptionSettings>(file);
+        var subscription = Assert.Single((await second.Load<ZallaRen.WpfClient.Modules.EventSubscriptions.EventSubscriptionSettings>()).Subscriptions);
+
+        Assert.Equal("quanovel://remoteprivatefilestore/private/filestore/gdp.qdoc", subscription.Path.ToString());
+        Assert.Equal((false, true, false), (subscription.IncludeChildren, subscription.ShowToast, subscription.ShowOnStartPage));
+        Assert.Equal(["Updated"], subscription.EventTypes);
+    }
+
+    [Fact]
     public async Task The_entity_dictionary_comes_from_the_servers_file()
     {
         var source = SignedInClient().Resolve<IEntityDefinitionCollectionSource>();
