@@ -31,6 +31,7 @@ using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Modules.AutomaticUpdates;
 using ZallaRen.WpfClient.Modules.Binder;
 using ZallaRen.WpfClient.Modules.CalendarRelease;
+using ZallaRen.WpfClient.Modules.ChartSize;
 using ZallaRen.WpfClient.Modules.DocumentTemplates;
 using ZallaRen.WpfClient.Modules.DynamicText;
 using ZallaRen.WpfClient.Modules.EntityHighlighting;
@@ -438,7 +439,9 @@ namespace Belnetor.MainApp
 				.AddModule(
 					typeof(MacroActivityModule))
 				.AddModule(
-					typeof(SoftwareUpdatesModule));
+					typeof(SoftwareUpdatesModule))
+				.AddModule(
+					typeof(ChartSizeModule));
 		}
 
 		/// <summary>

@@ -175,7 +175,7 @@ namespace ZallaRen.WpfClient.BarChart
         /// </summary>
         protected virtual void GetCommandBarsOverride(IList<ICommandBar> commandBars)
         {
-            foreach (var selection in SelectedValues.OfType<CommonViewProperties.ISelectionInformation>())
+            foreach (var selection in SelectedValues.OfType<ISelectionInformation>())
             {
                 foreach (var commandBar in selection.CommandBars)
                     commandBars.Add(commandBar);
