@@ -1,5 +1,14 @@
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using Belnetor.ComApi;
+using Unity;
+using ZallaRen;
+using ZallaRen.AccountSettings;
+using ZallaRen.Analytics.Analyses;
+using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.ContainerUtilities;
 using ZallaRen.Browse.Actions;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
@@ -9,7 +18,9 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.Common.Entities;
 using ZallaRen.DataSeries;
 using ZallaRen.ExcelEntityFiles;
+using ZallaRen.Logging;
 using ZallaRen.Templates;
+using ZallaRen.UsageStatistics;
 using ZallaRen.Utilities;
 using Xunit;
 
@@ -25,11 +36,20 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
 
     private readonly ExcelEntityFileDefinitionCollectionSource m_entityFiles;
 
+    private readonly UnityContainer m_container = new();
+
+    private readonly FileLoader m_files;
+
     public TemplateTests(DataServerFixture server)
     {
         var connector = DataServerFixture.CreateConnector(server.Configuration());
         var cache = new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock());
-        var files = new FileLoader(new DownloadAndDeserialize(connector, cache, null!, NullLogger.Instance), connector, cache);
+        // The documents that a template file holds are made by the container, as the programs' is.
+        DefaultAnalysisRegistration.Register(m_container);
+        m_container.RegisterInstance<IApplicationInformation>(new ApplicationInformationBase("Belnetor", "belnetor", "help"));
+        m_container.RegisterType<IAccountRoleSource, AllTrueAccountRoleSource>();
+        m_container.RegisterType<IDocumentStringStore, DocumentStringStore>();
+        var files = m_files = new FileLoader(new DownloadAndDeserialize(connector, cache, new PerDocumentUnityContainerAdapter(m_container), NullLogger.Instance), connector, cache);
         var entities = new EntityCatalog(new EntityLoader(connector, cache, new Clock(), new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, null));
         m_groups = new ActionGroupsSource(new ActionGroupsLoader(files));
         m_entityFiles = new ExcelEntityFileDefinitionCollectionSource(files);
@@ -48,6 +68,30 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
         Assert.Equal(new[] { "usgdp" }, matching.Select(e => e.PrimaryName));
         Assert.Null(unknown);
         Assert.Equal(2, (await m_source.TemplateReferencesAsync).Count);
+    }
+
+    [Fact]
+    public async Task The_line_chart_template_opens_as_a_time_chart_of_the_series_it_is_applied_to()
+    {
+        // As TimeChartPreviewProvider.LoadTemplate and CreatePreview take it.
+        var (reference, _) = await m_source.GetTemplateByName("Line chart");
+        var data = (await m_files.DownloadXmlFileAndDeserializeAsync<ManuscriptDataModel.ManuscriptLoadData>(reference!.Source, CachePreference.DownloadIfExpired, null, "config.general", CancellationToken.None))
+            .Result("Failed to download the preview template. ");
+        await data.Validate();
+        var converter = new ZallaRen.Common.Converter(NullLogger.Instance);
+        var foreground = new SynchronizedForeground();
+        var resolver = new PerDocumentUnityContainerAdapter(m_container);
+        var model = new ManuscriptDataModel(
+            new CalculationController(new ZallaRen.AnalyticsProperties.Services.ErrorSink(), NullLogger.Instance, new StatusMessageManager(), foreground, new NullUsageCounter()),
+            resolver, converter, NullLogger.Instance, new DocumentUpgrade(resolver, converter), () => new DocumentStringStore(), null!, null!, foreground);
+
+        model.LoadFromData(data);
+        model.AddTemplateEntity("usgdp");
+
+        var series = model.GetAnalysisProperties(model.AnalysisTreeRoot!.AnalysisId).Channels.Select(c => c.GetProperty<string>("SeriesExpression", converter));
+        Assert.Equal(["usgdp"], series);
+        Assert.True(model.TryFindBestPresentationAnalysisId(out _, out var presentation));
+        Assert.Equal("TimeChart", presentation.AnalysisName);
     }
 
     [Fact]
