@@ -9,7 +9,9 @@ namespace ZallaRen.WpfClient.Modules.Watchlist.Service
     /// <summary>
     /// Runs the alert actions of the watchlist items: whenever a watchlist's items change, each
     /// alerted item whose data was updated since the last time it was acted on gets its actions
-    /// (a Windows notification for all such items together, then the programs to run).
+    /// (a Windows notification for all such items together, then the programs to run). The lists
+    /// change on their own only while automatic updates are on, which the activity manager turns on
+    /// (IWatchlistRepositoryService.SetActive) when any alert actions are stored.
     /// </summary>
     public sealed class WatchlistActionsAggregator
     {
@@ -17,7 +19,6 @@ namespace ZallaRen.WpfClient.Modules.Watchlist.Service
         private readonly IActionsAggregatorSettings m_settings;
         private readonly IShowToastNotification m_toastNotification;
         private readonly IExecuteProgramHandler m_executeProgramHandler;
-        private readonly List<IDisposable> m_automaticUpdates = new List<IDisposable>();
 
         public WatchlistActionsAggregator(WatchlistSource watchlistSource, IAlertActionsRepository actionsRepository, IActionsAggregatorSettings settings,
             IShowToastNotification toastNotification, IExecuteProgramHandler executeProgramHandler)
@@ -36,7 +37,6 @@ namespace ZallaRen.WpfClient.Modules.Watchlist.Service
                 foreach (var watchlist in await watchlistSource.Items.Value.ConfigureAwait(false))
                 {
                     watchlist.ListChanged += (sender, e) => _ = HandleListChanged((IWatchlist)sender);
-                    m_automaticUpdates.Add(watchlist.EnableAutomaticUpdates());
                     await HandleListChanged(watchlist).ConfigureAwait(false);
                 }
             }
