@@ -92,13 +92,7 @@ namespace ZallaRen.WpfClient.ClientCommon
 				new PartialInjectionConstructor(new ResolvedParameter<ISearchFilterGroupSettings>()));
 			Container.RegisterType<IPinnableMruDocumentManager, PinnableMruDocumentManager>(FilterGroupMru, new ContainerControlledLifetimeManager(),
 				new PartialInjectionConstructor(new ResolvedParameter<IPinnableMruRepositoryManager>(FilterGroupMru)));
-			// Where the search views load and save their filter sets.
-			Container.RegisterType<ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel.FilterStorage.ISearchFilterStorageController,
-				ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel.FilterStorage.SearchFilterStorageController>();
-			// What the search views build on: the filters on attribute values and the processing of results.
-			Container.RegisterSingleton<ZallaRen.EntityList.IEntityListDirectory, ZallaRen.EntityList.EntityListDirectory>();
-			Container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
-			Container.RegisterType<ZallaRen.EntityList.ISearchResultUsageReporter, SearchResultUsageReporter>();
+			SearchFilterModule.RegisterSearchServices(Container);
 		}
 
 		/// <summary>

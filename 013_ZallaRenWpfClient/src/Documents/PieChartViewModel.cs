@@ -423,7 +423,7 @@ namespace ZallaRen.WpfClient.Documents {
             // returns nothing.
             var generator = Resolver.Resolve<ChartRendering.ChartRenderer>();
             generator.AnalysisId = AnalysisId;
-            return m_imageGenerator.Render(generator.ViewModel, size, null)?.Element;
+            return m_imageGenerator.Render(generator.ViewModel, size)?.Element;
         }
 
         public void CopyChartToClipboard(

@@ -58,11 +58,12 @@ namespace ZallaRen.WpfClient.PublishedAssets
 
 		/// <summary>
 		/// The resources of the presentation under names made from the resource id, and its
-		/// thumbnail (none when it cannot be rendered; the failure is reported).
+		/// thumbnail, rendered at the given size or the thumbnail size (none when it cannot be rendered;
+		/// the failure is reported).
 		/// </summary>
-		public async Task<(Dictionary<string, string> Resources, byte[]? Thumbnail)> GetResourcesWithThumbnail(DataDocumentBase document, Guid presentationId, string resourceId, EntityDownloadReason reason)
+		public async Task<(Dictionary<string, string> Resources, byte[]? Thumbnail)> GetResourcesWithThumbnail(DataDocumentBase document, Guid presentationId, string resourceId, EntityDownloadReason reason, Size? size = null)
 		{
-			var thumbnail = Render(document, presentationId, ThumbnailSize);
+			var thumbnail = Render(document, presentationId, size ?? ThumbnailSize);
 			var resources = await GetResourcesFromStrippedModel(StripModel(document), presentationId, resourceId, thumbnail!, reason).ConfigureAwait(true);
 			return (resources, thumbnail);
 		}
@@ -88,12 +89,9 @@ namespace ZallaRen.WpfClient.PublishedAssets
 			bool allSourcesAvailableToQuanovel, EntityDownloadReason reason, Size? imageSize, CancellationToken cancellationToken)
 		{
 			var id = Guid.NewGuid().ToString();
-			var (resources, thumbnail) = await GetResourcesWithThumbnail(document, presentationId, id, reason).ConfigureAwait(true);
-			if (imageSize is Size size)
-			{
-				thumbnail = Render(document, presentationId, size) ?? throw new InvalidOperationException("The chart could not be rendered.");
-				resources[id.ThumbnailResource()] = ToResource(thumbnail);
-			}
+			var (resources, thumbnail) = await GetResourcesWithThumbnail(document, presentationId, id, reason, imageSize).ConfigureAwait(true);
+			if (imageSize != null && thumbnail == null)
+				throw new InvalidOperationException("The chart could not be rendered.");
 			cancellationToken.ThrowIfCancellationRequested();
 
 			var usedSeriesNames = document.ManuscriptData.UsedSeriesNames?.ToArray() ?? Array.Empty<string>();

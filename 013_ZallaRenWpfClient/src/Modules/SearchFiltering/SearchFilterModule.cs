@@ -33,5 +33,17 @@ namespace ZallaRen.WpfClient.Modules.SearchFiltering
 			container.RegisterType<IPinnableMruDocumentManager, PinnableMruDocumentManager>(FilterGroupMru, new ContainerControlledLifetimeManager(),
 				new PartialInjectionConstructor(new ResolvedParameter<IPinnableMruRepositoryManager>(FilterGroupMru)));
 		}
+
+		/// <summary>
+		/// What the search views build on: where they load and save their filter sets, the filters on
+		/// attribute values, the processing of results and the report of their use.
+		/// </summary>
+		public static void RegisterSearchServices(IUnityContainer container)
+		{
+			container.RegisterType<ViewModel.FilterStorage.ISearchFilterStorageController, ViewModel.FilterStorage.SearchFilterStorageController>();
+			container.RegisterSingleton<ZallaRen.EntityList.IEntityListDirectory, ZallaRen.EntityList.EntityListDirectory>();
+			container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
+			container.RegisterType<ZallaRen.EntityList.ISearchResultUsageReporter, SearchResultUsageReporter>();
+		}
 	}
 }

@@ -42,10 +42,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             // processing of results and their rows' highlights (the macros offered come from the entity
             // browser module).
             SearchFilterModule.RegisterStorageLocations(m_container, WellKnownFileExtensions.QuanovelSearchFilterGroup, "/private/filestore/filtergroups.config");
-            m_container.RegisterType<ISearchFilterStorageController, SearchFilterStorageController>();
-            m_container.RegisterSingleton<IEntityListDirectory, EntityListDirectory>();
-            m_container.RegisterType<ISearchResultProcessor, SearchResultProcessor>();
-            m_container.RegisterType<ISearchResultUsageReporter, SearchResultUsageReporter>();
+            SearchFilterModule.RegisterSearchServices(m_container);
             m_container.RegisterSingleton<IEntityHighlightManager, EntityHighlightManager>();
         }
 
