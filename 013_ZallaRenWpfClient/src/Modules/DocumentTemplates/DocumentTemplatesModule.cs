@@ -1,5 +1,6 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using Unity;
 using ZallaRen.Settings2;
 
 namespace ZallaRen.WpfClient.Modules.DocumentTemplates;
@@ -18,5 +19,8 @@ public sealed class DocumentTemplatesModule : IModule
     {
         containerProvider.Resolve<ISettingsRepository>()
             .RegisterRegistrySetting<DocumentTemplateSettings, DocumentTemplateSettings>(false, "DocumentTemplates");
+        // The activities resolve the settings from the container.
+        containerProvider.Resolve<IUnityContainer>().RegisterFactory<DocumentTemplateSettings>(
+            c => c.Resolve<ISettingsRepository>().Load<DocumentTemplateSettings>().Result);
     }
 }

@@ -15,7 +15,7 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
     public sealed class NavigationTreeItemViewModel : ViewModelBase
     {
         private bool m_isExpanded;
-        private bool m_childrenLoaded;
+        private Task? m_childrenLoading;
 
         public NavigationTreeItemViewModel(INavigationTree treeSource, INavigationTreeNode node, NavigationTreeItemViewModel? parent)
         {
@@ -41,9 +41,9 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
             get => m_isExpanded;
             set
             {
-                if (UpdateProperty(ref m_isExpanded, value) && value && !m_childrenLoaded)
+                if (UpdateProperty(ref m_isExpanded, value) && value)
                 {
-                    _ = LoadChildrenAsync(CachePreference.DownloadIfExpired);
+                    m_childrenLoading ??= LoadChildrenAsync(CachePreference.DownloadIfExpired);
                 }
             }
         }
@@ -53,7 +53,6 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
         /// </summary>
         public async Task LoadChildrenAsync(CachePreference cachePreference)
         {
-            m_childrenLoaded = true;
             if (!Node.HasChildren)
             {
                 return;
@@ -72,10 +71,7 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
         /// </summary>
         public async Task<ObservableCollection<NavigationTreeItemViewModel>> ExpandAsync()
         {
-            if (!m_childrenLoaded)
-            {
-                await LoadChildrenAsync(CachePreference.DownloadIfExpired).ConfigureAwait(true);
-            }
+            await (m_childrenLoading ??= LoadChildrenAsync(CachePreference.DownloadIfExpired)).ConfigureAwait(true);
             IsExpanded = true;
             return Children;
         }
