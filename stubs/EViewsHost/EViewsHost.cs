@@ -70,12 +70,67 @@ namespace EViewsHost
 
         /// <summary>
         /// Writes a series, overwriting one of the same name; returns the id the database gave it.
+        /// EViews hands the attributes over as a two-column array of names and values.
         /// </summary>
         public string Write(HostSeries series)
         {
             string objectId = series.Id;
-            Database.WriteObject(ref objectId, series.Attributes, series.Values, series.Ids, WriteType.WriteOverwrite);
+            object attributes = series.Attributes is string text ? ToPairs(text) : series.Attributes;
+            Database.WriteObject(ref objectId, attributes, series.Values, series.Ids, WriteType.WriteOverwrite);
             return objectId;
+        }
+
+        /// <summary>
+        /// The rows of name and value of a "name=value" list as ReadObject gives it: pairs separated
+        /// by commas, a value holding a comma or '=' in double quotes, a quote in it doubled.
+        /// </summary>
+        public static string[,] ToPairs(string attributes)
+        {
+            var pairs = new List<(string Name, string Value)>();
+            var text = new System.Text.StringBuilder();
+            string? name = null;
+            bool quoted = false;
+            for (int i = 0; i <= attributes.Length; i++)
+            {
+                char c = i < attributes.Length ? attributes[i] : ',';
+                if (quoted && c == '"' && i + 1 < attributes.Length && attributes[i + 1] == '"')
+                {
+                    text.Append(c);
+                    i++;
+                }
+                else if (c == '"')
+                {
+                    quoted = !quoted;
+                }
+                else if (quoted || (c == '=' && name != null) || c is not ('=' or ','))
+                {
+                    text.Append(c);
+                }
+                else if (c == '=')
+                {
+                    name = text.ToString();
+                    text.Clear();
+                }
+                else
+                {
+                    if (name != null)
+                    {
+                        pairs.Add((name, text.ToString()));
+                    }
+
+                    name = null;
+                    text.Clear();
+                }
+            }
+
+            var rows = new string[pairs.Count, 2];
+            for (int i = 0; i < pairs.Count; i++)
+            {
+                rows[i, 0] = pairs[i].Name;
+                rows[i, 1] = pairs[i].Value;
+            }
+
+            return rows;
         }
 
         public void Close()
@@ -87,7 +142,7 @@ namespace EViewsHost
     }
 
     /// <summary>
-    /// A series as EViews holds it: attributes ("name=value" pairs), values and observation ids.
+    /// A series as EViews holds it: attributes (as ReadObject gave them), values and observation ids.
     /// </summary>
     public sealed record HostSeries(string Id, object Attributes, object Values, object Ids);
 
