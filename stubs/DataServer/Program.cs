@@ -18,7 +18,8 @@
 //                                /client/config/UserRoles.xml), as JSON
 //   GET  UserAccountConfiguration  the user's web publishing limits, as JSON (none: nothing enabled)
 //   GET  AddOnDatabases          the add-on datasets, as JSON; a package is active when the user owns it
-//   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result
+//   GET  Entities?ids=a;b[&rev=1]  the entities, as XML; an unknown name gets an error result that
+//                                says "Not found"
 //   ClientsFile?a=get|put|del&path=/client/...  the user's files (put stores the request body, del
 //                                removes the path and what lies under it); get falls back on the
 //                                data file's shared files; an unknown path is not found.
@@ -160,7 +161,7 @@ app.MapGet("/Entities", (string? ids, string? rev) =>
     {
         results.Add(data.Find(id) is { } entity
             ? entity.ToXml(includeObservations: true, includeRevisions: rev == "1")
-            : new XElement("result", new XAttribute("identifier", id), new XAttribute("type", "Error"), new XElement("entity", "Not found: " + id)));
+            : new XElement("result", new XAttribute("identifier", id), new XAttribute("type", "Error"), new XElement("entity", "Not found")));
     }
     return Results.Text(results.ToString(SaveOptions.DisableFormatting), "text/xml");
 });

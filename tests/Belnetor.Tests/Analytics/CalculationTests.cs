@@ -131,7 +131,7 @@ namespace Belnetor.Tests.Analytics
             }
         }
 
-        private sealed class RecordingErrorSink : IErrorSink
+        internal sealed class RecordingErrorSink : IErrorSink
         {
             public List<string> Errors { get; } = new();
 

@@ -78,7 +78,7 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
 
         Assert.True(results[0].Result(out _, out _));
         Assert.False(results[1].Result(out _, out DownloadException notFound));
-        Assert.Contains("nosuchseries", notFound.Message);
+        Assert.Equal("Not found", notFound.Message);
         // A region is not a series.
         Assert.False(results[2].Result(out _, out DownloadException wrongType));
         Assert.Contains("Region", wrongType.Message);

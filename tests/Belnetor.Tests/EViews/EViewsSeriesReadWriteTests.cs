@@ -15,6 +15,7 @@ using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.FrequencyConversion;
 using ZallaRen.Utilities;
+using Belnetor.Tests.Analytics;
 using Xunit;
 
 namespace Belnetor.Tests.EViews
@@ -40,7 +41,8 @@ namespace Belnetor.Tests.EViews
         {
             var connector = DataServerFixture.CreateConnector(m_server.Configuration());
             var entityLoader = new EntityLoader(connector, new DataCache(new CachePolicyManager(connector, NullLogger.Instance), new Clock()), new Clock(), new ErrorSink(), NullLogger.Instance, null);
-            IEViewsSeriesLoader loader = new EViewsSeriesDataLoader(NullLogger.Instance, new ErrorSink(), new PlainAttributes(), new EViewsObservationValueCreator(),
+            var errors = new CalculationTests.RecordingErrorSink();
+            IEViewsSeriesLoader loader = new EViewsSeriesDataLoader(NullLogger.Instance, errors, new PlainAttributes(), new EViewsObservationValueCreator(),
                 new SeriesCatalog(entityLoader, new EntityDataToSeriesConverter()), new EntityCatalog(entityLoader), new QuadMonthlyToMonthlyFrequencyConverter(new PulseToHigherFrequencyConverter()));
 
             var data = await loader.LoadSeries("\"USGDP\"", string.Empty, false);
@@ -51,7 +53,9 @@ namespace Belnetor.Tests.EViews
             Assert.Equal(16, values.Length);
             Assert.Equal((20953.2, 22096.7), (values[0], values[15]));
             Assert.Equal((2020, 2023), (ids[0].Year, ids[15].Year));
+            // The server's "Not found" is no error to report.
             Assert.Null(await loader.LoadSeries("nosuchseries", string.Empty, false));
+            Assert.Empty(errors.Errors);
         }
 
         private sealed class Interpreter : IEViewsRegionInterpreter, IEViewsAttributeDescriptInterpreter, IInHouseCategoryCollector
