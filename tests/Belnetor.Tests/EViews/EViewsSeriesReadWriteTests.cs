@@ -14,9 +14,13 @@ using ZallaRen.Communication.Cache;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.FrequencyConversion;
+using ZallaRen.Settings2;
 using ZallaRen.Utilities;
+using ZallaRen.WpfClient.Communication;
 using Belnetor.Tests.Analytics;
+using Unity;
 using Xunit;
+using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
 
 namespace Belnetor.Tests.EViews
 {
@@ -58,12 +62,8 @@ namespace Belnetor.Tests.EViews
             Assert.Empty(errors.Errors);
         }
 
-        private sealed class Interpreter : IEViewsRegionInterpreter, IEViewsAttributeDescriptInterpreter, IInHouseCategoryCollector
+        private sealed class Categories : IInHouseCategoryCollector
         {
-            public bool TryInterpretRegion(string input, out string region) => (region = input) != null;
-
-            public bool TryInterpretDescription(string attribute, string input, out string region) => (region = input) != null;
-
             public void AddFromMeta(MetaAttributeCollection meta)
             {
             }
@@ -83,14 +83,18 @@ namespace Belnetor.Tests.EViews
         [Fact]
         public void A_series_EViews_writes_becomes_a_series_for_its_central_database_that_needs_no_more_data_only_when_complete()
         {
-            var interpreter = new Interpreter();
+            // The region and unit are read as the server's attribute dictionary and in-house value list give them.
+            var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
+            user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server.Url };
+            var container = CommunicationRegistrationTests.CreateContainer(user);
+            container.RegisterSingleton<ICuratedAttributeValueProvider, CuratedAttributeValueProvider>();
             IEViewsSeriesDataToSeriesConverter converter = new EViewsSeriesDataToSeriesConverter(NullLogger.Instance, new EViewsAttributeResolver(NullLogger.Instance),
-                new EViewsValueConverter(NullLogger.Instance, new Converter(NullLogger.Instance)), new EViewsFrequencyConverter(), interpreter, interpreter,
-                new CentralDatabaseLocationInterpreter(NullLogger.Instance, new CentralDatabases()), interpreter);
+                new EViewsValueConverter(NullLogger.Instance, new Converter(NullLogger.Instance)), new EViewsFrequencyConverter(), container.Resolve<EViewsRegionInterpreter>(), new Categories(),
+                new CentralDatabaseLocationInterpreter(NullLogger.Instance, new CentralDatabases()), container.Resolve<EViewsAttributeDescriptionInterpreter>());
             string[,] attributes =
             {
                 { "freq", "q" }, { "start", "2020-01-01" }, { "description", "GDP,\r\nreal" }, { "convert_hilo", "sum" }, { "convert_lohi", "const_s" },
-                { WellKnownCustomEViewsAttributes.QuanovelInHouseDatabase, "mb:main" }, { WellKnownCustomEViewsAttributes.QuanovelRegion, "US" },
+                { WellKnownCustomEViewsAttributes.QuanovelInHouseDatabase, "mb:main" }, { WellKnownCustomEViewsAttributes.QuanovelRegion, "United States" },
             };
 
             var result = converter.Convert("GDP", new[] { 1.0, 2, 3 }, attributes);
@@ -100,6 +104,7 @@ namespace Belnetor.Tests.EViews
             Assert.Equal((SeriesCalendarFrequency.Quarterly, new DateTime(2020, 1, 1), 3), (result.Series.Calendar.Frequency, result.Series.Calendar.StartDate, result.Series.Observations.Count));
             Assert.Equal(("ih:mb:Main:gdp", "GDP, real", "flow", 3.0, 2.0), (meta.GetFirstValue<string>(WellKnownMetaAttributeSeriesNames.PrimName), meta.GetFirstValue<string>(WellKnownMetaAttributeSeriesNames.Description),
                 meta.GetFirstValue<string>(WellKnownMetaAttributeSeriesNames.Class), meta.GetFirstValue<double>(WellKnownMetaAttributeSeriesNames.LastValue), meta.GetFirstValue<double>(WellKnownMetaAttributeSeriesNames.PreviousLastValue)));
+            Assert.Equal("US", meta.GetFirstValue<string>(WellKnownMetaAttributeSeriesNames.Region));
             Assert.False(result.HasRequiredMeta);
 
             attributes = new[,] { { "freq", "q" }, { "start", "2020-01-01" }, { "description", "GDP" }, { WellKnownCustomEViewsAttributes.QuanovelCategory, "National accounts" },
