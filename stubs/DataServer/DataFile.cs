@@ -85,8 +85,22 @@ public sealed record DataEntity(string Name, string Type, DateTime? LastModified
 /// </summary>
 public sealed record DataTerms(string Source, bool Feedable, bool Derivable, string Text);
 
-public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms, List<DataAddOnClassification>? AddOns = null)
+/// <summary>
+/// A node of the browse tree: its children, or the entities that it holds.
+/// </summary>
+public sealed record DataTreeNode(string Id, string Description, List<DataTreeNode>? Children, List<string>? Entities);
+
+public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms, List<DataAddOnClassification>? AddOns = null,
+    List<string>? DocumentLabels = null, List<DataTreeNode>? Tree = null)
 {
+    /// <summary>
+    /// Each node of the browse tree with the nodes from its root down to it.
+    /// </summary>
+    public IEnumerable<List<DataTreeNode>> TreePaths() => Paths(Tree ?? [], []);
+
+    private static IEnumerable<List<DataTreeNode>> Paths(List<DataTreeNode> nodes, List<DataTreeNode> above) =>
+        nodes.SelectMany(node => Paths(node.Children ?? [], [.. above, node]).Prepend([.. above, node]));
+
     public static DataFile Load(string path)
     {
         using var stream = File.OpenRead(path);

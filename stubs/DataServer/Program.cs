@@ -28,6 +28,11 @@
 //                                list gives every file under the path, as XML
 //   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
+//   GET  EntityLocations?ids=a;b  where the entities stand in the data file's browse tree: per
+//                                entity its paths from a root to the nodes holding it, as XML; an
+//                                unknown name gets an error
+//   GET  TreeNodeLocations?ids=a;b  the path from a root to each node of the tree, as XML
+//   GET  DocumentLabels[?path=P]  the labels that the data file suggests for documents, as JSON
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
 //   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&hasattr=Name][&noattr=Name][&notattr=Name:v1,v2][&max=N]  the entities that
 //                                match, as XML, at most N (100); truncated="1" when there were more
@@ -265,6 +270,29 @@ app.MapGet("/GetEntityRestrictions", (string? ids) =>
         new XElement("terms_conditions_list", terms.OfType<DataTerms>().Select(t => t.Text).Distinct().Select(text => new XElement("terms_conditions", text))));
     return Results.Text(new XElement("restrictions", summary, entities).ToString(SaveOptions.DisableFormatting), "text/xml");
 });
+
+// Per name a location with its paths down the browse tree, each the descriptions of its nodes.
+XElement Locations(string? ids, Func<string, List<List<DataTreeNode>>, (List<List<DataTreeNode>> Paths, string? Error)> find)
+{
+    var paths = data.TreePaths().ToList();
+    var locations = new XElement("locations");
+    foreach (var id in (ids ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries).Select(Uri.UnescapeDataString))
+    {
+        var (found, error) = find(id, paths);
+        locations.Add(new XElement("location", new XAttribute("name", id), error == null ? null : new XAttribute("error", error),
+            found.Select(path => new XElement("path", path.Select(node => new XElement("node", node.Description))))));
+    }
+    return locations;
+}
+
+app.MapGet("/EntityLocations", (string? ids) => Results.Text(Locations(ids, (id, paths) => data.Find(id) == null
+    ? ([], "Not found: " + id)
+    : (paths.Where(path => path[^1].Entities?.Contains(id, StringComparer.OrdinalIgnoreCase) == true).ToList(), null)).ToString(SaveOptions.DisableFormatting), "text/xml"));
+
+app.MapGet("/TreeNodeLocations", (string? ids) => Results.Text(Locations(ids, (id, paths) =>
+    paths.Where(path => path[^1].Id == id).ToList() is { Count: > 0 } found ? (found, null) : ([], "No tree node " + id)).ToString(SaveOptions.DisableFormatting), "text/xml"));
+
+app.MapGet("/DocumentLabels", () => Results.Json(data.DocumentLabels ?? []));
 
 app.MapGet("/GetRegionsForRegionKey", (string? avi) =>
 {

@@ -1,8 +1,10 @@
 using Unity;
 using ZallaRen.AccountSettings;
 using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.DocumentLabels;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.EntityLocations;
 using ZallaRen.Communication.EntityRestrictions;
 using ZallaRen.Communication.Search;
 using ZallaRen.DataSeries;
@@ -15,7 +17,8 @@ namespace ZallaRen.Communication
 	/// (through DefaultFrameworkRegistration): the connector settings, the connector that signs in
 	/// with the configured user name and password (a program that signs in through an account
 	/// provider puts the facade connector over it, OAuthConnectorConfiguration), the cache and its
-	/// policies, and the loaders of entities, search results and files.
+	/// policies, the loaders of entities, search results and files, and the services over them
+	/// (entity locations, document labels).
 	/// </summary>
 	public static class DefaultCommunicationRegistration
 	{
@@ -51,6 +54,9 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<FileStorage.IStorageRepository, FileStorage.StorageRepository>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
 			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
+			container.RegisterSingleton<IEntityLocationDownloader, EntityLocationDownloader>();
+			container.RegisterSingleton<ITreeNodeLocationLoader, TreeNodeLocationLoader>();
+			container.RegisterSingleton<IDocumentLabelsProvider, DocumentLabelsProvider>();
 			container.RegisterSingleton<ITitleGenerator, TitleGenerator>();
 			container.RegisterFactory<Common.Utilities.ITitleGeneratorBase>(c => c.Resolve<ITitleGenerator>());
 		}

@@ -4,8 +4,10 @@ using ZallaRen;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
+using ZallaRen.Communication.DocumentLabels;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.EntityLocations;
 using ZallaRen.RecentSearches;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
@@ -44,11 +46,19 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
         return container;
     }
 
-    private IUnityContainer SignedInClient()
+    /// <summary>
+    /// The settings of a user who signs in at the given servers (separated by ';').
+    /// </summary>
+    internal static MemoryRegistry User(string servers)
     {
         var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
-        user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server.Url };
-        var container = CreateContainer(user);
+        user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = servers };
+        return user;
+    }
+
+    private IUnityContainer SignedInClient()
+    {
+        var container = CreateContainer(User(m_server.Url));
         container.RegisterSingleton<IRecentSearchPhraseSettingsManager, RecentSearchPhraseSettingsManager>();
         container.Resolve<ISettingsRepository>().RegisterServerSetting<IRecentSearchPhraseSettings, RecentSearchPhraseSettings>("/private/filestore/mrusearch.config");
         return container;
@@ -154,6 +164,35 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
         Assert.Equal(["Region", "Concept", "Unit"], definitions["TimeSeries"].TitleAttributes);
         Assert.Contains("Items", definitions["List"].HiddenAttributes);
         Assert.Contains("Company", Assert.Throws<KeyNotFoundException>(() => definitions["Company"]).Message);
+    }
+
+    [Fact]
+    public async Task A_series_is_located_at_each_place_in_the_servers_browse_tree_that_holds_it()
+    {
+        var locations = SignedInClient().Resolve<IEntityLocationDownloader>();
+
+        var found = (await locations.Download("usgdp", CachePreference.AvoidCache)).Result();
+
+        Assert.Equal(["Regions / United States", "Concepts / Gross domestic product"], found.SelectMany(l => l.CreateUniqueTitles()).Select(l => l.Title));
+        Assert.Contains("nosuchseries", (await locations.Download("nosuchseries", CachePreference.AvoidCache)).DownloadError!.Message);
+    }
+
+    [Fact]
+    public async Task A_browse_link_leads_down_the_servers_tree_to_its_node()
+    {
+        var loader = SignedInClient().Resolve<ITreeNodeLocationLoader>();
+
+        var path = await loader.ResolveTreePath([new Mri("quanovel://browse/regions.se")], CachePreference.AvoidCache).Single();
+
+        Assert.Equal("Regions / Sweden", path.PathText);
+    }
+
+    [Fact]
+    public async Task The_document_labels_suggested_come_from_the_server()
+    {
+        var labels = SignedInClient().Resolve<IDocumentLabelsProvider>();
+
+        Assert.Contains("Inflation", await labels.GetDocumentLabelSuggestions(new DocumentLabelContext(new Mri("quanovel://remoteprivatefilestore/private/filestore/gdp.mbnd"))));
     }
 
     [Fact]
