@@ -33,6 +33,7 @@
 //                                unknown name gets an error
 //   GET  TreeNodeLocations?ids=a;b  the path from a root to each node of the tree, as XML
 //   GET  DocumentLabels[?path=P]  the labels that the data file suggests for documents, as JSON
+//   POST PerformanceReport (JSON item and data)  records a measurement of the client (logged)
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
 //   GET  Search?q=words[&type=T][&freq=F][&disc=1][&attr=Name:v1,v2][&hasattr=Name][&noattr=Name][&notattr=Name:v1,v2][&max=N]  the entities that
 //                                match, as XML, at most N (100); truncated="1" when there were more
@@ -294,6 +295,17 @@ app.MapGet("/TreeNodeLocations", (string? ids) => Results.Text(Locations(ids, (i
 
 app.MapGet("/DocumentLabels", () => Results.Json(data.DocumentLabels ?? []));
 
+app.MapPost("/PerformanceReport", async (HttpContext context) =>
+{
+    var report = await JsonSerializer.DeserializeAsync<PerformanceReport>(context.Request.Body, JsonSerializerOptions.Web, context.RequestAborted);
+    if (string.IsNullOrEmpty(report?.Item))
+    {
+        return Results.BadRequest("A performance report needs the item measured.");
+    }
+    app.Logger.LogInformation("Performance of {User}: {Item} {Data}", ((DataUser)context.Items["user"]!).Name, report.Item, JsonSerializer.Serialize(report.Data));
+    return Results.NoContent();
+});
+
 app.MapGet("/GetRegionsForRegionKey", (string? avi) =>
 {
     // The region key is the concept that series of several regions share.
@@ -395,3 +407,5 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
 app.Run();
 
 record SupportRequest(string Message, string? Email);
+
+record PerformanceReport(string Item, Dictionary<string, JsonElement>? Data);

@@ -6,6 +6,8 @@ using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
 using ZallaRen.Communication.EntityLocations;
 using ZallaRen.Communication.EntityRestrictions;
+using ZallaRen.Communication.PerformanceReporting;
+using ZallaRen.Communication.PerformanceTest;
 using ZallaRen.Communication.Search;
 using ZallaRen.DataSeries;
 using ZallaRen.Settings2;
@@ -18,7 +20,7 @@ namespace ZallaRen.Communication
 	/// with the configured user name and password (a program that signs in through an account
 	/// provider puts the facade connector over it, OAuthConnectorConfiguration), the cache and its
 	/// policies, the loaders of entities, search results and files, and the services over them
-	/// (entity locations, document labels).
+	/// (entity locations, document labels, performance reports, the test of the servers).
 	/// </summary>
 	public static class DefaultCommunicationRegistration
 	{
@@ -34,6 +36,8 @@ namespace ZallaRen.Communication
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
 			container.RegisterSingleton<IAccountInformationHandler, AccountInformationHandler>();
+			container.RegisterSingleton<ICommunicationPerformanceController, CommunicationPerformanceController>();
+			container.RegisterSingleton<IPerformanceReporter, PerformanceReporter>();
 			container.RegisterType<IUserRoleDownloader, UserRoleDownloader>();
 			container.RegisterSingleton<AccountInformation.IAddOnDatabaseProvider, AccountInformation.AddOnDatabaseProvider>();
 

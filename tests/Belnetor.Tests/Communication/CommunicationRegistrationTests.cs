@@ -28,11 +28,14 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
     public CommunicationRegistrationTests(DataServerFixture server) => m_server = server;
 
     /// <summary>
-    /// The container as the bootstrappers fill it, over a registry in memory.
+    /// The container as the bootstrappers fill it (UnityBootstrapper's converter and stopwatches
+    /// among them), over a registry in memory.
     /// </summary>
-    private static IUnityContainer CreateContainer(MemoryRegistry user)
+    internal static IUnityContainer CreateContainer(MemoryRegistry user)
     {
         var container = new UnityContainer();
+        container.RegisterType<IConverter, ZallaRen.Common.Converter>();
+        container.RegisterType<IStopwatchFactory, StopwatchFactory>();
         container.RegisterType<IResolver, UnityContainerAdapter>(new ContainerControlledLifetimeManager());
         container.RegisterInstance<ZallaRen.Common.Logging.ILogger>(ZallaRen.Common.Logging.NullLogger.Instance);
         container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, user);
