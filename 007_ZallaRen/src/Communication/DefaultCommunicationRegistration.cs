@@ -1,9 +1,13 @@
 using Unity;
 using ZallaRen.AccountSettings;
 using ZallaRen.Communication.Cache;
+using ZallaRen.Communication.DocumentLabels;
 using ZallaRen.Communication.Download;
 using ZallaRen.Communication.Entity;
+using ZallaRen.Communication.EntityLocations;
 using ZallaRen.Communication.EntityRestrictions;
+using ZallaRen.Communication.PerformanceReporting;
+using ZallaRen.Communication.PerformanceTest;
 using ZallaRen.Communication.Search;
 using ZallaRen.DataSeries;
 using ZallaRen.Settings2;
@@ -15,7 +19,8 @@ namespace ZallaRen.Communication
 	/// (through DefaultFrameworkRegistration): the connector settings, the connector that signs in
 	/// with the configured user name and password (a program that signs in through an account
 	/// provider puts the facade connector over it, OAuthConnectorConfiguration), the cache and its
-	/// policies, and the loaders of entities, search results and files.
+	/// policies, the loaders of entities, search results and files, and the services over them
+	/// (entity locations, document labels, performance reports, the test of the servers).
 	/// </summary>
 	public static class DefaultCommunicationRegistration
 	{
@@ -31,6 +36,8 @@ namespace ZallaRen.Communication
 			container.RegisterType<IWebConnector, WebConnector>();
 			container.RegisterType<IWebConnectorNoLogin, WebConnector>();
 			container.RegisterSingleton<IAccountInformationHandler, AccountInformationHandler>();
+			container.RegisterSingleton<ICommunicationPerformanceController, CommunicationPerformanceController>();
+			container.RegisterSingleton<IPerformanceReporter, PerformanceReporter>();
 			container.RegisterType<IUserRoleDownloader, UserRoleDownloader>();
 			container.RegisterSingleton<AccountInformation.IAddOnDatabaseProvider, AccountInformation.AddOnDatabaseProvider>();
 
@@ -51,6 +58,9 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<FileStorage.IStorageRepository, FileStorage.StorageRepository>();
 			container.RegisterSingleton<IEntityRestrictionsDownloader, EntityRestrictionsDownloader>();
 			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
+			container.RegisterSingleton<IEntityLocationDownloader, EntityLocationDownloader>();
+			container.RegisterSingleton<ITreeNodeLocationLoader, TreeNodeLocationLoader>();
+			container.RegisterSingleton<IDocumentLabelsProvider, DocumentLabelsProvider>();
 			container.RegisterSingleton<ITitleGenerator, TitleGenerator>();
 			container.RegisterFactory<Common.Utilities.ITitleGeneratorBase>(c => c.Resolve<ITitleGenerator>());
 		}
