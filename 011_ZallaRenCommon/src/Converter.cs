@@ -137,7 +137,7 @@ namespace ZallaRen.Common
         /// <param name="type">The <see cref="Type"/> to get the converter for.</param>
         /// <returns>The first <see cref="TypeConverter"/> find for <paramref name="type"/> or one of its base types; otherwise
         /// a <see cref="TypeConverter"/> obtains from the <see cref="TypeDescriptor"/>.</returns>
-        private static TypeConverter? GetConverter(Type type)
+        internal static TypeConverter? GetConverter(Type type)
             => FindInRegistry(type)
             ?? GetConverterFallback(type);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -68,9 +67,9 @@ namespace ZallaRen.Settings2
 			if (type == typeof(string[]) && value is string joined)
 				return joined.Split('\n');
 			if (value is string s && type != typeof(string) && !typeof(IConvertible).IsAssignableFrom(type))
-				return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(s)!;
+				return Common.Converter.GetConverter(type)!.ConvertFromInvariantString(s)!;
 			if (type == typeof(string) && value is not IConvertible)
-				return TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value)!;
+				return Common.Converter.GetConverter(value.GetType())!.ConvertToInvariantString(value)!;
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 		}
 

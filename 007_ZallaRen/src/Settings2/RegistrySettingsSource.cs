@@ -78,7 +78,7 @@ namespace ZallaRen.Settings2
 				bool flag => flag ? 1 : 0,
 				Enum => value.ToString()!,
 				IFormattable formattable => formattable.ToString(null, CultureInfo.InvariantCulture),
-				_ => System.ComponentModel.TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value)!
+				_ => Common.Converter.GetConverter(value.GetType())!.ConvertToInvariantString(value)!
 			};
 		}
 	}
