@@ -43,6 +43,7 @@ using ZallaRen.WpfClient.Modules.DiscontinuedEntities;
 using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityFavorites;
 using ZallaRen.WpfClient.Modules.EntityInformation;
+using ZallaRen.WpfClient.Modules.ExcelProvider;
 using ZallaRen.WpfClient.Modules.ExportChart;
 using ZallaRen.WpfClient.Modules.FileStore;
 using ZallaRen.WpfClient.Modules.FileStore.ViewModels;
@@ -250,13 +251,16 @@ namespace Belnetor.Excel
         }
 
 		/// <summary>
-		/// Adds the Contribute configuration as a registry-backed setting after the base settings.
+		/// Adds the Contribute configuration and the international letters as registry-backed settings
+		/// after the base settings.
 		/// </summary>
 		protected override void ConfigureSettings(ISettingsRepository settings, DefaultWpfClientConfigurator configurator)
 		{
 			base.ConfigureSettings(settings, configurator);
 
 			settings.RegisterRegistrySetting<IContributeConfiguration, ContributeConfiguration>(true, "Contribute");
+			// The row and column letters that pasted cell references are read with.
+			settings.RegisterRegistrySetting<IInternationalExcelLetterSettings, InternationalExcelLetterSettings>(false, "InternationalLetters");
 		}
 
 		/// <summary>

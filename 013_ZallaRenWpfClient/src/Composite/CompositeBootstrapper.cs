@@ -81,6 +81,8 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterFactory<IStartPageHelpItems>(c => c.Resolve<ServerUrlConfiguration>());
 			container.RegisterFactory<IDataComplianceConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
 			container.RegisterFactory<ISearchCodeSamplesConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+			// Where charts are published, and which data keeps them from being published live.
+			container.RegisterFactory<IAmplifyConfiguration>(c => c.Resolve<ISettingsRepository>().Load<IAmplifyConfiguration>().Result);
 
 			// The analytics registrations, as AnalyticsBootstrapper makes them.
 			container.RegisterSingleton<ISeriesProviderManager, ClientSeriesProviderManager>();
@@ -133,6 +135,7 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterSetting<IAnalysisCacheConfiguration, AnalysisCacheConfiguration>(null, configurator.ConfigureAnalysisCacheConfiguration(), null);
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
 			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
+			settings.RegisterRegistrySetting<IAmplifyConfiguration, AmplifyConfiguration>(true, "Amplify");
 
 			// The window positions of the closing and feedback dialogs that the framework registers for every program.
 			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog", "FeedbackDialog" })

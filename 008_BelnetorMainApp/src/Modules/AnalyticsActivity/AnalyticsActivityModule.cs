@@ -191,6 +191,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 nameof(CreatePublishProfileViewModel), true, RegistryHelper.FormatApplicationStateRegistryKey("MainApp", "AnalyticsActivity\\CreatePublishSizeFavorite"));
             SettingsUtilities.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(m_settingsRepository,
                 nameof(ChartResourceRefreshDialogViewModel), true, RegistryHelper.FormatApplicationStateRegistryKey("MainApp", "AnalyticsActivity\\ChartResourceRefreshDialog"));
+            // Whether the analytics documents warn about their charts.
+            SettingsUtilities.RegisterRegistrySetting<ZallaRen.WpfClient.Settings.IAnalyticsSettings, ZallaRen.WpfClient.Settings.AnalyticsSettings>(m_settingsRepository, true, GetRegistryKey("Settings"));
 
             m_container.RegisterSingleton<OpenDocumentWatcher>();
             // The calculated-series factory is registered for AnalyticsDocument under its type's

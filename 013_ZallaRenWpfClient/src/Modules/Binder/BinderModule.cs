@@ -6,8 +6,8 @@ using ZallaRen.WpfClient.Modules.Binder.ViewModels;
 namespace ZallaRen.WpfClient.Modules.Binder;
 
 /// <summary>
-/// Registers the binder windows' controller, and the window positions of the template store and
-/// bento layout dialogs.
+/// Registers the binder windows' controller, the window positions of the template store and
+/// bento layout dialogs, and the publish profiles.
 /// </summary>
 public sealed class BinderModule : IModule
 {
@@ -23,5 +23,8 @@ public sealed class BinderModule : IModule
             nameof(TemplateStoreViewModel), true, "TemplateStoreDialog");
         settingsRepository.RegisterRegistrySetting<IWindowPositionConfiguration, WindowPositionConfiguration>(
             nameof(EditBentoLayoutDialogViewModel), true, "EditBentoLayoutDialog");
+        // The publish profiles that the chart resource dialogs offer.
+        settingsRepository.RegisterRegistrySetting<PublishedAsset.IPublishProfileSettings, PublishedAsset.PublishProfileSettings>(
+            false, Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", "PublishProfiles"));
     }
 }
