@@ -122,6 +122,9 @@ namespace ZallaRen.WpfClient.Composite
 			// The chart previews of the search and recent-list rows.
 			container.RegisterType<ViewModels.ITimeChartPreviewProvider, ViewModels.TimeChartPreviewProvider>();
 
+			// The font favourites of the charts' view properties.
+			container.RegisterSingleton<Controls.FontPickerControl.IFontFavorites, Controls.FontPickerControl.FontFavorites>();
+
 			configureSettings(container.Resolve<ISettingsRepository>(), container.Resolve<TConfigurator>());
 		}
 
