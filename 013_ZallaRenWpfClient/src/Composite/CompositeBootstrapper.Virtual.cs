@@ -123,8 +123,10 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IShowHelpTopic, ShowHelpTopic>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<Svg.IRenderToSvg, Svg.RenderToSvg>(new ContainerControlledLifetimeManager());
 			// The export favorites that the chart views offer, kept for all the programs.
-			Container.RegisterRegistrySettings<Modules.ExportChart.ExportFavoriteSettings>(new ContainerControlledLifetimeManager(), false,
+			Container.Resolve<ISettingsRepository>().RegisterRegistrySetting<Modules.ExportChart.ExportFavoriteSettings, Modules.ExportChart.ExportFavoriteSettings>(false,
 				RegistryHelper.FormatApplicationStateRegistryKey("Common", "ExportFavorites"));
+			Container.RegisterFactory<Modules.ExportChart.ExportFavoriteSettings>(c => c.Resolve<ISettingsRepository>().Load<Modules.ExportChart.ExportFavoriteSettings>().Result,
+				new ContainerControlledLifetimeManager());
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();
