@@ -1,11 +1,15 @@
 using System;
-using System.Security.Policy;
 
 // Polyfills for the .NET Framework members that ConnectionPortal.CreateInOwnAppDomain and
-// PortalSource use and .NET 10 lacks. .NET 10 has one application domain per process: creating
-// another one throws PlatformNotSupportedException, as AppDomain.CreateDomain does there.
+// PortalSource use and .NET 10 lacks or refuses (new Evidence() and AppDomain.CreateDomain throw
+// PlatformNotSupportedException there). .NET 10 has one application domain per process, so the
+// portal's own domain is the current one: CreateInstanceAndUnwrap makes the portal in it.
 namespace Belnetor.ComApi
 {
+    internal sealed class Evidence
+    {
+    }
+
     internal sealed class AppDomainSetup
     {
         public LoaderOptimization LoaderOptimization { get; set; }
@@ -19,7 +23,7 @@ namespace Belnetor.ComApi
     {
         extension(AppDomain)
         {
-            public static AppDomain CreateDomain(string friendlyName, Evidence securityInfo, AppDomainSetup info) => AppDomain.CreateDomain(friendlyName);
+            public static AppDomain CreateDomain(string friendlyName, Evidence securityInfo, AppDomainSetup info) => AppDomain.CurrentDomain;
         }
     }
 }

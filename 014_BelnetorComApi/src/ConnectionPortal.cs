@@ -115,13 +115,13 @@ namespace Belnetor.ComApi
             // creation inside it.
             lock (appDomain)
             {
-                object portal = appDomain.CreateInstanceAndUnwrap(typeof(ConnectionPortal).Assembly.FullName, typeof(ConnectionPortal).FullName);
-
                 try
                 {
-                    // The handler lets the unwrapped proxy's type resolve to this already-loaded
-                    // assembly during the cast.
+                    // The handler lets the portal's type resolve to this already-loaded assembly
+                    // during its creation by name and the cast: a COM host on .NET 10 loads this
+                    // assembly in a load context of its own, where the by-name load does not look.
                     AppDomain.CurrentDomain.AssemblyResolve += ResolveThisAssembly;
+                    object portal = appDomain.CreateInstanceAndUnwrap(typeof(ConnectionPortal).Assembly.FullName, typeof(ConnectionPortal).FullName);
                     return (ConnectionPortal)portal;
                 }
                 finally
@@ -143,7 +143,7 @@ namespace Belnetor.ComApi
             Assembly thisAssembly = typeof(ConnectionPortal).Assembly;
             if (args.Name == thisAssembly.FullName)
                 return thisAssembly;
-            return Assembly.Load(args.Name); // do default
+            return null; // do default (loading it here would raise this event again)
         }
 
         private static AppDomain CreateAppDomain()
