@@ -61,6 +61,7 @@ using Belnetor.Excel.Core.Modules.InHouse;
 
 namespace Belnetor.Excel
 {
+    [Guid("BE24C8E3-01DA-4581-96D2-D28EC03C6E32")]
     [ComVisible(true)]
     public sealed partial class AddIn : IDTExtensibility2, IRibbonExtensibility, IBelnetorExcelAddInCommand
     {

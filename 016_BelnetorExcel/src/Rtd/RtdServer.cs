@@ -25,6 +25,7 @@ namespace Belnetor.Excel.Rtd
     /// UpdateNotify tells Excel to call RefreshData, and RefreshData hands back only the dirty
     /// requests.
     /// </summary>
+    [Guid("F5DC7569-7872-4BB8-9CFB-7B394DD240E1")]
     [ComVisible(true)]
     [ProgId(ProgId)]
     public sealed class RtdServer : IRtdServer, IDisposable

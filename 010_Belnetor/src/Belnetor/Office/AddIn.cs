@@ -19,6 +19,7 @@ namespace Belnetor.Office
     /// <summary>
     /// COM-exposed AddIn providing Office (Word, PowerPoint, Excel) functionality for the host application.
     /// </summary>
+    [Guid("32A4737E-63ED-4991-94A1-67D64D4835B1")]
     [ComVisible(true)]
     public sealed partial class AddIn : Extensibility.IDTExtensibility2, Extensibility.IRibbonExtensibility
     {
