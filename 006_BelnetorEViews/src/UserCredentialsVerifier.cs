@@ -51,7 +51,7 @@ namespace Belnetor.EViews
                 AllowDownloads.IsAllowed = true;
                 try
                 {
-                    m_resolver.Resolve<IWebConnector>().EnsureLoggedIn().Wait();
+                    m_resolver.Resolve<AccountVerifier>().VerifyAsync().Wait();
                 }
                 catch (Exception exc)
                 {

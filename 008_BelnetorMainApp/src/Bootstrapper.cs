@@ -167,7 +167,7 @@ namespace Belnetor.MainApp
 			// continues and the policy is fetched later.
 			try
 			{
-				var task1 = Container.Resolve<IWebConnector>().EnsureLoggedIn();
+				var task1 = Container.Resolve<AccountVerifier>().VerifyAsync();
 				task1.Wait();
 				var task = cachePolicyManager.FindCachePolicyAsync("config.general");
 				task.Wait();

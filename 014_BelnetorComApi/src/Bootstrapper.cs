@@ -83,9 +83,9 @@ namespace Belnetor.ComApi
             // Downloads must be enabled before logging in, or the login and later series requests
             // could not reach the service.
             AllowDownloads.IsAllowed = true;
-            // Blocks until signed in, so a failed login makes Run, and thus portal creation,
-            // throw.
-            Container.Resolve<IWebConnector>().EnsureLoggedIn().Wait();
+            // Blocks until signed in and the account's roles are read, so a failed login makes
+            // Run, and thus portal creation, throw.
+            Container.Resolve<AccountVerifier>().VerifyAsync().Wait();
 
             Container.Resolve<IResetManager>().NotifyInitializationCompleted();
             Container.Resolve<IUsageCounter>().Increment("Belnetor.ComApi.Start."+ Process.GetCurrentProcess().ProcessName +"."+ (Environment.Is64BitProcess ? "x64" : "x86"));

@@ -22,6 +22,7 @@ using ZallaRen;
 using ZallaRen.Analytics.AutomaticUpdates;
 using ZallaRen.Common;
 using ZallaRen.Common.Logging;
+using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
 using ZallaRen.Logging;
 using ZallaRen.Logging.Log4Net;
@@ -146,25 +147,23 @@ namespace Belnetor.Excel
 				WindowsInstaller.UseFeature(windowsInstallerProductInformation.ProductCode, "Application");
 			}
 
+			var eventAgency = Container.Resolve<IEventAgency>();
+			// Subscribed before the login, which publishes the event once the account's roles are
+			// read, with keep-alive true, so the handler stays subscribed.
+			eventAgency
+				.GetEvent<LoginCompleteEvent, LoginCompleteEventPayload>()
+				.Subscribe(OnLogin, default(ThreadingMethod), true);
+
 			// A failed login is logged and start-up continues; Wait blocks the calling thread
 			// until login finishes or fails.
 			try
 			{
-				var webConnector = Container.Resolve<IWebConnector>();
-
-				webConnector.EnsureLoggedIn().Wait();
+				Container.Resolve<AccountVerifier>().VerifyAsync().Wait();
 			}
 			catch (Exception e)
 			{
 				Logger.LogError(e, "Failed to ensure logged in.");
 			}
-
-			var eventAgency = Container.Resolve<IEventAgency>();
-			// Subscribed after the login attempt with keep-alive true, so the handler stays
-			// subscribed.
-			eventAgency
-				.GetEvent<LoginCompleteEvent, LoginCompleteEventPayload>()
-				.Subscribe(OnLogin, default(ThreadingMethod), true);
 
 			var usageCounter = Container.Resolve<IUsageCounter>();
 			// The start counter is split by process bitness, such as "Belnetor.Excel.Start.x64".

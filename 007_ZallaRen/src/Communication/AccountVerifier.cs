@@ -26,9 +26,10 @@ namespace ZallaRen.Communication
 		private readonly ILogger m_logger;
 		private readonly IUserRoleDownloader m_userRoleDownloader;
 		private readonly IAccountRoleSource m_accountRoleSource;
+		private readonly IEventAgency m_events;
 
 		public AccountVerifier(IWebConnector webConnector, IAccountInformationHandler accountInformationHandler, Func<IConnectorConfiguration> configuration, ILogger logger,
-			IUserRoleDownloader userRoleDownloader, IAccountRoleSource accountRoleSource)
+			IUserRoleDownloader userRoleDownloader, IAccountRoleSource accountRoleSource, IEventAgency events)
 		{
 			m_webConnector = webConnector;
 			m_accountInformationHandler = accountInformationHandler;
@@ -36,6 +37,7 @@ namespace ZallaRen.Communication
 			m_logger = logger;
 			m_userRoleDownloader = userRoleDownloader;
 			m_accountRoleSource = accountRoleSource;
+			m_events = events;
 		}
 
 		public Task VerifyAsync() => VerifyAsync(CancellationToken.None);
@@ -43,7 +45,8 @@ namespace ZallaRen.Communication
 		/// <summary>
 		/// Signs in with the saved settings; a refused account or an unreachable server is an
 		/// exception. The account's access is then handed to the role source: the access of the
-		/// roles of the shared role configuration that the server names for the account.
+		/// roles of the shared role configuration that the server names for the account. Every
+		/// program signs in through this; LoginCompleteEvent then tells that the access is there.
 		/// </summary>
 		public async Task VerifyAsync(CancellationToken cancellationToken)
 		{
@@ -55,6 +58,7 @@ namespace ZallaRen.Communication
 				.Where(role => accountRoles.Contains(role.Item1)).Select(role => role.Item2).ToList();
 			m_accountRoleSource.SetAccountAccess(string.Join(", ", roles.Select(role => role.Title).Where(title => title.Length > 0)),
 				roles.SelectMany(role => role.Access ?? Enumerable.Empty<string>()).ToHashSet());
+			await m_events.GetEvent<LoginCompleteEvent, LoginCompleteEventPayload>().Publish(new LoginCompleteEventPayload()).ConfigureAwait(false);
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ public sealed class CommunicationRegistrationTests : IClassFixture<DataServerFix
     /// <summary>
     /// The container as the bootstrappers fill it, over a registry in memory.
     /// </summary>
-    private static IUnityContainer CreateContainer(MemoryRegistry user)
+    internal static IUnityContainer CreateContainer(MemoryRegistry user)
     {
         var container = new UnityContainer();
         container.RegisterType<IResolver, UnityContainerAdapter>(new ContainerControlledLifetimeManager());

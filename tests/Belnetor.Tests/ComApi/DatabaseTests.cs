@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Belnetor.ComApi;
+using Belnetor.Tests.Communication;
+using Unity;
+using Unity.Lifetime;
+using Xunit;
+using ZallaRen.AccountSettings;
+using ZallaRen.Analytics.Providers.CentralDatabase;
+using ZallaRen.Settings2;
+using ZallaRen.Unity;
+using ZallaRen.WindowsClient.OAuth;
+using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
+
+namespace Belnetor.Tests.ComApi
+{
+    /// <summary>
+    /// The COM API's Database as the portal's Bootstrapper registers it and signs in (its RunCore),
+    /// the main application's saved sign-in in a registry in memory, against the data server
+    /// stand-in. The Bootstrapper's own ConfigureContainer needs Windows (its
+    /// DefaultAnalyticsConfigurator refuses to be made elsewhere), so the test makes the container
+    /// from the registrations that it and its base classes call.
+    /// </summary>
+    public sealed class DatabaseTests : IClassFixture<DataServerFixture>
+    {
+        private readonly DataServerFixture m_server;
+
+        public DatabaseTests(DataServerFixture server) => m_server = server;
+
+        [Fact]
+        public void The_database_serves_what_the_accounts_roles_grant_and_refuses_the_rest()
+        {
+            var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
+            user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server.Url };
+            user.Keys["UsageStatistics"] = new() { ["IsActive"] = 0 };
+            var container = CommunicationRegistrationTests.CreateContainer(user);
+            container.RegisterType<ZallaRen.Common.IConverter, ZallaRen.Common.Converter>();
+            DefaultCentralDatabaseRegistration.Register(container);
+            container.RegisterType<IDatabase, Database>(new ContainerControlledLifetimeManager());
+            container.RegisterType<ICalculationEngine, CalculationEngine>(new ContainerControlledLifetimeManager());
+            OAuthConnectorConfiguration.RegisterFacadeWebConnector(container);
+            using var bootstrapper = new Bootstrapper();
+            typeof(UnityBootstrapper).GetProperty("Container")!.SetValue(bootstrapper, container);
+            typeof(UnityBootstrapper).GetProperty("Logger", BindingFlags.NonPublic | BindingFlags.Instance)!.SetValue(bootstrapper, ZallaRen.Common.Logging.NullLogger.Instance);
+            typeof(Bootstrapper).GetMethod("RunCore", BindingFlags.NonPublic | BindingFlags.Instance)!.Invoke(bootstrapper, null);
+            var database = container.Resolve<IDatabase>();
+
+            // The data file's "analyst" role, read at sign-in, grants searching and not series.
+            var query = database.CreateSearchQuery();
+            query.Text = "gdp";
+            Assert.Contains("usgdp", database.Search(query).Entities.Select(e => e.PrimaryName));
+            Assert.Equal("Access denied for this license", Assert.Throws<InvalidOperationException>(() => database.FetchOneSeries("usgdp")).Message);
+
+            container.Resolve<IAccountRoleSource>().SetAccountAccess("Test", new HashSet<string> { "ApiEntity" });
+            var series = database.FetchOneSeries("usgdp");
+
+            Assert.False(series.IsError);
+            Assert.Equal((16, 20953.2), (series.Values.Length, series.Values[0]));
+        }
+    }
+}
