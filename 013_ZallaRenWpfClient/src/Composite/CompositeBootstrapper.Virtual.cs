@@ -181,6 +181,8 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<Modules.ClosingDialog.IClosingDialogView, Modules.ClosingDialog.ClosingDialogView>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<Modules.ClosingDocumentsDialog.IClosingDocumentsDialogView, Modules.ClosingDocumentsDialog.ClosingDocumentsDialogView>(new TransientLifetimeManager());
 			Container.RegisterTypeIfMissing<Modules.ClosingDocumentsDialog.IClosingReadOnlyDocumentsDialogView, Modules.ClosingDocumentsDialog.ClosingReadOnlyDocumentsDialogView>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<Modules.CommonDialogs.ICommonDialogController, Modules.CommonDialogs.CommonDialogController>(new TransientLifetimeManager());
+			Container.RegisterTypeIfMissing<Controls.IGridViewColumnSelectionController, Controls.GridViewColumnSelectionController>(new TransientLifetimeManager());
 		}
 
 		/// <summary>
