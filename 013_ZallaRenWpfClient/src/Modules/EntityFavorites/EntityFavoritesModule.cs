@@ -13,6 +13,7 @@ public sealed class EntityFavoritesModule : IModule
     {
         containerRegistry.Register<IView<EntityFavoritesViewModel>, GenericView<EntityFavoritesViewModel>>();
         containerRegistry.RegisterSingleton<IRemoteSettingsRepository<IFavoriteSettings>, RemoteFavoriteSettingsRepository>();
+        containerRegistry.Register<IEditEntityFavoriteController, EditEntityFavoriteController>();
     }
 
     public void OnInitialized(IContainerProvider containerProvider)
