@@ -5,6 +5,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.Modules.CentralDatabaseProvider.ViewModels;
 using ZallaRen.WpfClient.Activities;
 using ZallaRen.WpfClient.Controls;
 using ZallaRen.WpfClient.Documents;
@@ -215,6 +216,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             m_container.RegisterType<IView<DocumentBrowserViewModel>, DocumentBrowserView>();
             m_container.RegisterType<IView<OpenDocumentsViewModel>, OpenDocumentsView>();
             AnalysisViewRegistrations.Register(m_container, m_settingsRepository);
+            // The My calculated series panel's add and edit dialog.
+            m_container.RegisterType<ICreateCalculatedSeriesController, CreateCalculatedSeriesController>();
 
             SettingsUtilities.RegisterRegistrySettings<IEntityBrowserState, EntityBrowserSettings>(m_container,
                 "selectseries", new ContainerControlledLifetimeManager(), removeIfDefault: true,
