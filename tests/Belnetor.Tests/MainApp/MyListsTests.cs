@@ -25,7 +25,7 @@ namespace Belnetor.Tests.MainApp
     /// </summary>
     public class MyListsTests
     {
-        private sealed class Application : IApplicationInformation
+        internal sealed class Application : IApplicationInformation
         {
             public Version ClientApplicationVersion { get; init; } = new(2, 4);
             public bool IsDevelopmentBuild { get; init; }
@@ -37,9 +37,9 @@ namespace Belnetor.Tests.MainApp
             public bool UnpackTranslationsToMetaAttributeCollection => true;
         }
 
-        private static readonly IConverter Converter = new ZallaRen.Common.Converter(ZallaRen.Common.Logging.NullLogger.Instance);
+        internal static readonly IConverter Converter = new ZallaRen.Common.Converter(ZallaRen.Common.Logging.NullLogger.Instance);
 
-        private static MyListDataModel NewList(Application application = null)
+        internal static MyListDataModel NewList(Application application = null)
         {
             application ??= new Application();
             var container = new UnityContainer();

@@ -125,9 +125,11 @@ public sealed class MyListDocument : DocumentBase, IFileDocument, IAutoSaver
     /// <summary>
     /// The list this one is a child of, if any.
     /// </summary>
-    public Mri? Parent => m_dataModel.GetPropertiesSnapshot().TryGetValue("Parent", out var parent) ? AsMri(parent) : null;
+    public Mri? Parent => ParentOf(m_dataModel);
 
-    private string? ParentSourceId => m_dataModel.GetPropertiesSnapshot().TryGetValue("ParentSourceId", out var id) ? id as string : null;
+    private static Mri? ParentOf(MyListDataModel dataModel) => dataModel.GetPropertiesSnapshot().TryGetValue("Parent", out var parent) ? AsMri(parent) : null;
+
+    private static string? ParentSourceIdOf(MyListDataModel dataModel) => dataModel.GetPropertiesSnapshot().TryGetValue("ParentSourceId", out var id) ? id as string : null;
 
     private static Mri? AsMri(object? value) => value switch
     {
@@ -246,20 +248,25 @@ public sealed class MyListDocument : DocumentBase, IFileDocument, IAutoSaver
         VirtualPath = newPath;
     }
 
+    private async Task Write(Mri actualPath, Mri virtualPath, CancellationToken cancellationToken)
+    {
+        Metadata = await Write(m_storage, m_dataModel, actualPath, virtualPath, cancellationToken).ConfigureAwait(true);
+        m_dataModel.IsDataDirty = false;
+    }
+
     /// <summary>
     /// Writes the list's XML with the list metadata that the lists tree reads: the virtual path,
     /// the parent and the key type; a list of regions carries the keyword "Region".
     /// </summary>
-    private async Task Write(Mri actualPath, Mri virtualPath, CancellationToken cancellationToken)
+    internal static async Task<FileMetadata> Write(IStorageRepository storage, MyListDataModel dataModel, Mri actualPath, Mri virtualPath, CancellationToken cancellationToken)
     {
-        var content = Encoding.UTF8.GetBytes(m_dataModel.SaveToXmlDocument().ToString(SaveOptions.DisableFormatting));
+        var content = Encoding.UTF8.GetBytes(dataModel.SaveToXmlDocument().ToString(SaveOptions.DisableFormatting));
         var metadata = new FileMetadata(Keywords: actualPath.FileExtension == ".mbsf" ? new[] { "Region" } : null)
         {
-            ListFileMeta = new ListFileMeta(virtualPath, Parent, ParentSourceId, m_dataModel.KeyType),
+            ListFileMeta = new ListFileMeta(virtualPath, ParentOf(dataModel), ParentSourceIdOf(dataModel), dataModel.KeyType),
         };
-        await m_storage.WriteFile(actualPath, content, content.Length, metadata, true, cancellationToken).ConfigureAwait(true);
-        Metadata = metadata;
-        m_dataModel.IsDataDirty = false;
+        await storage.WriteFile(actualPath, content, content.Length, metadata, true, cancellationToken).ConfigureAwait(true);
+        return metadata;
     }
 
     /// <summary>

@@ -49,10 +49,13 @@ public sealed class MyListsActivityModule : IModule
         IDocumentFactoryContainer documentFactory,
         ISettingsRepository settingsRepository)
     {
-        // The list picker is used by the analytics documents' list variables, so it goes into the
-        // application container; the rest stays in the module's child container.
+        // The list picker is used by the analytics documents' list variables, and the list
+        // converter by their lists panel, so they go into the application container; the rest
+        // stays in the module's child container.
         container.RegisterType<IListPickerController, ListPickerController>();
         container.RegisterType<IDialogView<ListPickerDialogViewModel>, ListPickerDialogView>();
+        container.RegisterType<IMyListConverter, MyListConverter>();
+        container.RegisterType<IDialogView<ConvertListDialogViewModel>, ConvertListDialogView>();
         m_container = container.CreateChildContainer();
         m_container.RegisterType<IResolver, UnityContainerAdapter>(new ContainerControlledLifetimeManager());
         m_activityManager = activityManager;
@@ -84,7 +87,6 @@ public sealed class MyListsActivityModule : IModule
         // Each dialog keeps its window position under the configuration name its view model gives.
         m_container.RegisterType<IDialogView<CreateNewListDialogViewModel>, CreateNewListDialogView>();
         m_container.RegisterType<IDialogView<SaveAsDialogViewModel>, SaveAsDialogView>();
-        m_container.RegisterType<IDialogView<ConvertListDialogViewModel>, ConvertListDialogView>();
         m_container.RegisterType<IDialogView<ConfirmRenameDialogViewModel>, ConfirmRenameDialogView>();
         foreach (var dialog in new[] { nameof(CreateNewListDialogViewModel), nameof(SaveAsDialogViewModel), nameof(ConvertListDialogViewModel), nameof(ConfirmRenameDialogViewModel), nameof(ListPickerDialogViewModel) })
         {
