@@ -13,20 +13,17 @@ namespace ZallaRen.Analytics.Analyses
     {
         private async Task Announce(CalculationTreeNode node)
         {
-            if (CancellationPending)
-            {
-                CancelledDuringAnnounce(node, true);
-                return;
-            }
-
             CalculationResult result = node.CalculationResult;
             AnalysisProperties analysisProperties = m_settings.GetAnalysisProperties(node.AnalysisId);
-            bool announced = await Run(node, "announce",
+            bool announced = !CancellationPending && await Run(node, "announce",
                 () => node.Analysis.DoAnnounce(this, node, analysisProperties, node.InputResult, result)).ConfigureAwait(false);
             if (!announced || CancellationPending)
             {
-                // Analyses below this one have no announced input, so the run stops here.
+                // Analyses below this one have no announced input, so the run stops here. The
+                // result is writable again while it is cleared.
+                result.MakeReadWrite();
                 CancelledDuringAnnounce(node, true);
+                result.MakeReadOnly();
                 CalculateCancel();
                 return;
             }

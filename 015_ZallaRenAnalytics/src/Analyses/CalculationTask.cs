@@ -517,7 +517,7 @@ namespace ZallaRen.Analytics.Analyses
         }
 
         /// <summary>
-        /// Rules for every channel: exactly one of ErrorMessage and Series is set; an annual
+        /// Rules for every channel: exactly one of ErrorMessage and Series is set; an ordinal
         /// calendar goes with IsOrdinal and no other frequency does; all series share one calendar
         /// instance; and each series carries a Frequency meta attribute equal to that calendar's
         /// frequency. An empty sequence passes.
@@ -543,7 +543,7 @@ namespace ZallaRen.Analytics.Analyses
                 {
                     // Casting to GenesisCalendar means another calendar type throws
                     // InvalidCastException instead of being reported.
-                    if ((((GenesisCalendar)channelCalculationResult.Series.Calendar).Frequency == SeriesCalendarFrequency.Annual) != channelCalculationResult.IsOrdinal)
+                    if ((((GenesisCalendar)channelCalculationResult.Series.Calendar).Frequency == SeriesCalendarFrequency.Ordinal) != channelCalculationResult.IsOrdinal)
                     {
                         m_errorSink.ReportError(
                             "The calculation results are inconsistent in '{0}' for series '{1}'. The calendar frequency does not match the result type IsOrdinal={2}.",
