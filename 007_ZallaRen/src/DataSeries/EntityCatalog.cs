@@ -29,7 +29,7 @@ namespace ZallaRen.DataSeries
         public IEnumerable<Task<DownloadResult<IEntity>>> LoadEntitiesAsync(IEnumerable<ItemRequest> names, CalculationContext calculationContext, CancellationToken cancellationToken) =>
             SeriesProviderRouting.Route(Providers, names,
                 (provider, requests) => provider.LoadEntitiesAsync(requests, calculationContext, cancellationToken),
-                requests => m_entityLoader.DownloadEntitiesAndDeserializeAsync(requests, null!, false, calculationContext.CachePreference ?? CachePreference.DownloadIfExpired, cancellationToken)
+                requests => m_entityLoader.DownloadEntitiesAndDeserializeAsync(requests, null!, false, calculationContext?.CachePreference ?? CachePreference.DownloadIfExpired, cancellationToken)
                     .Select(ToEntity));
 
         private static async Task<DownloadResult<IEntity>> ToEntity(Task<DownloadResult<EntityData>> download)

@@ -87,7 +87,7 @@ namespace ZallaRen.DataSeries
         private static string InHousePrefix(string providerPrefix) => "ih:" + providerPrefix + ":";
 
         private IEnumerable<Task<DownloadResult<EntityData>>> Download(IReadOnlyList<ItemRequest> requests, CalculationContext calculationContext, bool includeRevisionHistory, CancellationToken cancellationToken) =>
-            m_entityLoader.DownloadEntitiesAndDeserializeAsync(requests, TimeSeries, includeRevisionHistory, calculationContext.CachePreference ?? CachePreference.DownloadIfExpired, cancellationToken);
+            m_entityLoader.DownloadEntitiesAndDeserializeAsync(requests, TimeSeries, includeRevisionHistory, calculationContext?.CachePreference ?? CachePreference.DownloadIfExpired, cancellationToken);
 
         private async Task<DownloadResult<ISeriesWithRevisions>> ToSeriesWithRevisions(Task<DownloadResult<EntityData>> download, ItemIdentifier name)
         {

@@ -53,12 +53,16 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
         public async Task<bool> DoAnnounce(ICalculationCoordinator coordinator, object taskId, AnalysisProperties analysisProperties, CalculationResult inputData, CalculationResult result)
         {
             result.ClearAll();
-            result.InitiateForNewData(analysisProperties, inputData.VariableLookup);
+            // The series list is the root of the document and holds its variables; its result hands
+            // them on to the analyses below.
+            var variables = analysisProperties.LoadRecord<ZallaRen.AnalyticsProperties.Analyses.VariableProperties>(m_converter, m_recordFactory);
+            variables.UpdateLookup();
+            result.InitiateForNewData(analysisProperties, variables.VariableLookup);
 
             var data = new SeriesListInternalData { Processor = m_processor, DocumentVariables = new Dictionary<string, FormulaDocumentVariable>() };
             result.InternalSettings = data;
             SeriesListProperties properties = data.CalculationProperties;
-            analysisProperties.ApplyVariables(typeof(SeriesListProperties), inputData.VariableLookup, m_converter);
+            analysisProperties.ApplyVariables(typeof(SeriesListProperties), variables.VariableLookup, m_converter);
             analysisProperties.LoadRecord(properties, m_converter, m_recordFactory);
 
             CachePreference cachePreference = coordinator.CalculationContext?.CachePreference ?? CachePreference.DownloadIfExpired;
@@ -73,6 +77,21 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             data.EntityReferences = references;
             data.ChannelIdToEntityReferences = channels.ToDictionary(c => c.AnalysisChannelProperties.Id, c => c.EntityReferences);
 
+            // The members of the lists are among the references, after the lists themselves.
+            var inputs = references.Where(r => r.Entity != null && !r.IsList && r.AnnounceError == null).ToList();
+            var frequencies = inputs.Select(r => r.Entity.MetaAttributes.TryGetFirstValue("Frequency", out string f) ? WellKnownAttributeNames.ParseFrequency(f) : (SeriesCalendarFrequency?)null).Where(f => f != null).ToList();
+            data.HighestFrequencyInInput = frequencies.Max();
+            data.LowestFrequencyInInput = frequencies.Min();
+            SeriesCalendarFrequency frequency = properties.FrequencyMode switch
+            {
+                FrequencyMode.Highest => data.HighestFrequencyInInput ?? properties.Frequency,
+                FrequencyMode.Lowest => data.LowestFrequencyInInput ?? properties.Frequency,
+                _ => properties.Frequency,
+            };
+            using var tracker = new ProgressReportTracker(coordinator, taskId, 100);
+            await m_processor.Prepare(inputs, properties.InputProperties, string.IsNullOrEmpty(properties.Currency) ? null : properties.Currency, m_helper.GetExchangeRateInformation, tracker,
+                                      frequency, properties.MergeMode, properties.DayMask, properties.StartDataRange ?? PointInTime.Empty, properties.EndDataRange ?? PointInTime.Empty, cachePreference).ConfigureAwait(false);
+
             foreach (InputChannel channel in channels)
             {
                 string channelId = channel.AnalysisChannelProperties.Id;
@@ -82,7 +101,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 if (error != null || list == null)
                 {
                     EntityReference single = channel.ParsedFormula?.IsSingleItemIdentifier == true ? channel.EntityReferences.FirstOrDefault() : null;
-                    Store(result, channel, channelId, Describe(channel, single?.Entity?.PrimaryName ?? expression), single?.Entity?.MetaAttributes, null, error);
+                    Store(result, channel, channelId, Describe(channel, single?.Entity?.PrimaryName ?? expression), single?.ProcessorResult?.MetaAttributes, frequency, null, error);
                     continue;
                 }
 
@@ -91,15 +110,10 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 for (int i = 0; i < items.Count; i++)
                 {
                     EntityReference item = items[i];
-                    Store(result, channel, $"{channelId}_{i:D4}", Describe(channel, item.Entity?.PrimaryName ?? item.Identifier.Name), item.Entity?.MetaAttributes, channelId, item.AnnounceError);
+                    Store(result, channel, $"{channelId}_{i:D4}", Describe(channel, item.Entity?.PrimaryName ?? item.Identifier.Name), item.ProcessorResult?.MetaAttributes, frequency, channelId, item.AnnounceError);
                 }
             }
 
-            using var tracker = new ProgressReportTracker(coordinator, taskId, 100);
-            // The members of the lists are among the references, after the lists themselves.
-            await m_processor.Prepare(references.Where(r => r.Entity != null && !r.IsList && r.AnnounceError == null),
-                                      properties.InputProperties, string.IsNullOrEmpty(properties.Currency) ? null : properties.Currency, m_helper.GetExchangeRateInformation, tracker,
-                                      properties.Frequency, properties.MergeMode, properties.DayMask, properties.StartDataRange ?? PointInTime.Empty, properties.EndDataRange ?? PointInTime.Empty, cachePreference).ConfigureAwait(false);
             m_channels = channels;
             return true;
         }
@@ -198,12 +212,14 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             return string.IsNullOrEmpty(channel.Properties.CustomDescription) ? fallback : channel.Properties.CustomDescription;
         }
 
-        private static void Store(CalculationResult result, InputChannel channel, string id, string description, MetaAttributeCollection entityMeta, string listId, string error)
+        private static void Store(CalculationResult result, InputChannel channel, string id, string description, MetaAttributeCollection seriesMeta, SeriesCalendarFrequency frequency, string listId, string error)
         {
-            // The entity's attributes describe a plain series reference; a formula gets its own
-            // description only.
-            var meta = entityMeta is { IsImmutable: true } ? new MetaAttributeCollection(entityMeta) : new MetaAttributeCollection();
+            // The attributes of the converted series (as the processor gives them) describe a plain
+            // series reference; a formula gets its own description only. Each is of the list's
+            // frequency.
+            var meta = seriesMeta is { IsImmutable: true } ? new MetaAttributeCollection(seriesMeta) : new MetaAttributeCollection();
             meta.Add("FullDescription", description);
+            meta.SetValue("Frequency", WellKnownAttributeNames.FrequencyToString(frequency));
             meta.MakeImmutable();
             var output = new ChannelCalculationResult(id, channel.AnalysisChannelProperties.Id, description, meta, false, listId) { ErrorMessage = error };
             channel.ChannelCalculationResults.Add(output);
