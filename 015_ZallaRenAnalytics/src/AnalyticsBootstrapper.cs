@@ -50,6 +50,8 @@ public abstract class AnalyticsBootstrapper<TConfig, TAppInfo> : FrameworkBootst
 		Container.RegisterType<IResolveRelativeReferences, RelativeReferenceHelper>();
 
 		Container.RegisterSingleton<IRecentSearchPhraseSettingsManager, RecentSearchPhraseSettingsManager>();
+		// The language of database texts, as the WPF programs register it.
+		Container.RegisterInstance<Translations.IDbLanguageAccessor>(Translations.DbLanguageAccessor.Default);
 	}
 
 	protected override void ConfigureSettings(ISettingsRepository settings, TConfig configurator)

@@ -4,7 +4,7 @@ using ZallaRen.DataSeries.FormulaLanguage;
 namespace ZallaRen.DataSeries
 {
     /// <summary>
-    /// The series of the server and the formula language's built-in functions, as every program
+    /// The series of the server and the formula language's built-in and user defined functions, as every program
     /// registers them (through DefaultFrameworkRegistration): one series catalog serves the series
     /// and their revision histories.
     /// </summary>
@@ -22,6 +22,7 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<IExchangeRateCurrencyInformationDownloader, ExchangeRateCurrencyInformationDownloader>();
             container.RegisterSingleton<IExchangeRateProvider, ExchangeRateProvider>();
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
+            container.RegisterSingleton<IFunctionProviderSource, FunctionProviderSource>();
             container.RegisterSingleton<ISeriesProviderManagerConfiguration, SeriesProviderManagerConfiguration>();
             container.RegisterSingleton<IHolidayRegressorInformationDownloader, HolidayRegressorInformationDownloader>();
             container.RegisterSingleton<IHolidayRegressorInformationProvider, HolidayRegressorInformationProvider>();

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using ZallaRen.Common.AntlrHelpers;
+using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Download;
+
+namespace ZallaRen.DataSeries.FormulaLanguage
+{
+    /// <summary>
+    /// The user defined functions that formulas call: the user's own function library, kept as an
+    /// XML file in the user's file store on the server (a Function element per definition, its
+    /// declaration <c>name(a, b) = expression</c> as text), and the provider of its functions once
+    /// parsed. Both are loaded once, and again after Reset.
+    /// </summary>
+    public sealed class FunctionProviderSource : IFunctionProviderSource
+    {
+        private const string FileId = "/private/filestore/functions.config";
+
+        private readonly IFileTransactionLoader m_loader;
+        private readonly FormulaProvider m_formulaProvider;
+        private readonly object m_lock = new object();
+        private CachePreference m_cachePreference = CachePreference.DownloadIfExpired;
+        private Task<IReadOnlyCollection<IFunctionDefinitionResult>>? m_definitions;
+        private Task<IFunctionProvider>? m_functions;
+
+        public FunctionProviderSource(IFileTransactionLoader loader, FormulaProvider formulaProvider)
+        {
+            m_loader = loader;
+            m_formulaProvider = formulaProvider;
+        }
+
+        public Task<IReadOnlyCollection<IFunctionDefinitionResult>> LoadDefinitions()
+        {
+            lock (m_lock)
+            {
+                return m_definitions ??= Load(m_cachePreference);
+            }
+        }
+
+        public Task<IFunctionProvider> FunctionsAsync()
+        {
+            lock (m_lock)
+            {
+                return m_functions ??= Parse(LoadDefinitions());
+            }
+        }
+
+        public void Reset(bool avoidCache)
+        {
+            lock (m_lock)
+            {
+                m_cachePreference = avoidCache ? CachePreference.AvoidCache : CachePreference.DownloadIfExpired;
+                m_definitions = null;
+                m_functions = null;
+            }
+        }
+
+        private async Task<IReadOnlyCollection<IFunctionDefinitionResult>> Load(CachePreference cachePreference)
+        {
+            // A user who has stored no functions yet has no file: an empty library.
+            (await m_loader.Download(FileId, cachePreference, CancellationToken.None).ConfigureAwait(false)).Result(out var document, out _);
+            return new[] { new UserFunctions(m_loader, document?.Root) };
+        }
+
+        private async Task<IFunctionProvider> Parse(Task<IReadOnlyCollection<IFunctionDefinitionResult>> definitions)
+        {
+            // A definition may call those before it; one that does not parse is left out.
+            var provider = new FunctionProvider();
+            var configuration = new ParseFunctionConfiguration { Context = new FormulaParseContext(provider, null), FailFast = true, ThrowOnError = true };
+            foreach (var library in await definitions.ConfigureAwait(false))
+            {
+                foreach (var (_, definition) in library.Definitions)
+                {
+                    try
+                    {
+                        provider.Add(m_formulaProvider.ParseFunction(configuration, library.Id, library.Name, definition));
+                    }
+                    catch (ParseException)
+                    {
+                    }
+                }
+            }
+
+            return provider;
+        }
+
+        /// <summary>
+        /// The parsed functions by name (in any case) and number of parameters; a later definition
+        /// of the same name and number replaces the earlier.
+        /// </summary>
+        private sealed class FunctionProvider : IFunctionProvider
+        {
+            private readonly Dictionary<(string Name, int ParameterCount), ParsedFunction> m_functions = new Dictionary<(string Name, int ParameterCount), ParsedFunction>();
+
+            public void Add(ParsedFunction function) => m_functions[(function.UpperName, function.ParameterCount)] = function;
+
+            public ParsedFunction Lookup(string name, int parameterCount) => m_functions.GetValueOrDefault((name.ToUpperInvariant(), parameterCount))!;
+
+            /// <summary>
+            /// Without a source, the function of any library.
+            /// </summary>
+            public ParsedFunction Lookup(string sourceId, string name, int parameterCount) => Lookup(name, parameterCount) is { } function && (sourceId == null || function.SourceId == sourceId) ? function : null!;
+
+            public IReadOnlyCollection<ParsedFunction> ListAllFunctions() => m_functions.Values;
+        }
+
+        /// <summary>
+        /// The user's library: global (it serves every document) and writable; storing uploads the
+        /// file as a new version of the one read.
+        /// </summary>
+        private sealed class UserFunctions : IFunctionDefinitionResult
+        {
+            private readonly IFileTransactionLoader m_loader;
+            private readonly string m_versionTag;
+
+            public UserFunctions(IFileTransactionLoader loader, XElement? root)
+            {
+                m_loader = loader;
+                m_versionTag = (string?)root?.Attribute("Version") ?? string.Empty;
+                Definitions = (root?.Elements("Function") ?? Enumerable.Empty<XElement>())
+                    .Select(f => ((string)f.Attribute("Name")!, new FunctionDefinition((string?)f.Attribute("Description") ?? string.Empty, f.Value, (string?)f.Attribute("Group") ?? string.Empty,
+                        (int?)f.Attribute("SortOrder") ?? -1, (int?)f.Attribute("Version") ?? -1, (string?)f.Attribute("ObsoleteAndReplacedBy"))))
+                    .ToList();
+            }
+
+            public string Id => "user";
+
+            public string Name => "My functions";
+
+            public bool IsReadOnly => false;
+
+            public bool IsGlobal => true;
+
+            public IEnumerable<(string Name, FunctionDefinition FunctionDefinition)> Definitions { get; }
+
+            public async Task StoreDefinitions(IReadOnlyCollection<(string Name, FunctionDefinition FunctionDefinition)> definitions)
+            {
+                var root = new XElement("Functions", definitions.Select(d => new XElement("Function",
+                    new XAttribute("Name", d.Name), new XAttribute("Description", d.FunctionDefinition.Description ?? string.Empty), new XAttribute("Group", d.FunctionDefinition.Group ?? string.Empty),
+                    new XAttribute("SortOrder", d.FunctionDefinition.SortOrder), new XAttribute("Version", d.FunctionDefinition.Version),
+                    d.FunctionDefinition.ObsoleteAndReplacedBy == null ? null : new XAttribute("ObsoleteAndReplacedBy", d.FunctionDefinition.ObsoleteAndReplacedBy),
+                    d.FunctionDefinition.Expression)));
+                (await m_loader.Upload(FileId, m_versionTag, new XDocument(root)).ConfigureAwait(false)).Result();
+                m_loader.ExpireItem(FileId);
+            }
+
+            public IDictionary<string, DownloadResult<IEntityContent>> DocumentEntities { get; } = new Dictionary<string, DownloadResult<IEntityContent>>();
+
+            public IDictionary<string, DownloadResult<string>> DocumentLists { get; } = new Dictionary<string, DownloadResult<string>>();
+
+            public Dictionary<string, string> VariableDescriptions { get; } = new Dictionary<string, string>();
+
+            public Dictionary<string, FormulaDocumentVariable> DocumentVariables { get; } = new Dictionary<string, FormulaDocumentVariable>();
+        }
+    }
+}
