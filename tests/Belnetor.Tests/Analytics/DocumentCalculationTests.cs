@@ -1,0 +1,178 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Belnetor.ComApi;
+using Belnetor.Tests.Communication;
+using Unity;
+using Xunit;
+using ZallaRen;
+using ZallaRen.Analytics;
+using ZallaRen.Analytics.Analyses;
+using ZallaRen.Analytics.Document;
+using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
+using ZallaRen.Common.Entities;
+using ZallaRen.DataSeries.FormulaLanguage;
+using ZallaRen.Settings2;
+using ZallaRen.Unity;
+using ZallaRen.Utilities;
+using ZallaRen.WindowsClient.OAuth;
+using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
+
+namespace Belnetor.Tests.Analytics;
+
+/// <summary>
+/// Analytics documents as the programs calculate them: the document made by the container that the
+/// analytics programs' bootstrapper fills (as the COM API's, with its foreground), signed in to the
+/// data server stand-in.
+/// </summary>
+public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>, IDisposable
+{
+    private readonly Program m_program;
+
+    public DocumentCalculationTests(DataServerFixture server)
+    {
+        m_program = new Program(server.Url);
+        m_program.Run();
+    }
+
+    public void Dispose() => m_program.Dispose();
+
+    [Fact]
+    public async Task A_series_list_with_a_rate_of_change_under_it_calculates()
+    {
+        var (model, list) = Document("usgdp", "degdp");
+        var rate = DataModel.CreateNewAnalysis("RateOfChange");
+        foreach (var channel in list.Channels)
+        {
+            var percentage = rate.GetOrCreateChannelProperties(channel.Id);
+            percentage.StoreRecord(new RateOfChangeChannelProperties { Method = RateOfChangeMethod.ChangeOverPeriodPercentage }, model.Converter);
+            rate.StoreChannelProperties(percentage);
+        }
+        model.AddAnalysisAfter(list.Id, [rate]);
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        Assert.True(model.GetCalculationResult(list.Id).IsCalculated);
+        Assert.True(model.GetCalculationResult(rate.Id).IsCalculated);
+        var series = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Select(c => c.Series).ToList();
+        Assert.Equal(["usgdp", "degdp"], series.Select(s => s.MetaAttributes.GetFirstValue<string>("FullDescription")));
+        Assert.All(series, s => Assert.Equal(SeriesCalendarFrequency.Quarterly, s.Calendar.Frequency));
+        Assert.All(series, s => Assert.Equal("quarterly", s.MetaAttributes.GetFirstValue<string>("Frequency")));
+        Assert.Equal(16, series[0].Observations.Count);
+        Assert.Equal(20953.2, series[0].Observations[series[0].Observations.StartIndex].Value);
+        // 2021 Q1 on 2020 Q1.
+        var growth = model.GetCalculationResult(rate.Id).TimeSeries.ChannelCalculationResults.First().Series;
+        Assert.Equal((21632.2 / 20953.2 - 1) * 100, growth.Observations[series[0].Observations.StartIndex + 4].Value, 9);
+    }
+
+    [Fact]
+    public async Task An_annual_series_calculates_and_an_unknown_one_reports_its_channel()
+    {
+        var (model, list) = Document("uspop", "nosuchseries");
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        Assert.True(model.GetCalculationResult(list.Id).IsCalculated);
+        var results = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.ToList();
+        Assert.Equal(SeriesCalendarFrequency.Annual, results[0].Series.Calendar.Frequency);
+        Assert.Null(results[0].ErrorMessage);
+        Assert.Null(results[1].Series);
+        Assert.NotNull(results[1].ErrorMessage);
+    }
+
+    [Fact]
+    public async Task After_a_calculation_stopped_in_its_announcements_the_next_one_runs()
+    {
+        var (model, list) = Document("usgdp");
+        model.AddAnalysisAfter(list.Id, [DataModel.CreateNewAnalysis("RateOfChange")]);
+        EventHandler<PartialCalculationResult> stop = (_, _) => model.CancelCalculation();
+        model.NodeCalculated += stop;
+        await model.CalculateAsync(null, CancellationToken.None);
+        model.NodeCalculated -= stop;
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        Assert.True(model.GetCalculationResult(list.Id).IsCalculated);
+    }
+
+    [Fact]
+    public async Task A_function_stored_in_the_users_library_is_called_by_a_formula()
+    {
+        // As the main application's function editor stores what the user wrote.
+        var functions = m_program.Container!.Resolve<IFunctionProviderSource>();
+        var library = Assert.Single(await functions.LoadDefinitions());
+        await library.StoreDefinitions([("twice", new FunctionDefinition(string.Empty, "twice(x) = x * 2", string.Empty))]);
+        functions.Reset(true);
+        var (model, list) = Document("twice(usgdp)");
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        Assert.True(model.GetCalculationResult(list.Id).IsCalculated);
+        Assert.Equal(2 * 20953.2, model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Single().Series.Observations.First().Value, 9);
+    }
+
+    /// <summary>
+    /// A new document of a series list naming the series, as the COM API makes one.
+    /// </summary>
+    private (ManuscriptDataModel Model, AnalysisProperties List) Document(params string[] series)
+    {
+        var model = m_program.Container!.Resolve<ManuscriptDataModel>();
+        var list = DataModel.CreateNewAnalysis("SeriesList");
+        model.AddRootAnalysis(list);
+        foreach (var name in series)
+        {
+            model.AddDataSeriesToDocument(new SeriesListChannelProperties { SeriesExpression = name }, false);
+        }
+        return (model, model.GetAnalysisProperties(list.Id));
+    }
+
+    /// <summary>
+    /// The configurator of a program that keeps its settings in the registry (DefaultAnalyticsConfigurator
+    /// starts on Windows only).
+    /// </summary>
+    private sealed class Configurator : DefaultFrameworkConfigurator, IAnalyticsConfigurator
+    {
+        public Configurator(IResolver resolver) : base(resolver)
+        {
+        }
+
+        public ISettingsSource[] ConfigureExcelDefinitionConfiguration() => Registry(@"InhouseData\ExcelDefinitionSetting");
+
+        public ISettingsSource[] ConfigureAnalysisCacheConfiguration() => Registry("AnalysisCache");
+    }
+
+    /// <summary>
+    /// An analytics program whose registry is in memory and holds the account at the stand-in.
+    /// </summary>
+    private sealed class Program : AnalyticsBootstrapper<Configurator, ApplicationInformationBase>
+    {
+        private readonly string m_server;
+
+        public Program(string server) => m_server = server;
+
+        protected override void ConfigureContainer()
+        {
+            Container!.RegisterInstance<IApplicationInformation>(new ApplicationInformationBase("Belnetor", "belnetor", "help"));
+            base.ConfigureContainer();
+            Container.RegisterSingleton<IForeground, SynchronizedForeground>();
+            Container.RegisterInstance<IPerDocumentResolver>(new PerDocumentUnityContainerAdapter(Container));
+            OAuthConnectorConfiguration.RegisterFacadeWebConnector(Container);
+        }
+
+        protected override void ConfigureSettings(ISettingsRepository settings, Configurator configurator)
+        {
+            var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
+            user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server };
+            Container!.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, user);
+            Container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.MachineRegistryName, new MemoryRegistry(SettingsUtilities.MachineRegistryName));
+            base.ConfigureSettings(settings, configurator);
+        }
+
+        protected override void RunCore()
+        {
+        }
+    }
+}
