@@ -19,6 +19,7 @@ using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.Utilities;
 using ZallaRen.WindowsClient.OAuth;
+using Props = ZallaRen.AnalyticsProperties.Analyses;
 using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
 
 namespace Belnetor.Tests.Analytics;
@@ -43,7 +44,7 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
     [Fact]
     public async Task A_series_list_with_a_rate_of_change_under_it_calculates()
     {
-        var (model, list) = Document("usgdp", "degdp");
+        var (model, list) = m_program.Document("usgdp", "degdp");
         var rate = DataModel.CreateNewAnalysis("RateOfChange");
         foreach (var channel in list.Channels)
         {
@@ -71,7 +72,7 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
     [Fact]
     public async Task An_annual_series_calculates_and_an_unknown_one_reports_its_channel()
     {
-        var (model, list) = Document("uspop", "nosuchseries");
+        var (model, list) = m_program.Document("uspop", "nosuchseries");
 
         await model.CalculateAsync(null, CancellationToken.None);
 
@@ -86,7 +87,7 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
     [Fact]
     public async Task After_a_calculation_stopped_in_its_announcements_the_next_one_runs()
     {
-        var (model, list) = Document("usgdp");
+        var (model, list) = m_program.Document("usgdp");
         model.AddAnalysisAfter(list.Id, [DataModel.CreateNewAnalysis("RateOfChange")]);
         EventHandler<PartialCalculationResult> stop = (_, _) => model.CancelCalculation();
         model.NodeCalculated += stop;
@@ -106,7 +107,7 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
         var library = Assert.Single(await functions.LoadDefinitions());
         await library.StoreDefinitions([("twice", new FunctionDefinition(string.Empty, "twice(x) = x * 2", string.Empty))]);
         functions.Reset(true);
-        var (model, list) = Document("twice(usgdp)");
+        var (model, list) = m_program.Document("twice(usgdp)");
 
         await model.CalculateAsync(null, CancellationToken.None);
 
@@ -114,26 +115,30 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
         Assert.Equal(2 * 20953.2, model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Single().Series.Observations.First().Value, 9);
     }
 
-    /// <summary>
-    /// A new document of a series list naming the series, as the COM API makes one.
-    /// </summary>
-    private (ManuscriptDataModel Model, AnalysisProperties List) Document(params string[] series)
+    [Fact]
+    public async Task A_document_variable_is_read_by_a_formula_in_the_series_list()
     {
-        var model = m_program.Container!.Resolve<ManuscriptDataModel>();
-        var list = DataModel.CreateNewAnalysis("SeriesList");
-        model.AddRootAnalysis(list);
-        foreach (var name in series)
-        {
-            model.AddDataSeriesToDocument(new SeriesListChannelProperties { SeriesExpression = name }, false);
-        }
-        return (model, model.GetAnalysisProperties(list.Id));
+        var (model, list) = m_program.Document("usgdp * var:factor");
+        var factor = (Props.DecimalVariable)Props.VariableFactory.FromType(Props.VariableType.Decimal);
+        factor.Name = "factor";
+        factor.Value = 3;
+        var variables = new Props.VariableProperties();
+        variables.Variables.Items.Add(factor);
+        list.StoreNestedRecord(variables, model.Converter);
+        model.UpdateManuscriptProperties(list);
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        var output = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Single();
+        Assert.Null(output.ErrorMessage);
+        Assert.Equal(3 * 20953.2, output.Series.Observations.First().Value, 9);
     }
 
     /// <summary>
     /// The configurator of a program that keeps its settings in the registry (DefaultAnalyticsConfigurator
     /// starts on Windows only).
     /// </summary>
-    private sealed class Configurator : DefaultFrameworkConfigurator, IAnalyticsConfigurator
+    internal sealed class Configurator : DefaultFrameworkConfigurator, IAnalyticsConfigurator
     {
         public Configurator(IResolver resolver) : base(resolver)
         {
@@ -147,11 +152,26 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
     /// <summary>
     /// An analytics program whose registry is in memory and holds the account at the stand-in.
     /// </summary>
-    private sealed class Program : AnalyticsBootstrapper<Configurator, ApplicationInformationBase>
+    internal sealed class Program : AnalyticsBootstrapper<Configurator, ApplicationInformationBase>
     {
         private readonly string m_server;
 
         public Program(string server) => m_server = server;
+
+        /// <summary>
+        /// A new document of a series list naming the series, as the COM API makes one.
+        /// </summary>
+        public (ManuscriptDataModel Model, AnalysisProperties List) Document(params string[] series)
+        {
+            var model = Container!.Resolve<ManuscriptDataModel>();
+            var list = DataModel.CreateNewAnalysis("SeriesList");
+            model.AddRootAnalysis(list);
+            foreach (var name in series)
+            {
+                model.AddDataSeriesToDocument(new SeriesListChannelProperties { SeriesExpression = name }, false);
+            }
+            return (model, model.GetAnalysisProperties(list.Id));
+        }
 
         protected override void ConfigureContainer()
         {

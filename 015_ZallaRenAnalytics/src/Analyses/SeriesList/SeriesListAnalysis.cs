@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Antlr4.Runtime.Tree;
+using ZallaRen.Analytics.Analyses.Formula;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.Common;
@@ -59,7 +60,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             variables.UpdateLookup();
             result.InitiateForNewData(analysisProperties, variables.VariableLookup);
 
-            var data = new SeriesListInternalData { Processor = m_processor, DocumentVariables = new Dictionary<string, FormulaDocumentVariable>() };
+            var data = new SeriesListInternalData { Processor = m_processor };
             result.InternalSettings = data;
             SeriesListProperties properties = data.CalculationProperties;
             analysisProperties.ApplyVariables(typeof(SeriesListProperties), variables.VariableLookup, m_converter);
@@ -67,6 +68,8 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
             CachePreference cachePreference = coordinator.CalculationContext?.CachePreference ?? CachePreference.DownloadIfExpired;
             var (listLookup, _) = await m_helper.PrepareLists(result, properties.Lists, properties.EmbeddedLists.Items, cachePreference, coordinator.CancellationToken).ConfigureAwait(false);
+            // The formulas read the document variables as var:name, a list item variable as the picked item's expression of its list.
+            data.DocumentVariables = FormulaAnalysisParseContext.ToVariableDefinitions(variables.VariableLookup.Values, listLookup.ToDictionary(l => l.Key, l => (IListProperties)l.Value, StringComparer.OrdinalIgnoreCase));
             IFunctionProvider functions = await m_functionProviderSource.FunctionsAsync().ConfigureAwait(false);
 
             List<InputChannel> channels = analysisProperties.Channels.Select(c => new InputChannel(c, m_converter)).ToList();
