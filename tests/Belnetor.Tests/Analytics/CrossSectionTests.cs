@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Belnetor.Tests.Communication;
 using Unity;
 using Xunit;
+using ZallaRen.Analytics;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
@@ -14,28 +16,52 @@ using ZallaRen.Common.Entities;
 
 namespace Belnetor.Tests.Analytics
 {
-    // The cross-section analysis as the programs' registrations build it (DefaultAnalysisRegistration
-    // over the framework's, the entity dictionary from the stand-in server): one value per date over
-    // all input series.
-    public class CrossSectionTests : IClassFixture<DataServerFixture>
+    // The cross-section analysis as the programs' registrations build it (the analytics
+    // bootstrapper's container, the entity dictionary from the stand-in server): one value per date
+    // over all input series.
+    public class CrossSectionTests : IClassFixture<DataServerFixture>, IDisposable
     {
         private static readonly SeriesCalendar Monthly = new(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(2020, 1, 1), 0, 3);
 
-        private readonly IUnityContainer m_container;
+        private readonly DocumentCalculationTests.Program m_program;
 
         public CrossSectionTests(DataServerFixture server)
         {
-            m_container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(server.Url));
-            DefaultAnalysisRegistration.Register(m_container);
+            m_program = new DocumentCalculationTests.Program(server.Url);
+            m_program.Run();
+        }
+
+        public void Dispose() => m_program.Dispose();
+
+        private static CrossSectionProperties Properties(CrossSectionFunction function, bool onlyCommon)
+        {
+            var properties = new CrossSectionProperties { IncludeOnlyCommonValues = onlyCommon, IncludeNewSeriesAutomatically = true, ExcludeInputChannelsInOutput = true };
+            properties.Operations.Operations.Add(new CrossSectionOperation { ChannelId = "op", Function = function, IsNewFormat = true });
+            return properties;
+        }
+
+        [Fact]
+        public async Task A_document_calculates_the_mean_of_its_series_per_date()
+        {
+            var (model, list) = m_program.Document("usgdp", "degdp", "frgdp");
+            var crossSection = DataModel.CreateNewAnalysis("CrossSection");
+            crossSection.StoreNestedRecord(Properties(CrossSectionFunction.Mean, false), model.Converter);
+            model.AddAnalysisAfter(list.Id, [crossSection]);
+
+            await model.CalculateAsync(null, CancellationToken.None);
+
+            var output = Assert.Single(model.GetCalculationResult(crossSection.Id).TimeSeries.ChannelCalculationResults);
+            Assert.Null(output.ErrorMessage);
+            Assert.Equal(16, output.Series.Observations.Count);
+            Assert.Equal((20953.2 + 3448.2 + 2490.3) / 3, output.Series.Observations.First().Value, 9);
         }
 
         private async Task<double?[]> Calculate(CrossSectionFunction function, bool onlyCommon)
         {
-            var converter = m_container.Resolve<IConverter>();
+            var container = m_program.Container!;
+            var converter = container.Resolve<IConverter>();
             var analysisProperties = new AnalysisProperties(Guid.NewGuid());
-            var properties = new CrossSectionProperties { IncludeOnlyCommonValues = onlyCommon, IncludeNewSeriesAutomatically = true, ExcludeInputChannelsInOutput = true };
-            properties.Operations.Operations.Add(new CrossSectionOperation { ChannelId = "op", Function = function, IsNewFormat = true });
-            analysisProperties.StoreNestedRecord(properties, converter);
+            analysisProperties.StoreNestedRecord(Properties(function, onlyCommon), converter);
 
             var state = new GlobalCalculationState();
             var input = new CalculationResult(Guid.NewGuid(), state);
@@ -49,7 +75,7 @@ namespace Belnetor.Tests.Analytics
                 });
             }
 
-            var analysis = m_container.Resolve<IAnalysis>("CrossSection");
+            var analysis = container.Resolve<IAnalysis>("CrossSection");
             var result = new CalculationResult(analysisProperties.Id, state);
             result.MakeReadWrite();
             Assert.True(await analysis.DoAnnounce(new TestCoordinator(), this, analysisProperties, input, result));
@@ -64,7 +90,7 @@ namespace Belnetor.Tests.Analytics
         [Fact]
         public async Task EachDateCombinesTheSeriesValues()
         {
-            Assert.Equal(new double?[] { 4, 4, 8 }, await Calculate(CrossSectionFunction.Mean, false));
+            // A missing value leaves the median of the others.
             Assert.Equal(new double?[] { 3, 4, 8 }, await Calculate(CrossSectionFunction.Median, false));
             // Only dates where every series has a value: the third date drops out.
             Assert.Equal(new double?[] { 12, 12 }, await Calculate(CrossSectionFunction.Sum, true));
