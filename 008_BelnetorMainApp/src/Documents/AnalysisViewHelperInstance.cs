@@ -138,9 +138,7 @@ namespace Belnetor.MainApp.Documents
                     m_isUpdating = false;
                 }
             }
-            // A panel that hands its own channel list in reports those edits itself.
-            if (m_channels == null)
-                m_document.ChannelPropertiesChanged(m_analysisId, this, channel, e.PropertyName, VariableLookup);
+            m_document.ChannelPropertiesChanged(m_analysisId, this, channel, e.PropertyName, VariableLookup);
         }
     }
 }
