@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -15,8 +16,8 @@ namespace ZallaRen.WpfClient.Activities
 	/// Base of the activities: its name, resolver and actions, the view state that the activity
 	/// manager sets, and its menu and tool bar (<see cref="CreateMenu"/>, <see cref="CreateToolBar"/>).
 	/// As a command target it offers a routed command first to <see cref="ChildCommandTarget"/>,
-	/// then to the handlers added through <see cref="AddHandler"/>. As a link target it opens no
-	/// links unless a derived activity does.
+	/// then to the handlers added through <see cref="AddHandler"/>. As a link target it opens the
+	/// links that name one of its link actions (<see cref="OpenActionLinks"/>) and no files.
 	/// </summary>
 	public abstract class ActivityBase : PropertyChangedBase, IActivity, ICommandTarget, IForegroundAware
 	{
@@ -119,11 +120,16 @@ namespace ZallaRen.WpfClient.Activities
 		}
 
 		/// <summary>
-		/// The links of the given ones that the activity opened; none by default.
+		/// Opens each quanovel link whose host names a link action (<see cref="IMriAction"/>) that the
+		/// activity's module registered under that name ("quanovel://browse/node" to "browse") and
+		/// returns those links; the others are left to the file links.
 		/// </summary>
-		public virtual Task<IReadOnlyCollection<Mri>> OpenActionLinks(IReadOnlyCollection<Mri> links)
+		public virtual async Task<IReadOnlyCollection<Mri>> OpenActionLinks(IReadOnlyCollection<Mri> links)
 		{
-			return Task.FromResult<IReadOnlyCollection<Mri>>(Array.Empty<Mri>());
+			var opened = links.Where(link => link.IsQuanovel && Resolver.IsRegistered<IMriAction>(link.Host)).ToList();
+			foreach (var link in opened)
+				await Resolver.Resolve<IMriAction>(link.Host).Open(link).ConfigureAwait(true);
+			return opened;
 		}
 
 		public virtual Task<IReadOnlyCollection<Mri>> OpenFileLinks(IReadOnlyCollection<Mri> links, CancellationToken cancellationToken)
