@@ -2379,6 +2379,12 @@ namespace Belnetor.Excel
             {
                 return false;
             }
+            // The account's roles are read as at start once the user is signed in, when the sign-in
+            // at start could not read them (no user yet, or the server out of reach).
+            if(!Container.Resolve<IAccountRoleSource>().IsReady)
+            {
+                Container.Resolve<AccountVerifier>().VerifyAsync().Wait();
+            }
             Version clientVersion = Assembly.GetExecutingAssembly()?.GetName().Version ?? new Version(0, 0, 0, 0);
             // Version.Equals compares all four components, so any difference, even in the
             // revision, blocks the command until Excel is restarted. A null installed version also
