@@ -319,6 +319,8 @@ namespace Belnetor.Excel
                 ApplicationObject = (Application)application;
                 ApplicationSource.ExcelApplication = ApplicationObject;
                 Initialize();
+                // Pasted cell references are read with the row and column letters of this Excel's language.
+                Container.Resolve<Utilities.InternationalLetterDetector>().StoreLettersIfPossible(ApplicationObject);
 
                 int version = int.Parse(ApplicationObject.Version, NumberStyles.Any, CultureInfo.InvariantCulture);
                 m_automationAddInRegister.Register(version, typeof(Functions).FullName);

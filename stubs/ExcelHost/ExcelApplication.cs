@@ -234,15 +234,21 @@ namespace ExcelHost
         public string Version => "16.0";
 
         /// <summary>
-        /// International settings by their XlApplicationInternational number; this Excel is an
-        /// English one: row and column letters R and C (6, 7), r and c in lower case (8, 9).
+        /// The row and column letters of R1C1 references in this Excel's language: R and C in an
+        /// English Excel, as this one is unless they are set (Z and S in a German one).
+        /// </summary>
+        public (string Row, string Column) ReferenceLetters { get; set; } = ("R", "C");
+
+        /// <summary>
+        /// International settings by their XlApplicationInternational number: the row and column
+        /// letters (6, 7), and in lower case (8, 9).
         /// </summary>
         public object get_International(object Index) => Convert.ToInt32(Index) switch
         {
-            6 => "R",
-            7 => "C",
-            8 => "r",
-            9 => "c",
+            6 => ReferenceLetters.Row,
+            7 => ReferenceLetters.Column,
+            8 => ReferenceLetters.Row.ToLowerInvariant(),
+            9 => ReferenceLetters.Column.ToLowerInvariant(),
             _ => null,
         };
 
