@@ -319,6 +319,8 @@ namespace Belnetor.Excel
                 ApplicationObject = (Application)application;
                 ApplicationSource.ExcelApplication = ApplicationObject;
                 Initialize();
+                // Pasted cell references are read with the row and column letters of this Excel's language.
+                Container.Resolve<Utilities.InternationalLetterDetector>().StoreLettersIfPossible(ApplicationObject);
 
                 int version = int.Parse(ApplicationObject.Version, NumberStyles.Any, CultureInfo.InvariantCulture);
                 m_automationAddInRegister.Register(version, typeof(Functions).FullName);
@@ -2378,6 +2380,12 @@ namespace Belnetor.Excel
             if(!EnsureCredentials())
             {
                 return false;
+            }
+            // The account's roles are read as at start once the user is signed in, when the sign-in
+            // at start could not read them (no user yet, or the server out of reach).
+            if(!Container.Resolve<IAccountRoleSource>().IsReady)
+            {
+                Container.Resolve<AccountVerifier>().VerifyAsync().Wait();
             }
             Version clientVersion = Assembly.GetExecutingAssembly()?.GetName().Version ?? new Version(0, 0, 0, 0);
             // Version.Equals compares all four components, so any difference, even in the
