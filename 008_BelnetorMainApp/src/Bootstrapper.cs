@@ -167,7 +167,11 @@ namespace Belnetor.MainApp
 			// continues and the policy is fetched later.
 			try
 			{
-				var task1 = Container.Resolve<AccountVerifier>().VerifyAsync();
+				// The account check of EnsureCredentials has read the roles unless the credentials were
+				// just entered or the check was skipped; then they are read with the sign-in.
+				var task1 = Container.Resolve<ZallaRen.AccountSettings.IAccountRoleSource>().IsReady
+					? Container.Resolve<IWebConnector>().EnsureLoggedIn()
+					: Container.Resolve<AccountVerifier>().VerifyAsync();
 				task1.Wait();
 				var task = cachePolicyManager.FindCachePolicyAsync("config.general");
 				task.Wait();
