@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using ZallaRen.Common.AntlrHelpers;
+using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
@@ -69,43 +69,13 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         private async Task<IFunctionProvider> Parse(Task<IReadOnlyCollection<IFunctionDefinitionResult>> definitions)
         {
             // A definition may call those before it; one that does not parse is left out.
-            var provider = new FunctionProvider();
-            var configuration = new ParseFunctionConfiguration { Context = new FormulaParseContext(provider, null), FailFast = true, ThrowOnError = true };
+            var provider = new SeriesListFunctionProvider(null!, m_formulaProvider);
             foreach (var library in await definitions.ConfigureAwait(false))
             {
-                foreach (var (_, definition) in library.Definitions)
-                {
-                    try
-                    {
-                        provider.Add(m_formulaProvider.ParseFunction(configuration, library.Id, library.Name, definition));
-                    }
-                    catch (ParseException)
-                    {
-                    }
-                }
+                provider.Initialize(library.Definitions.Select(d => (d.FunctionDefinition, library.Id)), library.Name, null!);
             }
 
             return provider;
-        }
-
-        /// <summary>
-        /// The parsed functions by name (in any case) and number of parameters; a later definition
-        /// of the same name and number replaces the earlier.
-        /// </summary>
-        private sealed class FunctionProvider : IFunctionProvider
-        {
-            private readonly Dictionary<(string Name, int ParameterCount), ParsedFunction> m_functions = new Dictionary<(string Name, int ParameterCount), ParsedFunction>();
-
-            public void Add(ParsedFunction function) => m_functions[(function.UpperName, function.ParameterCount)] = function;
-
-            public ParsedFunction Lookup(string name, int parameterCount) => m_functions.GetValueOrDefault((name.ToUpperInvariant(), parameterCount))!;
-
-            /// <summary>
-            /// Without a source, the function of any library.
-            /// </summary>
-            public ParsedFunction Lookup(string sourceId, string name, int parameterCount) => Lookup(name, parameterCount) is { } function && (sourceId == null || function.SourceId == sourceId) ? function : null!;
-
-            public IReadOnlyCollection<ParsedFunction> ListAllFunctions() => m_functions.Values;
         }
 
         /// <summary>
