@@ -51,7 +51,7 @@ namespace ZallaRen.Communication.Download
                 using var response = await m_webConnector.DownloadAsync(item, new XmlRequestData(postData: uploadData, requestContext: requestContext), cancellationToken).ConfigureAwait(false);
                 if ((int)response.StatusCode >= 400)
                 {
-                    throw new DownloadException(response.ErrorText ?? response.StatusCode.ToString());
+                    throw new WebConnectorException(response.StatusCode, response.ErrorText ?? response.StatusCode.ToString());
                 }
                 var document = XDocument.Load(response.ResponseStream());
                 var result = Deserialize<TResult>(document, itemFilter, resolverName);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -37,6 +38,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         {
             lock (m_lock)
             {
+                m_definitions = m_definitions is { IsFaulted: true } ? null : m_definitions;
                 return m_definitions ??= Load(m_cachePreference);
             }
         }
@@ -45,6 +47,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         {
             lock (m_lock)
             {
+                m_functions = m_functions is { IsFaulted: true } ? null : m_functions;
                 return m_functions ??= Parse(LoadDefinitions());
             }
         }
@@ -61,8 +64,14 @@ namespace ZallaRen.DataSeries.FormulaLanguage
 
         private async Task<IReadOnlyCollection<IFunctionDefinitionResult>> Load(CachePreference cachePreference)
         {
-            // A user who has stored no functions yet has no file: an empty library.
-            (await m_loader.Download(FileId, cachePreference, CancellationToken.None).ConfigureAwait(false)).Result(out var document, out _);
+            // A user who has stored no functions yet has no file: an empty library. Any other
+            // error fails this load only; the next call downloads again.
+            if (!(await m_loader.Download(FileId, cachePreference, CancellationToken.None).ConfigureAwait(false)).Result(out var document, out var error)
+                && error.InnerException is not WebConnectorException { StatusCode: HttpStatusCode.NotFound })
+            {
+                throw error;
+            }
+
             return new[] { new UserFunctions(m_loader, document?.Root) };
         }
 
