@@ -82,9 +82,9 @@ namespace EViewsHost
 
         /// <summary>
         /// The rows of name and value of a "name=value" list as ReadObject gives it: pairs separated
-        /// by commas, a value holding a comma or '=' in double quotes, a quote in it doubled.
+        /// by commas, a value holding a comma or '=' in double quotes, a quote in any value doubled.
         /// </summary>
-        public static string[,] ToPairs(string attributes)
+        private static string[,] ToPairs(string attributes)
         {
             var pairs = new List<(string Name, string Value)>();
             var text = new System.Text.StringBuilder();
@@ -93,7 +93,7 @@ namespace EViewsHost
             for (int i = 0; i <= attributes.Length; i++)
             {
                 char c = i < attributes.Length ? attributes[i] : ',';
-                if (quoted && c == '"' && i + 1 < attributes.Length && attributes[i + 1] == '"')
+                if (c == '"' && i + 1 < attributes.Length && attributes[i + 1] == '"')
                 {
                     text.Append(c);
                     i++;
