@@ -50,7 +50,7 @@ namespace Belnetor.Tests.ComApi
             // The data file's "analyst" role, read at sign-in, grants searching and not series.
             var query = database.CreateSearchQuery();
             query.Text = "gdp";
-            Assert.Contains("usgdp", database.Search(query).Entities.Select(e => e.PrimaryName));
+            var hit = Assert.Single(database.Search(query).Entities, e => e.PrimaryName == "usgdp");
             Assert.Equal("Access denied for this license", Assert.Throws<InvalidOperationException>(() => database.FetchOneSeries("usgdp")).Message);
 
             container.Resolve<IAccountRoleSource>().SetAccountAccess("Test", new HashSet<string> { "ApiEntity" });
@@ -58,6 +58,11 @@ namespace Belnetor.Tests.ComApi
 
             Assert.False(series.IsError);
             Assert.Equal((16, 20953.2), (series.Values.Length, series.Values[0]));
+            // Titled by their attributes, as the entity type's title attributes name them.
+            var entity = database.FetchOneEntity("usgdp");
+            Assert.Equal("United States, Gross domestic product, national currency, bn", entity.Title);
+            Assert.Equal(entity.Title, hit.Title);
+            Assert.Equal("national currency, bn", entity.Metadata.GetFirstValue("DisplayUnit"));
         }
     }
 }
