@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Versioning;
-using System.Security.Policy;
 using ZallaRen;
 using ZallaRen.Logging;
 using ZallaRen.Unity;
@@ -13,8 +12,8 @@ using Unity;
 namespace Belnetor.ComApi
 {
     /// <summary>
-    /// Derives from MarshalByRefObject so it can be used across the separate AppDomain that
-    /// CreateInOwnAppDomain creates.
+    /// Derives from MarshalByRefObject so it can be used across the AppDomain that
+    /// CreateInOwnAppDomain creates (on .NET 10 the current one: see AppDomainPolyfills.cs).
     /// </summary>
     internal sealed class ConnectionPortal : MarshalByRefObject
     {

@@ -4,7 +4,8 @@ using System.Runtime.Remoting;
 namespace Belnetor.ComApi
 {
     /// <summary>
-    /// Gives each instance a handle on one process-wide portal, created in its own AppDomain.
+    /// Gives each instance a handle on one process-wide portal, created in its own AppDomain (on
+    /// .NET 10 the current one).
     /// RefCount counts the instances that currently hold it.
     /// </summary>
     internal sealed class PortalSource
