@@ -14,9 +14,7 @@ namespace ZallaRen.Communication.PerformanceTest
     /// <summary>
     /// Tests each server that the connector talks to on its own (<see cref="CommunicationPerformanceTester"/>).
     /// A server that failed the last two tests is unreachable; one that failed only the last has a
-    /// transient failure. The server selection orders the connector's servers by their answer
-    /// times, those that failed last; unless unconditional, only when the connector settings ask
-    /// for the server order to be tested.
+    /// transient failure. Nothing starts the server selection; it only tests the servers.
     /// </summary>
     public sealed class CommunicationPerformanceController : ICommunicationPerformanceController
     {
@@ -39,7 +37,7 @@ namespace ZallaRen.Communication.PerformanceTest
 
         public void StartServerSelection(bool unconditional)
         {
-            SelectServers(unconditional).IgnoreExceptions(m_logger);
+            TestServers().IgnoreExceptions(m_logger);
         }
 
         public async Task<IReadOnlyCollection<string>> GetListOfUnreachableServers(bool includeTransient = false)
@@ -60,30 +58,16 @@ namespace ZallaRen.Communication.PerformanceTest
             return Task.CompletedTask;
         }
 
-        private async Task SelectServers(bool unconditional)
-        {
-            if (!unconditional && !m_configuration().TestForServerOrder)
-            {
-                return;
-            }
-            var times = await TestServers().ConfigureAwait(false);
-            m_webConnector.SetServerOrder(m_webConnector.Servers.OrderBy(server => times.TryGetValue(server, out var time) ? time : long.MaxValue).ToList());
-        }
-
-        /// <summary>
-        /// The answer time of each server that answered, in milliseconds.
-        /// </summary>
-        private async Task<Dictionary<string, long>> TestServers()
+        private async Task TestServers()
         {
             var configuration = m_configuration();
             var serviceName = (await m_settings.Load<ICommunicationState>().ConfigureAwait(false)).EscapedServiceName;
-            var times = new Dictionary<string, long>();
             foreach (var server in m_webConnector.Servers)
             {
                 try
                 {
                     var tester = new CommunicationPerformanceTester(new[] { server }, configuration, serviceName, m_stopwatchFactory, m_logger, CancellationToken.None);
-                    times[server] = (await tester.TestResult.ConfigureAwait(false))[0].Second;
+                    await tester.TestResult.ConfigureAwait(false);
                     lock (m_failCount)
                     {
                         m_failCount.Remove(server);
@@ -98,7 +82,6 @@ namespace ZallaRen.Communication.PerformanceTest
                     }
                 }
             }
-            return times;
         }
     }
 }
