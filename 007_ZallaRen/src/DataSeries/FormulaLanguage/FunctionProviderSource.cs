@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using ZallaRen.Common.AntlrHelpers;
+using ZallaRen.Analytics.Analyses.SeriesList;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.Communication.Download;
@@ -37,6 +38,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         {
             lock (m_lock)
             {
+                m_definitions = m_definitions is { IsFaulted: true } ? null : m_definitions;
                 return m_definitions ??= Load(m_cachePreference);
             }
         }
@@ -45,6 +47,7 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         {
             lock (m_lock)
             {
+                m_functions = m_functions is { IsFaulted: true } ? null : m_functions;
                 return m_functions ??= Parse(LoadDefinitions());
             }
         }
@@ -61,51 +64,27 @@ namespace ZallaRen.DataSeries.FormulaLanguage
 
         private async Task<IReadOnlyCollection<IFunctionDefinitionResult>> Load(CachePreference cachePreference)
         {
-            // A user who has stored no functions yet has no file: an empty library.
-            (await m_loader.Download(FileId, cachePreference, CancellationToken.None).ConfigureAwait(false)).Result(out var document, out _);
+            // A user who has stored no functions yet has no file: an empty library. Any other
+            // error fails this load only; the next call downloads again.
+            if (!(await m_loader.Download(FileId, cachePreference, CancellationToken.None).ConfigureAwait(false)).Result(out var document, out var error)
+                && error.InnerException is not WebConnectorException { StatusCode: HttpStatusCode.NotFound })
+            {
+                throw error;
+            }
+
             return new[] { new UserFunctions(m_loader, document?.Root) };
         }
 
         private async Task<IFunctionProvider> Parse(Task<IReadOnlyCollection<IFunctionDefinitionResult>> definitions)
         {
             // A definition may call those before it; one that does not parse is left out.
-            var provider = new FunctionProvider();
-            var configuration = new ParseFunctionConfiguration { Context = new FormulaParseContext(provider, null), FailFast = true, ThrowOnError = true };
+            var provider = new SeriesListFunctionProvider(null!, m_formulaProvider);
             foreach (var library in await definitions.ConfigureAwait(false))
             {
-                foreach (var (_, definition) in library.Definitions)
-                {
-                    try
-                    {
-                        provider.Add(m_formulaProvider.ParseFunction(configuration, library.Id, library.Name, definition));
-                    }
-                    catch (ParseException)
-                    {
-                    }
-                }
+                provider.Initialize(library.Definitions.Select(d => (d.FunctionDefinition, library.Id)), library.Name, null!);
             }
 
             return provider;
-        }
-
-        /// <summary>
-        /// The parsed functions by name (in any case) and number of parameters; a later definition
-        /// of the same name and number replaces the earlier.
-        /// </summary>
-        private sealed class FunctionProvider : IFunctionProvider
-        {
-            private readonly Dictionary<(string Name, int ParameterCount), ParsedFunction> m_functions = new Dictionary<(string Name, int ParameterCount), ParsedFunction>();
-
-            public void Add(ParsedFunction function) => m_functions[(function.UpperName, function.ParameterCount)] = function;
-
-            public ParsedFunction Lookup(string name, int parameterCount) => m_functions.GetValueOrDefault((name.ToUpperInvariant(), parameterCount))!;
-
-            /// <summary>
-            /// Without a source, the function of any library.
-            /// </summary>
-            public ParsedFunction Lookup(string sourceId, string name, int parameterCount) => Lookup(name, parameterCount) is { } function && (sourceId == null || function.SourceId == sourceId) ? function : null!;
-
-            public IReadOnlyCollection<ParsedFunction> ListAllFunctions() => m_functions.Values;
         }
 
         /// <summary>
