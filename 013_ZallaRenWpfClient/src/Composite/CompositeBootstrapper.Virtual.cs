@@ -122,11 +122,6 @@ namespace ZallaRen.WpfClient.Composite
 			Container.RegisterTypeIfMissing<IShareData, ShareData>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<IShowHelpTopic, ShowHelpTopic>(new ContainerControlledLifetimeManager());
 			Container.RegisterTypeIfMissing<Svg.IRenderToSvg, Svg.RenderToSvg>(new ContainerControlledLifetimeManager());
-			// The export favorites that the chart views offer, kept for all the programs.
-			Container.Resolve<ISettingsRepository>().RegisterRegistrySetting<Modules.ExportChart.ExportFavoriteSettings, Modules.ExportChart.ExportFavoriteSettings>(false,
-				RegistryHelper.FormatApplicationStateRegistryKey("Common", "ExportFavorites"));
-			Container.RegisterFactory<Modules.ExportChart.ExportFavoriteSettings>(c => c.Resolve<ISettingsRepository>().Load<Modules.ExportChart.ExportFavoriteSettings>().Result,
-				new ContainerControlledLifetimeManager());
 			DefaultEventAgencyRegistration.Register(Container);
 			Container.RegisterType<IKeyboard, WpfKeyboard>(new ExternallyControlledLifetimeManagerEx());
 			Container.RegisterType<ILoggerFacade, CompositeLoggerAdapter>();

@@ -83,6 +83,9 @@ namespace ZallaRen.WpfClient.Composite
 			container.RegisterFactory<ISearchCodeSamplesConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
 			// Where charts are published, and which data keeps them from being published live.
 			container.RegisterFactory<IAmplifyConfiguration>(c => c.Resolve<ISettingsRepository>().Load<IAmplifyConfiguration>().Result);
+			// The export favorites that the chart views offer, kept for all the programs.
+			container.RegisterFactory<Modules.ExportChart.ExportFavoriteSettings>(c => c.Resolve<ISettingsRepository>().Load<Modules.ExportChart.ExportFavoriteSettings>().Result,
+				new ContainerControlledLifetimeManager());
 
 			// The analytics registrations, as AnalyticsBootstrapper makes them.
 			container.RegisterSingleton<ISeriesProviderManager, ClientSeriesProviderManager>();
@@ -139,6 +142,8 @@ namespace ZallaRen.WpfClient.Composite
 			settings.RegisterSetting<IStyleSheetRepositorySettings, StyleSheetRepositorySettings>(null, configurator.ConfigureLocalStylesheetStorageLocationConfiguration(), null);
 			settings.RegisterRegistrySetting<ZallaRen.Analytics.AutomaticUpdates.IAutomaticUpdateConfiguration, ZallaRen.Analytics.AutomaticUpdates.AutomaticUpdateConfiguration>(false, "AutomaticUpdate");
 			settings.RegisterRegistrySetting<IAmplifyConfiguration, AmplifyConfiguration>(true, "Amplify");
+			settings.RegisterRegistrySetting<Modules.ExportChart.ExportFavoriteSettings, Modules.ExportChart.ExportFavoriteSettings>(false,
+				Utilities.RegistryHelper.FormatApplicationStateRegistryKey("Common", "ExportFavorites"));
 
 			// The window positions of the closing and feedback dialogs that the framework registers for every program.
 			foreach (var dialog in new[] { "ClosingDialog", "ClosingDocumentsDialog", "ClosingReadOnlyDocumentsDialog", "FeedbackDialog" })
