@@ -181,6 +181,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             m_parentContainer.RegisterType<IClipboardDataProvider, ClipboardDataProvider>();
             m_parentContainer.RegisterType<IClipboardToObservationTransformer, ClipboardToObservationTransformer>();
             m_parentContainer.RegisterType<ISeriesListEmbeddedSeriesParser, SeriesListEmbeddedSeriesParser>();
+            // The My calculated series panel's add and edit dialog (My templates builds that panel too).
+            m_parentContainer.RegisterType<ICreateCalculatedSeriesController, CreateCalculatedSeriesController>();
 
             m_container.RegisterType<ZallaRen.Browse.Actions.IActionSource, ActionSource>(new ContainerControlledLifetimeManager());
             m_container.RegisterType<IView<AnalyticsActivityViewModel>, AnalyticsActivityView>();
@@ -218,8 +220,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             m_container.RegisterType<IView<DocumentBrowserViewModel>, DocumentBrowserView>();
             m_container.RegisterType<IView<OpenDocumentsViewModel>, OpenDocumentsView>();
             AnalysisViewRegistrations.Register(m_container, m_settingsRepository);
-            // The My calculated series panel's add and edit dialog.
-            m_container.RegisterType<ICreateCalculatedSeriesController, CreateCalculatedSeriesController>();
 
             SettingsUtilities.RegisterRegistrySettings<IEntityBrowserState, EntityBrowserSettings>(m_container,
                 "selectseries", new ContainerControlledLifetimeManager(), removeIfDefault: true,
