@@ -16,8 +16,8 @@ ZallaRen.Common.Converter.RegisterTypeConverter(typeof(ZallaRen.WpfClient.Module
 ZallaRen.Common.Converter.RegisterTypeConverter(typeof(ZallaRen.WpfClient.Modules.ExportChart.ViewModel.ExportFavorite),             new ZallaRen.WpfClient.Modules.ExportChart.ViewModel.ExportFavoriteTypeConverter());
 ZallaRen.Common.Converter.RegisterTypeConverter(typeof(ZallaRen.WpfClient.Modules.EntityFavorites.EntityFavorite),                      new ZallaRen.WpfClient.Modules.EntityFavorites.EntityFavoriteTypeConverter());
 ZallaRen.Common.Converter.RegisterTypeConverter(typeof(ZallaRen.Communication.ProfileManagement.CommunicationProfile),            new ZallaRen.Communication.ProfileManagement.CommunicationProfileConverter());
-        // The WPF types load only where WPF is (not the Linux test host), so they are registered apart, on Windows.
-        if(OperatingSystem.IsWindows()) RegisterWpf();
+        // The WPF types are registered apart, where WPF loads: not on Linux, nor in the Windows test host (no WindowsDesktop: FileNotFoundException).
+        if(OperatingSystem.IsWindows()) try { RegisterWpf(); } catch (System.IO.FileNotFoundException) { }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
