@@ -72,8 +72,9 @@ namespace ZallaRen.WpfClient.Modules.CentralDatabaseProvider.ViewModels
 					dialog.DialogResult = true;
 			};
 
-			if (m_dialogHost.ShowDialog(dialog) != true)
-				return false;
+			var result = m_dialogHost.ShowDialog(dialog);
+			if (result != true)
+				return result;
 
 			channelProperties.ChannelName = name.Text.Trim();
 			channelProperties.SeriesDescription = seriesDescription.Text;
