@@ -47,7 +47,8 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         {
             lock (m_lock)
             {
-                m_functions = m_functions is { IsFaulted: true } ? null : m_functions;
+                // Functions parsed without the library of a failed download are parsed again then.
+                m_functions = m_functions is { IsFaulted: true } || m_definitions is { IsFaulted: true } ? null : m_functions;
                 return m_functions ??= Parse(LoadDefinitions());
             }
         }
@@ -79,7 +80,18 @@ namespace ZallaRen.DataSeries.FormulaLanguage
         {
             // A definition may call those before it; one that does not parse is left out.
             var provider = new SeriesListFunctionProvider(null!, m_formulaProvider);
-            foreach (var library in await definitions.ConfigureAwait(false))
+            IReadOnlyCollection<IFunctionDefinitionResult> libraries;
+            try
+            {
+                libraries = await definitions.ConfigureAwait(false);
+            }
+            catch (DownloadException)
+            {
+                // The documents calculate without the user's functions until the library loads.
+                return provider;
+            }
+
+            foreach (var library in libraries)
             {
                 provider.Initialize(library.Definitions.Select(d => (d.FunctionDefinition, library.Id)), library.Name, null!);
             }
