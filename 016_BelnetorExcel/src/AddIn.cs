@@ -2385,7 +2385,14 @@ namespace Belnetor.Excel
             // at start could not read them (no user yet, or the server out of reach).
             if(!Container.Resolve<IAccountRoleSource>().IsReady)
             {
-                Container.Resolve<AccountVerifier>().VerifyAsync().Wait();
+                try
+                {
+                    Container.Resolve<AccountVerifier>().VerifyAsync().Wait();
+                }
+                catch (Exception e)
+                {
+                    m_logger.LogError(e, "Failed to read the account's roles.");
+                }
             }
             Version clientVersion = Assembly.GetExecutingAssembly()?.GetName().Version ?? new Version(0, 0, 0, 0);
             // Version.Equals compares all four components, so any difference, even in the
