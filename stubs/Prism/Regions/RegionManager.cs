@@ -122,14 +122,15 @@ namespace Prism.Regions
         /// </summary>
         private static void TryCreateRegion(DependencyObject host)
         {
-            if (host.GetValue(ObservableRegionProperty) != null || FindRegionManager(host) == null || !ServiceLocator.IsLocationProviderSet)
+            if (!host.CheckAccess() || host.GetValue(ObservableRegionProperty) != null || FindRegionManager(host) == null || !ServiceLocator.IsLocationProviderSet)
                 return;
 
+            // Off the pending list first: registering the region looks regions up, which updates them.
+            lock (s_pendingHosts)
+                s_pendingHosts.RemoveAll(r => !r.TryGetTarget(out var pending) || ReferenceEquals(pending, host));
             var adapter = ServiceLocator.Current.GetInstance<RegionAdapterMappings>().GetMapping(host.GetType());
             var region = adapter.Initialize(host, GetRegionName(host)!);
             host.SetValue(ObservableRegionProperty, region);
-            lock (s_pendingHosts)
-                s_pendingHosts.RemoveAll(r => !r.TryGetTarget(out var pending) || ReferenceEquals(pending, host));
         }
     }
 
@@ -144,7 +145,7 @@ namespace Prism.Regions
         }
 
         public IRegion this[string regionName] =>
-            m_regions.FirstOrDefault(r => r.Name == regionName)
+            Updated().FirstOrDefault(r => r.Name == regionName)
             ?? throw new KeyNotFoundException($"The region manager does not contain the region '{regionName}'.");
 
         public void Add(IRegion region)
@@ -167,7 +168,14 @@ namespace Prism.Regions
             return true;
         }
 
-        public bool ContainsRegionWithName(string regionName) => m_regions.Any(r => r.Name == regionName);
+        public bool ContainsRegionWithName(string regionName) => Updated().Any(r => r.Name == regionName);
+
+        /// <summary>The regions, once those of hosts that have since found their region manager are created.</summary>
+        private List<IRegion> Updated()
+        {
+            RegionManager.UpdateRegions();
+            return m_regions;
+        }
 
         public IEnumerator<IRegion> GetEnumerator() => m_regions.GetEnumerator();
 
