@@ -52,6 +52,12 @@ namespace Belnetor.MainApp
             ApplicationCommands.Help.Execute(sender, target);
         }
 
+        private void OpenActivity(object sender, ExecutedRoutedEventArgs e)
+        {
+            // The main menu's activity items give the tab position as their parameter.
+            Model.OpenActivityCommand.Execute(e.Parameter);
+        }
+
         private void SpecialDebugAction(object sender, ExecutedRoutedEventArgs e)
         {
             Model.Resolver.Resolve<IUsageCounter>().Increment("MainApp.DebugMenu");
