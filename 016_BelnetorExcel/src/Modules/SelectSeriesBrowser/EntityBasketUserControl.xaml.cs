@@ -28,6 +28,14 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         public EntityBasketUserControl()
         {
             InitializeComponent();
+            // The settings' fill-down handler and commands act on the grid's own selection.
+            DataContextChanged += (_, e) =>
+            {
+                if (e.NewValue is ProcessedViewSettings settings)
+                {
+                    settings.CurrentlySelectedItems = ProcessedBasket.SelectedItems;
+                }
+            };
         }
     }
 }

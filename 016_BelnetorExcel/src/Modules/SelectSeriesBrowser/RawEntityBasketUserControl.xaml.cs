@@ -12,5 +12,13 @@ public partial class RawEntityBasketUserControl
 	{
 		// InitializeComponent loads the XAML, creating the RawBasket grid field.
 		InitializeComponent();
+		// The settings' commands act on the grid's own selection.
+		DataContextChanged += (_, e) =>
+		{
+			if (e.NewValue is RawViewSettings settings)
+			{
+				settings.SelectedItems = RawBasket.SelectedItems;
+			}
+		};
 	}
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Belnetor.Excel.Core.EmbeddedDataStore.SeriesData;
 using Belnetor.Excel.Core.Facades;
+using Belnetor.Excel.Modules.Common;
 using Belnetor.Excel.Modules.Overview;
 using ZallaRen;
 using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
@@ -75,6 +76,8 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             m_window = window;
 
             DataStoreDefinition = new DataStoreDefinitionViewModel(definition);
+            // The mode panels' automatic position check box and cell edit this; OK saves it.
+            DataStoreDefinition.Position = m_resolver.Resolve<DataStorePositionViewModel>().Initialize(definition, taskPerformer.OleObject, window, definition.IsCreate);
             var processed = m_resolver.Resolve<ProcessedViewSettings>();
             var raw = m_resolver.Resolve<RawViewSettings>();
             processed.Init(DataStoreDefinition, definition.IsCreate);
@@ -101,6 +104,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             // dialog as not confirmed.
             if (result == true && m_definition.Entities.Count > 0)
             {
+                DataStoreDefinition.Position.Save();
                 result = m_taskPerformer.PerformTasks(m_definition, m_window);
             }
 

@@ -18,6 +18,7 @@ using ZallaRen.WpfClient.OLE.ExcelEmbeddedDataStore;
 using ZallaRen.WpfClient.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Threading;
 using ZallaRen.WindowsClient;
 using Prism.Ioc;
@@ -42,7 +43,36 @@ namespace Belnetor.Excel.Modules.Document.View
         public SelectDocumentChannelsViewModel? Model
         {
             get { return DataContext as SelectDocumentChannelsViewModel; }
-            set { DataContext = value; }
+            set
+            {
+                DataContext = value;
+                if (value != null)
+                {
+                    // The view model's fill-down handler and check, move and cut commands act on
+                    // the grid's own selection and rows.
+                    value.SelectedItems = ListsGrid.SelectedItems;
+                    value.Items = ListsGrid.Items;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The analysis tree can't bind its selected item, so the choice is handed to the document.
+        /// </summary>
+        private void OnAnalysisSelected(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            if (Model?.Document != null && e.NewValue is SelectableAnalysisViewModel analysis)
+            {
+                Model.Document.SelectedAnalysis = analysis;
+            }
+        }
+
+        /// <summary>
+        /// Keeps a click in the tree from selecting the combo box item that holds it.
+        /// </summary>
+        private void OnAnalysisTreeMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            e.Handled = true;
         }
 
         /// <summary>

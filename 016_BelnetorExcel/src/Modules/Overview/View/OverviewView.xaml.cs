@@ -30,6 +30,11 @@ namespace Belnetor.Excel.Modules.Overview.View
             set
             {
                 base.DataContext = value;
+                if (value != null)
+                {
+                    // The move commands read the basket grid's selection.
+                    value.SelectedItems = Basket.SelectedItems;
+                }
             }
         }
 
