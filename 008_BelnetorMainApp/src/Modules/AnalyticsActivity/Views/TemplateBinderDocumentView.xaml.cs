@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
 
 namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views
@@ -32,6 +33,16 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.Views
 				if (Model != null && OverviewTree.IsKeyboardFocusWithin)
 				{
 					Model.ShowBinder = true;
+				}
+			};
+
+			// The analysis picked in the tree becomes the output's selected analysis, whose
+			// presentation the view shows.
+			AnalysisTree.SelectedItemChanged += (sender, e) =>
+			{
+				if (Model != null && e.NewValue is AnalysisViewModel { AnalysisId: { } id })
+				{
+					Model.Output.SelectedAnalysisId = id;
 				}
 			};
 		}

@@ -193,6 +193,9 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
         [RelayCommand]
         private void RenamePresentation(BinderItemPropertiesBase item)
         {
+            if (item == null)
+                return;
+
             using var transaction = new ManuscriptViewModelUndoTransaction(BinderViewModel, "Rename");
 
             var dialogController = Document.Resolver.Resolve<ICommonDialogController>();

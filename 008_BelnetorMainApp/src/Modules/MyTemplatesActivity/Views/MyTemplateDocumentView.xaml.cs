@@ -1,5 +1,6 @@
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
+using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
@@ -33,6 +34,16 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.Views
                 if (Model is not null && OverviewTree.IsKeyboardFocusWithin)
                 {
                     Model.ShowBinder = true;
+                }
+            };
+
+            // The analysis picked in the tree becomes the output's selected analysis, whose
+            // presentation the view shows and which the document's commands act on.
+            AnalysisTree.SelectedItemChanged += (sender, e) =>
+            {
+                if (Model is not null && e.NewValue is AnalysisViewModel { AnalysisId: { } id })
+                {
+                    Model.Output.SelectedAnalysisId = id;
                 }
             };
         }
