@@ -52,6 +52,7 @@ namespace Belnetor.Excel
             // StandardControls.xaml.
             mergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/ZallaRen.WpfClient;component/Resources/Default.xaml", UriKind.Relative) }); // Overrides StandardControls.xaml
             mergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/ZallaRen.WpfClient;component/Resources/CommonChartStyles.xaml", UriKind.Relative) });
+            mergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/ZallaRen.WpfClient;component/src/Themes/BrowserTemplates.xaml", UriKind.Relative) });
             DispatcherUnhandledException += HandleUnhandledExceptions;
             // Registered as a class handler so every window's mouse clicks are seen, including
             // windows created by modules.
