@@ -8,6 +8,15 @@ public partial class MacroOpenView : Dialog, IDialogView<MacroOpenViewModel>
     public MacroOpenView()
     {
         InitializeComponent();
+
+        // The list's selection goes to the model (which opens every selected file), and Open is
+        // asked again once the model holds it. The context menu shows the selected file's history.
+        MacroFileList.SelectionChanged += (_, _) =>
+        {
+            Model.SelectionChangedCommand.Execute(MacroFileList.SelectedItems);
+            Model.OpenCommand.RaiseCanExecuteChanged();
+        };
+        MacroFileList.ContextMenuOpening += (_, _) => Model.ContextMenuOpeningCommand.Execute(null);
     }
 
     /// <summary>
