@@ -108,6 +108,10 @@ public sealed class MyListsActivityModule : IModule
             new ContainerControlledLifetimeManager(), new PartialInjectionConstructor(ActivityName));
 
         var activityViewModel = m_container.Resolve<MyListsActivityViewModel>();
+        // The activity selects the lists tab through its view model when it opens list links, and
+        // its lists tree keeps the selected folder in the view state.
+        m_container.Resolve<Activity>().ActivityViewModel = activityViewModel;
+        activityViewModel.MyListsStorageViewModel.State = activityViewModel.State;
         m_activityManager.RegisterActivity(activityViewModel);
 
         // The activity view gets its own region manager scope, which the documents' regions use.
