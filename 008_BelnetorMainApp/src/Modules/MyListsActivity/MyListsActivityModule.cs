@@ -10,7 +10,9 @@ using ZallaRen.WpfClient.Documents;
 using ZallaRen.WpfClient.Modules;
 using ZallaRen.WpfClient.Modules.AutoRecovery;
 using ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels;
+using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
 using ZallaRen.WpfClient.Utilities;
+using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Documents;
 using Belnetor.MainApp.Modules.Common;
@@ -130,5 +132,8 @@ public sealed class MyListsActivityModule : IModule
         // Auto-recovery starts first, so that the documents opened from here on are kept.
         m_container.Resolve<IAutoRecoveryManager>().Start();
         m_container.Resolve<IDocumentController>().Run();
+        // The search tab's browser, to which MyListsActivityViewModel hands the searches aimed at this activity.
+        m_container.Resolve<IRegionManager>().RegisterViewWithRegion(
+            "SearchBrowser", () => m_container.Resolve<GenericSearchActivityViewModel>(DefaultFilterOption.View));
     }
 }

@@ -30,4 +30,12 @@ public sealed partial class MyListsActivityView : UserControl, IView<MyListsActi
             DataContext = value;
         }
     }
+
+    /// <summary>
+    /// Hands the search result selected in the search tab to the add button.
+    /// </summary>
+    private void SearchResultSelectionChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<object> e)
+    {
+        Model?.AddHelper.SelectEntitiesCommand.Execute(e.NewValue);
+    }
 }
