@@ -14,11 +14,11 @@ namespace ZallaRen.WpfClient.Documents
 		public PreviewBinderDocumentViewModel(IView<PreviewBinderDocumentViewModel> view, PreviewBinderDocument document, BinderViewProperties properties, BinderSelectionViewModel selection)
 			: base(view)
 		{
-			view.Model = this;
 			Document = document;
 			Properties = properties;
 			Selection = selection;
 			Selection.SelectedItem = Properties.Channels.ItemsWhenPaging().FirstOrDefault();
+			view.Model = this;
 		}
 
 		public PreviewBinderDocument Document { get; }

@@ -48,12 +48,12 @@ namespace Belnetor.Excel.Modules.AboutBox
                  processStart, logger,
                  accountTypeInformation)
         {
-            // Binds the view to this model before the update check starts, so its completion
-            // notifications reach the view.
-            View.Model = this;
             m_updateProvider = updateProvider;
             m_currentVersion = applicationInformation.ClientApplicationVersion;
             m_errorSink = errorSink;
+            // Binds the view to this model before the update check starts, so its completion
+            // notifications reach the view.
+            View.Model = this;
             CheckForUpdate();
         }
 

@@ -94,8 +94,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             m_usageCounter = usageCounter;
             State = state;
 
-            View.Model = this;
-
             // The shell and the activity send these as messages (WeakReferenceMessenger).
             WeakReferenceMessenger.Default.Register<AnalyticsActivityViewModel, DocumentBrowserExpandOpenDocumentEvent>(this, (r, _) => r.ExecuteSwitchToOpenDocuments());
             WeakReferenceMessenger.Default.Register<AnalyticsActivityViewModel, DocumentBrowserLocateInTreeEvent>(this, (r, m) => r.ExecuteLocateDocumentInTree(m));
@@ -150,6 +148,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             // The messenger holds this instance as a recipient, so Receive can switch to the
             // search tab from anywhere.
             WeakReferenceMessenger.Default.Register<ActivateAnalyticsSearchEvent>(this);
+            View.Model = this;
         }
 
         /// <summary>

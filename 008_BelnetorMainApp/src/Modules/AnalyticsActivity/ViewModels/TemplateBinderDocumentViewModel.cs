@@ -25,8 +25,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             IManuscriptViewModel output)
             : base(view)
         {
-            // The view is bound to this model before any state is set.
-            view.Model = this;
             Document = m_document = document;
             BinderViewModel = binderViewModel;
             Properties = properties;
@@ -41,6 +39,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             // Starts with the first channel selected, or with nothing if Properties.Channels is
             // empty.
             Selection.SelectedItem = Properties.Channels.FirstOrDefault();
+            // The view is bound to this model once its state is set.
+            view.Model = this;
         }
 
         public ManuscriptViewModel Output { get; }

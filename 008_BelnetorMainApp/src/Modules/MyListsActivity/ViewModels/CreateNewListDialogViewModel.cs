@@ -36,7 +36,6 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
         public CreateNewListDialogViewModel(IDialogView<CreateNewListDialogViewModel> view, MyListsStorageViewModel myListsStorageViewModel, MyListsStorageViewModel chooseParentViewModel, MruRegionKeys mruRegionKeys, RegionKeySourceViewModel regionKeySourceViewModel, IStorageRepository storageRepository, IUsageCounter usageCounter, IErrorSink errorSink, IShowHelpTopic showHelp)
             : base(view, "CreateNewListDialogViewModel", showHelp, "mylistscreatedialog")
         {
-            View.Model = this;
             SaveLocationViewModel = myListsStorageViewModel;
             ChooseParentViewModel = chooseParentViewModel;
             SaveLocationViewModel.ShouldSaveState = false;
@@ -91,6 +90,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
             {
                 OnPropertyChanged(nameof(SelectedParent));
             });
+            View.Model = this;
         }
 
         /// <summary>
@@ -307,6 +307,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
             m_parent = parent;
             FormatParentString(parent.VirtualPath);
             IsLockedChildList = true;
+            OnPropertyChanged(string.Empty);
         }
 
         /// <summary>

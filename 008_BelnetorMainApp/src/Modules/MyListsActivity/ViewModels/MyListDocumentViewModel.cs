@@ -22,13 +22,13 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
     {
       // Header info depends on the document's name and path, so changes to either are forwarded as
       // a HeaderInfo change below.
-      view.Model = this;
       Model = model;
       MyDocument = document;
 
       // The handler is attached to the document and nothing shown detaches it, so the document
       // keeps this view model reachable while it lives.
       document.PropertyChanged += HandleDocumentChanged;
+      view.Model = this;
     }
 
     /// <inheritdoc/>

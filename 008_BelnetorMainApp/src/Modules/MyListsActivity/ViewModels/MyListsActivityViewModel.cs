@@ -45,7 +45,6 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
       m_activity = activity;
 
       m_documents = documents;
-      View.Model = this;
 
       State = state;
 
@@ -81,6 +80,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
       AddHelper.Observe(nameof(AddAndShowMacrosHelper.AnySelected), () => OnPropertyChanged(nameof(CanAddEntities)));
 
       eventAggregator.GetEvent<PerformTextSearchEvent>().Subscribe(HandleSearchForEntitySeries);
+      View.Model = this;
     }
     /// <summary>
     /// Text searches are published app-wide; only those aimed at this activity are handled.

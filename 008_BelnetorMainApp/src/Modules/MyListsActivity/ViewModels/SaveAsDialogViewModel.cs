@@ -20,9 +20,6 @@ public sealed class SaveAsDialogViewModel : WindowViewModelBase<IDialogView<Save
 
     public SaveAsDialogViewModel(IDialogView<SaveAsDialogViewModel> view, MyListsStorageViewModel storage) : base(view, nameof(SaveAsDialogViewModel))
     {
-        // The view is bound to this model before any property notifications are raised.
-        view.Model = this;
-
         Storage = storage;
 
         // ObservesProperty re-queries CanExecute whenever NewName changes, so Save turns on and
@@ -42,6 +39,9 @@ public sealed class SaveAsDialogViewModel : WindowViewModelBase<IDialogView<Save
         // Picking an existing list copies its name, which the user can then keep to target that
         // list.
         Storage.Observe(nameof(Storage.SelectedList), () => NewName = Storage.SelectedList?.Name);
+
+        // The view is bound to this model before any property notifications are raised.
+        view.Model = this;
     }
 
     /// <summary>

@@ -34,8 +34,6 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
         MyTemplateActivity activity, AnalysisTreeOperations analysisTreeOperations, ICommandBarService commandBarService,
         IManuscriptViewModel output) : base(view)
         {
-            view.Model = this;
-
             m_document = document;
             BinderViewModel = binderViewModel;
             Properties = properties;
@@ -75,6 +73,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
             {
                 m_commandBarService.NotifyRefresh(true);
             }, nameof(BinderSelectionViewModel.SelectedItem));
+            view.Model = this;
 
 
         }

@@ -53,6 +53,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
 
         private string m_description;
         private string m_dialogTitle = string.Empty;
+        private string m_buttonText;
 
         private IEnumerable<ExchangeRateUsdInformation> m_currencies;
 
@@ -89,7 +90,6 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
             IDbLanguageAccessor dbLanguageAccessor)
             : base(view, typeof(InHouseSeriesViewModel).Name, showHelpTopic, "inhouseseries")
         {
-            ((IView<InHouseSeriesViewModel>)view).Model = this;
             OkCommand = new DelegateCommand<object>(ExecuteOkCommand, a =>
             {
                 return HasAllData();
@@ -116,6 +116,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
             // The first definition becomes the default location; First() throws if the collection
             // is empty.
             SelectedLocation = m_definitionCollectionSource.Collection.First();
+            ((IView<InHouseSeriesViewModel>)view).Model = this;
         }
 
 
@@ -424,7 +425,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
             set => UpdateProperty(ref m_dialogTitle, value);
         }
 
-        public string ButtonText { get; set; }
+        public string ButtonText { get => m_buttonText; set => UpdateProperty(ref m_buttonText, value); }
 
         /// <summary>
         /// Only writable definitions are offered. A read-only location selected from a sheet fails

@@ -17,8 +17,8 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
         public EditingEmbeddedDialogViewModel(IDialogView<EditingEmbeddedDialogViewModel> view)
         {
             View = view;
-            view.Model = this;
             CloseCommand = new DelegateCommand<object>(a => CloseEditing());
+            view.Model = this;
         }
 
         public IDialogView<EditingEmbeddedDialogViewModel> View { get; }

@@ -655,6 +655,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             AdditionalMeta = metaViewModel;
 
             Position = m_resolver.Resolve<DataStorePositionViewModel>().Initialize(definition, oleObject, window, definition.IsNew || definition.IsCreate);
+            OnPropertyChanged(nameof(Position));
 
             try
             {

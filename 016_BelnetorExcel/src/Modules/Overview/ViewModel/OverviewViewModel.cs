@@ -137,7 +137,6 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             ILogger logger)
             : base(view, nameof(OverviewViewModel), showHelpTopic, "overviewbrowser")
         {
-            ((IView<OverviewViewModel>)view).Model = this;
             // Commands are created before the collections below exist, so their can-execute
             // delegates must not run until the basket is built.
             SelectEntitiesCommand = new DelegateCommand<object>(ExecuteSelectEntities);
@@ -171,6 +170,7 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             ColumnsDropTargetHandler = new DragDropData<OverviewViewModel, EntityInBasketViewModel>(this);
 
             DialogTitle = "Create overview";
+            ((IView<OverviewViewModel>)view).Model = this;
         }
 
         /// <summary>
@@ -215,6 +215,7 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             {
                 m_isInitializing = false;
             }
+            OnPropertyChanged(string.Empty);
         }
 
         private void SetSelectedTemplate(IOverviewDataStoreDefinition definition)
