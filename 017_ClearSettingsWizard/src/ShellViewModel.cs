@@ -30,9 +30,6 @@ namespace ClearSettingsWizard
                               ISettingsRepository settingsRepository)
             : base(view)
         {
-            // Setting the model here means Shell.Model is set before the window's Loaded handler
-            // reads it.
-            view.Model = this;
             this.m_quanovelRootRegistryAccessor = quanovelRootRegistryAccessor;
             this.m_quanovelStateRegistryAccessor = quanovelStateRegistryAccessor;
             this.m_messageBoxFacade = messageBoxFacade;
@@ -50,6 +47,9 @@ namespace ClearSettingsWizard
             // counts as already cleared.
             this.ClearCacheCommand = new DelegateCommand<object>(this.ExecuteClearCache);
             this.ClearAutoRestoreStateCommand = new DelegateCommand<object>(this.ExecuteClearAutoRestoreState);
+            // Setting the model here means Shell.Model is set before the window's Loaded handler
+            // reads it.
+            view.Model = this;
         }
 
         public DelegateCommand<object> ClearAllSettingsCommand { get; }

@@ -73,6 +73,8 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
         Values = [];
         ValuesAndForecasts = [];
         RelativeDateForecasts = [];
+        OnPropertyChanged(nameof(Values));
+        OnPropertyChanged(nameof(ValuesAndForecasts));
 
         // The suggested scale is the power of ten that formats the observations well; a magicScale
         // of 3 gives scalePow 1000 and a scale name built from -3.

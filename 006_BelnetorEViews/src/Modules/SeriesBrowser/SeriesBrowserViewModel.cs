@@ -54,7 +54,6 @@ namespace Belnetor.EViews.Modules.SeriesBrowser
         )
             : base(view, nameof(SeriesBrowserViewModel), showHelpTopic, "seriesbrowser")
         {
-            view.Model = this;
             BrowserState = browserState;
             TextSearchState = textSearchState;
             AdditionalState = state;
@@ -89,6 +88,7 @@ namespace Belnetor.EViews.Modules.SeriesBrowser
             // AnySelected reads the list of the current tab, so it must be re-raised whenever the
             // tab changes.
             Observe(nameof(SelectedBrowserIndex), () => OnPropertyChanged(nameof(AnySelected)));
+            view.Model = this;
         }
 
         /// <summary>

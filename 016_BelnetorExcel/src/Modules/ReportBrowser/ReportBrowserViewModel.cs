@@ -45,6 +45,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         private readonly IUsageCounter m_usageCounter;
         private IReportDataManager m_dataManager;
         private IExcelWindowFacade m_window;
+        private string m_dialogTitle;
 
         public ReportBrowserViewModel(IReportBrowserDialogView view, 
             IResolver resolver,
@@ -88,7 +89,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
             m_window = window ?? throw new ArgumentNullException(nameof(window));
         }
         
-        public string DialogTitle { get; set; }
+        public string DialogTitle { get => m_dialogTitle; set => UpdateProperty(ref m_dialogTitle, value); }
         public IReportBrowserState ControlState { get; }
         public string ButtonText { get; set; }
 

@@ -25,10 +25,10 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         /// <param name="errorSink">Where to send any error messages to.</param>
         public CalculationProgressViewModel(ICalculationProgressView view, IErrorSink errorSink)
         {
-            view.Model = this;
             View = view;
             m_errorSink = errorSink;
             Cancel = new DelegateCommand<object>(ExecuteCancel);
+            view.Model = this;
         }
 
         /// <summary>

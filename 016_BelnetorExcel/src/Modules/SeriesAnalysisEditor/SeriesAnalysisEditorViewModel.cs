@@ -45,11 +45,11 @@ namespace Belnetor.Excel.Modules.SeriesAnalysisEditor
                     "seriesanalysiseditor")
 
         {
+            m_usageCounter = usageCounter;
+            CloseCommand = new DelegateCommand<Boolean?>(ExecuteClose);
             // The view gets this model as its data context before any property is set, so the
             // bindings pick up every later change notification.
             view.Model = this;
-            m_usageCounter = usageCounter;
-            CloseCommand = new DelegateCommand<Boolean?>(ExecuteClose);
         }
 
         /// <summary>
@@ -222,10 +222,10 @@ namespace Belnetor.Excel.Modules.SeriesAnalysisEditor
             Length = setting.RateOfChangeAnalysis.Length;
             ScaleFactor = setting.ScaleSetting.ScaleFactor;
             IncludeAnalysisDescriptionInTitle = setting.IncludeAnalysisDescriptionInTitle;
-            // The title mode is stored before Title is assigned, and it does not raise a change
-            // notification, so the enabled state of the title box is only read correctly when
-            // Initialize runs before the view binds.
+            // The title mode is stored before Title is assigned; the title box's enabled state
+            // (IsTitleEditable) reads it, so its change is raised.
             m_titleMode = titleMode;
+            OnPropertyChanged(nameof(IsTitleEditable));
             Title = setting.Title;
             // The setting is kept by reference, and changes are only written into it on OK.
             m_setting = setting;

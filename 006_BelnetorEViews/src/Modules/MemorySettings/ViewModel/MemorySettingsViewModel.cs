@@ -8,13 +8,12 @@ namespace Belnetor.EViews.Modules.MemorySettings.ViewModel
 	{
 		public MemorySettingsViewModel(IMemorySettingsView view)
 		{
-			// The view is bound before the close command exists, so the command must not be used
-			// before construction completes.
-			view.Model = this;
             View = view;
 
             // A null parameter closes with false.
             CloseCommand = new DelegateCommand<bool?>(a => View.Close(a ?? false));
+			// The view is bound once the close command exists.
+			view.Model = this;
 		}
 
         public DelegateCommand<bool?> CloseCommand { get; }

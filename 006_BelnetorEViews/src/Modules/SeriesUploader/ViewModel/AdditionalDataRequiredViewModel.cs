@@ -60,8 +60,6 @@ namespace Belnetor.EViews.Modules.SeriesUploader.ViewModel
             IErrorSink errorSink
         ) : base(view, nameof(AdditionalDataRequiredViewModel), showHelpTopic, helpTopic: "additionaldata")
         {
-            // The view binds to this model, so the view is wired up before any property is set.
-            view.Model = this;
             m_categoryCollectionSource = categoryCollectionSource;
             m_databaseDefinitionSource = databaseDefinitionSource;
             m_attributeValueProvider = attributeValueProvider;
@@ -69,6 +67,8 @@ namespace Belnetor.EViews.Modules.SeriesUploader.ViewModel
             m_errorSink = errorSink;
 
             CloseCommand = new DelegateCommand<bool?>(ExecuteCloseCommand, CanExecuteCloseCommand);
+            // The view binds to this model, so it is wired up once the members it binds are set.
+            view.Model = this;
         }
 
         #endregion CTOR

@@ -94,7 +94,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
       ManuscriptViewModel manuscriptViewModel,
       AnalysisTreeOperations analysisTreeOperations,
       AvailableMacrosForMultipleEntitiesProviderViewModel availableMacrosForMultiple) : base(view) {
-      view.Model = this;
       this.m_logger = logger;
       this.m_errorSink = errorSink;
       this.m_labelsProvider = labelsProvider;
@@ -143,6 +142,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
       // changes.
       this.ChartAutoWarningEnabled = settingsRepository.Load<IAnalyticsSettings>().Result.ChartWarningEnabled;
       settingsRepository.Subscribe<IAnalyticsSettings>(SettingsChanged);
+      view.Model = this;
     }
 
     /// <summary>

@@ -107,7 +107,6 @@ public sealed partial class ChangeDocumentRegionViewModel : WindowViewModelBase<
 		m_dbLanguageAccessor        = dbLanguageAccessor;
 		m_regionsLoader             = regionsLoader;
 		m_definitionCollection      = definitionCollection;
-		view.Model                  = this;
 		m_entityCatalog             = entityCatalog;
 		m_searchResultLoader        = searchResultLoader;
 		m_attributeCollectionSource = attributeCollectionSource;
@@ -120,6 +119,7 @@ public sealed partial class ChangeDocumentRegionViewModel : WindowViewModelBase<
 		Closing                    += HandleClosing;
 		// While work is running, the close button reads Cancel, because closing cancels that work.
 		InProgress.PropertyChanged += (o, e) => CancelText = InProgress.IsClaimed ? "Cancel" : "Close";
+		view.Model                  = this;
 	}
 
 	/// <summary>

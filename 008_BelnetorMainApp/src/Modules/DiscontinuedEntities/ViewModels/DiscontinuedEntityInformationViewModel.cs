@@ -50,11 +50,11 @@ public sealed class DiscontinuedEntityInformationViewModel : WindowViewModelBase
         m_errorSink = errorSink;
         m_entityCatalog = entityCatalog;
 
-        view.Model = this;
-
         OkCommand = new DelegateCommand<object?>(HandleOk, CanHandleOk);
         CompareCommand = new DelegateCommand<object?>(HandleCompare, CanCompare);
         ReplaceAllCommand = new DelegateCommand<object?>(HandleReplaceAll, CanReplaceAll);
+
+        view.Model = this;
     }
 
     /// <summary>

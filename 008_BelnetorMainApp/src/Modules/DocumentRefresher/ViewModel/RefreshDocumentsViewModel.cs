@@ -64,7 +64,6 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
          // Must be built on the UI thread. The Closed handler makes closing the window cancel a
          // running refresh.
          TaskUtilities.VerifyAccess();
-         view.Model = this;
          View = view;
          View.Closed += HandleViewClosed;
          m_logger = logger;
@@ -75,6 +74,7 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
 
          StartCommand = new DelegateCommand<object>(ExecuteRefreshDocuments);
          CancelCommand = new DelegateCommand<object>(ExecuteCancel);
+         view.Model = this;
       }
 
       /// <summary>

@@ -45,7 +45,6 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
         {
             m_titleGenerator = titleGenerator;
             m_definitions = definitions;
-            view.Model = this;
 
             m_seriesCatalog = seriesCatalog;
             m_errorSink = errorSink;
@@ -53,6 +52,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             // CanExecuteChanged so this is checked again.
             CopyCommand = new DelegateCommand<object>(HandleCopy, a => m_targetLocation != null);
             MoveCommand = new DelegateCommand<object>(HandleMove, a => m_targetLocation != null);
+            view.Model = this;
 
         }
 

@@ -61,7 +61,6 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             )
         {
             View = view;
-            view.Model = this;
             m_resolver = resolver;
             m_seriesProviders = seriesProviders;
             m_progressTrackerController = progressTrackerController;
@@ -86,6 +85,7 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             // model through this event.
             eventAggregator.GetEvent<EditInHouseSeriesEvent>().Subscribe(HandleEditInHouseSeriesEvent);
             BrowseTree.Reload();
+            view.Model = this;
         }
 
         private bool CanCreateNewSeries(object? arg) 

@@ -28,7 +28,6 @@ public class ReleasesActivityViewModel : ViewModel<IView<ReleasesActivityViewMod
         : base(view)
     {
         Activity = activity;
-        View.Model = this;
         ReleaseCalendar = calendarReleaseViewModel;
         
 
@@ -38,6 +37,7 @@ public class ReleasesActivityViewModel : ViewModel<IView<ReleasesActivityViewMod
         m_commandHelper.AddHandler(BelnetorCommands.ClearSearchFilterSet, ExecuteClear);
         m_commandHelper.AddHandler(BelnetorCommands.LoadSearchFilterSet, ExecuteLoad);
         m_commandHelper.AddHandler(BelnetorCommands.SaveSearchFilterSetAs, ExecuteSaveAs);
+        View.Model = this;
     }
     private void ExecuteSaveAs(object obj)
     {

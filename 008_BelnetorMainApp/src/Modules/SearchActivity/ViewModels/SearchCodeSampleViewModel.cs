@@ -52,13 +52,13 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
         public SearchCodeSampleViewModel(IDialogView<SearchCodeSampleViewModel> view, ISearchCodeSamplesConfiguration searchCodeSamplesConfiguration, IWebConnectorProxySelector proxySelector, IClipboardAccessor clipboard, EntityListManager entityListManager, IResolver resolver)
             : base(view, nameof(SearchCodeSampleViewModel), null, null)
         {
-            ((IView<SearchCodeSampleViewModel>)view).Model = this;
             CopyCommand = new DelegateCommand(HandleCopyCommand, CanHandleCopyCommand);
             m_searchCodeSamplesConfiguration = searchCodeSamplesConfiguration;
             m_proxySelector = proxySelector;
             m_clipboard = clipboard;
             m_entityListManager = entityListManager;
             m_resolver = resolver;
+            ((IView<SearchCodeSampleViewModel>)view).Model = this;
         }
 
         public DelegateCommand CopyCommand { get; }

@@ -38,8 +38,8 @@ namespace ZallaRen.WpfClient.Modules.DiscontinuedEntities.ViewModels
             m_entityCatalog = entityCatalog;
             m_titleGenerator = titleGenerator;
             m_errorSink = errorSink;
-            view.Model = this;
             OkCommand = new DelegateCommand<object?>(HandleOk);
+            view.Model = this;
         }
 
         public IEnumerable<DiscontinuedEntityViewModel> Entities => m_entities;

@@ -35,7 +35,6 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
         public SeriesRevisionHistoryViewModel(IDialogView<SeriesRevisionHistoryViewModel> view, IShowHelpTopic showHelpTopic, IProgressTrackerController progressTracker, ISeriesRevisionHistoryTableModel tableModel, ISeriesRevisionHistoryTableLoader loader, IErrorSink errorSink)
             : base(view, "SeriesRevisionHistoryViewModel", showHelpTopic, "SeriesRevisionHistoryView")
         {
-            view.Model = this;
             m_progressTracker = progressTracker;
             TableModel = tableModel;
             m_loader = loader;
@@ -45,6 +44,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
             // move the suggested start and end indexes.
             TableModel.Properties.PropertyChanged += HandlePropertiesChanged;
             AddSeriesCommand = new DelegateCommand<string>(HandleAddSeries);
+            view.Model = this;
         }
         /// <summary>
         /// Selecting a series loads it at once. The name joins the list only if that left a

@@ -24,9 +24,9 @@ namespace ZallaRen.WpfClient.Modules.WatchlistActivity.ViewModels
         {
             Activity = activity;
             m_repositoryService = repositoryService;
-            view.Model = this;
             RefreshCommand = new DelegateCommand(() => Load(true));
             Load(false);
+            view.Model = this;
         }
 
         public ExtendedHeader HeaderInfo { get; } = new ExtendedHeader { Title = "Watchlist", ToolTip = "Documents whose series you watch, and their updates.", IconicBrushId = "WatchlistIconicBrush" };
