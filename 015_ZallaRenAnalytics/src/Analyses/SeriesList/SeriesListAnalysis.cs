@@ -82,7 +82,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
             // The members of the lists are among the references, after the lists themselves.
             var inputs = references.Where(r => r.Entity != null && !r.IsList && r.AnnounceError == null).ToList();
-            var frequencies = inputs.Select(r => r.Entity.MetaAttributes.TryGetFirstValue("Frequency", out string f) ? WellKnownAttributeNames.ParseFrequency(f) : (SeriesCalendarFrequency?)null).Where(f => f != null).ToList();
+            var frequencies = inputs.Select(r => r.Entity.MetaAttributes.TryGetFirstValue("Frequency", out string f) ? WellKnownAttributeNames.ParseFrequency(f) : (SeriesCalendarFrequency?)null).ToList();
             data.HighestFrequencyInInput = frequencies.Max();
             data.LowestFrequencyInInput = frequencies.Min();
             SeriesCalendarFrequency frequency = properties.FrequencyMode switch

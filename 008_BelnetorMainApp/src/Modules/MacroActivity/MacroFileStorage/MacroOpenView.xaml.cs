@@ -9,13 +9,9 @@ public partial class MacroOpenView : Dialog, IDialogView<MacroOpenViewModel>
     {
         InitializeComponent();
 
-        // The list's selection goes to the model (which opens every selected file), and Open is
-        // asked again once the model holds it. The context menu shows the selected file's history.
-        MacroFileList.SelectionChanged += (_, _) =>
-        {
-            Model.SelectionChangedCommand.Execute(MacroFileList.SelectedItems);
-            Model.OpenCommand.RaiseCanExecuteChanged();
-        };
+        // The list's selection goes to the model (which opens every selected file). The context
+        // menu shows the selected file's history.
+        MacroFileList.SelectionChanged += (_, _) => Model.SelectionChangedCommand.Execute(MacroFileList.SelectedItems);
         MacroFileList.ContextMenuOpening += (_, _) => Model.ContextMenuOpeningCommand.Execute(null);
     }
 

@@ -70,6 +70,9 @@ public class MacroOpenViewModel : MacroFileDialogViewModelBase<IDialogView<Macro
             if (item is IMacroFile file)
                 SelectedFiles.Add(file);
         }
+
+        // Open is decided by the files selected here.
+        OpenCommand.RaiseCanExecuteChanged();
     }
 
     public ICommand SelectionChangedCommand { get; }
