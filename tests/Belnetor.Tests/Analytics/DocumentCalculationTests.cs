@@ -184,9 +184,7 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
 
         protected override void ConfigureSettings(ISettingsRepository settings, Configurator configurator)
         {
-            var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
-            user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server };
-            Container!.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, user);
+            Container!.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, CommunicationRegistrationTests.User(m_server));
             Container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.MachineRegistryName, new MemoryRegistry(SettingsUtilities.MachineRegistryName));
             base.ConfigureSettings(settings, configurator);
         }

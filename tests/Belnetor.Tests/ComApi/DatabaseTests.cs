@@ -9,10 +9,8 @@ using Unity.Lifetime;
 using Xunit;
 using ZallaRen.AccountSettings;
 using ZallaRen.Analytics.Providers.CentralDatabase;
-using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.WindowsClient.OAuth;
-using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
 
 namespace Belnetor.Tests.ComApi
 {
@@ -32,11 +30,9 @@ namespace Belnetor.Tests.ComApi
         [Fact]
         public void The_database_serves_what_the_accounts_roles_grant_and_refuses_the_rest()
         {
-            var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
-            user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server.Url };
+            var user = CommunicationRegistrationTests.User(m_server.Url);
             user.Keys["UsageStatistics"] = new() { ["IsActive"] = 0 };
             var container = CommunicationRegistrationTests.CreateContainer(user);
-            container.RegisterType<ZallaRen.Common.IConverter, ZallaRen.Common.Converter>();
             DefaultCentralDatabaseRegistration.Register(container);
             container.RegisterType<IDatabase, Database>(new ContainerControlledLifetimeManager());
             container.RegisterType<ICalculationEngine, CalculationEngine>(new ContainerControlledLifetimeManager());

@@ -14,13 +14,11 @@ using ZallaRen.Communication.Cache;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.DataSeries.FrequencyConversion;
-using ZallaRen.Settings2;
 using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Communication;
 using Belnetor.Tests.Analytics;
 using Unity;
 using Xunit;
-using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
 
 namespace Belnetor.Tests.EViews
 {
@@ -84,9 +82,7 @@ namespace Belnetor.Tests.EViews
         public void A_series_EViews_writes_becomes_a_series_for_its_central_database_that_needs_no_more_data_only_when_complete()
         {
             // The region and unit are read as the server's attribute dictionary and in-house value list give them.
-            var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
-            user.Keys[@"Communication\Connector"] = new() { ["UserName"] = "demo", ["Password"] = "demo", ["DefaultServer"] = m_server.Url };
-            var container = CommunicationRegistrationTests.CreateContainer(user);
+            var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(m_server.Url));
             container.RegisterSingleton<ICuratedAttributeValueProvider, CuratedAttributeValueProvider>();
             IEViewsSeriesDataToSeriesConverter converter = new EViewsSeriesDataToSeriesConverter(NullLogger.Instance, new EViewsAttributeResolver(NullLogger.Instance),
                 new EViewsValueConverter(NullLogger.Instance, new Converter(NullLogger.Instance)), new EViewsFrequencyConverter(), container.Resolve<EViewsRegionInterpreter>(), new Categories(),

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.AnalyticsActivity.Actions;
 using Belnetor.MainApp.Modules.StartPageActivity;
@@ -35,20 +34,6 @@ public sealed class ActionLinkTests : IClassFixture<DataServerFixture>
         public override object CreateToolBar() => null;
     }
 
-    /// <summary>
-    /// The errors reported to the user, each as its exception's message and the text.
-    /// </summary>
-    public class Reports : DispatchProxy
-    {
-        public List<string> Messages { get; } = new();
-
-        protected override object Invoke(MethodInfo method, object[] args)
-        {
-            Messages.Add(string.Join(": ", args.OfType<string>().Concat(args.OfType<Exception>().Select(e => e.Message))));
-            return null;
-        }
-    }
-
     [Fact]
     public async Task An_activity_opens_the_links_that_name_its_actions()
     {
@@ -56,7 +41,10 @@ public sealed class ActionLinkTests : IClassFixture<DataServerFixture>
         module.RegisterType<IResolver, UnityContainerAdapter>(new ContainerControlledLifetimeManager());
         module.RegisterInstance<IEventAggregator>(new EventAggregator());
         module.RegisterFactory<IActivityManager>(_ => null);
-        var errors = DispatchProxy.Create<IErrorSink, Reports>();
+        // The errors reported (of any kind), each as its text and its exception's message.
+        var messages = new List<string>();
+        Func<object[], object> record = args => { messages.Add(string.Join(": ", args.OfType<string>().Concat(args.OfType<Exception>().Select(e => e.Message)))); return null; };
+        var errors = MyListsTests.Fake.Of<IErrorSink>(new() { ["ReportUserError"] = record, ["ReportError"] = record, ["ReportWarning"] = record, ["ReportInfo"] = record });
         module.RegisterInstance(errors);
         module.RegisterSingleton<IActivity, LinkActivity>();
         // As the analytics and the start page activities' modules register them.
@@ -68,7 +56,7 @@ public sealed class ActionLinkTests : IClassFixture<DataServerFixture>
 
         Assert.Equal([browse, login], opened);
         // The browse action asked the server for the node's place in the tree.
-        Assert.Equal(["Unable to retrieve location for link: No tree node nosuchnode"], ((Reports)errors).Messages);
+        Assert.Equal(["Unable to retrieve location for link: No tree node nosuchnode"], messages);
         Assert.Contains(module.Resolve<IUsageCounterContainer>().Counters, c => c.EndsWith("StartPageActivity.LoginAction"));
     }
 }

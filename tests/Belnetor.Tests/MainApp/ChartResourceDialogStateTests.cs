@@ -1,13 +1,11 @@
 using Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels;
+using Belnetor.Tests.Communication;
 using Unity;
 using Xunit;
 using ZallaRen;
 using ZallaRen.AnalyticsProperties.PublishedAssets;
 using ZallaRen.Common.Enums;
-using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
-using ZallaRen.Unity;
-using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Modules.PublishedAsset;
 using ZallaRen.WpfClient.Utilities;
 using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
@@ -24,11 +22,8 @@ public sealed class ChartResourceDialogStateTests
     [Fact]
     public async Task TheSelectedPublishProfileIsSavedAndReadBack()
     {
-        var container = new UnityContainer();
         var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
-        container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, user);
-        container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.MachineRegistryName, new MemoryRegistry(SettingsUtilities.MachineRegistryName));
-        var settings = new SettingsRepository(new UnityContainerAdapter(container), NullLogger.Instance);
+        var settings = CommunicationRegistrationTests.CreateContainer(user).Resolve<ISettingsRepository>();
         var key = RegistryHelper.FormatApplicationStateRegistryKey("MainApp", "AnalyticsActivity\\CreatePublishedAssetDialog");
         settings.RegisterRegistrySetting<CreateChartResourceDialogState, CreateChartResourceDialogState>(nameof(CreateChartResourceViewModel), true, key);
         var profile = new PublishProfileSetting("Slides", false, [new PublishProfileSizeItem("Wide", 1280, 720, ChartSizeUnit.Pixel)], 1);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -8,9 +7,7 @@ using Belnetor.MainApp.Modules.MyListsActivity;
 using Belnetor.Tests.Communication;
 using Xunit;
 using ZallaRen.Analytics.Lists;
-using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
-using ZallaRen.AnalyticsProperties.Lists;
 using ZallaRen.Common.Logging;
 using ZallaRen.Communication;
 using ZallaRen.FileStorage;
@@ -56,7 +53,7 @@ public sealed class MyListConverterTests : IClassFixture<DataServerFixture>
         var child = MyListsTests.NewList();
         using (var read = await storage.ReadFile(folder.Path.Combine("nordicgrowth.mbndl"), CachePreference.AvoidCache, CancellationToken.None))
             child.InitializeAsTimeSeriesList(XDocument.Load(read.Data));
-        var properties = new AnalysisProperties(Guid.Empty, child.GetPropertiesSnapshot()).LoadRecord<MyListProperties>(MyListsTests.Converter);
+        var properties = MyListsTests.Read(child);
         Assert.Equal(folder.Path.Combine("nordicgdp.mbndl"), properties.Parent);
         Assert.Equal("Region", child.KeyType);
         Assert.Equal(new[] { ("se", "Sweden", "segdp_g"), ("no", "Norway", "nogdp_g") },

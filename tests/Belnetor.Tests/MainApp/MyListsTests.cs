@@ -47,7 +47,7 @@ namespace Belnetor.Tests.MainApp
             return new MyListDataModel(new ZallaRen.Unity.UnityContainerAdapter(container), Converter, new RecordFactory(null), application);
         }
 
-        private static MyListProperties Read(MyListDataModel list) =>
+        internal static MyListProperties Read(MyListDataModel list) =>
             new AnalysisProperties(Guid.Empty, list.GetPropertiesSnapshot()).LoadRecord<MyListProperties>(Converter);
 
         [Fact]

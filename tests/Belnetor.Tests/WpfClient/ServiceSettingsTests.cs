@@ -1,12 +1,10 @@
+using Belnetor.Tests.Communication;
 using Unity;
 using Xunit;
 using ZallaRen.AnalyticsProperties.PublishedAssets;
 using ZallaRen.Common;
 using ZallaRen.Common.Enums;
-using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
-using ZallaRen.Unity;
-using ZallaRen.Utilities;
 using ZallaRen.WpfClient.Modules.PublishedAsset;
 using ZallaRen.WpfClient.Utilities;
 using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
@@ -19,14 +17,11 @@ namespace Belnetor.Tests.WpfClient;
 /// </summary>
 public sealed class ServiceSettingsTests
 {
-    private readonly SettingsRepository m_settings;
+    private readonly ISettingsRepository m_settings;
 
     public ServiceSettingsTests()
     {
-        var container = new UnityContainer();
-        container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, new MemoryRegistry(SettingsUtilities.UserRegistryName));
-        container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.MachineRegistryName, new MemoryRegistry(SettingsUtilities.MachineRegistryName));
-        m_settings = new SettingsRepository(new UnityContainerAdapter(container), NullLogger.Instance);
+        m_settings = CommunicationRegistrationTests.CreateContainer(new MemoryRegistry(SettingsUtilities.UserRegistryName)).Resolve<ISettingsRepository>();
         m_settings.RegisterRegistrySetting<IPublishProfileSettings, PublishProfileSettings>(false, RegistryHelper.FormatApplicationStateRegistryKey("Common", "PublishProfiles"));
     }
 
