@@ -30,6 +30,27 @@ namespace ZallaRen.WpfClient.Controls
 
 		public static void SetBindWidth(DependencyObject element, bool value) => element.SetValue(BindWidthProperty, value);
 
+		/// <summary>
+		/// The analysis' fill-down handler (a <c>SimpleFillDownHandler&lt;T&gt;</c>): it fills down over
+		/// this grid's rows in their shown order, from and to the selected ones.
+		/// </summary>
+		public static readonly DependencyProperty FillDownHandlerProperty = DependencyProperty.Register(
+			nameof(FillDownHandler), typeof(object), typeof(BelnetorRadGridView), new PropertyMetadata(null, OnFillDownHandlerChanged));
+
+		public object? FillDownHandler
+		{
+			get => GetValue(FillDownHandlerProperty);
+			set => SetValue(FillDownHandlerProperty, value);
+		}
+
+		private static void OnFillDownHandlerChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var grid = (BelnetorRadGridView)d;
+			var type = e.NewValue?.GetType();
+			type?.GetProperty("ControlItems")?.SetValue(e.NewValue, grid.Items);
+			type?.GetProperty("SelectedItems")?.SetValue(e.NewValue, grid.SelectedItems);
+		}
+
 		private static void OnSelectRowOnFocusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			if (d is not UIElement element)
