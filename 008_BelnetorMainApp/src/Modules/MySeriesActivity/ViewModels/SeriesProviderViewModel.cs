@@ -69,7 +69,8 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             SelectEntitiesCommand = new DelegateCommand<object?>(ExecuteSelectEntities, a => SelectedProvider != null);
             CreateNewSeriesCommand = new DelegateCommand<object?>(ExecuteCreateNewSeries, CanCreateNewSeries);
             DeleteSelectEntitiesCommand = new DelegateCommand<object?>(ExecuteDeleteSelectEntities, CanExecuteDeleteSeries);
-            MoveOrCopyInHouseSeriesCommand = new DelegateCommand<object?>(ExecuteMoveOrCopyInHouseSeries, a => SelectedProvider?.SupportsMoveOrCopy ?? false);
+            MoveOrCopyInHouseSeriesCommand = new DelegateCommand<object?>(ExecuteMoveOrCopyInHouseSeries, a => SelectedProvider?.SupportsMoveOrCopy ?? false)
+                .ObservesProperty(() => SelectedProvider);
             State = viewModelState;
             BrowseTree = entityBrowseViewModel;
             m_errorSink = errorSink;

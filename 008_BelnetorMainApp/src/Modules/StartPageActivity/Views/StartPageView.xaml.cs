@@ -4,6 +4,7 @@ using Belnetor.MainApp.Modules.StartPageActivity.ViewModels;
 using Prism;
 using System;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 
@@ -57,6 +58,15 @@ namespace Belnetor.MainApp.Modules.StartPageActivity.Views
             // RadRowItem and its bound Item handed to the view model. Model is read from
             // DataContext, so a null or non-StartPageViewModel context makes this call throw.
             Model.RowExpandedChanged((((RadRowItem)e.Row)).Item);
+        }
+
+        /// <summary>
+        /// Opens the add-on dataset's web page in the browser through the model.
+        /// </summary>
+        private void OpenWebPage(object sender, RequestNavigateEventArgs e)
+        {
+            Model.BrowseToWebpageCommand.Execute(e.Uri);
+            e.Handled = true;
         }
     }
 }
