@@ -29,6 +29,7 @@ public sealed class CrossSectionViewProperties :
     private bool m_isInitializedWithData;
     private Guid m_analysisId;
     private ICrossSectionOperationViewModel m_currentOperation;
+    private CrossSectionOperation m_copiedOperation;
     private bool m_hasRemovedChannels;
     private bool m_hasLists;
     public ObservableCollection<CrossSectionChannelViewProperties> Channels { get; } = new();
@@ -47,6 +48,9 @@ public sealed class CrossSectionViewProperties :
         State = state;
         AddOperationCommand = new DelegateCommand<CrossSectionFunction?>(DoAddOperation);
         RemoveOperationCommand = new DelegateCommand(DoRemoveOperation);
+        CutOperationCommand = new DelegateCommand(DoCutOperation);
+        CopyOperationCommand = new DelegateCommand(DoCopyOperation);
+        PasteOperationCommand = new DelegateCommand(DoPasteOperation, () => m_copiedOperation != null);
     }
 
     public bool HasLists
@@ -137,6 +141,48 @@ public sealed class CrossSectionViewProperties :
         {
             Operations.Operations.Remove(CurrentOperation.BaseOperation);
         }
+    }
+
+    private void DoCutOperation()
+    {
+        DoCopyOperation();
+        DoRemoveOperation();
+    }
+
+    private void DoCopyOperation()
+    {
+        if (CurrentOperation == null)
+        {
+            return;
+        }
+
+        m_copiedOperation = CopyOf(CurrentOperation.BaseOperation);
+        ((DelegateCommand)PasteOperationCommand).RaiseCanExecuteChanged();
+    }
+
+    private void DoPasteOperation()
+    {
+        var operation = CopyOf(m_copiedOperation);
+        operation.Index = GetOperationIndex();
+        Operations.Operations.Add(operation);
+    }
+
+    /// <summary>
+    /// A copy with a fresh channel id that keeps the function, its parameters, the name and which
+    /// series are included.
+    /// </summary>
+    private static CrossSectionOperation CopyOf(CrossSectionOperation source)
+    {
+        var copy = source.Clone();
+        copy.CustomName = source.CustomName;
+        copy.IsNewFormat = true;
+        copy.Channels.AddRange(source.Channels.Select(channel => new CrossSectionSeriesDefinition
+        {
+                ChannelId = channel.ChannelId,
+                IsIncluded = channel.IsIncluded,
+                IsNew = false
+        }));
+        return copy;
     }
 
     /// <summary>

@@ -219,6 +219,8 @@ namespace Belnetor.MainApp.Documents
             {
                 m_cutOrCopiedOperations.Add(Clone(opVm.BaseOperation));
             }
+
+            ((DelegateCommand<object>)PasteOperationCommand).RaiseCanExecuteChanged();
         }
 
         public ScalarOperation Clone(ScalarOperation source)

@@ -28,9 +28,13 @@ namespace Belnetor.MainApp.Documents.Scalar2
 			var width = m_table.ViewProperties.State.ColumnWidth.TryGetValue(key, out var outW) ? outW : 150;
 			// An unset stored width is NaN; 150 is used then, the same as when no width is saved.
 			if (double.IsNaN(width)) width = 150;
+			// The cell shows its Scalar2CellViewModel through that type's data template.
+			var cell = new FrameworkElementFactory(typeof(System.Windows.Controls.ContentPresenter));
+			cell.SetBinding(System.Windows.Controls.ContentPresenter.ContentProperty, new Binding("[" + c.ChannelId + "]"));
 			var column = new GridViewDataColumn
 			{
 				DataMemberBinding = new Binding("[" + c.ChannelId + "]"),
+				CellTemplate = new DataTemplate { VisualTree = cell },
 				Header = new Scalar2TableColumnSpecification(c),
 				IsSortable = false,
 				IsReadOnly = true,

@@ -11,6 +11,7 @@ using ZallaRen.WpfClient.ViewModels;
 using Telerik.Windows.Controls;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -27,6 +28,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
     public class Scalar2TableViewProperties : Scalar2TableProperties
     {
         private bool m_hasLists;
+        private IList<GridViewCellInfo> m_selectedCells;
 
         private readonly ValueDescription<MissingInputMode>[] m_missingInputModeOptions = new [] {
             ValueDescription.Create(MissingInputMode.Error, "Error", "Missing series are treated as an errors."),
@@ -78,7 +80,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
 
         private bool CanExecuteDeleteRow(IList<GridViewCellInfo> selection)
         {
-            if (selection.FirstOrDefault()?.Item is Scalar2TableRowViewModel row)
+            if (selection?.FirstOrDefault()?.Item is Scalar2TableRowViewModel row)
             {
                 // A row can be deleted only while the table has a custom column, one with no list
                 // or constant source, and only if the row is not keyed to a list item. Rows that
@@ -122,7 +124,27 @@ namespace Belnetor.MainApp.Documents.Scalar2
 
         public IViewPropertiesState State => ViewProperties.State;
 
-        public IList<GridViewCellInfo> SelectedCells { get; set; }
+        /// <summary>
+        /// The table grid's selected cells, handed over by the view; the row delete is asked again
+        /// whenever they change.
+        /// </summary>
+        public IList<GridViewCellInfo> SelectedCells
+        {
+            get => m_selectedCells;
+            set
+            {
+                if (ReferenceEquals(m_selectedCells, value))
+                {
+                    return;
+                }
+
+                m_selectedCells = value;
+                if (value is INotifyCollectionChanged cells)
+                {
+                    cells.CollectionChanged += (_, _) => ((DelegateCommand<IList<GridViewCellInfo>>)DeleteRowCommand).RaiseCanExecuteChanged();
+                }
+            }
+        }
 
         public void UpdateChannels()
         {

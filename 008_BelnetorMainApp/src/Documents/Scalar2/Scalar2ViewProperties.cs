@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -50,6 +51,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
             new MultipleSelectionComboBoxItemsProvider<TitleComponent>();
         private string m_addNewListToOutputTip;
         private string m_addNewListToolTip;
+        private IList m_selectedInputs;
 
         public Scalar2ViewProperties(IResolver resolver, RecordFactory recordFactory, IConverter converter, IShowHelpTopic showHelp, Scalar2ViewPropertiesState state, ITitleGeneratorBase titleGeneratorBase, IModalDialogHost modalDialogHost)
         {
@@ -84,8 +86,33 @@ namespace Belnetor.MainApp.Documents.Scalar2
             PropertyChangedEventManager.AddHandler(ScalarTitleComponents, (o, e) => HandleTitleUpdate(), nameof(MultipleSelectionComboBoxItemsProvider<TitleComponent>.SelectedItems));
         }
 
-        
-        public IList SelectedInputs { get; set; }
+
+        /// <summary>
+        /// The input grid's selected items, handed over by the view; the column commands are asked
+        /// again whenever they change.
+        /// </summary>
+        public IList SelectedInputs
+        {
+            get => m_selectedInputs;
+            set
+            {
+                if (ReferenceEquals(m_selectedInputs, value))
+                {
+                    return;
+                }
+
+                m_selectedInputs = value;
+                if (value is INotifyCollectionChanged inputs)
+                {
+                    inputs.CollectionChanged += (_, _) =>
+                    {
+                        ((DelegateCommand<Scalar2TableViewProperties>)AddNewConstantColumnCommand).RaiseCanExecuteChanged();
+                        ((DelegateCommand<Scalar2TableViewProperties>)AddNewListColumnCommand).RaiseCanExecuteChanged();
+                        ((DelegateCommand<Scalar2TableViewProperties>)AddListToOutputCommand).RaiseCanExecuteChanged();
+                    };
+                }
+            }
+        }
 
         private bool CanExecuteAddNewConstant(Scalar2TableViewProperties table)
         {
