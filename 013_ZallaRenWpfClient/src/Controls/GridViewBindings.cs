@@ -14,8 +14,8 @@ namespace ZallaRen.WpfClient.Controls
 	/// What an analysis grid hands its view model: its selected items or cells, set on the member of
 	/// its data context that SelectedItemsTarget or SelectedCellsTarget names; its columns, made by
 	/// ColumnFactory for each item of ColumnsSource; and its paste and delete (Ctrl+V, Del, or
-	/// ApplicationCommands.Paste and Delete aimed at it) of the selected cells, run as PasteCommand
-	/// and DeleteCommand with a <see cref="CustomCopyEventArgs"/>.
+	/// ApplicationCommands.Paste and Delete aimed at it) of the selected cells, run as PasteCellsCommand
+	/// and DeleteCellsCommand with a <see cref="CustomCopyEventArgs"/>.
 	/// </summary>
 	public static class GridViewBindings
 	{
@@ -31,11 +31,11 @@ namespace ZallaRen.WpfClient.Controls
 		public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.RegisterAttached(
 			"ColumnsSource", typeof(IEnumerable), typeof(GridViewBindings), new PropertyMetadata(null, OnColumnsChanged));
 
-		public static readonly DependencyProperty PasteCommandProperty = DependencyProperty.RegisterAttached(
-			"PasteCommand", typeof(ICommand), typeof(GridViewBindings), new PropertyMetadata(null, OnCommandChanged));
+		public static readonly DependencyProperty PasteCellsCommandProperty = DependencyProperty.RegisterAttached(
+			"PasteCellsCommand", typeof(ICommand), typeof(GridViewBindings), new PropertyMetadata(null, OnCommandChanged));
 
-		public static readonly DependencyProperty DeleteCommandProperty = DependencyProperty.RegisterAttached(
-			"DeleteCommand", typeof(ICommand), typeof(GridViewBindings), new PropertyMetadata(null, OnCommandChanged));
+		public static readonly DependencyProperty DeleteCellsCommandProperty = DependencyProperty.RegisterAttached(
+			"DeleteCellsCommand", typeof(ICommand), typeof(GridViewBindings), new PropertyMetadata(null, OnCommandChanged));
 
 		private static readonly DependencyProperty ColumnMakerProperty = DependencyProperty.RegisterAttached(
 			"ColumnMaker", typeof(ColumnMaker), typeof(GridViewBindings), new PropertyMetadata(null));
@@ -56,13 +56,13 @@ namespace ZallaRen.WpfClient.Controls
 
 		public static void SetColumnsSource(DependencyObject element, IEnumerable value) => element.SetValue(ColumnsSourceProperty, value);
 
-		public static ICommand GetPasteCommand(DependencyObject element) => (ICommand)element.GetValue(PasteCommandProperty);
+		public static ICommand GetPasteCellsCommand(DependencyObject element) => (ICommand)element.GetValue(PasteCellsCommandProperty);
 
-		public static void SetPasteCommand(DependencyObject element, ICommand value) => element.SetValue(PasteCommandProperty, value);
+		public static void SetPasteCellsCommand(DependencyObject element, ICommand value) => element.SetValue(PasteCellsCommandProperty, value);
 
-		public static ICommand GetDeleteCommand(DependencyObject element) => (ICommand)element.GetValue(DeleteCommandProperty);
+		public static ICommand GetDeleteCellsCommand(DependencyObject element) => (ICommand)element.GetValue(DeleteCellsCommandProperty);
 
-		public static void SetDeleteCommand(DependencyObject element, ICommand value) => element.SetValue(DeleteCommandProperty, value);
+		public static void SetDeleteCellsCommand(DependencyObject element, ICommand value) => element.SetValue(DeleteCellsCommandProperty, value);
 
 		private static void OnSelectionTargetChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
@@ -121,8 +121,8 @@ namespace ZallaRen.WpfClient.Controls
 			if (e.OriginalSource is TextBox)
 				return null;
 			if (routedCommand == ApplicationCommands.Paste)
-				return GetPasteCommand(grid);
-			return routedCommand == ApplicationCommands.Delete ? GetDeleteCommand(grid) : null;
+				return GetPasteCellsCommand(grid);
+			return routedCommand == ApplicationCommands.Delete ? GetDeleteCellsCommand(grid) : null;
 		}
 
 		private static void OnPreviewCanExecute(object sender, CanExecuteRoutedEventArgs e)
