@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -51,48 +49,6 @@ namespace ZallaRen.WpfClient.Controls
 			var type = e.NewValue?.GetType();
 			type?.GetProperty("ControlItems")?.SetValue(e.NewValue, grid.Items);
 			type?.GetProperty("SelectedItems")?.SetValue(e.NewValue, grid.SelectedItems);
-		}
-
-		/// <summary>
-		/// Builds a column for each item of <see cref="ColumnsSource"/> (the vector autoregression's
-		/// lag indexes), after the columns declared in XAML.
-		/// </summary>
-		public static readonly DependencyProperty ColumnFactoryProperty = DependencyProperty.Register(
-			nameof(ColumnFactory), typeof(IColumnFactory), typeof(BelnetorRadGridView), new PropertyMetadata(null, OnFactoryColumnsChanged));
-
-		public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.Register(
-			nameof(ColumnsSource), typeof(IEnumerable), typeof(BelnetorRadGridView), new PropertyMetadata(null, OnFactoryColumnsChanged));
-
-		private readonly List<Telerik.Windows.Controls.GridViewColumn> m_factoryColumns = new();
-
-		public IColumnFactory? ColumnFactory
-		{
-			get => (IColumnFactory?)GetValue(ColumnFactoryProperty);
-			set => SetValue(ColumnFactoryProperty, value);
-		}
-
-		public IEnumerable? ColumnsSource
-		{
-			get => (IEnumerable?)GetValue(ColumnsSourceProperty);
-			set => SetValue(ColumnsSourceProperty, value);
-		}
-
-		private static void OnFactoryColumnsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-		{
-			var grid = (BelnetorRadGridView)d;
-			foreach (var column in grid.m_factoryColumns)
-				grid.Columns.Remove(column);
-			grid.m_factoryColumns.Clear();
-			if (grid.ColumnFactory == null || grid.ColumnsSource == null)
-				return;
-			foreach (var item in grid.ColumnsSource)
-			{
-				if (grid.ColumnFactory.CreateColumn(item) is { } column)
-				{
-					grid.m_factoryColumns.Add(column);
-					grid.Columns.Add(column);
-				}
-			}
 		}
 
 		private static void OnSelectRowOnFocusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
