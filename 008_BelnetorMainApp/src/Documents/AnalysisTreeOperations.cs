@@ -103,7 +103,7 @@ namespace Belnetor.MainApp.Documents {
         /// The root "SeriesList" analysis can be neither deleted nor renamed; a null selection also
         /// counts as not allowed.
         /// </summary>
-        private static bool IsAnalysisNotSeriesList(AnalysisViewModel? analysis) => analysis != null && analysis.AnalysisName != "SeriesList";
+        private static bool IsAnalysisNotSeriesList(AnalysisViewModel? analysis) => analysis != null && analysis.AnalysisInformation.AnalysisName != "SeriesList";
 
         private static bool CanDeleteSelectedAnalysis(AnalysisViewModel? analysis) => IsAnalysisNotSeriesList(analysis);
 

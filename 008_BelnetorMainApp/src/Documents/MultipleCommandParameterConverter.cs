@@ -14,12 +14,12 @@ namespace Belnetor.MainApp.Documents
     public sealed class MultipleCommandParameterConverter : IMultiValueConverter
     {
         /// <summary>
-        /// Returns a new list rather than the binding's array, so the command receives a copy of
-        /// the values taken at the time of conversion.
+        /// Returns a copy of the binding's array, so the command receives the values taken at the
+        /// time of conversion (an object[], which the commands that take several values expect).
         /// </summary>
         object IMultiValueConverter.Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            return new List<object>(values);
+            return values.Clone();
         }
 
         object[] IMultiValueConverter.ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
