@@ -617,10 +617,12 @@ Example:
                     return null;
                 }
 
-                // The column binds through the indexer with the channel id as key and is placed in
-                // the column group of the channel's list, whose name is that ListId.
+                // The column, headed by the channel's description, binds through the indexer with
+                // the channel id as key and is placed in the column group of the channel's list,
+                // whose name is that ListId.
                 return new BelnetorRadGridViewTextColumn
                 {
+                    Header = channel.Description,
                     DataMemberBinding = new Binding("[" + channel.AnalysisChannelId + "]"),
                     DataType = typeof(double),
                     Width = 100d,

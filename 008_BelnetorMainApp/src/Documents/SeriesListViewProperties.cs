@@ -30,10 +30,12 @@ namespace Belnetor.MainApp.Documents
   public sealed class SeriesListViewProperties : SeriesListProperties, IAnalysisViewModel, ICommandBarSource, ICommandTarget
   {
     private readonly IConverter m_converter;
+    private readonly RecordFactory m_recordFactory;
     private readonly IUsageCounter m_usageCounter;
     private readonly Lazy<ICommonDialogController> m_dialogController;
     private readonly RoutedCommandHelper m_routedCommandHelper = new RoutedCommandHelper();
     private readonly SeriesListCommandBar m_commandBar = new SeriesListCommandBar();
+    private readonly InProgressFlag m_isUpdating = new InProgressFlag();
     private IManuscriptDataViewModel m_document;
     private Guid m_analysisId;
     private bool m_isInitializedWithData;
@@ -51,6 +53,7 @@ namespace Belnetor.MainApp.Documents
     {
       State = state;
       m_converter = converter;
+      m_recordFactory = recordFactory;
       m_usageCounter = usageCounter;
       m_dialogController = dialogController;
       SeriesInfo = seriesInfo;
@@ -60,6 +63,10 @@ namespace Belnetor.MainApp.Documents
       // The input view properties are created by the document's record factory; each gets this
       // analysis, which it tells about forecast edits.
       recordFactory.RegisterCreatedCallback<IRequiresObject<SeriesListViewProperties>>(x => x.Requirement = this);
+      recordFactory.RegisterType<SeriesListInputProperties, SeriesListInputViewProperties>();
+      recordFactory.RegisterType<SeriesListInputChannelProperties, SeriesListInputChannelViewProperties>();
+      recordFactory.RegisterType<SeriesListEmbeddedSeriesProperties, SeriesListEmbeddedSeriesViewProperties>();
+      recordFactory.RegisterType<SeriesListEmbeddedSeriesChannelProperties, SeriesListEmbeddedSeriesChannelViewProperties>();
     }
 
     public IViewPropertiesState State { get; }
@@ -126,6 +133,13 @@ namespace Belnetor.MainApp.Documents
       ManuscriptDataChangedEventManager.AddHandler(m_document, ManuscriptChanged);
 
       UpdateChannels(m_document.GetCalculationResult(m_analysisId));
+      // The edits of the series list's own settings and of its nested properties go to the
+      // document; the channels report theirs in ChannelPropertiesChanged.
+      PropertyChangeListener.Listen(this, (path, itemsInPath, propertyName, source) =>
+      {
+        if (m_isInitializedWithData && !m_isUpdating.IsClaimed && source is not SeriesListChannelViewProperties)
+          m_document.PropertiesChanged(m_analysisId, path, itemsInPath, source, propertyName);
+      });
       // Set after the first channel load, so the handlers attached while loading do not report
       // those changes back to the document.
       IsInitializedWithData = true;
@@ -166,6 +180,8 @@ namespace Belnetor.MainApp.Documents
       if (calculationResult?.AnalysisProperties == null)
         return;
 
+      using var updating = m_isUpdating.Claim();
+      calculationResult.AnalysisProperties.LoadRecord(this, m_converter, m_recordFactory);
       AnalysisViewHelper.UpdateChannelsFromPreparedResult(calculationResult, Channels, ChannelPropertiesChanged, m_converter);
       foreach (var channel in Channels)
       {
