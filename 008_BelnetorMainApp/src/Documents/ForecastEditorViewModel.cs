@@ -39,15 +39,14 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
 
         ScaleFactors = scaleFactors;
 
-        // The view is bound before the commands are created, so bindings to the commands are only
-        // picked up if the base class raises change notifications.
-        View!.Model = this;
-
         m_clipboardAccessor = clipboardAccessor;
 
         OkCommand = new DelegateCommand<object?>(Save);
         CancelCommand = new DelegateCommand<object?>(Cancel);
         RemoveAllCommand = new DelegateCommand<object?>(DoRemoveAll);
+
+        // The view reads the commands when it gets its model, so it gets it last.
+        View!.Model = this;
     }
 
 #pragma warning disable MA0051 // Method is too long
@@ -59,6 +58,8 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
         // quarterly series gets years and quarters but not months or weeks.
         m_forecastDateMethods = AllForecastDateMethods.Where(m => IsDateMethodValidForFrequency(m.Value, ((GenesisCalendar)series.Calendar).Frequency))
                                                       .ToList();
+        OnPropertyChanged(nameof(InputSeriesTitle));
+        OnPropertyChanged(nameof(ForecastDateMethods));
 
         PopulateForecastCollection(series, forecast);
         DateMethod = forecast.DateMethod;
@@ -75,6 +76,7 @@ public sealed class ForecastEditorViewModel : WindowViewModelBase<IDialogView<Fo
         RelativeDateForecasts = [];
         OnPropertyChanged(nameof(Values));
         OnPropertyChanged(nameof(ValuesAndForecasts));
+        OnPropertyChanged(nameof(RelativeDateForecasts));
 
         // The suggested scale is the power of ten that formats the observations well; a magicScale
         // of 3 gives scalePow 1000 and a scale name built from -3.
