@@ -13,6 +13,7 @@ using ZallaRen.WindowsClient.OAuth;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.ClientCommon;
 using ZallaRen.WpfClient.Infrastructure;
+using ZallaRen.WpfClient.Modules.EntityBrowser;
 using ZallaRen.WpfClient.Modules.EntityInformation;
 using Prism.Modularity;
 using Unity;
@@ -39,6 +40,7 @@ namespace Belnetor.EViews
             .AddModule(typeof(MemorySettingsModule))
             .AddModule(typeof(SeriesUploaderModule))
             .AddModule(typeof(EntityInformationModule))
+            .AddModule(typeof(EntityBrowserModule))
             .AddModule(typeof(SeriesBrowserModule));
 
         protected override void ConfigureContainer()
