@@ -26,6 +26,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -41,6 +42,7 @@ namespace Belnetor.MainApp
         private object m_nonPrimaryVisibleActivity;
         private EntitySelectedPayload m_lastEntityPayload;
         private bool m_highlight;
+        private IReadOnlyList<SelectionAction> m_actions = Array.Empty<SelectionAction>();
 
         public ShellViewModel(IShellView view,
                               IResolver resolver,
@@ -89,7 +91,7 @@ namespace Belnetor.MainApp
         }
 
 
-        private void HandleEntitiesSelectedChanged(EntitySelectedPayload obj)
+        private async void HandleEntitiesSelectedChanged(EntitySelectedPayload obj)
         {
             // Ignores null or empty selections and repeats of the last payload, so re-publishing
             // the same selection does not flash the highlight again.
@@ -99,6 +101,19 @@ namespace Belnetor.MainApp
             Highlight = true;
             Highlight = false;
             m_lastEntityPayload = obj;
+            try
+            {
+                var actions = await SelectionAction.FindAsync(Resolver, obj, CancellationToken.None).ConfigureAwait(true);
+                // A newer selection made while these were found keeps its own.
+                if (ReferenceEquals(m_lastEntityPayload, obj))
+                {
+                    Actions = actions;
+                }
+            }
+            catch (Exception e)
+            {
+                Resolver.Resolve<IErrorSink>().ReportError(e, "Unable to find the actions for the selection");
+            }
         }
 
         [RelayCommand]
@@ -141,6 +156,15 @@ namespace Belnetor.MainApp
         {
             get { return m_highlight; }
             set { UpdateProperty(ref m_highlight, value); }
+        }
+
+        /// <summary>
+        /// The actions that the activities offer for the current selection (the Actions bar).
+        /// </summary>
+        public IReadOnlyList<SelectionAction> Actions
+        {
+            get { return m_actions; }
+            private set { UpdateProperty(ref m_actions, value); }
         }
 
         public object NonPrimaryVisibleActivity

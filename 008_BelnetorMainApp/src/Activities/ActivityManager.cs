@@ -716,14 +716,20 @@ namespace Belnetor.MainApp.Activities
         }
 
         #region Actions
+        /// <summary>
+        /// The activities' own action sources: the start page and Publish web have none, and the
+        /// watchlist's container gives it this manager, which adds nothing of its own.
+        /// </summary>
+        private IEnumerable<IActionSource> ActionSources => m_activities.Select(a => a.ActionSource).Where(s => s != null && !ReferenceEquals(s, this));
+
         async Task<IEnumerable<IActionCommand>> IActionSource.FindActions(IReadOnlyCollection<MetaAttributeCollection> metaCollections, ISelectionContext? context, CancellationToken cancellationToken)
         {
             IEnumerable<IActionCommand> actions = Array.Empty<IActionCommand>();
 
-            foreach (var activity in m_activities)
+            foreach (var source in ActionSources)
             {
-                IActionCommand? useInAll = activity.ActionSource.GetUseInAll(metaCollections);
-                IActionCommand? addToActive = activity.ActionSource.GetAddToActive(metaCollections);
+                IActionCommand? useInAll = source.GetUseInAll(metaCollections);
+                IActionCommand? addToActive = source.GetAddToActive(metaCollections);
 
                 if (useInAll != null && addToActive != null)
                 {
@@ -732,7 +738,7 @@ namespace Belnetor.MainApp.Activities
                 }
             }
 
-            var actionTasks = m_activities.Select(activity => activity.ActionSource.FindActions(metaCollections, context, cancellationToken)).ToArray();
+            var actionTasks = ActionSources.Select(source => source.FindActions(metaCollections, context, cancellationToken)).ToArray();
 
             var actionsLists = await Task.WhenAll(actionTasks).ConfigureAwait(false);
             return actions.Concat(actionsLists.SelectMany(request => request));
@@ -740,9 +746,9 @@ namespace Belnetor.MainApp.Activities
 
         IActionCommand? IActionSource.GetAddToActive(IReadOnlyCollection<MetaAttributeCollection> metaCollections)
         {
-            foreach (var activity in m_activities)
+            foreach (var source in ActionSources)
             {
-                var command = activity.ActionSource.GetAddToActive(metaCollections);
+                var command = source.GetAddToActive(metaCollections);
                 if (command != null)
                 {
                     return command;
@@ -754,9 +760,9 @@ namespace Belnetor.MainApp.Activities
 
         IActionCommand? IActionSource.GetUseInAll(IReadOnlyCollection<MetaAttributeCollection> metaCollections)
         {
-            foreach (var activity in m_activities)
+            foreach (var source in ActionSources)
             {
-                var command = activity.ActionSource.GetUseInAll(metaCollections);
+                var command = source.GetUseInAll(metaCollections);
                 if (command != null)
                 {
                     return command;

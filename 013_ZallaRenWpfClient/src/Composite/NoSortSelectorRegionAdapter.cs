@@ -8,6 +8,7 @@ namespace ZallaRen.WpfClient.Composite
 	/// <summary>
 	/// Shows the views of the region in a Selector (a tab control, a list), in the order they were
 	/// added; the selected item is the region's active view, and the first view added is selected.
+	/// Items declared in the control's markup become the region's first views.
 	/// </summary>
 	public class NoSortSelectorRegionAdapter : RegionAdapterBase<Selector>
 	{
@@ -18,9 +19,12 @@ namespace ZallaRen.WpfClient.Composite
 
 		protected override void Adapt(IRegion region, Selector regionTarget)
 		{
-			if (regionTarget.Items.Count > 0)
-				throw new InvalidOperationException("The Selector of a region must be empty: its items are the region's views.");
+			if (regionTarget.ItemsSource != null)
+				throw new InvalidOperationException("The Selector of a region must not be bound: its items are the region's views.");
 
+			foreach (var item in regionTarget.Items.Cast<object>().ToList())
+				region.Add(item);
+			regionTarget.Items.Clear();
 			regionTarget.ItemsSource = region.Views;
 
 			// The selection follows the active view, and the active view follows the selection.

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Prism.Events;
+using ZallaRen.Browse.Actions;
 using ZallaRen.Common.Entities;
 
 namespace ZallaRen.WpfClient.Infrastructure;
@@ -40,9 +41,10 @@ public class ExecuteDefaultPayload
 }
 
 /// <summary>
-/// Entities selected by the user, with the selected items they came from.
+/// Entities selected by the user, with the selected items they came from; the selection context
+/// in which the action sources find their actions.
 /// </summary>
-public class EntitySelectedPayload : ExecuteDefaultPayload
+public class EntitySelectedPayload : ExecuteDefaultPayload, ISelectionContext
 {
     public EntitySelectedPayload(IReadOnlyCollection<IEntityIdentifier> entities)
         : base(entities, DefaultType.Default)
@@ -82,7 +84,7 @@ public static class EntityHelper
 {
     /// <summary>
     /// The entities of a selection: the item itself when it is an entity, else the entities
-    /// among the items of a list.
+    /// among the items of a list; an item that names no entity (a tree's folder) is none.
     /// </summary>
     public static IReadOnlyCollection<IEntityIdentifier> GetEntityDescriptions(object? selection)
     {
@@ -102,6 +104,6 @@ public static class EntityHelper
             _ => new List<object> { selection }
         };
 
-        return (items.OfType<IEntityIdentifier>().ToList(), items);
+        return (items.OfType<IEntityIdentifier>().Where(e => !string.IsNullOrEmpty(e.PrimaryName)).ToList(), items);
     }
 }

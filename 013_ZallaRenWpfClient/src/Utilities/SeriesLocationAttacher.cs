@@ -152,6 +152,11 @@ namespace ZallaRen.WpfClient.Utilities
         return gridIdentifier;
       }
 
+      if (placementTarget is TreeView { SelectedItem: IEntityIdentifier treeIdentifier })
+      {
+        return treeIdentifier;
+      }
+
       return null;
     }
 

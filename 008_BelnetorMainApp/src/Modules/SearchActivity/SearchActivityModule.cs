@@ -12,7 +12,6 @@ using ZallaRen.WpfClient.ViewModels;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.SearchActivity.Actions;
 using Belnetor.MainApp.Modules.SearchActivity.View;
-using Belnetor.MainApp.Modules.BrowseActivity.Actions;
 using Belnetor.MainApp.Modules.SearchActivity.ViewModels;
 using Prism.Ioc;
 using Prism.Modularity;
@@ -58,7 +57,9 @@ namespace Belnetor.MainApp.Modules.SearchActivity
 			m_container.RegisterType<IView<MainMenuViewModel>, GenericView<MainMenuViewModel>>();
 			m_container.RegisterType<IView<ToolBarViewModel>, GenericView<ToolBarViewModel>>();
 
-            m_container.RegisterType<IActionSource, ActionSource>(new ContainerControlledLifetimeManager());
+            // The search activity offers no actions of its own (Browse's source makes its commands
+            // from Browse's documents and Excel files, which this container has not).
+            m_container.RegisterType<IActionSource, NullActionSource>();
 			
             // Activity is a singleton in the child container, so the instance initialized in
             // OnInitialized is the same one that IActivity resolves to.

@@ -78,12 +78,12 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.Actions
 
         IActionCommand IActionSource.GetAddToActive(IReadOnlyCollection<MetaAttributeCollection> metaCollections)
         {
-            throw new System.NotSupportedException();
+            return null!;
         }
 
         IActionCommand IActionSource.GetUseInAll(IReadOnlyCollection<MetaAttributeCollection> metaCollections)
         {
-            throw new System.NotSupportedException();
+            return null!;
         }
     }
 }

@@ -47,12 +47,12 @@ namespace Belnetor.MainApp.Modules.ReleasesActivity.Actions
 
         IActionCommand IActionSource.GetAddToActive(IReadOnlyCollection<MetaAttributeCollection> metaCollections)
         {
-            throw new System.NotSupportedException();
+            return null!;
         }
 
         IActionCommand IActionSource.GetUseInAll(IReadOnlyCollection<MetaAttributeCollection> metaCollections)
         {
-            throw new System.NotSupportedException();
+            return null!;
         }
     }
 }

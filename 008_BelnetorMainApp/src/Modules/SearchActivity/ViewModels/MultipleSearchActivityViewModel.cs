@@ -21,6 +21,7 @@ using ZallaRen.WpfClient.Modules.SearchFiltering.ViewModel;
 using ZallaRen.WpfClient.Modules.SearchFiltering;
 using ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel;
 using ZallaRen.Utilities.Async;
+using ZallaRen.Communication.EntityLocations;
 
 namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels;
 
@@ -84,6 +85,11 @@ public sealed class MultipleSearchActivityViewModel : ViewModel<IMultipleSearchA
     }
 
     public ICommand LocateSeriesInTreeCommand { get; }
+
+    /// <summary>
+    /// Where the selected series stand in the browse tree, for the results' Locate in browse tree.
+    /// </summary>
+    public IEntityLocationDownloader LocationDownloader => m_resolver.Resolve<IEntityLocationDownloader>();
 
     public ExtendedHeader HeaderInfo { get; } = new ExtendedHeader()
     {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Browse.TreeModel;
+using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 using ZallaRen.WpfClient.ViewModels;
 
@@ -10,9 +11,10 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
 {
     /// <summary>
     /// One node of a browse tree (Node) in the tree it was loaded from (TreeSource). Its children
-    /// are loaded from the node when it is first expanded.
+    /// are loaded from the node when it is first expanded. It is the entity that its node points
+    /// at (none for a folder).
     /// </summary>
-    public sealed class NavigationTreeItemViewModel : ViewModelBase
+    public sealed class NavigationTreeItemViewModel : ViewModelBase, IEntityIdentifier
     {
         private bool m_isExpanded;
         private Task? m_childrenLoading;
@@ -33,6 +35,10 @@ namespace ZallaRen.WpfClient.Modules.EntityBrowser.ViewModel
         public NavigationTreeItemViewModel Root => Parent?.Root ?? this;
 
         public string Title => Node.Title;
+
+        public string PrimaryName => Node.EntityName;
+
+        public string EntityType => Node.EntityType;
 
         public ObservableCollection<NavigationTreeItemViewModel> Children { get; } = new();
 
