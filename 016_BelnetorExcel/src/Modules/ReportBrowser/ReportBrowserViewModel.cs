@@ -46,6 +46,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         private IReportDataManager m_dataManager;
         private IExcelWindowFacade m_window;
         private string m_dialogTitle;
+        private string m_buttonText;
 
         public ReportBrowserViewModel(IReportBrowserDialogView view, 
             IResolver resolver,
@@ -65,7 +66,6 @@ namespace Belnetor.Excel.Modules.ReportBrowser
             DataManager = reportDataManager;
             m_eventAggregator = eventAggregator;
             m_excel = excel;
-            ((IView<ReportBrowserViewModel>)view).Model = this;
             m_entityLoader = entityLoader;
 
             ControlState = reportBrowserState;
@@ -78,6 +78,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
             CloseReportCommand = new DelegateCommand<object>(CloseReport);
             DeleteReportItemCommand = new DelegateCommand<object>(DeleteReportItemExecute, CanDeleteReportItem);
             m_usageCounter = usageCounter;
+            ((IView<ReportBrowserViewModel>)view).Model = this;
         }
 
         /// <summary>
@@ -91,7 +92,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         
         public string DialogTitle { get => m_dialogTitle; set => UpdateProperty(ref m_dialogTitle, value); }
         public IReportBrowserState ControlState { get; }
-        public string ButtonText { get; set; }
+        public string ButtonText { get => m_buttonText; set => UpdateProperty(ref m_buttonText, value); }
 
         public IReportDataManager DataManager
         {
@@ -125,8 +126,8 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         }
 
         /// <summary>
-        /// Accepts either an entity that is already loaded or an identifier that is downloaded
-        /// first; anything else, or no active report, does nothing.
+        /// Accepts an entity that is already loaded, an identifier that is downloaded first, or a
+        /// pane's selection (its first entity); anything else, or no active report, does nothing.
         /// </summary>
         private void ExecuteDefaultAction(object parameter)
         {
@@ -145,7 +146,10 @@ namespace Belnetor.Excel.Modules.ReportBrowser
                     break;
 
                 default:
-                    return;
+                    entityIdentifier = EntityHelper.GetEntityDescriptions(parameter).FirstOrDefault();
+                    if (entityIdentifier == null)
+                        return;
+                    break;
             }
 
             if (entityIdentifier.PrimaryName == null)
