@@ -1,4 +1,8 @@
 using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 using Belnetor.Excel.Modules.Overview.ViewModel;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
@@ -35,6 +39,55 @@ namespace Belnetor.Excel.Modules.Overview.View
                     // The move commands read the basket grid's selection.
                     value.SelectedItems = Basket.SelectedItems;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Hands the rows selected in a list or grid of the browser to the model, which keeps them
+        /// for the Add button; the browser's combo boxes are not a selection of series.
+        /// </summary>
+        private void BrowserSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var selection = e.OriginalSource switch
+            {
+                ListBox list => list.SelectedItems,
+                MultiSelector grid => grid.SelectedItems,
+                _ => null
+            };
+            if (selection != null)
+            {
+                Model?.SelectEntitiesCommand.Execute(selection);
+            }
+        }
+
+        /// <summary>
+        /// Hands the node selected in a tree of the browser to the model.
+        /// </summary>
+        private void BrowserTreeSelectionChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            Model?.SelectEntitiesCommand.Execute(e.NewValue);
+        }
+
+        /// <summary>
+        /// A double-click adds the series under the mouse to the basket (the selection, where the
+        /// item clicked is no series).
+        /// </summary>
+        private void BrowserDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            Model?.AddEntityToBasketCommand.Execute((e.OriginalSource as FrameworkElement)?.DataContext);
+        }
+
+        /// <summary>
+        /// A cell reference pasted into the start or end date goes to the output settings, which
+        /// set it on the picker; other text is pasted as usual.
+        /// </summary>
+        private void OnCellReferencePasting(object sender, DataObjectPastingEventArgs e)
+        {
+            var paste = new RoutedEventArgs(e.RoutedEvent, sender);
+            Model?.OutputSettings.CellReferencePasteCommand.Execute(paste);
+            if (paste.Handled)
+            {
+                e.CancelCommand();
             }
         }
 
