@@ -76,6 +76,38 @@ namespace Belnetor.Excel.Modules.Document.View
         }
 
         /// <summary>
+        /// The commands that act on the selected rows are asked again whether they can run.
+        /// </summary>
+        private void OnChannelsSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (Model == null)
+            {
+                return;
+            }
+
+            Model.CheckCommand.NotifyCanExecuteChanged();
+            Model.UncheckCommand.NotifyCanExecuteChanged();
+            Model.CutCommand.NotifyCanExecuteChanged();
+            Model.MoveUpCommand.NotifyCanExecuteChanged();
+            Model.MoveDownCommand.NotifyCanExecuteChanged();
+            Model.ReplaceBlankWithChannelCommand.NotifyCanExecuteChanged();
+        }
+
+        /// <summary>
+        /// A cell reference pasted into the start or end date goes to the model, which sets it on
+        /// the picker; other text is pasted as usual.
+        /// </summary>
+        private void OnCellReferencePasting(object sender, DataObjectPastingEventArgs e)
+        {
+            var paste = new RoutedEventArgs(e.RoutedEvent, sender);
+            Model?.CellReferencePasteCommand.Execute(paste);
+            if (paste.Handled)
+            {
+                e.CancelCommand();
+            }
+        }
+
+        /// <summary>
         /// This dialog does not show error notifications.
         /// </summary>
         public override bool AllowErrorNotification => false;

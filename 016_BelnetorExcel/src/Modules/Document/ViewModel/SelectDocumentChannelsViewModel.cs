@@ -656,6 +656,9 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
 
             Position = m_resolver.Resolve<DataStorePositionViewModel>().Initialize(definition, oleObject, window, definition.IsNew || definition.IsCreate);
             OnPropertyChanged(nameof(Position));
+            OnPropertyChanged(nameof(DataStore));
+            OnPropertyChanged(nameof(StartDateOrReference));
+            OnPropertyChanged(nameof(EndDateOrReference));
 
             try
             {
