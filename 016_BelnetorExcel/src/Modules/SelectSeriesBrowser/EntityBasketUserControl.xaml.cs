@@ -37,5 +37,18 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
                 }
             };
         }
+
+        /// <summary>
+        /// The settings' commands that act on the selected rows are asked again whether they can run.
+        /// </summary>
+        private void OnBasketSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (DataContext is ProcessedViewSettings settings)
+            {
+                settings.MoveEntityUpCommand.NotifyCanExecuteChanged();
+                settings.MoveEntityDownCommand.NotifyCanExecuteChanged();
+                settings.ShowRevisionHistoryCommand.NotifyCanExecuteChanged();
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Windows.Controls;
 using ZallaRen.Common;
 using ZallaRen.WpfClient;
 
@@ -20,5 +21,18 @@ public partial class RawEntityBasketUserControl
 				settings.SelectedItems = RawBasket.SelectedItems;
 			}
 		};
+	}
+
+	/// <summary>
+	/// The settings' commands that act on the selected rows are asked again whether they can run.
+	/// </summary>
+	private void OnBasketSelectionChanged(object sender, SelectionChangedEventArgs e)
+	{
+		if (DataContext is RawViewSettings settings)
+		{
+			settings.MoveEntityUpCommand.NotifyCanExecuteChanged();
+			settings.MoveEntityDownCommand.NotifyCanExecuteChanged();
+			settings.ShowRevisionHistoryCommand.NotifyCanExecuteChanged();
+		}
 	}
 }
