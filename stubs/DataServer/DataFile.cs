@@ -58,8 +58,10 @@ public sealed record DataEntity(string Name, string Type, DateTime? LastModified
         {
             result.Add(new XAttribute("lastModifiedBy", LastModifiedBy));
         }
-        // The meta attributes carry the entity's type as EntityType, as in search results too.
-        result.Add(new XElement("meta", new XElement("attr", new XAttribute("name", "EntityType"), Type), Meta.Select(m => m.Value.ValueKind == JsonValueKind.Array
+        // The meta attributes carry the entity's type as EntityType and its name as PrimName, as in
+        // search results too.
+        result.Add(new XElement("meta", new XElement("attr", new XAttribute("name", "EntityType"), Type),
+            new XElement("attr", new XAttribute("name", "PrimName"), Name), Meta.Select(m => m.Value.ValueKind == JsonValueKind.Array
             ? new XElement("attr", new XAttribute("name", m.Key), Values(m.Key).Select(v => new XElement("value", v)))
             : new XElement("attr", new XAttribute("name", m.Key), m.Value.ToString()))));
         if (includeObservations && Observations != null)

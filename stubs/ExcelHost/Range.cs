@@ -18,30 +18,31 @@ namespace ExcelHost
         Columns
     }
 
-    internal sealed class HostRange : Range
+    /// <summary>A range of cells; public, as the add-in reaches ranges by late binding (dynamic), as it does Excel's COM objects.</summary>
+    public sealed class HostRange : Range
     {
         private string m_findWhat;
         private bool m_findFormulas;
         private bool m_findWhole;
         private bool m_findMatchCase;
 
-        public HostRange(HostWorksheet sheet, Area area)
+        internal HostRange(HostWorksheet sheet, Area area)
             : this(sheet, new[] { area })
         {
         }
 
-        public HostRange(HostWorksheet sheet, IReadOnlyList<Area> areas, RangeKind kind = RangeKind.Cells)
+        internal HostRange(HostWorksheet sheet, IReadOnlyList<Area> areas, RangeKind kind = RangeKind.Cells)
         {
             Sheet = sheet;
             Areas = areas;
             Kind = kind;
         }
 
-        public HostWorksheet Sheet { get; }
+        internal HostWorksheet Sheet { get; }
 
-        public IReadOnlyList<Area> Areas { get; }
+        internal IReadOnlyList<Area> Areas { get; }
 
-        public RangeKind Kind { get; }
+        internal RangeKind Kind { get; }
 
         private Area First => Areas[0];
 

@@ -209,11 +209,12 @@ namespace ExcelHost
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 
-    internal sealed class HostShape : Shape, OLEFormat, TextFrame
+    /// <summary>A shape (an embedded object or a comment's box); public, as the add-in reaches shapes by late binding (dynamic), as it does Excel's COM objects.</summary>
+    public sealed class HostShape : Shape, OLEFormat, TextFrame
     {
         private readonly HostWorksheet m_sheet;
 
-        public HostShape(HostWorksheet sheet, string name, float left, float top, float width, float height)
+        internal HostShape(HostWorksheet sheet, string name, float left, float top, float width, float height)
         {
             m_sheet = sheet;
             Name = name;
@@ -223,11 +224,11 @@ namespace ExcelHost
             Height = height;
         }
 
-        public HostOleObject OleObject { get; set; }
+        internal HostOleObject OleObject { get; set; }
 
         public string Text { get; set; }
 
-        public List<HostCharacters> Runs { get; } = new List<HostCharacters>();
+        internal List<HostCharacters> Runs { get; } = new List<HostCharacters>();
 
         public string Name { get; set; }
 

@@ -4,6 +4,7 @@ using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Belnetor.Excel.Modules.SelectSeriesBrowser
@@ -26,6 +27,22 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         {
             get { return DataContext as SelectSeriesViewModel; }
             set { DataContext = value; }
+        }
+
+        /// <summary>
+        /// The Add button adds the search result chosen in the search pane to the data set.
+        /// </summary>
+        private void AddSelectedSeries(object sender, RoutedEventArgs e)
+        {
+            Model?.AddSeries(SearchResults.SelectedItem);
+        }
+
+        /// <summary>
+        /// A double-click adds the search result under the mouse to the data set.
+        /// </summary>
+        private void AddClickedSeries(object sender, MouseButtonEventArgs e)
+        {
+            Model?.AddSeries((e.OriginalSource as FrameworkElement)?.DataContext);
         }
     }
 }

@@ -91,6 +91,15 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
         }
 
         /// <summary>
+        /// Adds the series among the search results chosen in the search pane to the data set, each
+        /// as a row after the others.
+        /// </summary>
+        public void AddSeries(object selection)
+        {
+            _ = m_resolver.Resolve<SeriesRowLoader>().AddAsync(m_definition, selection);
+        }
+
+        /// <summary>
         /// Keeps the dialog's layout and the chosen settings' state.
         /// </summary>
         public void SaveState()
