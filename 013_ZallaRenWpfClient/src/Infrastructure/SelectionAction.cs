@@ -49,26 +49,12 @@ public sealed class SelectionAction : ICommand
 
         var names = selection.Entities.Select(e => e.PrimaryName).Where(n => !string.IsNullOrEmpty(n)).Distinct().ToList();
         var loaded = await Task.WhenAll(resolver.Resolve<IEntityCatalog>().LoadEntitiesAsync(names, cancellationToken)).ConfigureAwait(true);
-        var metaCollections = loaded.Select(r => r.Data).Where(e => e != null).Select(e => WithPrimaryName(e!)).ToList();
+        var metaCollections = loaded.Select(r => r.Data).Where(e => e != null).Select(e => e!.MetaAttributes).ToList();
         var actions = await source.FindActions(metaCollections, selection, cancellationToken).ConfigureAwait(true);
         return actions.Where(a => a != null)
             .GroupBy(a => a.GroupId)
             .SelectMany(group => group.OrderByDescending(a => a.Importance))
             .Select(a => new SelectionAction(a))
             .ToList();
-    }
-
-    /// <summary>
-    /// The entity's metadata, which the action sources read its name from (PrimName, as the
-    /// central database's entities carry it; the server's entities carry it apart).
-    /// </summary>
-    private static MetaAttributeCollection WithPrimaryName(IEntity entity)
-    {
-        if (entity.MetaAttributes.TryGetFirstValue<string>(WellKnownAttributeNames.EntityPrimName, out _))
-            return entity.MetaAttributes;
-
-        var meta = new MetaAttributeCollection(entity.MetaAttributes);
-        meta.Add(WellKnownAttributeNames.EntityPrimName, entity.PrimaryName);
-        return meta;
     }
 }
