@@ -55,8 +55,6 @@ namespace Belnetor.MainApp
             EventAggregator = eventAggregator;
             m_logger = logger;
 
-            view.Model = this;
-
             MainViewProperties = viewProperties;
             AccountTypeInformation = accountTypeInformation;
 
@@ -80,6 +78,9 @@ namespace Belnetor.MainApp
             // handler strongly rather than through a weak reference.
             EventAggregator.GetEvent<VisibleNonPrimaryActivityInitializedEvent>()?.Subscribe(x => { NonPrimaryVisibleActivity = x; }, true);
             EventAggregator.GetEvent<EntitySelectedEvent>().Subscribe(HandleEntitiesSelectedChanged);
+
+            // The view reads MainViewProperties and the commands when it gets its model, so it gets it last.
+            view.Model = this;
         }
 
         private void ExecuteSwitchToOpenDocuments()

@@ -44,10 +44,6 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
         private object? m_lastSelection;
         private bool m_isCurrentProviderEditable;
 
-        /// <summary>
-        /// The view gets this instance as its model before the commands exist, so bindings read
-        /// early may see null commands.
-        /// </summary>
         public SeriesProviderViewModel(
             IView<SeriesProviderViewModel> view,
             IResolver resolver, 

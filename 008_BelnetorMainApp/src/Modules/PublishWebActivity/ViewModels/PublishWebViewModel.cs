@@ -28,13 +28,12 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
         /// <param name="documentsViewModel">PublishedDocuments viewmodel.</param>
         public PublishWebViewModel(IView<PublishWebViewModel> view, IActivity activity, PublishedDocumentsViewModel documentsViewModel) : base(view)
         {
-            // The view gets its model inside the constructor, so the view can bind as soon as the
-            // container resolves this view model.
             Activity = activity;
-            view.Model = this;
             // The documents view model is injected rather than created here, so the container
             // decides whether it is shared.
             PublishedDocuments = documentsViewModel;
+            // The view reads PublishedDocuments when it gets its model, so it gets it last.
+            view.Model = this;
         }
 
         /// <summary>

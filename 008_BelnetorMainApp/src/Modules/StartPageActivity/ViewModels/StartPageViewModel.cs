@@ -85,7 +85,6 @@ namespace Belnetor.MainApp.Modules.StartPageActivity.ViewModels
 			StartPageState state)
 			: base(view)
 		{
-			view.Model = this;
 			m_clipboardAccessor = clipboardAccessor;
 			m_resolver = resolver;
 			m_eventAggregator = eventAggregator;
@@ -142,6 +141,9 @@ namespace Belnetor.MainApp.Modules.StartPageActivity.ViewModels
 				// separately; a null URI throws here.
 				m_usageCounter.Increment("StartPage.AdditionalDataSets.BrowseTo." + uri.ToString());
 			});
+
+			// The view reads the state, the lists and the commands when it gets its model, so it gets it last.
+			view.Model = this;
 		}
 
 		/// <summary>
