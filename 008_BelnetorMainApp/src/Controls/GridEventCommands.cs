@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using Prism.Commands;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -16,6 +18,8 @@ namespace Belnetor.MainApp.Controls
     /// (GridViewCurrentCellInfoChangedEventArgs), CopyCellsCommand (Ctrl+C on the selected cells, a
     /// CustomCopyEventArgs) and PastingCommand (Ctrl+V, a CancelRoutedEventArgs whose Cancel keeps
     /// the paste from the grid). A text box being edited in a cell keeps its own copy and paste.
+    /// SelectionSource, set on a button whose command takes the grid's selected items, asks that
+    /// command again whether it can run each time the grid's selection changes.
     /// </summary>
     public static class GridEventCommands
     {
@@ -23,6 +27,9 @@ namespace Belnetor.MainApp.Controls
         public static readonly DependencyProperty CurrentCellChangedCommandProperty = RegisterCommand("CurrentCellChangedCommand");
         public static readonly DependencyProperty CopyCellsCommandProperty = RegisterCommand("CopyCellsCommand");
         public static readonly DependencyProperty PastingCommandProperty = RegisterCommand("PastingCommand");
+
+        public static readonly DependencyProperty SelectionSourceProperty = DependencyProperty.RegisterAttached(
+            "SelectionSource", typeof(GridViewDataControl), typeof(GridEventCommands), new PropertyMetadata(null, OnSelectionSourceChanged));
 
         private static readonly DependencyProperty IsAttachedProperty = DependencyProperty.RegisterAttached(
             "IsAttached", typeof(bool), typeof(GridEventCommands), new PropertyMetadata(false));
@@ -35,6 +42,8 @@ namespace Belnetor.MainApp.Controls
         public static void SetCopyCellsCommand(DependencyObject element, ICommand value) => element.SetValue(CopyCellsCommandProperty, value);
         public static ICommand GetPastingCommand(DependencyObject element) => (ICommand)element.GetValue(PastingCommandProperty);
         public static void SetPastingCommand(DependencyObject element, ICommand value) => element.SetValue(PastingCommandProperty, value);
+        public static GridViewDataControl GetSelectionSource(DependencyObject element) => (GridViewDataControl)element.GetValue(SelectionSourceProperty);
+        public static void SetSelectionSource(DependencyObject element, GridViewDataControl value) => element.SetValue(SelectionSourceProperty, value);
 
         private static DependencyProperty RegisterCommand(string name) => DependencyProperty.RegisterAttached(
             name, typeof(ICommand), typeof(GridEventCommands), new PropertyMetadata(null, OnCommandChanged));
@@ -71,6 +80,12 @@ namespace Belnetor.MainApp.Controls
                     args.Handled = pastingArgs.Cancel;
                 }
             });
+        }
+
+        private static void OnSelectionSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is ButtonBase button && e.NewValue is GridViewDataControl grid)
+                grid.SelectionChanged += (_, _) => (button.Command as DelegateCommandBase)?.RaiseCanExecuteChanged();
         }
 
         private static ICommand ClipboardCommand(DependencyObject grid, ICommand command)

@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.Text;
 using System.Windows.Data;
 
 namespace Belnetor.MainApp.Documents
 {
     /// <summary>
-    /// Converts multi-value binding to a list of objects
+    /// Converts multi-value binding to an array of objects
     /// </summary>
     /// <remarks>
     /// From https://stackoverflow.com/questions/2328900/multivalueconverter-resulting-in-length-1-when-using-multibinding

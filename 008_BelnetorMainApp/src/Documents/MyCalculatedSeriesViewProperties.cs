@@ -39,7 +39,7 @@ namespace Belnetor.MainApp.Documents
             m_routedCommandHelper.AddHandler(ApplicationCommands.Help, x => showHelp.Show("myseriesanalysis"));
             EditCommand = new DelegateCommand<MyCalculatedSeriesChannelViewProperties>(ShowEditDialog);
             // The command parameter is expected to be the selected items, passed as an enumerable,
-            // such as the list produced by MultipleCommandParameterConverter.
+            // such as the grid's SelectedItems.
             DeleteCommand = new DelegateCommand<object>(ExecuteDelete, CanExecuteDelete);
         }
 

@@ -23,8 +23,8 @@ public sealed class SeriesListInputChannelViewProperties : SeriesListInputChanne
     public SeriesListInputChannelViewProperties()
     {
         // HasCurrencyAttribute has no setter, so its change notice is raised here whenever the
-        // observed Series property changes; bindings to it would otherwise never refresh.
-        Observe(nameof(Series), () => OnPropertyChanged(nameof(HasCurrencyAttribute)));
+        // observed OriginalSeries property changes; bindings to it would otherwise never refresh.
+        Observe(nameof(OriginalSeries), () => OnPropertyChanged(nameof(HasCurrencyAttribute)));
     }
 
     public string Title { get => m_title; set => UpdateProperty(ref m_title, value); }

@@ -217,6 +217,11 @@ namespace Belnetor.MainApp.Documents.RollingPrincipalComponent
                 result.AnalysisProperties.LoadRecord(this, m_converter, m_recordFactory);
                 foreach (var channel in Channels)
                     channel.Initialize(this);
+
+                // The view's members that pass the loaded settings and the default title through.
+                OnPropertyChanged(nameof(CurrentLength));
+                OnPropertyChanged(nameof(ViewIncludeNewSeriesAutomatically));
+                OnPropertyChanged(nameof(ViewOutputSeriesDescription));
             }
         }
 
