@@ -205,6 +205,25 @@ namespace Belnetor.MainApp.Documents
           : null;
       }
 
+      if (InputProperties != null && data.Processor?.Results is { } results)
+      {
+        // Each input series gets what processing it gave: its series, title and the automatic
+        // methods that the conversion columns suggest.
+        using var updating = m_isUpdating.Claim();
+        foreach (var channel in InputProperties.Channels.OfType<SeriesListInputChannelViewProperties>())
+        {
+          var result = results.FirstOrDefault(r => r.PrimarySeriesName == channel.PrimaryName && r.Revision == channel.Revision);
+          channel.Result = result;
+          channel.Title = result?.Title;
+          channel.OriginalSeries = result?.OriginalSeries;
+          channel.AutomaticMissingValueMethod = result?.AutoMissingValueSuggestion;
+          channel.AutomaticToLowerFrequencyMethod = result?.AutoToLowerSuggestion;
+          channel.AutomaticToHigherFrequencyMethod = result?.AutoToHigherSuggestion;
+          channel.AutomaticPartialPeriodsToLowerMethod = result?.AutoPartialPeriodsSuggestion;
+          channel.AutomaticCurrencyConversionMethod = result?.AutoCurrencyConversionSuggestion;
+        }
+      }
+
       if (m_document is IManuscriptViewModel manuscript && InputProperties != null)
         SeriesInfo.UpdateFromChannels(manuscript, this, InputProperties.Channels.OfType<SeriesListInputChannelViewProperties>(), CancellationToken.None);
     }
