@@ -126,8 +126,8 @@ namespace Belnetor.Excel.Modules.ReportBrowser
         }
 
         /// <summary>
-        /// Accepts an entity that is already loaded, an identifier that is downloaded first, or a
-        /// pane's selection (its first entity); anything else, or no active report, does nothing.
+        /// Accepts either an entity that is already loaded or an identifier that is downloaded
+        /// first; anything else, or no active report, does nothing.
         /// </summary>
         private void ExecuteDefaultAction(object parameter)
         {
@@ -146,10 +146,7 @@ namespace Belnetor.Excel.Modules.ReportBrowser
                     break;
 
                 default:
-                    entityIdentifier = EntityHelper.GetEntityDescriptions(parameter).FirstOrDefault();
-                    if (entityIdentifier == null)
-                        return;
-                    break;
+                    return;
             }
 
             if (entityIdentifier.PrimaryName == null)

@@ -48,6 +48,7 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
                 settings.MoveEntityUpCommand.NotifyCanExecuteChanged();
                 settings.MoveEntityDownCommand.NotifyCanExecuteChanged();
                 settings.ShowRevisionHistoryCommand.NotifyCanExecuteChanged();
+                settings.CopyCommand.NotifyCanExecuteChanged();
             }
         }
     }

@@ -33,6 +33,7 @@ public partial class RawEntityBasketUserControl
 			settings.MoveEntityUpCommand.NotifyCanExecuteChanged();
 			settings.MoveEntityDownCommand.NotifyCanExecuteChanged();
 			settings.ShowRevisionHistoryCommand.NotifyCanExecuteChanged();
+			settings.CopyCommand.NotifyCanExecuteChanged();
 		}
 	}
 }

@@ -39,11 +39,11 @@ namespace ZallaRen.WpfClient.Modules.FileStore.ViewModels
 			m_resolver = resolver;
 			m_errorSink = errorSink;
 			m_progressTracker = progressTracker;
-			view.Model = this;
 			OkCommand = new AsyncRelayCommand(ExecuteOk);
 			LocalFilesCommand = new RelayCommand(ExecuteLocalFiles, () => AllowLocalFiles);
 			RemovePendingFileCommand = new RelayCommand<FileViewModel>(f => PendingFiles.Remove(f!));
 			Observe(nameof(SelectedDirectory), () => m_progressTracker.ShowProgressTracker(LoadFiles(), null, "Loading files"));
+			view.Model = this;
 		}
 
 		public ObservableCollection<DirectoryViewModel> Directories { get; } = new();

@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Belnetor.Excel.Modules.Overview.ViewModel;
+using ZallaRen.Common.Entities;
 using ZallaRen.WpfClient;
 using ZallaRen.WpfClient.Controls;
 
@@ -70,11 +71,16 @@ namespace Belnetor.Excel.Modules.Overview.View
 
         /// <summary>
         /// A double-click adds the series under the mouse to the basket (the selection, where the
-        /// item clicked is no series).
+        /// item clicked is no series); a folder, which names no entity, adds nothing.
         /// </summary>
         private void BrowserDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            Model?.AddEntityToBasketCommand.Execute((e.OriginalSource as FrameworkElement)?.DataContext);
+            var item = (e.OriginalSource as FrameworkElement)?.DataContext;
+            if (item is IEntityIdentifier { PrimaryName: null or "" })
+            {
+                return;
+            }
+            Model?.AddEntityToBasketCommand.Execute(item);
         }
 
         /// <summary>

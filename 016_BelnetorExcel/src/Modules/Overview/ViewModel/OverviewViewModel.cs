@@ -144,9 +144,10 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             CloseCommand = new DelegateCommand<bool?>(ExecuteClose);
             // Both move commands require exactly one selected item, and CanEntityMoveUp and
             // CanEntityMoveDown read SelectedItems, which the view binds; until that binding is
-            // set, evaluating them would dereference null.
-            MoveEntityUp = new DelegateCommand<object>(DoMoveEntityUp, CanEntityMoveUp);
-            MoveEntityDown = new DelegateCommand<object>(DoMoveEntityDown, CanEntityMoveDown);
+            // set, evaluating them would dereference null. They are asked again when the selected
+            // index changes.
+            MoveEntityUp = new DelegateCommand<object>(DoMoveEntityUp, CanEntityMoveUp).ObservesProperty(() => SelectedEntityIndex);
+            MoveEntityDown = new DelegateCommand<object>(DoMoveEntityDown, CanEntityMoveDown).ObservesProperty(() => SelectedEntityIndex);
 
             BrowserState = browserState;
             ControlState = overviewBrowserState;
