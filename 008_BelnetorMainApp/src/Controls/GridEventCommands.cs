@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -13,11 +12,10 @@ namespace Belnetor.MainApp.Controls
 {
     /// <summary>
     /// Hands a grid's events to its view model's commands, with the event's arguments as the
-    /// parameter (GridViewBindings does so for paste and delete of the selected cells):
+    /// parameter (GridViewBindings does so for copy, paste and delete of the selected cells):
     /// SortingCommand (GridViewSortingEventArgs), CurrentCellChangedCommand
-    /// (GridViewCurrentCellInfoChangedEventArgs), CopyCellsCommand (Ctrl+C on the selected cells, a
-    /// CustomCopyEventArgs) and PastingCommand (Ctrl+V, a CancelRoutedEventArgs whose Cancel keeps
-    /// the paste from the grid). A text box being edited in a cell keeps its own copy and paste.
+    /// (GridViewCurrentCellInfoChangedEventArgs) and PastingCommand (Ctrl+V, a CancelRoutedEventArgs
+    /// whose Cancel keeps the paste from the grid). A text box being edited in a cell keeps its own paste.
     /// SelectionSource, set on a button whose command takes the grid's selected items, asks that
     /// command again whether it can run each time the grid's selection changes.
     /// </summary>
@@ -25,7 +23,6 @@ namespace Belnetor.MainApp.Controls
     {
         public static readonly DependencyProperty SortingCommandProperty = RegisterCommand("SortingCommand");
         public static readonly DependencyProperty CurrentCellChangedCommandProperty = RegisterCommand("CurrentCellChangedCommand");
-        public static readonly DependencyProperty CopyCellsCommandProperty = RegisterCommand("CopyCellsCommand");
         public static readonly DependencyProperty PastingCommandProperty = RegisterCommand("PastingCommand");
 
         public static readonly DependencyProperty SelectionSourceProperty = DependencyProperty.RegisterAttached(
@@ -38,8 +35,6 @@ namespace Belnetor.MainApp.Controls
         public static void SetSortingCommand(DependencyObject element, ICommand value) => element.SetValue(SortingCommandProperty, value);
         public static ICommand GetCurrentCellChangedCommand(DependencyObject element) => (ICommand)element.GetValue(CurrentCellChangedCommandProperty);
         public static void SetCurrentCellChangedCommand(DependencyObject element, ICommand value) => element.SetValue(CurrentCellChangedCommandProperty, value);
-        public static ICommand GetCopyCellsCommand(DependencyObject element) => (ICommand)element.GetValue(CopyCellsCommandProperty);
-        public static void SetCopyCellsCommand(DependencyObject element, ICommand value) => element.SetValue(CopyCellsCommandProperty, value);
         public static ICommand GetPastingCommand(DependencyObject element) => (ICommand)element.GetValue(PastingCommandProperty);
         public static void SetPastingCommand(DependencyObject element, ICommand value) => element.SetValue(PastingCommandProperty, value);
         public static GridViewDataControl GetSelectionSource(DependencyObject element) => (GridViewDataControl)element.GetValue(SelectionSourceProperty);
@@ -58,7 +53,7 @@ namespace Belnetor.MainApp.Controls
             grid.CurrentCellInfoChanged += (_, args) => Execute(GetCurrentCellChangedCommand(grid), args);
             CommandManager.AddPreviewCanExecuteHandler(grid, (_, args) =>
             {
-                if (args.OriginalSource is not TextBox && ClipboardCommand(grid, args.Command) != null)
+                if (args.OriginalSource is not TextBox && args.Command == ApplicationCommands.Paste && GetPastingCommand(grid) != null)
                 {
                     args.CanExecute = true;
                     args.Handled = true;
@@ -66,14 +61,7 @@ namespace Belnetor.MainApp.Controls
             });
             CommandManager.AddPreviewExecutedHandler(grid, (_, args) =>
             {
-                if (args.OriginalSource is TextBox)
-                    return;
-                if (args.Command == ApplicationCommands.Copy && GetCopyCellsCommand(grid) is { } copy)
-                {
-                    Execute(copy, new CustomCopyEventArgs(grid, grid.SelectedCells.ToList()));
-                    args.Handled = true;
-                }
-                else if (args.Command == ApplicationCommands.Paste && GetPastingCommand(grid) is { } pasting)
+                if (args.OriginalSource is not TextBox && args.Command == ApplicationCommands.Paste && GetPastingCommand(grid) is { } pasting)
                 {
                     var pastingArgs = new CancelRoutedEventArgs();
                     Execute(pasting, pastingArgs);
@@ -86,13 +74,6 @@ namespace Belnetor.MainApp.Controls
         {
             if (d is ButtonBase button && e.NewValue is GridViewDataControl grid)
                 grid.SelectionChanged += (_, _) => (button.Command as DelegateCommandBase)?.RaiseCanExecuteChanged();
-        }
-
-        private static ICommand ClipboardCommand(DependencyObject grid, ICommand command)
-        {
-            return command == ApplicationCommands.Copy ? GetCopyCellsCommand(grid)
-                : command == ApplicationCommands.Paste ? GetPastingCommand(grid)
-                : null;
         }
 
         private static void Execute(ICommand command, object parameter)

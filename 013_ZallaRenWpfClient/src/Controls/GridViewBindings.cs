@@ -13,9 +13,9 @@ namespace ZallaRen.WpfClient.Controls
 	/// <summary>
 	/// What an analysis grid hands its view model: its selected items or cells, set on the member of
 	/// its data context that SelectedItemsTarget or SelectedCellsTarget names; its columns, made by
-	/// ColumnFactory for each item of ColumnsSource; and its paste and delete (Ctrl+V, Del, or
-	/// ApplicationCommands.Paste and Delete aimed at it) of the selected cells, run as PasteCellsCommand
-	/// and DeleteCellsCommand with a <see cref="CustomCopyEventArgs"/>.
+	/// ColumnFactory for each item of ColumnsSource; and its copy, paste and delete (Ctrl+C, Ctrl+V,
+	/// Del, or ApplicationCommands.Copy, Paste and Delete aimed at it) of the selected cells, run as
+	/// CopyCellsCommand, PasteCellsCommand and DeleteCellsCommand with a <see cref="CustomCopyEventArgs"/>.
 	/// </summary>
 	public static class GridViewBindings
 	{
@@ -30,6 +30,9 @@ namespace ZallaRen.WpfClient.Controls
 
 		public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.RegisterAttached(
 			"ColumnsSource", typeof(IEnumerable), typeof(GridViewBindings), new PropertyMetadata(null, OnColumnsChanged));
+
+		public static readonly DependencyProperty CopyCellsCommandProperty = DependencyProperty.RegisterAttached(
+			"CopyCellsCommand", typeof(ICommand), typeof(GridViewBindings), new PropertyMetadata(null, OnCommandChanged));
 
 		public static readonly DependencyProperty PasteCellsCommandProperty = DependencyProperty.RegisterAttached(
 			"PasteCellsCommand", typeof(ICommand), typeof(GridViewBindings), new PropertyMetadata(null, OnCommandChanged));
@@ -55,6 +58,10 @@ namespace ZallaRen.WpfClient.Controls
 		public static IEnumerable GetColumnsSource(DependencyObject element) => (IEnumerable)element.GetValue(ColumnsSourceProperty);
 
 		public static void SetColumnsSource(DependencyObject element, IEnumerable value) => element.SetValue(ColumnsSourceProperty, value);
+
+		public static ICommand GetCopyCellsCommand(DependencyObject element) => (ICommand)element.GetValue(CopyCellsCommandProperty);
+
+		public static void SetCopyCellsCommand(DependencyObject element, ICommand value) => element.SetValue(CopyCellsCommandProperty, value);
 
 		public static ICommand GetPasteCellsCommand(DependencyObject element) => (ICommand)element.GetValue(PasteCellsCommandProperty);
 
@@ -114,12 +121,14 @@ namespace ZallaRen.WpfClient.Controls
 		}
 
 		/// <summary>
-		/// A text box being edited in a cell keeps its own paste and delete.
+		/// A text box being edited in a cell keeps its own copy, paste and delete.
 		/// </summary>
 		private static ICommand CommandFor(GridViewDataControl grid, RoutedEventArgs e, ICommand routedCommand)
 		{
 			if (e.OriginalSource is TextBox)
 				return null;
+			if (routedCommand == ApplicationCommands.Copy)
+				return GetCopyCellsCommand(grid);
 			if (routedCommand == ApplicationCommands.Paste)
 				return GetPasteCellsCommand(grid);
 			return routedCommand == ApplicationCommands.Delete ? GetDeleteCellsCommand(grid) : null;
