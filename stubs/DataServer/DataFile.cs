@@ -93,7 +93,7 @@ public sealed record DataTerms(string Source, bool Feedable, bool Derivable, str
 /// </summary>
 public sealed record DataTreeNode(string Id, string Description, List<DataTreeNode>? Children, List<string>? Entities);
 
-public sealed record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms, List<DataAddOnClassification>? AddOns = null,
+public sealed partial record DataFile(List<DataUser> Users, List<DataCachePolicy> CachePolicies, List<DataEntity> Entities, Dictionary<string, string>? Files, List<DataTerms>? Terms, List<DataAddOnClassification>? AddOns = null,
     List<string>? DocumentLabels = null, List<DataTreeNode>? Tree = null)
 {
     /// <summary>
