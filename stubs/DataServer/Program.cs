@@ -46,6 +46,8 @@
 //   POST DeletePublishedDocuments (delete XML of ids)  removes the user's publications
 //   POST SupportRequest (JSON message, email)  records the user's message to support (logged)
 //   GET  SupportRequests         the user's recorded messages to support, as JSON
+//   POST utilities/getsearchcodesamples, POST Contribute  two other servers' requests, without a
+//                                session: search code samples and Excel contributions (Utilities.cs)
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Xml.Linq;
@@ -59,8 +61,9 @@ var files = new ConcurrentDictionary<(string User, string Path), (byte[] Content
 var publications = new ConcurrentDictionary<(string User, string Id), XElement>();
 var supportRequests = new ConcurrentQueue<(string User, SupportRequest Request)>();
 
-// Every request but those that come before sign-in goes under a live session.
-string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider", "/PasswordReset"];
+// Every request but those that come before sign-in and those of the other servers goes under a
+// live session.
+string[] beforeSignIn = ["/Login", "/AccountLoginStatus", "/AccountProvider", "/PasswordReset", .. Utilities.WithoutSession];
 app.Use(async (context, next) =>
 {
     if (beforeSignIn.Any(path => context.Request.Path.Equals(path, StringComparison.OrdinalIgnoreCase)))
@@ -405,6 +408,7 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
     return Results.Json(supportRequests.Where(r => r.User == user).Select(r => r.Request).ToList());
 });
 
+app.MapUtilities(data);
 app.Run();
 
 record SupportRequest(string Message, string? Email);

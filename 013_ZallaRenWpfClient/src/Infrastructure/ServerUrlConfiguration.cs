@@ -112,7 +112,12 @@ namespace ZallaRen.WpfClient.Infrastructure
 			}
 		}
 
-		[Setting(null)]
+		/// <summary>
+		/// The web API that writes search code samples: the data server's stand-in on this machine
+		/// (stubs/DataServer, started as the README says); a stored value, once Load has read it,
+		/// names another. No trailing slash: the request's path is appended.
+		/// </summary>
+		[Setting("http://127.0.0.1:5080")]
 		string ISearchCodeSamplesConfiguration.WebApiServerUrl => (string)GetValue();
 
 		[Setting(null)]
