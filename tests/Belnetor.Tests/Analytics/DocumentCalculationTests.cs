@@ -134,6 +134,24 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
         Assert.Equal(3 * 20953.2, output.Series.Observations.First().Value, 9);
     }
 
+    [Fact]
+    public async Task A_series_list_in_another_currency_converts_its_series_at_the_exchange_rates_of_the_currency_list()
+    {
+        var (model, list) = m_program.Document("degdp");
+        list.StoreProperty("Currency", "usd");
+        model.UpdateManuscriptProperties(list);
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        // The euro series at the rate of the first month of each quarter (usdeur: euros per dollar).
+        var output = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Single();
+        Assert.Null(output.ErrorMessage);
+        Assert.Equal(3448.2 / 0.9019, output.Series.Observations.First().Value, 9);
+        Assert.Equal(3500.4 / 0.9211, output.Series.Observations[output.Series.Observations.StartIndex + 1].Value, 9);
+        Assert.Equal("usd", output.Series.MetaAttributes.GetFirstValue<string>("Currency"));
+        Assert.Equal("eur", output.Series.MetaAttributes.GetFirstValue<string>("OriginalCurrency"));
+    }
+
     /// <summary>
     /// The configurator of a program that keeps its settings in the registry (DefaultAnalyticsConfigurator
     /// starts on Windows only).

@@ -151,7 +151,7 @@ public sealed class DataServerTests : IClassFixture<DataServerFixture>
 
         var result = loader.Search([new SearchQuery { Sets = { prices, withoutRegion, usWithSource } }], CachePreference.AvoidCache).Single().Result();
 
-        Assert.Equal(["cacpi", "itcpi", "secpi", "useaster", "uscpi", "usgdp", "uspop", "usunemp"], result.Select(e => e.PrimaryName));
+        Assert.Equal(["cacpi", "itcpi", "secpi", "usdcad", "usdeur", "usdgbp", "usdjpy", "usdsek", "useaster", "uscpi", "usgdp", "uspop", "usunemp"], result.Select(e => e.PrimaryName));
     }
 
     [Fact]

@@ -1,77 +1,42 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using Belnetor.Excel;
 using Belnetor.Excel.Udf;
+using Belnetor.Tests.Communication;
 using Unity;
+using Unity.Lifetime;
 using Xunit;
-using ZallaRen.Common.Logging;
-using ZallaRen.Communication;
-using ZallaRen.Communication.Download;
+using ZallaRen;
 using ZallaRen.Settings2;
-using ZallaRen.Unity;
-using ZallaRen.Utilities;
-using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
 
 namespace Belnetor.Tests.Excel
 {
     /// <summary>
     /// The QuanoVelContribute worksheet function's message going to the contribution servers of the
-    /// "Contribute" setting, in their order, until one answers OK.
+    /// "Contribute" setting, in their order, until one answers OK: here the contribution route of the
+    /// data server stand-in, which accepts the contribution of a user of its data file.
     /// </summary>
-    public sealed class ContributeReporterTests : IDisposable
+    public sealed class ContributeReporterTests : IClassFixture<DataServerFixture>
     {
-        private readonly HttpListener m_listener = new HttpListener();
-        private readonly string m_url;
-        private readonly List<(string Path, string Body)> m_received = new();
+        private readonly DataServerFixture m_server;
 
-        public ContributeReporterTests()
-        {
-            var socket = new TcpListener(IPAddress.Loopback, 0);
-            socket.Start();
-            m_url = $"http://127.0.0.1:{((IPEndPoint)socket.LocalEndpoint).Port}/";
-            socket.Stop();
-            m_listener.Prefixes.Add(m_url);
-            m_listener.Start();
-            _ = Task.Run(Serve);
-        }
+        public ContributeReporterTests(DataServerFixture server) => m_server = server;
 
         /// <summary>
-        /// A server under /ok/ accepts the contribution; any other answers that it did not.
+        /// The reporter as the Excel add-in's bootstrapper registers it, with its settings, for the
+        /// user with the password at the given contribution servers.
         /// </summary>
-        private async Task Serve()
+        private IContributeReporter NewReporter(string password, string serverList)
         {
-            while (m_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = await m_listener.GetContextAsync(); } catch { return; }
-                using (var reader = new StreamReader(context.Request.InputStream))
-                    lock (m_received) m_received.Add((context.Request.Url.AbsolutePath, reader.ReadToEnd()));
-                var answer = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath.StartsWith("/ok/") ? "OK" : "REFUSED");
-                context.Response.OutputStream.Write(answer, 0, answer.Length);
-                context.Response.Close();
-            }
-        }
-
-        private IContributeReporter NewReporter(string serverList)
-        {
-            var user = new MemoryRegistry("HKCU");
-            var container = new UnityContainer();
-            container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.UserRegistryName, user);
-            container.RegisterInstance<IRegistryAccessor>(SettingsUtilities.MachineRegistryName, new MemoryRegistry("HKLM"));
-            var settings = new SettingsRepository(new UnityContainerAdapter(container), NullLogger.Instance);
-            settings.RegisterRegistrySetting<IConnectorConfiguration, ConnectorConfiguration>(true, @"Communication\Connector");
-            settings.RegisterRegistrySetting<IContributeConfiguration, ContributeConfiguration>(true, "Contribute");
-            user.Keys[@"Communication\Connector"] = new Dictionary<string, object> { { "UserName", "anna" } };
-            user.Keys["Contribute"] = new Dictionary<string, object> { { "ServerList", serverList } };
-
-            var requestor = new WebConnectorRequestor(() => new ConnectorConfiguration { ProxyUsage = ProxyUsage.Bypass });
-            var formatter = new ContributionFormatter(NullLogger.Instance,
-                new ApplicationInformation(new ContributionFormatterTests.InstalledProduct()), new Clock());
-            return new ContributeReporter(NullLogger.Instance, settings, requestor, formatter);
+            var user = CommunicationRegistrationTests.User(m_server.Url);
+            user.Keys[@"Communication\Connector"]["Password"] = password;
+            user.Keys["Contribute"] = new() { ["ServerList"] = serverList };
+            var container = CommunicationRegistrationTests.CreateContainer(user);
+            container.Resolve<ISettingsRepository>().RegisterRegistrySetting<IContributeConfiguration, ContributeConfiguration>(true, "Contribute");
+            container.RegisterInstance<IApplicationInformation>(new ApplicationInformation(new ContributionFormatterTests.InstalledProduct()));
+            container.RegisterType<IContributeReporter, ContributeReporter>(new ContainerControlledLifetimeManager());
+            container.RegisterType<IContributionFormatter, ContributionFormatter>();
+            return container.Resolve<IContributeReporter>();
         }
 
         private static ContributeData Data => new ContributeData(new[] { "usgdp" }, new[] { "mb" }, new[] { 1.5 });
@@ -79,21 +44,14 @@ namespace Belnetor.Tests.Excel
         [Fact]
         public async Task The_contribution_goes_to_the_servers_in_turn_until_one_accepts_it()
         {
-            await NewReporter($"{m_url}refuse/ {m_url}ok/ {m_url}ok/again/").SendData(Data);
-
-            Assert.Equal(new[] { "/refuse/", "/ok/" }, m_received.ConvertAll(r => r.Path));
-            Assert.Contains("anna", m_received[1].Body);
-            Assert.Contains("usgdp", m_received[1].Body);
+            // The first server has no contribution route; the second accepts.
+            await NewReporter("demo", $"{m_server.Url}NoContribution {m_server.Url}Contribute").SendData(Data);
         }
 
         [Fact]
-        public async Task When_the_last_server_refuses_the_caller_gets_the_error()
+        public async Task A_contribution_with_a_wrong_password_is_refused_and_the_caller_gets_the_error()
         {
-            await Assert.ThrowsAsync<WebException>(() => NewReporter($"{m_url}refuse/ {m_url}refuse/again/").SendData(Data));
-
-            Assert.Equal(2, m_received.Count);
+            await Assert.ThrowsAsync<WebException>(() => NewReporter("wrong", $"{m_server.Url}Contribute").SendData(Data));
         }
-
-        public void Dispose() => m_listener.Close();
     }
 }

@@ -1,0 +1,33 @@
+using Belnetor.MainApp.Modules.MyListsActivity;
+using Belnetor.Tests.Communication;
+using Unity;
+using Unity.Lifetime;
+using Xunit;
+using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Utilities;
+
+namespace Belnetor.Tests.MainApp;
+
+/// <summary>
+/// The region keys that My lists offers for a new list: the server's curated keys before the
+/// user's recent ones, as the lists activity registers them.
+/// </summary>
+public sealed class CuratedRegionKeysTests : IClassFixture<DataServerFixture>
+{
+    private readonly DataServerFixture m_server;
+
+    public CuratedRegionKeysTests(DataServerFixture server) => m_server = server;
+
+    [Fact]
+    public async Task The_curated_region_keys_of_the_server_are_offered()
+    {
+        var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(m_server.Url));
+        container.RegisterRegistrySettings<MruRegionKeys>(new ContainerControlledLifetimeManager(), true,
+            RegistryHelper.FormatApplicationStateRegistryKey("MainApp", @"MyLists\RegionKeys"));
+        var keys = container.Resolve<MruRegionKeys>();
+
+        await keys.Load();
+
+        Assert.Equal(["US", "DE", "FR", "JP", "GB", "CA", "IT", "SE"], keys.Keys);
+    }
+}
