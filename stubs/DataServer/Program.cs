@@ -33,6 +33,9 @@
 //                                entity its paths from a root to the nodes holding it, as XML; an
 //                                unknown name gets an error
 //   GET  TreeNodeLocations?ids=a;b  the path from a root to each node of the tree, as XML
+//   GET  Tree?name=N             the database's navigation tree named N (the names the data file
+//                                lists: browse, selectseries), as XML: the browse tree's nodes with
+//                                their titles, each holding its series; another name is not found
 //   GET  DocumentLabels[?path=P]  the labels that the data file suggests for documents, as JSON
 //   POST PerformanceReport (JSON item and data)  records a measurement of the client (logged)
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
@@ -405,6 +408,7 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
     return Results.Json(supportRequests.Where(r => r.User == user).Select(r => r.Request).ToList());
 });
 
+app.MapTrees(data);
 app.Run();
 
 record SupportRequest(string Message, string? Email);
