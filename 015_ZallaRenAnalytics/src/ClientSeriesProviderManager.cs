@@ -7,6 +7,8 @@ using ZallaRen.DataSeries;
 using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Analytics.Providers.Excel;
 using ZallaRen.Analytics.Providers.Macro;
+using ZallaRen.Providers;
+using ZallaRen.Providers.DefaultDatabase;
 using ZallaRen.Settings2;
 using ZallaRen.Unity;
 using ZallaRen.Analytics.Providers.Talrotro;
@@ -15,8 +17,8 @@ using ZallaRen.Utilities;
 namespace ZallaRen.Analytics;
 
 /// <summary>
-/// Adds the in-house database, macro and Excel definition providers to the base set, keyed by
-/// prefix.
+/// Adds the database, in-house database, macro and Excel definition providers to the base set,
+/// keyed by prefix.
 /// </summary>
 public class ClientSeriesProviderManager : SeriesProviderManager
 {
@@ -41,12 +43,16 @@ public class ClientSeriesProviderManager : SeriesProviderManager
 	#region Client-specific built-in providers
 
 	/// <summary>
-	/// Add throws on a duplicate key, so the base providers must not already use the prefixes "mb"
-	/// and "#".
+	/// Add throws on a duplicate key, so the base providers must not already use the prefixes "" (the
+	/// database's), "mb" and "#".
 	/// </summary>
 	protected override void AddAdditionalBuiltInProviders(IDictionary<string,SeriesProviderDescriptor> descriptors)
 	{
 		base.AddAdditionalBuiltInProviders(descriptors);
+
+		// The database's own series (names without a prefix) with its named trees, first.
+		var descriptor0 = new SeriesProviderDescriptor(WellKnownProviderNames.DefaultSeriesProvider, DefaultSeriesProvider.Prefix, "Database", true);
+		descriptors.Add(descriptor0.Prefix, descriptor0);
 
 		var descriptor1 = new SeriesProviderDescriptor("CentralDatabaseSeriesProvider", "mb", "Account in-house", true);
 		descriptors.Add(descriptor1.Prefix, descriptor1);

@@ -19,8 +19,9 @@ namespace ZallaRen.Communication
 	/// (through DefaultFrameworkRegistration): the connector settings, the connector that signs in
 	/// with the configured user name and password (a program that signs in through an account
 	/// provider puts the facade connector over it, OAuthConnectorConfiguration), the cache and its
-	/// policies, the loaders of entities, search results and files, and the services over them
-	/// (entity locations, document labels, performance reports, the test of the servers).
+	/// policies, the loaders of entities, search results, files and the database's trees, and the
+	/// services over them (entity locations, document labels, performance reports, the test of the
+	/// servers).
 	/// </summary>
 	public static class DefaultCommunicationRegistration
 	{
@@ -60,6 +61,7 @@ namespace ZallaRen.Communication
 			container.RegisterSingleton<IEntityCommentLoader, EntityCommentLoader>();
 			container.RegisterSingleton<IEntityLocationDownloader, EntityLocationDownloader>();
 			container.RegisterSingleton<ITreeNodeLocationLoader, TreeNodeLocationLoader>();
+			container.RegisterSingleton<Providers.DefaultDatabase.ITreeLoader, Providers.DefaultDatabase.TreeLoader>();
 			container.RegisterSingleton<IDocumentLabelsProvider, DocumentLabelsProvider>();
 			container.RegisterSingleton<ITitleGenerator, TitleGenerator>();
 			container.RegisterFactory<Common.Utilities.ITitleGeneratorBase>(c => c.Resolve<ITitleGenerator>());

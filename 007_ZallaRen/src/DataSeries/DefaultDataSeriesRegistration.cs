@@ -6,7 +6,8 @@ namespace ZallaRen.DataSeries
     /// <summary>
     /// The series of the server and the formula language's built-in and user defined functions, as every program
     /// registers them (through DefaultFrameworkRegistration): one series catalog serves the series
-    /// and their revision histories.
+    /// and their revision histories; the database's series provider (its named trees) is there for a
+    /// provider manager that adds it.
     /// </summary>
     public static class DefaultDataSeriesRegistration
     {
@@ -24,6 +25,7 @@ namespace ZallaRen.DataSeries
             container.RegisterSingleton<IBuiltInFunctionProvider, BuiltInFunctionProvider>();
             container.RegisterSingleton<IFunctionProviderSource, FunctionProviderSource>();
             container.RegisterSingleton<ISeriesProviderManagerConfiguration, SeriesProviderManagerConfiguration>();
+            container.RegisterType<ISeriesProvider, Providers.DefaultDatabase.DefaultSeriesProvider>(Providers.WellKnownProviderNames.DefaultSeriesProvider);
             container.RegisterSingleton<IHolidayRegressorInformationDownloader, HolidayRegressorInformationDownloader>();
             container.RegisterSingleton<IHolidayRegressorInformationProvider, HolidayRegressorInformationProvider>();
         }
