@@ -33,6 +33,9 @@
 //                                entity its paths from a root to the nodes holding it, as XML; an
 //                                unknown name gets an error
 //   GET  TreeNodeLocations?ids=a;b  the path from a root to each node of the tree, as XML
+//   GET  Tree?name=N             the database's navigation tree named N (the names the data file
+//                                lists: browse, selectseries), as XML: the browse tree's nodes with
+//                                their titles, each holding its series; another name is not found
 //   GET  DocumentLabels[?path=P]  the labels that the data file suggests for documents, as JSON
 //   POST PerformanceReport (JSON item and data)  records a measurement of the client (logged)
 //   GET  GetRegionsForRegionKey?avi=C   the series of concept C with their regions, as JSON
@@ -407,6 +410,8 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
     var user = ((DataUser)context.Items["user"]!).Name;
     return Results.Json(supportRequests.Where(r => r.User == user).Select(r => r.Request).ToList());
 });
+
+app.MapGet("/Tree", (string? name) => Trees.Tree(data, name));
 
 app.MapUtilities(data);
 app.Run();
