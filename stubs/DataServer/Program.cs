@@ -26,7 +26,16 @@
 //                                put&version=V stores a new version of an XML file that revises
 //                                version V (empty: a new file), stamping its own tag into the
 //                                root's Version attribute; another V is a conflict;
-//                                list gives every file under the path, as XML
+//                                list gives every file under the path, as XML, with the id that
+//                                the file store gives each file; put as a form (file, title,
+//                                comment, keywords, thumbnail, resources, resource_references)
+//                                keeps the metadata and a published asset's parts with the file
+//   ClientsFile?a=get&id=I&get_resource_references=1  a published asset by its file's id: a JSON
+//                                array of the asset and its resource references
+//   ClientsFile?a=get_asset_resources&id=I&resource_ids=a,b  the asset's resources asked for, as
+//                                a JSON array of one object by resource id (empty: none kept)
+//   ClientsFile?a=get_metadata&ids=a,b  per id the file's path, title, comment, keywords,
+//                                thumbnail (base64) and time of change, as XML
 //   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
 //   GET  EntityLocations?ids=a;b  where the entities stand in the data file's browse tree: per
@@ -46,6 +55,8 @@
 //   POST DeletePublishedDocuments (delete XML of ids)  removes the user's publications
 //   POST SupportRequest (JSON message, email)  records the user's message to support (logged)
 //   GET  SupportRequests         the user's recorded messages to support, as JSON
+//   GET  legal_consent?consent=C  whether the user has signed the consent (eula), from the data
+//                                file's legalConsents, as JSON
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Xml.Linq;
@@ -56,6 +67,7 @@ var app = builder.Build();
 var data = DataFile.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
 var sessions = new ConcurrentDictionary<string, DataUser>();
 var files = new ConcurrentDictionary<(string User, string Path), (byte[] Content, string ContentType, DateTimeOffset LastModified)>();
+var fileParts = new ConcurrentDictionary<(string User, string Path), FileParts>();
 var publications = new ConcurrentDictionary<(string User, string Id), XElement>();
 var supportRequests = new ConcurrentQueue<(string User, SupportRequest Request)>();
 
@@ -172,9 +184,18 @@ app.MapGet("/Entities", (string? ids, string? rev) =>
     return Results.Text(results.ToString(SaveOptions.DisableFormatting), "text/xml");
 });
 
-app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
+app.Map("/ClientsFile", async (HttpContext context, string? a, string? path, string? id, string? ids) =>
 {
     var user = ((DataUser)context.Items["user"]!).Name;
+    if (a == "get_metadata")
+    {
+        return FileParts.Metadata(fileParts, user, ids, file => files[file].LastModified);
+    }
+    // The published assets' requests name a file by the id that the file store gave it.
+    if (id != null && (path = FileParts.PathOf(fileParts, user, id)) == null)
+    {
+        return Results.Text("No file with id " + id, statusCode: StatusCodes.Status404NotFound);
+    }
     if (string.IsNullOrEmpty(path))
     {
         return Results.Text("No path given.", statusCode: StatusCodes.Status400BadRequest);
@@ -183,6 +204,12 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
     path = "/" + path.TrimStart('/');
     switch (a)
     {
+        case "get" when context.Request.Query["get_resource_references"] == "1" && files.TryGetValue((user, path), out var asset):
+            return FileParts.Of(fileParts, user, path).AssetWithReferences(asset.Content);
+        case "get_asset_resources":
+            return files.ContainsKey((user, path))
+                ? FileParts.Of(fileParts, user, path).Resources(context.Request.Query["resource_ids"])
+                : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
         case "get":
             if (files.TryGetValue((user, path), out var file))
             {
@@ -207,6 +234,17 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
             document.Root!.SetAttributeValue("Version", version);
             files[(user, path)] = (System.Text.Encoding.UTF8.GetBytes(document.ToString(SaveOptions.DisableFormatting)), "text/xml", DateTimeOffset.UtcNow);
             return Results.Text(new XElement("result", new XAttribute("version", version)).ToString(), "text/xml");
+        case "put" when context.Request.HasFormContentType:
+            // The content with its metadata and, for a published asset, its resources and
+            // resource references.
+            var form = await context.Request.ReadFormAsync(context.RequestAborted);
+            using (var body = new MemoryStream())
+            {
+                await form.Files["file"]!.CopyToAsync(body, context.RequestAborted);
+                files[(user, path)] = (body.ToArray(), form.Files["file"]!.ContentType ?? "application/octet-stream", DateTimeOffset.UtcNow);
+            }
+            FileParts.Of(fileParts, user, path).Take(form);
+            return Results.Text("Stored " + path);
         case "put":
             using (var body = new MemoryStream())
             {
@@ -217,13 +255,15 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path) =>
         case "del":
             var removed = files.Keys.Where(k => k.User == user && (k.Path == path || k.Path.StartsWith(path.TrimEnd('/') + "/", StringComparison.Ordinal))).ToList();
             removed.ForEach(k => files.TryRemove(k, out _));
+            removed.ForEach(k => fileParts.TryRemove(k, out _));
             return removed.Count > 0 ? Results.Text("Removed " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
         case "list":
             // Every file under the path (a directory ends in '/'; put of such a path makes an
             // empty directory), the user's own and the data file's shared ones.
             var prefix = path.TrimEnd('/') + "/";
             var listed = files.Where(f => f.Key.User == user && f.Key.Path.StartsWith(prefix, StringComparison.Ordinal))
-                .Select(f => new XElement("item", new XAttribute("path", f.Key.Path), new XAttribute("modified", f.Value.LastModified.ToString("o")), new XAttribute("size", f.Value.Content.Length)))
+                .Select(f => new XElement("item", new XAttribute("path", f.Key.Path), new XAttribute("modified", f.Value.LastModified.ToString("o")), new XAttribute("size", f.Value.Content.Length),
+                    new XAttribute("id", FileParts.Of(fileParts, user, f.Key.Path).Id)))
                 .Concat((data.Files ?? []).Where(f => f.Key.StartsWith(prefix, StringComparison.Ordinal) && !files.ContainsKey((user, f.Key)))
                     .Select(f => new XElement("item", new XAttribute("path", f.Key), new XAttribute("size", f.Value.Length))));
             return Results.Text(new XElement("items", listed).ToString(SaveOptions.DisableFormatting), "text/xml");
@@ -404,6 +444,8 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
     var user = ((DataUser)context.Items["user"]!).Name;
     return Results.Json(supportRequests.Where(r => r.User == user).Select(r => r.Request).ToList());
 });
+
+app.MapPublishedAssets(data);
 
 app.Run();
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -16,6 +17,8 @@ namespace ZallaRen.FileStorage.Remote
     /// The server's file store ("ClientsFile?a=get|put|del|list&amp;path=/private/filestore/..."),
     /// through the web connector: a path's server path names the file; the directories of a
     /// storage group are those of the provider configuration. A directory is a path ending in '/'.
+    /// The store gives each file an id (in its directory's list), by which its metadata is asked
+    /// for ("ClientsFile?a=get_metadata&amp;ids=...").
     /// </summary>
     public sealed class RemoteStorageProvider : IQuanovelStorageProvider
     {
@@ -34,19 +37,35 @@ namespace ZallaRen.FileStorage.Remote
 
         private static string Request(string action, string serverPath) => "ClientsFile?a=" + action + "&path=" + Uri.EscapeDataString(serverPath);
 
-        private async Task<IWebConnectorResponse> Send(string action, string serverPath, object content, CancellationToken token)
+        private Task<IWebConnectorResponse> Send(string action, string serverPath, object content, CancellationToken token) =>
+            SendRequest(Request(action, serverPath), serverPath, new RequestData(null, content), token);
+
+        private async Task<IWebConnectorResponse> SendRequest(string request, string name, RequestData requestData, CancellationToken token)
         {
-            var response = await m_webConnector.DownloadAsync(Request(action, serverPath), new RequestData(null, content), token).ConfigureAwait(false);
+            var response = await m_webConnector.DownloadAsync(request, requestData, token).ConfigureAwait(false);
             if ((int)response.StatusCode >= 400)
             {
                 var status = response.StatusCode;
                 var text = response.ErrorText;
                 response.Dispose();
                 throw status == System.Net.HttpStatusCode.NotFound
-                    ? new FileNotFoundException(string.Format(ErrorFormatStrings.CouldNotFindPartOfPath, serverPath))
+                    ? new FileNotFoundException(string.Format(ErrorFormatStrings.CouldNotFindPartOfPath, name))
                     : new DownloadException(text ?? status.ToString());
             }
             return response;
+        }
+
+        /// <summary>
+        /// The store's entry for the file with the id: its path, title, comment, keywords,
+        /// thumbnail (base64) and time of change.
+        /// </summary>
+        private async Task<XElement> LoadEntry(string id)
+        {
+            using var response = await SendRequest("ClientsFile?a=get_metadata&ids=" + Uri.EscapeDataString(id), id, new RequestData(null), CancellationToken.None).ConfigureAwait(false);
+            var entry = XDocument.Load(response.ResponseStream()).Root.Element("entry");
+            return entry?.Attribute("error") == null
+                ? entry
+                : throw new FileNotFoundException(string.Format(ErrorFormatStrings.CouldNotFindPartOfPath, id));
         }
 
         /// <summary>
@@ -115,28 +134,47 @@ namespace ZallaRen.FileStorage.Remote
             return new DownloadData<T>(result, file.CacheStatus, file.LastModified);
         }
 
+        /// <summary>
+        /// The metadata that the store keeps with each file, asked for by the file's id (that of an
+        /// asset link, or the one the store gave the path); the time of change stands for the
+        /// file's times.
+        /// </summary>
         public IEnumerable<Task<FileMetadata>> LoadMetadata(IReadOnlyCollection<Mri> paths, CachePreference cachePreference) =>
-            paths.Select(async path => (await ReadFileItem(path, cachePreference, CancellationToken.None).ConfigureAwait(false)).Metadata).ToList();
+            paths.Select(async path =>
+            {
+                var entry = await LoadEntry(path.IsId ? path.Id : await GetId(path).ConfigureAwait(false)).ConfigureAwait(false);
+                var modified = (DateTimeOffset?)entry.Element("modified");
+                return new FileMetadata(modified, modified, entry.Element("keywords")?.Elements("keyword").Select(k => k.Value).ToList())
+                {
+                    Title = (string)entry.Element("title"),
+                    Comment = (string)entry.Element("comment"),
+                    Thumbnail = entry.Element("thumbnail") is { } thumbnail ? Convert.FromBase64String(thumbnail.Value) : null,
+                    Created = modified,
+                    LastModified = modified,
+                };
+            }).ToList();
 
         /// <summary>
-        /// The server keeps the content; its times stand for the metadata.
+        /// The content alone, or with its metadata (title, comment, keywords, thumbnail) as a form
+        /// that the store keeps with the file.
         /// </summary>
         public async Task WriteFile(Mri path, byte[] content, int length, FileMetadata metadata, bool createDirectories, CancellationToken cancellationToken)
         {
-            using var _ = await Send("put", path.ServerPath, content.AsSpan(0, length).ToArray(), cancellationToken).ConfigureAwait(false);
+            var bytes = content.AsSpan(0, length).ToArray();
+            using var _ = await SendRequest(Request("put", path.ServerPath), path.ServerPath,
+                metadata == null ? new RequestData(null, bytes) : new FilePut(path.FileName, bytes, metadata, null, null), cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
-        /// The parts as the published asset service passes them: the content and its length; the
-        /// server's file store takes no further parts.
+        /// The parts as the published asset service passes them: the content, its length, the
+        /// asset's resources (one base64 text, or null) and its resource references (ids separated
+        /// by ',', or null), put as a form with the metadata.
         /// </summary>
-        public Task WriteFile(Mri path, object[] content, FileMetadata metadata, bool createDirectories, CancellationToken cancellationToken)
+        public async Task WriteFile(Mri path, object[] content, FileMetadata metadata, bool createDirectories, CancellationToken cancellationToken)
         {
-            if (content.Skip(2).Any(part => part != null))
-            {
-                throw new NotSupportedException("The file store keeps one content per file.");
-            }
-            return WriteFile(path, (byte[])content[0], (int)content[1], metadata, createDirectories, cancellationToken);
+            var bytes = ((byte[])content[0]).AsSpan(0, (int)content[1]).ToArray();
+            using var _ = await SendRequest(Request("put", path.ServerPath), path.ServerPath,
+                new FilePut(path.FileName, bytes, metadata, (string)content[2], (string)content[3]), cancellationToken).ConfigureAwait(false);
         }
 
         public async Task Delete(Mri path, bool isDirectory, bool recursive, CancellationToken cancellationToken)
@@ -165,9 +203,20 @@ namespace ZallaRen.FileStorage.Remote
             return segments.Skip(definition.Path.EscapedSegmentNames.Count).Prepend(definition.Description).ToArray();
         }
 
-        public Task<string> GetId(Mri path) => Task.FromResult(path.ServerPath);
+        /// <summary>
+        /// The id that the store gave the file, from its directory's list.
+        /// </summary>
+        public async Task<string> GetId(Mri path)
+        {
+            using var response = await Send("list", path.ParentPath().ServerPath, null, CancellationToken.None).ConfigureAwait(false);
+            return (string)XDocument.Load(response.ResponseStream()).Root.Elements("item").FirstOrDefault(e => (string)e.Attribute("path") == path.ServerPath)?.Attribute("id")
+                ?? throw new FileNotFoundException(string.Format(ErrorFormatStrings.CouldNotFindPartOfPath, path.ServerPath));
+        }
 
-        public Task<Mri> GetPath(string id) => ResolvePath(id);
+        /// <summary>
+        /// The path of the file that the store gave the id, from its metadata.
+        /// </summary>
+        public async Task<Mri> GetPath(string id) => await ResolvePath((string)(await LoadEntry(id).ConfigureAwait(false)).Element("path")).ConfigureAwait(false);
 
         public Task<IEnumerable<IFileItem>> GetAssets(AssetSearchQuery searchQuery) =>
             throw new NotSupportedException("The file store lists no published assets.");
@@ -281,6 +330,49 @@ namespace ZallaRen.FileStorage.Remote
             var configuration = await m_configurationSource.LoadConfiguration().ConfigureAwait(false);
             var root = configuration.DefinitionFromPath(path)?.Path;
             return referenced.Where(r => root == null || !root.IsParentOfOrSame(r)).ToList();
+        }
+
+        /// <summary>
+        /// A put of a file with its metadata and a published asset's parts, as the fields of a
+        /// form: the content as the file, the title, comment, keywords (one field each), the
+        /// thumbnail in base64, the resources and the resource references; made anew for each send.
+        /// </summary>
+        private sealed class FilePut : RequestData
+        {
+            private readonly string m_fileName;
+            private readonly FileMetadata m_metadata;
+            private readonly string m_resources;
+            private readonly string m_resourceReferences;
+
+            public FilePut(string fileName, byte[] content, FileMetadata metadata, string resources, string resourceReferences) : base(null, content)
+            {
+                m_fileName = fileName;
+                m_metadata = metadata;
+                m_resources = resources;
+                m_resourceReferences = resourceReferences;
+            }
+
+            public override HttpContent CreateContent()
+            {
+                var form = new MultipartFormDataContent
+                {
+                    { new ByteArrayContent((byte[])PostData) { Headers = { { "Content-Type", "application/octet-stream" } } }, "file", m_fileName },
+                };
+                var fields = new List<(string Name, string Value)>
+                {
+                    ("title", m_metadata?.Title),
+                    ("comment", m_metadata?.Comment),
+                    ("thumbnail", m_metadata?.Thumbnail == null ? null : Convert.ToBase64String(m_metadata.Thumbnail)),
+                    ("resources", m_resources),
+                    ("resource_references", m_resourceReferences),
+                };
+                fields.AddRange((m_metadata?.Keywords ?? Array.Empty<string>()).Select(keyword => ("keywords", keyword)));
+                foreach (var (name, value) in fields.Where(f => f.Value != null))
+                {
+                    form.Add(new StringContent(value), name);
+                }
+                return form;
+            }
         }
 
         private abstract class RemoteItem : IItem
