@@ -46,6 +46,12 @@
 //   POST DeletePublishedDocuments (delete XML of ids)  removes the user's publications
 //   POST SupportRequest (JSON message, email)  records the user's message to support (logged)
 //   GET  SupportRequests         the user's recorded messages to support, as JSON
+//   InHouse?a=...                the in-house (central) database, each user's series kept in
+//                                memory (InHouse.cs): getDatabases, getIHCategories,
+//                                getTree&path=selectseries|database, getListOfEntities&path=
+//                                database[/category] or &text=words, getEntities&ids=a;b[&ts=t1;t2],
+//                                updateEntities&ids=a;b (POST, the series), delEntities&ids=a;b,
+//                                move|copy&to=database[&overwrite=1]&from=a;b; as XML
 using System.Collections.Concurrent;
 using System.Text.Json;
 using System.Xml.Linq;
@@ -404,6 +410,8 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
     var user = ((DataUser)context.Items["user"]!).Name;
     return Results.Json(supportRequests.Where(r => r.User == user).Select(r => r.Request).ToList());
 });
+
+app.MapInHouse(data);
 
 app.Run();
 
