@@ -122,6 +122,14 @@ public sealed class CalculationContext
     }
 
     private readonly ConcurrentDictionary<string, int> m_counters = new();
+}
 
-    public CachePreference CachePreferenceOrDownloadIfExpired() => CachePreference ?? Communication.CachePreference.DownloadIfExpired;
+public static class CalculationContextExtensions
+{
+    /// <summary>
+    /// The context's cache preference; DownloadIfExpired when it has none, or when there is no
+    /// context (the providers are called with none).
+    /// </summary>
+    public static CachePreference CachePreferenceOrDownloadIfExpired(this CalculationContext? calculationContext) =>
+        calculationContext?.CachePreference ?? Communication.CachePreference.DownloadIfExpired;
 }

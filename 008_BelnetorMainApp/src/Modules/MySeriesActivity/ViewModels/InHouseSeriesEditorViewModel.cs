@@ -90,8 +90,10 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
             {
                 foreach (var download in await Task.WhenAll(m_communicator.Delete(entities.Select(e => e.PrimaryName).ToList(), CancellationToken.None)).ConfigureAwait(true))
                 {
-                    if (!download.Result(out _, out var error))
+                    if (!download.Result(out var response, out var error))
                         m_errorSink.ReportError(error);
+                    else if (response.ResponseType != CentralDatabaseResponseType.Ok)
+                        m_errorSink.ReportError("{0} was not deleted: {1}", response.PrimaryName, response.ServerMessage);
                 }
             }
             catch (Exception e)
