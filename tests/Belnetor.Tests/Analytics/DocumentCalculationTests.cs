@@ -85,6 +85,23 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
     }
 
     [Fact]
+    public async Task A_series_of_the_in_house_database_calculates_under_its_mb_name()
+    {
+        var (model, list) = m_program.Document("ih:mb:main:costs_total", "ih:mb:main:nosuchseries");
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        var results = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.ToList();
+        var series = results[0].Series;
+        Assert.Null(results[0].ErrorMessage);
+        Assert.Equal((SeriesCalendarFrequency.Quarterly, 8), (series.Calendar.Frequency, series.Observations.Count));
+        Assert.Equal((610.0, 702.3), (series.Observations[series.Observations.StartIndex].Value, series.Observations.Last().Value));
+        Assert.Equal("Account in-house", series.MetaAttributes.GetFirstValue<string>("Database"));
+        Assert.Null(results[1].Series);
+        Assert.NotNull(results[1].ErrorMessage);
+    }
+
+    [Fact]
     public async Task After_a_calculation_stopped_in_its_announcements_the_next_one_runs()
     {
         var (model, list) = m_program.Document("usgdp");

@@ -1,12 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Belnetor.EViews.Infrastructure;
+using Belnetor.Tests.Communication;
 using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Logging;
 using ZallaRen.DataSeries.FrequencyConversion;
+using Unity;
 using Xunit;
 
 namespace Belnetor.Tests.EViews
@@ -16,8 +16,12 @@ namespace Belnetor.Tests.EViews
     /// frequency), and to what EViews hands in with a series to write: its attributes and the
     /// central database it goes to.
     /// </summary>
-    public class EViewsSeriesShapeTests
+    public class EViewsSeriesShapeTests : IClassFixture<DataServerFixture>
     {
+        private readonly DataServerFixture m_server;
+
+        public EViewsSeriesShapeTests(DataServerFixture server) => m_server = server;
+
         [Fact]
         public void A_quad_monthly_series_reaches_EViews_as_months_with_each_value_in_the_last_month_of_its_period()
         {
@@ -54,21 +58,13 @@ namespace Belnetor.Tests.EViews
             Assert.Empty(resolver.Resolve(new string[1, 1] { { "x" } }));
         }
 
-        private sealed class CentralDatabases : ICentralDatabaseDefinitionCollectionSource
-        {
-            public ICollection<CentralDatabaseDefinition> Collection { get; } = new List<CentralDatabaseDefinition>
-            {
-                new CentralDatabaseDefinition("1", "Main", "Main database", false),
-                new CentralDatabaseDefinition("2", "Archive", "Read-only archive", true),
-            };
-
-            public Task<ICollection<CentralDatabaseDefinition>> LoadDefinitions() => Task.FromResult(Collection);
-        }
-
         [Fact]
         public void A_series_is_written_only_to_a_writable_central_database_named_with_the_mb_prefix()
         {
-            ICentralDatabaseLocationInterpreter interpreter = new CentralDatabaseLocationInterpreter(NullLogger.Instance, new CentralDatabases());
+            // The central databases as the add-in takes them, from the server.
+            var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(m_server.Url));
+            DefaultCentralDatabaseRegistration.Register(container);
+            ICentralDatabaseLocationInterpreter interpreter = new CentralDatabaseLocationInterpreter(NullLogger.Instance, container.Resolve<ICentralDatabaseDefinitionCollectionSource>());
 
             Assert.True(interpreter.TryInterpretLocation(" MB:main ", out var actual));
             Assert.Equal("mb:Main", actual);

@@ -6,7 +6,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Belnetor.MainApp.Modules.MySeriesActivity;
+using Belnetor.MainApp.Modules.MySeriesActivity.ViewModels;
+using Belnetor.Tests.Analytics;
+using Belnetor.Tests.Communication;
+using Unity;
 using ZallaRen;
+using ZallaRen.Analytics.Providers.CentralDatabase;
 using ZallaRen.Browse.TreeModel;
 using ZallaRen.Common;
 using ZallaRen.Common.Entities;
@@ -23,9 +28,76 @@ using Xunit;
 namespace Belnetor.Tests.MainApp
 {
     // The My series browse tree: the series stores' trees through MySeriesBrowseCatalog into the
-    // entity browser, as SeriesProviderViewModel reads them (root nodes and their provider prefix).
-    public sealed class MySeriesBrowseTreeTests
+    // entity browser, as SeriesProviderViewModel reads them (root nodes and their provider prefix);
+    // the account's in-house database as the data server stand-in keeps it.
+    public sealed class MySeriesBrowseTreeTests : IClassFixture<DataServerFixture>
     {
+        private readonly DataServerFixture m_server;
+
+        public MySeriesBrowseTreeTests(DataServerFixture server) => m_server = server;
+
+        [Fact]
+        public async Task MySeriesShowsTheInHouseDatabasesTheirFoldersAndSeriesAndTheEditorOpensTheSeriesPicked()
+        {
+            using var program = new DocumentCalculationTests.Program(m_server.Url);
+            program.Run();
+            var providers = program.Container!.Resolve<ISeriesProviderManager>();
+            var errors = new Errors();
+            var browser = new EntityBrowseViewModel(new View(), new MySeriesBrowseCatalog(providers), errors) { TreeName = "inhouse" };
+
+            await browser.LoadAsync(CachePreference.DownloadIfExpired);
+
+            var root = Assert.Single(browser.Tree);
+            Assert.Equal("Account in-house", root.Title);
+            var databases = await root.ExpandAsync();
+            Assert.Equal(new[] { "Main database", "Project database", "Archive" }, databases.Select(i => i.Title));
+            var main = await databases[0].ExpandAsync();
+            Assert.Equal(new[] { "Budget", "Costs", "Sales" }, main.Select(i => i.Title));
+            var sales = await main[2].ExpandAsync();
+            Assert.Equal(new[] { "ih:mb:Main:sales_north", "ih:mb:Main:sales_south" }, sales.Select(i => i.PrimaryName));
+
+            // The series picked goes to the editor of the root's provider, as SeriesProviderViewModel hands it on.
+            Assert.True(providers.TryGetSeriesProvider(browser.SelectedRootNode!.Node.ProviderPrefix, out var provider));
+            var editor = new InHouseSeriesEditorViewModel(MyListsTests.Fake.Of<IView<InHouseSeriesEditorViewModel>>(new() { ["set_Model"] = _ => null! }),
+                program.Container.Resolve<ICentralDatabaseCommunicator>(), MyListsTests.Fake.Of<IMoveOrCopyInHouseSeriesController>(new()), errors);
+            var opened = new TaskCompletionSource<Series>();
+            editor.PropertyChanged += (_, _) =>
+            {
+                if (editor.Series != null)
+                {
+                    opened.TrySetResult(editor.Series);
+                }
+            };
+            ((ISeriesProviderEditorViewModel)editor).Initialize(provider, sales[1].PrimaryName);
+
+            var series = await opened.Task.WaitAsync(TimeSpan.FromSeconds(30));
+            Assert.Equal((SeriesCalendarFrequency.Monthly, 12), (series.Calendar.Frequency, series.Observations.Count));
+            Assert.Equal(98.1, series.Observations[series.Observations.StartIndex].Value);
+            // June has no observation.
+            Assert.True(series.Observations[series.Observations.StartIndex + 5].IsMissing);
+            Assert.Empty(errors.Messages);
+        }
+
+        [Fact]
+        public async Task AFoldersSeriesAndATextSearchComeFromTheInHouseDatabasesListings()
+        {
+            using var program = new DocumentCalculationTests.Program(m_server.Url);
+            program.Run();
+            var catalog = new MySeriesBrowseCatalog(program.Container!.Resolve<ISeriesProviderManager>());
+            var browser = new EntityBrowseViewModel(new View(), catalog, new Errors()) { TreeName = "inhouse" };
+            await browser.LoadAsync(CachePreference.DownloadIfExpired);
+            var main = await (await browser.Tree[0].ExpandAsync())[0].ExpandAsync();
+            var sales = (NavigationTreeNodeBase)main[2].Node;
+
+            var listed = await sales.LoadEntities(sales.NodeId, null!, CachePreference.DownloadIfExpired, CancellationToken.None);
+            var found = await catalog.Search(sales, "north sales", null!, CancellationToken.None);
+
+            Assert.Equal(new[] { "ih:mb:Main:sales_north", "ih:mb:Main:sales_south" }, listed.Select(e => e.PrimaryName));
+            Assert.All(listed, e => Assert.Equal("Sales", e.MetaAttributes.GetFirstValue<string>("IHCategory")));
+            Assert.Equal(new[] { "ih:mb:Archive:sales_north", "ih:mb:Main:sales_north" }, found.Select(e => e.PrimaryName));
+            Assert.Empty(await catalog.Search(sales, "nothing of the kind", null!, CancellationToken.None));
+        }
+
         private const string StoreTree = "<Tree><Node Id='a' Title='Sales'><Node Id='a1' Title='North' EntityName='ih:mb:s1'/></Node><Node Id='b' Title='Costs'/></Tree>";
 
         [Fact]
