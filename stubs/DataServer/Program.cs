@@ -58,6 +58,12 @@
 //   POST DeletePublishedDocuments (delete XML of ids)  removes the user's publications
 //   POST SupportRequest (JSON message, email)  records the user's message to support (logged)
 //   GET  SupportRequests         the user's recorded messages to support, as JSON
+//   InHouse?a=...                the in-house (central) database, each user's series kept in
+//                                memory (InHouse.cs): getDatabases, getIHCategories,
+//                                getTree&path=selectseries|database, getListOfEntities&path=
+//                                database[/category] or &text=words, getEntities&ids=a;b[&ts=t1;t2],
+//                                updateEntities&ids=a;b (POST, the series), delEntities&ids=a;b,
+//                                move|copy&to=database[&overwrite=1]&from=a;b; as XML
 //   GET  legal_consent?consent=C  whether the user has signed the consent (eula), from the data
 //                                file's legalConsents, as JSON
 //   POST utilities/getsearchcodesamples, POST Contribute  two other servers' requests, without a
@@ -452,6 +458,71 @@ app.MapGet("/SupportRequests", (HttpContext context) =>
 });
 
 app.MapGet("/Tree", (string? name) => Trees.Tree(data, name));
+
+// The in-house database: each user's series in a store of their own (InHouse.cs).
+var inHouseStores = new ConcurrentDictionary<string, InHouse.Store>(StringComparer.OrdinalIgnoreCase);
+app.Map("/InHouse", async (HttpContext context, string? a) =>
+{
+    var user = (DataUser)context.Items["user"]!;
+    var store = inHouseStores.GetOrAdd(user.Name, _ => new InHouse.Store(data.InHouse));
+    var request = context.Request;
+    // An update posts the series as the client's SeriesSerializer writes them, one for
+    // each name.
+    var updates = a == "updateEntities"
+        ? (await XDocument.LoadAsync(request.Body, LoadOptions.None, context.RequestAborted)).Root!.Elements("series").ToList()
+        : [];
+    XElement answer;
+    lock (store)
+    {
+        switch (a)
+        {
+            case "getDatabases":
+                answer = new XElement("databases", store.Databases.Select(d => new XElement("database",
+                    new XAttribute("id", d.Id), new XAttribute("name", d.Name), new XAttribute("description", d.Description), new XAttribute("read_only", d.ReadOnly))));
+                break;
+            case "getIHCategories":
+                answer = new XElement("ihcategories", store.Categories().Select(c => new XElement("ihcategory", c)));
+                break;
+            case "getTree":
+                var tree = store.Tree(request.Query["path"].ToString());
+                if (tree == null)
+                {
+                    return Results.Text("No tree " + request.Query["path"], statusCode: StatusCodes.Status404NotFound);
+                }
+                answer = tree;
+                break;
+            case "getListOfEntities" when request.Query.ContainsKey("path"):
+                var folder = store.Folder(request.Query["path"].ToString());
+                if (folder == null)
+                {
+                    return Results.Text("No folder " + request.Query["path"], statusCode: StatusCodes.Status404NotFound);
+                }
+                answer = InHouse.Listing(folder);
+                break;
+            case "getListOfEntities":
+                answer = InHouse.Listing(store.Search(request.Query["text"].ToString()));
+                break;
+            case "getEntities":
+                answer = store.Entities(InHouse.RawList(request, "ids"), InHouse.RawList(request, "ts"));
+                break;
+            case "updateEntities":
+                answer = new XElement("results", InHouse.RawList(request, "ids").Select((id, i) => new XElement("entity", new XAttribute("primname", id),
+                    i < updates.Count ? store.Update(id, updates[i], user.Name) : "No series sent for " + id)));
+                break;
+            case "delEntities":
+                answer = new XElement("results", InHouse.RawList(request, "ids").Select(id => new XElement("entity", new XAttribute("primname", id), store.Delete(id))));
+                break;
+            case "move":
+            case "copy":
+                answer = new XElement("results", InHouse.RawList(request, "from").Select(from =>
+                    store.MoveOrCopy(from, request.Query["to"].ToString(), a == "copy", request.Query["overwrite"] == "1", user.Name)));
+                break;
+            default:
+                return Results.Text("Unknown action " + a, statusCode: StatusCodes.Status400BadRequest);
+        }
+    }
+    return Results.Text(answer.ToString(SaveOptions.DisableFormatting), "text/xml");
+});
 
 app.MapGet("/legal_consent", (HttpContext context, string? consent) => PublishedAssets.LegalConsent(data, (DataUser)context.Items["user"]!, consent));
 
