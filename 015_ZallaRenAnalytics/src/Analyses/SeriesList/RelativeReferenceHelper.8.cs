@@ -337,6 +337,10 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                     string name = entityReference.Identifier.Name;
                     inHouseListLookup2.TryGetValue(name, out IListProperties? inHouseList);
                     listLookup.TryGetValue(name, out ListPropertiesBase? documentList);
+                    // A document list that an expression names is in use: the lists panel puts the
+                    // new identifier in its place when it moves the list to My lists.
+                    if (documentList != null)
+                        documentList.InUse = true;
                     IListProperties? list = inHouseList ?? documentList;
                     if (list != null)
                     {

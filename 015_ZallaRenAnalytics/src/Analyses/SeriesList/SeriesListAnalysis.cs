@@ -110,10 +110,19 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
                 // One output per member of the list, in the list's order.
                 var items = list.ListReferences.ToList();
+                var outputs = new List<ChannelCalculationResult>();
                 for (int i = 0; i < items.Count; i++)
                 {
                     EntityReference item = items[i];
-                    Store(result, channel, $"{channelId}_{i:D4}", Describe(channel, item.Entity?.PrimaryName ?? item.Identifier.Name), item.ProcessorResult?.MetaAttributes, frequency, channelId, item.AnnounceError);
+                    outputs.Add(Store(result, channel, $"{channelId}_{i:D4}", Describe(channel, item.Entity?.PrimaryName ?? item.Identifier.Name), item.ProcessorResult?.MetaAttributes, frequency, channelId, item.AnnounceError));
+                }
+
+                // The members' outputs make up the list that their list id names, each with the key
+                // of its row.
+                if (outputs.Count > 0)
+                {
+                    result.Lists.StoreListChannelCalculationResult(new ListChannelCalculationResult(channelId, Describe(channel, expression), false, outputs.Select(o => o.Id).ToList(),
+                        new ListMetadata(list.List?.Family, list.List?.AttributeKey, items.Zip(outputs, (item, output) => new ListChannelMetadata(item.ListItem.KeyValue, output.MetaAttributes, output.MetaAttributes, item.AnnounceError)))));
                 }
             }
 
@@ -215,7 +224,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             return string.IsNullOrEmpty(channel.Properties.CustomDescription) ? fallback : channel.Properties.CustomDescription;
         }
 
-        private static void Store(CalculationResult result, InputChannel channel, string id, string description, MetaAttributeCollection seriesMeta, SeriesCalendarFrequency frequency, string listId, string error)
+        private static ChannelCalculationResult Store(CalculationResult result, InputChannel channel, string id, string description, MetaAttributeCollection seriesMeta, SeriesCalendarFrequency frequency, string listId, string error)
         {
             // The attributes of the converted series (as the processor gives them) describe a plain
             // series reference; a formula gets its own description only. Each is of the list's
@@ -227,6 +236,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             var output = new ChannelCalculationResult(id, channel.AnalysisChannelProperties.Id, description, meta, false, listId) { ErrorMessage = error };
             channel.ChannelCalculationResults.Add(output);
             result.TimeSeries.StoreChannelCalculationResult(output);
+            return output;
         }
     }
 }
