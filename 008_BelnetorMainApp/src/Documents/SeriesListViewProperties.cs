@@ -18,6 +18,7 @@ using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.CommonDialogs;
 using ZallaRen.WpfClient.Utilities;
 using ZallaRen.WpfClient.ViewModels;
+using Belnetor.MainApp.Documents.Lists;
 using AP = ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 
 namespace Belnetor.MainApp.Documents
@@ -67,6 +68,14 @@ namespace Belnetor.MainApp.Documents
       recordFactory.RegisterType<SeriesListInputChannelProperties, SeriesListInputChannelViewProperties>();
       recordFactory.RegisterType<SeriesListEmbeddedSeriesProperties, SeriesListEmbeddedSeriesViewProperties>();
       recordFactory.RegisterType<SeriesListEmbeddedSeriesChannelProperties, SeriesListEmbeddedSeriesChannelViewProperties>();
+      // The lists panel and its lists, which create and add lists to this series list and make
+      // its list variables.
+      recordFactory.RegisterCreatedCallback<ListsViewProperties>(x => x.SeriesList = this);
+      recordFactory.RegisterType<ListsProperties, ListsViewProperties>();
+      recordFactory.RegisterType<ListProperties, ListViewProperties>();
+      recordFactory.RegisterType<ListChannelProperties, ListChannelViewProperties>();
+      recordFactory.RegisterType<ChildListProperties, ChildListViewProperties>();
+      recordFactory.RegisterType<ChildListChannelProperties, ChildListChannelViewProperties>();
     }
 
     public IViewPropertiesState State { get; }
@@ -113,6 +122,14 @@ namespace Belnetor.MainApp.Documents
         channel.ExpressionDescriptionMode = AP.ExpressionDescriptionMode.Custom;
         undoTransaction.Commit();
       }
+    }
+
+    /// <summary>
+    /// A variable made for this series list (by its lists panel) joins the document's variables.
+    /// </summary>
+    public override void CreateNewVariable(ZallaRen.AnalyticsProperties.Analyses.DocumentVariable variable)
+    {
+      Variables.Items.Add(variable);
     }
 
     /// <summary>
@@ -221,6 +238,30 @@ namespace Belnetor.MainApp.Documents
           channel.AutomaticToHigherFrequencyMethod = result?.AutoToHigherSuggestion;
           channel.AutomaticPartialPeriodsToLowerMethod = result?.AutoPartialPeriodsSuggestion;
           channel.AutomaticCurrencyConversionMethod = result?.AutoCurrencyConversionSuggestion;
+        }
+      }
+
+      if (Lists != null && data.CalculationProperties.Lists is { } preparedLists)
+      {
+        // Each list and child list gets what preparing the lists gave it: its identifier (which
+        // the lists panel adds to the series list), its name's error and whether it is in use;
+        // each child list its list.
+        using var updating = m_isUpdating.Claim();
+        var prepared = preparedLists.Lists.SelectMany(l => l.ChildLists.Items.Cast<ListPropertiesBase>().Append(l)).ToDictionary(l => l.Id);
+        foreach (var list in Lists.Lists)
+        {
+          foreach (var child in list.ChildLists.Items)
+            child.Parent = list;
+          foreach (var item in list.ChildLists.Items.Cast<ListPropertiesBase>().Append(list))
+          {
+            if (!prepared.TryGetValue(item.Id, out var preparedList))
+              continue;
+            item.FullName = preparedList.FullName;
+            item.NameError = preparedList.NameError;
+            item.HasError = preparedList.HasError;
+            item.ToolTipError = preparedList.ToolTipError;
+            item.InUse = preparedList.InUse;
+          }
         }
       }
 

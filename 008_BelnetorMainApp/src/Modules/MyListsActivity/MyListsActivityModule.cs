@@ -79,7 +79,9 @@ public sealed class MyListsActivityModule : IModule
         m_documentFactory.Register(new MyListDocumentFactory(m_container));
 
         SettingsUtilities.RegisterRegistrySettings<MyListsViewModelState>(m_container, new ContainerControlledLifetimeManager(), true, GetRegistryKey("ViewState"));
-        SettingsUtilities.RegisterRegistrySettings<MruRegionKeys>(m_container, new ContainerControlledLifetimeManager(), true, GetRegistryKey("RegionKeys"));
+        // The region keys and the new list dialog are also taken by the lists panel of the
+        // analytics documents' series lists, so they go into the application container.
+        SettingsUtilities.RegisterRegistrySettings<MruRegionKeys>(m_container.Parent, new ContainerControlledLifetimeManager(), true, GetRegistryKey("RegionKeys"));
 
         m_container.RegisterType<IView<MyListsActivityViewModel>, MyListsActivityView>();
         m_container.RegisterType<IView<MainMenuViewModel>, GenericView<MainMenuViewModel>>();
@@ -87,7 +89,7 @@ public sealed class MyListsActivityModule : IModule
         m_container.RegisterType<IView<DocumentCollectionViewModel>, DocumentCollectionView>();
 
         // Each dialog keeps its window position under the configuration name its view model gives.
-        m_container.RegisterType<IDialogView<CreateNewListDialogViewModel>, CreateNewListDialogView>();
+        m_container.Parent.RegisterType<IDialogView<CreateNewListDialogViewModel>, CreateNewListDialogView>();
         m_container.RegisterType<IDialogView<SaveAsDialogViewModel>, SaveAsDialogView>();
         m_container.RegisterType<IDialogView<ConfirmRenameDialogViewModel>, ConfirmRenameDialogView>();
         foreach (var dialog in new[] { nameof(CreateNewListDialogViewModel), nameof(SaveAsDialogViewModel), nameof(ConvertListDialogViewModel), nameof(ConfirmRenameDialogViewModel), nameof(ListPickerDialogViewModel) })
