@@ -78,6 +78,10 @@ namespace ZallaRen.WpfClient.Composite
 		/// </summary>
 		protected override void RunCore()
 		{
+			// The server addresses stored under "ServerUrls" are read before the shell and the
+			// modules read them.
+			Container.Resolve<IServerUrlConfiguration>().Load().Wait();
+
 			Logger.LogDebug("Configuring region adapters");
 			ConfigureRegionAdapterMappings();
 			ConfigureDefaultRegionBehaviors();

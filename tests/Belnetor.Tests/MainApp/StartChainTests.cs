@@ -17,6 +17,7 @@ using ZallaRen.WindowsClient.OAuth;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Logging;
 using ZallaRen.Settings2;
+using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.ExportChart;
 using ZallaRen.WpfClient.Modules.ExportChart.ViewModel;
 using MemoryRegistry = Belnetor.Tests.Core.SettingsTests.MemoryRegistry;
@@ -81,6 +82,24 @@ public sealed class StartChainTests
         Assert.IsType<FacadeWebConnector>(container.Resolve<IWebConnector>());
         await Record.ExceptionAsync(() => settings.Load<IRecentSearchPhraseSettings>());
         Assert.True(signIn.Asked);
+    }
+
+    /// <summary>
+    /// The start (CompositeBootstrapper's RunCore, which needs WPF) loads the server addresses that
+    /// the bootstrapper registers under "ServerUrls"; their readers then get the stored address.
+    /// </summary>
+    [Fact]
+    public void TheStartReadsTheServerAddressesStoredUnderServerUrls()
+    {
+        var user = new MemoryRegistry(SettingsUtilities.UserRegistryName);
+        user.Keys["ServerUrls"] = new() { ["HomepageUrl"] = "http://127.0.0.1:5080/home/" };
+        var container = Belnetor.Tests.Communication.CommunicationRegistrationTests.CreateContainer(user);
+        container.RegisterRegistrySettings<ServerUrlConfiguration>(new ContainerControlledLifetimeManager(), true, "ServerUrls");
+        container.RegisterFactory<IServerUrlConfiguration>(c => c.Resolve<ServerUrlConfiguration>());
+
+        container.Resolve<IServerUrlConfiguration>().Load().Wait();
+
+        Assert.Equal("http://127.0.0.1:5080/home/", container.Resolve<IServerUrlConfiguration>().HomepageUrl);
     }
 
     private sealed class SignInQuestion : IAccountInformationHandler

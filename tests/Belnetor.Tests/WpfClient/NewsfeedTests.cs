@@ -22,9 +22,15 @@ public sealed class NewsfeedTests : IClassFixture<DataServerFixture>
         var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(m_server.Url));
         container.RegisterType<INewsfeedDownloader, NewsfeedDownloader>();
 
-        var news = new NewsfeedViewModel(container.Resolve<INewsfeedDownloader>(), new EventAggregator(), new ZallaRen.AnalyticsProperties.Services.ErrorSink());
-        await news.Refresh();
+        // As on the program's one UI thread, the constructor's load, Refresh and the reading of the
+        // items go on one at a time.
+        var ui = new ConcurrentExclusiveSchedulerPair().ExclusiveScheduler;
+        await Task.Factory.StartNew(async () =>
+        {
+            var news = new NewsfeedViewModel(container.Resolve<INewsfeedDownloader>(), new EventAggregator(), new ZallaRen.AnalyticsProperties.Services.ErrorSink());
+            await news.Refresh();
 
-        Assert.Equal(["United States GDP revised", "Consumer prices for December 2023", "Exchange rates against the US dollar"], news.Items.Select(i => i.Title));
+            Assert.Equal(["United States GDP revised", "Consumer prices for December 2023", "Exchange rates against the US dollar"], news.Items.Select(i => i.Title));
+        }, CancellationToken.None, TaskCreationOptions.None, ui).Unwrap();
     }
 }
