@@ -28,14 +28,18 @@
 //                                root's Version attribute; another V is a conflict;
 //                                list gives every file under the path, as XML, with the id that
 //                                the file store gives each file; put as a form (file, title,
-//                                comment, keywords, thumbnail, resources, resource_references)
-//                                keeps the metadata and a published asset's parts with the file
+//                                comment, keywords, thumbnail, file_meta, resources,
+//                                resource_references) keeps the metadata and a published asset's
+//                                parts with the file, which list gives with each file (the
+//                                thumbnail not with skip_thumbnails=1);
+//                                copy&target=T copies the path, and what lies under it, to T with
+//                                the metadata and parts
 //   ClientsFile?a=get&id=I&get_resource_references=1  a published asset by its file's id: a JSON
 //                                array of the asset and its resource references
 //   ClientsFile?a=get_asset_resources&id=I&resource_ids=a,b  the asset's resources asked for, as
 //                                a JSON array of one object by resource id (empty: none kept)
 //   ClientsFile?a=get_metadata&ids=a,b  per id the file's path, title, comment, keywords,
-//                                thumbnail (base64) and time of change, as XML
+//                                thumbnail (base64), file_meta and time of change, as XML
 //   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
 //   GET  EntityLocations?ids=a;b  where the entities stand in the data file's browse tree: per
@@ -269,13 +273,22 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path, str
             removed.ForEach(k => files.TryRemove(k, out _));
             removed.ForEach(k => fileParts.TryRemove(k, out _));
             return removed.Count > 0 ? Results.Text("Removed " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
+        case "copy":
+            var target = "/" + context.Request.Query["target"].ToString().TrimStart('/');
+            var copied = files.Keys.Where(k => k.User == user && (k.Path == path || k.Path.StartsWith(path.TrimEnd('/') + "/", StringComparison.Ordinal))).ToList();
+            foreach (var key in copied)
+            {
+                files[(user, target + key.Path.Substring(path.Length))] = files[key];
+                fileParts[(user, target + key.Path.Substring(path.Length))] = FileParts.Of(fileParts, user, key.Path).Copy();
+            }
+            return copied.Count > 0 ? Results.Text("Copied " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
         case "list":
             // Every file under the path (a directory ends in '/'; put of such a path makes an
             // empty directory), the user's own and the data file's shared ones.
             var prefix = path.TrimEnd('/') + "/";
             var listed = files.Where(f => f.Key.User == user && f.Key.Path.StartsWith(prefix, StringComparison.Ordinal))
                 .Select(f => new XElement("item", new XAttribute("path", f.Key.Path), new XAttribute("modified", f.Value.LastModified.ToString("o")), new XAttribute("size", f.Value.Content.Length),
-                    new XAttribute("id", FileParts.Of(fileParts, user, f.Key.Path).Id)))
+                    new XAttribute("id", FileParts.Of(fileParts, user, f.Key.Path).Id), FileParts.Of(fileParts, user, f.Key.Path).Metadata(context.Request.Query["skip_thumbnails"] != "1")))
                 .Concat((data.Files ?? []).Where(f => f.Key.StartsWith(prefix, StringComparison.Ordinal) && !files.ContainsKey((user, f.Key)))
                     .Select(f => new XElement("item", new XAttribute("path", f.Key), new XAttribute("size", f.Value.Length), new XAttribute("id", FileParts.Of(fileParts, user, f.Key).Id))));
             return Results.Text(new XElement("items", listed).ToString(SaveOptions.DisableFormatting), "text/xml");

@@ -34,7 +34,8 @@ public static class PublishedAssets
 /// What the file store keeps with a user's file beside its content: the id that it gave the file
 /// (when the file was first put with metadata or listed; a shared file of the data file gets one
 /// per user when listed), the metadata that a put sent
-/// as form fields (title, comment, keywords, the thumbnail in base64) and, for a published asset,
+/// as form fields (title, comment, keywords, the thumbnail in base64, and file_meta: the JSON of the
+/// template's, list's or macro's own part, kept as sent) and, for a published asset,
 /// its resources (each the base64 text that the client's ReadResource takes, by resource id) and
 /// the ids of the resources that it refers to.
 /// </summary>
@@ -51,6 +52,8 @@ public sealed class FileParts(string id)
     public string[] Keywords { get; private set; } = [];
 
     public string? Thumbnail { get; private set; }
+
+    public string? FileMeta { get; private set; }
 
     public List<string>? ResourceReferences { get; private set; }
 
@@ -94,6 +97,7 @@ public sealed class FileParts(string id)
         Comment = form["comment"];
         Keywords = form["keywords"].Select(k => k!).ToArray();
         Thumbnail = string.IsNullOrEmpty(form["thumbnail"]) ? null : form["thumbnail"].ToString();
+        FileMeta = string.IsNullOrEmpty(form["file_meta"]) ? null : form["file_meta"].ToString();
         if (!string.IsNullOrEmpty(form["resources"]))
         {
             var resources = JsonSerializer.Deserialize<Dictionary<string, string>>(Encoding.UTF8.GetString(Convert.FromBase64String(form["resources"]!)))!;
@@ -110,6 +114,19 @@ public sealed class FileParts(string id)
                 m_resources.TryRemove(unreferenced, out _);
             }
         }
+    }
+
+    /// <summary>
+    /// The parts under a new id, for a copy of the file.
+    /// </summary>
+    public FileParts Copy()
+    {
+        var copy = new FileParts(Guid.NewGuid().ToString("N")) { Title = Title, Comment = Comment, Keywords = Keywords, Thumbnail = Thumbnail, FileMeta = FileMeta, ResourceReferences = ResourceReferences?.ToList() };
+        foreach (var (resourceId, resource) in m_resources)
+        {
+            copy.m_resources[resourceId] = resource;
+        }
+        return copy;
     }
 
     /// <summary>
@@ -131,14 +148,22 @@ public sealed class FileParts(string id)
         Results.Text("[" + Encoding.UTF8.GetString(content) + "," + JsonSerializer.Serialize(new { resource_references = ResourceReferences }) + "]", "application/json");
 
     /// <summary>
-    /// The file's entry of get_metadata: its id, path, title, comment, keywords, thumbnail and time
-    /// of change.
+    /// The file's entry of get_metadata: its id, path, metadata and time of change.
     /// </summary>
     private XElement ToXml(string path, DateTimeOffset? modified) =>
-        new("entry", new XElement("id", Id), new XElement("path", path),
-            Title == null ? null : new XElement("title", Title),
-            Comment == null ? null : new XElement("comment", Comment),
-            new XElement("keywords", Keywords.Select(k => new XElement("keyword", k))),
-            Thumbnail == null ? null : new XElement("thumbnail", Thumbnail),
+        new("entry", new XElement("id", Id), new XElement("path", path), Metadata(true),
             modified == null ? null : new XElement("modified", modified.Value.ToString("o")));
+
+    /// <summary>
+    /// The metadata as elements of an entry (get_metadata) or of a list item: title, comment,
+    /// keywords, the thumbnail (unless left out) and file_meta.
+    /// </summary>
+    public IEnumerable<XElement?> Metadata(bool withThumbnail) =>
+    [
+        Title == null ? null : new XElement("title", Title),
+        Comment == null ? null : new XElement("comment", Comment),
+        new XElement("keywords", Keywords.Select(k => new XElement("keyword", k))),
+        Thumbnail == null || !withThumbnail ? null : new XElement("thumbnail", Thumbnail),
+        FileMeta == null ? null : new XElement("file_meta", FileMeta),
+    ];
 }

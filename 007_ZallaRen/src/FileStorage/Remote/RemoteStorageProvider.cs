@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -17,12 +19,19 @@ namespace ZallaRen.FileStorage.Remote
     /// The server's file store ("ClientsFile?a=get|put|del|list&amp;path=/private/filestore/..."),
     /// through the web connector: a path's server path names the file; the directories of a
     /// storage group are those of the provider configuration. A directory is a path ending in '/'.
-    /// The store gives each file an id (in its directory's list), by which its metadata is asked
-    /// for ("ClientsFile?a=get_metadata&amp;ids=...").
+    /// The store gives each file an id and its metadata (in its directory's list), and gives the
+    /// metadata by id too ("ClientsFile?a=get_metadata&amp;ids=..."); a copy ("a=copy&amp;target=...")
+    /// keeps the metadata.
     /// </summary>
     public sealed class RemoteStorageProvider : IQuanovelStorageProvider
     {
         public const string RecycleBinName = "Recycle bin";
+
+        /// <summary>
+        /// The JSON form of the template's, list's and macro's own parts of the metadata (a macro's
+        /// version is a tuple, kept by its fields; its entry points a set, kept as an array).
+        /// </summary>
+        private static readonly JsonSerializerOptions FileMetaOptions = new() { IncludeFields = true, DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull, Converters = { new SetConverter() } };
 
         private readonly IWebConnector m_webConnector;
         private readonly IProviderConfigurationSource m_configurationSource;
@@ -57,7 +66,7 @@ namespace ZallaRen.FileStorage.Remote
 
         /// <summary>
         /// The store's entry for the file with the id: its path, title, comment, keywords,
-        /// thumbnail (base64) and time of change.
+        /// thumbnail (base64), file_meta and time of change.
         /// </summary>
         private async Task<XElement> LoadEntry(string id)
         {
@@ -69,31 +78,53 @@ namespace ZallaRen.FileStorage.Remote
         }
 
         /// <summary>
-        /// Every file under the directory, with its time of change.
+        /// Every file under the directory, with its time of change and metadata.
         /// </summary>
-        private async Task<IReadOnlyList<(string Path, DateTimeOffset Modified)>> ListAll(Mri directory, CancellationToken token)
+        private async Task<IReadOnlyList<(string Path, DateTimeOffset Modified, FileMetadata Metadata)>> ListAll(Mri directory, CancellationToken token, bool skipThumbnails = true)
         {
-            using var response = await Send("list", directory.ServerPath, null, token).ConfigureAwait(false);
+            using var response = await SendRequest(Request("list", directory.ServerPath) + (skipThumbnails ? "&skip_thumbnails=1" : string.Empty), directory.ServerPath, new RequestData(null), token).ConfigureAwait(false);
             return XDocument.Load(response.ResponseStream()).Root.Elements("item")
-                .Select(e => ((string)e.Attribute("path"), (DateTimeOffset?)e.Attribute("modified") ?? DateTimeOffset.MinValue)).ToList();
+                .Select(e => ((string)e.Attribute("path"), (DateTimeOffset?)e.Attribute("modified") ?? DateTimeOffset.MinValue, Metadata(e, (DateTimeOffset?)e.Attribute("modified")))).ToList();
+        }
+
+        /// <summary>
+        /// The metadata of a store's entry (a list item or a get_metadata entry); the time of
+        /// change stands for the file's times.
+        /// </summary>
+        private static FileMetadata Metadata(XElement entry, DateTimeOffset? modified)
+        {
+            var parts = (string)entry.Element("file_meta") is { } fileMeta ? JsonSerializer.Deserialize<FileMetadata>(fileMeta, FileMetaOptions) : null;
+            return new FileMetadata(modified, modified, entry.Element("keywords")?.Elements("keyword").Select(k => k.Value).ToList())
+            {
+                Title = (string)entry.Element("title"),
+                Comment = (string)entry.Element("comment"),
+                Thumbnail = entry.Element("thumbnail") is { } thumbnail ? Convert.FromBase64String(thumbnail.Value) : null,
+                Created = modified,
+                LastModified = modified,
+                MacroFileMeta = parts?.MacroFileMeta,
+                ListFileMeta = parts?.ListFileMeta,
+                TemplateFileMeta = parts?.TemplateFileMeta,
+            };
         }
 
         private static Mri Child(Mri directory, string serverPath) =>
             new Mri(directory.Scheme + Uri.SchemeDelimiter + directory.Host + Mri.EscapePath(serverPath));
 
-        public async Task<IEnumerable<IItem>> ListItems(Mri path, CachePreference cachePreference, CancellationToken token)
+        public Task<IEnumerable<IItem>> ListItems(Mri path, CachePreference cachePreference, CancellationToken token) => ListItems(path, false, token);
+
+        private async Task<IEnumerable<IItem>> ListItems(Mri path, bool skipThumbnails, CancellationToken token)
         {
             var prefix = path.ServerPath.TrimEnd('/') + "/";
             var definition = (await m_configurationSource.LoadConfiguration().ConfigureAwait(false)).DefinitionFromPath(path);
             var items = new List<IItem>();
-            foreach (var group in (await ListAll(path, token).ConfigureAwait(false))
+            foreach (var group in (await ListAll(path, token, skipThumbnails).ConfigureAwait(false))
                          .Where(f => f.Path.Length > prefix.Length)
                          .GroupBy(f => f.Path.Substring(prefix.Length).Split('/')[0]))
             {
                 // A name with more below it is a directory; the rest are the files of this one.
                 var file = group.FirstOrDefault(f => f.Path == prefix + group.Key);
                 items.Add(file.Path != null
-                    ? new RemoteFileItem(this, Child(path, file.Path), file.Modified)
+                    ? new RemoteFileItem(this, Child(path, file.Path), file.Modified, file.Metadata)
                     : new RemoteDirectory(this, Child(path, prefix + group.Key + "/"), definition));
             }
             return items;
@@ -109,7 +140,7 @@ namespace ZallaRen.FileStorage.Remote
             (await ListItems(path, cachePreference, CancellationToken.None).ConfigureAwait(false)).OfType<IDirectoryItem>().ToList();
 
         public async Task<IEnumerable<IFileItem>> ListFiles(Mri path, bool skipThumbnails, CachePreference cachePreference, CancellationToken token) =>
-            (await ListItems(path, cachePreference, token).ConfigureAwait(false)).OfType<IFileItem>().ToList();
+            (await ListItems(path, skipThumbnails, token).ConfigureAwait(false)).OfType<IFileItem>().ToList();
 
         public async Task<IFileItem> ReadFileItem(Mri path, CachePreference cachePreference, CancellationToken cancellationToken)
         {
@@ -136,27 +167,18 @@ namespace ZallaRen.FileStorage.Remote
 
         /// <summary>
         /// The metadata that the store keeps with each file, asked for by the file's id (that of an
-        /// asset link, or the one the store gave the path); the time of change stands for the
-        /// file's times.
+        /// asset link, or the one the store gave the path).
         /// </summary>
         public IEnumerable<Task<FileMetadata>> LoadMetadata(IReadOnlyCollection<Mri> paths, CachePreference cachePreference) =>
             paths.Select(async path =>
             {
                 var entry = await LoadEntry(path.IsId ? path.Id : await GetId(path).ConfigureAwait(false)).ConfigureAwait(false);
-                var modified = (DateTimeOffset?)entry.Element("modified");
-                return new FileMetadata(modified, modified, entry.Element("keywords")?.Elements("keyword").Select(k => k.Value).ToList())
-                {
-                    Title = (string)entry.Element("title"),
-                    Comment = (string)entry.Element("comment"),
-                    Thumbnail = entry.Element("thumbnail") is { } thumbnail ? Convert.FromBase64String(thumbnail.Value) : null,
-                    Created = modified,
-                    LastModified = modified,
-                };
+                return Metadata(entry, (DateTimeOffset?)entry.Element("modified"));
             }).ToList();
 
         /// <summary>
-        /// The content alone, or with its metadata (title, comment, keywords, thumbnail) as a form
-        /// that the store keeps with the file.
+        /// The content alone, or with its metadata (title, comment, keywords, thumbnail and the
+        /// template's, list's or macro's part) as a form that the store keeps with the file.
         /// </summary>
         public async Task WriteFile(Mri path, byte[] content, int length, FileMetadata metadata, bool createDirectories, CancellationToken cancellationToken)
         {
@@ -232,29 +254,13 @@ namespace ZallaRen.FileStorage.Remote
             using var _ = await Send("put", path.ServerPath.TrimEnd('/') + "/", Array.Empty<byte>(), CancellationToken.None).ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// The file, or the directory with what lies under it, copied by the store with each file's
+        /// metadata and a published asset's parts.
+        /// </summary>
         public async Task Copy(Mri source, Mri target, bool isDirectory, CancellationToken token)
         {
-            if (!isDirectory)
-            {
-                using var file = await ReadFile(source, CachePreference.AvoidCache, token).ConfigureAwait(false);
-                var bytes = ((MemoryStream)file.Data).ToArray();
-                await WriteFile(target, bytes, bytes.Length, null, true, token).ConfigureAwait(false);
-                return;
-            }
-            var prefix = source.ServerPath.TrimEnd('/') + "/";
-            var targetPrefix = target.ServerPath.TrimEnd('/') + "/";
-            foreach (var (path, _) in await ListAll(source, token).ConfigureAwait(false))
-            {
-                var to = Child(target, targetPrefix + path.Substring(prefix.Length));
-                if (path.EndsWith('/'))
-                {
-                    await CreateDirectory(to).ConfigureAwait(false);
-                }
-                else
-                {
-                    await Copy(Child(source, path), to, false, token).ConfigureAwait(false);
-                }
-            }
+            using var _ = await SendRequest(Request("copy", source.ServerPath) + "&target=" + Uri.EscapeDataString(target.ServerPath), source.ServerPath, new RequestData(null), token).ConfigureAwait(false);
         }
 
         public async Task Move(Mri source, Mri target, bool isDirectory, bool failIfTargetExists, bool abortOnReferenced, CancellationToken token)
@@ -301,7 +307,7 @@ namespace ZallaRen.FileStorage.Remote
             var definition = (await m_configurationSource.LoadConfiguration().ConfigureAwait(false)).DefinitionFromPath(path);
             return (await ListAll(path, token).ConfigureAwait(false))
                 .Where(f => !f.Path.EndsWith('/'))
-                .Select(f => new RemoteFileItem(this, Child(path, f.Path), f.Modified))
+                .Select(f => new RemoteFileItem(this, Child(path, f.Path), f.Modified, f.Metadata))
                 .Where(f => fileExtensions == null || fileExtensions.Count == 0 || fileExtensions.Contains(f.Path.FileExtension, StringComparer.OrdinalIgnoreCase))
                 .Where(f => (fieldsToSearch.HasFlag(FieldsToSearch.FileName) || fieldsToSearch.HasFlag(FieldsToSearch.Title))
                             && f.Path.FileName.Contains(query ?? string.Empty, StringComparison.OrdinalIgnoreCase))
@@ -335,7 +341,8 @@ namespace ZallaRen.FileStorage.Remote
         /// <summary>
         /// A put of a file with its metadata and a published asset's parts, as the fields of a
         /// form: the content as the file, the title, comment, keywords (one field each), the
-        /// thumbnail in base64, the resources and the resource references; made anew for each send.
+        /// thumbnail in base64, the JSON of the template's, list's and macro's parts (file_meta),
+        /// the resources and the resource references; made anew for each send.
         /// </summary>
         private sealed class FilePut : RequestData
         {
@@ -363,6 +370,7 @@ namespace ZallaRen.FileStorage.Remote
                     ("title", m_metadata?.Title),
                     ("comment", m_metadata?.Comment),
                     ("thumbnail", m_metadata?.Thumbnail == null ? null : Convert.ToBase64String(m_metadata.Thumbnail)),
+                    ("file_meta", m_metadata == null ? null : JsonSerializer.Serialize(new { m_metadata.MacroFileMeta, m_metadata.ListFileMeta, m_metadata.TemplateFileMeta }, FileMetaOptions)),
                     ("resources", m_resources),
                     ("resource_references", m_resourceReferences),
                 };
@@ -373,6 +381,15 @@ namespace ZallaRen.FileStorage.Remote
                 }
                 return form;
             }
+        }
+
+        private sealed class SetConverter : JsonConverter<IReadOnlySet<string>>
+        {
+            public override IReadOnlySet<string> Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) =>
+                JsonSerializer.Deserialize<HashSet<string>>(ref reader, options);
+
+            public override void Write(Utf8JsonWriter writer, IReadOnlySet<string> value, JsonSerializerOptions options) =>
+                JsonSerializer.Serialize<IEnumerable<string>>(writer, value, options);
         }
 
         private abstract class RemoteItem : IItem
@@ -399,10 +416,10 @@ namespace ZallaRen.FileStorage.Remote
 
         private sealed class RemoteFileItem : RemoteItem, IFileItem
         {
-            public RemoteFileItem(RemoteStorageProvider provider, Mri path, DateTimeOffset modified) : base(provider, path)
+            public RemoteFileItem(RemoteStorageProvider provider, Mri path, DateTimeOffset modified, FileMetadata metadata) : base(provider, path)
             {
                 LastModified = modified;
-                Metadata = new FileMetadata(modified, modified) { Title = path.FileNameWithoutExtension, Created = modified, LastModified = modified };
+                Metadata = metadata with { Title = metadata.Title ?? path.FileNameWithoutExtension };
             }
 
             public override bool IsFile => true;
