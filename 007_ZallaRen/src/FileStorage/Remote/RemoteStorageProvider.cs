@@ -305,7 +305,7 @@ namespace ZallaRen.FileStorage.Remote
         public async Task<IEnumerable<IFileItem>> Search(Mri path, string query, IReadOnlyCollection<string> fileExtensions, FieldsToSearch fieldsToSearch, bool skipThumbnails, bool skipDetails, CancellationToken token)
         {
             var definition = (await m_configurationSource.LoadConfiguration().ConfigureAwait(false)).DefinitionFromPath(path);
-            return (await ListAll(path, token).ConfigureAwait(false))
+            return (await ListAll(path, token, skipThumbnails).ConfigureAwait(false))
                 .Where(f => !f.Path.EndsWith('/'))
                 .Select(f => new RemoteFileItem(this, Child(path, f.Path), f.Modified, f.Metadata))
                 .Where(f => fileExtensions == null || fileExtensions.Count == 0 || fileExtensions.Contains(f.Path.FileExtension, StringComparer.OrdinalIgnoreCase))
@@ -461,7 +461,7 @@ namespace ZallaRen.FileStorage.Remote
             public override bool IsFile => false;
             public bool HasChildDirectories => true;
             public string Id => Path.ServerPath;
-            public string RootDirectory => m_definition?.Path.ServerPath;
+            public string RootDirectory => Path.UnescapeSegmentNames().FirstOrDefault();
             public string SeriesPrefix => m_definition?.Path == Path ? m_definition.SeriesPrefix : null;
             public ShareLevel? ShareLevel => null;
             public DirectoryItemCapabilities Capabilities => DirectoryItemCapabilities.None;
