@@ -402,7 +402,7 @@ namespace ZallaRen.FileStorage.Remote
 
             protected RemoteStorageProvider Provider { get; }
             public abstract bool IsFile { get; }
-            public string Description => Path.UnescapeSegmentNames().LastOrDefault();
+            public string Description => IsFile ? Path.FileNameWithoutExtension : Path.UnescapeSegmentNames().LastOrDefault();
             public Mri Path { get; }
             public bool IsReadOnly => false;
             public bool AllowsPublish => true;
