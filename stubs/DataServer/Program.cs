@@ -31,15 +31,14 @@
 //                                comment, keywords, thumbnail, file_meta, resources,
 //                                resource_references) keeps the metadata and a published asset's
 //                                parts with the file, which list gives with each file (the
-//                                thumbnail not with skip_thumbnails=1);
-//                                copy&target=T copies the path, and what lies under it, to T with
-//                                the metadata and parts
+//                                thumbnail not with skip_thumbnails=1)
 //   ClientsFile?a=get&id=I&get_resource_references=1  a published asset by its file's id: a JSON
 //                                array of the asset and its resource references
 //   ClientsFile?a=get_asset_resources&id=I&resource_ids=a,b  the asset's resources asked for, as
 //                                a JSON array of one object by resource id (empty: none kept)
 //   ClientsFile?a=get_metadata&ids=a,b  per id the file's path, title, comment, keywords,
-//                                thumbnail (base64), file_meta and time of change, as XML
+//                                thumbnail (base64), file_meta, an asset's resources (as put) and
+//                                resource references, and time of change, as XML
 //   GET  EntityComments?ids=a;b  the comments on the entities, as XML; an unknown name gets an error
 //   GET  GetEntityRestrictions?ids=a;b  the terms of use of the series (by their Source), as XML
 //   GET  EntityLocations?ids=a;b  where the entities stand in the data file's browse tree: per
@@ -273,15 +272,6 @@ app.Map("/ClientsFile", async (HttpContext context, string? a, string? path, str
             removed.ForEach(k => files.TryRemove(k, out _));
             removed.ForEach(k => fileParts.TryRemove(k, out _));
             return removed.Count > 0 ? Results.Text("Removed " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
-        case "copy":
-            var target = "/" + context.Request.Query["target"].ToString().TrimStart('/');
-            var copied = files.Keys.Where(k => k.User == user && (k.Path == path || k.Path.StartsWith(path.TrimEnd('/') + "/", StringComparison.Ordinal))).ToList();
-            foreach (var key in copied)
-            {
-                files[(user, target + key.Path.Substring(path.Length))] = files[key];
-                fileParts[(user, target + key.Path.Substring(path.Length))] = FileParts.Of(fileParts, user, key.Path).Copy();
-            }
-            return copied.Count > 0 ? Results.Text("Copied " + path) : Results.Text("No file " + path, statusCode: StatusCodes.Status404NotFound);
         case "list":
             // Every file under the path (a directory ends in '/'; put of such a path makes an
             // empty directory), the user's own and the data file's shared ones.

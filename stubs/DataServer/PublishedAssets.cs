@@ -117,19 +117,6 @@ public sealed class FileParts(string id)
     }
 
     /// <summary>
-    /// The parts under a new id, for a copy of the file.
-    /// </summary>
-    public FileParts Copy()
-    {
-        var copy = new FileParts(Guid.NewGuid().ToString("N")) { Title = Title, Comment = Comment, Keywords = Keywords, Thumbnail = Thumbnail, FileMeta = FileMeta, ResourceReferences = ResourceReferences?.ToList() };
-        foreach (var (resourceId, resource) in m_resources)
-        {
-            copy.m_resources[resourceId] = resource;
-        }
-        return copy;
-    }
-
-    /// <summary>
     /// The resources asked for (ids separated by ','), as a JSON array holding one object of them
     /// by id; an empty array when none of them is kept.
     /// </summary>
@@ -148,10 +135,13 @@ public sealed class FileParts(string id)
         Results.Text("[" + Encoding.UTF8.GetString(content) + "," + JsonSerializer.Serialize(new { resource_references = ResourceReferences }) + "]", "application/json");
 
     /// <summary>
-    /// The file's entry of get_metadata: its id, path, metadata and time of change.
+    /// The file's entry of get_metadata: its id, path, metadata, an asset's resources (in the form
+    /// that a put gives them) and resource references, and time of change.
     /// </summary>
     private XElement ToXml(string path, DateTimeOffset? modified) =>
         new("entry", new XElement("id", Id), new XElement("path", path), Metadata(true),
+            m_resources.IsEmpty ? null : new XElement("resources", Convert.ToBase64String(JsonSerializer.SerializeToUtf8Bytes(m_resources))),
+            ResourceReferences == null ? null : new XElement("resource_references", string.Join(",", ResourceReferences)),
             modified == null ? null : new XElement("modified", modified.Value.ToString("o")));
 
     /// <summary>

@@ -20,8 +20,7 @@ namespace ZallaRen.FileStorage.Remote
     /// through the web connector: a path's server path names the file; the directories of a
     /// storage group are those of the provider configuration. A directory is a path ending in '/'.
     /// The store gives each file an id and its metadata (in its directory's list), and gives the
-    /// metadata by id too ("ClientsFile?a=get_metadata&amp;ids=..."); a copy ("a=copy&amp;target=...")
-    /// keeps the metadata.
+    /// metadata by id too ("ClientsFile?a=get_metadata&amp;ids=..."), with which a copy is put.
     /// </summary>
     public sealed class RemoteStorageProvider : IQuanovelStorageProvider
     {
@@ -66,7 +65,8 @@ namespace ZallaRen.FileStorage.Remote
 
         /// <summary>
         /// The store's entry for the file with the id: its path, title, comment, keywords,
-        /// thumbnail (base64), file_meta and time of change.
+        /// thumbnail (base64), file_meta, a published asset's resources and resource references, and
+        /// time of change.
         /// </summary>
         private async Task<XElement> LoadEntry(string id)
         {
@@ -255,12 +255,33 @@ namespace ZallaRen.FileStorage.Remote
         }
 
         /// <summary>
-        /// The file, or the directory with what lies under it, copied by the store with each file's
-        /// metadata and a published asset's parts.
+        /// The file put anew with the metadata and a published asset's parts that get_metadata gives
+        /// for the source; a directory file by file.
         /// </summary>
         public async Task Copy(Mri source, Mri target, bool isDirectory, CancellationToken token)
         {
-            using var _ = await SendRequest(Request("copy", source.ServerPath) + "&target=" + Uri.EscapeDataString(target.ServerPath), source.ServerPath, new RequestData(null), token).ConfigureAwait(false);
+            if (!isDirectory)
+            {
+                using var file = await ReadFile(source, CachePreference.AvoidCache, token).ConfigureAwait(false);
+                var entry = await LoadEntry(await GetId(source).ConfigureAwait(false)).ConfigureAwait(false);
+                using var _ = await SendRequest(Request("put", target.ServerPath), target.ServerPath, new FilePut(target.FileName, ((MemoryStream)file.Data).ToArray(),
+                    Metadata(entry, null), (string)entry.Element("resources"), (string)entry.Element("resource_references")), token).ConfigureAwait(false);
+                return;
+            }
+            var prefix = source.ServerPath.TrimEnd('/') + "/";
+            var targetPrefix = target.ServerPath.TrimEnd('/') + "/";
+            foreach (var (path, _, _) in await ListAll(source, token).ConfigureAwait(false))
+            {
+                var to = Child(target, targetPrefix + path.Substring(prefix.Length));
+                if (path.EndsWith('/'))
+                {
+                    await CreateDirectory(to).ConfigureAwait(false);
+                }
+                else
+                {
+                    await Copy(Child(source, path), to, false, token).ConfigureAwait(false);
+                }
+            }
         }
 
         public async Task Move(Mri source, Mri target, bool isDirectory, bool failIfTargetExists, bool abortOnReferenced, CancellationToken token)
