@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -10,10 +12,15 @@ namespace ZallaRen.Settings2
 	/// <summary>
 	/// One [Setting] property of a settings type. Stored values are kept in the form a source
 	/// gives them (a registry string, an int); Convert makes them the property's type, and
-	/// TryConvertBack makes a value the type that is stored.
+	/// TryConvertBack makes a value the type that is stored. A getter-only IDictionary&lt;K, V&gt;,
+	/// IList&lt;T&gt; or ICollection&lt;T&gt; is a collection changed in place (CollectionType), stored
+	/// as the text of its items (a dictionary: each key followed by its value); its default, if
+	/// any, is what a missing key of the dictionary reads as.
 	/// </summary>
 	public sealed class PropertyMetadata : IPropertyMetadata
 	{
+		private static readonly Common.IConverter ItemConverter = new Common.Converter(Common.Logging.NullLogger.Instance);
+
 		public PropertyMetadata(PropertyInfo property, SettingAttribute attribute)
 			: this(NameOf(property), property.PropertyType, property.DeclaringType!, attribute.HasDefaultValue ? attribute.DefaultValue : null,
 				attribute.UseDefault, property.SetMethod == null)
@@ -27,14 +34,25 @@ namespace ZallaRen.Settings2
 			TargetType = targetType;
 			UseDefault = useDefault;
 			IsReadOnly = isReadOnly;
+			CollectionType = !isReadOnly || !propertyType.IsGenericType ? null : propertyType.GetGenericTypeDefinition() switch
+			{
+				var t when t == typeof(IDictionary<,>) => typeof(ObservableDictionary<,>).MakeGenericType(propertyType.GetGenericArguments()),
+				var t when t == typeof(IList<>) || t == typeof(ICollection<>) => typeof(ObservableCollection<>).MakeGenericType(propertyType.GetGenericArguments()),
+				_ => null,
+			};
 			DefaultValue = defaultValue == null
 				? propertyType.IsValueType ? Activator.CreateInstance(propertyType)! : null!
-				: Convert(defaultValue);
+				: CollectionType != null ? defaultValue : Convert(defaultValue);
 		}
 
 		public string Name { get; }
 		public object DefaultValue { get; }
 		public Type PropertyType { get; }
+
+		/// <summary>
+		/// The collection that a getter-only collection setting is kept in; null for other settings.
+		/// </summary>
+		public Type? CollectionType { get; }
 
 		/// <summary>
 		/// The settings type that declares the property.
@@ -56,6 +74,8 @@ namespace ZallaRen.Settings2
 
 		public object Convert(object value)
 		{
+			if (CollectionType != null && !CollectionType.IsInstanceOfType(value))
+				return Fill(Activator.CreateInstance(CollectionType, DefaultValue == null || !typeof(IDictionary).IsAssignableFrom(CollectionType) ? Array.Empty<object>() : new[] { Item(1, DefaultValue) })!, value);
 			if (value == null || PropertyType.IsInstanceOfType(value))
 				return value!;
 
@@ -88,6 +108,41 @@ namespace ZallaRen.Settings2
 				convertedValue = null!;
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// Replaces the items of a collection of CollectionType with those of a stored value (none
+		/// when nothing is stored).
+		/// </summary>
+		public object Fill(object collection, object? value)
+		{
+			var items = value == null ? new List<object?>() : Items((IEnumerable)value).ToList();
+			if (collection is IDictionary dictionary)
+			{
+				dictionary.Clear();
+				for (var i = 0; i + 1 < items.Count; i += 2)
+					dictionary[Item(0, items[i])!] = Item(1, items[i + 1]);
+			}
+			else
+			{
+				((IList)collection).Clear();
+				items.ForEach(item => ((IList)collection).Add(Item(0, item)));
+			}
+			return collection;
+		}
+
+		/// <summary>
+		/// A collection as the text that a source stores: its items, or each key followed by its value.
+		/// </summary>
+		public static string[] ToStoredItems(IEnumerable collection) => Items(collection).Select(i => (string)ItemConverter.ChangeType(typeof(string), i)!).ToArray();
+
+		private static IEnumerable<object?> Items(IEnumerable collection)
+			=> collection is IDictionary dictionary ? dictionary.Keys.Cast<object>().SelectMany(k => new[] { k, dictionary[k] }) : collection.Cast<object?>();
+
+		private object? Item(int argument, object? value)
+		{
+			var type = PropertyType.GetGenericArguments()[argument];
+			return value == null || type.IsInstanceOfType(value) ? value : ItemConverter.ChangeType(type, value);
 		}
 
 		/// <summary>

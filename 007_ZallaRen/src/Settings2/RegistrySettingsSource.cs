@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -9,7 +10,8 @@ namespace ZallaRen.Settings2
 {
 	/// <summary>
 	/// Settings values as the values of one registry key, one value per setting. Numbers other than
-	/// int and long, and other types, are stored as invariant text. With removeIfDefault a value
+	/// int and long, and other types, are stored as invariant text; a collection as the text of its
+	/// items (a multi-string value). With removeIfDefault a value
 	/// equal to its default is removed rather than written.
 	/// </summary>
 	public sealed class RegistrySettingsSource : ISettingsSource
@@ -75,6 +77,7 @@ namespace ZallaRen.Settings2
 			return value switch
 			{
 				string or int or long or byte[] or string[] => value,
+				IEnumerable items => PropertyMetadata.ToStoredItems(items),
 				bool flag => flag ? 1 : 0,
 				Enum => value.ToString()!,
 				IFormattable formattable => formattable.ToString(null, CultureInfo.InvariantCulture),

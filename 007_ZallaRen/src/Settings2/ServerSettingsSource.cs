@@ -22,8 +22,8 @@ namespace ZallaRen.Settings2
 
 	/// <summary>
 	/// Settings kept in an XML file in the user's file store on the server, one element per
-	/// setting (a list as its Item elements). Saving uploads the file as a new version of the one
-	/// last downloaded.
+	/// setting (a collection as its Item elements, a dictionary's each key followed by its value).
+	/// Saving uploads the file as a new version of the one last downloaded or uploaded.
 	/// </summary>
 	public sealed class ServerSettingsSource : ISettingsSource
 	{
@@ -82,12 +82,12 @@ namespace ZallaRen.Settings2
 				if (!propertyData.Values.TryGetValue(property.Name, out var value) || value == null)
 					continue;
 				root.Add(value is IEnumerable items && value is not string
-					? new XElement(property.Name, items.Cast<object>().Select(i => new XElement("Item", Format(i))))
+					? new XElement(property.Name, PropertyMetadata.ToStoredItems(items).Select(i => new XElement("Item", i)))
 					: new XElement(property.Name, Format(value)));
 			}
 
 			var result = await m_loader().Upload(FileId, m_versionTag!, new XDocument(root)).ConfigureAwait(false);
-			result.Result();
+			m_versionTag = result.Result().VersionTag;
 			m_loader().ExpireItem(FileId);
 			return propertyData;
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using ZallaRen.Collections;
@@ -10,7 +11,8 @@ namespace ZallaRen.Settings2
 	/// Base of the typed settings that the settings repository loads: each [Setting] property reads
 	/// its value with GetValue and writes it with SetValue. A value that a read-only source fixes
 	/// wins; a property without a stored value (or with one that cannot be read, when UseDefault is
-	/// set) has its default.
+	/// set) has its default. A collection setting is one collection on each read; a change of it in
+	/// place is a change of the setting.
 	/// </summary>
 	public abstract class SettingsBase : ISettings, INotifyPropertyChanged
 	{
@@ -74,8 +76,13 @@ namespace ZallaRen.Settings2
 
 			if (ReadOnlyValues.TryGetValue(name, out var fixedValue) && property.TryConvertBack(fixedValue, out var converted))
 				return converted;
-			if (!Values.TryGetValue(name, out var value))
+			if (!Values.TryGetValue(name, out var value) && property.CollectionType == null)
 				return property.DefaultValue;
+			if (property.CollectionType != null && !property.CollectionType.IsInstanceOfType(value))
+			{
+				Values = Values.AddOrReplace(name, value = property.Convert(value!));
+				((INotifyCollectionChanged)value).CollectionChanged += (_, _) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+			}
 			if (property.UseDefault)
 				return property.TryConvertBack(value, out converted) ? converted : property.DefaultValue;
 			return property.Convert(value);

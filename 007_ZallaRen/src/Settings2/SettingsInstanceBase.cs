@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Collections;
 using ZallaRen.Communication;
@@ -10,12 +13,17 @@ namespace ZallaRen.Settings2
 	/// <summary>
 	/// Settings that an object reads from and writes to one source itself, for the settings that
 	/// the container builds (rather than the settings repository): the values are loaded when the
-	/// object is made (loadImmediately) or by LoadCore, and SaveCore writes them back.
+	/// object is made (loadImmediately) or by LoadCore, and SaveCore writes them back, one save at
+	/// a time. A collection setting is one collection on each read, which a load fills again; a
+	/// change of it in place is a change of the setting.
 	/// </summary>
 	public abstract class SettingsInstanceBase : INotifyPropertyChanged
 	{
 		private readonly ISettingsSource m_settingsSource;
 		private PropertyData m_data = PropertyData.Empty;
+		private readonly Dictionary<string, object> m_collections = new();
+		private readonly SemaphoreSlim m_saving = new(1, 1);
+		private bool m_loading;
 
 		protected SettingsInstanceBase(ISettingsMetadata metadata, ISettingsSource settingsSource, bool loadImmediately)
 		{
@@ -38,6 +46,16 @@ namespace ZallaRen.Settings2
 		{
 			var context = new SettingsSourceContext(GetType(), null, cachePreference);
 			m_data = await m_settingsSource.Load(Metadata.Properties, PropertyData.Empty, context).ConfigureAwait(false);
+			lock (m_collections)
+			{
+				m_loading = true;
+				foreach (var (name, collection) in m_collections)
+				{
+					Metadata.TryGetValue(name, out var property);
+					m_data = m_data.WithValue(name, property.Fill(collection, m_data.Values.TryGetValue(name, out var stored) ? stored : null), false);
+				}
+				m_loading = false;
+			}
 			IsLoaded = true;
 			OnPropertyChanged(string.Empty);
 		}
@@ -47,7 +65,15 @@ namespace ZallaRen.Settings2
 			if (m_settingsSource.IsReadOnly)
 				return;
 			var context = new SettingsSourceContext(GetType(), null, CachePreference.AvoidCache);
-			m_data = await m_settingsSource.Save(Metadata.Properties, m_data, context).ConfigureAwait(false);
+			await m_saving.WaitAsync().ConfigureAwait(false);
+			try
+			{
+				await m_settingsSource.Save(Metadata.Properties, m_data, context).ConfigureAwait(false);
+			}
+			finally
+			{
+				m_saving.Release();
+			}
 		}
 
 		/// <summary>
@@ -59,6 +85,9 @@ namespace ZallaRen.Settings2
 				throw new ArgumentException($"{GetType().Name} has no setting {name}.", nameof(name));
 			if (m_data.ReadOnlyValues.TryGetValue(name, out var fixedValue) && property.TryConvertBack(fixedValue, out var converted))
 				return converted;
+			if (property.CollectionType != null)
+				lock (m_collections)
+					return m_collections.TryGetValue(name, out var collection) ? collection : Watch(name, property.Convert(m_data.Values.TryGetValue(name, out var stored) ? stored : null!));
 			if (!m_data.Values.TryGetValue(name, out var value))
 				return property.DefaultValue;
 			return property.TryConvertBack(value, out converted) ? converted : property.DefaultValue;
@@ -74,6 +103,18 @@ namespace ZallaRen.Settings2
 				? new PropertyData(m_data.Values.RemoveIfExists(name), m_data.ReadOnlyValues)
 				: m_data.WithValue(name, value, false);
 			OnPropertyChanged(name);
+		}
+
+		private object Watch(string name, object collection)
+		{
+			m_collections[name] = collection;
+			m_data = m_data.WithValue(name, collection, false);
+			((INotifyCollectionChanged)collection).CollectionChanged += (_, _) =>
+			{
+				if (!m_loading)
+					OnPropertyChanged(name);
+			};
+			return collection;
 		}
 
 		protected virtual void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));

@@ -49,11 +49,8 @@ public sealed class MruRegionKeys : SettingsViewModel, IAttributeMruList
   /// </summary>
   public Task Load() => Task.WhenAll(m_task.Value, LoadCore()).IgnoreExceptions(Logger);
 
-  /// <summary>
-  /// The user's recent keys; none while nothing is stored (the setting has no default).
-  /// </summary>
   [Setting(UseDefault = false)]
-  private IList<string> InternalKeys => (IList<string>?)GetValue(nameof(InternalKeys)) ?? [];
+  private IList<string> InternalKeys => (IList<string>)GetValue(nameof(InternalKeys))!;
 
   /// <summary>
   /// Until the curated download completes, only the user's keys are returned. Afterwards curated
