@@ -263,9 +263,9 @@ namespace ZallaRen.FileStorage.Remote
             if (!isDirectory)
             {
                 using var file = await ReadFile(source, CachePreference.AvoidCache, token).ConfigureAwait(false);
+                var bytes = ((MemoryStream)file.Data).ToArray();
                 var entry = await LoadEntry(await GetId(source).ConfigureAwait(false)).ConfigureAwait(false);
-                using var _ = await SendRequest(Request("put", target.ServerPath), target.ServerPath, new FilePut(target.FileName, ((MemoryStream)file.Data).ToArray(),
-                    Metadata(entry, null), (string)entry.Element("resources"), (string)entry.Element("resource_references")), token).ConfigureAwait(false);
+                await WriteFile(target, [bytes, bytes.Length, (string)entry.Element("resources"), (string)entry.Element("resource_references")], Metadata(entry, null), true, token).ConfigureAwait(false);
                 return;
             }
             var prefix = source.ServerPath.TrimEnd('/') + "/";
