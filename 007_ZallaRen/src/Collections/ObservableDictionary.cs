@@ -6,7 +6,8 @@ namespace ZallaRen.Collections
 	/// <summary>
 	/// A dictionary that tells of each change made through its IDictionary&lt;TKey, TValue&gt;
 	/// (as a reset: a dictionary has no positions); the non-generic IDictionary changes it without
-	/// telling. Made with a value for missing keys, it gives that value for a key that it lacks.
+	/// telling, until <see cref="Refilled"/> tells of all such changes at once. Made with a value
+	/// for missing keys, it gives that value for a key that it lacks.
 	/// </summary>
 	public sealed class ObservableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IDictionary<TKey, TValue>, INotifyCollectionChanged
 		where TKey : notnull
@@ -44,6 +45,8 @@ namespace ZallaRen.Collections
 			base.Clear();
 			OnChanged();
 		}
+
+		public void Refilled() => OnChanged();
 
 		void ICollection<KeyValuePair<TKey, TValue>>.Add(KeyValuePair<TKey, TValue> item) => Add(item.Key, item.Value);
 

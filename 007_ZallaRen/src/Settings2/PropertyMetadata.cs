@@ -112,7 +112,7 @@ namespace ZallaRen.Settings2
 
 		/// <summary>
 		/// Replaces the items of a collection of CollectionType with those of a stored value (none
-		/// when nothing is stored).
+		/// when nothing is stored), and tells the collection's listeners.
 		/// </summary>
 		public object Fill(object collection, object? value)
 		{
@@ -122,6 +122,8 @@ namespace ZallaRen.Settings2
 				dictionary.Clear();
 				for (var i = 0; i + 1 < items.Count; i += 2)
 					dictionary[Item(0, items[i])!] = Item(1, items[i + 1]);
+				// Its listeners are told once, as a list's are by its own Clear and Add.
+				((dynamic)dictionary).Refilled();
 			}
 			else
 			{

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ZallaRen.Collections;
 using ZallaRen.Communication;
+using ZallaRen.Utilities.Async;
 
 namespace ZallaRen.Settings2
 {
@@ -14,8 +15,9 @@ namespace ZallaRen.Settings2
 	/// Settings that an object reads from and writes to one source itself, for the settings that
 	/// the container builds (rather than the settings repository): the values are loaded when the
 	/// object is made (loadImmediately) or by LoadCore, and SaveCore writes them back, one save at
-	/// a time. A collection setting is one collection on each read, which a load fills again; a
-	/// change of it in place is a change of the setting.
+	/// a time. A collection setting is one collection on each read, which a load fills again on
+	/// the loading thread, telling the collection's listeners; a change of it in place is a change
+	/// of the setting.
 	/// </summary>
 	public abstract class SettingsInstanceBase : INotifyPropertyChanged
 	{
@@ -44,8 +46,13 @@ namespace ZallaRen.Settings2
 
 		protected async Task LoadCore(CachePreference cachePreference)
 		{
+			// The collections are filled again on the thread that asked for the load, where their
+			// listeners run.
+			var listeners = SynchronizationContext.Current == null ? TaskScheduler.Current : TaskScheduler.FromCurrentSynchronizationContext();
 			var context = new SettingsSourceContext(GetType(), null, cachePreference);
 			m_data = await m_settingsSource.Load(Metadata.Properties, PropertyData.Empty, context).ConfigureAwait(false);
+			if (m_collections.Count > 0)
+				await listeners;
 			lock (m_collections)
 			{
 				m_loading = true;

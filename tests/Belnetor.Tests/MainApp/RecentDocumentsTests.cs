@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using Belnetor.MainApp.Activities;
 using Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels;
 using Belnetor.ComApi;
@@ -31,9 +32,9 @@ public sealed class RecentDocumentsTests : IClassFixture<DataServerFixture>
     /// <summary>
     /// One computer of the user: ClientBootstrapper's and the main application's registrations.
     /// </summary>
-    private IUnityContainer Client()
+    internal static IUnityContainer Client(DataServerFixture server)
     {
-        var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(m_server.Url));
+        var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User(server.Url));
         container.RegisterInstance<IEventAggregator>(new EventAggregator());
         var centralSettingsSource = container.Resolve<ServerSettingsSource>();
         centralSettingsSource.Configure("/private/filestore/documents.config");
@@ -48,11 +49,11 @@ public sealed class RecentDocumentsTests : IClassFixture<DataServerFixture>
     /// <summary>
     /// The settings that another computer loads once the saves of the changes are through.
     /// </summary>
-    private async Task<ICentrallyStoredDocumentSettings> LoadedElsewhere(Func<ICentrallyStoredDocumentSettings, bool> saved)
+    internal static async Task<ICentrallyStoredDocumentSettings> LoadedElsewhere(DataServerFixture server, Func<ICentrallyStoredDocumentSettings, bool> saved)
     {
         for (var attempt = 0; ; attempt++)
         {
-            var settings = Client().Resolve<ICentrallyStoredDocumentSettings>();
+            var settings = Client(server).Resolve<ICentrallyStoredDocumentSettings>();
             if (saved(settings) || attempt == 50)
                 return settings;
             await Task.Delay(100);
@@ -62,7 +63,16 @@ public sealed class RecentDocumentsTests : IClassFixture<DataServerFixture>
     [Fact]
     public async Task Recent_and_pinned_documents_and_a_recent_template_are_loaded_again_from_the_file_store()
     {
-        var client = Client();
+        // Another computer whose settings and templates menu were made before anything was stored.
+        var elsewhere = Client(m_server);
+        var elsewhereForeground = new SynchronizedForeground();
+        elsewhere.RegisterInstance<IForeground>(elsewhereForeground);
+        var elsewhereSettings = elsewhere.Resolve<ICentrallyStoredDocumentSettings>();
+        var elsewhereTemplates = elsewhere.Resolve<MyTemplatesMainMenuViewModel.MostRecentlyUsedTemplatesService>();
+        var toldOnForeground = new List<bool>();
+        ((INotifyCollectionChanged)elsewhereSettings.RecentlyUsedTemplates).CollectionChanged += (_, _) => toldOnForeground.Add(elsewhereForeground.CheckAccess());
+
+        var client = Client(m_server);
         var manager = client.Resolve<IMruDocumentManager>();
         var settings = client.Resolve<ICentrallyStoredDocumentSettings>();
         Assert.Empty(settings.RecentlyUsedFiles);
@@ -87,10 +97,16 @@ public sealed class RecentDocumentsTests : IClassFixture<DataServerFixture>
         Assert.Equal([template], templates.RecentTemplates.Select(t => t.Value));
         Assert.Same(settings.RecentlyUsedFiles, settings.RecentlyUsedFiles);
 
-        var loaded = await LoadedElsewhere(s => s.PinnedFiles.Count == 1 && s.RecentlyUsedTemplates.Count == 1);
+        var loaded = await LoadedElsewhere(m_server, s => s.PinnedFiles.Count == 1 && s.RecentlyUsedTemplates.Count == 1);
         Assert.Equal([Cpi, Gdp], loaded.RecentlyUsedFiles.OrderByDescending(f => f.Value).Select(f => f.Key));
         Assert.Equal(settings.RecentlyUsedFiles[Gdp], loaded.RecentlyUsedFiles[Gdp]);
         Assert.Equal([Gdp], loaded.PinnedFiles.Keys);
         Assert.Equal([template], loaded.RecentlyUsedTemplates.Keys);
+
+        // The load that the manager starts on the UI thread refills the settings there, and the
+        // templates menu made before it shows the stored template.
+        await Task.Factory.StartNew(() => elsewhereSettings.Load(), CancellationToken.None, TaskCreationOptions.None, elsewhereForeground.TaskScheduler).Unwrap();
+        Assert.Equal([template], elsewhereTemplates.RecentTemplates.Select(t => t.Value));
+        Assert.Equal([true], toldOnForeground);
     }
 }
