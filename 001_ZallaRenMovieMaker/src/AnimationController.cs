@@ -89,9 +89,9 @@ namespace ZallaRen.MovieMaker
                         {
                             string targetName = Storyboard.GetTargetName(timeline);
                             // Each timeline is retargeted to the object its target name resolves
-                            // to from the group; a name that resolves to nothing leaves the target
-                            // null.
-                            DependencyObject newTargetObject = group.FindName(targetName) as DependencyObject;
+                            // to from the visual root; a name that resolves to nothing leaves the
+                            // target null.
+                            DependencyObject newTargetObject = target.FindName(targetName) as DependencyObject;
                             Storyboard.SetTarget(timeline, newTargetObject);
                             Storyboard.Children.Add(timeline);
                         }
