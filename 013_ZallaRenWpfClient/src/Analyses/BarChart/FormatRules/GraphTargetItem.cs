@@ -42,12 +42,13 @@ namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
         }
 
         /// <summary>
-        /// Returns the glyph for an index, creating and appending one if none exists.
+        /// Returns the glyph for an index, creating and inserting one if none exists.
         /// </summary>
         private GlyphProperties FindGlyph(int index)
         {
             var collection = m_graph.Glyphs.Channels;
             GlyphProperties g = null;
+            int insertAt = collection.Count;
             for (int i = 0; i < collection.Count; ++i)
             {
                 var glyph = collection[i];
@@ -57,7 +58,11 @@ namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
                     g = glyph;
                     break;
                 }
-                else if (itemindex > index) break;
+                else if (itemindex > index)
+                {
+                    insertAt = i;
+                    break;
+                }
             }
 
             if (g == null)
@@ -69,9 +74,8 @@ namespace ZallaRen.WpfClient.Analyses.BarChart.FormatRules
                     PointInTime = new PointInTime(Series.Calendar, index),
                     ValueId = m_graph.Glyphs.IndexToValueId.TryGetValue(index, out var vid) ? vid : null,
                 };
-                // Appending at the end keeps the order only when the new index is larger than all
-                // existing ones.
-                collection.Add(g);
+                // Inserted before the first glyph with a larger index, so the glyphs stay ordered.
+                collection.Insert(insertAt, g);
             }
 
             return g;

@@ -42,6 +42,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
     {
       var channels = m_graph.Glyphs.Channels;
       GlyphProperties glyph = null;
+      var insertAt = channels.Count;
       for( var i = 0; i < channels.Count; i++ )
       {
         var v = channels[ i ];
@@ -53,7 +54,10 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
         }
 
         if( idx > index )
+        {
+          insertAt = i;
           break;
+        }
       }
 
       // No glyph exists for this index yet, so one is created for the point in time and added to
@@ -67,7 +71,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
           PointInTime = new PointInTime( Series.Calendar, index ),
           ValueId = m_graph.Glyphs.IndexToValueId != null && m_graph.Glyphs.IndexToValueId.TryGetValue( index, out var v ) ? v : null
         };
-        channels.Add( glyph );
+        channels.Insert( insertAt, glyph );
       }
 
       return glyph;
