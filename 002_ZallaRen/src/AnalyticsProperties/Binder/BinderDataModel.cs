@@ -297,6 +297,7 @@ namespace ZallaRen.AnalyticsProperties.Binder
                         }
 
                         UpdateChannels(channel, channel.Channels);
+                        root.StoreChannelProperties(channel);
                     }
                 }
             }
