@@ -156,7 +156,8 @@ namespace ZallaRen.AnalyticsProperties.Services.EventSubscription
         }
         m_cts = new CancellationTokenSource();
         m_currentServer = m_servers[0];
-        Task.Run(() => Listen(m_cts.Token)).IgnoreExceptions(m_logger);
+        CancellationToken token = m_cts.Token;
+        Task.Run(() => Listen(token)).IgnoreExceptions(m_logger);
       }
     }
 
@@ -202,7 +203,8 @@ namespace ZallaRen.AnalyticsProperties.Services.EventSubscription
       {
         m_cts?.Cancel();
         m_cts = new CancellationTokenSource();
-        Task.Run(() => Listen(m_cts.Token)).IgnoreExceptions(m_logger);
+        CancellationToken token = m_cts.Token;
+        Task.Run(() => Listen(token)).IgnoreExceptions(m_logger);
       }
     }
 
