@@ -111,7 +111,8 @@ public abstract partial class EventSubscriptionListenerBase
             m_cts = new CancellationTokenSource();
             // Every (re)start begins with the first server in the list.
             m_currentServer = m_servers[0];
-            Task.Run(() => Listen(m_cts.Token)).IgnoreExceptions(m_logger);
+            var token = m_cts.Token;
+            Task.Run(() => Listen(token)).IgnoreExceptions(m_logger);
         }
     }
 
@@ -192,7 +193,8 @@ public abstract partial class EventSubscriptionListenerBase
         {
             m_cts?.Cancel();
             m_cts = new CancellationTokenSource();
-            Task.Run(() => Listen(m_cts.Token)).IgnoreExceptions(m_logger);
+            var token = m_cts.Token;
+            Task.Run(() => Listen(token)).IgnoreExceptions(m_logger);
         }
     }
 
