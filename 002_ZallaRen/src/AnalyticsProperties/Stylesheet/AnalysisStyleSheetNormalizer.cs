@@ -159,12 +159,12 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
         }
 
         /// <summary>
-        /// With TextMode.Default the title is always replaced, even when it is non-empty. The
-        /// ChartTitleMode overloads only fill in a blank title.
+        /// With TextMode.Default the title is replaced only when it is blank, as in the
+        /// ChartTitleMode overloads.
         /// </summary>
         private static bool TryApplyDefaultAutomaticMainTitleFallback(string title, TextMode titleMode, out string fallbackTitle)
         {
-            if (titleMode == TextMode.Default)
+            if (titleMode == TextMode.Default && string.IsNullOrWhiteSpace(title))
             {
                 fallbackTitle = DefaultAutomaticMainTitle;
                 return true;
