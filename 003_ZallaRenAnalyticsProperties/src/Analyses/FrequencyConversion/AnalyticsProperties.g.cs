@@ -35,7 +35,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion
       return true;
     }
 
-    public override int GetHashCode() => (TimeRanges).GetHashCode();
+    public override int GetHashCode() => TimeRanges.Aggregate(17, (__h, __r) => unchecked(__h * 31 + (__r?.GetHashCode() ?? 0)));
     static FrequencyConversionTimeRanges()
     {
       ManuscriptUtilities.RegisterApplyVariables<FrequencyConversionTimeRanges>(ApplyVariablesGenerated);
