@@ -16,8 +16,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses
 
         public override void AddUpdateCallback(Action action)
         {
-            // Replaces the range override and observes only StepLength, so Min and Max changes no
-            // longer trigger the action.
+            // Keeps the range observation of Min and Max and also observes StepLength.
+            base.AddUpdateCallback(action);
             this.Observe(nameof(this.StepLength), action);
         }
     }
@@ -32,8 +32,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses
 
         public override void AddUpdateCallback(Action action)
         {
-            // Observes only StepLength, as in IntegerRestriction; Min and Max changes do not reach
-            // the action.
+            // Keeps the range observation of Min and Max and also observes StepLength, as in
+            // IntegerRestriction.
+            base.AddUpdateCallback(action);
             this.Observe(nameof(this.StepLength), action);
         }
     }
