@@ -48,7 +48,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent
 				this.UpdateProperty(ref m_isLegacy, value);
 			}
 		}
-		bool m_isLegacy = true;
+		bool m_isLegacy = false;
 		static PrincipalComponentProperties()
 		{
 			ManuscriptUtilities.RegisterApplyVariables<ZallaRen.AnalyticsProperties.Analyses.PrincipalComponent.PrincipalComponentProperties>(ApplyVariablesGenerated);

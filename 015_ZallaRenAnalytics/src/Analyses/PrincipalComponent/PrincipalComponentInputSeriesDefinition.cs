@@ -162,11 +162,7 @@ namespace ZallaRen.Analytics.Analyses.PrincipalComponent
     {
         private bool m_includeNewSeriesAutomatically = true;
         private bool m_noUsedSeriesPassThrough = true;
-        /// <summary>
-        /// The field starts true but the declared default is false, so a new object and a loaded
-        /// default differ.
-        /// </summary>
-        private bool m_isLegacy = true;
+        private bool m_isLegacy = false;
 
         [ManuscriptProperty("Do not include series used in calculation in the output", Default = true)]
         public bool NoUsedSeriesPassThrough
