@@ -24,6 +24,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
 		private string m_outputTypeSource;
 		private string m_scalarAnalysisNameSource;
 		private string m_showStrictSource;
+		private bool m_showStrict = true;
 
 		/// <summary>
 		/// How to generate output
@@ -84,10 +85,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
 		}
 
 		/// <summary>
-		/// Auto-property with no change notification, unlike the other settings.
+		/// Whether strict mode is shown
 		/// </summary>
 		[ManuscriptProperty("", Default = true)]
-		public bool ShowStrict { get; set; }
+		public bool ShowStrict
+		{
+			get { return m_showStrict; }
+			set { this.UpdateProperty(ref m_showStrict, value); }
+		}
 
 		/// <summary>
 		/// Operations
@@ -475,8 +480,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
 			}
 			else
 			{
-				// Matches the attribute default of true; the auto-property starts out false until
-				// a load runs.
+				// Matches the attribute default of true, which the field also starts with.
 				this.ShowStrict = true;
 			}
 
