@@ -18,12 +18,13 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
         private bool m_isSortSource;
         private string m_description;
         private string m_constantChannelId;
+        private string m_listChannelId;
 
         /// <summary>
         /// List channel id
         /// </summary>
         [ManuscriptProperty("List channel id")]
-        public string ListChannelId { get; set; }
+        public string ListChannelId { get { return m_listChannelId; } set { UpdateProperty(ref m_listChannelId, value); } }
 
         /// <summary>
         /// Constant channel id
@@ -96,8 +97,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Scalar2
             if (target == null)
                 throw new ArgumentNullException(nameof(target));
 
-            // ListChannelId is an auto-property, so this assignment goes straight to the backing
-            // field rather than through UpdateProperty.
+            // ListChannelId is assigned through its setter, which goes through UpdateProperty.
             if (filter == null || filter(this, nameof(ListChannelId)))
                 target.ListChannelId = ListChannelId;
 

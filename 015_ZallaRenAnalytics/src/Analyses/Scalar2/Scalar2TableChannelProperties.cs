@@ -17,13 +17,20 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
     /// <summary>Stores the value supplied for ConstantChannelId.</summary>
     private string m_constantChannelId;
 
+    /// <summary>Stores the value supplied for ListChannelId.</summary>
+    private string m_listChannelId;
+
     /// <summary>Gets or sets a unique ID for the channel.</summary>
     [ManuscriptChannelIdProperty]
     public string ChannelId { get; set; }
 
     /// <summary>Gets or sets the list channel id.</summary>
     [ManuscriptProperty("List channel id")]
-    public string ListChannelId { get; set; }
+    public string ListChannelId
+    {
+      get => this.m_listChannelId;
+      set => this.UpdateProperty(ref this.m_listChannelId, value, nameof(this.ListChannelId));
+    }
 
     /// <summary>Gets or sets the constant channel value.</summary>
     [ManuscriptProperty("Constant channel id")]
