@@ -642,11 +642,13 @@ namespace ZallaRen.AnalyticsProperties
                             // one. Comparing against the empty instance detects whether anything
                             // was written.
                             var ori = ImmutableSearchTree<string, object>.Empty;
-                            var ap = new AnalysisChannelProperties(property.Name, ori);
+                            var index = property.Name.LastIndexOf('.');
+                            var name = index < 0 ? property.Name : property.Name.Substring(index + 1);
+                            var ap = new AnalysisChannelProperties(name, ori);
                             ap.StoreStyle(value8);
                             if ((object)ori != ap.ManuscriptPropertyStore)
                             {
-                                StoreProperty(property.Name, ap.ManuscriptPropertyStore.IsEmpty ? null : ap.ManuscriptPropertyStore);
+                                StoreProperty(name, ap.ManuscriptPropertyStore.IsEmpty ? null : ap.ManuscriptPropertyStore);
                             }
                         }
                     }

@@ -908,10 +908,14 @@ namespace ZallaRen.Analytics.Document
                             // The style pass builds the nested tree from empty and replaces any
                             // stored sub-tree, so non-style keys under that name are dropped.
                             var init = ImmutableSearchTree<string, object>.Empty;
-                            var channelProperties = new AnalysisChannelProperties(propertyInfo.Name, init);
+                            var lastIndex = propertyInfo.Name.LastIndexOf('.');
+                            var name = lastIndex < 0
+                                ? propertyInfo.Name
+                                : propertyInfo.Name[(lastIndex + 1)..];
+                            var channelProperties = new AnalysisChannelProperties(name, init);
                             channelProperties.StoreStyle(nestedRecord);
                             if (!ReferenceEquals(init, channelProperties.ManuscriptPropertyStore))
-                                StoreProperty(propertyInfo.Name, channelProperties.ManuscriptPropertyStore.IsEmpty ? null : channelProperties.ManuscriptPropertyStore);
+                                StoreProperty(name, channelProperties.ManuscriptPropertyStore.IsEmpty ? null : channelProperties.ManuscriptPropertyStore);
                         }
                     }
                 }
