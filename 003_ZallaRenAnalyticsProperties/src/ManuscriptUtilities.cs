@@ -111,9 +111,9 @@ namespace ZallaRen.AnalyticsProperties
                         // matched by.
                         targetItem.AnalysisChannelId = channelId;
 
-                        // A ShouldAdd that returns false throws the new item away, but index still
-                        // advances, so later items are placed one slot further than the list
-                        // actually holds.
+                        // A ShouldAdd that returns false throws the new item away, and index does
+                        // not advance for it, so later items keep the positions the list actually
+                        // holds.
                         if (recordFactory.ShouldAdd == null || recordFactory.ShouldAdd(channelId, targetItem))
                         {
                             // Insert when the slot exists, otherwise append, so an index past the
@@ -127,10 +127,14 @@ namespace ZallaRen.AnalyticsProperties
                                 targetList.Add(targetItem);
                             }
                         }
+                        else
+                        {
+                            continue;
+                        }
                     }
 
                     // Incremented for every source item with an id, whether it was reused or newly
-                    // created, so positions follow the source order.
+                    // added, so positions follow the source order.
                     index += 1;
                 }
             }

@@ -554,8 +554,7 @@ public static class ManuscriptUtilities
                 if (recordFactory.ShouldAdd == null || recordFactory.ShouldAdd(sourceId, targetChannel))
                 {
                     // A new channel is inserted at its source position. When ShouldAdd rejects it,
-                    // nothing is inserted, but i still advances, so later indexes can run past the
-                    // end and fall back to Add.
+                    // nothing is inserted and i does not advance for it.
                     if (i < targetList.Count)
                     {
                         targetList.Insert(i, targetChannel);
@@ -564,6 +563,10 @@ public static class ManuscriptUtilities
                     {
                         targetList.Add(targetChannel);
                     }
+                }
+                else
+                {
+                    continue;
                 }
             }
 
