@@ -32,7 +32,7 @@ public class PropertyChangeListener
     /// </summary>
     /// <param name="target">The object to listen to</param>
     /// <param name="callback">The callback to receive a stack of ids and names for objects changed and a collection of the object instances along that change path.
-    /// Also supplies the property name itself and the current value of the property.</param>
+    /// Also supplies the property name itself and the object that holds the property.</param>
     public static void Listen(
         object target,
         Action<IReadOnlyList<string>, IReadOnlyList<object>, string, object?> callback)
@@ -305,9 +305,9 @@ public class PropertyChangeListener
 
                 if (value is not null)
                 {
-                    // Re-attached children are never flagged as channels, so a channel property
-                    // that is replaced afterwards appears in reported paths.
-                    Connect(e.PropertyName, Owner.Initialize(value), isChannel: false);
+                    // Re-attached children keep the channel flag of their property, so a replaced
+                    // channel property stays out of reported paths.
+                    Connect(e.PropertyName, Owner.Initialize(value), LoadProperties(Target.GetType())[property] == PropertyType.Channels);
                 }
             }
         }
@@ -351,12 +351,15 @@ public class PropertyChangeListener
                     foreach (var oldItem in e.OldItems!)
                     {
                         object child = oldItem;
-                        // Items are matched by reference, and First throws if a removed item never
-                        // received a listener, for example an item that supports no notification
-                        // interface.
-                        var listener = m_children.First(listener => listener.Target == child);
-                        listener.Disconnect();
-                        m_children.Remove(listener);
+                        // Items are matched by reference; a removed item that never received a
+                        // listener, for example an item that supports no notification interface,
+                        // is skipped.
+                        var listener = m_children.FirstOrDefault(listener => listener.Target == child);
+                        if (listener is not null)
+                        {
+                            listener.Disconnect();
+                            m_children.Remove(listener);
+                        }
                     }
 
                     break;
@@ -365,9 +368,12 @@ public class PropertyChangeListener
                     foreach (var oldItem in e.OldItems!)
                     {
                         object child = oldItem;
-                        var listener = m_children.First(listener => listener.Target == child);
-                        listener.Disconnect();
-                        m_children.Remove(listener);
+                        var listener = m_children.FirstOrDefault(listener => listener.Target == child);
+                        if (listener is not null)
+                        {
+                            listener.Disconnect();
+                            m_children.Remove(listener);
+                        }
                     }
 
                     foreach (var newItem in e.NewItems!)
@@ -403,9 +409,9 @@ public class PropertyChangeListener
                     break;
             }
 
-            // This assumes the collection was reached through a parent property; a collection
-            // passed directly to Listen has no PropertyName, and this line throws.
-            Notify(PropertyName!(), Parent?.Target);
+            // A collection reached through a parent property reports that property's name; a
+            // collection passed directly to Listen has no PropertyName and reports an empty name.
+            Notify(PropertyName?.Invoke() ?? string.Empty, Parent?.Target);
         }
 
         public override void Disconnect()

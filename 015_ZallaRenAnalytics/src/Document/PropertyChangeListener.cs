@@ -243,9 +243,9 @@ namespace ZallaRen.Analytics.Document
 
                     if (value != null)
                     {
-                        // A replaced value is always reconnected with isChannel false, so a
-                        // replaced channels collection afterwards appears in paths.
-                        this.Connect(e.PropertyName, this.Owner.Initialize(value), false);
+                        // A replaced value keeps the channel flag of its property, so a replaced
+                        // channels collection stays out of paths.
+                        this.Connect(e.PropertyName, this.Owner.Initialize(value), LoadProperties(this.Target.GetType())[property] == PropertyType.Channels);
                     }
                 }
             }
@@ -335,9 +335,9 @@ namespace ZallaRen.Analytics.Document
                         throw new ArgumentOutOfRangeException(nameof(e), e, "Unknown Action.");
                 }
 
-                // Parent must be set, so a collection used as the root throws here; the collection
-                // is reported as its parent's property.
-                Notify(this.PropertyName(), this.Parent.Target);
+                // The collection is reported as its parent's property; a collection used as the
+                // root has no property name and reports an empty name.
+                Notify(this.PropertyName?.Invoke() ?? string.Empty, this.Parent?.Target);
             }
 
             public override void Disconnect()
