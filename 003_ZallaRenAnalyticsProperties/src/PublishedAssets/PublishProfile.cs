@@ -94,8 +94,12 @@ public record PublishProfileSizeItem(string Name, double Width, double? Height, 
 				break;
 			case ChartSizeUnit.Inch:
 			case ChartSizeUnit.Millimeter:
-				width = ChartSizeUnitConverterBase.TransformPixelToUnit(Width, unit);
-				height = Height.HasValue ? ChartSizeUnitConverterBase.TransformPixelToUnit(Height.Value, unit) : null;
+				width = ChartSizeUnitConverterBase.TransformPixelToUnit(
+					Unit == ChartSizeUnit.Pixel ? Width : ChartSizeUnitConverterBase.TransformUnitToPixel(Width, Unit), unit);
+				height = Height.HasValue
+					? ChartSizeUnitConverterBase.TransformPixelToUnit(
+						Unit == ChartSizeUnit.Pixel ? Height.Value : ChartSizeUnitConverterBase.TransformUnitToPixel(Height.Value, Unit), unit)
+					: null;
 				break;
 			// An unknown target unit yields width 0 and no height.
 			default:
