@@ -143,14 +143,16 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 			get {
 				return this.m_hasInputError;
 			}
-			// Compared and raised by hand instead of through UpdateProperty, so that
-			// LegendTextWithSuffix, which uses ErrorText while this flag is true, is also
+			// Compared and raised by hand instead of through UpdateProperty, so that the three
+			// *WithSuffix properties, which use ErrorText while this flag is true, are also
 			// notified.
 			set {
 				if (this.m_hasInputError != value) {
 					this.m_hasInputError = value;
 					this.OnPropertyChanged("HasInputError");
 					this.OnPropertyChanged("LegendTextWithSuffix");
+					this.OnPropertyChanged("FullDescriptionWithSuffix");
+					this.OnPropertyChanged("ToolTipTextWithSuffix");
 				}
 			}
 		}
@@ -171,12 +173,14 @@ namespace ZallaRen.AnalyticsProperties.Analyses.BarChart {
 				return this.m_errorText;
 			}
 			set {
-				// LegendTextWithSuffix reads ErrorText whenever HasInputError is true, so its
-				// change is raised as well.
+				// All three *WithSuffix getters read ErrorText whenever HasInputError is true, so
+				// each one is raised as well.
 				if (this.m_errorText != value) {
 					this.m_errorText = value;
 					this.OnPropertyChanged("ErrorText");
 					this.OnPropertyChanged("LegendTextWithSuffix");
+					this.OnPropertyChanged("FullDescriptionWithSuffix");
+					this.OnPropertyChanged("ToolTipTextWithSuffix");
 				}
 			}
 		}
