@@ -4,7 +4,7 @@ using ZallaRen.Common.Extensions;
 
 namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 {
-	public class BentoBoxProperties : ZallaRen.AnalyticsProperties.PropertyChangedBase, ZallaRen.AnalyticsProperties.IChannelItem, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<global::ZallaRen.AnalyticsProperties.Analyses.Binder.BentoBoxProperties>, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
+	public partial class BentoBoxProperties : ZallaRen.AnalyticsProperties.PropertyChangedBase, ZallaRen.AnalyticsProperties.IChannelItem, ZallaRen.AnalyticsProperties.IGeneratedApplyProperties<global::ZallaRen.AnalyticsProperties.Analyses.Binder.BentoBoxProperties>, ZallaRen.AnalyticsProperties.IGeneratedLoadRecord
 	{
 		private string id;
 		private int row;
