@@ -62,12 +62,12 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         /// <summary>
         ///  Holds the <see cref="UniformPageMargin"/> property value.
         /// </summary>
-        private bool m_uniformPageMargin;
+        private bool m_uniformPageMargin = true;
 
         /// <summary>
         ///  Holds the <see cref="UniformMarginSize"/> property value.
         /// </summary>
-        private bool m_uniformMarginSize;
+        private bool m_uniformMarginSize = true;
 
         /// <summary>
         ///  Holds the <see cref="BackgroundColor"/> property value.
