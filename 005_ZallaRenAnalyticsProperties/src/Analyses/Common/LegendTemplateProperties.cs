@@ -29,10 +29,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Common
 		/// </summary>
 		private TBorderProperties m_border;
 		private TFontProperties m_font;
-		private double m_margin = 2;
+		private double m_margin = 4.0;
 		private HorizontalAlignment m_alignment = HorizontalAlignment.Stretch;
 		private int m_sampleSize = 10;
-		private double m_spacing = 4;
+		private double m_spacing = 6.0;
 		/// <summary>
 		/// NaN is the starting value here and the declared default, so it marks a sample width that
 		/// has not been set. Any check for it must use double.IsNaN, because NaN never compares
