@@ -11,6 +11,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         }
         [Obsolete("Needs to be here otherwise System.Text.Json deserialization fails to populate the Ornaments collection")]
         public OrnamentCollectionProperties() {
+            this.Ornaments = new ZallaRen.Common.Collections.ObservableItemCollection<OrnamentProperties>();
         }
         [ManuscriptChannelsProperty]
         public ZallaRen.Common.Collections.ObservableItemCollection<OrnamentProperties> Ornaments {
@@ -46,8 +47,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             if ((filter == null || filter.Invoke(this, @"Ornaments"))) {
                 var __sourceChannelsWrapper = this.Ornaments;
                 var __targetChannelsWrapper = target.Ornaments;
-                // Ornaments is get-only and set only by the pane constructor, so an instance made
-                // without a pane reaches this throw.
+                // Ornaments is get-only and set by both constructors, so this throw only guards
+                // against a null list.
                 if (__sourceChannelsWrapper == null) {
                     throw new ArgumentException("Channel source list 'Ornaments' must not be null.");
                 }
