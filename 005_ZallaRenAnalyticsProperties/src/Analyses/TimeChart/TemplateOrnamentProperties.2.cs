@@ -158,7 +158,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
             set => UpdateProperty(ref m_arrowHeadSize, value);
         }
 
-        private int m_arrowHeadSize;
+        private int m_arrowHeadSize = 10;
         
         /// <summary>
         /// Variable to take value from.
