@@ -63,7 +63,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.TimeChart
         /// <value>The line graph group reversed z order.</value>
         [ObservableProperty()]
         [property: ManuscriptProperty("Draw line graph group in reversed z order", Default = false)]
-        bool m_lineGraphGroupReversedZOrder = true;
+        bool m_lineGraphGroupReversedZOrder = false;
 
         /// <summary>
         /// Gets or sets the graph groups reversed z order.
