@@ -52,9 +52,9 @@ public partial class ToolTipTextProperties : TextProperties
 
     protected override void OnPropertyChanged(PropertyChangedEventArgs e)
     {
-        // Any TextMode change, and any change while TextMode is Custom, resets Text to the stored
-        // default before listeners are notified.
-        if (e.PropertyName == nameof(TextMode) || TextMode == TextMode.Custom)
+        // Any TextMode change, and any change while TextMode is Default, resets Text to the
+        // stored default before listeners are notified.
+        if (e.PropertyName == nameof(TextMode) || TextMode == TextMode.Default)
         {
             Text = defaultValue;
         }
