@@ -10,8 +10,11 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
     {
         public override FontWeight Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
-            // Reads a string such as "Bold", while Write emits a number. A numeric token makes
-            // GetString throw, so the output of Write cannot be read back.
+            // Reads either a string such as "Bold" or the number that Write emits.
+            if (reader.TokenType == JsonTokenType.Number)
+            {
+                return FontWeight.FromOpenTypeWeight(reader.GetInt32());
+            }
             return (FontWeight)new FontWeightConverter().ConvertFromInvariantString(reader.GetString());
         }
 
