@@ -25,7 +25,7 @@ internal class MetaAttributesProviderJsonConverter : JsonConverter<IMetaAttribut
     public override IMetaAttributesProvider Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
     {
         var deserialized = JsonSerializer.Deserialize(ref reader, AnalysisJsonFormatContext.Default.ListSerializableMetaAttributeValue);
-        if (deserialized is null || deserialized.Count == 0) throw new InvalidOperationException();
+        if (deserialized is null) throw new InvalidOperationException();
         var items = deserialized.Select(x => GetMetaAttributeValue(x));
         return new MetaAttributesProvider(items);
     }
