@@ -34,7 +34,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
 
         private static string ReadPropCCMicAa0(object obj)
         {
-            return ((BarChart.GraphProperties)obj).ToolTipTextWithSuffix;
+            return ((BarChart.GraphProperties)obj).FullDescriptionWithSuffix;
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
