@@ -14,6 +14,13 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         public class SerializableReadOnlyCalculationResultOld
         {
             /// <summary>
+            /// Parameterless constructor used when reading stored JSON.
+            /// </summary>
+            public SerializableReadOnlyCalculationResultOld()
+            {
+            }
+
+            /// <summary>
             /// Copies every field from a live result; nested option objects and arrays are wrapped
             /// in their serializable counterparts so the whole graph can be written as JSON.
             /// </summary>
