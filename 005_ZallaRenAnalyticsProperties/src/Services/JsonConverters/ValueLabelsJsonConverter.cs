@@ -279,7 +279,8 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
                 {
                     //// Value labels always serialized as integers. A schema can override this by calling valueLabels.Add
                     //// with a string key if that is really what they want.
-                    valueLabels.Add(reader.ReadAndGetStringValue(), LocalizeValueLabel(valueLabels));
+                    string key = reader.GetString();
+                    valueLabels.Add(key, LocalizeValueLabel(key, reader.ReadAndGetStringValue()));
                 }
                 else
                 {
