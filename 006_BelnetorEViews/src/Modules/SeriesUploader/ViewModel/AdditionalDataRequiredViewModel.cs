@@ -127,8 +127,7 @@ namespace Belnetor.EViews.Modules.SeriesUploader.ViewModel
 
         /// <summary>
         /// Matches "mb:" plus a writable location's name, ignoring case; with no match or an empty
-        /// target, falls back to the first location, which may be read-only, or null when none
-        /// exist.
+        /// target, falls back to the first writable location, or null when none exist.
         /// </summary>
         private CentralDatabaseDefinition LocateLocation(string target)
         {
@@ -149,7 +148,7 @@ namespace Belnetor.EViews.Modules.SeriesUploader.ViewModel
                 }
             }
 
-            return m_databaseDefinitionSource.Collection.FirstOrDefault();
+            return m_databaseDefinitionSource.Collection.FirstOrDefault(location => location.IsReadOnly is false);
         }
 
         /// <summary>
