@@ -485,6 +485,11 @@ namespace ZallaRen.Collections
             // stays the same. If source equals target, the target is skipped and the source is
             // dropped, so the source is lost. A missing source throws from First, but only when
             // the target is present.
+            if (!m_children.Any(t => m_comparer.Equals(t.Value, target)))
+            {
+                return new ImmutableMultiTree<T>(Value, m_children, m_comparer);
+            }
+
             foreach (var c in this.m_children.Where(t => !m_comparer.Equals(t.Value, source)))
             {
                 if (m_comparer.Equals(c.Value, target))

@@ -315,8 +315,13 @@ namespace ZallaRen.Common.Collections
             }
 
             // The source is filtered out first, then re-added next to the target. If the target is
-            // not found among the children, the source is dropped. If there is no source child,
-            // First throws when the target is reached.
+            // not found among the children, nothing moves. If there is no source child, First
+            // throws when the target is reached.
+            if (!m_children.Any(c => m_comparer.Equals(c.Value, target)))
+            {
+                return new ImmutableMultiTree<T>(Value, m_children, m_comparer);
+            }
+
             var sourceChildren = m_children.Where(t => !m_comparer.Equals(t.Value, source));
             IMultiTree<T> SourceNode() => m_children.First(c => m_comparer.Equals(c.Value, source));
 
