@@ -539,6 +539,9 @@ namespace ZallaRen.Communication.Entity {
 						} catch (InvalidCastException x) {
 							if (logger.IsErrorEnabled)
 								logger.LogErrorFormat(x, "Value '{1}' for attribute '{0}' could not be converted", id, valueElement.Value);
+						} catch (FormatException x) {
+							if (logger.IsErrorEnabled)
+								logger.LogErrorFormat(x, "Value '{1}' for attribute '{0}' could not be converted", id, valueElement.Value);
 						}
 					}
 
