@@ -447,7 +447,7 @@ namespace ZallaRen.DataSeries
         /// <summary>
         /// Creates a copy of array, which has the observation values
         /// </summary>
-        public ObservationValue[] AsArray() => (ObservationValue[])this.m_values.Clone();
+        public ObservationValue[] AsArray() => this.ToArray();
 
         /// <summary>
         /// Creates a new instance of observation vector and identifies the missing dates

@@ -384,8 +384,8 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
 
     public ObservationValue[] AsArray()
     {
-        // Copies the whole backing array. This view's offset and Count are not applied.
-        return (ObservationValue[])this.m_values.Clone();
+        // Copies this view's Count values from its offset, not the whole backing array.
+        return this.ToArray();
     }
 
     /// <summary>
