@@ -71,9 +71,9 @@ namespace ZallaRen.DataSeries
             }
             else
             {
-                // The real start is taken from the date as passed, not from the adjusted
-                // StartDate.
-                m_startIndexReal = GetItemFromGenesis(startDate);
+                // The real start is taken from the adjusted StartDate, not from the date as
+                // passed.
+                m_startIndexReal = GetItemFromGenesis(StartDate);
                 if (skipDates != null)
                 {
                     // Skips must be in place before the sparse start is computed, so the start

@@ -57,10 +57,9 @@ namespace ZallaRen.Common.Entities
             }
             else
             {
-                // The real start index is taken from the raw startDate, not from the adjusted
-                // StartDate, and skip dates must be processed before the sparse start is derived
-                // from it.
-                this.m_startIndexReal = this.GetItemFromGenesis(startDate);
+                // The real start index is taken from the adjusted StartDate, and skip dates must be
+                // processed before the sparse start is derived from it.
+                this.m_startIndexReal = this.GetItemFromGenesis(this.StartDate);
                 if (skipDates != null)
                 {
                     this.ProcessSkipDates(skipDates);
