@@ -256,7 +256,15 @@ namespace ZallaRen.DataSeries
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return m_startIndex * 397 ^ m_labels.GetHashCode();
+			unchecked
+			{
+				int hash = m_startIndex * 397 ^ m_labels.Length;
+				foreach (var label in m_labels)
+				{
+					hash = hash * 31 + GetFullDescriptionFromMeta(label).GetHashCode();
+				}
+				return hash;
+			}
 		}
 
 		#endregion
