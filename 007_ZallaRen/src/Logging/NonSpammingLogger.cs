@@ -19,8 +19,8 @@ public sealed class NonSpammingLogger : ILogger
 
     /// <summary>
     /// The set of messages seen so far only grows and is never cleared, so memory rises with each
-    /// distinct message. It is not synchronised, so concurrent logging from several threads may
-    /// corrupt it.
+    /// distinct message. Access is synchronised by locking on the set itself, so several threads
+    /// may log concurrently.
     /// </summary>
     private readonly HashSet<string> m_alreadyLoggedMessages = new HashSet<string>();
 
@@ -335,17 +335,20 @@ public sealed class NonSpammingLogger : ILogger
         // The check runs before level filtering in the inner logger, so a message dropped there
         // because its level was disabled is still marked as seen and will not appear later even if
         // the level is enabled.
-        if (m_alreadyLoggedMessages.Contains(message))
+        lock (m_alreadyLoggedMessages)
         {
-            return false;
-        }
-        else
-        {
-            // Recording happens before the message is forwarded, so a failure in the inner logger
-            // still leaves the message marked as logged.
-            m_alreadyLoggedMessages.Add(message);
+            if (m_alreadyLoggedMessages.Contains(message))
+            {
+                return false;
+            }
+            else
+            {
+                // Recording happens before the message is forwarded, so a failure in the inner logger
+                // still leaves the message marked as logged.
+                m_alreadyLoggedMessages.Add(message);
 
-            return true;
+                return true;
+            }
         }
     }
 
