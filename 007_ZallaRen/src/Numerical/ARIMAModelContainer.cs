@@ -32,7 +32,7 @@ public class ARIMAModelContainer
             return;
         }
 
-        if (Best.Estimator.AICc < model.Estimator.AICc)
+        if (model.Estimator.AICc < Best.Estimator.AICc)
         {
             // With complex roots disallowed, a model is rejected if any Theta entry exceeds
             // 0.0000001.
