@@ -121,8 +121,8 @@ public class AutoregressiveMovingAverageCalculator
 
         // Yields maxMovingAvergeLags × maxAutoregressiveLags × (maxDifference + 1) models, all
         // with a constant: 2, 3 and 1 give 12.
-        for (int p = 1; p <= maxMovingAvergeLags; p++)
-            for (int q = 1; q <= maxAutoregressiveLags; q++)
+        for (int p = 1; p <= maxAutoregressiveLags; p++)
+            for (int q = 1; q <= maxMovingAvergeLags; q++)
                 for (int d = 0; d <= maxDifference; d++)
                 {
                     yield return ComputeModel(p, d, q, true, distribution);
@@ -170,9 +170,9 @@ public class AutoregressiveMovingAverageCalculator
 
         // Yields maxMovingAverageLags² × maxAutoregressiveLags × maxSeasonalMovingAvergeLags ×
         // (maxDifference + 1) models: 2, 1, 1 and 0 give 4.
-        for (int p = 1; p <= maxMovingAverageLags; p++)
+        for (int p = 1; p <= maxAutoregressiveLags; p++)
             for (int ps = 1; ps <= maxMovingAverageLags; ps++)
-                for (int q = 1; q <= maxAutoregressiveLags; q++)
+                for (int q = 1; q <= maxMovingAverageLags; q++)
                     for (int qs = 1; qs <= maxSeasonalMovingAvergeLags; qs++)
                         for (int d = 0; d <= maxDifference; d++)
                         {
