@@ -73,15 +73,15 @@ namespace ZallaRen.Numerical.Estimators
         public Int32 P { get; }
         public Int32 D { get; protected set; }
         /// <summary>
-        /// The penalty multiplies P by Q, so it is zero whenever either order is zero.
+        /// The penalty counts P + Q + D + 1 parameters.
         /// </summary>
-        public Double AIC => -2 * (Math.Log(LogLikelihood) + ((P * Q) + D));
+        public Double AIC => -2 * LogLikelihood + 2 * (P + Q + D + 1);
         /// <summary>
         /// The denominator reaches zero when SampleSize equals P+Q+D+2, which makes the result
         /// infinite.
         /// </summary>
         public Double AICc => AIC + (2 * (P + Q + D + 1) * (P + Q + D + 2.0) / (SampleSize - P - Q - D - 2));
-        public Double BIC => AIC + (Math.Log(SampleSize - 2)) * (P + Q + D + 1);
+        public Double BIC => -2 * LogLikelihood + (Math.Log(SampleSize - 2)) * (P + Q + D + 1);
         public Double LogLikelihood { get; protected set; }
         public Vector Theta { get; internal set; }
         public Vector Fi { get; internal set; }
@@ -143,7 +143,7 @@ namespace ZallaRen.Numerical.Estimators
                 return Mathematics.Sum(0, Inf, j => alpha2[j]);
             }
             //6
-            if (u == v && v == p)
+            if (u == v && v == p + p2)
             {
                 return Math.Pow(beta[s2], 2) * (c2 - 1) + c1 * Mathematics.Sum(s2, Inf, j => Math.Pow(beta2[j + 1], 2));
             }
