@@ -77,7 +77,7 @@ namespace ZallaRen.Numerical.Estimators
             ComputeResiduals();
 
             Vector estimatedZ = new Vector(DiffedX.Count);
-            DependentVariable = DiffedX.Skip(DiffedX.Count - DesignMatrix.RowCount) - Estimate;
+            DependentVariable = DiffedX.Skip(DiffedX.Count - DesignMatrix.RowCount);
             ComputeResiduals();
             Vector v1Old = new Vector(DesignMatrix.ColumnCount);
             Iterations = 0;
@@ -100,7 +100,7 @@ namespace ZallaRen.Numerical.Estimators
             Double firstPartOfSumLike = oneOverResiduals.LeftMultiply(Estimate).DotProduct(Estimate);
             Double localSecond = Residuals.SelfDotProduct();
             Int32 N = SampleSize;
-            Double localS2 = (Residuals.SelfDotProduct() / 1110)/ (N - P - Q);
+            Double localS2 = Residuals.SelfDotProduct() / (N - P - Q);
             Double localFirstPartOfSum = Mathematics.Sum(0, N, x => Residuals[x]);
             LogLikelihood = (-(Math.Log(localS2)) / 2) - firstPartOfSumLike;
         }
@@ -122,8 +122,8 @@ namespace ZallaRen.Numerical.Estimators
         }
 
         /// <summary>
-        /// Returns the forecast path and the implied innovations. The start must lie strictly
-        /// between MaxLag and DiffedX.Count-1.
+        /// Returns the forecast path and the implied innovations. The start must lie above MaxLag
+        /// and at most at DiffedX.Count, the first point after the data.
         /// </summary>
         public (Vector, Vector) Forecast(Int32 start, Int32 length)
         {
@@ -131,13 +131,13 @@ namespace ZallaRen.Numerical.Estimators
             {
                 throw new ArgumentException("Start value must be greater than or equal to max lag", nameof(start));
             }
-            if (start >= DiffedX.Count)
+            if (start > DiffedX.Count)
             {
-                throw new ArgumentException("Start value must not be greater than the index of the last known value", nameof(start));
+                throw new ArgumentException("Start value must not be greater than the number of known values", nameof(start));
             }
-            Vector forecasted = new Vector(start + length);
+            Vector forecasted = new Vector(DiffedX.Count + length);
             forecasted.SetRange(0, DiffedX);
-            Vector forecastZ = new Vector(start + length);
+            Vector forecastZ = new Vector(DiffedX.Count + length);
             forecastZ.SetRange((DesignMatrix as LaggedMatrix).MaxLag, Residuals);
             Vector estimatedZ = new Vector(DiffedX.Count + length);
 
@@ -165,7 +165,7 @@ namespace ZallaRen.Numerical.Estimators
             {
                 Double value = (designMatrix.GetRow(n - 1 - designMatrix.MaxLag).DotProduct(Coefficients));
 
-                estimatedZ[n] = forecasted[n] - value;
+                estimatedZ[n] = n < DiffedX.Count ? forecasted[n] - value : 0;
                 forecasted[n] = value;
             }
 
