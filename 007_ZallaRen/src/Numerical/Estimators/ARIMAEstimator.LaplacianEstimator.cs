@@ -29,7 +29,7 @@ namespace ZallaRen.Numerical.Estimators
             Vector filter = Mathematics.Series(0, n, t => Mathematics.Sum(0, alpha.Count, j =>
                                                                       Mathematics.Sum(0, beta.Count, k =>
                                                                                       alpha[j] * beta[k] *
-                                                                                      x[t - j + k])));
+                                                                                      (t - j + k >= 0 ? x[t - j + k] : 0.0))));
             SeparateNegativeAndPositiveRootsInPolynomial(alpha.Append(1.0));
             SeparateNegativeAndPositiveRootsInPolynomial(beta.Append(1.0));
 
