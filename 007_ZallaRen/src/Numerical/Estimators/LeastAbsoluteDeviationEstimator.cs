@@ -32,14 +32,15 @@ namespace ZallaRen.Numerical.Estimators
             {
                 Residuals = new Vector(DesignMatrix.RowCount, 1);
             }
-            // The weights are fixed before the loop, so every iteration solves the same system.
-            DiagonalMatrix weights = new DiagonalMatrix(Residuals);
-            DiagonalMatrix diagonalMatrix = new DiagonalMatrix(new Vector(weights.Diagonal.Select(Math.Sqrt)));
+            // The weights are recomputed from the latest residuals on every iteration.
             Vector results = null;
             // Stops early once any coefficient becomes NaN.
-            for (Int32 i = 0; i < iterations && !Coefficients.Any(Double.IsNaN); i++)
+            for (Int32 i = 0; i < iterations && (Coefficients == null || !Coefficients.Any(Double.IsNaN)); i++)
             {
-                results = DesignMatrix.Multiply(diagonalMatrix).Selfproject().Solve(DesignMatrix.RightMultiply(DependentVariable));
+                DiagonalMatrix weights = new DiagonalMatrix(new Vector(Residuals.Select(r => 1 / r)));
+                DiagonalMatrix diagonalMatrix = new DiagonalMatrix(new Vector(weights.Diagonal.Select(Math.Sqrt)));
+                results = diagonalMatrix.Multiply(DesignMatrix.ToDense()).Selfproject().Solve(DesignMatrix.LeftMultiply(weights.RightMultiply(DependentVariable)));
+                Coefficients = results;
                 ComputeProjection();
                 Residuals = new Vector((DependentVariable - Estimate).Select(Math.Abs));
             }
@@ -55,12 +56,13 @@ namespace ZallaRen.Numerical.Estimators
             {
                 Residuals = new Vector(DesignMatrix.RowCount, 1);
             }
-            DiagonalMatrix weights = new DiagonalMatrix(Residuals);
-            DiagonalMatrix diagonalMatrix = new DiagonalMatrix(new Vector(weights.Diagonal.Select(Math.Sqrt)));
             Vector results = null;
-            for (Int32 i = 0; i < iterations && !Coefficients.Any(Double.IsNaN); i++)
+            for (Int32 i = 0; i < iterations && (Coefficients == null || !Coefficients.Any(Double.IsNaN)); i++)
             {
-                results = DesignMatrix.Multiply(diagonalMatrix).Selfproject().Solve(DesignMatrix.RightMultiply(DependentVariable));
+                DiagonalMatrix weights = new DiagonalMatrix(new Vector(Residuals.Select(r => 1 / r)));
+                DiagonalMatrix diagonalMatrix = new DiagonalMatrix(new Vector(weights.Diagonal.Select(Math.Sqrt)));
+                results = diagonalMatrix.Multiply(DesignMatrix.ToDense()).Selfproject().Solve(DesignMatrix.LeftMultiply(weights.RightMultiply(DependentVariable)));
+                Coefficients = results;
                 ComputeProjection();
                 Residuals = new Vector((DependentVariable - Estimate).Select(Math.Abs));
             }
