@@ -110,12 +110,12 @@ namespace ZallaRen.Numerical.Estimators
             CoefficientsList = beta.GetColumns().ToList();
 
             SymmetricMatrix forecastSelfProjection = m_futureDependentsSelfProjection;
-            Matrix forecastVsEstimationOneSided = m_futureDependentProjections.Transpose().Multiply(SelfProjectionCholeskyMatrix.Inverse()).Multiply(DependentProjections);
-            Matrix forecastVsEstimationTotal = DependentProjections.Transpose().Multiply(SelfProjectionCholeskyMatrix.Transpose().Inverse()).Multiply(m_futureSelfProjectionCholeskyMatrix).Multiply(SelfProjectionCholeskyMatrix.Inverse()).Multiply(DependentProjections);
+            Matrix forecastVsEstimationOneSided = m_futureDependentProjections.Transpose().Multiply(beta);
+            Matrix forecastVsEstimationTotal = beta.Transpose().Multiply(m_futureSelfProjectionCholeskyMatrix.Transpose()).Multiply(m_futureSelfProjectionCholeskyMatrix).Multiply(beta);
 
             // Replaces the in-sample covariance with the covariance of the out-of-sample forecast
             // error.
-            ResidualCovarianceMatrix = new SymmetricMatrix(forecastSelfProjection - forecastVsEstimationOneSided - forecastVsEstimationOneSided.AddTranspose() + forecastVsEstimationTotal);
+            ResidualCovarianceMatrix = new SymmetricMatrix(forecastSelfProjection - forecastVsEstimationOneSided.AddTranspose() + forecastVsEstimationTotal);
         }
 
         /// <summary>
@@ -124,18 +124,18 @@ namespace ZallaRen.Numerical.Estimators
         /// </summary>
         public OutOfSampleOrdinaryLeastSquares DeleteRow(Int32 index)
         {
-            Int32 n = DependentProjections.ColumnCount;
+            Int32 n = DependentProjections.RowCount - 1;
             Int32 T = SampleSize - n;
             return new OutOfSampleOrdinaryLeastSquares
             {
                 SelfProjectionCholeskyMatrix = SelfProjectionCholeskyMatrix.DeleteColumn(index),
                 DependentProjections = DependentProjections.DeleteRow(index),
-                DependentsSelfProjection = DependentsSelfProjection.RemoveColumn(index),
+                DependentsSelfProjection = DependentsSelfProjection,
                 DegreesOfFreedom = T,
                 Dependents = Dependents,
                 DependentVariables = DependentVariables,
                 m_futureSelfProjectionCholeskyMatrix = m_futureSelfProjectionCholeskyMatrix.DeleteColumn(index),
-                m_futureDependentsSelfProjection = m_futureDependentsSelfProjection.RemoveColumn(index),
+                m_futureDependentsSelfProjection = m_futureDependentsSelfProjection,
                 m_futureDependentProjections = m_futureDependentProjections.DeleteRow(index)
             };
         }

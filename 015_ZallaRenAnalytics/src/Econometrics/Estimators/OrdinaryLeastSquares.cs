@@ -100,7 +100,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         /// </summary>
         public OrdinaryLeastSquares RemoveIndependentVariable(int index)
         {
-            int freeCoefficients = DependentProjections.ColumnCount;
+            int freeCoefficients = DependentProjections.RowCount - 1;
             int degreesOfFreedom = SampleSize - freeCoefficients;
             return new OrdinaryLeastSquares
                    {
