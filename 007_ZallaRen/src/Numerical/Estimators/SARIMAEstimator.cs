@@ -22,12 +22,12 @@ public class SARIMAEstimator : ARIMAEstimator
     /// <param name="constant">True, iff the model should include a constant.</param>
     public SARIMAEstimator(Vector vector, int p, int d, int q, int SP, int SD, int SQ,
                            int periodicity, bool constant)
-        : base(vector, Enumerable.Range(1, p).Concat(Enumerable.Range(periodicity, periodicity * SP)).ToArray(),
-               Enumerable.Range(1, q).Concat(Enumerable.Range(periodicity, periodicity * SQ)).ToArray(), d, constant)
+        : base(vector, Enumerable.Range(1, p).Concat(Enumerable.Range(1, SP).Select(i => i * periodicity)).ToArray(),
+               Enumerable.Range(1, q).Concat(Enumerable.Range(1, SQ).Select(i => i * periodicity)).ToArray(), d, constant)
     {
         // The seasonal orders are kept only for reporting; the lag arrays passed to the base
         // already carry them. With p = 2 and periodicity 12, the AR lags are 1, 2 followed by
-        // periodicity * SP consecutive lags starting at 12.
+        // the SP multiples of the periodicity: 12, 24, and so on.
         this.SP = SP;
         this.SQ = SQ;
         // SD is stored but not passed to the base, which receives only d as the integration order.
