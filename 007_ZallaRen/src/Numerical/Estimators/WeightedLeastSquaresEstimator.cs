@@ -65,17 +65,17 @@ public class WeightedLeastSquaresEstimator
     {
         var old         =   new Vector(Coefficients);
         // Each weight is the reciprocal of a residual, so a residual of exactly zero gives an
-        // infinite weight, and a negative residual gives NaN after the square root.
+        // infinite weight; the magnitude is taken before the square root.
         var w           =   1.0 / Residuals;
-        w.Transform(Math.Sqrt);
+        w.Transform(x => Math.Sqrt(Math.Abs(x)));
 
-        // The square-rooted weights go on a diagonal so that X W^(1/2) squared gives X'WX.
+        // The square-rooted weights go on a diagonal so that W^(1/2) X squared gives X'WX.
         var diagonal    =   new DiagonalMatrix(w);
-        var product     =   DesignMatrix.Multiply(diagonal);
+        var product     =   diagonal.Multiply(DesignMatrix.ToDense());
         var squared     =   product.Selfproject();
-        // The right-hand side uses the unweighted design matrix, while the left uses the weighted
-        // cross-product.
-        Coefficients    =   squared.Solve(DesignMatrix.LeftMultiply(DependentVariable));
+        // The right-hand side applies the same square-rooted weights to the design matrix and the
+        // dependent variable, giving X'Wy to match the weighted cross-product.
+        Coefficients    =   squared.Solve(product.LeftMultiply(diagonal.RightMultiply(DependentVariable)));
         Estimate        =   DesignMatrix.RightMultiply(Coefficients);
         Residuals       =   DependentVariable - Estimate;
 
