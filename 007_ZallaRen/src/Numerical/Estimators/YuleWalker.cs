@@ -35,15 +35,15 @@ public class YuleWalker : ARIMAEstimator
     {
         var v       =   DependentVariable;
         var length  =   DependentVariable.Count;
-        // With an offset, only the last offset observations are used; for length 100 and offset
-        // 20, the first 80 are skipped. Without an offset, the whole series is used.
+        // With an offset, the last offset observations are held out; for length 100 and offset
+        // 20, only the first 80 are used. Without an offset, the whole series is used.
         var denom   =   OutOfSampleOffset        is null or 0 ? null as int?
                                                                 : length - OutOfSampleOffset.Value;
         
         // Only the AR order P is estimated here; the MA order was fixed at zero in the
         // constructor.
         Coefficients = 
-            v.Skip(denom ?? 0)
+            v.Take(denom ?? length)
              .YuleWalkerPartialAutocorrelations(P, Constant, false, 2);
     }
 }
