@@ -68,6 +68,8 @@ public struct Fraction : IEquatable<Fraction>
     private static Int32 GreatestCommonDivisor(Int32 a, Int32 b)
     {
         // Euclid's method by remainders; once one value is zero the other is the divisor.
+        a = Math.Abs(a);
+        b = Math.Abs(b);
         while (a != 0 && b != 0)
         {
             if (a > b)
@@ -140,7 +142,18 @@ public struct Fraction : IEquatable<Fraction>
 
     public override Int32 GetHashCode()
     {
-        return (m_numerator * 397) ^ m_denominator;
+        if (m_denominator == 0)
+            return 0;
+
+        Int32 gcm = GreatestCommonDivisor(m_numerator, m_denominator);
+        Int32 numerator = m_numerator / gcm;
+        Int32 denominator = m_denominator / gcm;
+        if (denominator < 0)
+        {
+            numerator = -numerator;
+            denominator = -denominator;
+        }
+        return (numerator * 397) ^ denominator;
     }
 
 }
