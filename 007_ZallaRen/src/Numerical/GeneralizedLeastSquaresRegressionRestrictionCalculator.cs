@@ -28,14 +28,14 @@ public class GeneralizedLeastSquaresRegressionRestrictionCalculator
         m_indexLevels = new int[designMatrices.Count];
         m_columnCount = designMatrices.Sum(x => x.ColumnCount);
 
-        // Column counts 3, 2, 4 give m_indexLevels of [3, 5, 0] and a total of 9 columns; the last
+        // Column counts 3, 2, 4 give m_indexLevels of [0, 3, 5] and a total of 9 columns; the first
         // slot is never written.
         int index = 0;
         int levelCounter = 0;
         foreach (var desMat in designMatrices.Take(numCo - 1))
         {
             index += desMat.ColumnCount;
-            m_indexLevels[levelCounter++] = index;
+            m_indexLevels[++levelCounter] = index;
         }
 
         Restrictions = new();
@@ -78,8 +78,12 @@ public class GeneralizedLeastSquaresRegressionRestrictionCalculator
         var bigMatrix = new Matrix(dim, dim);
         bigMatrix.SetSubMatrix(0, 0, total.Item1);
         // Square in the total column count: R fills the top Count rows and the identity is added
-        // over the whole matrix; the right side holds r in its first Count entries.
-        var matrix = bigMatrix + Matrix.Identity(dim);
+        // on the rows below them; the right side holds r in its first Count entries.
+        for (int i = Count; i < dim; i++)
+        {
+            bigMatrix[i, i] += 1.0;
+        }
+        var matrix = bigMatrix;
 
         var answer = new Vector(dim);
         answer.SetRange(0, total.Item2);
@@ -111,8 +115,8 @@ public class GeneralizedLeastSquaresRegressionRestrictionCalculator
 
     private int GetIndex(int equationIndex, int coefficientIndex)
     {
-        // With levels [3, 5, 0], equation 1 coefficient 0 with an intercept maps to column 5 + 0 +
-        // 1 = 6.
+        // With levels [0, 3, 5], equation 1 coefficient 0 with an intercept maps to column 3 + 0 +
+        // 1 = 4.
         return m_indexLevels[equationIndex] + coefficientIndex + (m_intercepts[equationIndex] == true ? 1 : 0);
     }
 
