@@ -218,11 +218,11 @@ namespace ZallaRen.Numerical.GeneticOptimization
             for (int i = 0; i < gradient.Count; ++i)
             {
                 var aux = new Vector(gradient.Count);
-                aux[i] = 1e-13;
+                aux[i] = 1e-6;
 
-                gradient[i] = (func(DNA + aux) - func(DNA)) / (1e-13);
+                gradient[i] = (func(DNA + aux) - func(DNA)) / (1e-6);
 
-                oldDNAgradient[i] = (func(oldDNA + aux) - func(oldDNA)) / (1e-13);
+                oldDNAgradient[i] = (func(oldDNA + aux) - func(oldDNA)) / (1e-6);
             }
 
             _ = delta.DotProduct(gradient - oldDNAgradient) / (gradient - oldDNAgradient).Norm();
@@ -467,8 +467,9 @@ namespace ZallaRen.Numerical.GeneticOptimization
                 {
                     Marriage couple = new(m_parents[w], dad);
                     var baby = couple.Breed(0.5);
+                    baby.Fitness = m_fitnessFunction.Invoke(baby.DNA);
                     // Triangular index: rows before n contribute PopulationCount*n - n(n-1)/2
-                    // entries, then offset w - n. The children receive no fitness here.
+                    // entries, then offset w - n.
                     m_children[PopulationCount * n - n * (n - 1) / 2 + (w - n)] = baby;
                 }
             }
