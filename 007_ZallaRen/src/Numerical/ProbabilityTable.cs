@@ -54,7 +54,7 @@ namespace ZallaRen.Numerical
 
             // This looks at the next size as well, so it requires index + 1 to be within the sizes
             // array.
-            if (index < m_sizes.Length && (m_sizes[index] - row) > (m_sizes[index + 1] - row))
+            if (index + 1 < m_sizes.Length && (m_sizes[index] - row) > (m_sizes[index + 1] - row))
             {
                 row += 1;
             }
@@ -64,20 +64,19 @@ namespace ZallaRen.Numerical
             for (; index < m_probabilities.Count; index++)
             {
                 column += 1;
-                // The column search compares each probability with the running column counter, not
-                // with the statistic argument.
-                if (m_probabilities[index] > column)
+                // The column search compares each probability with the statistic argument.
+                if (m_probabilities[index] > statistic)
                 {
                     break;
                 }
             }
 
-            var result = m_table[row, column];
-            if (index < m_probabilities.Count)
+            var result = m_table[row - 1, column - 1];
+            if (index + 1 < m_probabilities.Count)
             {
                 // linear interpolate
                 var sizeDiff = m_probabilities[index + 1] - m_probabilities[index];
-                var lagDiff = m_table[row, index + 1] - m_table[row, index];
+                var lagDiff = m_table[row - 1, index + 1] - m_table[row - 1, index];
                 result += lagDiff / sizeDiff * (statistic - m_probabilities[index]);
             }
 
