@@ -32,14 +32,13 @@ namespace ZallaRen.Numerical
             double start = m_vector.Min();
             double end = m_vector.Max();
 
-            // The bucket count is the range divided by the interval, so values 0 to 100 with an
-            // interval of 10 give 10 buckets.
-            m_disbribution = new double[Convert.ToInt32((end - start) / interval)];
+            // The bucket count is the range divided by the interval plus one, so values 0 to 100 with an
+            // interval of 10 give 11 buckets.
+            m_disbribution = new double[(int)Math.Floor((end - start) / interval) + 1];
             foreach (double value in m_vector)
             {
-                // A value is bucketed by its distance from zero, not from the minimum, and
-                // Convert.ToInt32 rounds to nearest.
-                int index = Convert.ToInt32(value / interval);
+                // A value is bucketed by its distance from the minimum, rounded down.
+                int index = (int)Math.Floor((value - start) / interval);
                 m_disbribution[index]++;
             }
         }
@@ -52,14 +51,19 @@ namespace ZallaRen.Numerical
                 throw new ArgumentException("Probability must be strictly between zero and one", "tail");
             }
 
-            // The target is the tail share of the total sum, so a sum of 200 and a tail of 0.05
-            // gives 10.
-            double target = m_sum * tail;
+            // The target is the tail share of the observation count, so 200 observations and a tail
+            // of 0.05 give 10.
+            double count = 0.0;
+            foreach (double observations in m_disbribution)
+            {
+                count += observations;
+            }
+            double target = count * tail;
             double buffer = 0.0;
             int index = 0;
             while (buffer < target)
             {
-                buffer = m_disbribution[index];
+                buffer += m_disbribution[index];
                 index++;
             }
 
