@@ -33,8 +33,7 @@ public class JohansenCointegrationRankTable
             case IntegrationOrder.None when trend is IntegrationOrder.ShortRun:
                 IsValid = false;
                 return;
-            // This branch returns without setting IsValid, so it stays false even though a table
-            // is loaded.
+            // No intercept and no trend.
             case IntegrationOrder.None when trend is IntegrationOrder.None:
                 m_likelihoodRatioTestTable = new Matrix(new[]
                 {
@@ -51,8 +50,9 @@ public class JohansenCointegrationRankTable
                     new[] { 223.98, 236.82, 240.09, 243.88, 248.77, 256.23, 262.69, 270.47 },
                     new[] { 266.92, 280.71, 284.36, 288.47, 293.83, 301.95, 309.08, 318.14 }
                 });
+                IsValid = true;
                 return;
-            // This branch also returns before setting IsValid, leaving it false despite the table.
+            // Short-run intercept with no trend.
             case IntegrationOrder.ShortRun when trend is IntegrationOrder.None:
                 m_likelihoodRatioTestTable = new Matrix(new[]
                 {
@@ -69,6 +69,7 @@ public class JohansenCointegrationRankTable
                     new[] { 256.44, 259.80, 263.79, 268.72, 272.03, 276.37, 283.24, 291.58 },
                     new[] { 302.23, 305.85, 310.17, 315.53, 319.21, 323.93, 331.22, 339.64 }
                 });
+                IsValid = true;
                 return;
             case IntegrationOrder.LongRun when trend is IntegrationOrder.None:
                 m_likelihoodRatioTestTable = new Matrix(new[]
