@@ -71,10 +71,10 @@ namespace ZallaRen.Numerical
         /// <param name="columns">matrix columns</param>
         public TriangularMatrix(int rows, int columns)
         {
-            // This constructor leaves the data array unallocated, so reading or writing an element
-            // needs data from elsewhere.
+            // This constructor allocates a zero-filled data array sized rows by columns.
             m_rows = rows;
             m_columns = columns;
+            m_data = new double[rows * columns];
         }
 
         #endregion
