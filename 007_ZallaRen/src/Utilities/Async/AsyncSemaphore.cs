@@ -136,6 +136,7 @@ namespace ZallaRen.Utilities.Async
                 {
                     // Release runs even if the action throws, so a failing action never leaks a
                     // slot. The returned task faults with the action's exception.
+                    t.GetAwaiter().GetResult();
                     try
                     {
                         action();
@@ -158,6 +159,7 @@ namespace ZallaRen.Utilities.Async
                 t =>
                 {
                     // As above, the slot is given back whether the function returns or throws.
+                    t.GetAwaiter().GetResult();
                     try
                     {
                         return function();
