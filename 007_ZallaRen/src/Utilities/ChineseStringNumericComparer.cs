@@ -7,7 +7,7 @@ namespace ZallaRen.Utilities {
     /// TC_1, TC_2, TC_10, TC_756, TC_15620
     /// </summary>
     public class ChineseStringNumericComparer : StringNumericComparer {
-        static readonly CultureInfo ChineseCulture = CultureInfo.GetCultureInfo("zh-ch");
+        static readonly CultureInfo ChineseCulture = CultureInfo.GetCultureInfo("zh-CN");
 
         protected override int CompareNonDigitsChars(char firstChar, char secondChar) {
             if (IsChinese(firstChar) && IsChinese(secondChar)) {
