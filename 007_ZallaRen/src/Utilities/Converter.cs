@@ -50,21 +50,20 @@ namespace ZallaRen.Utilities
       }
       catch (InvalidCastException x)
       {
-        // m_logger may be null according to the constructor docs, but it is called here without a
-        // check.
-        m_logger.LogWarningFormat(x, FailedToConvertFormat, value, type);
+        // m_logger may be null according to the constructor docs, so it is called only when set.
+        m_logger?.LogWarningFormat(x, FailedToConvertFormat, value, type);
         result = null;
         return false;
       }
       catch (FormatException x)
       {
-        m_logger.LogWarningFormat(x, FailedToConvertFormat, value, type);
+        m_logger?.LogWarningFormat(x, FailedToConvertFormat, value, type);
         result = null;
         return false;
       }
       catch (OverflowException x)
       {
-        m_logger.LogWarningFormat(x, FailedToConvertFormat, value, type);
+        m_logger?.LogWarningFormat(x, FailedToConvertFormat, value, type);
         result = null;
         return false;
       }
@@ -94,19 +93,19 @@ namespace ZallaRen.Utilities
       }
       catch (InvalidCastException x)
       {
-        m_logger.LogWarningFormat(x, FailedToConvertFormat, value, typeCode);
+        m_logger?.LogWarningFormat(x, FailedToConvertFormat, value, typeCode);
         result = null;
         return false;
       }
       catch (FormatException x)
       {
-        m_logger.LogWarningFormat(x, FailedToConvertFormat, value, typeCode);
+        m_logger?.LogWarningFormat(x, FailedToConvertFormat, value, typeCode);
         result = null;
         return false;
       }
       catch (OverflowException x)
       {
-        m_logger.LogWarningFormat(x, FailedToConvertFormat, value, typeCode);
+        m_logger?.LogWarningFormat(x, FailedToConvertFormat, value, typeCode);
         result = null;
         return false;
       }
@@ -216,7 +215,7 @@ namespace ZallaRen.Utilities
           // clear is pending. Other threads see 0 and skip the clear.
           if (Interlocked.CompareExchange(ref ClearCache, 0, 1) == 1)
           {
-            m_logger.LogDebug("Clearing Converter cache");
+            m_logger?.LogDebug("Clearing Converter cache");
             Cache.Clear();
           }
 
