@@ -129,7 +129,7 @@ namespace ZallaRen.Utilities
     {
       // ISO week 1 is the week that contains the year's first Thursday. One week is subtracted so
       // that week * 7 lands on the Thursday of the given week.
-      var yearStart = ToThursday(new DateTime(year, 1, 1)).AddDays(-7);
+      var yearStart = ToThursday(new DateTime(year, 1, 4)).AddDays(-7);
       var firstDayOfGivenWeek = yearStart.AddDays(week * 7);
       // The day uses 1 for Monday through 7 for Sunday, so day - 4 moves from Thursday to that
       // day.
