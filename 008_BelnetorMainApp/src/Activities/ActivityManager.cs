@@ -298,9 +298,10 @@ namespace Belnetor.MainApp.Activities
         {
             if (index == NonPrimaryTabIndex)
             {
-                if (!string.IsNullOrEmpty(VisibleNonPrimaryActivity))
+                var visibleNonPrimaryActivity = State.VisibleNonPrimaryActivity;
+                if (!string.IsNullOrEmpty(visibleNonPrimaryActivity))
                 {
-                    Activate(VisibleNonPrimaryActivity);
+                    Activate(visibleNonPrimaryActivity);
                 }
             }
             else
@@ -1256,13 +1257,13 @@ namespace Belnetor.MainApp.Activities
 
         /// <summary>
         /// Hidden copies of the saved path are disposed and removed. Each matching document, hidden
-        /// or visible, is then published for detaching and reloading. Removing from the collection
-        /// while iterating relies on Where over the live collection tolerating that change.
+        /// or visible, is then published for detaching and reloading. Matches are copied to a list
+        /// first, so removing from the collection does not disturb the iteration.
         /// </summary>
         public void NotifySaveAs(Mri path)
         {
             var fileDocuments = AnalyticsActivity.Documents;
-            foreach (var fileDocument in fileDocuments.OfType<IFileDocument>().Where(d => d.Path == path))
+            foreach (var fileDocument in fileDocuments.OfType<IFileDocument>().Where(d => d.Path == path).ToList())
             {
                 if (!fileDocument.ShowInDocumentList)
                 {
