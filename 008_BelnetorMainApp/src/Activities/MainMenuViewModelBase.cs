@@ -126,7 +126,7 @@ public abstract class MainMenuViewModelBase<TView> : ViewModel<TView>
 
 	public IEnumerable<MenuItem> Activities =>
 		m_activityTabs
-			.Select(name => m_activityToTitle.TryGetValue(name, out var t) ? t : string.Empty)
+			.Select(name => name is not null && m_activityToTitle.TryGetValue(name, out var t) ? t : string.Empty)
 			.Where(title => !string.IsNullOrEmpty(title))
 			.Select((title, idx) => new MenuItem
 			{
