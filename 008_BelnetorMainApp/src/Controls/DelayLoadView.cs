@@ -43,6 +43,10 @@ namespace Belnetor.MainApp.Controls
                 else if (value is IActiveAware newActiveAware)
                 {
                     newActiveAware.IsActiveChanged += HandleActiveChanged;
+                    if (newActiveAware.IsActive)
+                    {
+                        HandleActiveChanged(newActiveAware, EventArgs.Empty);
+                    }
                 }
             }
         }
@@ -52,6 +56,11 @@ namespace Belnetor.MainApp.Controls
             // The load happens once, so unsubscribe before building the view.
             if (sender is IActiveAware activeAware)
             {
+                if (!activeAware.IsActive)
+                {
+                    return;
+                }
+
                 activeAware.IsActiveChanged -= HandleActiveChanged;
             }
 
