@@ -209,12 +209,13 @@ namespace Belnetor.MainApp.DebugToys
         }
 
         /// <summary>
-        /// SelectedValue is the selected view model, not a DictionaryAttributeDefinition, so this
-        /// cast only succeeds if the list holds raw definitions.
+        /// SelectedValue is the selected view model, so the definition is taken from it. A raw
+        /// DictionaryAttributeDefinition is also accepted.
         /// </summary>
         private void CopyAttributeDefinition(object sender, RoutedEventArgs e)
         {
-            var definition = attributeList.SelectedValue as DictionaryAttributeDefinition;
+            var definition = attributeList.SelectedValue as DictionaryAttributeDefinition
+                ?? (attributeList.SelectedValue as DictionaryAttributeDefinitionViewModel)?.Definition;
             if (definition == null)
                 return;
 
@@ -359,6 +360,8 @@ namespace Belnetor.MainApp.DebugToys
         public string Restriction => m_definition.Restriction;
 
         public string EntityRestrictions { get; }
+
+        internal DictionaryAttributeDefinition Definition => m_definition;
     }
     public sealed class EntityWrapper : ViewModelBase
     {
