@@ -188,10 +188,10 @@ namespace Belnetor.MainApp.Documents
             var descriptions = EntityHelper.GetEntityDescriptions(obj).Where(e => !string.IsNullOrEmpty(e.PrimaryName)).ToList();
             var descriptionsToKeep = descriptions.Where(IsValidEntity).ToList();
 
-            // Replaces the current tab's selection rather than merging, and IsRegion is not
-            // re-raised here.
+            // Replaces the current tab's selection rather than merging.
             m_selectedEntities[m_selectedTabIndex] = descriptionsToKeep;
             OnPropertyChanged(nameof(AnySelected));
+            OnPropertyChanged(nameof(IsRegion));
         }
 
         /// <summary>

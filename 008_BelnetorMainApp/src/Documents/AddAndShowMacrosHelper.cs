@@ -177,6 +177,7 @@ namespace Belnetor.MainApp.Documents
             m_selectedEntities[m_selectedTabIndex] = list;
 
             OnPropertyChanged(nameof(AnySelected));
+            OnPropertyChanged(nameof(IsRegion));
         }
 
         /// <summary>
