@@ -172,9 +172,8 @@ namespace Belnetor.MainApp.Documents {
         }
 
         private bool CanPasteAnalysis(AnalysisViewModel? analysis) {
-            // Pasting is refused onto any node that could itself be copied; only other nodes take
-            // a paste, and only when the clipboard holds properties matching their output.
-            if (analysis == null || CanCopyAnalysis(analysis)) {
+            // Pasting is offered onto any node whose output the analysis on the clipboard takes.
+            if (analysis?.AnalysisInformation == null) {
                 return false;
             }
 
