@@ -34,6 +34,7 @@ namespace Belnetor.MainApp.Documents
             Observe(nameof(Frequency), () =>
             {
                 OnPropertyChanged(nameof(IsOrdinal));
+                OnPropertyChanged(nameof(CanDoAnnualize));
             });
         }
 
