@@ -24,6 +24,9 @@ namespace Belnetor.MainApp.Documents
                 {
                     case nameof(CrossSectionOperation.Function):
                         OnPropertyChanged(nameof(CrossSectionFunction));
+                        OnPropertyChanged(nameof(FunctionDescription));
+                        OnPropertyChanged(nameof(FunctionInfoText));
+                        OnPropertyChanged(nameof(CustomName));
                         break;
                     case nameof(CrossSectionOperation.Length):
                     case nameof(CrossSectionOperation.Parameter):
