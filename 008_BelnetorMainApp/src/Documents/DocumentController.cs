@@ -56,6 +56,7 @@ public sealed class DocumentController : IDocumentController
             this.Connect(document);
         }
 
+        this.m_cache.AddRange(this.m_documents);
         this.m_documents.CollectionChanged += this.DocumentCollectionChanged;
 
         this.m_documents.PropertyChanging += this.DocumentCollectionPropertyChanging;
