@@ -215,6 +215,7 @@ namespace Belnetor.MainApp.Documents
 		{
 			// A channel switched off with None stays off when the analysis changes between density
 			// and cumulative.
+			SetValuesForMethod(value);
 			if (Method == HistogramChannelCalculationMethod.None)
 			{
 				return;
