@@ -198,6 +198,8 @@ namespace Belnetor.MainApp.Documents
                             offset = cellIndex.Value - 1;
                         
                         var idx = i + offset;
+                        if (Math.Max(idx, 0) >= list.Count)
+                            break;
                         // Negative positions clamp to the first channel.
                         importChannel = list[idx < 0 ? 0 : idx];
                     }
