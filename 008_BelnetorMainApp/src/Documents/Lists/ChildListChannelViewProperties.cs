@@ -21,9 +21,8 @@ namespace Belnetor.MainApp.Documents.Lists
         public string VisibleExpression
         {
             get => Expression ?? DefaultExpression;
-            // Entering the default stores an empty string rather than null, so the getter then
-            // shows an empty string instead of the default.
-            set => Expression = value == DefaultExpression ? string.Empty : value;
+            // Entering the default stores null, so the getter then shows the default.
+            set => Expression = value == DefaultExpression ? null : value;
         }
 
         public ChildListViewProperties Owner
