@@ -34,9 +34,9 @@ namespace Belnetor.MainApp.Documents.Lists
         public string VisibleDescription
         {
             get => Description ?? DefaultDescription;
-            // Entering the default stores an empty string, not null, so the getter's null fallback
-            // no longer applies.
-            set => Description = value == DefaultDescription ? string.Empty : value;
+            // Entering the default stores null, so the getter's null fallback
+            // still applies.
+            set => Description = value == DefaultDescription ? null : value;
         }
 
         public string Error => string.Empty;

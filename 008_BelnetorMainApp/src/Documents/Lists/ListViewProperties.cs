@@ -335,9 +335,9 @@ namespace Belnetor.MainApp.Documents.Lists
         public string VisibleDescription
         {
             get => Description ?? DefaultDescription;
-            // Clearing the text or typing the default stores an empty description rather than the
-            // default text. Reading still shows the default only while Description is null.
-            set => Description = value.IsNullOrEmpty() || value == DefaultDescription ? string.Empty : value;
+            // Typing the default stores null, so the default keeps being shown; clearing the text
+            // stores an empty description.
+            set => Description = value == DefaultDescription ? null : value.IsNullOrEmpty() ? string.Empty : value;
         }
 
         /// <summary>
