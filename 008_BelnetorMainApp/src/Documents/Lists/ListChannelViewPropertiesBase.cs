@@ -40,8 +40,8 @@ namespace Belnetor.MainApp.Documents.Lists
         {
             get => KeyDescription ??
                    DefaultKeyDescription?.DefaultTitle;
-            // Entering the default title stores an empty string.
-            set => KeyDescription = value == DefaultKeyDescription?.DefaultTitle ? string.Empty : value;
+            // Entering the default title stores null, so the default keeps being shown and used.
+            set => KeyDescription = value == DefaultKeyDescription?.DefaultTitle ? null : value;
         }
 
         public bool IsNewItem
