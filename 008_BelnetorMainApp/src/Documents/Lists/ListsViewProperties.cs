@@ -542,7 +542,7 @@ namespace Belnetor.MainApp.Documents.Lists
             var lvm = list as ListViewProperties;
             // Only lists without a source qualify. Child lists and other types give false, because
             // the `as` cast yields null.
-            return lvm?.Source == null;
+            return lvm != null && lvm.Source == null;
         }
 
         [RelayCommand(CanExecute = nameof(CanCreateListItemVariable))]
