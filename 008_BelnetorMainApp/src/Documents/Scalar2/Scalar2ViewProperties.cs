@@ -141,7 +141,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
         {
             // Only the first selected input is used. The call adds a column only when that input
             // carries a list id, and it adds nothing otherwise.
-            var listId = this.GetSelectedInputs().FirstOrDefault()?.ListId;
+            var listId = this.SelectedInputs?.OfType<Scalar2ChannelViewProperties>().FirstOrDefault()?.ListId;
             if (listId != null)
             {
                 table.AddList(listId);
