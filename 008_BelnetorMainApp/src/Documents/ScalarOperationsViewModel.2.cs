@@ -163,13 +163,14 @@ namespace Belnetor.MainApp.Documents
           // strict point-in-time step.
           var d = PointInTime.CreateRelativePointInTime(PointInTimeRelativeUnit.Index, val); //TFS 400394 - Add multi operation should use index, not period.
 
-          // These operations get no Index, so they keep the default index of a new
-          // ScalarOperation.
+          // Each operation gets the next free index, so the added steps follow one another
+          // at the end.
           this.m_operations.Operations.Add(
             new ScalarOperation()
             {
               ChannelId = Manuscript.CreateChannelId(),
               Function = ScalarFunction.PointInTime,
+              Index = this.GetOperationIndex(),
               Strict = true,
               Date = d,
             });
@@ -205,8 +206,12 @@ namespace Belnetor.MainApp.Documents
       {
         operation.Percentile = 5;
       }
-      // This add is not wrapped in an undo transaction here, unlike remove and paste.
-      this.m_operations.Operations.Add(operation);
+      // This add is wrapped in an undo transaction, like remove and paste.
+      using (var tran = new ManuscriptViewModelUndoTransaction(m_document, "Added calculation"))
+      {
+        this.m_operations.Operations.Add(operation);
+        tran.Commit();
+      }
     }
 
     /// <summary>
@@ -215,13 +220,12 @@ namespace Belnetor.MainApp.Documents
     /// <returns>The largest operations index + 1.</returns>
     private int GetOperationIndex()
     {
-      // The index comes from the last operation in list order, not the largest index. For example,
-      // if the operations have indices 0, 3 and 1 in that order, the result is 2.
+      // The index comes from the largest index, not the last operation in list order. For example,
+      // if the operations have indices 0, 3 and 1 in that order, the result is 4.
       var operationIndex = 0;
-      var lastOperationForSpecifiedAnalysis = this.m_operations.Operations.LastOrDefault();
-      if (lastOperationForSpecifiedAnalysis != null)
+      if (this.m_operations.Operations.Any())
       {
-        operationIndex = lastOperationForSpecifiedAnalysis.Index + 1;
+        operationIndex = this.m_operations.Operations.Max(o => o.Index) + 1;
       }
 
       return operationIndex;
@@ -297,6 +301,8 @@ namespace Belnetor.MainApp.Documents
         // what is pasted.
         m_cutOrCopiedOperations.Add(((IScalarOperationViewModel)item).BaseOperation.Clone());
       }
+
+      ((DelegateCommand<object>)this.PasteOperationCommand).RaiseCanExecuteChanged();
     }
 
     /// <summary>
