@@ -131,7 +131,7 @@ namespace Belnetor.MainApp.Documents
         }
 
         /// <summary>
-        /// Takes Index from the last item in list order, not the highest Index, plus one. An empty
+        /// Takes the highest Index in the list, plus one. An empty
         /// list gives 0.
         /// </summary>
         private int GetOperationIndex()
@@ -140,7 +140,7 @@ namespace Belnetor.MainApp.Documents
             ScalarOperation lastOperation = m_operations.Operations.LastOrDefault();
             if (lastOperation != null)
             {
-                index = lastOperation.Index + 1;
+                index = m_operations.Operations.Max(o => o.Index) + 1;
             }
 
             return index;
