@@ -18,9 +18,9 @@ namespace Belnetor.MainApp.Documents
         {
             base.OnBaseOperationPropertyChanged(propertyName);
 
-            // Only these names are re-raised; PeriodsSource changes on the operation do not
+            // Only these names are re-raised; other changes on the operation do not
             // refresh the view.
-            if ((propertyName == "Periods") || (propertyName == "Method"))
+            if ((propertyName == "Periods") || (propertyName == "PeriodsSource") || (propertyName == "Method"))
             {
                 OnPropertyChanged(propertyName);
             }
