@@ -345,7 +345,7 @@ namespace Belnetor.MainApp.Documents
 		{
 			// Ignored until the first result has loaded, so building the channels does not report
 			// edits.
-			if (m_isInitializedWithData)
+			if (m_isInitializedWithData && !m_isDoingInternalUpdates.IsClaimed)
 			{
 				m_document.ChannelPropertiesChanged(m_analysisId, this, (IStandardChannelView)sender, e.PropertyName, VariableLookup);
 			}

@@ -594,7 +594,7 @@ namespace Belnetor.MainApp.Documents
 
 		private void ChannelPropertiesChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (m_isInitializedWithData)
+			if (m_isInitializedWithData && !m_isDoingInternalUpdates.IsClaimed)
 			{ 
 				m_document.ChannelPropertiesChanged(m_analysisId, this, (IStandardChannelView)sender, e.PropertyName, null);
 			}

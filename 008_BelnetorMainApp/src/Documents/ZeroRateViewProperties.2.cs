@@ -298,9 +298,9 @@ namespace Belnetor.MainApp.Documents
 
         private void ChannelPropertiesChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Channel edits are forwarded only after Initialize has finished. This keeps the
-            // initial population from being reported as user changes.
-            if (m_isInitializedWithData)
+            // Channel edits are forwarded only after Initialize has finished and outside internal
+            // updates. This keeps populating the channels from being reported as user changes.
+            if (m_isInitializedWithData && !m_isDoingInternalUpdates.IsClaimed)
             {
                 m_document.ChannelPropertiesChanged(m_analysisId, this, (IStandardChannelView)sender, e.PropertyName, null);
             }
