@@ -86,6 +86,7 @@ public sealed class SeriesListEmbeddedSeriesParser : ISeriesListEmbeddedSeriesPa
                     if (rowIndex == 0 && dataSet == null)
                     {
                         descriptions = row;
+                        rowIndex++;
                         return;
                     }
 
@@ -150,8 +151,10 @@ public sealed class SeriesListEmbeddedSeriesParser : ISeriesListEmbeddedSeriesPa
         public async Task<IEnumerable<Series>> ToSeries(Func<HashSet<string>, Task<string>> getUniqueName)
         {
             var primNames = new HashSet<string>();
-            return await Task.WhenAll(GetObservationValues().Select(async (value, i) =>
+            // A position whose cells were all skipped holds no values and makes no series.
+            return await Task.WhenAll(GetObservationValues().Select((value, i) => (value, i)).Where(x => x.value.Count > 0).Select(async x =>
             {
+                var (value, i) = x;
                 string primName;
                 // The lock serializes name generation so each call sees every name already taken
                 // and names stay unique.
@@ -196,8 +199,8 @@ public sealed class SeriesListEmbeddedSeriesParser : ISeriesListEmbeddedSeriesPa
                 for (var index = 0; index < items.Count; index++)
                 {
                     var observationValue = items[index];
-                    // Null entries are skipped, so a date whose first value is null places its
-                    // second value in list 0 when list 0 is missing.
+                    // Null entries are skipped; missing lists up to the index are created so
+                    // later values keep their position.
                     if (observationValue.HasValue)
                     {
                         var valueTuple = (IsADate: dateTime, Value: observationValue.Value);
@@ -208,8 +211,11 @@ public sealed class SeriesListEmbeddedSeriesParser : ISeriesListEmbeddedSeriesPa
                         }
                         else
                         {
-                            valueList = new List<(DateTime IsADate, ObservationValue Value)>();
-                            observations.Add(valueList);
+                            while (observations.Count <= index)
+                            {
+                                observations.Add(new List<(DateTime IsADate, ObservationValue Value)>());
+                            }
+                            valueList = observations[index];
                         }
 
                         valueList.Add(valueTuple);
