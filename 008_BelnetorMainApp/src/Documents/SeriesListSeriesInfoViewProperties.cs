@@ -181,9 +181,8 @@ namespace Belnetor.MainApp.Documents
             if (!m_accessProvider.HasAccess("FeatureRevisions"))
                 return false;
             
-            // Enabled when at least one selected series has revisions, but
-            // ExecuteShowRevisionHistory opens the first series view model found, which need not
-            // be that one.
+            // Enabled when at least one selected series has revisions; ExecuteShowRevisionHistory
+            // opens the first such series.
             foreach (var e in commandParameter)
             {
                 if (e is SeriesListSeriesInfoEntityViewModel instance &&
@@ -200,7 +199,8 @@ namespace Belnetor.MainApp.Documents
         {
             foreach (var e in commandParameter)
             {
-                if (e is SeriesListSeriesInfoEntityViewModel instance)
+                if (e is SeriesListSeriesInfoEntityViewModel instance &&
+                    instance.Entity.MetaAttributes.HasRevisions())
                 {
                     var controller = m_resolver.Resolve<ISeriesRevisionHistoryController>();
                     controller.ShowDialogForSeries(instance.Entity.PrimaryName, showValueErrors: false);
