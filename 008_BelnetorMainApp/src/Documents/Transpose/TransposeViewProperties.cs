@@ -149,7 +149,7 @@ namespace Belnetor.MainApp.Documents.Transpose
 
         private void ChannelPropertiesChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (m_isDoingInternalUpdates.IsClaimed)
+            if (m_isDoingInternalUpdates.IsClaimed || m_isCascadingInclusion.IsClaimed)
             {
                 return;
             }
@@ -160,9 +160,9 @@ namespace Belnetor.MainApp.Documents.Transpose
                 return;
             }
 
-            // The claim stops child updates from re-entering this handler and from being reported
-            // one by one; the whole cascade is committed as one undo step.
-            using (m_isDoingInternalUpdates.Claim())
+            // The claim stops child updates from re-entering this handler; the whole cascade is
+            // committed as one undo step.
+            using (m_isCascadingInclusion.Claim())
             using (var transaction = new ManuscriptViewModelUndoTransaction(m_document))
             {
                 // The cast throws if a child is not a TransposeChannelViewProperties.
@@ -186,6 +186,7 @@ namespace Belnetor.MainApp.Documents.Transpose
         private object m_outputDragAndDropHandler;
 
         private readonly InProgressFlag m_isDoingInternalUpdates = new InProgressFlag();
+        private readonly InProgressFlag m_isCascadingInclusion = new InProgressFlag();
 
         void ICommandTarget.PreviewExecute(ExecutedRoutedEventArgs e)
         {
