@@ -121,9 +121,8 @@ namespace Belnetor.MainApp.Documents
                 }
             }
 
-            // The fallback always uses this row's channel, even when the custom name was read from
-            // another channel.
-            return m_channel.Description;
+            // The fallback uses the same channel that the custom name was read from.
+            return channel.Description;
         }
 
         /// <summary>
