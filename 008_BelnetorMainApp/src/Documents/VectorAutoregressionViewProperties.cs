@@ -924,15 +924,15 @@ namespace Belnetor.MainApp.Documents
 						int to;
 						if (dropData.InsertLocation == DropInsertLocation.After)
 						{
-							// Example for After: dragging index 1 onto index 4 gives 3, and
-							// dragging index 4 onto index 1 gives 1.
-							to = (destinationIndex > draggedIndex) ? destinationIndex - 1 : destinationIndex;
+							// Example for After: dragging index 1 onto index 4 gives 4, and
+							// dragging index 4 onto index 1 gives 2.
+							to = (destinationIndex > draggedIndex) ? destinationIndex : destinationIndex + 1;
 						}
 						else
 						{
-							// Example otherwise: dragging index 1 onto index 4 gives 4, and
-							// dragging index 4 onto index 1 gives 2.
-							to = (destinationIndex > draggedIndex) ? destinationIndex : destinationIndex + 1;
+							// Example otherwise: dragging index 1 onto index 4 gives 3, and
+							// dragging index 4 onto index 1 gives 1.
+							to = (destinationIndex > draggedIndex) ? destinationIndex - 1 : destinationIndex;
 						}
 
 						collection.Move(draggedIndex, to);
@@ -997,9 +997,10 @@ namespace Belnetor.MainApp.Documents
 
 				int index = (int)item;
 
-				// The template cache is keyed on the index only.
+				// The template cache is keyed on the index and the validation and fill-down settings.
 				string formatterKey = "[" + index + "]";
-				DataTemplate result = ResolveFromCache(formatterKey);
+				string cacheKey = formatterKey + "|" + m_validatesOnDataErrors + "|" + m_supportsFillDown;
+				DataTemplate result = ResolveFromCache(cacheKey);
 
 				if (result == null)
 				{
@@ -1054,7 +1055,7 @@ namespace Belnetor.MainApp.Documents
 					// by several grids.
 					result.Seal();
 
-					StoreInCache(formatterKey, result);
+					StoreInCache(cacheKey, result);
 				}
 
 				object header;
