@@ -274,8 +274,8 @@ namespace Belnetor.MainApp.Documents
 		/// </summary>
 		public bool CanUseAutomaticMaturityDate
 		{
-			get;
-			private set;
+			get { return m_canUseAutomaticMaturityDate; }
+			private set { UpdateProperty(ref m_canUseAutomaticMaturityDate, value); }
 		}
 
 		/// <summary>
@@ -283,8 +283,8 @@ namespace Belnetor.MainApp.Documents
 		/// </summary>
 		public bool CanUseAutomaticPeriodSettings
 		{
-			get;
-			private set;
+			get { return m_canUseAutomaticPeriodSettings; }
+			private set { UpdateProperty(ref m_canUseAutomaticPeriodSettings, value); }
 		}
 
 		/// <summary>
@@ -377,6 +377,8 @@ namespace Belnetor.MainApp.Documents
 				// all of them and the selected setting are refreshed.
 				case nameof(UseAutomaticPeriodSettings):
 				case nameof(UseDatePeriodSettings):
+				case nameof(CanUseAutomaticPeriodSettings):
+					OnPropertyChanged(nameof(PeriodSettings));
 					OnPropertyChanged(nameof(CanFillDownPeriodSettings));
 					OnPropertyChanged(nameof(CurrentCount));
 					OnPropertyChanged(nameof(CurrentRateType));
@@ -408,6 +410,10 @@ namespace Belnetor.MainApp.Documents
 
 				case nameof(IsIncluded):
 					OnPropertyChanged(nameof(CanFillDownPeriodSettings));
+					break;
+
+				case nameof(CanUseAutomaticMaturityDate):
+					OnPropertyChanged(nameof(ShowDatePeriodSettings));
 					break;
 			}
 		}
@@ -451,6 +457,8 @@ namespace Belnetor.MainApp.Documents
 		string m_description;
 		bool m_hasInputError;
 		bool m_isIncluded;
+		bool m_canUseAutomaticMaturityDate;
+		bool m_canUseAutomaticPeriodSettings;
 		/// <summary>
 		/// Defaults of one year apply until the metadata supplies a maturity count.
 		/// </summary>
