@@ -161,6 +161,7 @@ namespace Belnetor.MainApp.Documents
 
                 transaction.Commit();
             }
+            AddDateCommand.RaiseCanExecuteChanged();
         }
 
         public ICommand AddCurveCommand { get; }
