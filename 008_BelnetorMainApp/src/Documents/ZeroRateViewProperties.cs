@@ -100,11 +100,16 @@ namespace Belnetor.MainApp.Documents
 
             using (var undoTransaction = new ManuscriptViewModelUndoTransaction(m_document, "Categorized series"))
             {
-                // Adds a definition for every selected channel without checking for one already in
-                // the destination, so recategorising into the same segment adds the channel again.
+                // Adds a definition for every selected channel that the destination does not
+                // already hold, so recategorising into the same segment adds nothing.
                 for (int i = 0; i < selectedItems.Length; i++)
                 {
                     string channelid = selectedItems[i].AnalysisChannelId;
+                    if (destSegment.SeriesCollection.Any(a => a.ChannelId == channelid))
+                    {
+                        continue;
+                    }
+
                     destSegment.SeriesCollection.Add(
                         new ZeroCouponInputSeriesDefinition()
                         {
