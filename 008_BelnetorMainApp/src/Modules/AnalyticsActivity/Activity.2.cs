@@ -477,6 +477,9 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
             // Embedded presentation documents are created hidden, take the supplied id, and are
             // returned as a shared reference, so closing them only hides them.
             var document = CreateNewInternal(data, "Embedded", pruneMacro: true, null);
+            if (document == null) {
+                return null;
+            }
             document.ShowInDocumentList = false;
             document.SetId(id);
             return document.Share();
@@ -494,7 +497,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
 
             // Only one preview is kept at a time. An existing preview is closed before the new
             // target opens.
-            foreach (var document in Documents.Where((d) => d.IsPreview)) {
+            foreach (var document in Documents.Where((d) => d.IsPreview).ToList()) {
                 ForceCloseDocument(document);
             }
 
@@ -1024,7 +1027,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
 
             var xDoc = XDocument.Load(new StringReader(documentResource.EmbeddedDataXml));
 
-            var document = m_documentFactory.Create<AnalyticsDocument>();
             var loadData = Resolver.Resolve<ManuscriptLoadData>();
             loadData.LoadFromXml(xDoc.Root.Element(ChartResourceFactoryBase.PublishedAssetXmlNamespace + "Document"));
             await loadData.Validate().ConfigureAwait(false);
@@ -1034,6 +1036,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity {
             // document model is touched.
             await Resolver.Resolve<IForeground>().TaskScheduler;
 
+            var document = m_documentFactory.Create<AnalyticsDocument>();
             document.ManuscriptData.LoadFromData(loadData);
             document.ManuscriptView.InitializePresentation(true);
             document.Name = "Chart snapshot: " + path.ChartTitle;

@@ -570,6 +570,10 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       manuscriptDataModel.LoadFromData(manuscriptLoadData);
       AnalyticsDocument newDocument = CreateNewInternal(manuscriptDataModel, "Embedded", pruneMacro: true,
         null);
+      if (newDocument == null)
+      {
+        return null;
+      }
       // Embedded presentations never appear in the document list. They take the caller's id and
       // are handed out as a shared reference.
       newDocument.ShowInDocumentList = false;
@@ -1313,7 +1317,6 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       var assetDocument = PublishedAssetDtoService.ReadResource<ZallaRen.Analytics.PublishedAssetDtoService.AssetDocument>(JsonSerializer.Deserialize<Dictionary<string, string>>(jsonDocuments[0])[path.ChartId.ToString().DocumentResource()]);
       var xml = XDocument.Load(new StringReader(assetDocument.EmbeddedDataXml));
 
-      var doc = m_documentFactory.Create<AnalyticsDocument>();
       var model = Resolver.Resolve<ManuscriptLoadData>();
       model.LoadFromXml(xml.Root.Element(ZallaRen.AnalyticsProperties.Services.ChartResourceFactory.ChartResourceFactoryBase.PublishedAssetXmlNamespace + "Document"));
       // Validation continues off the UI thread. The await on the foreground scheduler returns to
@@ -1321,6 +1324,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       await model.Validate().ConfigureAwait(false);
       await Resolver.Resolve<IForeground>().TaskScheduler;
 
+      var doc = m_documentFactory.Create<AnalyticsDocument>();
       doc.ManuscriptData.LoadFromData(model);
       doc.ManuscriptView.InitializePresentation(true);
 
