@@ -595,7 +595,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
       }
 
       // Existing previews are closed first so that at most one preview is open.
-      var toRemove = Documents.Where(d => d.IsPreview);
+      var toRemove = Documents.Where(d => d.IsPreview).ToArray();
       foreach (var doc in toRemove)
       {
         ForceCloseDocument(doc);
