@@ -46,9 +46,9 @@ public sealed class EditDocumentPropertiesController
 		viewModel.Keywords = fileMetadata?.Keywords is not null ? string.Join(", ", fileMetadata.Keywords) : string.Empty;
 		viewModel.EmbedSnapshotOfInHouseSeries = embedInHouseSeries;
 		viewModel.RequiredVersion = requiredVersion;
-		// Existing keywords are loaded as labels only for a document with a path, and only if at
+		// Existing keywords are loaded as labels only if there are keywords, and only if at
 		// least one keyword is non-empty.
-		if (documentPath is not null)
+		if (fileMetadata?.Keywords is not null)
 		{
 			var labels = fileMetadata?.Keywords ?? Enumerable.Empty<string>();
 			if (labels.Any(static item => !item.IsNullOrEmpty()))
