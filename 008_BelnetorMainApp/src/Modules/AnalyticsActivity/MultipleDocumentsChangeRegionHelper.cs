@@ -128,6 +128,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
             // There are no link options here on purpose. openAnalyticsBlock must stay open after
             // the binder stage ends, since it is completed explicitly further down.
             openBinderAnalyticsBlock.LinkTo(openAnalyticsBlock);
+            openAnalyticsBlock.Completion.ContinueWith(t => ((IDataflowBlock)openBinderAnalyticsBlock).Fault(t.Exception!), CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.Default);
             openAnalyticsBlock.LinkTo(announceAnalyticsBlock, new DataflowLinkOptions { PropagateCompletion = true });
 
             foreach (Mri item in paths)
@@ -228,7 +229,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity
                 // pointed at the copied documents first, so the thumbnail shows the copies rather
                 // than the originals.
                 BinderItemPropertiesBase? thumbnailPresentation = binderViewProperties.Channels.ItemsWhenPaging().FirstOrDefault();
-                PairPresentationsWithDocuments(thumbnailPresentation, binderRealPaths.ToDictionary(t => t.Item2, t => t.Item3));
+                PairPresentationsWithDocuments(thumbnailPresentation, binderRealPaths.GroupBy(t => t.Item2).ToDictionary(g => g.Key, g => g.First().Item3));
                 // The original binder's metadata is reused, with the timestamps cleared so the
                 // copy gets fresh ones and with the thumbnail regenerated.
                 FileMetadata metadata = (await m_storageRepository.LoadMetadata(binder.Path.Yield(), CachePreference.DownloadIfExpired).Single().ConfigureAwait(true)) with
