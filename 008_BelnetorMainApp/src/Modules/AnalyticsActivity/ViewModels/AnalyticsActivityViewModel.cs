@@ -123,6 +123,10 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             eventAggregator.GetEvent<ExpandTreeEvent>().Subscribe(HandleExpandTree);
             eventAggregator.GetEvent<PerformTextSearchEvent>().Subscribe(HandleSearchForEntitySeries);
 
+            ActiveDocument = m_documents.ActiveDocument;
+            if (ActiveDocument != null)
+                ActiveDocument.PropertyChanged += DocumentChanged;
+
             // Only one document is watched at a time. The handler is detached from the previous
             // active document before attaching to the new one, so a stale document's state changes
             // no longer refresh CanAddEntity.
