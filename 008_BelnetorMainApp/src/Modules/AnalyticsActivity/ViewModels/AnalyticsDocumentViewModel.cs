@@ -487,6 +487,9 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
 
     private void ExecuteCopySpecial([CanBeNull] AnalysisViewModel analysis) {
       var calculationResult = Output.GetCalculationResult(analysis.AnalysisId.Value);
+      if (calculationResult == null)
+        return;
+
       var instruction = m_copySpecialController.Show(this.m_document.Path, calculationResult.GlobalState.TalrotroDisableCopy, calculationResult.GlobalState.ContainsDisplayOnlyData);
       
       // A linked copy needs both flags. A null instruction matches neither pattern, so nothing is
