@@ -238,7 +238,7 @@ public sealed partial class ChangeDocumentRegionViewModel : WindowViewModelBase<
 		var map = replacementDefinition.CodeReplacementMap;
 		// Each matched series is keyed by its new name when it was renamed, otherwise by its
 		// current primary name. A null region key marks a series that is left unchanged.
-		replacementDefinition.Replacements.AddRange(MatchedSeries.Select(s => (map.TryGetValue(s.PrimaryName, out var name) ? name : s.PrimaryName, s.ShouldChange ? (string?)s.SelectedRegionKey : null))!);
+		replacementDefinition.Replacements.AddRange(MatchedSeries.Select(s => (map.TryGetValue(s.Name, out var name) ? name : s.PrimaryName, s.ShouldChange ? (string?)s.SelectedRegionKey : null))!);
 		return await view.StoreMatchedSeriesInDocument(replacementDefinition).ConfigureAwait(true);
 	}
 
@@ -443,9 +443,9 @@ public sealed partial class ChangeDocumentRegionViewModel : WindowViewModelBase<
 		if (flag == null)
 			return;
 		// SelectedRegion is a primary name looked up in Regions, so the region must still be
-		// listed here; this line assumes a region is selected, which OkCommand and ApplyCommand do
-		// not check.
-		var region = new ChangeDocumentRegionDefinition(SelectedRegion!, m_selectedRegion!.DescriptionWithTranslation, default, m_dbLanguageAccessor);
+		// listed here; with no region selected there is nothing to commit, which OkCommand and
+		// ApplyCommand do not check.
+		var region = m_selectedRegion == null ? null : new ChangeDocumentRegionDefinition(SelectedRegion!, m_selectedRegion.DescriptionWithTranslation, default, m_dbLanguageAccessor);
 		if (region != null)
 		{
 			var (map, names) = await GetPrimaryNameMap(region, updateView).ConfigureAwait(true);
