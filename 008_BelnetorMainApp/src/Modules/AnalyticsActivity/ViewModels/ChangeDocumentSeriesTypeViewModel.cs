@@ -146,19 +146,19 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             foreach (var series in sourceSeries)
             {
                 var regionKeyValue = series.SelectedRegionKey;
-                var regionKey = await baseDefinition.TryGetValue(regionKeyValue).ConfigureAwait(false);
+                var regionKey = await baseDefinition.TryGetValue(regionKeyValue).ConfigureAwait(true);
                 if (regionKey == null)
                 {
                     continue;
                 }
                 
                 var regionIdValue = selectedValue;
-                var regionId = await optionDefinition.TryGetValue(regionIdValue).ConfigureAwait(false);
+                var regionId = await optionDefinition.TryGetValue(regionIdValue).ConfigureAwait(true);
                 if (regionId == null)
                 {
                     continue;
                 }
-                var definitionCollection = await m_definitionCollection.EntityDefinitionCollectionAsync.ConfigureAwait(false);
+                var definitionCollection = await m_definitionCollection.EntityDefinitionCollectionAsync.ConfigureAwait(true);
                 var set = new QuerySet(definitionCollection["TimeSeries"]);
                 set.IncludedAttributeValues.Add(new[] { regionKey});
                 set.IncludedAttributeValues.Add(new[] { regionId });
@@ -171,7 +171,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             // Results come back in query order. The running index below depends on that to pair
             // each result with queriedSeries.
             var results = Task.WhenAll(
-                m_searchResultLoader.SearchAsync(queries, CachePreference.DownloadIfExpired)).ConfigureAwait(false);
+                m_searchResultLoader.SearchAsync(queries, CachePreference.DownloadIfExpired)).ConfigureAwait(true);
 
             var loadedResults = await results;
 
@@ -373,19 +373,29 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 
         /// <summary>
         /// Rebuilds the option tree from the options shared by the selected series. Loading errors
-        /// surface as an unhandled exception from this async void method.
+        /// are reported to the error sink by this async void method.
         /// </summary>
         private async void RefreshKeyMetadata()
         {
             TaskUtilities.VerifyAccess();
             ErrorMessage = null;
-            var (options, optionsErrorMessage) = await LoadKeyMetaOptions().ConfigureAwait(true);
-            ErrorMessage = optionsErrorMessage;
-            Root.Children.Clear();
-            Root.Children.AddRange(options);
-            m_keyMetadata.Clear();
-            m_keyMetadata.Add(Root);
-            OnPropertyChanged(nameof(SelectedKey));
+            try
+            {
+                var (options, optionsErrorMessage) = await LoadKeyMetaOptions().ConfigureAwait(true);
+                ErrorMessage = optionsErrorMessage;
+                Root.Children.Clear();
+                Root.Children.AddRange(options);
+                m_keyMetadata.Clear();
+                m_keyMetadata.Add(Root);
+                OnPropertyChanged(nameof(SelectedKey));
+            }
+            catch (Exception ex)
+            {
+                if (!ex.IsOperationCanceled())
+                {
+                    m_errorSink.ReportError(ex);
+                }
+            }
         }
 
         private object m_selectedKey;
