@@ -79,6 +79,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 				// ConfigureAwait(true) resumes on the UI thread, which the bound properties set
 				// below need. A null result leaves OpenEnabled false.
 				this.BrowseToUri = await this.RefreshAction.Invoke().ConfigureAwait(true);
+				this.OpenCommand.NotifyCanExecuteChanged();
 				this.RefreshStatusMessage = this.FinalRefreshStatusMessage;
 			}
 			catch
