@@ -239,9 +239,9 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels {
             get
             {
                 using var setter = new FlagSetter(this);
-                // Without a selected folder no name error is reported, but IsDataValid still
-                // becomes true.
-                if (columnName == nameof(AssetFileName) && SelectedDirectory is not null)
+                // Without a selected folder the path cannot be built, and that is reported as the
+                // name's error.
+                if (columnName == nameof(AssetFileName))
                 {
                     if (string.IsNullOrWhiteSpace(AssetFileName))
                     {
