@@ -56,9 +56,8 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
 
         public void AddChildPath(string[] path, object value, int level)
         {
-            // Depth is bounded by this node's own path, not the incoming path, so a longer
-            // incoming path is cut off there.
-            if (level >= m_path.Length)
+            // Depth is bounded by the incoming path, so every one of its segments is added.
+            if (level >= path.Length)
             {
                 return;
             }
