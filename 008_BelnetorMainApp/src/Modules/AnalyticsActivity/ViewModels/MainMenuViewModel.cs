@@ -137,7 +137,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
             {
                 if (m_searchMenuItems == null)
                 {
-                    List<UIElement> items = m_mruDocumentManager.RecentFiles
+                    List<UIElement> items = m_mruDocumentManager.RecentFiles?
                         .Select(mru =>
                         {
                             var mri = mru.Mri;
@@ -150,7 +150,7 @@ namespace Belnetor.MainApp.Modules.AnalyticsActivity.ViewModels
                             };
                         })
                         .Cast<UIElement>()
-                        .ToList();
+                        .ToList() ?? new List<UIElement>();
                     items.Add(new MenuItem { Header = "_Clear", Command = BelnetorCommands.ClearSearchFilterSet });
                     items.Add(new MenuItem { Header = "_Load...", Command = BelnetorCommands.LoadSearchFilterSet });
                     items.Add(new MenuItem { Header = "_Save...", Command = BelnetorCommands.SaveSearchFilterSetAs });

@@ -55,10 +55,10 @@ public sealed class MainMenuViewModel : MainMenuViewModelBase<IView<MainMenuView
             {
                 // Each recent file becomes an item that loads that file directly, because the file
                 // is passed as the command parameter.
-                var list = m_mruDocumentManager.RecentFiles
+                var list = m_mruDocumentManager.RecentFiles?
                     .Select(mru => { var file = mru.Mri; return new MenuItem {DataContext = mru, Header = file.FileNameWithoutExtension, CommandParameter = file, Command = BelnetorCommands.LoadSearchFilterSet}; })
                     .Cast<System.Windows.UIElement>()
-                    .ToList();
+                    .ToList() ?? new List<System.Windows.UIElement>();
                 // The fixed commands always follow the recent files, so with no recent files the
                 // separator appears first.
                 list.Add(new Separator());

@@ -69,7 +69,7 @@ public sealed class MainMenuViewModel : MainMenuViewModelBase<IView<MainMenuView
             if (m_searchMenuItems is null)
             {
                 var items = m_mruDocumentManager
-                    .RecentFiles
+                    .RecentFiles?
                     .Select(mru =>
                     {
                         var mri = mru.Mri;
@@ -86,7 +86,7 @@ public sealed class MainMenuViewModel : MainMenuViewModelBase<IView<MainMenuView
                                 };
                     })
                     .Cast<UIElement>()
-                    .ToList();
+                    .ToList() ?? new List<UIElement>();
 
                 // Fixed entries always follow the recent filter sets, so with no recent files the
                 // menu holds just these four items.
