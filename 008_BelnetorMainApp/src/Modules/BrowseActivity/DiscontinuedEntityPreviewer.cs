@@ -35,8 +35,8 @@ namespace Belnetor.MainApp.Modules.BrowseActivity
             var browseActivity = m_manager.Activities.Single(a => a.Name == "Browse");
             var r = browseActivity.Resolver;
             var command = r.Resolve<CreateOrReplaceCommand>();
-            // ConfigureAwait(false) means the loop below may run off the UI thread.
-            var template = await m_referenceCollectionSource.GetTemplateByName("Line chart").ConfigureAwait(false);
+            // Awaiting on the captured context keeps the loop below on the UI thread.
+            var template = await m_referenceCollectionSource.GetTemplateByName("Line chart");
             foreach (var p in result.Replacements)
             {
                 // The same command instance is reinitialized and executed for each pair, so
