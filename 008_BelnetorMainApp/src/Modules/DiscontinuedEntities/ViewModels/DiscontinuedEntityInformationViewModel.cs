@@ -159,8 +159,8 @@ public sealed class DiscontinuedEntityInformationViewModel : WindowViewModelBase
                 continue;
             }
 
-            // Dictionary.Add throws if two entities report the same ParentPrimaryName.
-            dictionary.Add(option.ParentPrimaryName, option.PrimaryName!);
+            // If two entities report the same ParentPrimaryName, the later selection is kept.
+            dictionary[option.ParentPrimaryName] = option.PrimaryName!;
         }
 
         // Hiding is requested only if at least one shown entity is not already suppressed.
