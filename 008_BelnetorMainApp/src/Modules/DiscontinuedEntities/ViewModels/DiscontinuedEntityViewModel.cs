@@ -94,7 +94,7 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities.ViewModels
       var meta = entity.MetaAttributes;
       if (meta != null)
       {
-        var title = await this.m_titleGenerator.GetTitleForEntity(entity, null, token).ConfigureAwait(true);
+        var title = this.m_titleGenerator != null ? await this.m_titleGenerator.GetTitleForEntity(entity, null, token).ConfigureAwait(true) : null;
         this.Title = title;
 
         // A missing comment yields a fixed fallback text, so Reason is never null once meta
@@ -142,7 +142,7 @@ namespace Belnetor.MainApp.Modules.DiscontinuedEntities.ViewModels
         var entity = entityResult.Data;
         if (entity != null && entity.MetaAttributes.IsEntityActive())
         {
-          var title = await this.m_titleGenerator.GetTitleForEntity(entity, null, token).ConfigureAwait(true);
+          var title = this.m_titleGenerator != null ? await this.m_titleGenerator.GetTitleForEntity(entity, null, token).ConfigureAwait(true) : null;
           this.m_options.Add(new EntityReplacementOptionViewModel(entity.PrimaryName, identifier, title, SelectionChanged));
           seriesOptions++;
         }
