@@ -190,8 +190,12 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
             refreshActionBlock.Completion.ContinueWith(task =>
                     {
                         task.IgnoreExceptions();
+                        if(task.IsFaulted && !task.Exception.IsOperationCanceled())
+                        {
+                            m_errorSink.ReportError(task.Exception.UnwrapIfSingle(), "Unable to refresh documents");
+                        }
                         IsRefreshing = false;
-                        View.Close(true);
+                        View.Close(!task.IsFaulted);
                     }, m_foreground.TaskSchedulerWith(ForegroundPriority.Background));
         }
 
@@ -211,35 +215,35 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
             TaskUtilities.VerifyAccess();
             ProgressMessage = $"Processing {file.Description}...";
 
-            if(file.IsReadOnly)
-            {
-                throw new InvalidOperationException("Read only file should never be refreshed");
-            }
-
-            // ConfigureAwait(true) keeps each continuation on the UI thread, where the document
-            // and the bound properties are touched.
-            await document.Open(file.Path, cancellationToken).ConfigureAwait(true);
-
-            CalculationContext calcContext;
-
-            // Uses the document's best presentation analysis when one is found; otherwise the
-            // context covers no specific analysis.
-            if(document.ManuscriptData.TryFindBestPresentationAnalysisId(out var analysisId, out _))
-            {
-                calcContext = new CalculationContext(analysisId, cachePreference) { OnlyAnnounce = true };
-            }
-            else
-            {
-                calcContext = new CalculationContext(cachePreference) { OnlyAnnounce = true };
-            }
-
-            await document.CalculateAsync(calcContext, cancellationToken).ConfigureAwait(true);
-            calcContext.LogCounters(m_logger);
-
-            // Only the save is guarded; a failure while opening or calculating faults the task,
-            // skips the dispose and the progress count, and goes unreported.
+            // A failure while opening, calculating or saving is reported for this file only; the
+            // document is still disposed and counted, and the other files go on.
             try
             {
+                if(file.IsReadOnly)
+                {
+                    throw new InvalidOperationException("Read only file should never be refreshed");
+                }
+
+                // ConfigureAwait(true) keeps each continuation on the UI thread, where the document
+                // and the bound properties are touched.
+                await document.Open(file.Path, cancellationToken).ConfigureAwait(true);
+
+                CalculationContext calcContext;
+
+                // Uses the document's best presentation analysis when one is found; otherwise the
+                // context covers no specific analysis.
+                if(document.ManuscriptData.TryFindBestPresentationAnalysisId(out var analysisId, out _))
+                {
+                    calcContext = new CalculationContext(analysisId, cachePreference) { OnlyAnnounce = true };
+                }
+                else
+                {
+                    calcContext = new CalculationContext(cachePreference) { OnlyAnnounce = true };
+                }
+
+                await document.CalculateAsync(calcContext, cancellationToken).ConfigureAwait(true);
+                calcContext.LogCounters(m_logger);
+
                 await document.Save(cancellationToken).ConfigureAwait(true);
             }
             catch(AggregateException aggException)

@@ -254,13 +254,17 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
          // Wait for the work to complete
          actionBlock.Complete();
 
-         // Runs on the UI scheduler whether the block finished, faulted or was cancelled.
-         // Exceptions are observed and dropped here, and the dialog closes with true.
+         // Runs on the UI scheduler whether the block finished, faulted or was cancelled. A
+         // fault is reported, and the dialog then closes with false.
          actionBlock.Completion.ContinueWith(task =>
          {
             task.IgnoreExceptions();
+            if (task.IsFaulted && !task.Exception.IsOperationCanceled())
+            {
+               m_errorSink.ReportError(task.Exception.UnwrapIfSingle(), "Unable to refresh documents");
+            }
             IsRefreshing = false;
-            View.Close(true);
+            View.Close(!task.IsFaulted);
          }, m_foreground.TaskSchedulerWith(ForegroundPriority.UserInteraction));
       }
 
@@ -293,36 +297,36 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
       {
          TaskUtilities.VerifyAccess();
          ProgressMessage = "Processing " + file.Description + "...";
-         if (file.IsReadOnly)
-         {
-            // An exception here, or from Open or CalculateAsync, faults the action block, which
-            // then takes no further files. Only Save failures are caught and reported per file.
-            throw new InvalidOperationException("Read only file should never be refreshed");
-         }
-
-         // ConfigureAwait(true) keeps each continuation on the UI thread, which the property
-         // setters and the document rely on.
-         await doc.Open(file.Path, cancellationToken).ConfigureAwait(true);
-         doc.ShowInDocumentList = false;
-
-         CalculationContext context;
-
-         // Prefer the best presentation analysis, and fall back to the root of the analysis tree.
-         if (doc.ManuscriptData.TryFindBestPresentationAnalysisId(out var bestApproximatePlacement, out _))
-         {
-            context = new CalculationContext(bestApproximatePlacement, EntityDownloadReason.Document, cachePreference){ CalculationType = CalculationKind.Refresh};
-         }
-         else
-         {
-            context = new CalculationContext(doc.ManuscriptData.AnalysisTreeRoot.AnalysisId, EntityDownloadReason.Document, cachePreference){ CalculationType = CalculationKind.Refresh};
-         }
-
-         await doc.CalculateAsync(context, cancellationToken).ConfigureAwait(true);
-
-         context.LogCounters(m_logger);
-
+         // A failure while opening, calculating or saving is reported for this file only; the
+         // document is still disposed and counted, and the other files go on.
          try
          {
+            if (file.IsReadOnly)
+            {
+               throw new InvalidOperationException("Read only file should never be refreshed");
+            }
+
+            // ConfigureAwait(true) keeps each continuation on the UI thread, which the property
+            // setters and the document rely on.
+            await doc.Open(file.Path, cancellationToken).ConfigureAwait(true);
+            doc.ShowInDocumentList = false;
+
+            CalculationContext context;
+
+            // Prefer the best presentation analysis, and fall back to the root of the analysis tree.
+            if (doc.ManuscriptData.TryFindBestPresentationAnalysisId(out var bestApproximatePlacement, out _))
+            {
+               context = new CalculationContext(bestApproximatePlacement, EntityDownloadReason.Document, cachePreference){ CalculationType = CalculationKind.Refresh};
+            }
+            else
+            {
+               context = new CalculationContext(doc.ManuscriptData.AnalysisTreeRoot.AnalysisId, EntityDownloadReason.Document, cachePreference){ CalculationType = CalculationKind.Refresh};
+            }
+
+            await doc.CalculateAsync(context, cancellationToken).ConfigureAwait(true);
+
+            context.LogCounters(m_logger);
+
             await doc.Save(doc.Path, null, cancellationToken).ConfigureAwait(true);
          }
          catch (AggregateException ae)
