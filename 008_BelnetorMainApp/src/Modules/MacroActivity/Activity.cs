@@ -315,7 +315,9 @@ namespace Belnetor.MainApp.Modules.MacroActivity
                 if (TryCloseDocument(Documents[i] as IFileDocument) == CancelResult.Cancel)
                     break;
 
+                var document = Documents[i];
                 Documents.RemoveAt(i);
+                document.Dispose();
             }
         }
 
