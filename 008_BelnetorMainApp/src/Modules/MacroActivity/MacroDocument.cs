@@ -228,9 +228,12 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
 
         var task = SaveAs(Path!, CancellationToken.None);
 
-        // Save reports Success even if the write fails; errors are only surfaced through the error
+        // Save reports Cancelled if the write fails; errors are surfaced through the error
         // sink.
-        m_errorSink.TryCatchFile(() => m_progressTracker.ShowProgressTracker(task, null, "Saving macro document"));
+        if (!m_errorSink.TryCatchFile(() => m_progressTracker.ShowProgressTracker(task, null, "Saving macro document")))
+        {
+            return CancelResult.Cancelled;
+        }
 
         return CancelResult.Success;
     }
@@ -247,7 +250,10 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
 
         var task = SaveAs(path, CancellationToken.None);
 
-        m_errorSink.TryCatchFile(() => m_progressTracker.Await(task, null, "Saving macro document"));
+        if (!m_errorSink.TryCatchFile(() => m_progressTracker.Await(task, null, "Saving macro document")))
+        {
+            return CancelResult.Cancelled;
+        }
 
         return CancelResult.Success;
     }
@@ -260,8 +266,8 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
             return;
         }
 
-        // ConfigureAwait(false) means Path and the dirty flag may be updated off the UI thread.
-        await m_repository.Save(path, MacroDataModel, cancellationToken).ConfigureAwait(false);
+        // ConfigureAwait(true) resumes on the UI thread, which the Path and dirty flag updates need.
+        await m_repository.Save(path, MacroDataModel, cancellationToken).ConfigureAwait(true);
 
         Path = path;
         MacroDataModel.IsMacroDataDirty = false;
