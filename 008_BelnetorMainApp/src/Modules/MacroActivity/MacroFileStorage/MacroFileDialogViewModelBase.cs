@@ -136,6 +136,7 @@ public abstract class MacroFileDialogViewModelBase<TView> : WindowViewModelBase<
         {
             // Kept before clearing so that a refresh preserves the current choice.
             var selection = SelectedDirectory;
+            var selectedPath = selection?.Path?.EscapedServerPath;
             Directories.Clear();
 
             using (BusyIndicator.Claim())
@@ -148,8 +149,12 @@ public abstract class MacroFileDialogViewModelBase<TView> : WindowViewModelBase<
 
             // Selection order is the previous selection, then the remembered server path, then the
             // first entry, or null if the list is empty.
+            selection = selection == null ? null : Directories.FirstOrDefault(a => a.Path?.EscapedServerPath == selectedPath);
             selection ??= Directories.FirstOrDefault(a => a.Path?.EscapedServerPath == m_state.SelectedRepository);
-            SelectedDirectory = selection ?? Directories.FirstOrDefault();
+            var target = selection ?? Directories.FirstOrDefault();
+            if (target != null && Equals(SelectedDirectory, target))
+                SelectedDirectory = null;
+            SelectedDirectory = target;
         }
         catch (Exception e)
         {
