@@ -53,10 +53,10 @@ public sealed class MruRegionKeys : SettingsViewModel, IAttributeMruList
   private IList<string> InternalKeys => (IList<string>)GetValue(nameof(InternalKeys))!;
 
   /// <summary>
-  /// Until the curated download completes, only the user's keys are returned. Afterwards curated
+  /// Until the curated download completes successfully, only the user's keys are returned. Afterwards curated
   /// keys are merged in and the hash set drops keys present in both.
   /// </summary>
-  public IEnumerable<string> Keys => !m_task.Value.IsCompleted
+  public IEnumerable<string> Keys => !m_task.Value.IsCompletedSuccessfully
     ? InternalKeys
     : m_task.Value.Result.Concat(InternalKeys).ToHashSet();
 
