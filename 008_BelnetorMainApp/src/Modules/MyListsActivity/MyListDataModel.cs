@@ -268,6 +268,7 @@ public sealed class MyListDataModel : IDataModel<AnalysisProperties>
 
   private ImmutableSearchTree<string, object> LoadFromXml(XElement element)
   {
+    RequiredVersion = Version.TryParse((string?)element.Element(Lists.DownloadedListProperties.DocumentXmlNamespace + "RequiredVersion"), out Version? requiredVersion) ? requiredVersion : null;
     // Skipped for development builds and when RequiredVersion is missing or unparsable. Example: a
     // required 2.5 with client 2.4 throws.
     if (!m_applicationInformation.IsDevelopmentBuild
