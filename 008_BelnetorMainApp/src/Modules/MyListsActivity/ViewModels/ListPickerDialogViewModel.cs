@@ -95,7 +95,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
 			try
 			{
 				m_canPickChildLists = !onlyShowDocumentLists;
-				var docs = documentLists.Select(l => new DocumentListFileItemViewModel(l));
+				var docs = (documentLists ?? Array.Empty<ListProperties>()).Select(l => new DocumentListFileItemViewModel(l));
 				var documentsDirectory = new MyListsDirectoryViewModel(null, "Document lists", null,
 					Array.Empty<MyListsDirectoryViewModel>(), new ObservableCollection<MyListsFileItemViewModelBase>(docs));
 				// Lists reads VisibleFiles, so the document entries must be copied there to
