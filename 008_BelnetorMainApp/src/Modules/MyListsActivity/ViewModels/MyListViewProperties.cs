@@ -188,11 +188,12 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
       // Cancel stops the grid's built-in paste; the pasted text is applied here in its place.
       args.Cancel = true;
       var pastedData = ExpressionCopyHelper.GetExpressions(ClipboardAccessor, false, ExpressionCopyHelper.IsOnlyDescriptionColumnSelected(args, "Description"));
-      // With no existing entry selected, every pasted row is appended as a new entry.
+      // With no existing entry selected, every pasted row is appended as a new entry, except in
+      // child lists, which never grow.
       var firstItemOrDefault = args.Selection.Select(item=>item.Item).OfType<IListChannelProperties>().FirstOrDefault();
       if (firstItemOrDefault == null)
       {
-        AddExpressions(pastedData);
+        if (!IsChildList) AddExpressions(pastedData);
         return;
       }
       using (IUndoTransaction transaction = BeginUndoTransaction(String.Empty))
@@ -316,7 +317,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
 
     public String? VisibleDescription
     {
-      get => Description ?? DefaultDescription;
+      get => String.IsNullOrEmpty(Description) ? DefaultDescription : Description;
       // Clearing the text or typing the default stores an empty string, so the default is not
       // saved as a custom description.
       set => Description = String.IsNullOrEmpty(value) || value == DefaultDescription ? String.Empty : value;
