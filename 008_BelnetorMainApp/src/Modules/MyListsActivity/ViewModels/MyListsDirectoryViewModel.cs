@@ -103,7 +103,7 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.ViewModels
     /// <summary>
     ///   Gets the root directory from this one.
     /// </summary>
-    public MyListsDirectoryViewModel RootDirectory => this.Yield().SelectRecursive(d => d.LocalParent.Yield()).WhereNotNull().FirstOrDefault() ?? this;
+    public MyListsDirectoryViewModel RootDirectory => this.Yield().SelectRecursive(d => d.LocalParent?.Yield()).WhereNotNull().LastOrDefault() ?? this;
 
     /// <summary>
     ///   Gets the children.
