@@ -251,8 +251,18 @@ namespace Belnetor.MainApp.Modules.MySeriesActivity.ViewModels
                         {
                             // The store and its editable flag are set before SelectedProvider so
                             // that command checks raised by the flag already see the new store.
+                            bool editable;
+                            try
+                            {
+                                editable = IsProviderEditable(seriesProvider);
+                            }
+                            catch (Exception ex)
+                            {
+                                m_errorSink.ReportError(ex, "Failed to verify write access");
+                                editable = false;
+                            }
                             m_provider = seriesProvider;
-                            IsCurrentProviderEditable = IsProviderEditable(seriesProvider);
+                            IsCurrentProviderEditable = editable;
                             editor.Initialize(seriesProvider);
                             SelectedProvider = editor;
                         }
