@@ -101,8 +101,9 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
                 }
                 catch (Exception)
                 {
-                    // Disposes the half-built document, then rethrows so the outer handler reports
-                    // the error. The document stays in Documents after this.
+                    // Removes and disposes the half-built document, then rethrows so the outer handler reports
+                    // the error.
+                    Documents.Remove(document);
                     document.Dispose();
                     throw;
                 }
@@ -254,9 +255,9 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity
         /// <param name="parameter">Command parameter. Contains association document to close.</param>
         private void ExecuteClose(object? parameter)
         {
-            // An explicit parameter takes precedence over the active document. The cast throws if
+            // An explicit parameter takes precedence over the active document. Nothing is closed if
             // the active document is not a MyTemplateDocument.
-            var document = parameter as MyTemplateDocument ?? (MyTemplateDocument?)Documents.ActiveDocument;
+            var document = parameter as MyTemplateDocument ?? Documents.ActiveDocument as MyTemplateDocument;
             if (document is null)
             {
                 return;
