@@ -426,7 +426,7 @@ public sealed partial class MyTemplateDocument :
         Group = dialogViewModel.Group;
 
         // Name, Path and Group are already updated at this point, so a failed write leaves the
-        // document pointing at the new path while still dirty, and Ok is still returned.
+        // document pointing at the new path while still dirty, and Cancel is returned.
         try
         {
             m_progressTracker.Await(InternalSaveAs(), null, "Saving document...");
@@ -435,6 +435,7 @@ public sealed partial class MyTemplateDocument :
         catch (Exception ex)
         {
             m_errorSink.ReportError(ex, "Failed to save template document");
+            return CancelResult.Cancel;
         }
 
         return CancelResult.Ok;
