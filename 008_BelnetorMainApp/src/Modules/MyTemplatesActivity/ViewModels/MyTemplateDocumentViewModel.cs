@@ -184,6 +184,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
             {
                 // Root-level item, remove from Properties.Channels
                 Properties.Channels.Remove(item);
+                Properties.Channels.ForEachWithIndex((p, i) => p.Index = i);
             }
 
             transaction.Commit();
@@ -482,6 +483,7 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
                             // to the front. The move uses the source's stored Index, so Index must
                             // match its position in Channels before this runs.
                             int targetIndex = Math.Max(0, viewModel.Properties.Channels.IndexOf(target));
+                            if (dropData.InsertLocation == DropInsertLocation.Before && sourcePage.Index < targetIndex) targetIndex--;
                             viewModel.Properties.Channels.Move(sourcePage.Index, targetIndex);
                             // Update the index of the items
                             viewModel.Properties.Channels.ForEachWithIndex((p, i) => p.Index = i);
