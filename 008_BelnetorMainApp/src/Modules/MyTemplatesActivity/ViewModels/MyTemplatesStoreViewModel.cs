@@ -152,7 +152,10 @@ namespace Belnetor.MainApp.Modules.MyTemplatesActivity.ViewModels
                 Directories.Clear();
                 // Directories is cleared first so a reload does not duplicate folders.
                 Directories.AddRange(await m_storageRepository.ListDirectories(StorageGroup.Templates, CachePreference.DownloadIfOlder).ConfigureAwait(true));
-                Folders.UpdateItems(Directories.Select(d => new SelectableItemViewModel<IDirectoryItem>(d, d.Description)).ToList());
+                using (m_isLoadingState.Claim())
+                {
+                    Folders.UpdateItems(Directories.Select(d => new SelectableItemViewModel<IDirectoryItem>(d, d.Description)).ToList());
+                }
                 // First throws when no shared template folders exist; the catch reports it as a
                 // load failure.
                 SelectedDirectory = Directories.First();
