@@ -324,6 +324,7 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
             m_useHoverPopupSupported = analysisInformation.SupportsExportWithSvgShowDataPointValuesOnHover;
             OnPropertyChanged(nameof(UseAnimationEnabled));
             OnPropertyChanged(nameof(UseHoverPopupEnabled));
+            OnPropertyChanged(nameof(WarnForInHouseSeries));
         }
 
         private async Task<bool> GetHasInhouseSeries(AnalyticsDocument document, CancellationToken cancellationToken)
