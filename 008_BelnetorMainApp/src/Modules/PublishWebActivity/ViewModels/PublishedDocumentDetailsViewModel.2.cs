@@ -293,7 +293,7 @@ public sealed class PublishedDocumentDetailsViewModel :
 	private bool CanExecuteShare(object? args) => m_shareData.CanShareData;
 	private void ExecuteShare(object? args)
 	{
-		if (!m_shareData.CanShareData)
+		if (!m_shareData.CanShareData || m_details == null)
 		{
 			return;
 		}
