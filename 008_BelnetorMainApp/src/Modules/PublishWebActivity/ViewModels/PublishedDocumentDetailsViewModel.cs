@@ -387,7 +387,7 @@ namespace Belnetor.MainApp.Modules.PublishWebActivity.ViewModels
         {
             // This is re-checked because the command's can-execute state may be stale by the time
             // it runs.
-            if (!m_shareData.CanShareData)
+            if (!m_shareData.CanShareData || m_details == null)
             {
                 return;
             }
