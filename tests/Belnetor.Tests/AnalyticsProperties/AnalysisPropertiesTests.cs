@@ -4,6 +4,7 @@ using System.Text.Json;
 using Xunit;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion;
 using ZallaRen.AnalyticsProperties.Analyses.Lag;
 using ZallaRen.AnalyticsProperties.Analyses.Rebase;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesMatrix;
@@ -114,6 +115,26 @@ namespace Belnetor.Tests.AnalyticsProperties
             Assert.Equal(-1, kept.MatrixIndex);
             Assert.Equal(order.Order[0].ChannelId, target.Order[1].ChannelId);
             Assert.Equal(2, target.Order[1].MatrixIndex);
+        }
+
+        [Fact]
+        public void ARefusedNewRecordTakesNoPlaceWhenARecordSetIsCopied()
+        {
+            var source = new FrequencyConversionTimeRanges();
+            source.TimeRanges.Add(new FrequencyConversionTimeRangeDefinition { ChannelId = "new" });
+            source.TimeRanges.Add(new FrequencyConversionTimeRangeDefinition { ChannelId = "kept" });
+            var target = new FrequencyConversionTimeRanges();
+            var kept = new FrequencyConversionTimeRangeDefinition { ChannelId = "kept" };
+            target.TimeRanges.Add(kept);
+            var factory = new RecordFactoryBase(null!);
+            factory.RegisterType<FrequencyConversionTimeRangeDefinition>(_ => new FrequencyConversionTimeRangeDefinition());
+
+            using (factory.UseShouldAddCallback((_, _) => false))
+            {
+                source.ApplyTo(target, factory);
+            }
+
+            Assert.Same(kept, Assert.Single(target.TimeRanges));
         }
 
         [Fact]
