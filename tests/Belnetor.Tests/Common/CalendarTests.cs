@@ -22,6 +22,16 @@ public class CalendarTests
         Assert.False(calendar.GetIndexInTimeSpan(new DateTime(2024, 1, 6), new DateTime(2024, 1, 7), true, out _));
     }
 
+    [Fact]
+    public void DailyCalendarStartingOnAWeekendStartsOnTheNextWorkingDay()
+    {
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Daily, Weekdays.MondayToFriday, new DateTime(2024, 1, 6), 0, 10);
+
+        Assert.Equal(new DateTime(2024, 1, 8), calendar.StartDate);
+        Assert.Equal(calendar.StartDate, calendar.GetTimeFromIndex(0));
+        Assert.Equal(0, calendar.GetIndexFromTime(calendar.StartDate));
+    }
+
     [Theory]
     [InlineData(SeriesCalendarFrequency.Monthly, 13, 2025, 2, 1)]
     [InlineData(SeriesCalendarFrequency.Quarterly, 5, 2025, 4, 1)]
