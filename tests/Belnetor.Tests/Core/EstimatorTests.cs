@@ -78,4 +78,31 @@ public class EstimatorTests
         Assert.Equal(values.Length - 1, model.Estimator.Residuals.Count);
         Assert.Throws<InvalidOperationException>(() => new YuleWalker(new Vector(values.Select(v => v.Value)), 0, 0, true));
     }
+
+    [Fact]
+    public void GaussianArimaFitsAnArmaModelAndReportsItsCriteria()
+    {
+        // x(t) = 2 + 0.6 x(t-1) + e(t) + 0.3 e(t-1), the mean being 5.
+        var random = new Random(7);
+        var values = new ObservationValue[400];
+        double previous = 5.0, shock = 0;
+        for (int t = 0; t < values.Length; t++)
+        {
+            double e = random.NextDouble() - 0.5;
+            previous = 2 + 0.6 * previous + e + 0.3 * shock;
+            shock = e;
+            values[t] = new ObservationValue(previous);
+        }
+
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(1990, 1, 1), 0, values.Length);
+        var estimator = new AutoregressiveMovingAverageCalculator(new ObservationValueCollection(values, 0), calendar, PointInTime.Empty, PointInTime.Empty)
+            .ComputeModel(1, 0, 1, true, DistributionFamily.Gaussian).Estimator;
+
+        Assert.Equal(2.0, estimator.Coefficients[0], 0);
+        Assert.Equal(0.6, estimator.Coefficients[1], 1);
+        Assert.Equal(0.3, estimator.Coefficients[2], 1);
+        // Three parameters: the AR and MA terms and the constant.
+        Assert.Equal(-2 * estimator.LogLikelihood + 2 * 3, estimator.AIC, 9);
+        Assert.Equal(-2 * estimator.LogLikelihood + Math.Log(values.Length - 2) * 3, estimator.BIC, 9);
+    }
 }
