@@ -117,6 +117,21 @@ namespace Belnetor.Tests.MainApp
             Assert.Throws<UserErrorException>(() => NewList().InitializeAsTimeSeriesList(document));
             NewList(new Application { IsDevelopmentBuild = true }).InitializeAsTimeSeriesList(document);
         }
+
+        [Fact]
+        public void AListThatNeedsANewerClientStillNeedsItWhenSavedAgain()
+        {
+            var list = NewList();
+            list.InitializeAsNewTimeSeriesList("gdp", null, null, null);
+            var document = list.SaveToXmlDocument();
+            XNamespace ns = ZallaRen.Analytics.Lists.DownloadedListProperties.DocumentXmlNamespace;
+            document.Root!.Add(new XElement(ns + "RequiredVersion", "2.3"));
+
+            var opened = NewList();
+            opened.InitializeAsTimeSeriesList(document);
+
+            Assert.Equal("2.3", (string)opened.SaveToXmlDocument().Root!.Element(ns + "RequiredVersion"));
+        }
     
         /// <summary>
         /// A storage member answered from a table by member name (the getter of a property by its
