@@ -24,7 +24,6 @@ namespace Belnetor.MainApp.Documents
                 {
                     case nameof(CrossSectionOperation.Function):
                         OnPropertyChanged(nameof(CrossSectionFunction));
-                        OnPropertyChanged(nameof(FunctionDescription));
                         OnPropertyChanged(nameof(FunctionInfoText));
                         OnPropertyChanged(nameof(CustomName));
                         break;

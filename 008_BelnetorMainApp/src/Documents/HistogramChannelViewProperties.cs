@@ -214,16 +214,14 @@ namespace Belnetor.MainApp.Documents
 		public void ValidateMethod(HistogramCalculationMethod value)
 		{
 			// A channel switched off with None stays off when the analysis changes between density
-			// and cumulative.
+			// and cumulative. Methods must switch lists before Method is reassigned below, so the
+			// binding finds the new value in the list it shows.
 			SetValuesForMethod(value);
 			if (Method == HistogramChannelCalculationMethod.None)
 			{
 				return;
 			}
 
-			// Methods must switch lists before Method is reassigned below, so the binding finds
-			// the new value in the list it shows.
-			SetValuesForMethod(value);
 			if (value == HistogramCalculationMethod.Cumulative)
 			{
 				if (CummulativeMethods.Any(a => a.Value == Method))
