@@ -46,6 +46,10 @@ public class ReleasesActivityViewModel : ViewModel<IView<ReleasesActivityViewMod
     private void ExecuteLoad(object obj)
     {
         var filters = ReleaseCalendar.Filtering;
+        if (filters == null)
+        {
+            return;
+        }
         // A file parameter from a recent-files item loads that set directly; any other parameter
         // opens the load dialog.
         if (obj is Mri mri)
@@ -55,7 +59,7 @@ public class ReleasesActivityViewModel : ViewModel<IView<ReleasesActivityViewMod
         }
         else
         {
-            // Unlike save and clear, this branch does not check Filtering for null.
+            // Like save and clear, nothing runs when Filtering is null.
             filters.LoadCommand.Execute(null);
         }
     }
