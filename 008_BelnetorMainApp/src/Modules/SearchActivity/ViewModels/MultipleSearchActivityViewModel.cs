@@ -127,6 +127,8 @@ public sealed class MultipleSearchActivityViewModel : ViewModel<IMultipleSearchA
             if (m_searches[i] != current)
                 m_searches.RemoveAt(i);
         }
+
+        CurrentSearch = current;
     }
 
     private bool CanExecuteClose(object arg) => m_searches.Count > 1;
