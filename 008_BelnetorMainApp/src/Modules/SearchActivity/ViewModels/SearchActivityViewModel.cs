@@ -302,7 +302,7 @@ namespace Belnetor.MainApp.Modules.SearchActivity.ViewModels
 		{
 			// Requires the revisions feature and at least one selected series that stores revision
 			// history.
-			if (!m_accessProvider.HasAccessOrFalse("FeatureRevisions"))
+			if (commandParameter == null || !m_accessProvider.HasAccessOrFalse("FeatureRevisions"))
 				return false;
 
 			foreach (var item in commandParameter)
