@@ -285,8 +285,8 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
                 return;
             }
 
-            // The saved selection is written before the empty case is handled below, so an empty
-            // choice is stored as empty and the first filter is restored on the next load.
+            // The saved selection is written here and again after the empty case is handled below,
+            // so an empty choice is stored with the first filter restored.
             m_state.AddonDatabaseFilterSelection.Clear();
 
             Filters.Items.Where(o => o.IsIncluded)
@@ -307,7 +307,7 @@ namespace Belnetor.MainApp.Modules.StartPageActivity
             foreach (var item in Filters.Items)
             {
                 // Every filter value is written here, both selected and unselected.
-                m_state.NotificationFilter[item.Value] = item.IsIncluded;
+                m_state.AddonDatabaseFilterSelection[item.Value] = item.IsIncluded;
             }
 
             Filter();
