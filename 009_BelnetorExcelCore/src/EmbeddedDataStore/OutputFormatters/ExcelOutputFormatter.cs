@@ -487,8 +487,8 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
                     if (oldRow == newRow || forceFormatting)
                     {
                         //We create a new range that contains no headers
-                        var startColumn = GetEndColumn(m_oldRange) + 1;
-                        var newStartColumn = GetEndColumn(dateRange) + 1;
+                        var startColumn = GetEndColumn(m_oldRange);
+                        var newStartColumn = GetEndColumn(dateRange);
                         var columnOffset = newStartColumn - startColumn;
 
                         if (columnOffset > 0)
