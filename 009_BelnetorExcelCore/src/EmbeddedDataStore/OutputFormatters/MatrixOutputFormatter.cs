@@ -31,8 +31,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
 
         /// <summary>
         /// Title mode and channel selection are only taken from a DocumentDataStoreDefinition; for
-        /// other definitions they keep their defaults, and GetLabels then needs m_channels set some
-        /// other way.
+        /// other definitions they keep their defaults, and GetLabels then returns every label.
         /// </summary>
         public void Initialize(IOutputDefinition outputDefinition, IOleObjectFacade oleObject)
         {
@@ -140,11 +139,11 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
                 var excelRangeForSeries = CreateRange(
                     excelApp,
                     excelApp.Cells[rowStart, columnStart],
-                    excelApp.Cells[rowStart + maxColumns, columnStart]);
+                    excelApp.Cells[rowStart + Math.Max(maxColumns, 1) - 1, columnStart]);
 
-                // The array has one spare row and a second column because the target range spans
-                // maxColumns + 1 cells. Only column 0 is filled, and the extra cells stay null.
-                var values = new object[maxColumns + 1, 2];
+                // The array matches the target range of maxColumns cells (at least one) in a
+                // single column.
+                var values = new object[Math.Max(maxColumns, 1), 1];
                 for (var j = 0; j < maxColumns; j++)
                 {
                     int rowIndex, columnIndex;
@@ -216,7 +215,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.OutputFormatters
             var result = new List<MatrixDataDefinition>();
 
             // If no channels specified in output file, print them all
-            if (m_channels.Count == 0)
+            if (m_channels == null || m_channels.Count == 0)
             {
                 for (var i = 0; i < list.Count; i++)
                 {
