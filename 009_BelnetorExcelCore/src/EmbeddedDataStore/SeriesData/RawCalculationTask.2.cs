@@ -100,7 +100,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
         private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            m_taskResult = e.Result as RawTaskResult;
+            m_taskResult = e.Cancelled || e.Error != null ? null : e.Result as RawTaskResult;
 
             if (e.Cancelled)
             {
