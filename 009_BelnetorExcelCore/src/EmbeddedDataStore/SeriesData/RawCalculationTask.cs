@@ -126,8 +126,6 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 
         private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            m_taskResult = e.Result as RawTaskResult;
-
             if (e.Cancelled)
             {
                 m_taskCompletionSource.SetCanceled();
@@ -138,6 +136,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
             }
             else
             {
+                m_taskResult = e.Result as RawTaskResult;
                 IsCompleted = true;
                 m_taskCompletionSource.SetResult(true);
             }
@@ -328,6 +327,10 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
                         var convertedSeries = new Series(series.Name, series.PrimaryName, observations, series.Calendar, metaAttributes);
 
                         convertedResults.Add(new DownloadResult<Series>(convertedSeries, result.DownloadError, result.CacheStatus, result.LastModified));
+                    }
+                    else
+                    {
+                        convertedResults.Add(result);
                     }
                 }
                 else
