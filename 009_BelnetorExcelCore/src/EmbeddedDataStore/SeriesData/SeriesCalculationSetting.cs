@@ -282,7 +282,9 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore.SeriesData
 				m_locations = m_locations,
 				IncludeAnalysisDescriptionInTitle = IncludeAnalysisDescriptionInTitle,
 				PrimaryName = PrimaryName,
-				Revision = Revision
+				Revision = Revision,
+				RevisionVintageUsage = RevisionVintageUsage,
+				SourceSeries = SourceSeries
 			};
 
 			// The analysis settings are get-only and already created by the constructor, so they
