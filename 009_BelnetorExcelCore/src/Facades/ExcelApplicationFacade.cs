@@ -52,16 +52,15 @@ namespace Belnetor.Excel.Core.Facades
             try
             {
                 // An address such as "Data$A1" is split on '$' into sheet "Data" and range "A1";
-                // with no '$' the address goes to Application.Range as it is.
-                var facadeFront = address.Split('$');
-                if (facadeFront.Length == 1)
+                // with no '$', or with a leading '$', the address goes to Application.Range as it is.
+                var facadeFront = address.Split(new[] { '$' }, 2);
+                if (facadeFront.Length == 1 || facadeFront[0].Length == 0)
                 {
                     return new ExcelRangeFacade(m_application.Range[address]);
                 }
 
                 IExcelSheetsFacade sheets = new ExcelSheetsFacade(m_application.Worksheets);
-                // Only the first two parts are used, so "S$B$2" looks up "B" on sheet "S" and
-                // drops "2".
+                // Only the first '$' separates the sheet, so "S$B$2" looks up "B$2" on sheet "S".
                 return sheets.GetItem(facadeFront[0]).GetRange(facadeFront[1]);
             }
             catch (System.Runtime.InteropServices.COMException e) when (e.ErrorCode == XL_E_NOTFOUND)
