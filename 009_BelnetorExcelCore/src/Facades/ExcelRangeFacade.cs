@@ -47,8 +47,8 @@ namespace Belnetor.Excel.Core.Facades
                 }
             }
 
-            // The value is stored as the facade object itself, not as its underlying Range.
-            set => m_range[rowIndex, columnIndex] = value;
+            // The value is stored as the underlying Range of the facade, not the facade object itself.
+            set => m_range[rowIndex, columnIndex] = value?.ComObject;
         }
 
         object IExcelRangeFacade.ComObject => m_range;
