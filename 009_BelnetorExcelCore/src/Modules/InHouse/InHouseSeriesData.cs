@@ -118,10 +118,10 @@ namespace Belnetor.Excel.Core.Modules.InHouse
             m_observationCollection = ObservationDateValueCollection.CreateWithExtendedRange(frequency: frequency,
                                                                                              dayMask: dayMask,
                                                                                              minimumAllowedDate: PointInTime.MinimumAllowedSelectableDate);
-            // UsedRange.Rows.Count is used as the last row number, which holds only while the used
-            // range starts at row 1.
+            // The last row of the used range, wherever that range starts.
             int firstValueRow = m_header.StartRowForDates;
-            int rowCount = m_valueRange.Worksheet.UsedRange.Rows.Count;
+            Range usedRange = m_valueRange.Worksheet.UsedRange;
+            int rowCount = usedRange.Row + usedRange.Rows.Count - 1;
             int column = m_valueRange.Column;
 
             Range? firstValueCell = m_valueRange.Worksheet.Cells[firstValueRow, column] as Range;

@@ -93,7 +93,7 @@ namespace Belnetor.Excel.Core.Modules.InHouse
                 // Text is the displayed cell text, so number formatting affects the header name
                 // and blank-looking cells are skipped.
                 string headerAsString = header.Text as string;
-                if (string.IsNullOrEmpty(headerAsString))
+                if (string.IsNullOrWhiteSpace(headerAsString))
                 {
                     continue;
                 }
@@ -125,7 +125,8 @@ namespace Belnetor.Excel.Core.Modules.InHouse
         private void ParseDates(Range lastHeader)
         {
             int headerCol = lastHeader.Column;
-            int lastDateRow = lastHeader.Worksheet.UsedRange.Rows.Count;
+            Range usedRange = lastHeader.Worksheet.UsedRange;
+            int lastDateRow = usedRange.Row + usedRange.Rows.Count - 1;
 
             DateTime tmpDateTime = DateTime.MaxValue;
             // Only the ten cells directly below the header are searched for the first date; a date
