@@ -100,6 +100,11 @@ Namespace Microsoft.Office.Interop.Excel
         Inherits _Worksheet
     End Interface
 
+    <ComImport, Guid("5d0b1e4c-7f3a-4c2e-9a61-2b8e4f1c7d93")>
+    Public Interface _Chart
+        Property Name As String
+    End Interface
+
     <ComImport, Guid("b6c33336-ad63-4f63-b2f3-a3306f86851b")>
     Public Interface Range
         Inherits IEnumerable

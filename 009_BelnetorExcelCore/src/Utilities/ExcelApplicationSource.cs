@@ -165,11 +165,17 @@ public sealed class ExcelApplicationSource : IExcelApplicationSource
         var nextValidSheetName = sheetName;
 
         var sheetNames = new System.Collections.Generic.List<string>();
-        // Each sheet is cast to _Worksheet, so the loop expects the Sheets collection to hold only
-        // worksheets.
-        foreach (_Worksheet ws in ExcelApplication.Sheets)
+        // Worksheets and chart sheets share one name space, so the names of both are collected.
+        foreach (object sheet in ExcelApplication.Sheets)
         {
-            sheetNames.Add(ws.Name);
+            if (sheet is _Worksheet ws)
+            {
+                sheetNames.Add(ws.Name);
+            }
+            else if (sheet is _Chart chart)
+            {
+                sheetNames.Add(chart.Name);
+            }
         }
         while (sheetNames.Contains(nextValidSheetName))
         {
