@@ -385,6 +385,13 @@ namespace Belnetor.Office
                 var ish = inlineCandidates[i];
                 try
                 {
+                    dynamic contentControl = null;
+                    try { contentControl = ((dynamic)ish.Range).ParentContentControl; } catch (Exception) { }
+                    if (contentControl != null)
+                    {
+                        contentControl.LockContentControl = false;
+                        contentControl.LockContents = false;
+                    }
                     var rng = ish.Range;
                     object missing = Type.Missing;
                     rng.Delete(ref missing, ref missing);
@@ -401,6 +408,12 @@ namespace Belnetor.Office
                 var shape = floatingCandidates[i];
                 try
                 {
+                    dynamic contentControl = GetAnchorContentControl(doc, shape);
+                    if (contentControl != null)
+                    {
+                        contentControl.LockContentControl = false;
+                        contentControl.LockContents = false;
+                    }
                     Word.Range anchorRange = shape.Anchor;
                     float left = shape.Left;
                     float top = shape.Top;
