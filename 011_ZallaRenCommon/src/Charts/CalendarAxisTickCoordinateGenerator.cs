@@ -148,9 +148,9 @@ namespace ZallaRen.Common.Charts
 
         /// <summary>
         /// Translates a manual step (length plus unit) into candidate index collections. When the
-        /// calendar is coarser than the requested unit, the step length is rescaled and handed on
-        /// to the next coarser unit through goto. Each hop multiplies by that level's
-        /// observation-count factor and rounds up, so the step never drops below one index.
+        /// calendar is coarser than the requested unit, the step length is rescaled once into the
+        /// calendar's own observations and handed on to the unit of the calendar's frequency
+        /// through goto. The rescaling rounds up, so the step never drops below one index.
         /// </summary>
         private static IEnumerable<(CalendarIndexCollection indices, bool ignoreOverlap)> GetManualStepIndices(IFormatProvider locale, SeriesCalendar calendar, IFrequencyLanguageProvider languageProvider, DataRange<int> range, double length, Func<string, double> measure, bool includeCentury, TimeAxisAbbreviationLevel abbreviationLevel, int manualStepLength, TimeAxisManualStepUnit manualStepUnit, bool alignToLastYear, string majorFormat)
         {
@@ -178,7 +178,7 @@ namespace ZallaRen.Common.Charts
                         if (calendar.Frequency == SeriesCalendarFrequency.Monthly)
                             goto case TimeAxisManualStepUnit.Month;
 
-                        if (calendar.Frequency < SeriesCalendarFrequency.Quarterly)
+                        if (calendar.Frequency == SeriesCalendarFrequency.Quarterly)
                             goto case TimeAxisManualStepUnit.Quarter;
 
                         // Calendars coarser than quarterly end up in the yearly branch.
@@ -213,7 +213,7 @@ namespace ZallaRen.Common.Charts
                         if (calendar.Frequency == SeriesCalendarFrequency.Monthly)
                             goto case TimeAxisManualStepUnit.Month;
 
-                        if (calendar.Frequency < SeriesCalendarFrequency.Quarterly)
+                        if (calendar.Frequency == SeriesCalendarFrequency.Quarterly)
                             goto case TimeAxisManualStepUnit.Quarter;
 
                         goto case TimeAxisManualStepUnit.Year;
@@ -242,7 +242,7 @@ namespace ZallaRen.Common.Charts
                         manualStepLength = (int)Math.Ceiling(manualStepLength * monthStepFactor);
 
                         // and fall through for further adjustments for coarser frequencies
-                        if (calendar.Frequency < SeriesCalendarFrequency.Quarterly)
+                        if (calendar.Frequency == SeriesCalendarFrequency.Quarterly)
                             goto case TimeAxisManualStepUnit.Quarter;
 
                         goto case TimeAxisManualStepUnit.Year;

@@ -160,7 +160,7 @@ namespace ZallaRen.WpfClient.Chart
                   manualStepLength = (int)(Math.Ceiling(manualStepLength * countPerDay));
                   if (calendar.Frequency == SeriesCalendarFrequency.Weekly) goto case TimeAxisManualStepUnit.Weeks;
                   if (calendar.Frequency == SeriesCalendarFrequency.Monthly) goto case TimeAxisManualStepUnit.Months;
-                  if (calendar.Frequency >= SeriesCalendarFrequency.Quarterly) goto case TimeAxisManualStepUnit.Years;
+                  if (calendar.Frequency != SeriesCalendarFrequency.Quarterly) goto case TimeAxisManualStepUnit.Years;
                   goto case TimeAxisManualStepUnit.Quarters;
                }
 
@@ -193,7 +193,7 @@ namespace ZallaRen.WpfClient.Chart
                   var countPerWeek = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Weekly, calendar.DayMask);
                   manualStepLength = (int)Math.Ceiling(manualStepLength * countPerWeek);
                   if (calendar.Frequency == SeriesCalendarFrequency.Monthly) goto case TimeAxisManualStepUnit.Months;
-                  if (calendar.Frequency >= SeriesCalendarFrequency.Quarterly) goto case TimeAxisManualStepUnit.Years;
+                  if (calendar.Frequency != SeriesCalendarFrequency.Quarterly) goto case TimeAxisManualStepUnit.Years;
                   goto case TimeAxisManualStepUnit.Quarters;
                }
 
@@ -223,7 +223,7 @@ namespace ZallaRen.WpfClient.Chart
                {
                   var countPerMonth = calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Monthly, calendar.DayMask);
                   manualStepLength = (int)Math.Ceiling(manualStepLength * countPerMonth);
-                  if (calendar.Frequency >= SeriesCalendarFrequency.Quarterly) goto case TimeAxisManualStepUnit.Years;
+                  if (calendar.Frequency != SeriesCalendarFrequency.Quarterly) goto case TimeAxisManualStepUnit.Years;
                   goto case TimeAxisManualStepUnit.Quarters;
                }
 
