@@ -34,8 +34,8 @@ public static class MarginUtilities
 
             // Solves for a value range where both end markers keep their radius inside the width,
             // working in log space when the axis is logarithmic.
-            var min = (highValue + (lowValue * (highWidth / lowWidth - width / lowWidth))) / (1.0 - width / lowWidth + highWidth / lowWidth);
-            var max = (width / lowWidth) * (lowValue - min) + min;
+            var min = (highValue * lowWidth + lowValue * (highWidth - width)) / (lowWidth - width + highWidth);
+            var max = highValue + (highValue - lowValue) * highWidth / (width - lowWidth - highWidth);
 
             if (isLogarithmic)
             {
