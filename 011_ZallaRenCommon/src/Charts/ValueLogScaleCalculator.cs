@@ -20,6 +20,11 @@ public sealed class ValueLogScaleCalculator
         if (autoScaling)
         {
             InitScaling();
+
+            if (Scaling != 0)
+            {
+                Decimals = GetDecimalsForScale(Bottom, Step, TickMarks, Scaling);
+            }
         }
         else
         {
