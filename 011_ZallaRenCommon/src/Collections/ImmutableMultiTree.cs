@@ -42,7 +42,7 @@ namespace ZallaRen.Common.Collections
         public IEnumerable<T> Values
         {
             // Pre-order depth-first walk using an explicit stack, so deep trees do not recurse.
-            // Children are pushed in order, so siblings come out last-first.
+            // Children are pushed in reverse order, so siblings come out in their original order.
             get
             {
                 var stack = new Stack<IMultiTree<T>>();
@@ -52,7 +52,7 @@ namespace ZallaRen.Common.Collections
                 {
                     yield return current.Value;
 
-                    foreach (var child in current.Children)
+                    foreach (var child in current.Children.Reverse())
                     {
                         stack.Push(child);
                     }
