@@ -133,17 +133,22 @@ namespace ZallaRen.Common.Collections
                     {
                         return;
                     }
+                    var newWrapped = new List<TTo>();
+                    var oldWrapped = new List<TTo>();
                     for (int i = 0; i < e.NewItems.Count; i++)
                     {
                         TFrom from = (TFrom)e.NewItems[i]!;
-                        // The position is found by searching the source for the new item, not from
-                        // NewStartingIndex.
-                        var index = source.IndexOf(from);
+                        // The position comes from NewStartingIndex; without one, the source is
+                        // searched for the new item.
+                        var index = e.NewStartingIndex >= 0 ? e.NewStartingIndex + i : source.IndexOf(from);
                         // Writing through Items bypasses SetItem, so no per-item event is raised.
-                        // The source's arguments are re-raised once after the loop.
-                        Items[index] = m_wrapCallback(from); ;
+                        // A single Replace with the wrapped items is raised after the loop.
+                        oldWrapped.Add(Items[index]);
+                        TTo to = m_wrapCallback(from);
+                        Items[index] = to;
+                        newWrapped.Add(to);
                     }
-                    OnCollectionChanged(e);
+                    OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newWrapped, oldWrapped, e.NewStartingIndex));
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     // The list is rebuilt from the current source through Items, followed by a
