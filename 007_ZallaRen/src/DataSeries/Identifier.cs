@@ -88,7 +88,9 @@ namespace ZallaRen.DataSeries {
             }
             var sb = Utilities.StringBuilderCache.GetOrCreate(16).Append(identifier);
             sb.Remove(0, 1);
-            sb.Remove(sb.Length - 1, 1);
+            if (sb.Length > 0) {
+                sb.Remove(sb.Length - 1, 1);
+            }
             while (sb.Length > 0 && char.IsWhiteSpace(sb[0])) {
                 sb.Remove(0, 1);
             }
@@ -111,7 +113,7 @@ namespace ZallaRen.DataSeries {
                     return false;
                 }
                 if (char.IsWhiteSpace(identifier, i) && identifier[i] != ' ') {
-                    return false;
+                    continue;
                 }
             }
             return true;

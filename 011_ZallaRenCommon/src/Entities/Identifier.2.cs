@@ -132,7 +132,10 @@ public static class Identifier
         _ = buffer.Remove(0, 1);
         // The last character is removed without checking that it is a quote. A single '"' input
         // leaves an empty buffer at this point.
-        _ = buffer.Remove(buffer.Length - 1, 1);
+        if (buffer.Length > 0)
+        {
+            _ = buffer.Remove(buffer.Length - 1, 1);
+        }
 
         // Normalize identifier to remove spaces between prefix and the identifier part
         while (buffer.Length > 0 && char.IsWhiteSpace(buffer[0]))
@@ -174,7 +177,7 @@ public static class Identifier
             // even ill-defined ones found in a database.
             if (char.IsWhiteSpace(identifier, i) && identifier[i] != ' ')
             {
-                return false;
+                continue;
             }
         }
         return true;

@@ -131,7 +131,10 @@ public static class Identifier
         // The first and last characters are dropped as the quotes. Whitespace just inside them is
         // trimmed too, so leading or trailing spaces never survive a Quote and Unquote round trip.
         builder.Remove(0, 1);
-        builder.Remove(builder.Length - 1, 1);
+        if (builder.Length > 0)
+        {
+            builder.Remove(builder.Length - 1, 1);
+        }
         while (builder.Length > 0 && char.IsWhiteSpace(builder[0]))
         {
             builder.Remove(0, 1);
@@ -149,8 +152,8 @@ public static class Identifier
     }
 
     /// <summary>
-    ///     Determines whether <paramref name="identifier" /> contains no control characters and no whitespace other
-    ///     than spaces.
+    ///     Determines whether <paramref name="identifier" /> contains no control characters. Other whitespace than
+    ///     spaces is accepted, so that ill-defined identifiers found in a database stay accessible.
     /// </summary>
     /// <param name="identifier">The identifier.</param>
     public static bool IsValid(string identifier)
@@ -166,7 +169,7 @@ public static class Identifier
 
             if (char.IsWhiteSpace(identifier, i) && identifier[i] != ' ')
             {
-                return false;
+                continue;
             }
         }
 
