@@ -226,9 +226,9 @@ namespace ZallaRen.Common.Entities
 			var formatWithSeparator = "{0:" + format + "}";
 			for(var i = 0; i < Count; i++)
 			{
-				// This reads the array directly, so it assumes the offset window lies inside the
-				// array; a slice reaching outside throws here instead of writing Missing.
-				var v = m_values[i + m_offset];
+				// Reading through the indexer turns entries of a slice reaching outside the array
+				// into Missing.
+				var v = this[StartIndex + i];
 				if(v.IsForecast)
 				{
 					result.Append('f');
@@ -566,24 +566,24 @@ namespace ZallaRen.Common.Entities
 		/// <returns>A new collection of observations that are differenced from the current instance.</returns>
 		public ObservationValueCollection Difference()
 		{
-			// This uses the whole backing array, not the Count window from m_offset, so on a slice
-			// the result can differ from its visible values.
-			if(m_values.Length == 0)
+			// This uses the Count window from m_offset, read through the indexer, so on a slice
+			// the result follows its visible values.
+			if(Count == 0)
 			{
 				return this;
 			}
 
-			if(m_values.Length == 1)
+			if(Count == 1)
 			{
 				return new ObservationValueCollection(System.Array.Empty<ObservationValue>(), StartIndex);
 			}
 
-			var difference = new ObservationValue[m_values.Length - 1];
+			var difference = new ObservationValue[Count - 1];
 			for(var i = 0; i < difference.Length; i++)
 			{
 				// Each entry is the next value minus the current one, so the result starts one
 				// index later. For example, 3, 5, 9 at index 10 becomes 2, 4 at index 11.
-				difference[i] = m_values[i + 1] - m_values[i];
+				difference[i] = this[StartIndex + i + 1] - this[StartIndex + i];
 			}
 
 			return new ObservationValueCollection(difference, StartIndex + 1);
@@ -601,8 +601,8 @@ namespace ZallaRen.Common.Entities
 			var integratedIntoForecast = false;
 			for(var i = 0; i < Count; i++)
 			{
-				// This reads from the start of the array and ignores m_offset.
-				var iValue = m_values[i];
+				// This reads through the indexer, so m_offset is taken into account.
+				var iValue = this[StartIndex + i];
 				double integratedValue;
 				if(iValue == ObservationValue.Missing)
 				{
