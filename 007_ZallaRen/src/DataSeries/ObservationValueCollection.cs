@@ -606,7 +606,7 @@ namespace ZallaRen.DataSeries
                 ObservationValue subtrahend = this[this.StartIndex + i];
                 double integrated;
 
-                if (subtrahend == ObservationValue.Missing)
+                if (subtrahend.IsMissing)
                 {
                     integrated = double.NaN;
                 }

@@ -604,7 +604,7 @@ namespace ZallaRen.Common.Entities
 				// This reads through the indexer, so m_offset is taken into account.
 				var iValue = this[StartIndex + i];
 				double integratedValue;
-				if(iValue == ObservationValue.Missing)
+				if(iValue.IsMissing)
 				{
 					// A missing value gives NaN at its position but leaves the running sum
 					// unchanged, so later values continue from the last sum.

@@ -190,9 +190,8 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
         // "f1.5;;". Values are multiplied by scale.
         for (int i = 0; i < this.Count; i++)
         {
-            // Reads m_values directly rather than through the indexer, so the view must lie inside
-            // the array.
-            ObservationValue value = this.m_values[i + this.m_offset];
+            // Reads through the indexer, so positions outside the array are written as missing.
+            ObservationValue value = this[this.StartIndex + i];
             if (value.IsForecast)
             {
                 sb.Append('f');
@@ -513,21 +512,21 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
         // The result has one fewer value and starts one index later: [1, 4, 9] at StartIndex 0
         // gives [3, 5] at 1. A missing neighbour makes that difference missing, and the flags of
         // both neighbours are ORed.
-        if (this.m_values.Length == 0)
+        if (this.Count == 0)
         {
             return this;
         }
 
-        if (this.m_values.Length == 1)
+        if (this.Count == 1)
         {
             return new ObservationValueCollection(Array.Empty<ObservationValue>(), this.StartIndex);
         }
 
-        var diffed = new ObservationValue[this.m_values.Length - 1];
+        var diffed = new ObservationValue[this.Count - 1];
 
         for (int i = 0; i < diffed.Length; i++)
         {
-            diffed[i] = this.m_values[i + 1] - this.m_values[i];
+            diffed[i] = this[this.StartIndex + i + 1] - this[this.StartIndex + i];
         }
 
         return new ObservationValueCollection(diffed, this.StartIndex + 1);
@@ -550,10 +549,10 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
         {
             ObservationValue val = this[this.StartIndex + i];
             double d;
-            // Only a flagless missing value matches here. It yields a missing result and leaves
+            // Any missing value, flagged or not, matches here. It yields a missing result and leaves
             // the running sum untouched, so constant 10 with [1, missing, 2] gives [11, missing,
             // 13].
-            if (val == ObservationValue.Missing)
+            if (val.IsMissing)
             {
                 d = Double.NaN;
             }
