@@ -81,6 +81,8 @@ namespace ZallaRen.DataSeries
         /// </summary>
         private static string CachedYearMonthPattern;
 
+        private static readonly object CachedYearMonthPatternLock = new object();
+
         /// <summary>
         /// Two digit years below this are taken to be in the 21st century.
         /// </summary>
@@ -1062,9 +1064,12 @@ namespace ZallaRen.DataSeries
 
             // This is a single-entry cache compared by reference. Another provider instance for
             // the same culture recomputes and replaces it.
-            if (CachedYearMonthPatternProvider == provider)
+            lock (CachedYearMonthPatternLock)
             {
-                return CachedYearMonthPattern;
+                if (CachedYearMonthPatternProvider == provider)
+                {
+                    return CachedYearMonthPattern;
+                }
             }
 
             // The provider must supply a DateTimeFormatInfo for this cast and the member accesses
@@ -1087,8 +1092,11 @@ namespace ZallaRen.DataSeries
                 }
             }
 
-            CachedYearMonthPatternProvider = provider;
-            CachedYearMonthPattern = pattern;
+            lock (CachedYearMonthPatternLock)
+            {
+                CachedYearMonthPatternProvider = provider;
+                CachedYearMonthPattern = pattern;
+            }
             return pattern;
         }
 

@@ -1015,6 +1015,7 @@ namespace ZallaRen.Common.Entities
         private static readonly string[] LocalOrIsoFormat = { "d", "yyyy'-'MM'-'dd" };
         private static IFormatProvider CachedYearMonthPatternProvider;
         private static string CachedYearMonthPattern;
+        private static readonly object CachedYearMonthPatternLock = new object();
 
         /// <summary>
         /// Get the year and month pattern derived from the short date pattern of the provider
@@ -1029,9 +1030,12 @@ namespace ZallaRen.Common.Entities
             }
             // The cache holds one entry keyed by provider reference. Any other provider recomputes
             // and replaces it.
-            if (CachedYearMonthPatternProvider == provider)
+            lock (CachedYearMonthPatternLock)
             {
-                return CachedYearMonthPattern;
+                if (CachedYearMonthPatternProvider == provider)
+                {
+                    return CachedYearMonthPattern;
+                }
             }
             var info = System.Globalization.DateTimeFormatInfo.GetInstance(provider);
             string yearMonthPattern = String.Empty;
@@ -1050,8 +1054,11 @@ namespace ZallaRen.Common.Entities
                 }
             }
 
-            CachedYearMonthPatternProvider = provider;
-            CachedYearMonthPattern = yearMonthPattern;
+            lock (CachedYearMonthPatternLock)
+            {
+                CachedYearMonthPatternProvider = provider;
+                CachedYearMonthPattern = yearMonthPattern;
+            }
             return yearMonthPattern;
         }
 
