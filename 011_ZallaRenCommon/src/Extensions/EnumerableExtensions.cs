@@ -1323,12 +1323,11 @@ namespace ZallaRen.Common.Extensions
                     continue;
                 }
 
-                foreach (var element in list)
-                {
-                    if (hashSet.Remove(element))
-                        result.Add(element);
-                }
+                hashSet.IntersectWith(list);
             }
+
+            if (hashSet != null)
+                result.AddRange(hashSet);
 
             return result;
         }
