@@ -124,7 +124,7 @@ public sealed class Mri : IComparable<Mri>
         this.m_escapedSegmentNames = CreateEscapedSegments(this.m_uri);
         this.m_normalizedValue = CreateNormalizedString();
         // Only the exact host "asset" marks an identifier; addresses made by DocumentId use
-        // "document" and are not identifiers. IsId is set only by this constructor.
+        // "document" and are not identifiers. IsId is set only by the constructors.
         if (this.m_uri.Host == "asset")
         {
             this.IsId = true;
@@ -154,6 +154,7 @@ public sealed class Mri : IComparable<Mri>
 
         this.m_escapedSegmentNames = CreateEscapedSegments(this.m_uri);
         this.m_normalizedValue = this.CreateNormalizedString();
+        this.IsId = this.m_uri.Host == "asset";
 
         Validate(this.m_uri, validateAsPath,
             out this.m_isQuanovelLocal, out this.m_historyId,
@@ -1228,7 +1229,7 @@ public sealed class Mri : IComparable<Mri>
     /// <summary>
     /// Returns the filename if <see cref="IsDirectory"/> is <see langword="false"/>, or the name of the directory if it is <see langword="true"/>.
     /// </summary>
-    public string FileOrFolderName() => this.IsDirectory ? Uri.UnescapeDataString(this.m_escapedSegmentNames[this.m_escapedSegmentNames.Length - 1]) : this.FileNameWithoutExtension;
+    public string FileOrFolderName() => this.IsDirectory ? Uri.UnescapeDataString(this.m_escapedSegmentNames.LastOrDefault() ?? string.Empty) : this.FileNameWithoutExtension;
 
     /// <summary>
     /// Returns the parent path combined with the new name.
