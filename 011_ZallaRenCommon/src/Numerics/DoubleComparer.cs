@@ -119,7 +119,8 @@ namespace ZallaRen.Common.Numerics
          // We want to be consistent in that we'd use something that is consistent with 'Equals' and not specific to default
          // equality comparer.
 
-         return obj.GetHashCode();
+         // Approximate equality is not transitive, so only a constant hash code stays consistent with 'Equals'.
+         return 0;
       }
 
       /// <summary>
