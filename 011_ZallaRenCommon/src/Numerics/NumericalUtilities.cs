@@ -512,8 +512,8 @@ namespace ZallaRen.Common.Numerics
 		{
 			try
 			{
-				// Values that need no decimals or are not finite give int.MinValue, so a series of
-				// only such values returns int.MinValue.
+				// Values that need no decimals or are not finite give zero, so a series of
+				// only such values returns zero.
 				return numbers.Max(number => {
 					int digits, decimals;
 					bool isPositive;
@@ -521,7 +521,7 @@ namespace ZallaRen.Common.Numerics
 					{
 						return Math.Min(significantDigits - digits, decimals);
 					}
-					return int.MinValue;
+					return 0;
 				});
 			}
 			catch (InvalidOperationException)
@@ -849,7 +849,9 @@ namespace ZallaRen.Common.Numerics
 		{
 			// For rounding numbers
 			ArgumentOutOfRangeExceptionEx.ThrowIfNegativeOrZero(digits, nameof(digits));
-			// Zero gives a magnitude of negative infinity here.
+			// Zero would give a magnitude of negative infinity here, so it is returned as is.
+			if (number == 0)
+				return number;
 			double magnitude = Math.Floor(Math.Log10(Math.Abs(number)) + 1);
 			double p10 = Math.Pow(10, digits - magnitude);
 			// Adding 0.499999 rather than 0.5 makes exact halves round down for positive values.
