@@ -39,12 +39,12 @@ namespace ZallaRen.Common.Numerics
 		}
 
 		/// <summary>
-		/// The hash uses the whole observation, while Equals treats approximately equal values as
-		/// equal.
+		/// The hash uses only the forecast and missing flags, since Equals treats approximately
+		/// equal values as equal.
 		/// </summary>
 		public override int GetHashCode(ObservationValue obj)
 		{
-			return obj.GetHashCode();
+			return (obj.IsForecast ? 1 : 0) | (obj.IsMissing ? 2 : 0);
 		}
 
 		protected abstract bool Equals(double x, double y);
