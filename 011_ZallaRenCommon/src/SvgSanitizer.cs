@@ -416,7 +416,11 @@ namespace ZallaRen.Common
                     semicolon = style.IndexOf('}', k);
                     if (semicolon == -1)
                     {
-                        style = style.Substring(0, i);
+                        if (!allowedAttributes.Contains(attribute))
+                        {
+                            style = style.Substring(0, i);
+                        }
+
                         break;  // block end not found, abort and return the last property
                     }
 
@@ -460,6 +464,7 @@ namespace ZallaRen.Common
                 int buckleOpen = style.IndexOf('{', i);
                 if (buckleOpen == -1)
                 {
+                    style = style.Substring(0, i);
                     break;
                 }
 
@@ -517,6 +522,11 @@ namespace ZallaRen.Common
 
                     // next block
                     i = style.IndexOf('}', buckleOpen + 1);  // find the end of the css block
+                    if (i == -1)
+                    {
+                        break;  // block end not found, return the filtered block
+                    }
+
                     i++; // ignore the close bucket
                     continue;
                 }
@@ -612,13 +622,13 @@ namespace ZallaRen.Common
                     continue;
                 }
 
-                if (documentNode.NodeType != XmlNodeType.XmlDeclaration)
+                if (documentNode.NodeType != XmlNodeType.XmlDeclaration && documentNode.NodeType != XmlNodeType.ProcessingInstruction)
                 {
                     break;
                 }
 
-                var declaration = (XmlDeclaration)documentNode;
-                if (declaration.Name == "xml")
+                var declaration = documentNode as XmlDeclaration;
+                if (declaration != null && declaration.Name == "xml")
                 {
                     FilterAttributes(declaration.Attributes, new HashSet<string>
                     {
