@@ -210,7 +210,7 @@ namespace ZallaRen.Common.Utilities
             }
 
             var lastBytes = BitConverter.GetBytes(m_bits[m_bits.Length - 1]).AsSpan();
-            while (lastBytes.Length > 0 && lastBytes[lastBytes.Length - 1] == 0)
+            while (lastBytes.Length > 1 && lastBytes[lastBytes.Length - 1] == 0)
             {
                 lastBytes = lastBytes.Slice(0, lastBytes.Length - 1);
             }
