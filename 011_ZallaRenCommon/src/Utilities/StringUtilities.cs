@@ -89,7 +89,7 @@ namespace ZallaRen.Common.Utilities
                             yield return record.ToArray();
                             record.Clear();
                         }
-                        else if (c.Equals(separator) && !within)
+                        else if (c.Equals(separator) && !within && !inEscape)
                         {
                             record.Add(_trim(chars));
                             chars.Clear();
