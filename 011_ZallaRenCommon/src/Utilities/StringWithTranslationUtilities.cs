@@ -40,7 +40,7 @@ namespace ZallaRen.Common.Utilities
                 })
                 .ToList();
 
-            var x = contents[0];
+            var x = contents.FirstOrDefault();
 
             if (!shouldHaveLangColumn)
             {
