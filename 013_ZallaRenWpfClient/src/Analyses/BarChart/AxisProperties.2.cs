@@ -32,20 +32,20 @@ namespace ZallaRen.WpfClient.Analyses.BarChart
 		private double m_valueRangeMinimum = Double.NaN;
 		private double m_valueRangeMaximum = Double.NaN;
 		/// <summary>
-		/// The field starts at 0, while the declared default is -1, so a freshly constructed
-		/// instance does not yet hold the saved default value.
+		/// The field starts at -1 to match the declared default, so a freshly constructed
+		/// instance holds the saved default value.
 		/// </summary>
-		private int m_decimals;
+		private int m_decimals = -1;
 		/// <summary>
-		/// The field starts at 0, while the declared default is NaN.
+		/// The field starts as NaN to match the declared default.
 		/// </summary>
-		private double m_stepLength;
+		private double m_stepLength = Double.NaN;
 		private bool m_isReversed;
 		private bool m_useLogarithmicScale;
 		/// <summary>
-		/// The field starts at 0, while the declared default is NaN.
+		/// The field starts as NaN to match the declared default.
 		/// </summary>
-		private double m_logarithmicScaleStep;
+		private double m_logarithmicScaleStep = Double.NaN;
 		private ChartScaleMode m_scaleMode;
 		private bool m_useCustomGridLines;
 		private bool m_useCustomMinorTickMarks;

@@ -340,15 +340,11 @@ public class AxisProperties : AxisTemplateProperties
     private bool m_useCustomLocation;
     private double m_actualValueRangeMinimum;
     private double m_actualValueRangeMaximum;
-    /// <summary>
-    /// The field starts at zero while the manuscript default is -1, so a default of -1 takes effect
-    /// only once the manuscript default is applied.
-    /// </summary>
-    private int m_decimals;
-    private double m_stepLength;
+    private int m_decimals = -1;
+    private double m_stepLength = double.NaN;
     private bool m_isReversed;
     private bool m_useLogarithmicScale;
-    private double m_logarithmicScaleStep;
+    private double m_logarithmicScaleStep = double.NaN;
     private ChartScaleMode m_scaleMode;
     private bool m_useCustomGridLines;
     private bool m_useCustomMinorTickMarks;

@@ -24,11 +24,11 @@ namespace ZallaRen.Analytics.Analyses.BarChart
         /// </summary>
         private double m_valueRangeMinimum = Double.NaN;
         private double m_valueRangeMaximum = Double.NaN;
-        private double m_stepLength;
-        private int m_decimals;
+        private double m_stepLength = Double.NaN;
+        private int m_decimals = -1;
         private bool m_isReversed;
         private bool m_useLogarithmicScale;
-        private double m_logarithmicScaleStep;
+        private double m_logarithmicScaleStep = Double.NaN;
         private ChartScaleMode m_scaleMode;
         private bool m_useCustomGridLines;
         private bool m_useCustomMinorTickMarks;
