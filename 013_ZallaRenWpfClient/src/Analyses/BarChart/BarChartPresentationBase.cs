@@ -283,7 +283,7 @@ namespace ZallaRen.WpfClient.Analyses.BarChart
 						}
 						else
 						{
-							performanceOrder = groupProperties.Index;
+							performanceOrder = groupProperties.Index + 1;
 						}
 
 						int seriesIndex = 0;

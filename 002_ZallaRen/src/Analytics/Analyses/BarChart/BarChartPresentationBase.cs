@@ -259,9 +259,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
           }
           else
           {
-            // The counter continues from an existing index, so a new item placed after index 5
-            // would also get 5. Keep this in mind before relying on indices being unique.
-            index = graphGroup.Index;
+            index = graphGroup.Index + 1;
           }
 
           var graphIndex = 0;
