@@ -37,10 +37,10 @@ namespace ZallaRen.WpfClient.Analyses.BarChart
         }
 
         /// <summary>
-        /// This label repeats "Use custom text style" from UseCustomTextStyle, so two properties
-        /// share one manuscript label.
+        /// This label differs from "Use custom text style" on UseCustomTextStyle, so each property
+        /// has its own manuscript label.
         /// </summary>
-        [ManuscriptProperty("Use custom text style", Default = false, IsPinning = true)]
+        [ManuscriptProperty("Use custom text margin", Default = false, IsPinning = true)]
         public bool UseCustomTextMargin
         {
             get { return m_useCustomTextMargin; }

@@ -59,11 +59,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
 
 		private bool m_useCustomTextMargin;
 
-		/// <summary>
-		/// The label repeats "Use custom text style", so the margin pin shows under the same
-		/// caption as the style pin.
-		/// </summary>
-		[ManuscriptProperty("Use custom text style", Default = false, IsPinning = true)]
+		[ManuscriptProperty("Use custom text margin", Default = false, IsPinning = true)]
 		public bool UseCustomTextMargin
 		{
 			get { return m_useCustomTextMargin; }
