@@ -180,6 +180,8 @@ public class GraphProperties : OrderedChannelPropertiesBase, IGraphTemplate, ISe
                 // LegendTextWithSuffix has no setter, so a change here is the only way its binding
                 // learns that the text has switched.
                 this.OnPropertyChanged(nameof(this.LegendTextWithSuffix));
+                this.OnPropertyChanged(nameof(this.FullDescriptionWithSuffix));
+                this.OnPropertyChanged(nameof(this.ToolTipTextWithSuffix));
             }
         }
     }
@@ -215,6 +217,8 @@ public class GraphProperties : OrderedChannelPropertiesBase, IGraphTemplate, ISe
                 this.m_errorText = value;
                 this.OnPropertyChanged(nameof(this.ErrorText));
                 this.OnPropertyChanged(nameof(this.LegendTextWithSuffix));
+                this.OnPropertyChanged(nameof(this.FullDescriptionWithSuffix));
+                this.OnPropertyChanged(nameof(this.ToolTipTextWithSuffix));
             }
         }
     }
