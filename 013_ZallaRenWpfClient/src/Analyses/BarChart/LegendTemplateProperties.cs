@@ -47,11 +47,11 @@ namespace ZallaRen.WpfClient.Analyses.BarChart
         private bool m_hideForecast;
         private bool m_isReversed;
         private double m_distance;
-        private LegendLocation m_location;
+        private LegendLocation m_location = LegendLocation.Bottom;
 
         /// <summary>
         /// The Default here is what the manuscript attribute reports; the field itself starts at
-        /// the enum's first member.
+        /// the same value.
         /// </summary>
         [ManuscriptProperty("Legend location", Default = LegendLocation.Bottom)]
         public LegendLocation Location

@@ -23,7 +23,7 @@ namespace ZallaRen.Analytics.Analyses.BarChart
         private TBorderProperties m_border;
         private TFontProperties m_font;
         private LegendLayoutMode m_layoutMode;
-        private LegendLocation m_location;
+        private LegendLocation m_location = LegendLocation.Bottom;
         private double m_margin = 2;
         private HorizontalAlignment m_alignment = HorizontalAlignment.Stretch;
         private bool m_isReversed;
