@@ -26,7 +26,7 @@ namespace ZallaRen.WpfClient.Analyses.Binder
         private double m_margin = 5.0d;
         private bool m_useCustomMargin;
         private Size m_marginSize = new Size(5d,5d);
-        private double m_padding;
+        private double m_padding = 5.0d;
         private bool m_useCustomPadding;
         private Color m_backgroundColor = Colors.Transparent;
         private bool m_useCustomBackgroundColor;
@@ -152,8 +152,8 @@ namespace ZallaRen.WpfClient.Analyses.Binder
         }
 
         /// <summary>
-        /// The display name and Default here differ from what the field and property hold. The
-        /// field starts at 0, not 5.
+        /// The display name here differs from what the field and property hold. The field starts
+        /// at 5, matching the declared Default.
         /// </summary>
         [ManuscriptProperty("Use custom spacing", Default = false, IsPinning = true)]
         public bool UseCustomPadding

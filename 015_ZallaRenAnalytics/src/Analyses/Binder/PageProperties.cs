@@ -105,7 +105,7 @@ namespace ZallaRen.Analytics.Analyses.Binder
             set { UpdateProperty(ref m_useCustomPadding, value); }
         }
 
-        private double m_padding;
+        private double m_padding = 5.0;
         [ManuscriptProperty("Spacing", Default = 5.0)]
         public double Padding
         {
