@@ -25,7 +25,7 @@ namespace ZallaRen.WpfClient.Analyses
 
     private Color m_borderColor;
 
-    private double m_borderWidth;
+    private double m_borderWidth = 1;
 
     private bool m_borderRounding = false;
 
