@@ -15,7 +15,7 @@ namespace ZallaRen.WpfClient.Analyses
     private readonly string m_defaultText;
 
     private Orientation m_orientation;
-    private VerticalAlignment m_verticalAlignment;
+    private VerticalAlignment m_verticalAlignment = VerticalAlignment.Center;
     private bool m_useCustomOrientation;
     private bool m_useCustomVerticalAlignment;
 
