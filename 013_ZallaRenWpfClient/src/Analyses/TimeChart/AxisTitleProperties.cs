@@ -19,7 +19,7 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
 		/// Has no initializer, so FontFamily is null until it is assigned or loaded.
 		/// </summary>
 		private FontFamily m_fontFamily;
-		private double m_fontSize = 14.0;
+		private double m_fontSize = 13.0;
 		private FontUnit m_selectedFontUnit;
 		private FontStyle m_fontStyle = FontStyles.Normal;
 		private FontStretch m_fontStretch = FontStretches.Medium;

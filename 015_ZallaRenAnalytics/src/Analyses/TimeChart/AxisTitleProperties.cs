@@ -11,11 +11,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 	/// </summary>
 	public class AxisTitleProperties : PropertyChangedBase
 	{
-		/// <summary>
-		/// The field starts at 14 while the attribute Default says 13, so the two are not the same
-		/// value.
-		/// </summary>
-		private double m_fontSize = 14.0;
+		private double m_fontSize = 13.0;
 		private FontStyle m_fontStyle = FontStyles.Normal;
 		private FontStretch m_fontStretch = FontStretches.Medium;
 		/// <summary>
