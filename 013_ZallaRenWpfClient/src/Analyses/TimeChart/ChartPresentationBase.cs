@@ -821,6 +821,7 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart {
 
                     group.HasInputError = false;
                     group.HasForecast = series
+                        .Where(s => s != null)
                         .SelectMany(s => s.Observations)
                         .Any(o => o.IsForecast);
 
@@ -1177,7 +1178,7 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart {
 
                         var autoGroupId = x.AutoGroupId;
                         return autoGroupId != null && string.CompareOrdinal(autoGroupId, groupId) <= 0;
-                    });
+                    }) + 1;
                     // When no group qualifies, the new group goes first.
                     if(index < 0)
                         index = 0;
