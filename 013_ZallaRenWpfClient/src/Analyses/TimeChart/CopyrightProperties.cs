@@ -37,7 +37,7 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         private string m_svg;
         private CopyrightLogotypeMode m_logotypeMode;
         private Dock m_logotypeAlignmentToText;
-        private double m_logotypeHeight;
+        private double m_logotypeHeight = double.NaN;
         private double m_logotypeMarginToText;
         private HorizontalAlignment m_logotypeHorizontalAlignment;
         private VerticalAlignment m_logotypeVerticalAlignment;
@@ -175,8 +175,8 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         }
 
         /// <summary>
-        /// NaN is the declared default here, while the field itself starts at 0, so a new instance
-        /// and a loaded default give different heights.
+        /// NaN is the declared default here, and the field itself starts at NaN, so a new instance
+        /// and a loaded default give the same height.
         /// </summary>
         [ManuscriptProperty("Logotype Height", Default = double.NaN)]
         public double LogotypeHeight
