@@ -79,10 +79,10 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         private Color m_backgroundColor = Color.FromArgb(12, 0, 0, 0);
 
         /// <summary>
-        /// Starts at 0, though the saved default is NaN, so a new instance and a default-loaded one
-        /// differ here too.
+        /// Starts at NaN, matching the saved default, so a new instance and a default-loaded one
+        /// agree here.
         /// </summary>
-        private double m_sampleWidth;
+        private double m_sampleWidth = double.NaN;
 
         #region Get & Set
 
