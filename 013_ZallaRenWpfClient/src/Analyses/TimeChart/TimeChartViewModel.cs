@@ -42,10 +42,9 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         private FontFamily m_fontFamily;
         private double m_fontSize = 12;
         /// <summary>
-        /// No initializer; the field starts at the enum's zero value although the manuscript
-        /// default declared on SelectedFontUnit is Point.
+        /// Matches the manuscript default of Point declared on SelectedFontUnit.
         /// </summary>
-        private FontUnit m_selectedFontUnit;
+        private FontUnit m_selectedFontUnit = FontUnit.Point;
         private FontStyle m_fontStyle = FontStyles.Normal;
         private FontWeight m_fontWeight = FontWeights.Normal;
         private FontStretch m_fontStretch = FontStretches.Medium;
@@ -54,10 +53,9 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         private Color m_tickMarkColor = Colors.Black;
 
         /// <summary>
-        /// No initializer, so the field starts at the enum's zero value, while the manuscript
-        /// attribute on TitleMode declares Automatic as its default.
+        /// Matches the manuscript default of Automatic declared on TitleMode.
         /// </summary>
-        private ChartTitleMode m_titleMode;
+        private ChartTitleMode m_titleMode = ChartTitleMode.Automatic;
         private string m_customTitle = String.Empty;
         private ChartScaleMode m_scaleMode = ChartScaleMode.None;
         private bool m_showScaleInTitle = true;
