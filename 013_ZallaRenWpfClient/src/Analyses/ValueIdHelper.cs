@@ -45,6 +45,7 @@ namespace ZallaRen.WpfClient.Analyses
             // An id missing from the range invalidates the item, but does not set
             // SaveAllProperties.
             invalidChannels.Add(channel);
+            continue;
           }
         }
         else

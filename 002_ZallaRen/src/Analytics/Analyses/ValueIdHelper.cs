@@ -46,6 +46,7 @@ namespace ZallaRen.Analytics.Analyses
                     else
                     {
                         unusedChannels.Add(channel);
+                        continue;
                     }
                 }
                 else
