@@ -82,7 +82,7 @@ namespace ZallaRen.WpfClient.BarChart
                 case nameof(TextMode):
                     // A change to the template's alignment or mode is raised as the matching
                     // Actual name, since the shown value may depend on it.
-                    base.OnPropertyChanged($"Actual{e.PropertyName}");
+                    OnPropertyChanged($"Actual{e.PropertyName}");
                     break;
             }
         }
