@@ -299,10 +299,22 @@ namespace ZallaRen.WpfClient.BarChart
                 base.OnPropertyChanged(propertyName);
             }
 
-            // Only AxisLocation has its Actual notice raised here; the other Actual properties
-            // rely on template notices.
+            // Each Actual notice is raised here when its local value or UseCustom flag changes;
+            // template changes are raised by the template handler.
             if (propertyName == nameof(AxisLocation) || propertyName == nameof(UseCustomAxisLocation))
                 OnPropertyChanged(nameof(ActualAxisLocation));
+            if (propertyName == nameof(MinorTickMarkDivisions) || propertyName == nameof(UseCustomMinorTickMarks))
+                OnPropertyChanged(nameof(ActualMinorTickMarkDivisions));
+            if (propertyName == nameof(ShowMinorTickMarks) || propertyName == nameof(UseCustomMinorTickMarks))
+                OnPropertyChanged(nameof(ActualShowMinorTickMarks));
+            if (propertyName == nameof(TickMarkColor) || propertyName == nameof(UseCustomTickMarkColor))
+                OnPropertyChanged(nameof(ActualTickMarkColor));
+            if (propertyName == nameof(TickMode) || propertyName == nameof(UseCustomTickMode))
+                OnPropertyChanged(nameof(ActualTickMode));
+            if (propertyName == nameof(ShowMajorGridLines) || propertyName == nameof(UseCustomGridLines))
+                OnPropertyChanged(nameof(ActualShowMajorGridLines));
+            if (propertyName == nameof(ShowMinorGridLines) || propertyName == nameof(UseCustomGridLines))
+                OnPropertyChanged(nameof(ActualShowMinorGridLines));
         }
 
         #endregion
