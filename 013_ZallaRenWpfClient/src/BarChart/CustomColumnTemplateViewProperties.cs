@@ -33,14 +33,14 @@ namespace ZallaRen.WpfClient.BarChart
       m_name = name;
       this.BarChartView = barChartView;
 
-      // The template is assigned directly to the field here, so the Template setter does not run:
-      // no handler is attached to it, and nothing is raised during construction. Template changes
-      // only reach HandleTemplatePropertyChanged after the template is replaced through the
-      // setter.
+      // The template is assigned directly to the field here, so the Template setter does not run
+      // and nothing is raised during construction. The handler is attached to it below.
       m_template = LookupTemplate();
 
       if (m_template != null)
       {
+        m_template.PropertyChanged += this.HandleTemplatePropertyChanged;
+
         this.AxisView.Template = m_template.Axis;
         this.HeaderView.Template = m_template.Header;
         this.FooterView.Template = m_template.Footer;
