@@ -121,6 +121,10 @@ namespace ZallaRen.WpfClient.BarChart
 						break;
 				}
 			}
+			else
+			{
+				base.OnPropertyChanged(propertyName);
+			}
 
 			// Runs even without a chart view, so Actual notifications still reach views when no
 			// undo is possible.
