@@ -290,6 +290,22 @@ namespace ZallaRen.WpfClient.BarChart
       {
         case nameof(Template.WeeklyFrequencyPrefix):
         case nameof(Template.QuarterlyFrequencyPrefix):
+        case nameof(Template.SeptillionthName):
+        case nameof(Template.SextillionthName):
+        case nameof(Template.QuintillionthName):
+        case nameof(Template.QuadrillionthName):
+        case nameof(Template.TrillionthName):
+        case nameof(Template.BillionthName):
+        case nameof(Template.MillionthName):
+        case nameof(Template.ThousandthName):
+        case nameof(Template.ThousandName):
+        case nameof(Template.MillionName):
+        case nameof(Template.BillionName):
+        case nameof(Template.TrillionName):
+        case nameof(Template.QuadrillionName):
+        case nameof(Template.QuintillionName):
+        case nameof(Template.SextillionName):
+        case nameof(Template.SeptillionName):
           OnPropertyChanged("Actual" + e.PropertyName);
           break;
       }
@@ -322,6 +338,7 @@ namespace ZallaRen.WpfClient.BarChart
             BillionName = Template.BillionName;
             TrillionName = Template.TrillionName;
             QuadrillionName = Template.QuadrillionName;
+            QuintillionName = Template.QuintillionName;
             SextillionName = Template.SextillionName;
             SeptillionName = Template.SeptillionName;
           }, base.OnPropertyChanged);
