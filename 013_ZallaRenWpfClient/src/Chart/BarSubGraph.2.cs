@@ -148,7 +148,7 @@ namespace ZallaRen.WpfClient.Chart
 			Series series = DataSeries;
 			ICalendarAxis calendarAxis = TimeAxis;
 
-			double actualHeight = DesiredSize.Height;
+			double actualHeight = finalSize.Height;
 			// Axis coordinates count up from the bottom, so they are subtracted from the height. A
 			// null origin becomes NaN.
 			double originAxisPixel = actualHeight - valueAxis.GetPlotAreaCoordinate(valueAxis.Origin ?? double.NaN);
