@@ -122,9 +122,14 @@ namespace ZallaRen.WpfClient.Chart
 					{
 						// Stops at the year end so each new year restarts its steps at its own
 						// first week.
-						while (startIndexInSameYear <= endIndexInSameYear && startIndexInSameYear <= lastIndex)
+						while (startIndexInSameYear <= endIndexInSameYear && startIndexInSameYear <= lastIndex + this.Step)
 						{
 							yield return startIndexInSameYear;
+							if (startIndexInSameYear > lastIndex)
+							{
+								yield break;
+							}
+
 							startIndexInSameYear += this.Step;
 						}
 

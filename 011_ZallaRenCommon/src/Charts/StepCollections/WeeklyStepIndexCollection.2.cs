@@ -96,9 +96,14 @@ namespace ZallaRen.Common.Charts.StepCollections
 
 				while (index <= rangeMaximum + this.Step)
 				{
-					while (index <= endIndex && index <= rangeMaximum)
+					while (index <= endIndex && index <= rangeMaximum + this.Step)
 					{
 						yield return index;
+						if (index > rangeMaximum)
+						{
+							yield break;
+						}
+
 						index += this.Step;
 					}
 

@@ -102,10 +102,15 @@ namespace ZallaRen.Common.Charts.StepCollections
 
             while (indexLookedUpInWeekly <= rangeMaximum + step)
             {
-                // Yields only indices inside the current year and no greater than rangeMaximum.
-                while (indexLookedUpInWeekly <= endOfRangeIndex && indexLookedUpInWeekly <= rangeMaximum)
+                // Yields only indices inside the current year, up to one step past rangeMaximum.
+                while (indexLookedUpInWeekly <= endOfRangeIndex && indexLookedUpInWeekly <= rangeMaximum + step)
                 {
                     yield return indexLookedUpInWeekly;
+                    if (indexLookedUpInWeekly > rangeMaximum)
+                    {
+                        yield break;
+                    }
+
                     indexLookedUpInWeekly += step;
                 }
 
