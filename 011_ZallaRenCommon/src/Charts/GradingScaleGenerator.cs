@@ -46,14 +46,14 @@ public sealed class GradingScaleGenerator : IScaleGenerator
                     lastVisibleGradingIndex++;
                 }
 
-                // Trim leading space
+                // Extend over the leading space
                 double leadingSpace = gradings[firstVisibleGradingIndex].Value - bottom;
 
                 if (leadingSpace > 0)
                 {
                     // Keeps bottom on the step grid. With a grading at 10, step 5 and bottom 2,
-                    // the leading space is 8, so bottom becomes 10 - 5*1 = 5.
-                    bottom = gradings[firstVisibleGradingIndex].Value - (step * Math.Floor(leadingSpace / step));
+                    // the leading space is 8, so bottom becomes 10 - 5*2 = 0.
+                    bottom = gradings[firstVisibleGradingIndex].Value - (step * Math.Ceiling(leadingSpace / step));
                 }
                 else if (leadingSpace < 0)
                 {
@@ -65,8 +65,8 @@ public sealed class GradingScaleGenerator : IScaleGenerator
                 if (trailingSpace > 0)
                 {
                     // Mirrors the bottom case. With a grading at 20, step 5 and top 32, the
-                    // trailing space is 12, so top becomes 20 + 5*2 = 30.
-                    top = gradings[lastVisibleGradingIndex].Value + (step * Math.Floor(trailingSpace / step));
+                    // trailing space is 12, so top becomes 20 + 5*3 = 35.
+                    top = gradings[lastVisibleGradingIndex].Value + (step * Math.Ceiling(trailingSpace / step));
                 }
                 else if (trailingSpace < 0)
                 {

@@ -37,11 +37,11 @@ namespace ZallaRen.WpfClient.ChartCommon
                     }
                     // A positive diff means the nearest grading is above bottom, so bottom is
                     // moved down by whole steps. With gradings 0, 10, 20 and bottom -25, the
-                    // result is 0 - 10 * 2 = -20.
+                    // result is 0 - 10 * 3 = -30.
                     double diff = gradings[startIndex].Value - bottom;
                     if (diff > 0.0)
                     {
-                        bottom = gradings[startIndex].Value - (gradingStep * Math.Floor(diff / gradingStep));
+                        bottom = gradings[startIndex].Value - (gradingStep * Math.Ceiling(diff / gradingStep));
                     }
                     else if (diff < 0)
                     {
@@ -52,7 +52,7 @@ namespace ZallaRen.WpfClient.ChartCommon
                     diff = top - gradings[endIndex].Value;
                     if (diff > 0.0)
                     {
-                        top = gradings[endIndex].Value + (gradingStep * Math.Floor(diff / gradingStep));
+                        top = gradings[endIndex].Value + (gradingStep * Math.Ceiling(diff / gradingStep));
                     }
                     else if (diff < 0)
                     {
