@@ -19,7 +19,6 @@ namespace ZallaRen.WpfClient.ChartCommon
                 double r1 = low.Value.Radius;
                 double r2 = high.Value.Radius;
                 // Fails when both radii are non-positive or a marker is wider than half the width.
-                // r1 divides below, so a zero r1 with a positive r2 is not rejected here.
                 if ((r1 <= 0.0 && r2 <= 0.0) || (width < r1 * 2.0) || (width < r2 * 2.0))
                 {
                     return new Range<double>();
@@ -33,8 +32,8 @@ namespace ZallaRen.WpfClient.ChartCommon
                 }
                 // Solves the two linear equations that place v1 at r1 from the low edge and v2 at
                 // r2 from the high edge. For a log axis this is done in log space.
-                double min = (v2 + (v1 * ((r2 / r1) - (width / r1)))) / (1.0 - (width / r1) + (r2 / r1));
-                double max = ((width / r1) * (v1 - min)) + min;
+                double min = ((v2 * r1) + (v1 * (r2 - width))) / (r1 - width + r2);
+                double max = v2 + ((v2 - v1) * r2 / (width - r1 - r2));
                 if (isLogarithmic)
                 {
                     min = Math.Exp(min);
