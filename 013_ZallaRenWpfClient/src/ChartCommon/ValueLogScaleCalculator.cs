@@ -15,6 +15,10 @@ namespace ZallaRen.WpfClient.ChartCommon
             if (autoScaling)
             {
                 InitScaling();
+                if (Scaling != 0)
+                {
+                    Decimals = GetDecimalsForScale(Bottom, Step, TickMarks, Scaling);
+                }
             }
             else
             {
