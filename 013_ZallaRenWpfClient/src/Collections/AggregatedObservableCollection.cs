@@ -233,7 +233,7 @@ namespace ZallaRen.WpfClient.Collections {
       throw new InvalidOperationException("Collection is read-only.");
     }
     /// <summary>
-    /// Count and enumeration read the flat copy, while the indexer walks the child lists.
+    /// Count, enumeration and the indexer all read the flat copy.
     /// </summary>
     public int Count => m_aggregatedItems.Count;
     public bool IsReadOnly => true;
@@ -281,7 +281,7 @@ namespace ZallaRen.WpfClient.Collections {
       throw new InvalidOperationException("Collection is read-only.");
     }
     object IList.this[int index] {
-      // Unlike the typed indexer, this reads the flat copy directly.
+      // Like the typed indexer, this reads the flat copy directly.
       get => m_aggregatedItems[index];
       set {
         throw new InvalidOperationException("Collection is read-only.");
@@ -367,16 +367,11 @@ namespace ZallaRen.WpfClient.Collections {
     public T this[int index] {
       get {
         ArgumentOutOfRangeExceptionEx.ThrowIfNegative(index, nameof(index));
-        int overallCount = 0;
-        foreach (IReadOnlyList<T> childCollection
-                   in ChildCollections
-        ) {
-          // Walks the children to find the one holding the index, e.g. index 4 with children of 3
-          // and 2 items gives the second child's item at position 1.
-          if (overallCount + childCollection.Count > index) {
-            return childCollection[index - overallCount];
-          }
-          overallCount += childCollection.Count;
+        int overallCount = m_aggregatedItems.Count;
+        // The flat copy matches Count and the raised events, e.g. index 4 with children of 3
+        // and 2 items gives the second child's item at position 1.
+        if (index < overallCount) {
+          return m_aggregatedItems[index];
         }
         // Reached when the index is at or past the total size of all children.
         throw new ArgumentOutOfRangeException(
