@@ -337,10 +337,19 @@ namespace ZallaRen.WpfClient.Controls.BarChart
             }
 
             DesiredMarginState state = GetPrivateDesiredMarginState(element);
+            DesiredMarginState newState = (DesiredMarginState)e.NewValue;
             if(state != null &&
-               e.NewValue == null)
+               state != newState)
             {
                 state.RemoveMember(element);
+                SetPrivateDesiredMarginState(element, null);
+            }
+
+            if(newState != null &&
+               GetDesiredMargin(element) != default(Thickness))
+            {
+                SetPrivateDesiredMarginState(element, newState);
+                newState.EnsureMember(element);
             }
         }
 
