@@ -636,13 +636,13 @@ public partial class BinderToChartResourceViewModelBase : WindowViewModelBase<ID
             settings.Items.Remove(p);
             await m_settings.Save(settings).ConfigureAwait(true);
 
-            var selectedSize = p.IsWidth ? SelectedSizeProfile : p;
-            var selectedWidth = p.IsWidth ? p : SelectedWidthProfile;
+            var selectedSize = SelectedSizeProfile;
+            var selectedWidth = SelectedWidthProfile;
 
             await LoadProfiles().ConfigureAwait(true);
 
-            SelectedSizeProfile = selectedSize;
-            SelectedWidthProfile = selectedWidth;
+            SelectSizeProfile(selectedSize);
+            SelectWidthProfile(selectedWidth);
         }
         catch (Exception e)
         {
