@@ -454,6 +454,7 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 							// Overflow is taken from position presentationsPerPage onward, in
 							// order. A partial batch left in the buffer is prepended to the next
 							// page visited or ends up in the final page.
+							var insertAt = i + 1;
 							while (page.Channels.Count > presentationsPerPage)
 							{
 								// If page, and it contains too many child presentations, a new page should be inserted.
@@ -463,16 +464,19 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 								presentations.Add(overflowPresentation);
 								if (presentations.Count == presentationsPerPage)
 								{
-									page = new PageViewProperties(this.m_properties, m_properties.DefaultsView.PageView)
+									var newPage = new PageViewProperties(this.m_properties, m_properties.DefaultsView.PageView)
 									{
 										AnalysisChannelId = Manuscript.CreateChannelId(),
 										Name = "Page",
 									};
-									page.Channels.AddRange(presentations);
-									folder.Channels.Insert(i + 1, page);
+									newPage.Channels.AddRange(presentations);
+									folder.Channels.Insert(insertAt++, newPage);
 									presentations.Clear();
 								}
 							}
+							// The loop goes on after the new full pages, so a partial batch goes
+							// to the page after them and the order is kept.
+							i = insertAt - 1;
 							// If page, but it contains too few child presentations, we need to pull out a new item from the next pages.
 							var n = i + 1;
 							for (; n < folder.Channels.Count && page.Channels.Count < presentationsPerPage; n++)
