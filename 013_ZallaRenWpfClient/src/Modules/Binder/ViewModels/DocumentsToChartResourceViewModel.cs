@@ -103,6 +103,8 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 		{
 			TaskUtilities.VerifyAccess();
 
+			try
+			{
 			// Each chart path must carry a chart id; the document itself is then loaded from the
 			// path with its query removed.
 			Guid presentationId = path.ChartId.Value;
@@ -153,6 +155,11 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 				{
 					pi.ChartSizes = CreateChartSizeViewModel(GetCurrentSize(document, result));
 				}
+			}
+			}
+			catch (Exception ex)
+			{
+				ErrorSink.ReportError(ex, "Failed to load document");
 			}
 		}
 	}
