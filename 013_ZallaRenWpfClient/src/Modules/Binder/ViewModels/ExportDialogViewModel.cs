@@ -294,9 +294,11 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 
 		private bool CanExecuteExport(object arg)
 		{
-			// Export stays disabled while the range text fails to parse or the binder has no
-			// pages.
-			return IsPageRangesValid && PageCount > 0;
+			// Export stays disabled while the range text fails to parse, the binder has no
+			// pages, or the file name or directory fails validation.
+			return IsPageRangesValid && PageCount > 0
+				&& string.IsNullOrEmpty(this[nameof(FileName)])
+				&& string.IsNullOrEmpty(this[nameof(Directory)]);
 		}
 
 		private void ExecuteExport(object obj)
