@@ -104,12 +104,11 @@ namespace ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels
 
         /// <summary>
         /// Only the family takes part in matching; size, style, weight, stretch and unit are
-        /// ignored. Any argument that is not a FontFamily makes the cast throw.
+        /// ignored. Any argument that is not a FontFamily does not match.
         /// </summary>
         public override bool Matches(object o)
         {
-            var familyO = (FontFamily) o;
-            return Family.Equals(familyO);
+            return o is FontFamily familyO && Family.Equals(familyO);
         }
 
         public override VariableType InstanceType => VariableType.Font;
