@@ -20,6 +20,7 @@ namespace ZallaRen.WpfClient.Modules.ProfileManagement
 
         [ObservableProperty]
         [NotifyPropertyChangedFor(nameof(CanSave), nameof(IsSelectedProfile))]
+        [NotifyCanExecuteChangedFor(nameof(SaveCommand), nameof(DeleteProfileCommand), nameof(DuplicateProfileCommand))]
         private ProfileSettingsItem m_selectedProfile;
 
         public ProfileManagementViewModel(IProfileManagementView view, IProfileManagerService profileManagerService) : base(view)
