@@ -29,10 +29,13 @@ public sealed class SearchResultCaptureBuilder
 
 		// Definitions are deduplicated by type name ignoring case; the first one added for a type
 		// wins.
-		if (m_entityDefinitions.TrueForAll(d =>
-			!string.Equals(d.TypeName, definition.TypeName, StringComparison.OrdinalIgnoreCase)))
+		lock (m_lock)
 		{
-			m_entityDefinitions.Add(SearchResultCaptureEntityDefinition.Create(definition));
+			if (m_entityDefinitions.TrueForAll(d =>
+				!string.Equals(d.TypeName, definition.TypeName, StringComparison.OrdinalIgnoreCase)))
+			{
+				m_entityDefinitions.Add(SearchResultCaptureEntityDefinition.Create(definition));
+			}
 		}
 	}
 
