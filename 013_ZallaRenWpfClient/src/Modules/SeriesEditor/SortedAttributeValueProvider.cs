@@ -83,7 +83,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesEditor
                 results.Add(new AttributeValueViewModel("Not specified", null));
 
             DictionaryAttributeDefinition definition;
-            if ((await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false)).TryGetValue(definitionName, out definition))
+            if (definitionName != null && (await m_attributeCollectionSource.AttributeCollectionAsync.ConfigureAwait(false)).TryGetValue(definitionName, out definition))
             {
                 // An in-house list keeps the order given in the config file; only the fallback
                 // list is sorted by description.
@@ -187,7 +187,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesEditor
             string attributeName, object attributeValue)
         {
             if (attributeName == null)
-                throw new ArgumentNullException(nameof(attributeName));
+                return false;
             if (attributeValue == null)
                 throw new ArgumentNullException(nameof(attributeValue));
 
@@ -207,7 +207,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesEditor
             TryGetInHouseValueListForDefinition(string definition)
         {
             if (definition == null)
-                throw new ArgumentNullException(nameof(definition));
+                return null;
 
             IEnumerable<DictionaryAttributeValue> cachedValues;
             var lists = await m_specificValueLists.Value.ConfigureAwait(false);
