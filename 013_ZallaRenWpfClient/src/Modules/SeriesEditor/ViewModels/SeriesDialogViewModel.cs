@@ -35,10 +35,13 @@ namespace ZallaRen.WpfClient.Modules.SeriesEditor.ViewModels
             m_undoManager.UndoStackChanged += HandleUndoStackChanged;
             m_undoManager.RedoStackChanged += HandleRedoStackChanged;
 
-            // Without a series, OK stays disabled, because the required-data flag is only updated
-            // by series change events.
+            // Without a series, OK stays disabled; otherwise the required-data flag is computed here
+            // and then updated by series change events.
             if (Series != null)
+            {
                 Series.PropertyChanged += SeriesPropertyChanged;
+                HasAllRequiredData = Series.HasAllRequiredData();
+            }
         }
 
         protected override bool CanShowHelp => true;
