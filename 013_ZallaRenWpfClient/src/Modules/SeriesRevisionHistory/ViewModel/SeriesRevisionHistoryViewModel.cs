@@ -71,6 +71,8 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
                 case nameof(TableModel.Properties.EndTime):
                 case nameof(TableModel.Properties.EndAtShortest):
                 case nameof(TableModel.Properties.StartAtShortest):
+                    if (TableModel.TitleResult == null)
+                        break;
                     var instruction = TimeSeriesTablePresentation.CreateTableFormatInstruction(TableModel.Properties, new SeriesTableFormattingInstruction.SeriesTitleGeneratorResult(TableModel.TitleResult.CommonTitle, TableModel.TitleResult.UniqueTitles), m_seriesList);
                     TableModel.SuggestedStartIndex = instruction.SuggestedStartIndex;
                     TableModel.SuggestedEndIndex = instruction.SuggestedEndIndex;
