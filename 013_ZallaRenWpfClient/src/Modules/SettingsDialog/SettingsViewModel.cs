@@ -71,7 +71,7 @@ public class SettingsViewModel : ViewModel<ISettingsView>, IAppSettingsHost
         {
             this.m_cancellationTokenSource.Cancel();
         }
-        else
+        else if (!IsSaving)
         {
             CloseAfterCancel();
         }
