@@ -37,6 +37,12 @@ namespace ZallaRen.WpfClient.Modules.SocialMediaShareUtilities
                 return null;
             }
 
+            if (visualToRender.ActualWidth == 0 || visualToRender.ActualHeight == 0)
+            {
+                errorSink.ReportError("The rendered chart had zero size. Height={0}, Width={1}", visualToRender.ActualHeight, visualToRender.ActualWidth);
+                return null;
+            }
+
             RenderTargetBitmap target;
 
             // Pixel size scales with dpi over the WPF 96 unit: a 400 x 300 element at 192 dpi
