@@ -274,7 +274,13 @@ public class PublishedAssetFactory
 
     private static XElement CreateAttributeValueElement(DictionaryAttributeValue attributeValue)
     {
+        return CreateAttributeValueElement(attributeValue, new HashSet<DictionaryAttributeValue>(ReferenceEqualityComparer.Instance));
+    }
+
+    private static XElement CreateAttributeValueElement(DictionaryAttributeValue attributeValue, HashSet<DictionaryAttributeValue> path)
+    {
         var attributeValueElement = new XElement(PublishedAssetXmlNamespace + "AttributeValue");
+        path.Add(attributeValue);
         AddDescriptions(attributeValue.LanguageEntries, attributeValueElement);
         attributeValueElement.Add(new XAttribute(PublishedAssetXmlNamespace + nameof(attributeValue.ServerId), attributeValue.ServerId));
         if (attributeValue.Value != null)
@@ -282,14 +288,16 @@ public class PublishedAssetFactory
         if (attributeValue.AttributeDefinitionId != null)
             attributeValueElement.Add(new XAttribute(PublishedAssetXmlNamespace + nameof(attributeValue.AttributeDefinitionId), attributeValue.AttributeDefinitionId));
         AddComments(attributeValue.LanguageEntries, attributeValueElement);
-        // Sub-values and parent values are written in full through recursion, each into its own
-        // Children or Parents element.
+        // Sub-values and parent values are written through recursion, each into its own
+        // Children or Parents element; values already on the current recursion path are skipped.
         if (attributeValue.CurrentSubValues != null)
         {
             var childrenElement = new XElement(PublishedAssetXmlNamespace + "Children");
             foreach (var sub in attributeValue.CurrentSubValues)
             {
-                var childElement = CreateAttributeValueElement(sub);
+                if (path.Contains(sub))
+                    continue;
+                var childElement = CreateAttributeValueElement(sub, path);
                 childrenElement.Add(childElement);
             }
 
@@ -301,13 +309,16 @@ public class PublishedAssetFactory
             var parentElement = new XElement(PublishedAssetXmlNamespace + "Parents");
             foreach (var parent in attributeValue.CurrentParentValues)
             {
-                var childElement = CreateAttributeValueElement(parent);
+                if (path.Contains(parent))
+                    continue;
+                var childElement = CreateAttributeValueElement(parent, path);
                 parentElement.Add(childElement);
             }
 
             attributeValueElement.Add(parentElement);
         }
 
+        path.Remove(attributeValue);
         return attributeValueElement;
     }
 
