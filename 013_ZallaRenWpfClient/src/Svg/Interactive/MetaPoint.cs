@@ -71,7 +71,7 @@ namespace ZallaRen.WpfClient.Svg.Interactive
                     var fillAttribute = element.Attribute("fill");
                     // When ClearType is active: #010203
                     // When ClearType is not active: #020304
-                    if (fillAttribute != null && fillAttribute.Value == "#020304")
+                    if (fillAttribute != null && (fillAttribute.Value == "#020304" || fillAttribute.Value == "#010203"))
                     {
                         return element.Value.StartsWith(TextPrefix, StringComparison.InvariantCulture);
                     }
