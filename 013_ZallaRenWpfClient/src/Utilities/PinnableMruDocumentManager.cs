@@ -275,7 +275,7 @@ namespace ZallaRen.WpfClient.Utilities
                     PinnableMri pinner = new(mru.Mri);
                     PropertyChangedEventManager.AddListener(pinner, this, nameof(PinnableMri.IsPinned));
 
-                    m_recentFiles.Add(pinner);
+                    m_recentFiles.Insert(currentPosition++, pinner);
                 }
             }
         }
