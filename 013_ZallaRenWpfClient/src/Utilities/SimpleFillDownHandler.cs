@@ -145,6 +145,8 @@ namespace ZallaRen.WpfClient.Utilities
 
       foreach (var name in names)
       {
+        index = null;
+
         var propertyInfo = m_type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance);
 
         // A name such as "[2]" that is not a property picks the type's first single-parameter
@@ -186,6 +188,11 @@ namespace ZallaRen.WpfClient.Utilities
 
     protected virtual void PerformFillDown(PropertyInfo propertyInfo, DataGridHeaderContainer header, T source, IEnumerable<T> targets, object[] index)
     {
+      if (propertyInfo == null)
+      {
+        return;
+      }
+
       var sourceValue = propertyInfo.GetValue(source, index);
 
       // The source row is excluded by Equals, so it is never overwritten.
