@@ -90,8 +90,8 @@ namespace Belnetor.ComApi
             Container.Resolve<IResetManager>().NotifyInitializationCompleted();
             Container.Resolve<IUsageCounter>().Increment("Belnetor.ComApi.Start."+ Process.GetCurrentProcess().ProcessName +"."+ (Environment.Is64BitProcess ? "x64" : "x86"));
 
-            // Events only start after a successful login; Dispose assumes this field is set, so it
-            // relies on RunCore having completed.
+            // Events only start after a successful login; Dispose tolerates this field being unset
+            // when RunCore did not complete.
             m_maintenanceEvents = new MaintenanceEvents();
             m_maintenanceEvents.Hourly += (sender, e) => Container.Resolve<IDictionaryAttributeCollectionSource>().DoIncrementalUpdate(true);
             m_maintenanceEvents.Daily += (sender, e) => DefaultDataSeriesRegistration.ScavengeCaches(Container);
@@ -111,7 +111,7 @@ namespace Belnetor.ComApi
             if (disposing)
             {
                 m_usageCounter?.Store();
-                m_maintenanceEvents.Dispose();
+                m_maintenanceEvents?.Dispose();
             }
         }
 
