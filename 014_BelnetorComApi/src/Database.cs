@@ -1146,7 +1146,24 @@ namespace Belnetor.ComApi
 			}
 
 			//Map the results when request is complete
-			calcRequest.ContinueWith(list => ProcessCalculationResult(seriesRequest, list.Result, requestedSeries), CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+			calcRequest.ContinueWith(list =>
+			{
+				if (list.IsFaulted)
+				{
+					foreach (var request in requestedSeries)
+						request.TrySetException(list.Exception!.InnerExceptions);
+					return;
+				}
+
+				if (list.IsCanceled)
+				{
+					foreach (var request in requestedSeries)
+						request.TrySetCanceled();
+					return;
+				}
+
+				ProcessCalculationResult(seriesRequest, list.Result, requestedSeries);
+			}, CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
 
 			//Return
 			return retvalObs;
