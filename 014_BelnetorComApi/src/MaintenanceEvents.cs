@@ -17,6 +17,8 @@ namespace Belnetor.ComApi
 
         private DateTime m_nextDaily;
 
+        private readonly object m_lock = new object();
+
         public MaintenanceEvents()
         {
             var now = DateTime.Now;
@@ -47,26 +49,37 @@ namespace Belnetor.ComApi
             DateTime now = DateTime.Now;
             // Only one event fires per tick: on the first ticks FiveMinutes fires, Hourly a minute
             // later, Daily a minute after that.
-            if (now > m_nextFiveMinutes)
+            // The next deadline counts from when the event fired, not from the previous
+            // deadline, so times drift by up to a minute.
+            if (TryAdvance(ref m_nextFiveMinutes, now, new TimeSpan(0, 0, 5, 0)))
             {
                 FiveMinutes?.Invoke(this, EventArgs.Empty);
-                // The next deadline counts from when the event fired, not from the previous
-                // deadline, so times drift by up to a minute.
-                m_nextFiveMinutes = now + new TimeSpan(0, 0, 5, 0);
                 return;
             }
 
-            if (now > m_nextHourly)
+            if (TryAdvance(ref m_nextHourly, now, new TimeSpan(0, 1, 0, 0)))
             {
                 Hourly?.Invoke(this, EventArgs.Empty);
-                m_nextHourly = now + new TimeSpan(0, 1, 0, 0);
                 return;
             }
 
-            if (now > m_nextDaily)
+            if (TryAdvance(ref m_nextDaily, now, new TimeSpan(1, 0, 0, 0)))
             {
                 Daily?.Invoke(this, EventArgs.Empty);
-                m_nextDaily = now + new TimeSpan(1, 0, 0, 0);
+            }
+        }
+
+        private bool TryAdvance(ref DateTime deadline, DateTime now, TimeSpan period)
+        {
+            lock (m_lock)
+            {
+                if (now <= deadline)
+                {
+                    return false;
+                }
+
+                deadline = now + period;
+                return true;
             }
         }
     }
