@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ZallaRen.Common;
 using ZallaRen.AnalyticsProperties.Analyses.Common;
@@ -14,9 +15,60 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
 
         /// <summary>
         /// Getter-only and never replaced, so bindings stay attached and loading or copying must
-        /// fill this collection in place.
+        /// fill this collection in place. Stored as channels, like the other container lists.
         /// </summary>
+        [ManuscriptChannelsProperty]
         public ObservableCollection<BlockProperties> Channels { get; } = new ObservableCollection<BlockProperties>();
 
+        /// <summary>
+        /// Loads the child blocks: stored children update the ones with the same id, new ones come
+        /// from the factory, and children no longer stored are removed.
+        /// </summary>
+        protected override void LoadRecordFromStoreGenerated(ManuscriptPropertiesBase __store, IConverter __converter, IRecordFactory __factory)
+        {
+            base.LoadRecordFromStoreGenerated(__store, __converter, __factory);
+            var __channels = Channels;
+            var dictionary = new Dictionary<string, BlockProperties>();
+            foreach (var item in __channels)
+            {
+                if (item.AnalysisChannelId is { } _id)
+                {
+                    dictionary[_id] = item;
+                }
+            }
+
+            foreach (var item in __store.Channels)
+            {
+                var _id = item.Id;
+                if (dictionary.TryGetValue(_id, out var match))
+                {
+                    item.LoadRecord(match, __converter, __factory);
+                    dictionary.Remove(_id);
+                    continue;
+                }
+
+                var record = (BlockProperties)__factory.Create(typeof(BlockProperties), _id, item);
+                if (record != null)
+                {
+                    item.LoadRecord(record, __converter, __factory);
+                    record.AnalysisChannelId = _id;
+                    if (__factory.ShouldAdd == null || __factory.ShouldAdd(_id, record))
+                    {
+                        __channels.Add(record);
+                    }
+                }
+            }
+
+            foreach (var doomed in dictionary.Values)
+            {
+                if (__factory.ShouldDelete == null || __factory.ShouldDelete(doomed))
+                {
+                    __channels.Remove(doomed);
+                }
+            }
+
+            OrderedChannelSorter.Sort(__channels);
+            (this as IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();
+        }
     }
 }

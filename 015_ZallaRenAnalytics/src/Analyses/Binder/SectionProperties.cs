@@ -17,9 +17,10 @@ namespace ZallaRen.Analytics.Analyses.Binder
         }
 
         /// <summary>
-        /// Has no ManuscriptChannelsProperty attribute, unlike the other container Channels lists
+        /// Has the ManuscriptChannelsProperty attribute, like the other container Channels lists
         /// here.
         /// </summary>
+        [ManuscriptChannelsProperty]
         public ObservableCollection<BlockProperties> Channels { get; } = new ObservableCollection<BlockProperties>();
 
     }
