@@ -358,15 +358,17 @@ public sealed class CalculationResult {
 			var lookupIndex =
 				m_usedFunctions.FindIndex(t => Equals(t.ParsedFunction, result));
 			if (lookupIndex < 0) {
+				if (result.SourceId != null) {
+					m_usedFunctions.Add((result, isDirectlyUsed));
+				}
+
 				AddUsedFunctions(result.UsedFunctions, result.SourceId == null);
 			}
 
 			// A function seen before that is now reached directly is upgraded to IsUsed = true.
 			// The flag never goes back from true to false.
 			if (result.SourceId != null) {
-				if (lookupIndex < 0) {
-					m_usedFunctions.Add((result, isDirectlyUsed));
-				} else if (isDirectlyUsed) {
+				if (lookupIndex >= 0 && isDirectlyUsed) {
 					m_usedFunctions[lookupIndex] = (m_usedFunctions[lookupIndex].ParsedFunction, true);
 				}
 			}
