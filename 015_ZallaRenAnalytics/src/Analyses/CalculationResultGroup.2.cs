@@ -35,9 +35,11 @@ namespace ZallaRen.Analytics.Analyses
 
         public IEnumerable<ChannelCalculationResult> GetCalculationResultsForSettingsChannel(string settingsId)
         {
-            // Runs lazily without the lock, so enumerating while another thread stores or removes
-            // can throw.
-            return m_channelResultsByOutputChannelId.Values.Where(x => x.SettingsId == settingsId);
+            // The filter runs once, under the lock, on the dictionary as it is when called.
+            lock (m_lock)
+            {
+                return m_channelResultsByOutputChannelId.Values.Where(x => x.SettingsId == settingsId).ToList();
+            }
         }
 
         public void StoreChannelCalculationResult(ChannelCalculationResult result)
@@ -90,9 +92,18 @@ namespace ZallaRen.Analytics.Analyses
         }
 
         /// <summary>
-        /// Live view of the dictionary values, not a copy, and read without the lock.
+        /// Copy of the dictionary values, taken under the lock.
         /// </summary>
-        public IReadOnlyCollection<ChannelCalculationResult> ChannelCalculationResults => m_channelResultsByOutputChannelId.Values;
+        public IReadOnlyCollection<ChannelCalculationResult> ChannelCalculationResults
+        {
+            get
+            {
+                lock (m_lock)
+                {
+                    return m_channelResultsByOutputChannelId.Values.ToList();
+                }
+            }
+        }
 
         private void VerifyState()
         {
