@@ -34,13 +34,16 @@ public sealed class CalculationResultGroup
     public IEnumerable<ChannelCalculationResult>
         GetCalculationResultsForSettingsChannel(string settingsId)
     {
-        // The filter is lazy, so it runs on the dictionary as it is when enumerated.
-        return m_channelResultsByOutputChannelId.Values
-            .Where(x =>
-            {
-                var value = x.SettingsId;
-                return value == settingsId;
-            });
+        // The filter runs once, on the dictionary as it is when called.
+        lock (m_lock)
+        {
+            return m_channelResultsByOutputChannelId.Values
+                .Where(x =>
+                {
+                    var value = x.SettingsId;
+                    return value == settingsId;
+                }).ToList();
+        }
     }
 
     public void
@@ -89,7 +92,15 @@ public sealed class CalculationResultGroup
     }
 
     public IReadOnlyCollection<ChannelCalculationResult> ChannelCalculationResults
-        => m_channelResultsByOutputChannelId.Values;
+    {
+        get
+        {
+            lock (m_lock)
+            {
+                return m_channelResultsByOutputChannelId.Values.ToList();
+            }
+        }
+    }
 
     private void VerifyState()
     {
