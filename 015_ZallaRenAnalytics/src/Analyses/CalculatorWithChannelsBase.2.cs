@@ -584,8 +584,15 @@ namespace ZallaRen.Analytics.Analyses
 
         private bool InspectTaskResult(Task workTask, IProgressReportTracker parentProgressTracker, TCalculationTask calculationTask, int progressPerTask)
         {
-            // Only faulted tasks have an exception; completed and cancelled tasks both pass, so a
-            // task cancelled without faulting counts as successful here.
+            // Only faulted tasks have an exception, so a task cancelled without faulting is
+            // caught here and stops the run.
+            if (workTask.IsCanceled)
+            {
+                parentProgressTracker.Tick(progressPerTask);
+                Logger.LogDebug("Calculating task cancelled.");
+                return false;
+            }
+
             var excp = workTask.Exception;
             if (excp == null)
             {
@@ -959,6 +966,7 @@ namespace ZallaRen.Analytics.Analyses
             // Features of this analysis need to be handled by the analyses:
             //  1. No need to handle any inter-dependencies, as there are none
             var commonParsedProperties = new TCommonProperties();
+            analysisProperties.ApplyVariables(typeof(TCommonProperties), inputData.VariableLookup, Converter);
             analysisProperties.LoadRecord(commonParsedProperties, Converter, m_recordFactory);
 
             // Setup input channel settings
