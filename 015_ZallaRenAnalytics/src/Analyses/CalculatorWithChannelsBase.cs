@@ -608,6 +608,13 @@ namespace ZallaRen.Analytics.Analyses
             TCalculationTask calculationTask,
             int progressPerTask)
         {
+            if (workTask.IsCanceled)
+            {
+                parentProgressTracker.Tick(progressPerTask);
+                Logger.LogDebug("Calculating task cancelled.");
+                return false;
+            }
+
             var exception = workTask.Exception;
             if (exception == null)
             {
@@ -917,6 +924,7 @@ namespace ZallaRen.Analytics.Analyses
             result.InitiateForNewData(analysisProperties, inputData.VariableLookup);
 
             var commonProperties = new TCommonProperties();
+            analysisProperties.ApplyVariables(typeof(TCommonProperties), inputData.VariableLookup, Converter);
             analysisProperties.LoadRecord(commonProperties, Converter, m_recordFactory);
 
             // Set lists as settings channels
