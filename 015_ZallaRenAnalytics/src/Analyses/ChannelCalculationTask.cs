@@ -103,7 +103,7 @@ namespace ZallaRen.Analytics.Analyses
         protected virtual MetaAttributeCollection CreateChannelMetaAttributes(string analysisDescription, AnalysisUnits analysisUnits, TChannelProperties properties, ChannelCalculationResult inputResult)
         {
             // Add standard meta attributes
-            if ((string.IsNullOrEmpty(analysisDescription) && analysisUnits.SeriesDisplayUnit == null) || inputResult.MetaAttributes == null)
+            if ((string.IsNullOrEmpty(analysisDescription) && analysisUnits.SeriesDisplayUnit == null && string.IsNullOrEmpty(analysisUnits.SeriesUnit)) || inputResult.MetaAttributes == null)
             {
                 return null;
             }
