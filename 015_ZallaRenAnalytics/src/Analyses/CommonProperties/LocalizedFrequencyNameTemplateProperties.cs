@@ -15,10 +15,10 @@ namespace ZallaRen.Analytics.Analyses.CommonProperties
         IFrequencyLanguageProvider
     {
         /// <summary>
-        /// The fields start null while the saved defaults are "Q" and "W", so a new instance
-        /// differs from the saved default until set.
+        /// The fields start at the saved defaults "Q" and "W", so a new instance
+        /// matches the saved default until set.
         /// </summary>
-        private string m_quarterlyFrequencyPrefix;
+        private string m_quarterlyFrequencyPrefix = "Q";
 
         [ManuscriptProperty("The prefix to use when desplaying dates representing quarterly frequency, for example Q1", Default = "Q")]
         public string QuarterlyFrequencyPrefix
@@ -27,7 +27,7 @@ namespace ZallaRen.Analytics.Analyses.CommonProperties
             set => this.UpdateProperty(ref m_quarterlyFrequencyPrefix, value);
         }
 
-        private string m_weeklyFrequencyPrefix;
+        private string m_weeklyFrequencyPrefix = "W";
 
         [ManuscriptProperty("The prefix to use when desplaying dates representing quarterly frequency, for example W1", Default = "W")]
         public string WeeklyFrequencyPrefix
