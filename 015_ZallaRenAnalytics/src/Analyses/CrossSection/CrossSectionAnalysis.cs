@@ -413,16 +413,14 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
                 var ordinalResult = result.OrdinalSeries.FindChannelCalculationResult(operation.ChannelId + "O");
                 if (ordinalResult is not null)
                 {
-                    // An error stored at announce time ends this operation, and the time-series
-                    // output is then skipped too.
+                    // An error stored at announce time leaves the category output as it is; the
+                    // time-series output is still calculated.
                     if (ordinalResult.ErrorMessage is not null)
                     {
-                        return;
                     }
-
                     // A missing category calendar marks the output with an error but, unlike the
                     // time-series branch, still goes on to the time series.
-                    if (ordinalCalendar == null)
+                    else if (ordinalCalendar == null)
                     {
                         ordinalResult.ErrorMessage = "One or more input series contains errors";
                     }
