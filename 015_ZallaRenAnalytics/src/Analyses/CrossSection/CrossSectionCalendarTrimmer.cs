@@ -24,7 +24,7 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 			int startIndex = 0;
 			List<ObservationValueCollection> seriesValues = includedSeriesList.Select(a => a.Observations).ToList();
 
-			for (int i = originalStartIndex; i < calendar.Count; i++)
+			for (int i = originalStartIndex; i < originalStartIndex + calendar.Count; i++)
 			{
 				var inspectIndex = i;
 				// Stops at the limit even if values are still missing, so the start is never moved
@@ -42,7 +42,7 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 			// The end loop compares i against this shifted limit but reads values at i +
 			// originalStartIndex, so the limit is expressed relative to the calendar start.
 			int endIndexLimitLocal = endIndexLimit - originalStartIndex;
-			for (int i = calendar.Count - 1; i >= originalStartIndex; i--)
+			for (int i = calendar.Count - 1; i >= 0; i--)
 			{
 				{
 					var inspectIndex = i;
