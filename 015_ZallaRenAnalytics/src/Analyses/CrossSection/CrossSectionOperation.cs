@@ -189,7 +189,7 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 
         /// <summary>
         /// The copy gets a freshly created channel id so it never shares an id with its source.
-        /// Only Function and Parameter are copied; the rest take their defaults.
+        /// Only Function, Parameter and Length are copied; the rest take their defaults.
         /// </summary>
         public CrossSectionOperation Clone()
         {
@@ -198,6 +198,7 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
                 ChannelId = ManuscriptPropertiesBase.CreateChannelPropertiesId(),
                 Function = Function,
                 Parameter = Parameter,
+                Length = Length,
             };
         }
 
