@@ -556,8 +556,8 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 
 		private static void CalculateCorrelationForAllValues(int windowLength, IProgressReportTracker calculationTracker, int valueCount, int startIndex, int observations, Vector[] vectors, Vector values, bool absolute)
 		{
-			// Here values may be NaN; pairs with a NaN at the current position are skipped and
-			// their states left unchanged.
+			// Here values may be NaN; pairs with a NaN at the current position are skipped, with
+			// only the leaving observation removed from their states.
 			var states = new CorrelationState[valueCount];
 
 			bool anyValid = false;
@@ -592,6 +592,18 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 					{
 						// Skips every pair that uses series j so stateIndex stays aligned with the
 						// pair order.
+						if (i >= windowLength && !double.IsNaN(vectorX[posSubtract]))
+						{
+							for (int k = j + 1; k < vectors.Length; ++k)
+							{
+								double yLeaving = vectors[k][posSubtract];
+								if (!double.IsNaN(yLeaving))
+								{
+									states[stateIndex + k - j - 1].Subtract(vectorX[posSubtract], yLeaving);
+								}
+							}
+						}
+
 						stateIndex += vectors.Length - j - 1;
 						continue;
 					}
@@ -607,6 +619,11 @@ namespace ZallaRen.Analytics.Analyses.CrossSection
 						double currentY = vectorY[posCurrent];
 						if (double.IsNaN(currentY))
 						{
+							if (!double.IsNaN(currentSubtractX) && !double.IsNaN(vectorY[posSubtract]))
+							{
+								states[stateIndex].Subtract(currentSubtractX, vectorY[posSubtract]);
+							}
+
 							++stateIndex;
 							continue;
 						}
