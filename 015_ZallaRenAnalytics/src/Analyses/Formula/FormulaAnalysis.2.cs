@@ -447,10 +447,9 @@ namespace ZallaRen.Analytics.Analyses.Formula
                             // then a generic text, in that order of preference.
                             if (value == null)
                             {
-                                // This cast assumes the single-result shape; for a list error
-                                // shape it throws, and the outer catch then reports the cast
-                                // message on every result.
-                                var errorsL = (HashSet<string>)listErrors;
+                                // A list error shape gives no single error set here, so the
+                                // exception message or the generic text is used.
+                                var errorsL = listErrors as HashSet<string>;
                                 foreach (var r in channel.ChannelCalculationResults)
                                 {
                                     r.ErrorMessage = errorsL?.WhereNotNull().FirstOrDefault() ??
@@ -609,7 +608,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                         if (cr.ErrorMessage == null)
                         {
                             var series = channel.Series;
-                            cr.Series = new Series(series.Name, series.PrimaryName, series.Observations, refCal,
+                            cr.Series = series == null ? null : new Series(series.Name, series.PrimaryName, series.Observations, refCal,
                                 cr.MetaAttributes, series.Labels);
                         }
                     }

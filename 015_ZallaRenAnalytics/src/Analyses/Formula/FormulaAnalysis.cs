@@ -505,7 +505,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                                     // text.
                                     case null:
                                     {
-                                        var inputErrorsGrouped = (HashSet<string>) errors;
+                                        var inputErrorsGrouped = errors as HashSet<string>;
 
                                         foreach (var channelResult in channel.ChannelCalculationResults)
                                         {
@@ -683,7 +683,7 @@ namespace ZallaRen.Analytics.Analyses.Formula
                             }
 
                             var inputSeries = inputResult.Series;
-                            outputResult.Series = new Series(inputSeries.Name, inputSeries.PrimaryName,
+                            outputResult.Series = inputSeries == null ? null : new Series(inputSeries.Name, inputSeries.PrimaryName,
                                 inputSeries.Observations, calendar, outputResult.MetaAttributes,
                                 inputSeries.Labels);
                         }
