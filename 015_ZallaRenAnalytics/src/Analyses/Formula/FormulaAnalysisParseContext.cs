@@ -107,8 +107,8 @@ namespace ZallaRen.Analytics.Analyses.Formula
                         }
 
                         // Positions are assumed to line up across parent and child lists;
-                        // ElementAt throws when a child list is shorter than the index.
-                        var childItem = childListProperties.ListItems.ElementAt(index);
+                        // a child list shorter than the index yields no item and is skipped.
+                        var childItem = childListProperties.ListItems.ElementAtOrDefault(index);
                         if (childItem is null)
                         {
                             return null;
