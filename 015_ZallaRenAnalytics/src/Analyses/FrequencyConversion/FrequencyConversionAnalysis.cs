@@ -95,7 +95,7 @@ namespace ZallaRen.Analytics.Analyses.FrequencyConversion
                 // to start at its series' first observation. The flag records whether partial
                 // periods are kept, that is, anything other than None.
                 List<ValueTuple<SeriesCalendar, bool>> calendars = (from a in calculationTaskArray
-                    where string.IsNullOrEmpty(a.InputCalculationResult.ErrorMessage)
+                    where string.IsNullOrEmpty(a.InputCalculationResult.ErrorMessage) && a.InputCalculationResult.Series != null
                     select new
                         { Series = a.InputCalculationResult.Series, PartialPeriod = a.ChannelProperties.PartialPeriodsMethod != PartialPeriodsToLowerMethod.None } into x
                     select new ValueTuple<SeriesCalendar, bool>(
