@@ -64,12 +64,12 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             }
 
             /// <summary>
-            /// TryAdd keeps the first entry, so a duplicate channel id keeps its first setting
-            /// silently.
+            /// The latest entry replaces any earlier one, so a repeated channel id takes its
+            /// newest setting.
             /// </summary>
             public void Add(string channelId, IHistogramChannelOutputData data)
             {
-                m_channelData.TryAdd(channelId, data);
+                m_channelData[channelId] = data;
             }
         }
 

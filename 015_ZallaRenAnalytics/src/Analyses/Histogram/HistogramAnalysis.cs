@@ -803,9 +803,9 @@ namespace ZallaRen.Analytics.Analyses.Histogram
 
             public void Add(string channelId, IHistogramChannelOutputData data)
             {
-                // TryAdd keeps the first entry, so a repeated channel id keeps its earlier
-                // setting.
-                m_channelData.TryAdd(channelId, data);
+                // The latest entry replaces any earlier one, so a repeated channel id takes its
+                // newest setting.
+                m_channelData[channelId] = data;
             }
         }
 
