@@ -120,7 +120,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             if (value < m_root.LowerBounds)
             {
                 var d = value - m_root.LowerBounds;
-                return (int)System.Math.Floor(d.Value / BinSize.Value);
+                return (int)System.Math.Ceiling(d.Value / BinSize.Value) - 1;
             }
 
             return (int)System.Math.Ceiling((value - m_root.UpperBounds).Value / BinSize.Value);
