@@ -112,7 +112,7 @@ namespace ZallaRen.Analytics.Analyses.Histogram
             if (value < new ObservationValue(0.0))
             {
                 var d = value - new ObservationValue(0.0);
-                return (int)System.Math.Floor(d.Value / BinSize.Value);
+                return (int)System.Math.Ceiling((d - BinSize).Value / BinSize.Value);
             }
 
            return (int)System.Math.Ceiling((value - BinSize).Value / BinSize.Value);
