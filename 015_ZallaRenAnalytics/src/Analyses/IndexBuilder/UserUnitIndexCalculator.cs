@@ -79,10 +79,10 @@ public sealed class UserUnitIndexCalculator : IndexWithUserWeightCalculator
             // Cancelling returns without assigning IndexSeries, so any earlier result is kept.
             if (coordinator.CancellationPending) return;
             // First do we need to update the weights for the series
-            if (i >= nextValueDateIndex)
+            while (i >= nextValueDateIndex)
             {
-                // Only one weight set is advanced per step, so two entries starting on the same
-                // index leave the second applied one step late.
+                // Every weight set starting at or before this index is applied in turn, so the
+                // latest one that applies is in use.
                 currentWeight = CustomWeights[nextWeightIndex].Second;
                 nextWeightIndex++;
                 nextValueDateIndex = CustomWeights.Count > nextWeightIndex ? CustomWeights[nextWeightIndex].First : int.MaxValue;

@@ -50,7 +50,7 @@ public sealed class UserWeightAggregateCalculator : IndexWithUserWeightCalculato
             // Cancelling returns without assigning IndexSeries.
             if (coordinator.CancellationPending) return;
             // First do we need to update the weights for the series
-            if (i >= nextValueDateIndex)
+            while (i >= nextValueDateIndex)
             {
                 currentWeight = CustomWeights[nextWeightIndex].Second;
                 nextWeightIndex++;
