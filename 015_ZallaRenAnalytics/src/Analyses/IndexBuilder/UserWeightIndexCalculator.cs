@@ -94,6 +94,7 @@ public sealed class UserWeightIndexCalculator : IndexWithUserWeightCalculator
             }
 
             ObservationValue newSum = new ObservationValue(0);
+            bool hasComponent = false;
             for (int k = 0; k < ActiveSeries.Count; ++k)
             {
                 // The normalized weights sum to one, so equal ratios of 1.1 give newSum 1.1 and
@@ -102,12 +103,13 @@ public sealed class UserWeightIndexCalculator : IndexWithUserWeightCalculator
                 if (!component.IsMissing)
                 {
                     newSum += component;
+                    hasComponent = true;
                 }
             }
 
             // For example, a scaler of 100 and newSum 1.05 give 105, which becomes the new scaler
             // if a rebase follows.
-            ObservationValue newIndex = indexScaler * newSum;
+            ObservationValue newIndex = hasComponent ? indexScaler * newSum : indexScaler;
             observations[j] = newIndex;
 
             // Determine if we need to mark for recalculation on next point
@@ -116,11 +118,15 @@ public sealed class UserWeightIndexCalculator : IndexWithUserWeightCalculator
             // from the ratio i to i+1.
             if (i >= nextValueDateIndex)
             {
-                // Date has changed on next iteration, so recalculate weights
+                // Date has changed on next iteration, so recalculate weights; every set starting
+                // at or before this index is passed, so the latest one that applies is used.
                 relaculateWeights = true;
-                currentWeightsUsed++;
-                int nextIndex = currentWeightsUsed + 1;
-                nextValueDateIndex = CustomWeights.Count > nextIndex ? CustomWeights[nextIndex].First : int.MaxValue;
+                while (i >= nextValueDateIndex)
+                {
+                    currentWeightsUsed++;
+                    int nextIndex = currentWeightsUsed + 1;
+                    nextValueDateIndex = CustomWeights.Count > nextIndex ? CustomWeights[nextIndex].First : int.MaxValue;
+                }
             }
             else
             {
@@ -135,6 +141,11 @@ public sealed class UserWeightIndexCalculator : IndexWithUserWeightCalculator
                             relaculateWeights = true;
                             break;
                         }
+                    }
+                    else if (!IsZero(CustomWeights[currentWeightsUsed].Second[k]) && !ActiveSeries[k].Series.Observations[i].IsMissing && !ActiveSeries[k].Series.Observations[i + 1].IsMissing)
+                    {
+                        relaculateWeights = true;
+                        break;
                     }
                 }
             }
@@ -182,8 +193,8 @@ public sealed class UserWeightIndexCalculator : IndexWithUserWeightCalculator
         // Handle zero weight series
         if (IsZero(sumWeight))
         {
-            // With no usable weight, every weight is missing, and the next sums are 0, which makes
-            // the index 0.
+            // With no usable weight, every weight is missing, and the next sums have no components,
+            // so the index holds its value.
             SetAllWeightsToMissing(weights);
             return;
         }
