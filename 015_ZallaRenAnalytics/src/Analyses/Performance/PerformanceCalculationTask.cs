@@ -10,7 +10,7 @@ namespace ZallaRen.Analytics.Analyses.Performance
     public override string GetChannelAnalysisDescription(PerformanceChannelProperties properties, ChannelCalculationResult result)
       {
       // Builds a short label for the channel from its method. Method Nothing gets no label.
-      switch (ChannelProperties.Method)
+      switch (properties.Method)
         {
         case PerformanceMethod.None:
           return string.Empty;
