@@ -5,10 +5,6 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
 
 	public partial class PerformanceChannelProperties : ZallaRen.AnalyticsProperties.Analyses.ListChannelBase
 	{
-		/// <summary>
-		/// The field itself starts at the enum's zero value; the attribute default is applied by
-		/// the loader when nothing is stored.
-		/// </summary>
 		[global::ZallaRen.AnalyticsProperties.ManuscriptProperty("Performance method", Default = Analyses.Performance.PerformanceMethod.Percentage)]
 		public Analyses.Performance.PerformanceMethod Method
 		{
@@ -21,7 +17,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Performance
 				this.UpdateProperty(ref m_method, value);
 			}
 		}
-		Analyses.Performance.PerformanceMethod m_method;
+		Analyses.Performance.PerformanceMethod m_method = Analyses.Performance.PerformanceMethod.Percentage;
 		static PerformanceChannelProperties()
 		{
 			ManuscriptUtilities.RegisterApplyVariables<ZallaRen.AnalyticsProperties.Analyses.Performance.PerformanceChannelProperties>(ApplyVariablesGenerated);

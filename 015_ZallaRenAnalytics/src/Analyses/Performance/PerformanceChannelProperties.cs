@@ -6,12 +6,12 @@ using ZallaRen.Common.Entities;
 namespace ZallaRen.Analytics.Analyses.Performance
 {
     /// <summary>
-    /// Per-channel performance settings; the declared default is Percentage, while the field starts
-    /// at the enum's zero value.
+    /// Per-channel performance settings; the declared default is Percentage, and the field starts
+    /// at that value.
     /// </summary>
     public class PerformanceChannelProperties : ListChannelBase
     {
-        private PerformanceMethod m_method;
+        private PerformanceMethod m_method = PerformanceMethod.Percentage;
         [ManuscriptProperty("Performance method", Default = PerformanceMethod.Percentage)]
         public PerformanceMethod Method
         {
