@@ -89,9 +89,9 @@ namespace ZallaRen.Analytics.Analyses
                 }
                 this.m_lastReported = percentage;
             }
-            // Unlike the cancellation members, this call and Dispose assume a coordinator is
-            // present.
-            this.m_coordinator.IncrementProgress(this.m_taskId, steps);
+            // Like the cancellation members, this call and Dispose tolerate a missing
+            // coordinator.
+            this.m_coordinator?.IncrementProgress(this.m_taskId, steps);
         }
 
         /// <inheritdoc cref="IProgressReportTracker.Tick()"/>
@@ -108,7 +108,7 @@ namespace ZallaRen.Analytics.Analyses
             // share.
             if (this.m_progressPercentage > this.m_lastReported)
             {
-                this.m_coordinator.IncrementProgress(this.m_taskId, this.m_progressPercentage - this.m_lastReported);
+                this.m_coordinator?.IncrementProgress(this.m_taskId, this.m_progressPercentage - this.m_lastReported);
             }
         }
     }
