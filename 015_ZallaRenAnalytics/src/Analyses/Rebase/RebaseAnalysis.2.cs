@@ -119,7 +119,14 @@ public sealed class RebaseAnalysis : CalculatorWithChannelsBase<RebaseProperties
                     return true;
                 }
 
-                calculationTask.OutputCalculationResult.Series = new Series(inputSeries.Name, inputSeries.PrimaryName, CalculateRelative(inputSeries, calculationTask.BaseCalculationResult.Series, calculationTask.ChannelProperties.BasePointInTime), inputSeries.Calendar, calculationTask.OutputCalculationResult.MetaAttributes);
+                // With no base series there is nothing to rebase against; the output keeps only the
+                // copied error message.
+                if (calculationTask.BaseCalculationResult.Series is not { } baseSeries)
+                {
+                    return true;
+                }
+
+                calculationTask.OutputCalculationResult.Series = new Series(inputSeries.Name, inputSeries.PrimaryName, CalculateRelative(inputSeries, baseSeries, calculationTask.ChannelProperties.BasePointInTime), inputSeries.Calendar, calculationTask.OutputCalculationResult.MetaAttributes);
                 break;
 
             default:
