@@ -124,6 +124,9 @@ namespace ZallaRen.Analytics.Analyses.Rebase
                         calculationTask.OutputCalculationResult.ErrorMessage = calculationTask.BaseCalculationResult.ErrorMessage;
                         return true;
                     }
+                    // Without a base series, the output keeps only the copied error message.
+                    if (calculationTask.BaseCalculationResult.Series is null)
+                        return true;
 
                     calculationTask.OutputCalculationResult.Series = new Common.Entities.Series(
                         inputSeries.Name,
