@@ -812,9 +812,9 @@ namespace ZallaRen.Analytics.Analyses.Regression
 				}
 				list.Add((observationValue, observationValue2));
 			}
-			// This is the mean of squared forecast errors over pairs where both values exist; with
+			// This is the root of the mean of squared forecast errors over pairs where both values exist; with
 			// no such pairs it divides by zero and yields NaN, which hides the report row.
-			standardErrorOfForecasts = sumKahan.Sum / (double)num;
+			standardErrorOfForecasts = Math.Sqrt(sumKahan.Sum / (double)num);
 			return list;
 		}
 
