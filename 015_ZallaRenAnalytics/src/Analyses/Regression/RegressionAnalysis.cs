@@ -1011,7 +1011,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
                 }
                 list.Add((forecast, actual));
             }
-            standardErrorOfForecasts = sse.Sum / validObservationCount;
+            standardErrorOfForecasts = Math.Sqrt(sse.Sum / validObservationCount);
             return list;
         }
 
