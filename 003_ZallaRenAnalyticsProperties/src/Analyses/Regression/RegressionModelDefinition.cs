@@ -202,7 +202,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Regression {
     }
 
     /// <summary>Get or set flag whether R2 should be added to the report generator.</summary>
-    [ManuscriptProperty("Include coefficients", Default = false)]
+    [ManuscriptProperty("Include R2", Default = false)]
     public bool IncludeR2 {
       get => m_includeR2;
       set => this.UpdateProperty(ref m_includeR2, value);

@@ -205,7 +205,7 @@ namespace ZallaRen.Analytics.Analyses.Regression
         /// <summary>
         /// Should rolling R2 statistic be included on a in-rolling regression
         /// </summary>
-        [ManuscriptProperty("Include coefficients", Default = false)]
+        [ManuscriptProperty("Include R2", Default = false)]
         public bool IncludeR2
 		{
 			get { return m_includeR2; }
