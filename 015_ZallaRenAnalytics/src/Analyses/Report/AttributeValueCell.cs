@@ -62,7 +62,7 @@ namespace ZallaRen.Analytics.Analyses.Report
 
             // With a relative reference the cell stays uninitialised until
             // ResolveRelativeReferencesRequests runs. Until then its cell type is the enum
-            // default, and m_entity stays null even afterwards.
+            // default, and m_entity stays null until the reference is resolved.
             if (metaAttributeParts.Length > 1)
             {
                 m_relativeReference = ((ItemIdentifier)metaAttributeParts[1], new MetaAttributeWrapperDictionary(series.MetaAttributes));
@@ -89,8 +89,8 @@ namespace ZallaRen.Analytics.Analyses.Report
             {
                 // We'll just intercept this one, its a virtual attribute as Belnetor doesn't have it.
                 m_cellType = ReportCellType.Text;
-                // m_entity is only set on the direct-attribute path. A cell resolved through a
-                // relative reference therefore always gets the fallback text here.
+                // m_entity is set on the direct-attribute path or when a relative reference is
+                // resolved. Without it the fallback text is used here.
                 if (m_entity?.EntityType is { } entityType)
                     m_text = await m_titleGenerator.GetTitleForEntity(entityType, metaAttributes, null, CancellationToken.None).ConfigureAwait(false);
                 else
@@ -276,7 +276,9 @@ namespace ZallaRen.Analytics.Analyses.Report
             MetaAttributeCollection metaAttributes;
             try
             {
-                metaAttributes = references[m_relativeReference.Value].Result("Failed to resolve relative reference.").MetaAttributes;
+                var resolvedEntity = references[m_relativeReference.Value].Result("Failed to resolve relative reference.");
+                m_entity = new EntityIdentifier(resolvedEntity.PrimaryName, resolvedEntity.EntityType);
+                metaAttributes = resolvedEntity.MetaAttributes;
             }
             finally
             {
