@@ -62,8 +62,8 @@ namespace ZallaRen.Analytics.Analyses.Report
         void IGatherEntityCommentsToResolve.ResolveEntityCommentRequests(IDictionary<string, DownloadResult<EntityComment>> entityComments)
         {
             // This must match the in-house test in AddEntityRequests, or the dictionary lookup has
-            // no key. Unlike the add step, it does not check for a null name.
-            if (!Identifier.IsInHouse(EntityIdentifier.PrimaryName))  
+            // no key. Like the add step, it also checks for a null name.
+            if (EntityIdentifier.PrimaryName is {} && !Identifier.IsInHouse(EntityIdentifier.PrimaryName))  
             {
                 var result = entityComments[EntityIdentifier.PrimaryName];
                 // Result throws on a failed download, so one missing comment fails the resolve
