@@ -476,9 +476,9 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
             // false will tell that this calculation was aborted
             var returnValue = isFinished ? TaskUtilities.CompletedTrue : TaskUtilities.CompletedFalse;
 
-            // The flag is set even when the calculation was cancelled. Later calls then return
+            // The flag is set only when the calculation finished. Later calls then return
             // immediately until announce resets the state.
-            stateSetting.DoNotRecalculate = true;
+            stateSetting.DoNotRecalculate = isFinished;
             return returnValue;
         }
 

@@ -589,9 +589,9 @@ namespace ZallaRen.Analytics.Analyses.RollingRegression
             // IsCompleted is false only when some model called Stop.
             var calculationResult = groupResult.IsCompleted ? TaskExtensions.CompletedTrue : TaskExtensions.CompletedFalse;
 
-            // This is set after the loop whatever the outcome. A later DoCalculate on this state
-            // returns at once until DoAnnounce stores a new state.
-            stateSetting.DoNotRecalculate = true;
+            // This is set after the loop only when all models completed. A later DoCalculate on
+            // this state then returns at once until DoAnnounce stores a new state.
+            stateSetting.DoNotRecalculate = groupResult.IsCompleted;
             return calculationResult;
         }
 
