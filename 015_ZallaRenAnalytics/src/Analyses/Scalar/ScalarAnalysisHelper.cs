@@ -95,6 +95,12 @@ namespace ZallaRen.Analytics.Analyses.Scalar
                 partitionTitles.Add(title);
             }
 
+            if (partitionTitles.Count == 1)
+            {
+                // A single title keeps all of its parts, shown comma-separated.
+                return String.Format(CultureInfo.CurrentCulture, "{0}", partitionTitles[0].Replace(TitleSeparator, ", "));
+            }
+
             // An empty index list still reaches FindCommonTitle, with zero titles.
             var subTitleResult = partitionTitles.Count > 1 ?
                 FindCommonTitle(new[] { partitionTitles.First(), partitionTitles.Last() }) :
