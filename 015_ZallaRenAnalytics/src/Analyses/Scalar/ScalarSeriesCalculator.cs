@@ -591,7 +591,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar
 					                                                       operation.Force, years, inputCalendar, from, to);
 				}
 
-				results[column] = (value: v, index: column);
+				results[column] = (value: v, index: null);
 			}
 			return results;
 		}
