@@ -538,9 +538,9 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
                         }
                     }
 
-                    // The lookup reads keyToIds[x], which is only filled when a key had an input
-                    // id. A key skipped with no id at all would have no entry there.
-                    var idsToExclude = keysToExclude.SelectMany(x => keyToIds[x]);
+                    // The lookup reads keyToIds, which is only filled when a key had an input
+                    // id. A key skipped with no id at all has no entry there and adds no ids.
+                    var idsToExclude = keysToExclude.SelectMany(x => keyToIds.TryGetValue(x, out var skippedIds) ? skippedIds : Enumerable.Empty<string>());
 
                     foreach (var inputChannels in perCalculation.Values.Select(s => s.InputChannels))
                     {
@@ -893,9 +893,9 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
 
                     defaultLabels[label] = label.DefaultLabel;
 
-                    // This indexer expects an entry for every label key. It exists only where some
-                    // input for that key had a result.
-                    var lL = labelInformations[label.Key];
+                    // An entry exists only where some input for that key had a result. Otherwise
+                    // an empty list is used.
+                    var lL = labelInformations.TryGetValue(label.Key, out var infos) ? infos : new List<LabelInformation>();
 
                     var ll = lL.All(m => !m.IsListItem) ? lL : lL.Where(m => m.IsListItem);
 
@@ -960,7 +960,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
                     {
                         foreach (var label in group)
                         {
-                            var excludedLabelInformations = allMetasPerKey[table.ChannelId][label.Key];
+                            var excludedLabelInformations = labelInformations.TryGetValue(label.Key, out var groupInfos) ? groupInfos : new List<LabelInformation>();
 
                             var commonValues = titleAttributes.TryGetValue(table.ChannelId, out var k) && k.TryGetValue(label.Key, out var col) ? col : Enumerable.Empty<TitleValue>();
 
