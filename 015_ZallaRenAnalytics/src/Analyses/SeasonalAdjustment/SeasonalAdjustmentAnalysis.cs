@@ -80,7 +80,8 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustment {
             // Without input the weights output gets the input's error message and the adjusted
             // output stays empty; returning true keeps the run going.
             if (calculationTask.InputCalculationResult.Series == null) {
-                calculationTask.WeightsCalculationResult.ErrorMessage = calculationTask.InputCalculationResult.ErrorMessage;
+                if (calculationTask.WeightsCalculationResult != null)
+                    calculationTask.WeightsCalculationResult.ErrorMessage = calculationTask.InputCalculationResult.ErrorMessage;
                 return true;
             }
 
