@@ -97,8 +97,8 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
             // Reports without a Path are error-only. They are listed as plain text instead of a
             // link, with their error message below.
             var links = m_results.Select(r => r.Path != null
-                                                  ? $"<p><a href=\"{r.Path}\"> {r.Title} </a></p><p class=\"error\">{r.ErrorMessage}</p>"
-                                                  : $"<p>{r.Title}</p> <p class=\"error\">{r.ErrorMessage}</p>");
+                                                  ? $"<p><a href=\"{r.Path}\"> {System.Net.WebUtility.HtmlEncode(r.Title)} </a></p><p class=\"error\">{System.Net.WebUtility.HtmlEncode(r.ErrorMessage)}</p>"
+                                                  : $"<p>{System.Net.WebUtility.HtmlEncode(r.Title)}</p> <p class=\"error\">{System.Net.WebUtility.HtmlEncode(r.ErrorMessage)}</p>");
             var links2 = string.Join(Environment.NewLine + "<br>", links);
             // Encoding.Unicode writes UTF-16 with a byte order mark. This matches the encoding
             // used for the rewritten report pages.
