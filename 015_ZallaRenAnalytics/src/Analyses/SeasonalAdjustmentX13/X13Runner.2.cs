@@ -554,6 +554,11 @@ public sealed class X13Runner
                        AutoEaster = (flags & X13Flags.Easter) != 0,
                        AutoOutlier = (flags & X13Flags.Outlier) != 0,
                    };
+            // SEATS requires ARIMA, so combinations without it are skipped for that method.
+            if (spec.AdjustmentMethod == X13Method.SEATS && !spec.AutoARIMA)
+            {
+                continue;
+            }
             if (flags == X13Flags.None)
             {
                 m_logger.LogInfo($"Attempting seasonal adjustment on {spec.Series.Name} with: None");

@@ -541,6 +541,11 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13 {
 					AutoOutlier = (setting & X13Flags.Outlier) != 0
 				};
 
+				// SEATS requires ARIMA, so combinations without it are skipped for that method.
+				if(spec.AdjustmentMethod == X13Method.SEATS && !spec.AutoARIMA) {
+					continue;
+				}
+
 				if(setting == X13Flags.None) {
 					m_logger.LogInfo($"Attempting seasonal adjustment on {spec.Series.Name} with: None");
 				} else {
