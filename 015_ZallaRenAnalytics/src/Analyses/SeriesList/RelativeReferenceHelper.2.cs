@@ -176,7 +176,7 @@ public partial class RelativeReferenceHelper : IResolveRelativeReferences
 		// Names are compared case-insensitively and include the names of macro arguments as well
 		// as the reference's own.
 		HashSet<string> timeSeriesNames = (from r in references
-			where r.AnnounceError == null && ((filter & EntitySourceFilter.FromFormulas) != EntitySourceFilter.FromFormulas || !r.FromFormula)
+			where r.AnnounceError == null && ((filter & EntitySourceFilter.FromFormulas) == EntitySourceFilter.FromFormulas || !r.FromFormula)
 			select r).SelectMany((EntityReference r) => (from m in r.MacroArguments
 			select m.Identifier.Name).Append(r.Identifier.Name)).ToHashSet(StringComparer.OrdinalIgnoreCase);
 		if (includeExchangeRates)

@@ -779,10 +779,10 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 m_logger.LogWarning(r.AnnounceError);
             }
 
-            // A reference with an error contributes no names. When FromFormulas is selected,
-            // formula-derived references are counted for filtering but their names are excluded.
+            // A reference with an error contributes no names. Formula-derived references give
+            // their names only when FromFormulas is selected.
             // The macro arguments' names are included along with the reference's own name.
-            HashSet<string> timeSeriesNames = references.Where(r => r.AnnounceError == null && ((filter & EntitySourceFilter.FromFormulas) != EntitySourceFilter.FromFormulas || !r.FromFormula)).SelectMany(r => r.MacroArguments.Select(m => m.Identifier.Name).Append(r.Identifier.Name)).ToHashSet();
+            HashSet<string> timeSeriesNames = references.Where(r => r.AnnounceError == null && ((filter & EntitySourceFilter.FromFormulas) == EntitySourceFilter.FromFormulas || !r.FromFormula)).SelectMany(r => r.MacroArguments.Select(m => m.Identifier.Name).Append(r.Identifier.Name)).ToHashSet();
             
             if (includeExchangeRates)
             {
