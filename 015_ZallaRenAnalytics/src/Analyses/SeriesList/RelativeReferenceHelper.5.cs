@@ -90,16 +90,16 @@ public partial class RelativeReferenceHelper : IResolveRelativeReferences
                     return new DownloadResult<IListProperties>(
                     l.Identifier,
                     l,
-                    ds.SeriesIsNotDeleted && ds.Status == ListStatus.Final ? ds as DataSeriesIdentifier : null,
+                    ds?.SeriesIsNotDeleted == true && ds.Status == ListStatus.Final ? ds as DataSeriesIdentifier : null,
                     ds?.SeriesIsNotDeleted == true ? null : "List Not Found",
-                    ds.IndexPeriodicity,
-                    ds.GetLatestEligibleHistoryRevision(),
-                    ds.Status,
-                    ds.IsPublished,
-                    ds.looseAncestorData?.Revision,
-                    ds.looseAncestorData?.Status,
-                    ds.looseAncestorData?.IsPublished ?? false,
-                    ds.SourceId);
+                    ds?.IndexPeriodicity ?? default,
+                    ds?.GetLatestEligibleHistoryRevision() ?? default,
+                    ds?.Status ?? default,
+                    ds?.IsPublished ?? default,
+                    ds?.looseAncestorData?.Revision,
+                    ds?.looseAncestorData?.Status,
+                    ds?.looseAncestorData?.IsPublished ?? false,
+                    ds?.SourceId ?? default);
                 })
             .ToList();
 
@@ -245,7 +245,8 @@ public partial class RelativeReferenceHelper : IResolveRelativeReferences
 
                 return references;
             })
-            .SelectMany(x => x);
+            .SelectMany(x => x)
+            .ToList();
 
 
         // Only the download results are returned. Expansions are stored on the channel references
