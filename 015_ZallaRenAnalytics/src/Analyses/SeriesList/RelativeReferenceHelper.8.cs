@@ -501,9 +501,9 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 ResolveRelativeReferences(withEntityDescription.Select(channel => channel.Properties.DescriptionEntity).Select(r => (new ItemIdentifier(r, null), parameter)), calculationContext, CancellationToken.None).ConfigureAwait(false);
             foreach ((InputChannel channel, DownloadResult<IEntity>? result) in withEntityDescription.ZipSafe(entities2))
             {
-                // result comes from ZipSafe and can be null. A null entry would throw on
-                // DownloadError here.
-                if (result.DownloadError == null)
+                // result comes from ZipSafe and can be null. A null entry leaves the channel's
+                // description entity unset.
+                if (result != null && result.DownloadError == null)
                 {
                     channel.DescriptionEntity = result.Data;
                 }
