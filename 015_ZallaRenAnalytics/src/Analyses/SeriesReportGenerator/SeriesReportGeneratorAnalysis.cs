@@ -535,12 +535,13 @@ namespace ZallaRen.Analytics.Analyses.SeriesReportGenerator
             {
                 foreach (var (c, i) in remainingChannels.Select((v, i) => (v, i)))
                 {
-                    var v = cells.GetValue(r, 1);
-                    sideGrid.SetValue(v.Row, i, v.Copy(c.Id));
+                    var v = cells.ColumnCount > 1 ? cells.GetValue(r, 1) : null;
+                    if (v == null) continue;
+                    sideGrid.SetValue(r, i, v.Copy(c.Id));
                 }
             }
 
-            return cells.Concatenate(sideGrid, TrellisSide.Bottom);
+            return cells.Concatenate(sideGrid, TrellisSide.Right);
         }
     }
 }
