@@ -198,7 +198,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
                 }
 
                 // For Leap Years we skip some date labels and then need to do inverse skipping somewhere else for graph.
-                var period = !hasLeapYear && inputFrequency == SeriesCalendarFrequency.Monthly && i >= 60 ?
+                var period = !hasLeapYear && inputFrequency == SeriesCalendarFrequency.Daily && i >= 60 ?
                     (i + 1) :
                     i;
 
