@@ -8,7 +8,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Slice
 {
     public sealed class SliceCustomPointsInTime : PropertyChangedBase, IGeneratedApplyProperties<SliceCustomPointsInTime>, IGeneratedApplyProperties, IGeneratedLoadRecord
     {
-        private int m_observationCount;
+        private int m_observationCount = 12;
         private ObservationsCountUseType m_countUsageType;
 
         [ManuscriptProperty("The observation count to use in conjunction with the defined points in time", Default = 12)]

@@ -9,7 +9,7 @@ namespace ZallaRen.Analytics.Analyses.Slice
     /// </summary>
     public sealed class SliceCustomPointsInTime : PropertyChangedBase
     {
-        private int m_observationCount;
+        private int m_observationCount = 12;
         private ObservationsCountUseType m_countUsageType;
 
         /// <summary>
