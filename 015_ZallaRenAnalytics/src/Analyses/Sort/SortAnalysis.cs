@@ -232,7 +232,7 @@ public class SortAnalysis : CalculatorWithChannelsBase<SortProperties, SortChann
             var relativeChannelResult = task.RelativeSortChannel;
 
             if (direction != SortDirection.None || relativeChannelResult != null) {
-                if (task.ChannelProperties.OutputObservationLimit is { } limit) {
+                if (task.ChannelProperties.OutputObservationLimit is { } limit and not 0) {
                     maxObservationLimit = Math.Max(maxObservationLimit, limit);
                     continue;
                 }
