@@ -109,7 +109,7 @@ namespace ZallaRen.Analytics.Analyses.Statistics
             {
                 case DisplayMethod.Both:
                     calculationTask.OutputCalculationResult.Series = inputSeries;
-                    if (statisticsSeries != null)
+                    if (statisticsSeries != null && calculationTask.OutputStatisticsCalculationResult != null)
                     {
                         calculationTask.OutputStatisticsCalculationResult.Series = statisticsSeries;
                     }
@@ -140,7 +140,10 @@ namespace ZallaRen.Analytics.Analyses.Statistics
             // computed.
             if (!string.IsNullOrEmpty(error))
             {
-                calculationTask.OutputStatisticsCalculationResult.ErrorMessage = error;
+                if (calculationTask.OutputStatisticsCalculationResult != null)
+                {
+                    calculationTask.OutputStatisticsCalculationResult.ErrorMessage = error;
+                }
                 if (calculationTask.OutputLowerStdDevCalculationResult != null)
                 {
                     calculationTask.OutputLowerStdDevCalculationResult.ErrorMessage = NoStdDev;
