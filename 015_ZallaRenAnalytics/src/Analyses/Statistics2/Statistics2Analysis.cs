@@ -524,10 +524,10 @@ namespace ZallaRen.Analytics.Analyses.Statistics2
                                 minOffsetFromCommonStart = startOffsetFromCommonStart;
                             }
 
-                            // The end offset is measured from the smallest start offset found so
-                            // far, so the widened calendar keeps room for the whole calculation
-                            // range after the earliest start.
-                            int endOffsetFromCommonEnd = minOffsetFromCommonStart + calculationRangeCount - commonCalendar.Count;
+                            // The end offset is measured from this method's own start offset, so
+                            // the widened calendar keeps room for the whole calculation range
+                            // after that start.
+                            int endOffsetFromCommonEnd = startOffsetFromCommonStart + calculationRangeCount - commonCalendar.Count;
                             if (endOffsetFromCommonEnd > minOffsetFromCommonEnd)
                             {
                                 minOffsetFromCommonEnd = endOffsetFromCommonEnd;
