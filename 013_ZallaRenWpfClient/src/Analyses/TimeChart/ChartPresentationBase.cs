@@ -1106,23 +1106,23 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart {
                             createdInCurrentCall = true;
                             ownerGroup = CreateNewGraphGroup();
                             EmptyProperties.LoadRecord(ownerGroup, m_converter, m_recordFactory);
+
+                            var s = 0;
+                            var channelId = subGraph.AnalysisChannelId;
+                            // The channel id is made unique by appending a counter: "X", then "X0",
+                            // "X1" and so on.
+                            while(properties.Channels.IndexOf(g => string.Equals(g.AnalysisChannelId, channelId, StringComparison.Ordinal)) >= 0) {
+                                channelId = subGraph.AnalysisChannelId + s;
+                                s++;
+                            }
+
+                            ownerGroup.AnalysisChannelId = channelId;
+                            ownerGroup.IsAutomatic = true;
+                            ownerGroup.AutoGroupId = groupId;
+
+                            if(suggestedType != null)
+                                ownerGroup.GraphGroupType = (GraphGroupType) suggestedType;
                         }
-
-                        var s = 0;
-                        var channelId = subGraph.AnalysisChannelId;
-                        // The channel id is made unique by appending a counter: "X", then "X0",
-                        // "X1" and so on.
-                        while(properties.Channels.IndexOf(g => string.Equals(g.AnalysisChannelId, channelId, StringComparison.Ordinal)) >= 0) {
-                            channelId = subGraph.AnalysisChannelId + s;
-                            s++;
-                        }
-
-                        ownerGroup.AnalysisChannelId = channelId;
-                        ownerGroup.IsAutomatic = true;
-                        ownerGroup.AutoGroupId = groupId;
-
-                        if(suggestedType != null)
-                            ownerGroup.GraphGroupType = (GraphGroupType) suggestedType;
                     }
 
                     var inserted = false;

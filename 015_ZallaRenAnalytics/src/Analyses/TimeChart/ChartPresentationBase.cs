@@ -1008,21 +1008,21 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                         newGroup = true;
                         groupProperties = CreateNewGraphGroup();
                         EmptyProperties.LoadRecord(groupProperties, m_converter, m_recordFactory);
-                    }
-                    int i = 0;
-                    channelId = new[] { subGraph.AnalysisChannelId };
-                    // A numeric suffix is added until the group id is unique: for "x" it tries
-                    // "x", then "x0", "x1" and so on.
-                    while (properties.Channels.IndexOf(g => string.Equals(g.AnalysisChannelId, channelId[0], StringComparison.Ordinal)) >= 0)
-                    {
-                        channelId[0] = subGraph.AnalysisChannelId + i++;
-                    }
-                    groupProperties.AnalysisChannelId = channelId[0];
-                    groupProperties.IsAutomatic = true;
-                    groupProperties.AutoGroupId = groupId;
-                    if (suggestedType.HasValue)
-                    {
-                        groupProperties.GraphGroupType = suggestedType.Value;
+                        int i = 0;
+                        channelId = new[] { subGraph.AnalysisChannelId };
+                        // A numeric suffix is added until the group id is unique: for "x" it tries
+                        // "x", then "x0", "x1" and so on.
+                        while (properties.Channels.IndexOf(g => string.Equals(g.AnalysisChannelId, channelId[0], StringComparison.Ordinal)) >= 0)
+                        {
+                            channelId[0] = subGraph.AnalysisChannelId + i++;
+                        }
+                        groupProperties.AnalysisChannelId = channelId[0];
+                        groupProperties.IsAutomatic = true;
+                        groupProperties.AutoGroupId = groupId;
+                        if (suggestedType.HasValue)
+                        {
+                            groupProperties.GraphGroupType = suggestedType.Value;
+                        }
                     }
                 }
 
@@ -1074,7 +1074,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
                 // A grouped auto group is placed after the last group that is manual, holds manual
                 // sub-graphs, or has a group id ordinally at or before this one; if none exists it
                 // goes first.
-                int insertIndex = properties.Channels.LastIndexOf(x => !x.IsAutomatic || !x.SubGraphs.All(sg => sg.IsAutomatic) || x.AutoGroupId != null && string.CompareOrdinal(x.AutoGroupId, groupId) <= 0);
+                int insertIndex = properties.Channels.LastIndexOf(x => !x.IsAutomatic || !x.SubGraphs.All(sg => sg.IsAutomatic) || x.AutoGroupId != null && string.CompareOrdinal(x.AutoGroupId, groupId) <= 0) + 1;
                 if (insertIndex < 0)
                 {
                     insertIndex = 0;

@@ -1782,27 +1782,27 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 							possibleMatch,
 							this.m_converter,
 							this.m_recordFactory);
-					}
 
-					// generate a unique name (read: hope that no one is using this pattern in their channel ids)
-					var order = 0;
-					// A unique group id is made from the sub-graph id, trying the id itself, then
-					// id0, id1 and so on.
-					var graphName = new[] { sg.AnalysisChannelId };
-					while (
-						properties.Channels.IndexOf(
-							g => string.Equals(g.AnalysisChannelId, graphName[0], StringComparison.Ordinal))
-						>= 0)
-					{
-						graphName[0] = sg.AnalysisChannelId + order++;
-					}
+						// generate a unique name (read: hope that no one is using this pattern in their channel ids)
+						var order = 0;
+						// A unique group id is made from the sub-graph id, trying the id itself, then
+						// id0, id1 and so on.
+						var graphName = new[] { sg.AnalysisChannelId };
+						while (
+							properties.Channels.IndexOf(
+								g => string.Equals(g.AnalysisChannelId, graphName[0], StringComparison.Ordinal))
+							>= 0)
+						{
+							graphName[0] = sg.AnalysisChannelId + order++;
+						}
 
-					possibleMatch.AnalysisChannelId = graphName[0];
-					possibleMatch.IsAutomatic = true;
-					possibleMatch.AutoGroupId = groupId;
-					if (suggestedType != null)
-					{
-						possibleMatch.GraphGroupType = (GraphGroupType)suggestedType;
+						possibleMatch.AnalysisChannelId = graphName[0];
+						possibleMatch.IsAutomatic = true;
+						possibleMatch.AutoGroupId = groupId;
+						if (suggestedType != null)
+						{
+							possibleMatch.GraphGroupType = (GraphGroupType)suggestedType;
+						}
 					}
 				}
 
@@ -1877,7 +1877,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 				return;
 			}
 
-			// An automatic group goes before the last group that is manual, has manual sub-graphs,
+			// An automatic group goes after the last group that is manual, has manual sub-graphs,
 			// or has a group id ordinally not after this one. If there is none it goes at the
 			// front.
 			var index = properties.Channels.LastIndexOf(
@@ -1895,7 +1895,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 					}
 
 					return string.CompareOrdinal(id, groupId) <= 0;
-				});
+				}) + 1;
 			if (index < 0)
 			{
 				index = 0;
