@@ -39,10 +39,10 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         private double m_right = 0.5;
         private double m_bottom = 0.5;
         /// <summary>
-        /// Starts at 2 while the saved default of Margin is 4, so a fresh instance and one restored
-        /// without a stored margin can end up with different margins.
+        /// Starts at 4, the saved default of Margin, so a fresh instance and one restored without a
+        /// stored margin have the same margin.
         /// </summary>
-        private double m_margin = 2;
+        private double m_margin = 4;
         private bool m_horizontalFit;
         private bool m_verticalFit = true;
         private HorizontalAlignment m_alignment = HorizontalAlignment.Stretch;

@@ -46,10 +46,10 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
         private double m_right = 0.5;
         private double m_bottom = 0.5;
         /// <summary>
-        /// The field starts at 2.0 while the attribute below declares 4.0, so a new legend and a
-        /// restored default give different margins.
+        /// The field starts at 4.0, as the attribute below declares, so a new legend and a
+        /// restored default give the same margin.
         /// </summary>
-        private double m_margin = 2.0;
+        private double m_margin = 4.0;
         private bool m_horizontalFit;
         private bool m_verticalFit = true;
         private HorizontalAlignment m_alignment = HorizontalAlignment.Stretch;
