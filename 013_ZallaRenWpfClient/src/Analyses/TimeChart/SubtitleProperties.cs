@@ -222,11 +222,11 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
         /// attributes are declared separately from them.
         /// </summary>
         private FontFamily m_fontFamily;
-        private Double m_fontSize = 14;
+        private Double m_fontSize = 13;
         private FontUnit m_selectedFontUnit;
         private FontStyle m_fontStyle = FontStyles.Normal;
         private FontStretch m_fontStretch = FontStretches.Medium;
-        private FontWeight m_fontWeight = FontWeights.Bold;
+        private FontWeight m_fontWeight = FontWeights.Light;
         private Color m_textColor = Colors.Black;
         private HorizontalAlignment m_alignment = HorizontalAlignment.Center;
         private Double m_margin = 10;

@@ -58,7 +58,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
             set => UpdateProperty(ref m_fontFamily, value);
         }
 
-        private double m_fontSize = 14;
+        private double m_fontSize = 13;
         [ManuscriptProperty("Title font size", Default = "13")]
         public double FontSize
         {
@@ -78,7 +78,7 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
         /// Starting values for the fields declared below, used until a setter runs.
         /// </summary>
         private FontStretch m_fontStretch = FontStretches.Medium;
-        private FontWeight m_fontWeight = FontWeights.Bold;
+        private FontWeight m_fontWeight = FontWeights.Light;
         private Color m_textColor = Colors.Black;
         private HorizontalAlignment m_alignment = HorizontalAlignment.Center;
         private double m_margin = 10;
