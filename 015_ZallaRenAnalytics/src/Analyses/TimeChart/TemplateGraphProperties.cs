@@ -857,9 +857,12 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 					// MarkerSize.
 					return m_defaultMarkerSize;
 				case "LegendLabelBackground":
+				case "ValueLabelBackground":
 					// A new GradientColor is built on every call, so callers never share an
 					// instance with the stored property.
 					return new GradientColor(GetTemplateLabelBackgroundColor());
+				case "AxisValueLabelBackground":
+					return new GradientColor(Colors.WhiteSmoke);
 				case "LegendLabelBackgroundColor":
 				case "ValueLabelBackgroundColor":
 					return GetTemplateLabelBackgroundColor();
