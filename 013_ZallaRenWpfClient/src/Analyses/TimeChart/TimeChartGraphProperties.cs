@@ -113,10 +113,11 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
     protected TimeChartGraphProperties(double defaultLineWidth, double defaultMarkerSize)
     {
       m_defaultLineWidth = defaultLineWidth;
-      // Only LineWidth starts from the constructor value; MarkerSize and the forecast width and
-      // size start at 0 even though GetDefaultValue reports the constructor values for them.
       m_lineWidth = defaultLineWidth;
+      m_forecastLineWidth = defaultLineWidth;
       m_defaultMarkerSize = defaultMarkerSize;
+      m_markerSize = defaultMarkerSize;
+      m_forecastMarkerSize = defaultMarkerSize;
     }
 
     [ManuscriptChannelIdProperty]

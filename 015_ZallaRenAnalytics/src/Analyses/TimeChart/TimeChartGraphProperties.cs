@@ -44,9 +44,11 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
         {
             m_defaultLineWidth = defaultLineWidth;
             m_lineWidth = defaultLineWidth;
+            m_forecastLineWidth = defaultLineWidth;
 
             m_defaultMarkerSize = defaultMarkerSize;
             m_markerSize = defaultMarkerSize;
+            m_forecastMarkerSize = defaultMarkerSize;
         }
 
         [ManuscriptChannelIdProperty]
