@@ -79,7 +79,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
 				switch (calculationTask.ChannelProperties.IncludeInEquation)
 				{
 					case AdditionalMetric.Constant:
-						trend = true;
+						constant = true;
 						break;
 					case AdditionalMetric.Both:
 						constant = true;
