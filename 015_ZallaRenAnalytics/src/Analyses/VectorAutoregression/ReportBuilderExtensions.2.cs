@@ -76,9 +76,8 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
                 .Select(x => new StaticValueCell(x.Coefficient ?? double.NaN, "0.00000", null, ReportCellStyle.ValueBoX,
                     ReportCellAlignment.Right)).ToList<IReportCell>();
 
-            // The 10 is the width of a header row, so the pad assumes ten coefficients; with more
-            // or fewer the row no longer matches columns.
-            for (int i = 0; i < columns - 10; i++)
+            // Pads the row to the requested column count based on the number of coefficients.
+            for (int i = cells.Count; i < columns; i++)
             {
                 cells.Add(StaticTextCell.Empty);
             }

@@ -61,9 +61,8 @@ namespace ZallaRen.Analytics.Analyses.VectorAutoregression
 			// A missing coefficient is shown as NaN rather than left out, so columns stay aligned
 			// with the variable headers.
 			List<IReportCell> cells = [.. diagnostic.MetaDataCoefficients.Select(x => new StaticValueCell(x.Coefficient.GetValueOrDefault(double.NaN), "0.00000", null, ReportCellStyle.Normal, ReportCellAlignment.Right))];
-			// Padding assumes ten cells rather than counting coefficients. For example, 3
-			// coefficients with columns = 12 give a 5-cell row.
-			var emptyCells = columns - 10;
+			// Pads the row to the requested column count based on the number of coefficients.
+			var emptyCells = columns - cells.Count;
 			for (var i = 0; i < emptyCells; ++i)
 			{
 				cells.Add(StaticTextCell.Empty);
