@@ -26,7 +26,7 @@ namespace ZallaRen.Analytics.Analyses.YieldCurve
                 IList<IList<Series>> seriesGroups = groupProvider(d);
 
                 // skip empty groups
-                if (seriesGroups.All(group => group.Count == 0))
+                if (seriesGroups.Any(group => group.Count == 0))
                 {
                     continue;
                 }
