@@ -71,6 +71,8 @@ public sealed class Updater : IUpdater
 
         m_isBusy = true;
         m_update = update;
+        m_msiFile = null;
+        m_mspCacheFile = null;
 
         m_logger.LogDebug("Downloading update.");
         try

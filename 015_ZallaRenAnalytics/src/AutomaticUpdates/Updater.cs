@@ -91,6 +91,8 @@ namespace ZallaRen.Analytics.AutomaticUpdates
             // therefore reports that nothing was downloaded, not that there is no update.
             m_isBusy = true;
             m_update = update;
+            m_msiFile = null;
+            m_mspCacheFile = null;
 
             m_logger.LogDebug("Downloading update.");
             try
