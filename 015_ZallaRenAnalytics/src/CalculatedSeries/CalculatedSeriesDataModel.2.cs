@@ -100,6 +100,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
             var calculatedSeriesProperties = analysisIds.Select(tree.GetAnalysisProperties);
             List<string> addedSeries = [];
             bool anySeriesPublished = false;
+            bool anyAnalysisEligible = false;
             foreach (var analysis in calculatedSeriesProperties)
             {
                 var info = ManuscriptDataModel.GetAnalysisInformation(analysis);
@@ -116,6 +117,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
                 }
                 // Results live on the parent branch, so the saved AnalysisId is the parent id
                 // rather than the analysis id itself.
+                anyAnalysisEligible = true;
                 var resultFromParent = ManuscriptDataModel.GetCalculationResult(parent.Value) ?? throw new InvalidOperationException("Calculation result missing");
                 foreach (var channel in analysis.Channels)
                 {
@@ -180,13 +182,13 @@ namespace ZallaRen.Analytics.CalculatedSeries
                     // prefixed name.
                     m_info[settings.ChannelName] = new CalculatedSeriesInfo(parent.Value, result.Id, new BasicEntity(seriesPrefix + settings.ChannelName, "TimeSeries", metaAttributes.MakeImmutable()));
                 }
+            }
 
-                // This check runs after each analysis, so the first eligible analysis with no
-                // published channel throws even if a later one would publish.
-                if (!anySeriesPublished)
-                {
-                    throw new InvalidOperationException("There were no exposed series in the document");
-                }
+            // This check runs after all analyses, so it throws only when eligible analyses
+            // exist and none of them published a channel.
+            if (anyAnalysisEligible && !anySeriesPublished)
+            {
+                throw new InvalidOperationException("There were no exposed series in the document");
             }
 
             // Set only when saving completes; any throw above leaves the previous list in place.
