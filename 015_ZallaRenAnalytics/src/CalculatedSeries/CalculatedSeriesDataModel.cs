@@ -122,6 +122,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
             var analysisIds = ManuscriptDataModel.FindAllCapableAnalyses(AnalysisDataCapabilities.ExposedSeries);
             var seriesAdded = new List<string>();
             var hadSeries = false;
+            var hadCalculatedSeriesAnalysis = false;
             foreach (var analysisProperties in analysisIds.Select(analysisTreeSnapshot.GetAnalysisProperties))
             {
                 var analysisInformation = ManuscriptDataModel.GetAnalysisInformation(analysisProperties);
@@ -207,13 +208,15 @@ namespace ZallaRen.Analytics.CalculatedSeries
                         new CalculatedSeriesInfo(analysisTreeBranch.Value, channelResult.Id, new BasicEntity(seriesPrefix + channelProperties.ChannelName, "TimeSeries", metaAttributes.MakeImmutable()));
                 }
 
-                // hadSeries is never reset, so this fires only while no earlier analysis has
-                // exposed a series. If there are no MyCalculatedSeries analyses at all, no
-                // exception is thrown and an empty list is written.
-                if (!hadSeries)
-                {
-                    throw new InvalidOperationException("There were no exposed series in the document");
-                }
+                hadCalculatedSeriesAnalysis = true;
+            }
+
+            // Fires only when MyCalculatedSeries analyses were examined and none of them exposed
+            // a series. If there are no MyCalculatedSeries analyses at all, no
+            // exception is thrown and an empty list is written.
+            if (hadCalculatedSeriesAnalysis && !hadSeries)
+            {
+                throw new InvalidOperationException("There were no exposed series in the document");
             }
 
             SeriesAddedWhenLastSaved = seriesAdded;

@@ -48,9 +48,9 @@ namespace ZallaRen.Analytics.Analyses.MyCalculatedSeries
     /// <inheritdoc/>
     public override AnalysisDataCapabilities OutputCapabilities
       {
-      // The only output capability is MultipleInputsPerChannel, which lets one channel gather
-      // several input series.
-      get { return AnalysisDataCapabilities.MultipleInputsPerChannel; }
+      // MultipleInputsPerChannel lets one channel gather several input series; ExposedSeries is
+      // how the calculated series document finds this analysis.
+      get { return AnalysisDataCapabilities.MultipleInputsPerChannel | AnalysisDataCapabilities.ExposedSeries; }
       }
 
     /// <inheritdoc/>
