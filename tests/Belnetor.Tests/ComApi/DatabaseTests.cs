@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using Belnetor.ComApi;
 using Belnetor.Tests.Communication;
 using Unity;
@@ -9,6 +10,10 @@ using Unity.Lifetime;
 using Xunit;
 using ZallaRen.AccountSettings;
 using ZallaRen.Analytics.Providers.CentralDatabase;
+using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
+using ZallaRen.Communication.Download;
+using ZallaRen.UsageStatistics;
 using ZallaRen.Unity;
 using ZallaRen.WindowsClient.OAuth;
 
@@ -59,6 +64,31 @@ namespace Belnetor.Tests.ComApi
             Assert.Equal("United States, Gross domestic product, national currency, bn", entity.Title);
             Assert.Equal(entity.Title, hit.Title);
             Assert.Equal("national currency, bn", entity.Metadata.GetFirstValue("DisplayUnit"));
+        }
+
+        /// <summary>A calculation that fails as a whole, as when the data server cannot be reached.</summary>
+        private sealed class FailingEngine : ICalculationEngine
+        {
+            public Task<List<DownloadResult<Series>>> RequestSeries(ISeriesRequest seriesRequest) =>
+                Task.FromException<List<DownloadResult<Series>>>(new DownloadException("The server could not be reached"));
+        }
+
+        [Fact]
+        public void A_failed_calculation_reaches_each_requested_series_instead_of_leaving_it_waiting()
+        {
+            var roles = new AccountRoleSource();
+            roles.SetAccountAccess("Test", new HashSet<string> { "ApiEntity" });
+            IDatabase database = new Database(null, null, null, new FailingEngine(), null, null, null, null, null,
+                ZallaRen.Common.Logging.NullLogger.Instance, null, null, roles, new NullUsageCounter());
+            var request = database.CreateUnifiedSeriesRequest();
+            request.AddSeries("usgdp");
+
+            var series = Assert.Single(database.FetchSeries(request));
+
+            // Before, the series waited for ever; now reading it gives the calculation's error.
+            var read = Task.Run(() => series.IsError);
+            var error = Assert.Throws<AggregateException>(() => read.Wait(TimeSpan.FromSeconds(10)));
+            Assert.IsType<DownloadException>(error.Flatten().InnerException);
         }
     }
 }
