@@ -49,6 +49,19 @@ public class CalendarAxisTests
         Assert.Equal(50, axis.MinorLabels.First().Coordinate);
     }
 
+    [Theory]
+    [InlineData(182, TimeAxisManualStepUnit.Day)]
+    [InlineData(6, TimeAxisManualStepUnit.Month)]
+    public void AManualStepOnAQuarterlyAxisTicksInQuarters(int step, TimeAxisManualStepUnit unit)
+    {
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Quarterly, Weekdays.FullWeek, new DateTime(2020, 1, 1), 0, 12);
+
+        var axis = new CalendarAxisTickCoordinateGenerator(CultureInfo.InvariantCulture, calendar, new Prefixes(), new DataRange<int>(0, 11), 1200, 0, 0, 20, 20,
+            Measure, i => i * 100.0, false, TimeAxisAbbreviationLevel.All, step, unit, false, null, null);
+
+        Assert.Equal(new[] { 0.0, 200, 400, 600, 800, 1000, 1200 }, axis.Ticks.Select(t => t.Coordinate));
+    }
+
     [Fact]
     public void OrdinalAxisUsesValueLabelsOrSteppedNumbers()
     {
