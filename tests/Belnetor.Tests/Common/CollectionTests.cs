@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using ZallaRen.Common.Collections;
+using ZallaRen.Common.Entities;
 using Xunit;
 
 namespace Belnetor.Tests.Common;
@@ -103,6 +104,17 @@ public class CollectionTests
 
         Assert.Equal(new[] { (second, "Value") }, reported);
         Assert.Equal(new[] { NotifyCollectionChangedAction.Remove, NotifyCollectionChangedAction.Remove }, actions);
+    }
+
+    [Fact]
+    public void DifferenceOfASubRangeUsesOnlyTheValuesItShows()
+    {
+        var values = new ObservationValueCollection(new[] { 1.0, 4, 9, 16 }.Select(v => new ObservationValue(v)).ToArray(), 0);
+
+        var difference = values.SubRange(1, 2).Difference();
+
+        Assert.Equal(2, difference.StartIndex);
+        Assert.Equal(new[] { 5.0 }, difference.Select(v => v.Value));
     }
 
     private sealed class Item : INotifyPropertyChanged
