@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using ZallaRen.Common;
 using ZallaRen.Common.Charts;
+using ZallaRen.Common.Charts.StepCollections;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Enums;
 using ZallaRen.Common.Translations;
@@ -73,5 +74,15 @@ public class CalendarAxisTests
         Assert.Equal(new[] { "a", "bb", "ccc" }, labelled.MajorLabels.Select(l => l.Label));
         Assert.Equal(Enumerable.Range(0, 11).Select(i => (i * 10).ToString(CultureInfo.InvariantCulture)), numbered.MajorLabels.Select(l => l.Label));
         Assert.False(numbered.LabelsOverlap);
+    }
+
+    [Fact]
+    public void WeeklyStepsEndWithATickPastTheRange()
+    {
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Weekly, Weekdays.FullWeek, new DateTime(2024, 1, 1), 0, 52);
+
+        var indices = new WeeklyStepIndexCollection(calendar, new DataRange<int>(10, 22), 4, SeriesCalendarLabelMode.Week, 20, 20);
+
+        Assert.Equal(new[] { 8, 12, 16, 20, 24 }, indices);
     }
 }
