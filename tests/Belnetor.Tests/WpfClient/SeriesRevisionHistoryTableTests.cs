@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Xunit;
+using ZallaRen.WpfClient;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
@@ -73,5 +75,25 @@ public class SeriesRevisionHistoryTableTests
         var mixed = new SeriesWithRevisions(Gdp(SeriesCalendarFrequency.Quarterly, 1), new[] { (First, Gdp(SeriesCalendarFrequency.Monthly, 1)) });
         await Assert.ThrowsAsync<InvalidOperationException>(() => loader.CreateChannels(mixed, true, false));
         Assert.Equal(2, (await loader.CreateChannels(mixed, true, false, skipIntegrityCheck: true)).Item1.Count());
+    }
+
+    private sealed class View : IDialogView<SeriesRevisionHistoryViewModel>
+    {
+        public SeriesRevisionHistoryViewModel Model { get; set; } = null!;
+        public bool? DialogResult { get; set; }
+        public event CancelEventHandler? Closing { add { } remove { } }
+        public event EventHandler? Closed { add { } remove { } }
+        public void Close(bool result) { }
+    }
+
+    [Fact]
+    public void TheTimeRangeCanBeChangedBeforeAnySeriesIsShown()
+    {
+        var table = new SeriesRevisionHistoryTableModel(null!, null!);
+        _ = new SeriesRevisionHistoryViewModel(new View(), null!, null!, table, Loader(), null!);
+
+        table.Properties.StartAtShortest = true;
+
+        Assert.Null(table.SuggestedStartIndex);
     }
 }
