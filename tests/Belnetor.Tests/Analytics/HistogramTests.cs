@@ -26,5 +26,18 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(new[] { 1.0, 2, 3, 4 }, cumulative.ValuesX.Select(v => v.Value));
             Assert.Equal(new[] { 0.25, 0.5, 0.75, 1 }, cumulative.ValuesY.Select(v => v.Value));
         }
+
+        // A minimum on a bin edge below zero belongs to the bin that edge closes: -1.5 to (-2.5, -1.5]
+        // of the kernel, -2 to (-3, -2] of the cumulative histogram.
+        [Theory]
+        [InlineData(HistogramChannelCalculationMethod.UniformKernel, -1.5, new[] { 1.0, 0, 1 })]
+        [InlineData(HistogramChannelCalculationMethod.Uniform, -2.0, new[] { 1.0, 1, 2 })]
+        public void AMinimumOnANegativeBinEdgeIsCounted(HistogramChannelCalculationMethod method, double minimum, double[] counts)
+        {
+            var values = new[] { new ObservationValue(minimum), new ObservationValue(0) };
+            var histogram = HistogramCalculationHelper.GetHistogramCalculator(values, new ObservationValue(1.0), method, HistogramOutputUnit.Count)
+                .CreateHistogram(ObservationValue.Missing, ObservationValue.Missing, new ObservationValue(2.0));
+            Assert.Equal(counts, histogram.ValuesY.Select(v => v.Value));
+        }
     }
 }
