@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Xunit;
@@ -6,6 +7,7 @@ using ZallaRen;
 using ZallaRen.Analytics.Analyses;
 using ZallaRen.Analytics.Analyses.IndexBuilder;
 using ZallaRen.AnalyticsProperties.Analyses.IndexBuilder;
+using ZallaRen.Collections;
 using ZallaRen.Common.Entities;
 using ZallaRen.Communication;
 
@@ -31,6 +33,19 @@ namespace Belnetor.Tests.Analytics
 
             var values = calculator.IndexSeries.Observations.Select(o => o.Value).ToArray();
             Assert.Equal(new[] { 100, 103.5, 103.5 * 1.075 }, values, (a, b) => Math.Abs(a - b) < 1e-9);
+        }
+
+        [Fact]
+        public void UserWeightIndexHoldsItsValueOverAGapAndGoesOnAfterIt()
+        {
+            // 10, missing, 11, 12: no ratio over the gap keeps 100, then 12 / 11 moves it on.
+            var calculator = new UserWeightIndexCalculator(new IndexBuilderProperties { StartValue = 100 });
+            calculator.Initialize(new[] { Component(1, 10, double.NaN, 11, 12) }, Array.Empty<IndexBuilderComponent>(), new[] { Pair.Create(0, new List<double> { 1 }) }, new MetaAttributeCollection().MakeReadOnly());
+
+            calculator.Calculate(Monthly, 0, 4, new TestCoordinator());
+
+            var values = calculator.IndexSeries.Observations.Select(o => o.Value).ToArray();
+            Assert.Equal(new[] { 100, 100, 100, 1200 / 11.0 }, values, (a, b) => Math.Abs(a - b) < 1e-9);
         }
     }
 }
