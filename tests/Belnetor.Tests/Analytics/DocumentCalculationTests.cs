@@ -13,6 +13,7 @@ using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
+using ZallaRen.AnalyticsProperties.Analyses.Sort;
 using ZallaRen.Common.Entities;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.Settings2;
@@ -67,6 +68,23 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
         // 2021 Q1 on 2020 Q1.
         var growth = model.GetCalculationResult(rate.Id).TimeSeries.ChannelCalculationResults.First().Series;
         Assert.Equal((21632.2 / 20953.2 - 1) * 100, growth.Observations[series[0].Observations.StartIndex + 4].Value, 9);
+    }
+
+    [Fact]
+    public async Task A_sort_with_an_observation_limit_of_0_keeps_a_calendar_for_all_its_values()
+    {
+        var (model, list) = m_program.Document("usgdp");
+        var sort = DataModel.CreateNewAnalysis("Sorting");
+        var channel = sort.GetOrCreateChannelProperties(list.Channels.Single().Id);
+        channel.StoreRecord(new SortChannelProperties { SortDirection = SortDirection.Descending, OutputObservationLimit = 0 }, model.Converter);
+        sort.StoreChannelProperties(channel);
+        model.AddAnalysisAfter(list.Id, [sort]);
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        // 0 is no cap: all 16 quarters come out sorted, and the calendar holds them all.
+        var sorted = model.GetCalculationResult(sort.Id).TimeSeries.ChannelCalculationResults.Single().Series;
+        Assert.Equal((16, 16), (sorted.Observations.Count, sorted.Calendar.Count));
     }
 
     [Fact]
