@@ -33,5 +33,14 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(1, observations.StartIndex);
             Assert.Equal(new double[] { 100, 110, 120, 130, 140, 150 }, Enumerable.Range(1, observations.Count).Select(i => observations[i].Value));
         }
+
+        [Fact]
+        public void DailyLabelsWithoutALeapYearSkipTheTwentyNinthOfFebruary()
+        {
+            // Days 1..365 of common years: day 59 is 28 February, day 60 is 1 March, which is day 61 of a leap year.
+            var labels = SeriesSlice.MakeLabels(SeriesCalendarFrequency.Daily, SlicePeriod.Year, false, false, null, 1, 365, false);
+            Assert.Equal(59, labels[59].GetFirstValue<int>("FrequencyPeriodNumber"));
+            Assert.Equal(61, labels[60].GetFirstValue<int>("FrequencyPeriodNumber"));
+        }
     }
 }
