@@ -9,8 +9,10 @@ using Xunit;
 using ZallaRen;
 using ZallaRen.Analytics;
 using ZallaRen.Analytics.Analyses;
+using ZallaRen.Analytics.CalculatedSeries;
 using ZallaRen.Analytics.Document;
 using ZallaRen.AnalyticsProperties;
+using ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries;
 using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Analyses.Sort;
@@ -185,6 +187,26 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
         Assert.Equal(3500.4 / 0.9211, output.Series.Observations[output.Series.Observations.StartIndex + 1].Value, 9);
         Assert.Equal("usd", output.Series.MetaAttributes.GetFirstValue<string>("Currency"));
         Assert.Equal("eur", output.Series.MetaAttributes.GetFirstValue<string>("OriginalCurrency"));
+    }
+
+    [Fact]
+    public async Task A_calculated_series_document_saves_its_published_series()
+    {
+        var calculated = m_program.Container!.Resolve<ICalculatedSeriesController>().CreateNewCalculatedSeriesDataModel();
+        var model = calculated.ManuscriptDataModel;
+        var list = DataModel.CreateNewAnalysis("SeriesList");
+        model.AddRootAnalysis(list);
+        model.AddDataSeriesToDocument(new SeriesListChannelProperties { SeriesExpression = "usgdp" }, false);
+        var mine = DataModel.CreateNewAnalysis("MyCalculatedSeries");
+        var channel = mine.GetOrCreateChannelProperties(model.GetAnalysisProperties(list.Id).Channels.Single().Id);
+        channel.StoreRecord(new MyCalculatedSeriesChannelProperties { ChannelName = "gdp", IsPublished = true }, model.Converter);
+        mine.StoreChannelProperties(channel);
+        model.AddAnalysisAfter(list.Id, [mine]);
+
+        var saved = await calculated.SaveToXmlDocument("ih:mb:calc:doc:");
+
+        Assert.Equal("ih:mb:calc:doc:gdp", (string)saved.Descendants(CalculatedSeriesDataModel.CalculatedSeriesXmlNamespace + "PrimName").Single());
+        Assert.True(calculated.HasAnyCalculatedSeriesInManuscriptProperties());
     }
 
     /// <summary>
