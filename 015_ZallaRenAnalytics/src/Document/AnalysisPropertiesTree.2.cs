@@ -247,7 +247,7 @@ public sealed partial class AnalysisPropertiesTree : ICloneable
     public void MoveAnalysisUp(Guid targetId)
     {
         var target = m_analysisTree.FindParent(targetId);
-        if (target != null)
+        if (target != null && target.Value != m_analysisTree.Value)
         {
             // Swaps the ids of the target and its parent, so the nodes keep their places while the
             // two analyses trade positions.
