@@ -469,7 +469,7 @@ namespace ZallaRen.Analytics.Document
         public void MoveAnalysisUp(Guid targetId)
         {
             var parentTree = m_analysisTree.FindParent(targetId);
-            if (parentTree != null)
+            if (parentTree != null && parentTree.Value != m_analysisTree.Value)
             {
                 // The mapping exchanges the ids of target and parent, so the target takes the
                 // parent's place and vice versa. Settings are keyed by id and follow their
