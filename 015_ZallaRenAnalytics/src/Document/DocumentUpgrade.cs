@@ -235,7 +235,7 @@ namespace ZallaRen.Analytics.Document
             // in every case.
             properties.StoreProperty(Statistics2IsNewFormat, true);
 
-            if (UsesNewInsertVersion())
+            if (UsesNewInsertVersion() && requiredVersion < Statistics2InsertVersion)
             {
                 requiredVersion = Statistics2InsertVersion;
             }
