@@ -288,7 +288,7 @@ public sealed class ManuscriptDataModel : DataModel
 		dataModel.m_globalCalculationState.DocumentName = m_globalCalculationState.DocumentName;
 		dataModel.m_globalCalculationState.DocumentSourceEntityNames = m_globalCalculationState.DocumentSourceEntityNames;
 		dataModel.m_globalCalculationState.Functions = m_globalCalculationState.Functions;
-		dataModel.m_calculationResults = m_calculationResults.ToDictionary(static kv => kv.Key, static kv => kv.Value);
+		dataModel.m_calculationResults = new Dictionary<Guid, FullReadOnlyCalculationResult>();
 		dataModel.m_isManuscriptDirty = false;
 		dataModel.m_cachePreference = m_cachePreference;
 		dataModel.m_nextChannelOrdinal = m_nextChannelOrdinal;
@@ -361,6 +361,7 @@ public sealed class ManuscriptDataModel : DataModel
 				? null
 				: CloneWithState(m_calculationRoot);
 			dataModel.m_isLoadedTask.TrySetResult(true);
+			dataModel.m_calculationResults = m_calculationResults.ToDictionary(static kv => kv.Key, static kv => kv.Value);
 			dataModel.LoadMetadataFromAnnounce(m_calculationResults);
 		}
 		else
@@ -2177,13 +2178,15 @@ public sealed class ManuscriptDataModel : DataModel
 			return Task.CompletedTask;
 		}
 
-		using CancellationTokenRegistration _ = cancellationToken.Register(CancelCalculation);
+		CancellationTokenRegistration registration = cancellationToken.Register(CancelCalculation);
 
 		// Reuses a pending completion source, so an announce requested during another announce
 		// waits for the same signal.
 		m_announceCompletionSource ??= new TaskCompletionSource<bool>();
+		Task announceTask = m_announceCompletionSource.Task;
+		announceTask.ContinueWith(_ => registration.Dispose(), TaskScheduler.Default);
 		StartCalculation(calculationContext).IgnoreExceptions(m_logger);
-		return m_announceCompletionSource.Task;
+		return announceTask;
 	}
 
 	public CachePreference? CachePreference
