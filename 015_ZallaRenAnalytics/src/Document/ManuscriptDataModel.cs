@@ -2062,7 +2062,7 @@ public sealed class ManuscriptDataModel: DataModel
                             // Throws when the name was not created by an earlier NewChannel in
                             // this template.
                             string id = namedIds[subProperties.Name];
-                            properties.TryGetValue(id, out object? val);
+                            properties.TryGetValue("#ch" + id, out object? val);
                             var props2 = (val as ImmutableSearchTree<string, object?>) ?? ImmutableSearchTree<string, object?>.Empty;
                             properties = properties.AddOrReplace("#ch" + id, ProcessAnalysisTemplateProperties(props2, subProperties.PropertyTemplates, entityName, namedIds));
                             break;
