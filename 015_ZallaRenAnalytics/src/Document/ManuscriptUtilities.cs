@@ -607,11 +607,11 @@ public static class ManuscriptUtilities
             if (dictionary.TryGetValue(sourceId, out var targetChannel))
             {
                 // Channel already exists, update it
-                var targetType = sourceChannel.GetType();
-                // The delegate is built from the source runtime type on both sides, so the matched
-                // target must have the same properties as the source. Otherwise building it throws
+                var targetType = targetChannel.GetType();
+                // The delegate is built from the source and target runtime types, so the matched
+                // target must have every marked source property. Otherwise building it throws
                 // InvalidOperationException.
-                var applyDelegate = GetApplyPropertiesDelegate(targetType, targetType);
+                var applyDelegate = GetApplyPropertiesDelegate(sourceChannel.GetType(), targetType);
                 applyDelegate?.DynamicInvoke(sourceChannel, targetChannel, recordFactory, filter);
 
                 // Remove from dictionary since we found it in sourceList
@@ -639,7 +639,6 @@ public static class ManuscriptUtilities
             var index = itemToInsert.Second;
             var sourceId = getManuscriptChannelId(sourceChannelProperty);
             var sourceType = sourceChannelProperty.GetType();
-            var applyDelegate = GetApplyPropertiesDelegate(sourceType, sourceType);
 
             // If we are allowed, and we have a target item at the index and that item is still available, use it...
             if (!checkChannelReuse(sourceChannelProperty) &&
@@ -647,6 +646,7 @@ public static class ManuscriptUtilities
                 sourceChannelProperty.Index == targetChannel.Index &&
                 updatedSet.Contains(targetChannel))
             {
+                var applyDelegate = GetApplyPropertiesDelegate(sourceType, targetChannel.GetType());
                 applyDelegate?.DynamicInvoke(sourceChannelProperty, targetChannel, recordFactory, filter);
                 setManuscriptChannelId(targetChannel, sourceId);
 
@@ -657,6 +657,7 @@ public static class ManuscriptUtilities
             {
                 targetChannel = (TTarget)recordFactory.Create(typeof(TTarget), sourceId, sourceChannelProperty);
 
+                var applyDelegate = GetApplyPropertiesDelegate(sourceType, targetChannel.GetType());
                 applyDelegate?.DynamicInvoke(sourceChannelProperty, targetChannel, recordFactory, filter);
                 setManuscriptChannelId(targetChannel, sourceId);
 
