@@ -25,8 +25,8 @@ namespace ZallaRen.Analytics.Document
         public void LoadFromXml(XElement document)
         {
             Name = (string)document.Attribute(ManuscriptTemplate.AnalysisTemplateXmlNamespace + "Name");
-            // Both channel id attributes are read but SaveToXml never writes them, so they are
-            // lost on a save and reload.
+            // Both channel id attributes are read here and written back by SaveToXml when they
+            // are set.
             ChannelIdWithoutPrefix = (string)document.Attribute(ManuscriptTemplate.AnalysisTemplateXmlNamespace + "ChannelIdWithoutPrefix");
             ChannelIdWithPrefix = (string)document.Attribute(ManuscriptTemplate.AnalysisTemplateXmlNamespace + "ChannelIdWithPrefix");
 
@@ -141,6 +141,12 @@ namespace ZallaRen.Analytics.Document
             // null.
             if (Name != null)
                 properties.Add(new XAttribute(ManuscriptTemplate.AnalysisTemplateXmlNamespace + "Name", Name));
+
+            if (ChannelIdWithoutPrefix != null)
+                properties.Add(new XAttribute(ManuscriptTemplate.AnalysisTemplateXmlNamespace + "ChannelIdWithoutPrefix", ChannelIdWithoutPrefix));
+
+            if (ChannelIdWithPrefix != null)
+                properties.Add(new XAttribute(ManuscriptTemplate.AnalysisTemplateXmlNamespace + "ChannelIdWithPrefix", ChannelIdWithPrefix));
 
             // Named is the default on load, so leaving it out keeps the output minimal and still
             // round-trips.
