@@ -506,10 +506,11 @@ namespace ZallaRen.Analytics.Document
                         if (undoStack.Count > count)
                         {
                             // The recursive call requires Normal state; it undoes the partial
-                            // inverse units, newest first, down to index count, which moves them
+                            // inverse units, newest first, down to the oldest of them, which moves them
                             // back onto this stack.
                             m_state = UndoState.Normal;
-                            DoHelper(System.Linq.Enumerable.ElementAt(undoStack, count), undoStack, doStack, undoState, doState, false);
+                            DoHelper(System.Linq.Enumerable.ElementAt(undoStack, undoStack.Count - count - 1), undoStack, doStack, undoState, doState, false);
+                            m_state = doState;
                         }
                     }
                     // Checked after executing, so the target unit itself is included. Example: a
