@@ -87,7 +87,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
 
                     if (propertyGroups.Any() == false)
                     {
-                        ReportError(new TextErrorData("No implicit series found in context.", rootProperty?.DOT().Symbol ?? rootProperty?.INDEX().Symbol ?? Context.EXPRESSION_TYPE().Symbol, TextError.NoImplicitSeries));
+                        ReportError(new TextErrorData("No implicit series found in context.", rootProperty?.DOT()?.Symbol ?? rootProperty?.INDEX()?.Symbol ?? Context.EXPRESSION_TYPE().Symbol, TextError.NoImplicitSeries));
                         return;
                     }
 
@@ -183,7 +183,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
             finally
             {
                 m_prepareCompleted = true;
-                m_preparedTask?.SetResult(true);
+                m_preparedTask?.TrySetResult(true);
             }
         }
 
@@ -294,7 +294,7 @@ namespace ZallaRen.Analytics.DynamicText.Expressions
                 return new PropertyValueSuggestionSource(PreparedTask, Annotations, property, offset, existingText);
             }
 
-            if (prop != null && prop.StartIndex <= offset && prop.StopIndex >= offset)
+            if (prop != null && prop.StartIndex <= offset && prop.StopIndex + 1 >= offset)
             {
                 if (property.Parent is DynamicTextParser.PropertyContext parent)
                 {
