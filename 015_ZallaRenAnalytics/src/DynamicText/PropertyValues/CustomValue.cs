@@ -70,8 +70,9 @@ namespace ZallaRen.Analytics.DynamicText.PropertyValues
 
 			if (m_value == null)
 			{
-				// PROPERTY() is called without a null check here, unlike the name lookup above.
-				ReportPropertyNotFound(name, propertyContext?.PROPERTY().Symbol);
+				// PROPERTY() may be absent here, as in the name lookup above; the error then marks
+				// the start of the property context.
+				ReportPropertyNotFound(name, propertyContext?.PROPERTY()?.Symbol ?? propertyContext?.Start);
 				return Task.FromResult((PropertyValue)null);
 			}
 
