@@ -11,7 +11,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
     public class AutoregressiveEstimator:SingleEquationOrdinaryLeastSquaresEstimator
     {
         /// <summary>
-        /// Assigned only through the DesignMatrix setter, and read by the methods below.
+        /// Assigned by the constructor and the DesignMatrix setter, and read by the methods below.
         /// </summary>
         private LaggedMatrix m_designMatrix;
 
@@ -21,6 +21,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         }
 
         public AutoregressiveEstimator(Vector vector, LaggedMatrix laggedMatrix) : base(vector, laggedMatrix.ToDense()){
+            m_designMatrix = laggedMatrix;
         }
 
 
