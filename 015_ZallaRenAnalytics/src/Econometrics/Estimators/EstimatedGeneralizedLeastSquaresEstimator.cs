@@ -284,7 +284,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             {
                 // With a shared design, one self-projection of the selected rows serves all
                 // equations.
-                var tempSelfSub = DesignMatrices.First().GetHorizontalSubMatrix(selection).Selfproject();
+                var tempSelfSub = DesignMatrices.First().ToDense().GetHorizontalSubMatrix(selection).Selfproject();
                 for (int i = 0; i < EquationCount; i++)
                 {
                     subDesignMatrixSelfProjections[i] = tempSelfSub;
@@ -295,7 +295,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             {
                 for (int i = 0; i < EquationCount; i++)
                 {
-                    var temp = DesignMatrices[i].GetHorizontalSubMatrix(selection).Selfproject();
+                    var temp = DesignMatrices[i].ToDense().GetHorizontalSubMatrix(selection).Selfproject();
                     subDesignMatrixSelfProjections[i] = temp;
                 }
             }
@@ -308,7 +308,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
                 complementDesignMatrixSelfProjections[i] = DesignMatrixSelfprojections[i] - subDesignMatrixSelfProjections[i];
             }
 
-            var subProblem = new EstimatedGeneralizedLeastSquaresEstimator(yNew, DesignMatrices)
+            var subProblem = new EstimatedGeneralizedLeastSquaresEstimator(yNew,
+                DesignMatrices.Select(x => x.ToDense().GetHorizontalSubMatrix(selection)).ToList())
             {
                 DesignMatrixSelfprojections = subDesignMatrixSelfProjections
             };
@@ -521,7 +522,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             if (newSolution.IsApproximatelyEqualTo(m_lastSolution))
             {
                 HasConverged = true;
-                EstimatorCovarianceMatrix = C;
+                EstimatorCovarianceMatrix = C.GetInverse();
             }
             m_lastSolution = new Vector(newSolution);
             m_iterations++;
