@@ -91,7 +91,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             {
                 var x = DesignMatrix.GetRow(i);
                 SquaredDesignMatrix.Downdate(x);
-                YTimesA -= DesignMatrix.LeftMultiply(x);
+                YTimesA -= DependentVariable[i] * x;
             }
         }
 
