@@ -58,14 +58,19 @@ namespace ZallaRen.Analytics.Econometrics
 					MinLag = metadatum.Lag;
 				}
 
-				// RowCount ends as the smallest Count - Lag over all columns; for lengths 10 with
-				// lags 0 and 2, that is 8.
-				var localRows = (metadatum.Vector.Count - metadatum.Lag);
+				// RowCount ends as the smallest Count, less any lead (negative lag), over all columns,
+				// less MaxLag; for lengths 10 with lags 0 and 2, that is 8, and with lags -1 and 1 also 8.
+				var localRows = (metadatum.Vector.Count + Math.Min(metadatum.Lag, 0));
 
 				if (localRows < RowCount)
 				{
 					RowCount = localRows;
 				}
+			}
+
+			if (metadataArray.Length > 0)
+			{
+				RowCount -= MaxLag;
 			}
 
 			// ToArray always makes a new array, so a caller's array is not shared, but the
@@ -448,15 +453,16 @@ namespace ZallaRen.Analytics.Econometrics
 			
 			// Zip stops at the shorter list, and pairs with a null vector or no lags are dropped.
 			foreach (var triplet in endogenousVariables.Zip(endogenousLagsList, Tuple.Create)
+				.Select((x, i) => Tuple.Create(x.Item1, x.Item2, i))
 				.Where(x => x.Item1 != null && x.Item2 != null && x.Item2.Length > 0))
 			{
 				foreach (var lag in triplet.Item2)
 				{
 					MaxLag = Math.Max(MaxLag, lag);
-					// endogenousOrders is indexed by kept position, not source position. With
-					// vectors a, b and c, where b has no lags, c uses endogenousOrders[1].
+					// endogenousOrders is indexed by source position, not kept position. With
+					// vectors a, b and c, where b has no lags, c uses endogenousOrders[2].
 					localMetadata.Add(new VectorAutoregressionVariableMetadata(VariableType.Endogenous, lag, triplet.Item1,
-						variableIndex, endogenousOrders[variableIndex]));
+						variableIndex, endogenousOrders[triplet.Item3]));
 				}
 
 				variableIndex++;
@@ -479,7 +485,7 @@ namespace ZallaRen.Analytics.Econometrics
 					foreach (var lag in tuple.Item2)
 					{
 						MaxLag = Math.Max(MaxLag, lag);
-						localMetadata.Add(new VectorAutoregressionVariableMetadata(VariableType.Exogenous, lag, tuple.Item1,
+						localMetadata.Add(new VectorAutoregressionVariableMetadata(VariableType.Deterministic, lag, tuple.Item1,
 							variableIndex, IntegrationOrder.Level));
 					}
 
