@@ -52,9 +52,9 @@ namespace ZallaRen.Analytics.Econometrics {
        
 
         /// <summary>
-        /// Passes one equation to the information criteria.
+        /// Passes the number of estimated coefficients to the information criteria.
         /// </summary>
-        public RegressionDiagnostics(AugmentedDickeyFuller estimator) : this(estimator.DependentVariable, estimator.Residuals, estimator.DesignMatrix, 1) {
+        public RegressionDiagnostics(AugmentedDickeyFuller estimator) : this(estimator.DependentVariable, estimator.Residuals, estimator.DesignMatrix, estimator.DesignMatrix.ColumnCount) {
             m_metaDataCoefficients = estimator.DesignMatrix.ColumnData;
         }
  
