@@ -255,7 +255,12 @@ namespace ZallaRen.Analytics.Econometrics.StatisticalTables
                         }
                         else
                         {
-                            omega[i, j] = i == j ? 1d : 0d;
+                            int ii = 221 - i - 1;
+                            int jj = 221 - j - 1;
+                            var prndm1 = probs[jj] * (1d - probs[ii]);
+                            var prndm2 = probs[ii] * (1d - probs[jj]);
+
+                            omega[i, j] = wght[ii] * wght[jj] * Math.Sqrt(prndm1 / prndm2);
                         }
                     }
                 }
