@@ -566,8 +566,8 @@ namespace ZallaRen.Analytics.Econometrics.StatisticalTables
                 }
             }
 
-            v = Gls(x, y, omega, out omxinv, out dif, np, 4, true);
-            var sens2 = Math.Sqrt(dif / (np - 4) * omxinv[3, 3]);
+            v = Gls(x, y, omega, out omxinv, out dif, kp, 4, false);
+            var sens2 = Math.Sqrt(dif / (kp - 4) * omxinv[3, 3]);
             var ert2 = Math.Abs(v[3] / sens2);
 
             if (ert2 > precrt)
