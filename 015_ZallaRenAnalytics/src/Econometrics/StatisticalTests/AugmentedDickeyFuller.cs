@@ -38,7 +38,7 @@ namespace ZallaRen.Analytics.Econometrics.StatisticalTests
             else
             {
                 vectorLags = new List<int[]>(1) { new[] { timesDifferenced, 1 + timesDifferenced } };
-                minLag = 1;
+                minLag = Math.Max(minLag, 1);
                 vectorLagGroups = new List<IList<int[]>>(1) { new List<int[]>() { One, Enumerable.Range(minLag, maxLag - minLag + 1).ToArray() } };
             }
 
