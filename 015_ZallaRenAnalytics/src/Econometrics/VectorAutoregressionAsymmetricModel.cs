@@ -323,9 +323,10 @@ namespace ZallaRen.Analytics.Econometrics
         {
             get
             {
-                for (int i = 0; i < Dimensions; i++)
+                int offset = AnyIntercepts ? 1 : 0;
+                for (int i = 0; i < MaximumLagEndogenous; i++)
                 {
-                    yield return CoefficientMatrix.GetVerticalSlice((i * Dimensions) + 1, ((i + 1) * Dimensions) + 1);
+                    yield return CoefficientMatrix.GetVerticalSlice((i * Dimensions) + offset, ((i + 1) * Dimensions) + offset);
                 }
             }
         }
@@ -657,9 +658,9 @@ namespace ZallaRen.Analytics.Econometrics
                     }
                 case ImpulseResponseApproach.StandardDeviation:
                     {
-                        m_companionPowerMatrices[0] = new DenseCompanionMatrix(Estimator.ResidualCovarianceMatrix.Diagonal,
+                        var normalizedSeed = new DenseCompanionMatrix(Estimator.ResidualCovarianceMatrix.Diagonal,
                             EquationCount, AnyIntercepts);
-                        productMatrices = ComputeMovingAverageMatrices(horizonLength).Select(x => x.Phi).ToArray();
+                        productMatrices = ComputeMovingAverageMatrices(horizonLength).Select(x => (normalizedSeed * x).Phi).ToArray();
                         break;
                     }
                 case ImpulseResponseApproach.CholeskyDegreesOfFreedomAdjusted:
@@ -828,7 +829,7 @@ namespace ZallaRen.Analytics.Econometrics
                 // 1, already exists.
                 ComputeMovingAverageMatrices(horizonLength);
 
-                Parallel.For(1, horizonLength, ProcessorCountParallelism, horizon =>
+                Parallel.For(1, horizonLength + 1, ProcessorCountParallelism, horizon =>
                 {
                     // A cancelled iteration writes nothing, and the check after the loop throws,
                     // so partial rows are never returned.
@@ -900,7 +901,7 @@ namespace ZallaRen.Analytics.Econometrics
 
                 // Stop prevents new iterations from starting. Running ones see the token and
                 // return, and the throw after the loop discards the partial result.
-                Parallel.For(1, horizonLength, ProcessorCountParallelism, (horizon, state) =>
+                Parallel.For(1, horizonLength + 1, ProcessorCountParallelism, (horizon, state) =>
                     {
                         if (cancellationToken.IsCancellationRequested)
                         {
