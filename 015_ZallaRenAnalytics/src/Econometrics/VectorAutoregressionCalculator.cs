@@ -76,7 +76,7 @@ namespace ZallaRen.Analytics.Econometrics
             EndogenousVariables = m_endogenousValueCollections.Select(series => SeriesIntersection.GetVector(series, 0)).ToArray();
             DeterministicVariables = m_deterministicValueCollections.Select(series => SeriesIntersection.GetVector(series, 0)).ToArray();
             ExogenousVariables = m_exogenousValueCollections.Select(series => SeriesIntersection.GetVector(series, 0)).ToArray();
-            m_anyDeterministic = exogenousVariables != null && exogenousVariables.Any(series => series != null);
+            m_anyDeterministic = m_deterministicValueCollections.Any(series => series != null);
 
             EquationCount = m_endogenousValueCollections.Count;
         }
@@ -139,6 +139,8 @@ namespace ZallaRen.Analytics.Econometrics
         internal VectorAutoregressionCalculator(VectorAutoregressionCalculator calculator)
         {
             m_endogenousValueCollections = calculator.m_endogenousValueCollections;
+            m_originalEndogenousValueCollections = calculator.m_originalEndogenousValueCollections;
+            OriginalEndogenousVariables = calculator.OriginalEndogenousVariables;
             m_exogenousValueCollections = calculator.m_exogenousValueCollections;
             m_deterministicValueCollections = calculator.m_deterministicValueCollections;
             SeriesIntersection = calculator.SeriesIntersection;
@@ -583,7 +585,7 @@ namespace ZallaRen.Analytics.Econometrics
                                                           Int32 referenceMaxLag)
         {
             var result = new SymmetricMatrix(modelMatrix.ColumnCount);
-            var dependentSeries = Enumerable.Repeat(new Vector(modelMatrix.ColumnCount), this.EquationCount).ToArray();
+            var dependentSeries = Enumerable.Range(0, this.EquationCount).Select(_ => new Vector(modelMatrix.ColumnCount)).ToArray();
             for (var i = 0; i < modelMatrix.ColumnCount; i++)
             {
                 var tmpColumnMetadata = modelMatrix.ColumnData[i];
@@ -1074,7 +1076,8 @@ namespace ZallaRen.Analytics.Econometrics
             model.Estimator.ComputeEstimate();
             Int32 localHorizon = horizon;
             // The horizon is cut so that every deterministic regressor with lags still has
-            // observed values to feed the forecast rows. The cut is kept in localHorizon.
+            // observed values to feed the forecast rows. The cut is kept in localHorizon and
+            // handed back in horizon.
             foreach (var lagsList in model.DeterministicLagsLists)
             {
                 if (lagsList == null || lagsList.Length == 0 || (m_deterministicValueCollections == null || m_deterministicValueCollections.Count == 0))
@@ -1106,6 +1109,7 @@ namespace ZallaRen.Analytics.Econometrics
                     localHorizon = Math.Min((maxAvailableDeterministicLag + maxDeterministicLag) - SeriesIntersection.EndIndex, localHorizon);
                 }
             }
+            horizon = localHorizon;
             // The forecast window starts maxLag observations before the first forecast period, so
             // the first forecast row has its full lag history. With EndIndex 100 and maxLag 4 it
             // starts at 97 and spans localHorizon + 4 observations.
@@ -1180,12 +1184,12 @@ namespace ZallaRen.Analytics.Econometrics
                 // through unchanged.
                 if (m_treatSeriesAsDifferenced[i])
                 {
-                    var pastDifferencedForecasts = this.SeriesIntersection.GetVector(this.m_originalEndogenousValueCollections[i], 0);
+                    var pastDifferencedForecasts = this.SeriesIntersection.GetVector(this.m_originalEndogenousValueCollections[i], 1);
                     var originalValueCollection = this.m_originalEndogenousValueCollections[i];
                     var pastForecasts = new Vector(futureForecasts[i]);
                     var futureForecast = new Vector(values[i]);
-                    // Each in-sample position from maxLag on gets the original level at the same
-                    // index added.
+                    // Each in-sample position from maxLag on gets the original level of the period
+                    // before added.
                     for (var j = maxLag; j < pastForecasts.Count; j++)
                     {
                         pastForecasts[j] += pastDifferencedForecasts[j];
@@ -1197,17 +1201,17 @@ namespace ZallaRen.Analytics.Econometrics
                         // If the original value at the intersection end is missing, the last value
                         // of the intersected original series is used instead.
                         var observationValue = originalValueCollection[this.SeriesIntersection.EndIndex];
-                        futureForecast[0] = futureForecasts[i].LastValue + (observationValue.IsMissing
+                        futureForecast[0] = futureForecast[0] + (observationValue.IsMissing
                             ? this.SeriesIntersection.GetVector(originalValueCollection).LastValue
                             : observationValue.Value);
                     }
                     var source = this.SeriesIntersection.EndIndex;
-                    // Each later step adds its forecast change to the observed original value at
-                    // that index when one exists. Otherwise it adds it to the previous level
+                    // Each later step adds its forecast change to the observed original value of
+                    // the period before when one exists. Otherwise it adds it to the previous level
                     // forecast; a previous level of 50, a change of 2 and no observation give 52.
                     for (var j = 1; j < futureForecast.Count; j++)
                     {
-                        var observationValue = originalValueCollection[source++];
+                        var observationValue = originalValueCollection[++source];
                         futureForecast[j] = (observationValue.IsMissing ? futureForecast[j - 1] : observationValue.Value) + futureForecast[j];
                     }
 
