@@ -68,7 +68,7 @@ namespace ZallaRen.Analytics.Econometrics
         protected bool Equals(VectorAutoregressionCoefficient other)
         {
             // Value uses double.Equals, so two NaN values compare equal here.
-            return VectorIndex == other.VectorIndex && Lag == other.Lag && Value.Equals(other.Value);
+            return !ReferenceEquals(other, null) && VectorIndex == other.VectorIndex && Lag == other.Lag && Value.Equals(other.Value);
         }
 
         public override bool Equals(object obj)
