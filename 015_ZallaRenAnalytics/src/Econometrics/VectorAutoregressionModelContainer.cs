@@ -83,7 +83,7 @@ namespace ZallaRen.Analytics.Econometrics
                 // Rebuilt from stored models only, so without keepEverything BestModel ends up
                 // null; it also stays null if no model passes.
                 BestModel = null;
-                foreach (var model in m_models.OrderByDescending(x => x.ComparisonCriteria))
+                foreach (var model in m_models.OrderBy(x => x.ComparisonCriteria))
                 {
                     cancellationToken.ThrowIfCancellationRequested();
                     model.ComputeEigenvalues();
