@@ -129,7 +129,7 @@ namespace ZallaRen.Analytics.Econometrics
       }
 
       var shortTermVariableMetadatas = new List<VectorAutoregressionVariableMetadata>();
-      var varMatrix = deterministicLagsList.Zip(deterministicVariableIntegrationOrders, Tuple.Create).Where(x => x.Item2 == IntegrationOrder.Level).Select(x => x.Item1).ToList();
+      var varMatrix = deterministicLagsList?.Zip(deterministicVariableIntegrationOrders, Tuple.Create).Where(x => x.Item2 == IntegrationOrder.Level).Select(x => x.Item1).ToList() ?? new List<int[]>();
       // Rows available to every regressor. With 100 differences and a largest lag of 4, 96 rows
       // remain.
       var shortTermMatrixLength = seriesNorm.First().Count - endogenousLag;
@@ -522,6 +522,8 @@ namespace ZallaRen.Analytics.Econometrics
             else
             {
               params1.Add(coefficient);
+              addedLags.Add(variableLags[0]);
+              params1.Add(diffcoefs[counter]);
             }
 
             var b = 1;
@@ -550,11 +552,34 @@ namespace ZallaRen.Analytics.Econometrics
 
           // Lags of level deterministic variables move up by one in the levels model. Difference
           // ones keep their lags.
-          var newDeterministicVariables = deterministicLagsList.Zip(deterministicVariableIntegrationOrders, (lags, lagOrder) => lagOrder == IntegrationOrder.Level ? lags.Select(x => x + 1).ToArray() : lags).ToArray();
+          var newDeterministicVariables = deterministicLagsList?.Zip(deterministicVariableIntegrationOrders, (lags, lagOrder) => lagOrder == IntegrationOrder.Level ? lags.Select(x => x + 1).ToArray() : lags).ToArray() ?? new int[0][];
 
-          // Long-run columns after the endogenous ones belong to the restricted intercept, trend
-          // and level deterministic terms, in that order.
+          // Long-run columns after the endogenous ones belong to the level deterministic terms,
+          // then the restricted intercept and trend. Short-run coefficients follow the same order.
           var counter2 = this.EquationCount;
+
+          // Zip stops at the shorter list, so the intercept and trend orders appended to
+          // integrationOrders are never reached here. The two switches below handle them instead.
+          foreach (var (variableOrder, deterministicLags) in integrationOrders.Zip(newDeterministicVariables, (lagOrder, lags) => (lagOrder, lags)))
+          {
+            for (var i = 0; i < deterministicLags.Length; i++)
+            {
+              switch (variableOrder)
+              {
+                case IntegrationOrder.Level:
+                  params2.Add(longRunMatrix[colCounter, counter2++]);
+                  // continue skips the Add below. Only Difference entries fall through and take
+                  // the next short-run coefficient.
+                  continue;
+                case IntegrationOrder.Difference:
+                  break;
+                default:
+                  continue;
+              }
+
+              params2.Add(diffcoefs[counter++]);
+            }
+          }
 
           switch (intercept)
           {
@@ -578,29 +603,6 @@ namespace ZallaRen.Analytics.Econometrics
               break;
             default:
               break;
-          }
-
-          // Zip stops at the shorter list, so the intercept and trend orders appended to
-          // integrationOrders are never reached here. The two switches above handle them instead.
-          foreach (var (variableOrder, deterministicLags) in integrationOrders.Zip(newDeterministicVariables, (lagOrder, lags) => (lagOrder, lags)))
-          {
-            for (var i = 0; i < deterministicLags.Length; i++)
-            {
-              switch (variableOrder)
-              {
-                case IntegrationOrder.Level:
-                  params2.Add(longRunMatrix[colCounter, counter2++]);
-                  // continue skips the Add below. Only Difference entries fall through and take
-                  // the next short-run coefficient.
-                  continue;
-                case IntegrationOrder.Difference:
-                  break;
-                default:
-                  continue;
-              }
-
-              params2.Add(diffcoefs[counter++]);
-            }
           }
 
           var finalCombo = new Vector(params1.Concat(params2));
