@@ -104,8 +104,8 @@ namespace ZallaRen.Analytics
             }
 
             // Finally, map the data onto a calendar.
-            var outputDates = outputCount > outputCalendar.Count
-                ? new SeriesCalendar(outputCalendar, 0, outputCount - outputCalendar.Count)
+            var outputDates = startIndex + outputCount > outputCalendar.Count
+                ? new SeriesCalendar(outputCalendar, 0, startIndex + outputCount - outputCalendar.Count)
                 : outputCalendar;
 
             // The calendar is extended by the shortfall when the data runs past its end, so every
