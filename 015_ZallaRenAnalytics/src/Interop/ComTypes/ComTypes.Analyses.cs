@@ -81,19 +81,19 @@ namespace ZallaRen.Analytics.Interop.ComTypes
         /// <para>Gets the ID of the speller option.</para>
         /// </summary>
         [DispId(0x60010000)]
-        string Id { [MethodImpl(MethodImplOptions.InternalCall)]  get; }
+        string Id { [MethodImpl(MethodImplOptions.InternalCall)][return: MarshalAs(UnmanagedType.LPWStr)]  get; }
 
         /// <summary>
         /// <para>Gets a string that represents the heading, or title, of the speller option.</para>
         /// </summary>
         [DispId(0x60010001)]
-        string Heading { [MethodImpl(MethodImplOptions.InternalCall)]  get; }
+        string Heading { [MethodImpl(MethodImplOptions.InternalCall)][return: MarshalAs(UnmanagedType.LPWStr)]  get; }
 
         /// <summary>
         /// <para>Gets a string that describes the speller option in detail.</para>
         /// </summary>
         [DispId(0x60010002)]
-        string Description { [MethodImpl(MethodImplOptions.InternalCall)]  get; }
+        string Description { [MethodImpl(MethodImplOptions.InternalCall)][return: MarshalAs(UnmanagedType.LPWStr)]  get; }
 
         /// <summary>
         /// <para>Gets an enumerator that provides a list of labels that describe the different states of the speller option.</para>
