@@ -222,14 +222,14 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
 		/// </summary>
 		private static ObservationValueCollection RescaleObservationValues(ObservationValueCollection collection, SeriesCalendar calendar, double scaleFactor)
 		{
-			var count = calendar.Count - calendar.StartIndex;
+			var count = collection.Count;
 			var values = new ObservationValue[collection.Count];
 
 			var scaleFactorObservation = new ObservationValue(scaleFactor);
 
-			for (var i = calendar.StartIndex; i < count; i++)
+			for (var i = 0; i < count; i++)
 			{
-				values[i] = collection[i] * scaleFactorObservation;
+				values[i] = collection[calendar.StartIndex + i] * scaleFactorObservation;
 			}
 
 			return new ObservationValueCollection(values, calendar.StartIndex);
