@@ -80,8 +80,8 @@ namespace ZallaRen.Analytics.Providers.Excel
                 }
                 while (!string.Equals(text, "BOT", StringComparison.Ordinal));
 
-                // The first data row is read as FieldCount pairs of lines; the second part of the
-                // first line of each pair is taken as the field text.
+                // The first data row is read as FieldCount pairs of lines; the field text is the
+                // second line of a string value (type 1), else the second part of the first line.
                 this.FirstRow = new string[this.FieldCount];
                 for (var i = 0; i < this.FieldCount; i++)
                 {
@@ -94,8 +94,8 @@ namespace ZallaRen.Analytics.Providers.Excel
                     }
 
                     var fields = fieldName.Split(',');
-                    this.FirstRow[i] = fields[1];
-                    reader.ReadLine();  // read the second string
+                    var second = reader.ReadLine();  // read the second string
+                    this.FirstRow[i] = string.Equals(fields[0], "1", StringComparison.Ordinal) ? second?.Trim('"') : fields[1];
                 }
             }
 
