@@ -72,7 +72,8 @@ namespace ZallaRen.Analytics.Providers.Excel
 
                 FirstRow = new string[FieldCount];
 
-                // Each value takes two lines: "type,value", then a line that is skipped. If the
+                // Each value takes two lines: "type,value", then a line that holds the text of a
+                // string value (type 1) and is otherwise skipped. If the
                 // stream ends early, the remaining entries stay null and the result is still true.
                 for (var i = 0; i < FieldCount; i++)
                 {
@@ -84,7 +85,9 @@ namespace ZallaRen.Analytics.Providers.Excel
 
                     FirstRow[i] = keyAndType[1];  // Value.
 
-                    reader.ReadLine(); // Ignore next line.
+                    var valueLine = reader.ReadLine(); // Text of string values.
+                    if (keyAndType[0] == "1" && valueLine != null)
+                        FirstRow[i] = valueLine.Trim('"');
                 }
 
                 return true;
