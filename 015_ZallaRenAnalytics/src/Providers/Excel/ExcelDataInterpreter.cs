@@ -162,6 +162,7 @@ namespace ZallaRen.Analytics.Providers.Excel
           }
 
           // If we have success
+          succesDataRange.HasHeader = dataRange.HasHeader;
           definition.DataRange = succesDataRange;
         }
         // The using block would close the connection anyway; this is not reached when an exception
