@@ -265,7 +265,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Document
             /// <param name="analysisId">The identifier of the analysis the calling channel belongs to.</param>
             /// <param name="properties">The model properties of the channel whose weights are provided.</param>
             internal WeightChannel(DocumentBuilder owner, Guid analysisId, SeasonalAdjustmentChannelMacroProperties properties)
-                : base(owner, analysisId, SeasonalAdjustmentChannelProperties.CreateWeightChannelId(properties.AnalysisChannelId), true)
+                : base(owner, analysisId, properties.WeightsCalculationChannelId ?? SeasonalAdjustmentChannelProperties.CreateWeightChannelId(properties.AnalysisChannelId), true)
             {
             }
         }
