@@ -38,7 +38,7 @@ public sealed record MacroResult
         // The lock keeps m_ResultMeta and m_EntityCache updated as a pair for concurrent callers.
         lock (m_lock)
         {
-            if (m_ResultMeta == meta)
+            if (m_EntityCache != null && m_ResultMeta == meta)
             {
                 return m_EntityCache;
             }
