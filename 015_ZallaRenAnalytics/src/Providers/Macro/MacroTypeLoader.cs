@@ -60,9 +60,15 @@ namespace ZallaRen.Analytics.Providers.Macro
             // adds this key to the chain, so loads it triggers can detect cycles.
             return cachedResult != null
                 ? Task.FromResult(ResolveNestedNames(cachedResult, nestedNames))
-                : m_pendingTasks.Load(cacheKey, 
-                    _ => Load(new LoaderContext(context, cacheKey), store, names, nestedNames, cachePreference),
-                    CancellationToken.None);
+                : ResolveAfterLoad(m_pendingTasks.Load(cacheKey, 
+                    _ => Load(new LoaderContext(context, cacheKey), store, names, null, cachePreference),
+                    CancellationToken.None), nestedNames);
+        }
+
+        private static async Task<MacroType> ResolveAfterLoad(Task<MacroType> load, IReadOnlyList<string> nestedNames)
+        {
+            var type = await load.ConfigureAwait(false);
+            return type == null ? null : ResolveNestedNames(type, nestedNames);
         }
 
         private async Task<MacroType> Load(
