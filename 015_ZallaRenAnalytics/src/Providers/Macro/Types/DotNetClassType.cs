@@ -301,6 +301,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
                                 null,
                                 typeAttribute.Store,
                                 typeAttribute.Name.Split('.'),
+                                typeAttribute.NestedName?.Split('+'),
                                 CachePreference.DownloadIfExpired)
                             .ConfigureAwait(false);
 
