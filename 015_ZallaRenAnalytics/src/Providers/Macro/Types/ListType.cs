@@ -392,9 +392,8 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 			var grouped = list
 				.ToLookup(item => item.ValueObject);
 
-			// Every item's value is passed here, duplicates included, unlike SortEntities which
-			// passes only the distinct group keys.
-			var sorted = await definition.SortValues(list.Select(v => v.ValueObject))
+			// Only the distinct group keys are passed here, as in SortEntities.
+			var sorted = await definition.SortValues(grouped.Select(g => g.Key))
 				.ConfigureAwait(false);
 
 			// Values missing from the sorted sequence drop out of the result, because only the
@@ -420,7 +419,7 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 			        var l = (IListInstance)await member.Invoke(context, item, Array.Empty<MacroInstance>())
 				        .ConfigureAwait(false);
 			        // A count that cannot be unwrapped leaves the count at 0, so that item sorts
-			        // as null at every index after the first.
+			        // as null at every index.
 			        l.Count.TryUnwrap(out int count);
 			        return (item, l, count);
 		        })).ConfigureAwait(false);
@@ -437,12 +436,12 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 				// Items compare first by element 0, then by each later index up to the longest
 				// list; a list shorter than the index sorts as null there. Example: lists [1,2]
 				// and [1] tie on index 0, then null comes before 2, so [1] is first.
-				var ordered = results.OrderBy(t => t.l[0]);
+				var ordered = results.OrderBy(t => t.count == 0 ? null : t.l[0]);
 
 				for (var index = 1; index < max; index++)
 				{
 					var i = index;
-					ordered = ordered.ThenBy(t => t.count < i ? null : t.l[i]);
+					ordered = ordered.ThenBy(t => t.count <= i ? null : t.l[i]);
 				}
 
 				return new ListInstance((ListType)instance.InstanceType, ordered.Select(t => t.item).ToList());
@@ -492,12 +491,12 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
 
 				// Mirrors the ascending path; with ThenByDescending a list shorter than the index
 				// sorts after the longer ones at that position.
-				var ordered = results.OrderByDescending(t => t.l[0]);
+				var ordered = results.OrderByDescending(t => t.count == 0 ? null : t.l[0]);
 
 				for (var index = 1; index < max; index++)
 				{
 					var i = index;
-					ordered = ordered.ThenByDescending(t => t.count < i ? null : t.l[i]);
+					ordered = ordered.ThenByDescending(t => t.count <= i ? null : t.l[i]);
 				}
 
 				return new ListInstance((ListType)instance.InstanceType, ordered.Select(t => t.item).ToList());
