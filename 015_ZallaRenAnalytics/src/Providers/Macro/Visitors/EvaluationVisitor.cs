@@ -198,11 +198,10 @@ namespace ZallaRen.Analytics.Providers.Macro.Visitors
                     throw new InvalidOperationException($"Variable not defined");
                 }
 
-                instance = type.NullInstance;
+                instance = type?.NullInstance;
             }
             
-            // Every scope on the chain that defines the name receives the value, not just the
-            // innermost one.
+            // Only the innermost scope on the chain that defines the name receives the value.
             m_currentScope.AssignVariable(name, instance);
 
             return null;
@@ -609,13 +608,14 @@ namespace ZallaRen.Analytics.Providers.Macro.Visitors
 
             public void AssignVariable(string name, MacroInstance value)
             {
-                // The walk does not stop at the first match, and an undefined name is silently
+                // The walk stops at the first match, and an undefined name is silently
                 // ignored.
                 for (var scope = this; scope != null; scope = scope.EnclosingScope)
                 {
                     if (scope.m_values.ContainsKey(name))
                     {
                         scope.m_values[name] = value;
+                        return;
                     }
                 }
             }
