@@ -546,7 +546,7 @@ public class TypeVisitor : MacroLanguageBaseVisitor<Task<MacroType?>>
             var constructor = await type!.TryGetConstructor(all).ConfigureAwait(false);
             if (constructor is null)
             {
-                ErrorListener.ReportError(new ErrorData("Constructor " + name + "(" + string.Join(", ", all) + ") not found.", context.IDENTIFIER().Symbol));
+                ErrorListener.ReportError(new ErrorData("Constructor " + name + "(" + string.Join(", ", all) + ") not found.", builtinType.Start));
             }
             else
             {
