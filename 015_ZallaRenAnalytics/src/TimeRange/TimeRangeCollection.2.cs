@@ -63,9 +63,9 @@ public class TimeRangeCollection : Collection<
                 new(
                     Namespace + "TimeRange",
                     new XAttribute(
-                        Namespace + "Start", pair.First.ToInvariantString()),
+                        Namespace + "Start", pair.First?.ToInvariantString() ?? string.Empty),
                     new XAttribute(
-                        Namespace + "End", pair.Second.ToInvariantString()));
+                        Namespace + "End", pair.Second?.ToInvariantString() ?? string.Empty));
 
             document.Add(range);
         }
