@@ -61,7 +61,7 @@ public sealed class TimeRangeRepository : ITimeRangeRepository
     private Task<IEnumerable<IDirectoryItem>> LoadDirectories()
     {
         return m_storageRepository.ListDirectories(
-            StorageGroup.None,
+            StorageGroup.TimeRange,
             CachePreference.DownloadIfExpired);
     }
 
