@@ -399,8 +399,8 @@ namespace Belnetor.Excel
         {
             try
             {
-                using (IExcelWindowFacade window = new ExcelWindowFacade(AddIn.ApplicationSource, clientSite))
-                    Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() => RefreshAllDataSetsHelper(onlyNewObjects: true, window: window)), DispatcherPriority.Background);
+                IExcelWindowFacade window = new ExcelWindowFacade(AddIn.ApplicationSource, clientSite);
+                Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() => { using (window) RefreshAllDataSetsHelper(onlyNewObjects: true, window: window); }), DispatcherPriority.Background);
             }
             // HRESULT = 0x800A801C
             catch (RuntimeBinderException exception)
