@@ -577,12 +577,19 @@ namespace Belnetor.Excel
         {
             try
             {
-                using(IExcelWindowFacade window = new ExcelWindowFacade(ApplicationSource, clientSite))
+                IExcelWindowFacade window = new ExcelWindowFacade(ApplicationSource, clientSite);
                 {
                     // BeginInvoke queues the refresh at Background priority and returns
                     // immediately to the COM caller. The refresh only runs once this thread's
-                    // dispatcher pumps messages, and it uses onlyNewObjects = true.
-                    Dispatcher.CurrentDispatcher.BeginInvoke(() => RefreshAllDataSetsHelper(true, window),
+                    // dispatcher pumps messages, and it uses onlyNewObjects = true. The window is
+                    // disposed once the queued refresh has run.
+                    Dispatcher.CurrentDispatcher.BeginInvoke(() =>
+                                                             {
+                                                                 using(window)
+                                                                 {
+                                                                     RefreshAllDataSetsHelper(true, window);
+                                                                 }
+                                                             },
                                                              DispatcherPriority.Background);
                 }
             }
