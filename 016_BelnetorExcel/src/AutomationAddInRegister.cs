@@ -30,8 +30,8 @@ namespace Belnetor.Excel
             }
 
             var isProgIdFound = false;
-            // The first auto-load entry is named "OPEN"; later ones get the count of existing
-            // entries appended.
+            // The first auto-load entry is named "OPEN"; later ones get the lowest unused number,
+            // starting from the count of existing entries, appended.
             var newKeyEntry = "OPEN";
 
             // Registery key for loading the Excel AddIn
@@ -69,6 +69,8 @@ namespace Belnetor.Excel
                 if (!isProgIdFound)
                 {
                     // With no existing entries the name stays plain "OPEN".
+                    while (Array.Exists(openKeyEntries, n => string.Equals(n, i > 0 ? "OPEN" + i : "OPEN", StringComparison.OrdinalIgnoreCase)))
+                        i = i + 1;
                     if (i > 0)
                         newKeyEntry += i;
 
