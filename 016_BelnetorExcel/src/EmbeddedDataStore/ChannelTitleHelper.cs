@@ -134,7 +134,7 @@ namespace Belnetor.Excel.EmbeddedDataStore
                 }
                 return new TitleGeneratorResult(titlesResult.CommonTitle, uniqueTitles);
             }
-            if (enableListView && listContainerNames.Any() && !string.IsNullOrEmpty(previousListContainerName))
+            if (titlesResult != null && enableListView && listContainerNames.Any() && !string.IsNullOrEmpty(previousListContainerName))
             {
                 return new MultipleCommonTitleGeneratorResult(titlesResult.CommonTitle, titlesResult.UniqueTitles, listContainerNames);
             }
