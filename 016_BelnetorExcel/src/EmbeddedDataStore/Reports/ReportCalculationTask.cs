@@ -66,17 +66,17 @@ public class ReportCalculationTask: CalculationTask
 			if (analysisId.Equals(Guid.Empty))
 			{
 				Logger.LogError($"Unable to locate ParentAnalysisId for PrimaryAnalysisId '{document.PrimaryAnalysisId}'");
-				// Returns rather than continues, so one manuscript without an analysis id stops
+				// Continues rather than returns, so one manuscript without an analysis id does not stop
 				// output for every manuscript after it.
-				return;
+				continue;
 			}
 
 			var calculatedResult = document.GetCalculationResult(analysisId);
 			if (calculatedResult is null)
 			{
 				Logger.LogError($"No calculation result for id '{analysisId}'");
-				// As above, a missing result ends the whole output pass, not just this manuscript.
-				return;
+				// As above, a missing result skips only this manuscript, not the whole output pass.
+				continue;
 			}
 
 			await m_formatter.Format(null,
