@@ -65,6 +65,8 @@ public sealed class ReportTemplate: ViewModelBase, IXmlLoadSave, IReportTemplate
 			{
 				m_selectedReportIndex = value;
 				OnPropertyChanged("SelectedReportIndex");
+				((DelegateCommand<object>)MoveEntityUp).RaiseCanExecuteChanged();
+				((DelegateCommand<object>)MoveEntityDown).RaiseCanExecuteChanged();
 			}
 		}
 	}
