@@ -58,7 +58,7 @@ namespace Belnetor.Excel.EmbeddedDataStore {
 				NewTarget = dataStore.NewTarget,
 				OutputOrientation = dataStore.OutputOrientation,
 				OutputOrder = dataStore.OutputOrder,
-				OutputSeriesType = AnalysisDataCapabilities.DistinctPrimaryValues,
+				OutputSeriesType = AnalysisDataCapabilities.Series,
 				PeriodDateType = dataStore.PeriodDateType,
 				TitleMode = dataStore.TitleMode,
 				CanSelectTarget = dataStore.CanSelectTarget,
