@@ -149,7 +149,16 @@ namespace Belnetor.Excel.Modules.Document
                 // user a replacement before the error is reported.
                 if (definition.IsLinked && exception is FileNotFoundException or DirectoryNotFoundException)
                 {
-                    Mri? newSource = PromptForNewDocument(exception, definition.SourceDocumentMri!);
+                    Mri? newSource;
+                    try
+                    {
+                        newSource = PromptForNewDocument(exception, definition.SourceDocumentMri!);
+                    }
+                    catch (UserErrorException userError)
+                    {
+                        exception = userError;
+                        newSource = null;
+                    }
                     if (newSource != null)
                     {
                         // The definition is updated in place, so the new link persists once the
