@@ -213,6 +213,7 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             var dropOffset = below ? 1 : 0;
 
             var maxIndex = visibleChannels.Count - 1;
+            var targetIndex = viewModel.DisplayIndex + dropOffset;
 
             foreach (var id in payload.ChannelIds)
             {
@@ -223,11 +224,17 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 // if the user copies and paste in the same document, that item would just be moved.
                 if (item != null && payload.IsCut)
                 {
+                    // Removing an item above the insert position moves that position up one row.
+                    if (visibleChannels.IndexOf(item) < targetIndex)
+                    {
+                        targetIndex--;
+                    }
+
                     Document.VisibleChannels.Remove(item);
                     // maxIndex is taken before the item is removed. It caps the insert position at
                     // the end of the shortened list. With 5 channels maxIndex is 4; after the
                     // removal 4 remain, and inserting at 4 appends.
-                    var newIndex = Math.Min(maxIndex, viewModel.DisplayIndex + dropOffset);
+                    var newIndex = Math.Min(maxIndex, targetIndex);
                     Document.VisibleChannels.Insert(newIndex, item);
                     // The moved item no longer counts as being cut, so its cut marking is cleared.
                     item.IsBeingCut = false;
