@@ -301,14 +301,20 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
             // each pair. Example: with 5 channels, pasting below a target at DisplayIndex 4 gives
             // 5, clamped to 4.
             var maxIndex = items.Count - 1;
+            var insertIndex = target.DisplayIndex + offset;
             foreach (var id in copyPayload.ChannelIds)
             {
                 var channel = items.FirstOrDefault(a => a.Id == id);
 
                 if (channel != null && copyPayload.IsCut)
                 {
+                    if (items.IndexOf(channel) < insertIndex)
+                    {
+                        insertIndex--;
+                    }
+
                     Document.VisibleChannels.Remove(channel);
-                    var target1 = Math.Min(maxIndex, target.DisplayIndex + offset); // Clamping the index to the valid/available range
+                    var target1 = Math.Min(maxIndex, insertIndex); // Clamping the index to the valid/available range
                     Document.VisibleChannels.Insert(target1, channel);
                     channel.IsBeingCut = false;
 
