@@ -750,6 +750,11 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                     continue;
                 }
 
+                if (index >= (isRow ? matrixResult.RowLabels.Count : matrixResult.ColumnLabels.Count))
+                {
+                    continue;
+                }
+
                 var channelDescription = isRow
                     ? matrixResult.RowLabels[index]
                     : matrixResult.ColumnLabels[index];
@@ -802,16 +807,12 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 }
             }
 
+            var columnCount = 0;
             var rowCount = 0;
             foreach (var setting in settings)
             {
                 var firstChar = setting.Id[0];
-                if (firstChar == 'r')
-                {
-                    rowCount = 0;
-                }
-
-                setting.Id = firstChar.ToString() + rowCount++;
+                setting.Id = firstChar.ToString() + (firstChar == 'r' ? rowCount++ : columnCount++);
             }
 
             return settings;

@@ -845,6 +845,11 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                     continue;
                 }
 
+                if (matrixIndex >= (isRow ? matrixResult.RowLabels.Count : matrixResult.ColumnLabels.Count))
+                {
+                    continue;
+                }
+
                 var name = isRow ? matrixResult.RowLabels[matrixIndex] : matrixResult.ColumnLabels[matrixIndex];
                 var keyValuePair = new ChannelViewModel(id, name, setting.ScaleFactor)
                 {
