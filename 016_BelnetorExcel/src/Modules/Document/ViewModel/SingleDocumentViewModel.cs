@@ -893,17 +893,14 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                 }
             }
 
+            // Columns and rows are numbered apart, each from 0.
+            var matrixColumnIndex = 0;
             var matrixRowIndex = 0;
             foreach (var channelSetting in settings)
             {
                 var prefix = channelSetting.Id[0];
                 var isRow = prefix == 'r';
-                if (isRow)
-                {
-                    matrixRowIndex = 0;
-                }
-
-                channelSetting.Id = prefix + matrixRowIndex++.ToString();
+                channelSetting.Id = prefix + (isRow ? matrixRowIndex++ : matrixColumnIndex++).ToString();
             }
 
             return settings;
