@@ -56,6 +56,7 @@ namespace Belnetor.Excel.Modules.Overview
                 // A failed group download is only reported as a warning; the templates are then
                 // all labeled "Unknown".
                 var actionGroupsLoadTask = m_actionGroupsLoader.DownloadGroups();
+                ((IAsyncResult)actionGroupsLoadTask).AsyncWaitHandle.WaitOne();
                 if (actionGroupsLoadTask.IsFaulted)
                 {
                     m_errorSink.ReportWarning(actionGroupsLoadTask.Exception.UnwrapIfSingle());
