@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
@@ -470,22 +471,49 @@ namespace Belnetor.Excel.Modules.SelectSeriesBrowser
             {
                 var collectionView = CollectionViewSource.GetDefaultView(this.CurrencyList);
                 // Items are grouped in the combobox by their Group property.
-                collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Group"));
+                if (collectionView.GroupDescriptions.Count == 0)
+                {
+                    collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Group"));
+                }
+
                 return collectionView;
             }
         }
+
+        private ObservableCollection<ExchangeRateCurrencyInformation> m_currencyList;
 
         private IEnumerable<ExchangeRateCurrencyInformation> CurrencyList
         {
             get
             {
-                // The "None" entry always comes first, ahead of the provider's currencies, and is
-                // grouped under "Major".
-                yield return new ExchangeRateCurrencyInformation("None", "No conversion", "No currency conversion", "Major");
-                foreach (var item in m_exchangeRateProvider.GetAllCurrenciesAsync(CachePreference.DownloadIfExpired, CancellationToken.None).Result.Values)
+                if (m_currencyList == null)
                 {
-                    yield return item;
+                    // The "None" entry always comes first, ahead of the provider's currencies, and is
+                    // grouped under "Major".
+                    m_currencyList = new ObservableCollection<ExchangeRateCurrencyInformation>
+                    {
+                        new ExchangeRateCurrencyInformation("None", "No conversion", "No currency conversion", "Major")
+                    };
+                    LoadCurrencies(m_currencyList);
                 }
+
+                return m_currencyList;
+            }
+        }
+
+        private async void LoadCurrencies(ObservableCollection<ExchangeRateCurrencyInformation> target)
+        {
+            try
+            {
+                var currencies = await m_exchangeRateProvider.GetAllCurrenciesAsync(CachePreference.DownloadIfExpired, CancellationToken.None);
+                foreach (var item in currencies.Values)
+                {
+                    target.Add(item);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_errorSink.ReportUserError(ex, "Unable to load currencies");
             }
         }
 
