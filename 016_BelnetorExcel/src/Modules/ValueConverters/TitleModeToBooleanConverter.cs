@@ -43,8 +43,13 @@ namespace Belnetor.Excel.Modules.ValueConverters
         /// <param name="culture">The culture to use in the converter.</param>
         object IValueConverter.ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Ignores the incoming value, so unchecking the box also yields Automatic rather than
-            // None; two-way bindings can never write None back through this converter.
+            // An unchecked box (false) yields Hidden, the value that Convert shows unchecked; any
+            // other value yields Automatic.
+            if (value is bool && !(bool)value)
+            {
+                return TitleMode.Hidden;
+            }
+
             return TitleMode.Automatic;
         }
     }
