@@ -303,9 +303,20 @@ namespace Belnetor.Excel.Rtd
             if (m_updateAllRequest || m_newRequestAdded)
             {
                 m_timer.Stop();
+                var loaded = false;
+                // Both flags are reset before each load; a request that arrives during the load
+                // sets a flag again and is loaded in the next pass, before Excel is notified.
+                while (m_updateAllRequest || m_newRequestAdded)
+                {
+                    var updateAll = m_updateAllRequest;
+                    m_updateAllRequest = false;
+                    m_newRequestAdded = false;
+                    loaded |= LoadData(updateAll);
+                }
+
                 // LoadData always returns true, so the timer stays stopped until RefreshData
                 // restarts it.
-                if (LoadData(m_updateAllRequest))
+                if (loaded)
                 {
                     m_logger.LogDebug("TimerTick, request made to update RTD in Excel.");
                     m_callback.UpdateNotify();
@@ -314,11 +325,6 @@ namespace Belnetor.Excel.Rtd
                 {
                     m_timer.Start();
                 }
-
-                // Both flags are reset after the load; a request that arrives during the load and
-                // sets a flag is cleared here without being loaded.
-                m_updateAllRequest = false;
-                m_newRequestAdded = false;
             }
         }
 
