@@ -124,20 +124,32 @@ namespace Belnetor.Excel.Udf
         application.ScreenUpdating = false;
       }
 
-      while (foundRange != null)
+      try
       {
-        foundRange.Dirty();
-
-        foundRange = range.FindNext(foundRange);
-        if (foundRange != null)
+        while (foundRange != null)
         {
-          // FindNext wraps around to the first match, so stopping on that cell ends the loop
-          // instead of repeating forever.
-          if (foundRange.Column == firstColumn && foundRange.Row == firstRow)
+          foundRange.Dirty();
+
+          foundRange = range.FindNext(foundRange);
+          if (foundRange != null)
           {
-            break;
+            // FindNext wraps around to the first match, so stopping on that cell ends the loop
+            // instead of repeating forever.
+            if (foundRange.Column == firstColumn && foundRange.Row == firstRow)
+            {
+              break;
+            }
           }
         }
+      }
+      catch
+      {
+        if (originalCalculation.HasValue)
+        {
+          application.Calculation = originalCalculation.Value;
+          application.ScreenUpdating = true;
+        }
+        throw;
       }
 
       Worksheet sheet = range.Worksheet;
