@@ -122,6 +122,24 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
     }
 
     [Fact]
+    public async Task An_in_house_series_with_a_scale_calculates_all_its_values_scaled()
+    {
+        // Stored with Scale 3 on a calendar whose first period has the index 2.
+        var meta = new MetaAttributeCollection();
+        meta.SetValue("Scale", 3);
+        meta.SetValue("Frequency", "Annual");
+        var stored = new Series("ih:mb:Main:scaled_sales", "ih:mb:Main:scaled_sales", new ObservationValueCollection(new[] { 1.5, 2.5, 3.5 }, 2),
+            new SeriesCalendar(SeriesCalendarFrequency.Annual, Weekdays.FullWeek, new DateTime(2020, 1, 1), 2, 3), meta.MakeReadOnly());
+        await Task.WhenAll(m_program.Container!.Resolve<ZallaRen.Analytics.Providers.CentralDatabase.ICentralDatabaseCommunicator>().UpdateEntities(new[] { stored }, CancellationToken.None));
+        var (model, list) = m_program.Document("ih:mb:main:scaled_sales");
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        var series = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Single().Series;
+        Assert.Equal(new[] { 1500.0, 2500, 3500 }, series.Observations.Select(o => o.Value));
+    }
+
+    [Fact]
     public async Task After_a_calculation_stopped_in_its_announcements_the_next_one_runs()
     {
         var (model, list) = m_program.Document("usgdp");
