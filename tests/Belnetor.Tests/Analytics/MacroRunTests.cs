@@ -69,6 +69,14 @@ int Twice(int x) { if (x > 3) return Sum(x, x + 1); else return 0 - x; }";
             Assert.Equal("negative", error.Message);
         }
 
+        [Fact]
+        public async Task ABuiltInTypeCalledWithArgumentsNoConstructorTakesIsReported()
+        {
+            var error = await Assert.ThrowsAsync<BailException>(() => Load(@"date Start() { return date(true); }"));
+
+            Assert.StartsWith("Constructor date(", error.Message);
+        }
+
         private sealed class NoEntities : IEntityDefinitionCollectionSource
         {
             public EntityDefinitionCollection EntityDefinitionCollection { get; } = new();
