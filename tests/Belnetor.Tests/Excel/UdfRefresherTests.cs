@@ -1,9 +1,12 @@
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using Belnetor.Excel.Udf;
 using ExcelHost;
 using Microsoft.Office.Interop.Excel;
 using Xunit;
 using ZallaRen.Common.Logging;
+using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace Belnetor.Tests.Excel
 {
@@ -27,6 +30,15 @@ namespace Belnetor.Tests.Excel
                 Calls[key] = Calls.TryGetValue(key, out var n) ? n + 1 : 1;
                 return (double)Calls[key];
             }
+        }
+
+        /// <summary>A range whose search for the next match fails, as Excel's does on a protected sheet.</summary>
+        public class FailingFindNextRange : DispatchProxy
+        {
+            public Range Inner { get; set; }
+
+            protected override object Invoke(MethodInfo targetMethod, object[] args) =>
+                targetMethod.Name == nameof(Range.FindNext) ? throw new COMException("The cell is protected.") : targetMethod.Invoke(Inner, args);
         }
 
         private static (ExcelApplication Excel, Workbook Workbook, _Worksheet First, CountingFunctions Functions) NewWorkbook()
@@ -72,6 +84,20 @@ namespace Belnetor.Tests.Excel
             Assert.Equal(2, functions.Calls["GarderenGet usgdp"]);
             Assert.Equal(1, functions.Calls["GarderenGet ukgdp"]);
             Assert.Equal(XlCalculation.xlCalculationManual, excel.Calculation);
+        }
+
+        [Fact]
+        public void When_the_search_in_a_range_fails_calculation_and_screen_updating_are_restored()
+        {
+            var (excel, workbook, first, _) = NewWorkbook();
+            var range = DispatchProxy.Create<Range, FailingFindNextRange>();
+            ((FailingFindNextRange)(object)range).Inner = first.Range["A1:C5"];
+            IUdfRefresher refresher = new UdfRefresher(NullLogger.Instance);
+
+            refresher.RefreshExplicit(workbook, range);
+
+            Assert.Equal(XlCalculation.xlCalculationAutomatic, excel.Calculation);
+            Assert.True(excel.ScreenUpdating);
         }
     }
 }
