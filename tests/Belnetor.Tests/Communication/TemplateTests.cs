@@ -1,7 +1,11 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Belnetor.ComApi;
+using Belnetor.Excel.Modules.Overview;
+using Belnetor.Tests.MainApp;
 using Unity;
 using ZallaRen;
 using ZallaRen.AccountSettings;
@@ -101,6 +105,21 @@ public sealed class TemplateTests : IClassFixture<DataServerFixture>
 
         Assert.All(await m_source.TemplateReferencesAsync, t => Assert.True(groups.ContainsKey(t.Definition.Group)));
         Assert.Equal("Presentations", groups["presentation"].DescriptionAsDataSource);
+    }
+
+    [Fact]
+    public void The_excel_overview_lists_the_templates_with_a_warning_when_the_action_groups_fail_after_it_checked()
+    {
+        var warnings = new List<object>();
+        var errors = MyListsTests.Fake.Of<ZallaRen.Common.IErrorSink>(new() { ["ReportWarning"] = args => { warnings.Add(args[0]); return null; } });
+        // The download is still running when the list is built, and fails afterwards.
+        var groups = MyListsTests.Fake.Of<IActionGroupsLoader>(new()
+        {
+            ["DownloadGroups"] = _ => Task.Delay(200).ContinueWith<ActionGroupCollection>(_ => throw new IOException("The action groups could not be loaded.")),
+        });
+
+        Assert.NotNull(new OverviewTemplateReferenceViewModelCollectionSource(m_source, groups, errors).TemplateReferences);
+        Assert.IsType<IOException>(Assert.Single(warnings));
     }
 
     [Fact]
