@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using Xunit;
 using ZallaRen.Analytics.Econometrics;
+using ZallaRen.Common.Entities;
+using ZallaRen.Common.Enums;
 
 namespace Belnetor.Tests.Analytics
 {
@@ -22,6 +27,30 @@ namespace Belnetor.Tests.Analytics
             // Four lags with one or two per model: C(4,1) + C(4,2) symmetric models; three equations each choosing one of them: C(10,3).
             Assert.Equal(10, VectorAutoregressionCalculator.ComputeSymmetricVarModelCombinationsCount(4, 1, 2));
             Assert.Equal(120, VectorAutoregressionCalculator.ComputeSemisymmetricVarModelCombinationsCount(4, 1, 2, 3));
+        }
+
+        [Fact]
+        public void ForecastsOfADifferencedSeriesChainFromTheLastLevel()
+        {
+            // The same VAR on two series modelled in differences, and on their differences as they are: a fitted
+            // level is the level before plus the fitted difference, and the level forecasts are the last level plus
+            // the running sum of the difference forecasts.
+            var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(2000, 1, 1), 0, 40);
+            var levels = new[] { 1.0, 2.0 }.Select(a => new ObservationValueCollection(Enumerable.Range(0, 40).Select(t => new ObservationValue(a * t + Math.Sin(a * t * t))).ToArray(), 0)).ToList();
+            ObservationValueCollection Fitted(IReadOnlyCollection<ObservationValueCollection> series, bool differenced)
+            {
+                var calculator = new VectorAutoregressionCalculator(series, Array.Empty<ObservationValueCollection>(), calendar, null, null, new[] { differenced, differenced });
+                var model = calculator.BuildVectorAutoregressionModel(new[] { new[] { 1 }, new[] { 1 } }, Array.Empty<int[]>(), true, null, new VectorAutoregressionModelQualification(InformationCriteriaType.Akaike, false));
+                return calculator.PredictHorizon(model, false, 3, 0.95, false, CancellationToken.None).Values[0];
+            }
+
+            var level = Fitted(levels, true);
+            var difference = Fitted(levels.Select(l => l.Difference()).ToList(), false);
+
+            Assert.Equal(levels[0][19].Value + difference[20].Value, level[20].Value, 8);
+            Assert.Equal(levels[0][39].Value + difference[40].Value, level[40].Value, 8);
+            Assert.Equal(level[40].Value + difference[41].Value, level[41].Value, 8);
+            Assert.Equal(level[41].Value + difference[42].Value, level[42].Value, 8);
         }
     }
 }
