@@ -44,5 +44,19 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(new[] { 100.0, 110, 117 }, Values(replaced));
             Assert.Equal(new[] { 100.0, 110, 120, 90 }, Values(Convert(ForecastDateMethod.PointInTime, ForecastValueMethod.AbsoluteValue, false, ("2020-04-01", 90))));
         }
+
+        [Fact]
+        public void ASeriesStartingLaterStillGetsDatesForItsForecasts()
+        {
+            // February and March hold 110 and 120; a forecast one month after March needs April in the calendar.
+            var forecast = new SeriesForecast { DateMethod = ForecastDateMethod.RelativeMonthly, ValueMethod = ForecastValueMethod.AbsoluteValue };
+            forecast.Forecasts.Add(new ForecastObservation { ObservationDate = "1", Value = 130 });
+            var series = new Series("s", "s", new ObservationValueCollection(new[] { new ObservationValue(110), new ObservationValue(120) }, 1), Monthly, new MetaAttributeCollection().MakeReadOnly());
+
+            var result = new ForecastConverter(forecast).Convert(series, Monthly);
+
+            Assert.Equal(130, result.Observations[3].Value);
+            Assert.Equal(4, result.Calendar.Count);
+        }
     }
 }
