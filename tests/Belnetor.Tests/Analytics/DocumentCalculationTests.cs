@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using Belnetor.ComApi;
 using Belnetor.Tests.Communication;
 using Unity;
@@ -225,6 +226,21 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
 
         Assert.Equal("ih:mb:calc:doc:gdp", (string)saved.Descendants(CalculatedSeriesDataModel.CalculatedSeriesXmlNamespace + "PrimName").Single());
         Assert.True(calculated.HasAnyCalculatedSeriesInManuscriptProperties());
+    }
+
+    [Fact]
+    public async Task A_statistics_document_with_a_report_still_needs_the_reports_version_when_saved()
+    {
+        var (model, list) = m_program.Document("usgdp");
+        var statistics = DataModel.CreateNewAnalysis("Statistics2");
+        statistics.StoreProperty("UseDefaultChannelIdForAutoMethod", true);
+        model.AddAnalysisAfter(list.Id, [statistics, DataModel.CreateNewAnalysis("SeriesReportGenerator")]);
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        var saved = new XElement("Saved");
+        model.SaveToXml(saved);
+
+        Assert.Equal(DocumentUpgrade.ReportGeneratorNewFormatVersion.ToString(), (string)saved.Descendants(ManuscriptDataModel.DocumentXmlNamespace + "RequiredVersion").Single());
     }
 
     /// <summary>
