@@ -11,6 +11,7 @@ using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.ContainerUtilities;
 using ZallaRen.AnalyticsProperties.Services;
 using ZallaRen.Common;
+using ZallaRen.Common.Extensions;
 using ZallaRen.Common.Logging;
 using ZallaRen.DataSeries;
 using ZallaRen.Logging;
@@ -58,6 +59,34 @@ public sealed class TemplateDocumentTests
 
         opened.AddExpressionsToTemplate(["usgdp"], AddOption.Append);
         Assert.Equal(["usgdp"], opened.GetTemplateIdentifiers());
+    }
+
+    [Fact]
+    public void AChannelThatATemplateMakesKeepsItsSettingsWhenALaterStepOfTheTemplateNamesIt()
+    {
+        var document = Model();
+        var list = DataModel.CreateNewAnalysis("SeriesList");
+        document.AddRootAnalysis(list);
+        var stored = new XElement(ManuscriptDataModel.DocumentXmlNamespace + "CalculiDocument");
+        document.SaveToXml(stored);
+        XNamespace at = ManuscriptTemplate.AnalysisTemplateXmlNamespace, definition = "http://schemas.garderen.eu/2009/templatedefinition";
+        XElement Step(string action, string name, string value) => new(at + "Properties", new XAttribute(at + "Name", "series"), new XAttribute(at + "Action", action),
+            new XElement(at + "ValueProperty", new XAttribute(at + "Name", name), new XElement(at + "Value",
+                new XAttribute(XNamespace.Xmlns + "xs", XElementExtensions.SchemaXmlNamespace), new XAttribute(XElementExtensions.SchemaInstanceXmlNamespace + "type", "xs:string"), value)));
+        stored.Add(
+            new XElement(ManuscriptDataModel.DocumentXmlNamespace + "Templates", new XElement(at + "Template", new XElement(at + "Analysis", new XAttribute(at + "Id", list.Id),
+                Step("NewChannel", "SeriesExpression", "usgdp"), Step("NamedChannel", "Title", "GDP")))),
+            new XElement(definition + "TemplateDefinition", new XElement(definition + "Parameter",
+                new XElement(definition + "Name", "Series"), new XElement(definition + "Description", "A series"), new XElement(definition + "Multiple", false))));
+        var opened = Model();
+        var loadData = m_container.Resolve<ManuscriptDataModel.ManuscriptLoadData>();
+        loadData.LoadFromXml(stored);
+        opened.LoadFromData(loadData);
+
+        opened.AddTemplateEntity("usgdp");
+
+        var channel = opened.GetAnalysisProperties(list.Id).Channels.Single();
+        Assert.Equal(("usgdp", "GDP"), (channel.GetProperty<string>("SeriesExpression", opened.Converter), channel.GetProperty<string>("Title", opened.Converter)));
     }
 
     private ManuscriptDataModel Model()
