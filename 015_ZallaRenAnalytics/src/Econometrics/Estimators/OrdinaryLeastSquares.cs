@@ -29,9 +29,9 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
                 DesignMatrices[i] = independents;
             }
 
-            // Every equation has its own coefficients: 3 regressors and 2 equations remove 6
-            // degrees of freedom.
-            int freeCoefficients = independents.ColumnCount * EquationCount;
+            // Every equation shares the same regressors: with 3 regressors each equation's
+            // residuals lose 3 degrees of freedom.
+            int freeCoefficients = independents.ColumnCount;
             DegreesOfFreedom = SampleSize - freeCoefficients;
         }
 
@@ -46,6 +46,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             EquationCount = estimator.EquationCount;
             DependentVariables = estimator.DependentVariables;
             Dependents = new Matrix(estimator.DependentVariables);
+            DegreesOfFreedom = estimator.DegreesOfFreedom;
         }
 
         public OrdinaryLeastSquares(OrdinaryLeastSquares estimator)
@@ -53,6 +54,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             EquationCount = estimator.EquationCount;
             DependentVariables = estimator.DependentVariables;
             Dependents = estimator.Dependents ?? new Matrix(estimator.DependentVariables);
+            DesignMatrices = estimator.DesignMatrices;
+            DegreesOfFreedom = estimator.DegreesOfFreedom;
         }
 
         internal OrdinaryLeastSquares()
