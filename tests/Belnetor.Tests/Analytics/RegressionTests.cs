@@ -86,5 +86,19 @@ namespace Belnetor.Tests.Analytics
             // t = 0.6 / sqrt(0.08) = 2.1213 on 3 degrees of freedom: two-sided p 0.124027.
             Assert.Equal(0.124027, ols.PvaluesList[0][1], 5);
         }
+
+        [Fact]
+        public void ASecondEquationOnTheSameRegressorsKeepsTheFirstOnesStatistics()
+        {
+            var design = new Matrix(new[] { new Vector(5, 1.0), Vectors[1] });
+            var ols = new OrdinaryLeastSquares(new Matrix(new[] { Vectors[0], new Vector(new[] { 1.0, 3, 2, 5, 4 }) }), design);
+
+            ols.Solve(full: true);
+            ols.ComputeStatistics();
+
+            // Each equation estimates its own 2 coefficients from the 5 observations: 3 degrees of freedom.
+            Assert.Equal(0.8, ols.ResidualCovarianceMatrix[0, 0], 10);
+            Assert.Equal(0.124027, ols.PvaluesList[0][1], 5);
+        }
     }
 }
