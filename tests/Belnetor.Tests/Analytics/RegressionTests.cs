@@ -1,7 +1,9 @@
 using System;
 using Xunit;
 using ZallaRen.Analytics.Analyses.Regression;
+using ZallaRen.Analytics.Econometrics;
 using ZallaRen.Analytics.Econometrics.Estimators;
+using ZallaRen.Analytics.Econometrics.StatisticalTests;
 using ZallaRen.Numerical;
 
 namespace Belnetor.Tests.Analytics
@@ -99,6 +101,20 @@ namespace Belnetor.Tests.Analytics
             // Each equation estimates its own 2 coefficients from the 5 observations: 3 degrees of freedom.
             Assert.Equal(0.8, ols.ResidualCovarianceMatrix[0, 0], 10);
             Assert.Equal(0.124027, ols.PvaluesList[0][1], 5);
+        }
+
+        [Fact]
+        public void TheDickeyFullerCriteriaCountEveryCoefficient()
+        {
+            var adf = new AugmentedDickeyFuller(new Vector(new[] { 1.0, 3, 2, 5, 4, 6, 5, 8, 7, 9, 8, 11, 10, 12 }), 1, 2, true, false);
+            adf.Fit();
+            adf.ComputeBasicStatistics();
+
+            var diagnostics = new RegressionDiagnostics(adf);
+
+            // The lagged level, two lagged differences and the intercept: 4 coefficients.
+            var t = adf.Residuals.Count;
+            Assert.Equal(-2 * diagnostics.LogLikelihood / t + 2.0 * 4 / t, diagnostics.Aic, 10);
         }
     }
 }
