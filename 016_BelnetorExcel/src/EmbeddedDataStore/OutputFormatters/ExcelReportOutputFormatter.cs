@@ -63,8 +63,6 @@ namespace Belnetor.Excel.EmbeddedDataStore.OutputFormatters
         {
             using (LoggingContext.Start(Logger))
             {
-                // A direct cast throws for any non-null object that is not ReportGridData; only a
-                // null input reaches the early return.
                 var reportData = (ReportGridData) data;
 
                 if (reportData == null)

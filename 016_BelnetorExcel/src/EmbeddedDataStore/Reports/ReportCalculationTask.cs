@@ -79,9 +79,7 @@ public class ReportCalculationTask: CalculationTask
 				continue;
 			}
 
-			await m_formatter.Format(null,
-				new Pair<ReportTemplate, ReportGridData>(manuscript.First, calculatedResult.ReportGridData),
-				default(TitleMode), window)
+			await m_formatter.Format(null, calculatedResult.ReportGridData, default(TitleMode), window)
 				.ConfigureAwait(false);
 		}
 	}
