@@ -154,7 +154,7 @@ namespace ZallaRen.Analytics.Analyses.UnitRootTest
                 adf.ComputePValues();
                 // The p-value comes from the MacKinnon table applied to the first t-value, and the
                 // report labels this as the one-sided value for the root hypothesis.
-                double pvalue = new Mackinnon1996Table(adf, TestStatisticType.MacKinnonADF).GetPValue(adf.TValues[ 0 ],
+                double pvalue = new Mackinnon1996Table(adf, TestStatisticType.Tau).GetPValue(adf.TValues[ 0 ],
                     1);
 
                 ReportBuilder rb = new ReportBuilder(10);
