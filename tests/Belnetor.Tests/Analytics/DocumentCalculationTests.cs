@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -17,6 +18,7 @@ using ZallaRen.AnalyticsProperties.Analyses.MyCalculatedSeries;
 using ZallaRen.AnalyticsProperties.Analyses.RateOfChange;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Analyses.Sort;
+using ZallaRen.AnalyticsProperties.Analyses.UnitRootTest;
 using ZallaRen.Common.Entities;
 using ZallaRen.DataSeries.FormulaLanguage;
 using ZallaRen.Settings2;
@@ -138,6 +140,23 @@ public sealed class DocumentCalculationTests : IClassFixture<DataServerFixture>,
 
         var series = model.GetCalculationResult(list.Id).TimeSeries.ChannelCalculationResults.Single().Series;
         Assert.Equal(new[] { 1500.0, 2500, 3500 }, series.Observations.Select(o => o.Value));
+    }
+
+    [Fact]
+    public async Task A_unit_root_test_reports_its_MacKinnon_p_value()
+    {
+        var (model, list) = m_program.Document("usdeur");
+        var test = DataModel.CreateNewAnalysis("UnitRootTest");
+        var channel = test.GetOrCreateChannelProperties(list.Channels.Single().Id);
+        channel.StoreRecord(new UnitRootTestChannelProperties { Method = UnitRootTestMethod.AugmentedDickeyFuller }, model.Converter);
+        test.StoreChannelProperties(channel);
+        model.AddAnalysisAfter(list.Id, [test]);
+
+        await model.CalculateAsync(null, CancellationToken.None);
+
+        // A failed test reports only its error message, without this row.
+        var row = model.GetCalculationResult(test.Id).ReportGridData.Rows.Single(r => Equals(r.First()?.Content, "MacKinnon 1996, one sided p-value"));
+        Assert.InRange(double.Parse((string)row.ElementAt(1).Content!, CultureInfo.CurrentCulture), 0, 1);
     }
 
     [Fact]
