@@ -578,20 +578,18 @@ namespace Belnetor.Excel
             try
             {
                 IExcelWindowFacade window = new ExcelWindowFacade(ApplicationSource, clientSite);
-                {
-                    // BeginInvoke queues the refresh at Background priority and returns
-                    // immediately to the COM caller. The refresh only runs once this thread's
-                    // dispatcher pumps messages, and it uses onlyNewObjects = true. The window is
-                    // disposed once the queued refresh has run.
-                    Dispatcher.CurrentDispatcher.BeginInvoke(() =>
+                // BeginInvoke queues the refresh at Background priority and returns
+                // immediately to the COM caller. The refresh only runs once this thread's
+                // dispatcher pumps messages, and it uses onlyNewObjects = true. The window is
+                // disposed once the queued refresh has run.
+                Dispatcher.CurrentDispatcher.BeginInvoke(() =>
+                                                         {
+                                                             using(window)
                                                              {
-                                                                 using(window)
-                                                                 {
-                                                                     RefreshAllDataSetsHelper(true, window);
-                                                                 }
-                                                             },
-                                                             DispatcherPriority.Background);
-                }
+                                                                 RefreshAllDataSetsHelper(true, window);
+                                                             }
+                                                         },
+                                                         DispatcherPriority.Background);
             }
             catch(RuntimeBinderException exception)
             {
