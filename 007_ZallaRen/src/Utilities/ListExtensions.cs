@@ -56,36 +56,36 @@ namespace ZallaRen.Utilities
             {
                 comparer = Comparer<T>.Default;
             }
-            // The search uses an inclusive window [n, n2]. A length of zero makes n2 equal to
+            // The search uses an inclusive window [low, high]. A length of zero makes high equal to
             // index minus 1, so the loop is skipped and ~index is returned.
-            var n = index;
-            var n2 = index + length - 1;
-            while (n <= n2)
+            var low = index;
+            var high = index + length - 1;
+            while (low <= high)
             {
-                // The midpoint is computed as n + (n2 - n) / 2 rather than (n + n2) / 2 to avoid
+                // The midpoint is computed as low + (high - low) / 2 rather than (low + high) / 2 to avoid
                 // int overflow on large indices.
-                var num = n + (n2 - n >> 1);
-                var i = comparer.Compare(list[num], value);
-                if (i == 0)
+                var middle = low + (high - low >> 1);
+                var comparison = comparer.Compare(list[middle], value);
+                if (comparison == 0)
                 {
                     // With duplicates, any matching index may be returned, not necessarily the
                     // first.
-                    return num;
+                    return middle;
                 }
 
-                if (i < 0)
+                if (comparison < 0)
                 {
-                    n = num + 1;
+                    low = middle + 1;
                 }
                 else
                 {
-                    n2 = num - 1;
+                    high = middle - 1;
                 }
             }
             // When nothing matches, the bitwise complement of the insertion point is returned,
             // which is always negative. For example, an insertion point of 2 gives -3, and ~result
             // recovers 2, as in List<T>.BinarySearch.
-            return ~n;
+            return ~low;
         }
     }
 }
