@@ -15,10 +15,9 @@ namespace ZallaRen.Numerical.GeneticOptimization
 
         public VectorAutoregressionDNA Blend(VectorAutoregressionDNA dna)
         {
-            var vectorAutoregressionDNA = (VectorAutoregressionDNA)dna;
             // Union drops duplicates and keeps first-occurrence order, this instance's entries
             // first; a null argument throws.
-            return new VectorAutoregressionDNA(Missing.Union(vectorAutoregressionDNA.Missing));
+            return new VectorAutoregressionDNA(Missing.Union(dna.Missing));
         }
 
         public IEnumerable<int> Missing { get; }
