@@ -83,18 +83,18 @@ public partial class CreatePublishProfileViewModel : WindowViewModelBase<IDialog
         {
             // A null profile gives empty favourites and no slots; the same items are handed to the
             // favourites list and to the slots.
-            ChartWidth[] array = profile?.Sizes.Select(ToChartWidthItem).ToArray() ?? [];
-            ChartWidths.Initialize(array);
-            Items.AddRange(array.Select((ChartWidth w) => new Container(this)
+            ChartWidth[] widths = profile?.Sizes.Select(ToChartWidthItem).ToArray() ?? [];
+            ChartWidths.Initialize(widths);
+            Items.AddRange(widths.Select((ChartWidth w) => new Container(this)
             {
                 Value = w
             }));
         }
         else
         {
-            ChartSizeItem[] array2 = profile?.Sizes.Select(ToChartSizeItem).ToArray() ?? [];
-            ChartSizes.Initialize(array2);
-            Items.AddRange(array2.Select((ChartSizeItem w) => new Container(this)
+            ChartSizeItem[] sizes = profile?.Sizes.Select(ToChartSizeItem).ToArray() ?? [];
+            ChartSizes.Initialize(sizes);
+            Items.AddRange(sizes.Select((ChartSizeItem w) => new Container(this)
             {
                 Value = w
             }));
