@@ -143,7 +143,7 @@ public class ClientShellWindow<TViewModel, TView> : ShellWindow<TViewModel, TVie
                 Model.Hidden();
             }
 
-            Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)action);
+            Dispatcher.BeginInvoke(DispatcherPriority.Background, action);
         }
     }
 

@@ -371,7 +371,7 @@ namespace ZallaRen.WpfClient.Documents {
             }
             // IsEmbeddedAndPrimary depends on the manuscript's presentation analysis, so it is
             // re-raised whenever that changes.
-            PropertyChangedEventManager.AddHandler((INotifyPropertyChanged)m_manuscript, PrimaryAnalysisChanged,
+            PropertyChangedEventManager.AddHandler(m_manuscript, PrimaryAnalysisChanged,
                 nameof(m_manuscript.PresentationAnalysisId));
             // Chart sizes are bound only for an interactive instance, not for a background render.
             if (!IsBackgroundRender){

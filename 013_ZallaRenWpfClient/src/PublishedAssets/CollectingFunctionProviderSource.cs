@@ -66,11 +66,11 @@ namespace ZallaRen.WpfClient.PublishedAssets
 		/// entries build up across calls.
 		/// </summary>
 		public async Task<IFunctionProvider> FunctionsAsync() => new CollectingFunctionProvider(await m_providerSource.FunctionsAsync().ConfigureAwait(false), m_cache);
-		public Task<IReadOnlyCollection<IFunctionDefinitionResult>> LoadDefinitions() => ((IFunctionDefinitionSource)m_providerSource).LoadDefinitions();
+		public Task<IReadOnlyCollection<IFunctionDefinitionResult>> LoadDefinitions() => m_providerSource.LoadDefinitions();
 		/// <summary>
 		/// Reset does not clear the collected functions.
 		/// </summary>
-		public void Reset(bool avoidCache) => ((IFunctionDefinitionSource)m_providerSource).Reset(avoidCache);
+		public void Reset(bool avoidCache) => m_providerSource.Reset(avoidCache);
 
 		/// <summary>
 		/// A concurrent dictionary allows enumeration while lookups add entries; a given

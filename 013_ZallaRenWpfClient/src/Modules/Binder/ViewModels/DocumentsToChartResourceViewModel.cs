@@ -126,7 +126,7 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 
 				// Bar charts never get size profiles. They get a width profile only in Auto width
 				// mode and otherwise get no profile.
-				if (((ReadOnlyCalculationResult)result).InternalSettings is BarChartPresentationSettings barChartSettings)
+				if (result.InternalSettings is BarChartPresentationSettings barChartSettings)
 				{
 					BarChartProperties barProps = barChartSettings.Properties;
 					if (barProps?.WidthMode == WidthMode.Auto)
