@@ -1,8 +1,0 @@
-#nullable disable
-
-namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
-{
-    public partial class ReadOnlyCalculationResultContext : global::System.Text.Json.Serialization.JsonSerializerContext
-    {
-    }
-}
