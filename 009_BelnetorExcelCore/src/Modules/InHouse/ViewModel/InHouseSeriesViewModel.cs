@@ -284,38 +284,38 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
                     throw new UserErrorException("No valid storage found\r\nPlease verify you have a row defining 'Storage' and that it points to a valid location.");
                 }
 
-                if (seriesData.TryGetValueFromHeader("Name", out string f))
+                if (seriesData.TryGetValueFromHeader("Name", out string primaryName))
                 {
-                    PrimaryName = f;
+                    PrimaryName = primaryName;
                 }
                 else
                 {
                     throw new ArgumentException("No valid primary name found");
                 }
 
-                if (seriesData.TryGetValueFromHeader("Frequency", out string a))
+                if (seriesData.TryGetValueFromHeader("Frequency", out string frequency))
                 {
-                    Frequency = a;
+                    Frequency = frequency;
                 }
                 else
                 {
                     throw new ArgumentException("No valid frequency found");
                 }
 
-                if (seriesData.TryGetValueFromHeader("Description", out string b))
+                if (seriesData.TryGetValueFromHeader("Description", out string description))
                 {
-                    Description = b;
+                    Description = description;
                 }
                 else
                 {
                     throw new ArgumentException("No valid description found");
                 }
 
-                if (seriesData.TryGetValueFromHeader("Country", out string c))
+                if (seriesData.TryGetValueFromHeader("Country", out string country))
                 {
                     // The backing field is set directly, so a null result from ParseRegion is
                     // stored as it is and later reported as "required" by validation.
-                    m_region = await ParseRegion(c, CuratedRegionsHelper, m_dbLanguageAccessor.Language).ConfigureAwait(true);
+                    m_region = await ParseRegion(country, CuratedRegionsHelper, m_dbLanguageAccessor.Language).ConfigureAwait(true);
                     OnPropertyChanged(nameof(Region));
                 }
                 else
@@ -323,9 +323,9 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
                     throw new ArgumentException("No valid Region found");
                 }
 
-                if (seriesData.TryGetValueFromHeader("Category", out string d))
+                if (seriesData.TryGetValueFromHeader("Category", out string category))
                 {
-                    Category = d;
+                    Category = category;
                 }
                 else
                 {
@@ -333,9 +333,9 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
                     throw new ArgumentException("No valid Category found");
                 }
 
-                if (seriesData.TryGetValueFromHeader("Unit", out string e))
+                if (seriesData.TryGetValueFromHeader("Unit", out string unit))
                 {
-                    Unit = e;
+                    Unit = unit;
                 }
                 else
                 {
@@ -345,27 +345,27 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
                     PropertyValidator.Add("Unit", false);
                 }
 
-                if (seriesData.TryGetValueFromHeader("Currency", out string g))
+                if (seriesData.TryGetValueFromHeader("Currency", out string currency))
                 {
-                    Currency = g;
+                    Currency = currency;
                 }
                 else
                 {
                     PropertyValidator.Add("Currency", false);
                 }
 
-                if (seriesData.TryGetValueFromHeader("Class", out string h))
+                if (seriesData.TryGetValueFromHeader("Class", out string seriesClass))
                 {
-                    Class = h;
+                    Class = seriesClass;
                 }
                 else
                 {
                     PropertyValidator.Add("Class", false);
                 }
 
-                if (seriesData.TryGetValueFromHeader("Scale", out string i))
+                if (seriesData.TryGetValueFromHeader("Scale", out string scale))
                 {
-                    Scale = i;
+                    Scale = scale;
                 }
                 else
                 {
@@ -376,30 +376,29 @@ namespace Belnetor.Excel.Core.Modules.InHouse.ViewModel
                 // not part of the template.
                 PropertyValidator.Add("UseForecastColumn", false);
 
-                if (seriesData.TryGetValueFromHeader("Comment", out string j))
+                if (seriesData.TryGetValueFromHeader("Comment", out string comment))
                 {
-                    Comment = j;
+                    Comment = comment;
                 }
                 else
                 {
                     PropertyValidator.Add("Comment", false);
                 }
 
-                if (seriesData.TryGetValueFromHeader("Weekdays", out string k))
+                if (seriesData.TryGetValueFromHeader("Weekdays", out string weekdays))
                 {
-                    var strData = k;
                     // An empty Weekdays cell leaves the mask at default, the enum's zero value.
                     // Text that neither names a Weekdays value nor parses as a plain unsigned
                     // integer also leaves it at zero.
-                    Weekdays value2 = default;
-                    if (!string.IsNullOrEmpty(strData) &&
-                        !Enum.TryParse<Weekdays>(strData, ignoreCase: true, out value2) &&
-                        int.TryParse(strData, NumberStyles.None, CultureInfo.CurrentCulture, out int num))
+                    Weekdays dayMask = default;
+                    if (!string.IsNullOrEmpty(weekdays) &&
+                        !Enum.TryParse<Weekdays>(weekdays, ignoreCase: true, out dayMask) &&
+                        int.TryParse(weekdays, NumberStyles.None, CultureInfo.CurrentCulture, out int dayMaskBits))
                     {
-                        value2 = (Weekdays)num;
+                        dayMask = (Weekdays)dayMaskBits;
                     }
 
-                    DayMask = value2;
+                    DayMask = dayMask;
                 }
                 else
                 {
