@@ -243,8 +243,8 @@ namespace Belnetor.ComApi
 		{
 			// Only string elements are accepted. An element of any other type fails with its
 			// position in the message.
-			if (input is string str1)
-				return new List<string>(1) { str1 };
+			if (input is string text)
+				return new List<string>(1) { text };
 
 			if (input is object[] objects)
 			{

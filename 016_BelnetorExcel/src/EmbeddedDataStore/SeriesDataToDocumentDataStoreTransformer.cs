@@ -188,9 +188,9 @@ namespace Belnetor.Excel.EmbeddedDataStore
       var scaleSetting = series.ScaleSetting;
       if (scaleSetting == null || scaleSetting.ScaleFactor == 0)
         return Pair.Create<double, ArithmeticOperation>(0.0, ArithmeticOperation.None);
-      var num = Math.Pow(10.0, Math.Abs(scaleSetting.ScaleFactor));
-      return scaleSetting.ScaleFactor > 0 ? Pair.Create(num, ArithmeticOperation.Multiply) :
-        Pair.Create(num, ArithmeticOperation.Divide);
+      var factor = Math.Pow(10.0, Math.Abs(scaleSetting.ScaleFactor));
+      return scaleSetting.ScaleFactor > 0 ? Pair.Create(factor, ArithmeticOperation.Multiply) :
+        Pair.Create(factor, ArithmeticOperation.Divide);
     }
 
     private static SeriesListProperties CreateSeriesListProperties(IDataStoreDefinition dataStore)

@@ -68,10 +68,10 @@ namespace Belnetor.Excel.Modules.Overview
                         m_excelApplicationFacade.AddWorkbookIfMissing();
                         m_excelApplicationFacade.ScreenUpdating = false;
                         // A null result from the dialog leaves the return value false.
-                        bool? flag = PerformTasks(embeddedData, window, m_dataStore.Tasks);
-                        if (flag.HasValue)
+                        bool? dialogResult = PerformTasks(embeddedData, window, m_dataStore.Tasks);
+                        if (dialogResult.HasValue)
                         {
-                            value = flag.Value;
+                            value = dialogResult.Value;
                         }
                         // The definition is saved after the tasks run, whatever their outcome, so
                         // the stored XML matches the latest settings.

@@ -30,7 +30,7 @@ public sealed class AnalyticsCalendarPieChartViewModel : CalendarPieChartViewMod
         value ??= SelectedValues.FirstOrDefault();
         // An item source is unwrapped to its editable item; an item without an expression context
         // cannot be edited.
-        var item = value is IEditableDynamicTextItemSource value1 ? value1.EditableItem : value as IEditableDynamicTextItem;
+        var item = value is IEditableDynamicTextItemSource itemSource ? itemSource.EditableItem : value as IEditableDynamicTextItem;
         return item?.ExpressionContext != null;
     }
 
