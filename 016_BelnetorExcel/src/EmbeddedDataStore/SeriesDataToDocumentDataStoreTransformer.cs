@@ -71,17 +71,17 @@ namespace Belnetor.Excel.EmbeddedDataStore
       DocumentDataStoreDefinition target)
     {
       var model = m_resolver.Resolve<ManuscriptDataModel>();
-      var analysisProperties1 = DataModel.CreateNewAnalysis("SeriesList");
+      var seriesListAnalysis = DataModel.CreateNewAnalysis("SeriesList");
       var seriesListProperties = CreateSeriesListProperties(source);
-      var inputProperties1 = seriesListProperties.InputProperties;
-      AnalysisProperties analysisProperties2 = null;
+      var inputProperties = seriesListProperties.InputProperties;
+      AnalysisProperties rateOfChangeAnalysis = null;
       // Each optional analysis is created once for the whole store if the source needs it, then
       // shared by every non-blank entity.
       if (CalculationManager.HasRateOfChangeAnalysis(source))
-        analysisProperties2 = DataModel.CreateNewAnalysis("RateOfChange");
-      AnalysisProperties analysisProperties3 = null;
+        rateOfChangeAnalysis = DataModel.CreateNewAnalysis("RateOfChange");
+      AnalysisProperties arithmeticAnalysis = null;
       if (CalculationManager.HasScalingApplied(source))
-        analysisProperties3 = DataModel.CreateNewAnalysis("Arithmetic");
+        arithmeticAnalysis = DataModel.CreateNewAnalysis("Arithmetic");
       foreach (SeriesCalculationSetting entity in source.Entities)
       {
         // Blank entities keep their slot as an included blank setting but add no channel to any
@@ -96,68 +96,68 @@ namespace Belnetor.Excel.EmbeddedDataStore
         }
         else
         {
-          var channelProperties1 = new SeriesListChannelProperties()
+          var seriesListChannel = new SeriesListChannelProperties()
           {
             SeriesExpression = entity.ToSeriesExpressionWithRevision()
           };
           // One channel id ties the series-list channel to its ChannelSetting. Child channels in
           // later analyses are keyed by this channel's Id.
           var channelId = Manuscript.CreateChannelId();
-          var channelProperties2 = ManuscriptPropertiesBase.CreateChannelProperties(channelId);
-          channelProperties2.StoreRecord(channelProperties1, m_converter);
-          analysisProperties1.StoreChannelProperties(channelProperties2);
+          var channelProperties = ManuscriptPropertiesBase.CreateChannelProperties(channelId);
+          channelProperties.StoreRecord(seriesListChannel, m_converter);
+          seriesListAnalysis.StoreChannelProperties(channelProperties);
           var channelSetting = new ChannelSetting(channelId, true);
           target.ChannelSettings.Add(channelSetting);
           // The input channel gets a separate new GUID, not channelId.
-          inputProperties1.Channels.Add(new SeriesListInputChannelProperties()
+          inputProperties.Channels.Add(new SeriesListInputChannelProperties()
           {
             ChannelId = Guid.NewGuid().ToString(),
             PrimaryName = entity.PrimaryName
           });
-          if (analysisProperties2 != null)
+          if (rateOfChangeAnalysis != null)
           {
-            var channelProperties3 = entity.RateOfChangeAnalysis.ChannelProperties;
+            var rateOfChangeChannel = entity.RateOfChangeAnalysis.ChannelProperties;
             // Entities without rate-of-change channel properties get no channel in that analysis.
-            if (channelProperties3 != null)
-              StoreChannelSettings(channelProperties3, channelProperties2, analysisProperties2);
+            if (rateOfChangeChannel != null)
+              StoreChannelSettings(rateOfChangeChannel, channelProperties, rateOfChangeAnalysis);
           }
-          if (analysisProperties3 != null)
+          if (arithmeticAnalysis != null)
           {
             // Once any entity is scaled, every non-blank entity gets an arithmetic channel.
             // Unscaled ones get operand 0 with None.
             var arithmeticSettings = GetArithmeticSettings(entity);
-            var channelProperties3 = new ArithmeticChannelProperties()
+            var arithmeticChannel = new ArithmeticChannelProperties()
             {
               ValueOperand = arithmeticSettings.First,
               ValueOperation = arithmeticSettings.Second
             };
-            StoreChannelSettings(channelProperties3, channelProperties2, analysisProperties3);
+            StoreChannelSettings(arithmeticChannel, channelProperties, arithmeticAnalysis);
           }
         }
       }
       // Stored after the loop so the input channels added above are included.
-      analysisProperties1.StoreNestedRecord(seriesListProperties, m_converter);
-      model.AddRootAnalysis(analysisProperties1);
+      seriesListAnalysis.StoreNestedRecord(seriesListProperties, m_converter);
+      model.AddRootAnalysis(seriesListAnalysis);
       // id follows the last analysis added, so each step is inserted after the previous one. The
       // final id becomes both AnalysisId and the primary analysis.
-      var id = analysisProperties1.Id;
-      if (analysisProperties2 != null)
+      var id = seriesListAnalysis.Id;
+      if (rateOfChangeAnalysis != null)
       {
         model.AddAnalysisAfter(id, new AnalysisProperties[1]
         {
-          analysisProperties2
+          rateOfChangeAnalysis
         });
-        model.UpdateManuscriptProperties(analysisProperties2);
-        id = analysisProperties2.Id;
+        model.UpdateManuscriptProperties(rateOfChangeAnalysis);
+        id = rateOfChangeAnalysis.Id;
       }
-      if (analysisProperties3 != null)
+      if (arithmeticAnalysis != null)
       {
         model.AddAnalysisAfter(id, new AnalysisProperties[1]
         {
-          analysisProperties3
+          arithmeticAnalysis
         });
-        model.UpdateManuscriptProperties(analysisProperties3);
-        id = analysisProperties3.Id;
+        model.UpdateManuscriptProperties(arithmeticAnalysis);
+        id = arithmeticAnalysis.Id;
       }
       target.AnalysisId = id.ToString();
       model.PrimaryAnalysisId = id;
@@ -171,11 +171,11 @@ namespace Belnetor.Excel.EmbeddedDataStore
       AnalysisProperties propertyStore)
     {
       // Without a parent, the channel properties are created with no parent id.
-      var channelProperties1 = parentChannel == null
+      var analysisChannel = parentChannel == null
         ? ManuscriptPropertiesBase.CreateChannelProperties()
         : ManuscriptPropertiesBase.CreateChannelProperties(parentChannel.Id);
-      channelProperties1.StoreRecord(channelProperties, m_converter);
-      propertyStore.StoreChannelProperties(channelProperties1);
+      analysisChannel.StoreRecord(channelProperties, m_converter);
+      propertyStore.StoreChannelProperties(analysisChannel);
     }
 
     /// <summary>
