@@ -1897,11 +1897,11 @@ namespace Belnetor.Excel
                     // the whole string is used. For example, "Book1!Sheet1!Object 3" becomes
                     // "Object 3".
                     string oleObjectName = objectName.Substring(objectName.LastIndexOf("!", StringComparison.Ordinal) + 1);
-                    var object1 = sheet.OLEObjects(oleObjectName) as OLEObject;
+                    var oleObject = sheet.OLEObjects(oleObjectName) as OLEObject;
 
-                    if(object1 != null)
+                    if(oleObject != null)
                     {
-                        return object1;
+                        return oleObject;
                     }
 
                     if(m_logger.IsDebugEnabled)

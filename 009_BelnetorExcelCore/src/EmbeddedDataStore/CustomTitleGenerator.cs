@@ -169,25 +169,25 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
               IEnumerable<MetaAttributeCollection> attributeCollections,
               out MetaAttributeCollection attributeCollection)
         {
-            foreach (MetaAttributeCollection attributeCollection1 in attributeCollections)
+            foreach (MetaAttributeCollection candidate in attributeCollections)
             {
                 string primName;
-                if (attributeCollection1.TryGetFirstValue("PrimName", out primName)
+                if (candidate.TryGetFirstValue("PrimName", out primName)
                     && seriesCalculationSetting.PrimaryName == primName)
                 {
-                    attributeCollection = attributeCollection1;
+                    attributeCollection = candidate;
                     return true;
                 }
 
                 List<object> aliases;
-                if (attributeCollection1.TryGetValues("Aliases", out aliases))
+                if (candidate.TryGetValues("Aliases", out aliases))
                 {
                     foreach (object s in aliases)
                     {
                         if (seriesCalculationSetting.PrimaryName == s.ToString())
                         {
                             seriesCalculationSetting.PrimaryName = s.ToString();
-                            attributeCollection = attributeCollection1;
+                            attributeCollection = candidate;
                             return true;
                         }
                     }

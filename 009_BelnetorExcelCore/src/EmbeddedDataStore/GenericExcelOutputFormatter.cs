@@ -266,7 +266,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                                     foundPercentage = isPercentage;
                                 }
 
-                                var range1 = CreateRange(sheet, sheet.Cells[row, col], sheet.Cells[row, col + count]);
+                                var valueRange = CreateRange(sheet, sheet.Cells[row, col], sheet.Cells[row, col + count]);
 
                                 var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
                                 var valueArray = new object[2, count + 1];
@@ -292,10 +292,10 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                                     }
                                 }
 
-                                SetValuesToRange(range1, XlRangeValueDataType.xlRangeValueDefault, valueArray);
+                                SetValuesToRange(valueRange, XlRangeValueDataType.xlRangeValueDefault, valueArray);
                                 // foundPercentage is not null here, because it is set on the first
                                 // series that reaches this point.
-                                SetNumberFormatOnRange(range1, foundPercentage!.Value);
+                                SetNumberFormatOnRange(valueRange, foundPercentage!.Value);
 
                                 var maxColumn = layout.ValueColumnIndex + count;
                                 if (maxColumn > maxExcelColumn)
@@ -409,7 +409,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                                     foundPercentage = isPercentage;
                                 }
 
-                                var range1 = CreateRange(sheet, sheet.Cells[row, maxExcelColumn + 1], sheet.Cells[row + count, maxExcelColumn + 1]);
+                                var valueRange = CreateRange(sheet, sheet.Cells[row, maxExcelColumn + 1], sheet.Cells[row + count, maxExcelColumn + 1]);
                                 var valueArray = new object[count + 1, 2];
                                 var outputReverse = m_outputDefinition.OutputOrder == ExcelOutputOrder.NewValuesFirst;
                                 for (var obsIndex = 0; obsIndex < count + 1; obsIndex++)
@@ -431,14 +431,14 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                                     row++;
                                 }
 
-                                SetValuesToRange(range1, XlRangeValueDataType.xlRangeValueDefault, valueArray);
-                                SetNumberFormatOnRange(range1, foundPercentage!.Value);
+                                SetValuesToRange(valueRange, XlRangeValueDataType.xlRangeValueDefault, valueArray);
+                                SetNumberFormatOnRange(valueRange, foundPercentage!.Value);
 
                                 if (ApplyFormatting)
                                 {
                                     try
                                     {
-                                        range1.Columns.AutoFit();
+                                        valueRange.Columns.AutoFit();
                                     }
                                     catch (COMException e)
                                     {
@@ -469,10 +469,10 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                         }
                     }
 
-                    var endRow1 = maxEnd + yOffset;
+                    var namedRangeEndRow = maxEnd + yOffset;
                     // maxExcelColumn has already been advanced past the last pair, so
                     // maxExcelColumn - 1 is the last value column.
-                    var range = CreateRange(sheet, sheet.Cells[layout.CommonTitleRowIndex, layout.StartColumnIndex], sheet.Cells[endRow1, maxExcelColumn - 1]);
+                    var range = CreateRange(sheet, sheet.Cells[layout.CommonTitleRowIndex, layout.StartColumnIndex], sheet.Cells[namedRangeEndRow, maxExcelColumn - 1]);
                     CreateNamedRange(sheet, range, OleObject.RangeName);
                 }
             }
@@ -651,9 +651,9 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                     Logger.LogDebug($"Got {values.Length} values from GetValuesForSeries(Series, {count}, {start}, {m_outputDefinition.ExcelMissingValueOutput})");
                 }
 
-                var range1 = CreateRange(sheet, sheet.Cells[row, maxColumn], sheet.Cells[row + count, maxColumn]);
-                SetValuesToRange(range1, XlRangeValueDataType.xlRangeValueDefault, values);
-                SetNumberFormatOnRange(range1, isPercentage);
+                var valueRange = CreateRange(sheet, sheet.Cells[row, maxColumn], sheet.Cells[row + count, maxColumn]);
+                SetValuesToRange(valueRange, XlRangeValueDataType.xlRangeValueDefault, values);
+                SetNumberFormatOnRange(valueRange, isPercentage);
 
                 if (Logger.IsDebugEnabled)
                 {
@@ -664,7 +664,7 @@ namespace Belnetor.Excel.Core.EmbeddedDataStore
                 // whole columns of every area are fitted at the end.
                 if (m_outputDefinition.OnlyAdjustColumnWidthForValues && ApplyFormatting)
                 {
-                    TryAutoFitColumns(range1);
+                    TryAutoFitColumns(valueRange);
                 }
             }
 

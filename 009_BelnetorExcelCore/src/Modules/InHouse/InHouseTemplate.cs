@@ -575,11 +575,11 @@ namespace Belnetor.Excel.Core.Modules.InHouse
                     column = column - 1;
                 }
 
-                Range rangeCell2 = sheet.Cells[1, column];
-                var rangeText2 = (rangeCell2.Text as string)?.Trim();
-                if (InhouseIdentifier.Equals(rangeText2, StringComparison.OrdinalIgnoreCase))
+                Range identifierCell = sheet.Cells[1, column];
+                var identifierText = (identifierCell.Text as string)?.Trim();
+                if (InhouseIdentifier.Equals(identifierText, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new InHouseSeriesData(rangeCell2, header, m_converter);
+                    return new InHouseSeriesData(identifierCell, header, m_converter);
                 }
             }
 
