@@ -220,9 +220,9 @@ namespace Belnetor.MainApp.Activities
                 return (Mri)parameter;
             }
 
-            if (parameter is PinnableMri v1)
+            if (parameter is PinnableMri pinnableMri)
             {
-                return v1.Mri;
+                return pinnableMri.Mri;
             }
 
             // A two-element array comes from a context menu and is read from its second element.
@@ -383,7 +383,7 @@ namespace Belnetor.MainApp.Activities
 
             var path = parameter switch
             {
-                Mri parameter1 => parameter1,
+                Mri mri => mri,
                 PinnableMri pinnableMri => pinnableMri.Mri,
                 IFileDocument fileDocument => fileDocument.Path,
                 _ => null

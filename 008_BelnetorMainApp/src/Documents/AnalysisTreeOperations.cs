@@ -247,14 +247,14 @@ namespace Belnetor.MainApp.Documents {
 
             // The node must accept what the grandparent outputs; for example a grandparent giving
             // TimeSeries and a node wanting only Source share no flag and the move is refused.
-            AnalysisDataCapabilities ic2 = analysis.Parent.Parent.CalculateOutputCapabilities();
-            if ((ic2 & analysis.AnalysisInformation.InputCapabilities) == AnalysisDataCapabilities.None) {
+            AnalysisDataCapabilities grandparentCapabilities = analysis.Parent.Parent.CalculateOutputCapabilities();
+            if ((grandparentCapabilities & analysis.AnalysisInformation.InputCapabilities) == AnalysisDataCapabilities.None) {
                 return false;
             }
 
             // What the parent would receive after the move: the grandparent flags the node passes
             // through, plus the node's own output.
-            AnalysisDataCapabilities inputCapabilities = (ic2 & analysis.AnalysisInformation.TransitiveCapabilities) | analysis.AnalysisInformation.OutputCapabilities;
+            AnalysisDataCapabilities inputCapabilities = (grandparentCapabilities & analysis.AnalysisInformation.TransitiveCapabilities) | analysis.AnalysisInformation.OutputCapabilities;
             if ((analysis.Parent.AnalysisInformation.InputCapabilities & inputCapabilities) == AnalysisDataCapabilities.None) {
                 return false;
             }

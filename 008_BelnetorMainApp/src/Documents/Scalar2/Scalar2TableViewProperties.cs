@@ -503,27 +503,27 @@ namespace Belnetor.MainApp.Documents.Scalar2
 
             public void DoDrop(IDataObject data, DropTargetData dropData)
             {
-                var s2 = data.GetData<Scalar2DraggedSelection>();
-                if (s2 != null)
+                var draggedSelection = data.GetData<Scalar2DraggedSelection>();
+                if (draggedSelection != null)
                 {
                     if (dropData.InsertLocation == DropInsertLocation.AddToGrid)
                     {
                         // New item.
-                        if (s2.DraggedChannel?.AnalysisChannelId == null)
+                        if (draggedSelection.DraggedChannel?.AnalysisChannelId == null)
                         {
                             return;
                         }
 
-                        if (s2.DraggedChannel.IsList)
+                        if (draggedSelection.DraggedChannel.IsList)
                         {
-                            foreach (var list in s2.Selection.Where(x => x.IsList).ToList())
+                            foreach (var list in draggedSelection.Selection.Where(x => x.IsList).ToList())
                             {
                                 m_table.AddList(list.AnalysisChannelId);
                             }
                         }
                         else
                         {
-                            m_table.AddCustomList(s2.Selection.Select(x => x.AnalysisChannelId).ToList());
+                            m_table.AddCustomList(draggedSelection.Selection.Select(x => x.AnalysisChannelId).ToList());
                         }
 
                         return;
@@ -533,14 +533,14 @@ namespace Belnetor.MainApp.Documents.Scalar2
                         && c.ParentRow.Item is Scalar2TableRowViewModel
                         && c.Column.DataContext is Scalar2TableChannelViewProperties chan)
                     {
-                        var dragCount = s2.Selection.Count;
+                        var dragCount = draggedSelection.Selection.Count;
                         var dropIndex = ((dropData.OriginalTargetItem as Scalar2TableRowViewModel)
                             ?.Label.Index ?? m_table.Labels.Items.Count);
                         if (dropData.InsertLocation == DropInsertLocation.AddToCell)
                         {
                             if (chan.ConstantChannelId != null)
                             {
-                                chan.ConstantChannelId = s2.DraggedChannel.AnalysisChannelId;
+                                chan.ConstantChannelId = draggedSelection.DraggedChannel.AnalysisChannelId;
                                 return;
                             }
 
@@ -552,7 +552,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                                 var label = m_table.Labels.Items.FirstOrDefault(x => x.Index == dropIndex + i);
                                 if (label != null)
                                 {
-                                    chan.SetValue(label.Key, s2.Selection[i]);
+                                    chan.SetValue(label.Key, draggedSelection.Selection[i]);
                                 }
                             }
                         }
@@ -585,7 +585,7 @@ namespace Belnetor.MainApp.Documents.Scalar2
                                 chan.Overrides.Items.Add(new Scalar2TableChannelOverride
                                 {
                                     Key = key,
-                                    OverrideId = s2.Selection[i].AnalysisChannelId
+                                    OverrideId = draggedSelection.Selection[i].AnalysisChannelId
                                 });
                             }
 
