@@ -103,13 +103,12 @@ public sealed class ExcelApplicationSource : IExcelApplicationSource
     {
         logger.LogDebug($"Creating ole data store target Row={target.Row} Column={target.Column}");
 
-        var t = target;
         var sheet = target.Worksheet;
 
         // The guard keeps the interpolated string from being built when debug logging is off.
         if (logger.IsDebugEnabled)
         {
-            logger.LogDebug(FormattableString.Invariant($"Calling AddOLEObject({DataStoreClass}, {Type.Missing}, {Type.Missing}, {false}, {Type.Missing}, {Type.Missing}, {Type.Missing}, {t.Left}, {t.Top}, {100}, {30})"));
+            logger.LogDebug(FormattableString.Invariant($"Calling AddOLEObject({DataStoreClass}, {Type.Missing}, {Type.Missing}, {false}, {Type.Missing}, {Type.Missing}, {Type.Missing}, {target.Left}, {target.Top}, {100}, {30})"));
         }
 
         try
