@@ -314,8 +314,8 @@ namespace Belnetor.Excel.Modules.Document.ViewModel
                     }
 
                     Document.VisibleChannels.Remove(channel);
-                    var target1 = Math.Min(maxIndex, insertIndex); // Clamping the index to the valid/available range
-                    Document.VisibleChannels.Insert(target1, channel);
+                    var clampedIndex = Math.Min(maxIndex, insertIndex); // Clamping the index to the valid/available range
+                    Document.VisibleChannels.Insert(clampedIndex, channel);
                     channel.IsBeingCut = false;
 
                     if (channel.IsList)
