@@ -131,7 +131,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             {
                 if (@rate_of_change_unit is StandardLengthUnit unitValue)
                 {
-                    Unit = (StandardLengthUnit)unitValue;
+                    Unit = unitValue;
                 }
                 else
                 {
@@ -145,7 +145,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                     var defaultValue = unitDefaults.GetDefaultValue("Unit");
                     if (defaultValue is StandardLengthUnit typedDefault)
                     {
-                        Unit = (StandardLengthUnit)typedDefault;                        
+                        Unit = typedDefault;                        
                     }
                     else if (defaultValue != null)
                     {
@@ -163,7 +163,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             {
                 if (@rate_of_change_length is int lengthValue)
                 {
-                    Length = (int)lengthValue;
+                    Length = lengthValue;
                 }
                 else
                 {
@@ -177,7 +177,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
                     var defaultValue = lengthDefaults.GetDefaultValue("Length");
                     if (defaultValue is int typedDefault)
                     {
-                        Length = (int)typedDefault;                        
+                        Length = typedDefault;                        
                     }
                     else if (defaultValue != null)
                     {

@@ -41,7 +41,7 @@ public sealed class ValueLogScaleCalculator
 
         if (bottom > top)
         {
-            throw new ArgumentOutOfRangeException(nameof(bottom), (double)bottom, "The bottom must be lower than the top.");
+            throw new ArgumentOutOfRangeException(nameof(bottom), bottom, "The bottom must be lower than the top.");
         }
 
         if (top <= 0)

@@ -1137,7 +1137,7 @@ namespace ZallaRen.Common.Entities
 
             // Weeks are counted from 0 starting at the first Monday; 14 days after it gives week
             // 2.
-            return (date.Year, (int)(date - adjustedStart).Days / 7);
+            return (date.Year, (date - adjustedStart).Days / 7);
         }
     }
 }

@@ -301,7 +301,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator
             else
             {
                 // A missing Parameter clears any earlier value rather than keeping it.
-                Parameter = (System.String)null;
+                Parameter = null;
             }
 
             // Load property: SeriesChannel
@@ -320,7 +320,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator
             }
             else
             {
-                SeriesChannel = (System.String)null;
+                SeriesChannel = null;
             }
         }
     }

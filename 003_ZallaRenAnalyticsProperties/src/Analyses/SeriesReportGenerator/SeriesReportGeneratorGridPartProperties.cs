@@ -186,7 +186,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator
                 }
                 else
                 {
-                    Rows = (System.Int32)1;
+                    Rows = 1;
                 }
             }
 
@@ -221,7 +221,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator
                 }
                 else
                 {
-                    Columns = (System.Int32)1;
+                    Columns = 1;
                 }
             }
 

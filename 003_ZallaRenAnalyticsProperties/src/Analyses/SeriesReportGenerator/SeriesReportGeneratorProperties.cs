@@ -171,7 +171,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesReportGenerator
                 }
                 else
                 {
-                    HideRowsWithoutEntityValues = (System.Boolean)false;
+                    HideRowsWithoutEntityValues = false;
                 }
             }
             (this as IManuscriptPropertiesState)?.DoneSettingPropertiesFromSet();

@@ -709,155 +709,155 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
             {
                 throw new ArgumentNullException(nameof(target));
             }
-            if (filter == null || filter((object)this, "Start"))
+            if (filter == null || filter(this, "Start"))
             {
                 target.Start = this.Start;
             }
-            if (filter == null || filter((object)this, "IsVecm"))
+            if (filter == null || filter(this, "IsVecm"))
             {
                 target.IsVecm = this.IsVecm;
             }
-            if (filter == null || filter((object)this, "CalculateCointegrationTests"))
+            if (filter == null || filter(this, "CalculateCointegrationTests"))
             {
                 target.CalculateCointegrationTests = this.CalculateCointegrationTests;
             }
-            if (filter == null || filter((object)this, "End"))
+            if (filter == null || filter(this, "End"))
             {
                 target.End = this.End;
             }
-            if (filter == null || filter((object)this, "ForecastEnd"))
+            if (filter == null || filter(this, "ForecastEnd"))
             {
                 target.ForecastEnd = this.ForecastEnd;
             }
-            if (filter == null || filter((object)this, "UseConfidenceInterval"))
+            if (filter == null || filter(this, "UseConfidenceInterval"))
             {
                 target.UseConfidenceInterval = this.UseConfidenceInterval;
             }
-            if (filter == null || filter((object)this, "IncludeParameterUncertainty"))
+            if (filter == null || filter(this, "IncludeParameterUncertainty"))
             {
                 target.IncludeParameterUncertainty = this.IncludeParameterUncertainty;
             }
-            if (filter == null || filter((object)this, "ConfidenceInterval"))
+            if (filter == null || filter(this, "ConfidenceInterval"))
             {
                 target.ConfidenceInterval = this.ConfidenceInterval;
             }
-            if (filter == null || filter((object)this, "OutputResiduals"))
+            if (filter == null || filter(this, "OutputResiduals"))
             {
                 target.OutputResiduals = this.OutputResiduals;
             }
-            if (filter == null || filter((object)this, "OutputEndogenous"))
+            if (filter == null || filter(this, "OutputEndogenous"))
             {
                 target.OutputEndogenous = this.OutputEndogenous;
             }
-            if (filter == null || filter((object)this, "OutputExogenous"))
+            if (filter == null || filter(this, "OutputExogenous"))
             {
                 target.OutputExogenous = this.OutputExogenous;
             }
-            if (filter == null || filter((object)this, "UseAutocorrelatedLags"))
+            if (filter == null || filter(this, "UseAutocorrelatedLags"))
             {
                 target.UseAutocorrelatedLags = this.UseAutocorrelatedLags;
             }
-            if (filter == null || filter((object)this, "AutocorrelatedLagLength"))
+            if (filter == null || filter(this, "AutocorrelatedLagLength"))
             {
                 target.AutocorrelatedLagLength = this.AutocorrelatedLagLength;
             }
-            if (filter == null || filter((object)this, "UseInformationCriteriaType"))
+            if (filter == null || filter(this, "UseInformationCriteriaType"))
             {
                 target.UseInformationCriteriaType = this.UseInformationCriteriaType;
             }
-            if (filter == null || filter((object)this, "InformationCriteriaType"))
+            if (filter == null || filter(this, "InformationCriteriaType"))
             {
                 target.InformationCriteriaType = this.InformationCriteriaType;
             }
-            if (filter == null || filter((object)this, "ImpulseResponseMethod"))
+            if (filter == null || filter(this, "ImpulseResponseMethod"))
             {
                 target.ImpulseResponseMethod = this.ImpulseResponseMethod;
             }
-            if (filter == null || filter((object)this, "IsImpulseResponseAccumulated"))
+            if (filter == null || filter(this, "IsImpulseResponseAccumulated"))
             {
                 target.IsImpulseResponseAccumulated = this.IsImpulseResponseAccumulated;
             }
-            if (filter == null || filter((object)this, "MaximumEndogenousLags"))
+            if (filter == null || filter(this, "MaximumEndogenousLags"))
             {
                 target.MaximumEndogenousLags = this.MaximumEndogenousLags;
             }
-            if (filter == null || filter((object)this, "MaximumExogenousLags"))
+            if (filter == null || filter(this, "MaximumExogenousLags"))
             {
                 target.MaximumExogenousLags = this.MaximumExogenousLags;
             }
-            if (filter == null || filter((object)this, "Name"))
+            if (filter == null || filter(this, "Name"))
             {
                 target.Name = this.Name;
             }
-            if (filter == null || filter((object)this, "MinimumAutoLags"))
+            if (filter == null || filter(this, "MinimumAutoLags"))
             {
                 target.MinimumAutoLags = this.MinimumAutoLags;
             }
-            if (filter == null || filter((object)this, "MaximumAutoLags"))
+            if (filter == null || filter(this, "MaximumAutoLags"))
             {
                 target.MaximumAutoLags = this.MaximumAutoLags;
             }
-            if (filter == null || filter((object)this, "MinimumRegressors"))
+            if (filter == null || filter(this, "MinimumRegressors"))
             {
                 target.MinimumRegressors = this.MinimumRegressors;
             }
-            if (filter == null || filter((object)this, "MaximumRegressors"))
+            if (filter == null || filter(this, "MaximumRegressors"))
             {
                 target.MaximumRegressors = this.MaximumRegressors;
             }
-            if (filter == null || filter((object)this, "AutomaticVarMethod"))
+            if (filter == null || filter(this, "AutomaticVarMethod"))
             {
                 target.AutomaticVarMethod = this.AutomaticVarMethod;
             }
-            if (filter == null || filter((object)this, "IsEigenvalueStabilityRequired"))
+            if (filter == null || filter(this, "IsEigenvalueStabilityRequired"))
             {
                 target.IsEigenvalueStabilityRequired = this.IsEigenvalueStabilityRequired;
             }
-            if (filter == null || filter((object)this, "MhmConfidenceLevel"))
+            if (filter == null || filter(this, "MhmConfidenceLevel"))
             {
                 target.MhmConfidenceLevel = this.MhmConfidenceLevel;
             }
-            if (filter == null || filter((object)this, "CointegrationRank"))
+            if (filter == null || filter(this, "CointegrationRank"))
             {
                 target.CointegrationRank = this.CointegrationRank;
             }
-            if (filter == null || filter((object)this, "VecmApproach"))
+            if (filter == null || filter(this, "VecmApproach"))
             {
                 target.VecmApproach = this.VecmApproach;
             }
-            if (filter == null || filter((object)this, "CointegrationRankTestApproach"))
+            if (filter == null || filter(this, "CointegrationRankTestApproach"))
             {
                 target.CointegrationRankTestApproach = this.CointegrationRankTestApproach;
             }
-            if (filter == null || filter((object)this, "CointegrationTestRankPerspectiveType"))
+            if (filter == null || filter(this, "CointegrationTestRankPerspectiveType"))
             {
                 target.CointegrationTestRankPerspectiveType = this.CointegrationTestRankPerspectiveType;
             }
-            if (filter == null || filter((object)this, "ImpulseResponseHorizon"))
+            if (filter == null || filter(this, "ImpulseResponseHorizon"))
             {
                 target.ImpulseResponseHorizon = this.ImpulseResponseHorizon;
             }
-            if (filter == null || filter((object)this, "OutputImpulseResponses"))
+            if (filter == null || filter(this, "OutputImpulseResponses"))
             {
                 target.OutputImpulseResponses = this.OutputImpulseResponses;
             }
-            if (filter == null || filter((object)this, "CalculateVecmIntercept"))
+            if (filter == null || filter(this, "CalculateVecmIntercept"))
             {
                 target.CalculateVecmIntercept = this.CalculateVecmIntercept;
             }
-            if (filter == null || filter((object)this, "CalculateVecmLinearTrend"))
+            if (filter == null || filter(this, "CalculateVecmLinearTrend"))
             {
                 target.CalculateVecmLinearTrend = this.CalculateVecmLinearTrend;
             }
-            if (filter == null || filter((object)this, "ImpulseResponseEquationChannelId"))
+            if (filter == null || filter(this, "ImpulseResponseEquationChannelId"))
             {
                 target.ImpulseResponseEquationChannelId = this.ImpulseResponseEquationChannelId;
             }
-            if (filter == null || filter((object)this, "ImpulseResponseVariableChannelId"))
+            if (filter == null || filter(this, "ImpulseResponseVariableChannelId"))
             {
                 target.ImpulseResponseVariableChannelId = this.ImpulseResponseVariableChannelId;
             }
-            if (filter == null || filter((object)this, "Series"))
+            if (filter == null || filter(this, "Series"))
             {
                 // The source must hold a Series. A null here throws, and by this point all scalar
                 // properties have already been copied to target.
@@ -879,7 +879,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                 // references other code holds to it stay valid.
                 ManuscriptUtilities.ApplyProperties2(nestedObjectToClone, nestedTargetObject, recordFactory, filter);
             }
-            if (filter == null || filter((object)this, "SimpleVecmEndogenousLags"))
+            if (filter == null || filter(this, "SimpleVecmEndogenousLags"))
             {
                 // A null source throws here, after Series has already been applied.
                 var nestedObjectToClone = this.SimpleVecmEndogenousLags;
@@ -896,7 +896,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                 }
                 ManuscriptUtilities.ApplyProperties2(nestedObjectToClone, nestedTargetObject, recordFactory, filter);
             }
-            if (filter == null || filter((object)this, "SimpleVecmExogenousLags"))
+            if (filter == null || filter(this, "SimpleVecmExogenousLags"))
             {
                 // A null source throws here, after both Series and the endogenous lags have been
                 // applied.
@@ -1011,7 +1011,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                         // With no stored value and no provider, the empty string is converted,
                         // which mirrors the attribute Default of "" rather than using
                         // PointInTime.Empty directly.
-                        this.Start = __converter.ChangeType<PointInTime>((object)"");
+                        this.Start = __converter.ChangeType<PointInTime>("");
                     }
                 }
             }
@@ -1117,7 +1117,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     else
                     {
                         // Same empty-string fallback as Start.
-                        this.End = __converter.ChangeType<PointInTime>((object)"");
+                        this.End = __converter.ChangeType<PointInTime>("");
                     }
                 }
             }
@@ -1155,7 +1155,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression
                     else
                     {
                         // Same empty-string fallback as Start.
-                        this.ForecastEnd = __converter.ChangeType<PointInTime>((object)"");
+                        this.ForecastEnd = __converter.ChangeType<PointInTime>("");
                     }
                 }
             }
