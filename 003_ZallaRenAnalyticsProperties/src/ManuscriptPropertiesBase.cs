@@ -901,28 +901,28 @@ namespace ZallaRen.AnalyticsProperties
 
             value = CheckIfDefault(propertyInfo, propertyAttribute.Default, propertyDefaultProvider, converter, name, value);
 
-            var val2 = GetPropertyObject(name);
+            var storedValue = GetPropertyObject(name);
 
             // Stored values may come back as a different runtime type than the record property,
             // for example after serialization. Converting the stored value to the record's type
             // first keeps equal values from being reported as changed.
-            if (value != null && val2 != null && value.GetType() != val2.GetType() && converter.TryChangeType(value.GetType(), val2, out var n))
+            if (value != null && storedValue != null && value.GetType() != storedValue.GetType() && converter.TryChangeType(value.GetType(), storedValue, out var n))
             {
-                val2 = n;
+                storedValue = n;
             }
 
-            if (object.Equals(value, val2))
+            if (object.Equals(value, storedValue))
             {
                 return null;
             }
 
-            var ori = this.ManuscriptPropertyStore;
+            var previousStore = this.ManuscriptPropertyStore;
 
             StoreProperty(name, value);
 
             // The immutable store returns the same instance when nothing changed, so reference
             // equality detects a no-op, such as removing a key that was never stored.
-            if (ori == this.ManuscriptPropertyStore)
+            if (previousStore == this.ManuscriptPropertyStore)
             {
                 // no change
                 return null;
@@ -931,13 +931,13 @@ namespace ZallaRen.AnalyticsProperties
             // A null value here means the new value equals the default. It still counts as a
             // change when the previous stored value was non-default; only a switch from default to
             // default is skipped.
-            if (value is not null || CheckIfDefault(propertyInfo, propertyAttribute.Default, propertyDefaultProvider, converter, name, val2) is not null)
+            if (value is not null || CheckIfDefault(propertyInfo, propertyAttribute.Default, propertyDefaultProvider, converter, name, storedValue) is not null)
             {
                 // value wasn't default
                 if (propertyAttribute.IsSource)
                 {
                     // At least one of the two is non-null here, because of the condition above.
-                    var val = (value ?? val2)!;
+                    var val = (value ?? storedValue)!;
 
                     if (variables != null && propertyAttribute.VariableTargets != null)
                     {
