@@ -40,8 +40,6 @@ namespace ZallaRen.Common.Utilities
                 })
                 .ToList();
 
-            var x = contents.FirstOrDefault();
-
             if (!shouldHaveLangColumn)
             {
                 return columns.Select(column => column.ColumnTitle).JoinStrings(Tab) + "\r\n" +
