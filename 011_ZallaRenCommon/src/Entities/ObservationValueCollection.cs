@@ -27,8 +27,8 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
     public ObservationValueCollection(ObservationValue[] values, int startIndex)
     {
         ArgumentNullExceptionEx.ThrowIfNull(values, nameof(values));
-        // Rejects arrays longer than 479996 elements. An empty array is accepted.
-        if (values.Length > 479996)
+        // Rejects arrays longer than MaxNumberOfObservations. An empty array is accepted.
+        if (values.Length > SeriesCalendar.MaxNumberOfObservations)
         {
             throw new ArgumentOutOfRangeException(nameof(values), values.Length, "The number of observations must be > 0 and < 120000");
         }
@@ -57,7 +57,7 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
             throw new ArgumentOutOfRangeException(nameof(count), count, "The number of observations must not be longer than the array");
         }
 
-        if (count > 479996)
+        if (count > SeriesCalendar.MaxNumberOfObservations)
         {
             throw new ArgumentOutOfRangeException(nameof(values), values.Length, "The number of observations must be > 0 and < 120000");
         }
@@ -279,7 +279,7 @@ public sealed class ObservationValueCollection : IReadOnlyCollection<Observation
     public static ObservationValueCollection WithValue(ObservationValue value, int startIndex, int count)
     {
         // Negative counts are rejected. Zero gives an empty collection.
-        if (count < 0 || count > 479996)
+        if (count < 0 || count > SeriesCalendar.MaxNumberOfObservations)
         {
             throw new ArgumentOutOfRangeException(nameof(count), count, "The number of observations must be > 0 and < 120000");
         }
