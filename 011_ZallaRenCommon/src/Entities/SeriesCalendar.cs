@@ -786,19 +786,19 @@ namespace ZallaRen.Common.Entities
             removed = 0;
 
             var startReal = this.m_startIndexReal;
-            var time1 = this.GetTimeFromGenesis(startReal);
-            for (var item1 = 0; item1 < this.Count; item1++)
+            var nextPeriodStart = this.GetTimeFromGenesis(startReal);
+            for (var i = 0; i < this.Count; i++)
             {
-                var days = time1;
-                // time1 becomes the start of the next period, giving the half-open span [days,
-                // time1) that is tested against finer calendars.
-                time1 = this.GetTimeFromGenesis(startReal + 1);
+                var periodStart = nextPeriodStart;
+                // The half-open span [periodStart, nextPeriodStart) is tested against finer
+                // calendars.
+                nextPeriodStart = this.GetTimeFromGenesis(startReal + 1);
 
                 var skip = false;
 
                 for (var pos = 0; pos < skipDateRangeCount; pos++)
                 {
-                    if (skipDateRanges![pos].Contains(days))
+                    if (skipDateRanges![pos].Contains(periodStart))
                     {
                         skip = true;
                         break;
@@ -823,7 +823,7 @@ namespace ZallaRen.Common.Entities
                             calendarPos++;
 
                             // ReSharper disable once InvertIf
-                            if (range.ContainsMaximumExclusive(days))
+                            if (range.ContainsMaximumExclusive(periodStart))
                             {
                                 numApplicable++;
                                 if (this.Frequency < calendar.Frequency)
@@ -831,7 +831,7 @@ namespace ZallaRen.Common.Entities
                                     // When this calendar is coarser than the other one, the period
                                     // is kept if the other calendar has at least one observation
                                     // between its start and the start of the next period.
-                                    if (!calendar.GetIndexInTimeSpan(days, time1, true, out _))
+                                    if (!calendar.GetIndexInTimeSpan(periodStart, nextPeriodStart, true, out _))
                                     {
                                         numSkipped++;
                                         if (mergeMode == SeriesCalendarMergeMode.AvailableInAll)
@@ -842,7 +842,7 @@ namespace ZallaRen.Common.Entities
                                         continue;
                                     }
                                 }
-                                else if (calendar.IsTimeSkipped(days))
+                                else if (calendar.IsTimeSkipped(periodStart))
                                 {
                                     numSkipped++;
                                     if (mergeMode == SeriesCalendarMergeMode.AvailableInAll)
