@@ -162,8 +162,8 @@ namespace ZallaRen.Analytics.DynamicText
                 }
                 else
                 {
-                    var obj = commonAttributes.FirstOrDefault(p => p.Name == "ListDescription").Value;
-                    switch (obj)
+                    var listDescriptionValue = commonAttributes.FirstOrDefault(p => p.Name == "ListDescription").Value;
+                    switch (listDescriptionValue)
                     {
                         // A structured list description already includes its parts, so those parts
                         // are removed from the shared attributes to avoid repeating them.

@@ -446,18 +446,18 @@ namespace ZallaRen.Analytics.DynamicText
                                 {
                                     // NumberStyles.None rejects signs and whitespace, so "+4" or "
                                     // 4" report the digits error.
-                                    if (int.TryParse(s[1], NumberStyles.None, CultureInfo.InvariantCulture, out int tmp))
+                                    if (int.TryParse(s[1], NumberStyles.None, CultureInfo.InvariantCulture, out int significantDigits))
                                     {
                                         // The allowed range is 1 to 15 inclusive. Both 0 and 16
                                         // are rejected.
-                                        if (tmp < 1 || tmp > 15)
+                                        if (significantDigits < 1 || significantDigits > 15)
                                         {
                                             m_expression.ReportError(new TextErrorData("Formatting group significant digits must be between 1 and 15.", valueSymbol));
                                         }
                                         else
                                         {
                                             value = argumentValue;
-                                            digits = tmp;
+                                            digits = significantDigits;
                                         }
                                     }
                                     else

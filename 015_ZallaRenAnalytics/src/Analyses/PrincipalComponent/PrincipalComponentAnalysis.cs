@@ -240,9 +240,9 @@ public class PrincipalComponentAnalysis : IAnalysis
                     prefix = ", " + model.Name;
                 }
 
-                var inputChannelMeta2 = channels
-                                        .Select(a => a.MetaAttributes)
-                                        .ToArray();
+                var modelInputMeta = channels
+                                     .Select(a => a.MetaAttributes)
+                                     .ToArray();
 
                 data.ModelInputMeta.Add(model.ChannelId, channels.Select(c => c.MetaAttributes).ToList());
 
@@ -252,27 +252,27 @@ public class PrincipalComponentAnalysis : IAnalysis
                 {
                     // A single input without metadata disables title generation, and the plain
                     // "Component " prefix is used instead.
-                    if (inputChannelMeta2.Any(m => m == null))
+                    if (modelInputMeta.Any(m => m == null))
                     {
                         name = "Component ";
                     }
                     else
                     {
-                        string temp = (await m_titleGenerator.GetCommonAndUniqueTitlesForEntities(
+                        string commonTitle = (await m_titleGenerator.GetCommonAndUniqueTitlesForEntities(
                                            WellKnownEntityTypeNames.TimeSeries,
-                                           inputChannelMeta2,
+                                           modelInputMeta,
                                            null,
                                            EmptyTitleTreatment.Accept,
                                            System.Threading.CancellationToken.None).ConfigureAwait(false))
                                      .CommonTitle;
 
-                        if (string.IsNullOrEmpty(temp))
+                        if (string.IsNullOrEmpty(commonTitle))
                         {
                             name = "Component ";
                         }
                         else
                         {
-                            name = temp + ", component ";
+                            name = commonTitle + ", component ";
                         }
                     }
                 }
@@ -282,7 +282,7 @@ public class PrincipalComponentAnalysis : IAnalysis
                 }
 
                 var commonMeta = MetaAttributeCollectionUtilities
-                                 .IntersectAttributesForCalculatedSeries(inputChannelMeta2, m_definitionCollectionSource)
+                                 .IntersectAttributesForCalculatedSeries(modelInputMeta, m_definitionCollectionSource)
                                  .MakeReadOnly();
 
                 int count, first;
