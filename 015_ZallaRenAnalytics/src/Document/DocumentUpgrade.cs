@@ -208,11 +208,11 @@ namespace ZallaRen.Analytics.Document
                         item.StoreProperty("CalculateDiff", diffMethod == RegressionDiffCalculationMethod.Legacy);
                         group.StoreChannelProperties(item);
                     }
-                    modelChannel.StoreProperty("SeriesDefinitions", (ImmutableSearchTree<string, object>)group.ManuscriptPropertyStore);
+                    modelChannel.StoreProperty("SeriesDefinitions", group.ManuscriptPropertyStore);
                     modelGroup.StoreChannelProperties(modelChannel);
                 }
             }
-            properties.StoreProperty("Models", (ImmutableSearchTree<string, object>)modelGroup.ManuscriptPropertyStore);
+            properties.StoreProperty("Models", modelGroup.ManuscriptPropertyStore);
         }
 
         void AdjustRegressionLegacy(ManuscriptPropertiesBase properties, ref Version requiredVersion)
@@ -276,11 +276,11 @@ namespace ZallaRen.Analytics.Document
                         }
                         group.StoreChannelProperties(item);
                     }
-                    modelChannel.StoreProperty("SeriesDefinitions", (ImmutableSearchTree<string, object>)group.ManuscriptPropertyStore);
+                    modelChannel.StoreProperty("SeriesDefinitions", group.ManuscriptPropertyStore);
                     modelGroup.StoreChannelProperties(modelChannel);
                 }
             }
-            properties.StoreProperty("Models", (ImmutableSearchTree<string, object>)modelGroup.ManuscriptPropertyStore);
+            properties.StoreProperty("Models", modelGroup.ManuscriptPropertyStore);
         }
         void UpgradeRegression(int fromVersion, ManuscriptPropertiesBase properties)
         {
@@ -298,7 +298,7 @@ namespace ZallaRen.Analytics.Document
 
             // The remaining top-level settings become the settings of the single migrated model.
             // The analysis name and the old output and model keys must not be copied into it.
-            var store = ((ImmutableSearchTree<string, object>)properties.ManuscriptPropertyStore)
+            var store = properties.ManuscriptPropertyStore
                 .Remove("Analysis")
                 .RemoveIfExists("Models")
                 .RemoveIfExists("OutputDependentSeries")
@@ -351,7 +351,7 @@ namespace ZallaRen.Analytics.Document
             }
 
             // store model series collection as model series
-            model.StoreProperty("SeriesDefinitions", (ImmutableSearchTree<string, object>)group.ManuscriptPropertyStore);
+            model.StoreProperty("SeriesDefinitions", group.ManuscriptPropertyStore);
 
             // store a flag that this model is an upgrade from a legacy regression
             model.StoreProperty("IsLegacyModel", true);
@@ -360,9 +360,9 @@ namespace ZallaRen.Analytics.Document
             var modelContainer = new AnalysisProperties(Guid.Empty, originalStore);
             // The migrated model is added under the fixed channel id "0000". The container starts
             // from the loaded "Models" store, so any existing models are kept beside it.
-            modelContainer.StoreChannelProperties(new AnalysisChannelProperties("0000", (ImmutableSearchTree<string, object>)model.ManuscriptPropertyStore));
+            modelContainer.StoreChannelProperties(new AnalysisChannelProperties("0000", model.ManuscriptPropertyStore));
 
-            properties.StoreProperty("Models", (ImmutableSearchTree<string, object>)modelContainer.ManuscriptPropertyStore);
+            properties.StoreProperty("Models", modelContainer.ManuscriptPropertyStore);
 
             // This must run after the restructuring because it reads the "Models" property written
             // just above. With fromVersion above 13 it does nothing.
@@ -394,7 +394,7 @@ namespace ZallaRen.Analytics.Document
 
                 modelGroup.StoreChannelProperties(modelChannel);
             }
-            properties.StoreProperty("Models", (ImmutableSearchTree<string, object>)modelGroup.ManuscriptPropertyStore);
+            properties.StoreProperty("Models", modelGroup.ManuscriptPropertyStore);
         }
 
         void UpgradeSmoothing(int fromVersion, ManuscriptPropertiesBase properties)
@@ -451,9 +451,9 @@ namespace ZallaRen.Analytics.Document
 
                 // "Methods" is written only when something was migrated. A document with only
                 // channels of method None therefore stays without it.
-                if (!((ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore).IsEmpty)
+                if (!newRoot.ManuscriptPropertyStore.IsEmpty)
                 {
-                    properties.StoreProperty("Methods", (ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore);
+                    properties.StoreProperty("Methods", newRoot.ManuscriptPropertyStore);
                 }
             }
             else
@@ -510,7 +510,7 @@ namespace ZallaRen.Analytics.Document
                     }
                 }
 
-                properties.StoreProperty("Methods", (ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore);
+                properties.StoreProperty("Methods", newRoot.ManuscriptPropertyStore);
             }
         }
 
@@ -546,7 +546,7 @@ namespace ZallaRen.Analytics.Document
                 }
             }
 
-            properties.StoreProperty("Methods", (ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore);
+            properties.StoreProperty("Methods", newRoot.ManuscriptPropertyStore);
         }
 
         /// <summary>
@@ -571,7 +571,7 @@ namespace ZallaRen.Analytics.Document
 
             // With no stored input settings, the default Legacy method is set at the top
             // level.
-            if (((ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore).IsEmpty)
+            if (newRoot.ManuscriptPropertyStore.IsEmpty)
             {
                 newRoot.StoreProperty("CurrencyConversionMethod", CurrencyConversionMethod.Legacy);
             }
@@ -596,7 +596,7 @@ namespace ZallaRen.Analytics.Document
                 }
             }
 
-            properties.StoreProperty("InputProperties", (ImmutableSearchTree<string, object>)newRoot.ManuscriptPropertyStore);
+            properties.StoreProperty("InputProperties", newRoot.ManuscriptPropertyStore);
         }
 
         public static ReportCellInformation ReadProperties(int row, int column, ManuscriptPropertiesBase properties, IConverter converter)

@@ -2069,7 +2069,7 @@ public sealed class ManuscriptDataModel: DataModel
                         }
                     case PropertiesTemplateAction.ReplaceFirstListChannel:
                         {
-                            AnalysisProperties analysisProperties = ((ImmutableSearchTree<string, object?>)properties).AsAnalysisProperties();
+                            AnalysisProperties analysisProperties = properties.AsAnalysisProperties();
                             var listProps = analysisProperties.LoadRecord<SeriesListProperties>(Converter);
                             // Single throws unless there is exactly one list. The new channel is
                             // appended after the first channel has been removed.

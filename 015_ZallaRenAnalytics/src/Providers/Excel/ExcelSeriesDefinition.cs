@@ -115,7 +115,7 @@ namespace ZallaRen.Analytics.Providers.Excel
                 // Set after deserialization so these values override whatever the file holds for
                 // the same keys.
                 MetaAttributes.SetValue("Database", "Excel");
-                MetaAttributes.SetValue("SeriesProviderSourceMask", (Int32) 1);
+                MetaAttributes.SetValue("SeriesProviderSourceMask", 1);
 
                DoCountryToRegionFix(MetaAttributes);
 

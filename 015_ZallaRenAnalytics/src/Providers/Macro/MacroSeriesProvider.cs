@@ -93,7 +93,7 @@ namespace ZallaRen.Analytics.Providers.Macro
                 model.AddDataSeriesToDocument(properties, force: true);
                 // This wrapper is not cached. It carries the cached error and cache preference
                 // through.
-                return new MacroResult(model, null, (string)macroResult.ErrorMessage, macroResult.CachePreference);
+                return new MacroResult(model, null, macroResult.ErrorMessage, macroResult.CachePreference);
             }
             return macroResult;
         }
