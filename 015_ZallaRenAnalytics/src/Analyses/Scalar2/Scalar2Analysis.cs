@@ -1183,7 +1183,7 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
             {
                 // Every per-label calculation reads its inputs against the first calendar found
                 // among the input series. If no input has a series, every output fails.
-                var sharedCalendar2 = inputData.TimeSeries.ChannelCalculationResults.Select(r => r.Series?.Calendar).FirstOrDefault(c => c != null);
+                var inputCalendar = inputData.TimeSeries.ChannelCalculationResults.Select(r => r.Series?.Calendar).FirstOrDefault(c => c != null);
 
                 foreach (var (tableId, all) in internalSettings.PerCalculationIntermediate)
                 {    
@@ -1210,13 +1210,13 @@ namespace ZallaRen.Analytics.Analyses.Scalar2
 
                         try
                         {
-                            if(sharedCalendar2 == null)
+                            if(inputCalendar == null)
                             {
                                 op.ErrorMessage = "Cannot perform calculation.";
                                 continue;
                             }
 
-                            var scalarSeriesCalculator = new ScalarSeriesCalculator(item.InputChannels.Select(x => ScalarUtilities.GetObservationsAndOriginalFrequency(x?.Series)).ToList(), sharedCalendar2, sharedCalendar, valueLabels, ScalarGroupOption.OneSeries);
+                            var scalarSeriesCalculator = new ScalarSeriesCalculator(item.InputChannels.Select(x => ScalarUtilities.GetObservationsAndOriginalFrequency(x?.Series)).ToList(), inputCalendar, sharedCalendar, valueLabels, ScalarGroupOption.OneSeries);
 
                             var calculationResult = scalarSeriesCalculator.CalculateScalarSeries(item.Operation, 0, 0, op.MetaAttributes);
 

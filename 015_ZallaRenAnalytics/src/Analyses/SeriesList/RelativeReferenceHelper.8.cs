@@ -239,17 +239,17 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
 
             var loadedInHouseLists = new List<DownloadResult<IListProperties>>();
             var inHouseListErrorLookup = new Dictionary<string, DownloadException>();
-            var inHouseListLookup2 = new Dictionary<string, IListProperties>();
+            var inHouseListsById = new Dictionary<string, IListProperties>();
             // Zip pairs each name with its load result by position. This relies on LoadLists
             // returning one result per requested name, in the same order.
-            foreach ((string id, DownloadResult<IListProperties> result2) in inHouseLists.Zip(await m_myListCatalog.LoadLists(inHouseLists, cachePreference, cancellationToken).ConfigureAwait(false), (listId, loaded) => (listId, loaded)))
+            foreach ((string id, DownloadResult<IListProperties> loadResult) in inHouseLists.Zip(await m_myListCatalog.LoadLists(inHouseLists, cachePreference, cancellationToken).ConfigureAwait(false), (listId, loaded) => (listId, loaded)))
             {
                 // The null-conditional is redundant because the list was just created. It has no
                 // effect.
-                loadedInHouseLists?.Add(result2);
-                if (result2.Result(out IListProperties listProperties, out var exc))
+                loadedInHouseLists?.Add(loadResult);
+                if (loadResult.Result(out IListProperties listProperties, out var exc))
                 {
-                    inHouseListLookup2.Add(id, listProperties);
+                    inHouseListsById.Add(id, listProperties);
                 }
                 else
                 {
@@ -276,9 +276,9 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             // ToDictionary throws if two embedded lists resolve to the same identifier.
             Dictionary<string, MyListProperties> idToEmbeddedList = kv.Where(t => t.Item1 != null).ToDictionary(v => v.Item1!, v => v.Item2!);
 
-            foreach (var kv2 in inHouseListLookup2)
+            foreach (var pair in inHouseListsById)
             {
-                (string id, IListProperties inHouseListProperties) = kv2;
+                (string id, IListProperties inHouseListProperties) = pair;
                 var list = (MyListPropertiesBase)inHouseListProperties;
                 result.UsedInHouseLists.Add(list);
 
@@ -335,7 +335,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                 if (entityReference.IsList)
                 {
                     string name = entityReference.Identifier.Name;
-                    inHouseListLookup2.TryGetValue(name, out IListProperties? inHouseList);
+                    inHouseListsById.TryGetValue(name, out IListProperties? inHouseList);
                     listLookup.TryGetValue(name, out ListPropertiesBase? documentList);
                     // A document list that an expression names is in use: the lists panel puts the
                     // new identifier in its place when it moves the list to My lists.
@@ -1106,9 +1106,9 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             }
             
             // Zip relies on LoadLists returning results in the order of the sources.
-            foreach ((ListProperties list, DownloadResult<IListProperties> result2) in inHouse.Zip(inHouseLists, (source, loaded) => (source, loaded)))
+            foreach ((ListProperties list, DownloadResult<IListProperties> loadResult) in inHouse.Zip(inHouseLists, (source, loaded) => (source, loaded)))
             {
-                MyListProperties? embedded = (MyListProperties?)result2.Data;
+                MyListProperties? embedded = (MyListProperties?)loadResult.Data;
                 // When the download failed or is out of date, the embedded copy with the same
                 // source is used. With no copy, the list is marked as not found.
                 if (embedded == null || embedded.SourceId != list.SourceId)
@@ -1116,7 +1116,7 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                     MyListProperties? found = embeddedLists.FirstOrDefault(el => ((MyListPropertiesBase)el).Source == list.Source);
                     if (found == null)
                     {
-                        list.NameError = list.ToolTipError = result2.DownloadError?.Message ?? "Not found";
+                        list.NameError = list.ToolTipError = loadResult.DownloadError?.Message ?? "Not found";
                         list.HasError = true;
                         continue;
                     }

@@ -26,11 +26,10 @@ namespace ZallaRen.Analytics.Providers.Macro.Types
             MacroInstance instance,
             IReadOnlyList<MacroInstance> arguments)
         {
-            var r = ReturnType;
-            var i = await Implementation(context).ConfigureAwait(false);
+            var value = await Implementation(context).ConfigureAwait(false);
             // A null value is wrapped as is, unlike the instance getter, which substitutes an
             // empty instance.
-            return new DotNetInstance<TResult>(r, i);
+            return new DotNetInstance<TResult>(ReturnType, value);
         }
     }
 }
