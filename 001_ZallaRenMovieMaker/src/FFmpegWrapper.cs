@@ -151,7 +151,7 @@ internal static class FFmpegWrapper
       string output, //
       CancellationToken cancellationToken) //
    {
-      var st = Stopwatch.StartNew();
+      var stopwatch = Stopwatch.StartNew();
       var startInfo = new ProcessStartInfo
       {
          UseShellExecute = false,
@@ -218,7 +218,7 @@ internal static class FFmpegWrapper
          arguments, //
          output, //
          fileSize, //
-         st.Elapsed);
+         stopwatch.Elapsed);
    }
 
    private static async Task GetProgress(string workingDirectory, Action<int> progressCallBack, Process process,

@@ -32,9 +32,9 @@ namespace ZallaRen.MovieMaker
         {
             Debug.Assert(movieMaker != null);
 
-            this.af = movieMaker;
+            m_movieBuilder = movieMaker;
             Duration = duration;
-            FrameRate = af.FrameRate;
+            FrameRate = m_movieBuilder.FrameRate;
 
             const double previewRate = 0.2;
 
@@ -70,7 +70,7 @@ namespace ZallaRen.MovieMaker
             m_ffmpegResults = new List<FFmpegWrapperResult>();
         }
 
-        private IMovieBuilder af;
+        private IMovieBuilder m_movieBuilder;
         private const string ImgFileExtension = "png";
         private readonly List<FFmpegWrapperResult> m_ffmpegResults;
         private readonly double m_frameCount_double;
@@ -112,7 +112,7 @@ namespace ZallaRen.MovieMaker
 
         public double Progress { get; private set; }
 
-        public bool DebugLog => af.DebugLog;
+        public bool DebugLog => m_movieBuilder.DebugLog;
 
         public string FirstFramePath => Path.Combine(WorkingDirectory, "0.png");
         public string LastFramePath => Path.Combine(WorkingDirectory, (FrameCount - 1).ToString() + ".png");
@@ -326,7 +326,7 @@ namespace ZallaRen.MovieMaker
             int lastFrameIndex = -1;
             // Frames are rendered one at a time on the dispatcher, while saving to disk runs in
             // parallel on up to one worker per processor.
-            var ab = new ActionBlock<(TBitmapFrame bitmap, int frameIndex)>(
+            var saveBlock = new ActionBlock<(TBitmapFrame bitmap, int frameIndex)>(
               action: (async data =>
               {
                   try
@@ -363,7 +363,7 @@ namespace ZallaRen.MovieMaker
                         lastFrameIndex = frameIndex + (int)(PreviewRate * FrameRate);
                     }
 
-                    ab.Post((bitmap, frameIndex));
+                    saveBlock.Post((bitmap, frameIndex));
 
                 }).ConfigureAwait(continueOnCapturedContext: false);
 
@@ -372,8 +372,8 @@ namespace ZallaRen.MovieMaker
                 Progress = frameIndex / (FrameCount * 2.0);
             }
             // All saves must finish before the encoder reads the PNGs.
-            ab.Complete();
-            await ab.Completion.ConfigureAwait(continueOnCapturedContext: false);
+            saveBlock.Complete();
+            await saveBlock.Completion.ConfigureAwait(continueOnCapturedContext: false);
         }
 
         protected virtual Task PreRenderFrames()
