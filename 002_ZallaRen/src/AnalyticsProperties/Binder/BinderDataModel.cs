@@ -120,7 +120,7 @@ namespace ZallaRen.AnalyticsProperties.Binder
         public void ApplyAnalysisStyleSheet(AnalysisStyleSheet styleSheet, bool unpinProperties, bool excludeVariables)
         {
             var newManuscriptProperties = new AnalysisProperties(Guid.Empty, m_data);
-            styleSheet.ApplyToAnalysisProperties((ManuscriptPropertiesBase)newManuscriptProperties, "Binder", Array.Empty<string>(), new Dictionary<string, string>(), new TypeMapper(m_converter), unpinProperties, excludeVariables);
+            styleSheet.ApplyToAnalysisProperties(newManuscriptProperties, "Binder", Array.Empty<string>(), new Dictionary<string, string>(), new TypeMapper(m_converter), unpinProperties, excludeVariables);
             RestorePropertiesSnapshot(newManuscriptProperties.ManuscriptPropertyStore);
         }
 
@@ -237,7 +237,7 @@ namespace ZallaRen.AnalyticsProperties.Binder
                 properties.StoreNestedRecord(manuscriptProperties, m_converter);
 
                 propertiesElement.Add(
-                    AnalysisProperties.SerializeAnalysisProperties((ImmutableSearchTree<string, object>)properties.ManuscriptPropertyStore, m_converter));
+                    AnalysisProperties.SerializeAnalysisProperties(properties.ManuscriptPropertyStore, m_converter));
             }
 
             element.Add(propertiesElement);

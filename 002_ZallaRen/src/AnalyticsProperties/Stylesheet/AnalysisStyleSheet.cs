@@ -666,7 +666,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
             m_upgrade.AdjustForLegacy(analysisProperties, ref version);
 
             documentStringStore.ConvertPropertiesToReferences(analysisProperties);
-            settingsElement.Add(AnalysisProperties.SerializeAnalysisProperties((ImmutableSearchTree<string, object>) analysisProperties.ManuscriptPropertyStore, m_converter));
+            settingsElement.Add(AnalysisProperties.SerializeAnalysisProperties(analysisProperties.ManuscriptPropertyStore, m_converter));
 
             XElement propertiesElement = new XElement(DocumentXmlNamespace + "UsedProperties");
             foreach (string filter in pair.Filter)

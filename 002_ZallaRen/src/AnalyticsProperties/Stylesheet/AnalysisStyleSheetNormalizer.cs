@@ -109,7 +109,7 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
                 // second tuple item is carried over unchanged.
                 if (!ReferenceEquals(analysisProperties.ManuscriptPropertyStore, values.Item1))
                 {
-                    extractedData[target] = ((ImmutableSearchTree<string, object>)analysisProperties.ManuscriptPropertyStore, values.Item2);
+                    extractedData[target] = (analysisProperties.ManuscriptPropertyStore, values.Item2);
                 }
             }
         }

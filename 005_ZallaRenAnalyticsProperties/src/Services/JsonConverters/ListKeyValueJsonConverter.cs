@@ -22,7 +22,7 @@ namespace ZallaRen.AnalyticsProperties.Services.JsonConverters
         {
             // Assumes Value is a HashSet<object> of strings. Any other element, including null,
             // throws NotSupportedException.
-            var temp = ((HashSet<object>)value.Value).Select(s => s as string ?? throw new NotSupportedException()).ToList();
+            var temp = value.Value.Select(s => s as string ?? throw new NotSupportedException()).ToList();
             JsonSerializer.Serialize(writer, temp, options);
         }
     }

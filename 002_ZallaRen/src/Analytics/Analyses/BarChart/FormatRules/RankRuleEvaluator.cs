@@ -51,8 +51,8 @@ namespace ZallaRen.Analytics.Analyses.BarChart.FormatRules
 
                 // Comparisons are inclusive, so values tied with the cutoff are all highlighted
                 // even past the requested count.
-                m_eval = Rule.RankType == RankType.Top ? (Func<Double, Boolean>)(v => v >= cutoff)
-                                                       : (Func<Double, Boolean>)(v => v <= cutoff);
+                m_eval = Rule.RankType == RankType.Top ? (v => v >= cutoff)
+                                                       : (v => v <= cutoff);
             }
         }
 
