@@ -999,20 +999,20 @@ namespace ZallaRen.AnalyticsProperties.Stylesheet
         private static Stack<object> BuildBranch(ImmutableSearchTree<string, object> root, string[] parts)
         {
             Stack<object> stack = new Stack<object>();
-            ImmutableSearchTree<string, object> root2 = root;
-            stack.Push(root2);
+            ImmutableSearchTree<string, object> node = root;
+            stack.Push(node);
             foreach (string part in parts.Take(parts.Length - 1))
             {
-                if (root2.TryGetValue(part, out object value))
+                if (node.TryGetValue(part, out object value))
                 {
-                    root2 = (ImmutableSearchTree<string, object>) value;
+                    node = (ImmutableSearchTree<string, object>) value;
                 }
                 else
                 {
-                    root2 = ImmutableSearchTree<string, object>.Empty;
+                    node = ImmutableSearchTree<string, object>.Empty;
                 }
 
-                stack.Push(root2);
+                stack.Push(node);
             }
 
             return stack;
