@@ -404,35 +404,35 @@ namespace ZallaRen.Analytics.Analyses.PieChart
                     obs = new ObservationValue(0, obs.Properties);
                 }
 
-                SliceProperties slide;
+                SliceProperties slice;
                 // A new slice is created when the list is used up or the next existing slice
                 // belongs to a later position.
                 if (cur == target.Count || pos < target[cur].Index)
                 {
                     // Insert new before cur.
-                    slide = this.m_recordFactory.CreateOrThrow<SliceProperties>();
+                    slice = this.m_recordFactory.CreateOrThrow<SliceProperties>();
                     // New slices start from the empty channel properties so they get default
                     // values before their position and value are set.
-                    EmptyProperties.LoadRecord(slide, this.m_converter, this.m_recordFactory);
-                    slide.AnalysisChannelId = Manuscript.CreateChannelId();
-                    slide.PointInTime = new PointInTime(calendar, pos);
+                    EmptyProperties.LoadRecord(slice, this.m_converter, this.m_recordFactory);
+                    slice.AnalysisChannelId = Manuscript.CreateChannelId();
+                    slice.PointInTime = new PointInTime(calendar, pos);
                     if (valueIdDictionary.TryGetValue(pos, out var valueId))
                     {
-                        slide.ValueId = valueId;
+                        slice.ValueId = valueId;
                     }
 
-                    target.Insert(cur, slide);
+                    target.Insert(cur, slice);
                 }
                 else
                 {
-                    slide = target[cur];
+                    slice = target[cur];
                 }
 
                 // Index, IsForecast and Value are written on every run, so reused slices pick up
                 // the current data.
-                slide.Index = pos;
-                slide.IsForecast = obs.IsForecast;
-                slide.Value = obs.Value;
+                slice.Index = pos;
+                slice.IsForecast = obs.IsForecast;
+                slice.Value = obs.Value;
 
                 cur++;
             }
