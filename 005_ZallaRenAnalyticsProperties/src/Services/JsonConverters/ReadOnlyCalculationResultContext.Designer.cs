@@ -1,4 +1,0 @@
-namespace ZallaRen.AnalyticsProperties.Services.JsonConverters {
-    public partial class ReadOnlyCalculationResultContext : global::System.Text.Json.Serialization.JsonSerializerContext, global::System.Text.Json.Serialization.Metadata.IJsonTypeInfoResolver {
-    }
-}
