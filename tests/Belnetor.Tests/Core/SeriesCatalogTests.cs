@@ -75,7 +75,7 @@ public sealed class SeriesCatalogTests : IClassFixture<DataServerFixture>
     {
         var results = await Task.WhenAll(m_entities.LoadEntitiesAsync(new[] { "g7gdp", "usgdp", "nosuchentity" }, CalculationContext.RootInstance));
 
-        Assert.Equal(new[] { "List", "TimeSeries" }, results.Take(2).Select(r => ((IEntityContent)r.Result()).EntityType));
+        Assert.Equal(new[] { "List", "TimeSeries" }, results.Take(2).Select(r => r.Result().EntityType));
         Assert.NotNull(results[2].DownloadError);
     }
 

@@ -85,7 +85,7 @@ namespace Belnetor.Tests.MainApp
             Assert.True(list.IsEntityList);
             Assert.Equal("Region", list.KeyType);
             Assert.Equal(ns + "EntityModel", saved.Name);
-            Assert.Equal(new[] { ("se", "Sweden"), ("no", (string)null) },
+            Assert.Equal(new[] { ("se", "Sweden"), ("no", null) },
                 saved.Elements(ns + "Entity").Select(e => ((string)e.Attribute(ns + "Name"), (string)e.Attribute(ns + "Description"))));
         }
 

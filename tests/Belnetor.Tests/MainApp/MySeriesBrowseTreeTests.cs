@@ -68,7 +68,7 @@ namespace Belnetor.Tests.MainApp
                     opened.TrySetResult(editor.Series);
                 }
             };
-            ((ISeriesProviderEditorViewModel)editor).Initialize(provider, sales[1].PrimaryName);
+            editor.Initialize(provider, sales[1].PrimaryName);
 
             var series = await opened.Task.WaitAsync(TimeSpan.FromSeconds(30));
             Assert.Equal((SeriesCalendarFrequency.Monthly, 12), (series.Calendar.Frequency, series.Observations.Count));

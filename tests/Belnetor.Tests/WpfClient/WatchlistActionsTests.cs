@@ -89,7 +89,7 @@ public sealed class WatchlistActionsTests : IClassFixture<DataServerFixture>, ID
 
         Assert.Equal(revised.Id, Assert.Single(Assert.Single(toasts.Shown)).Id);
         Assert.Equal(revised.Id, Assert.Single(programs.Run).Id);
-        Assert.Equal(new[] { "usgdp" }, ((IWatchlistItemDetails)await watchlist.LoadItemDetails(revised.Id)).MonitoredSeriesNames);
+        Assert.Equal(new[] { "usgdp" }, (await watchlist.LoadItemDetails(revised.Id)).MonitoredSeriesNames);
         Assert.Equal(2, (await watchlist.LoadItems(true)).Count);
     }
 }
