@@ -9,8 +9,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesMatrix
 {
     /// <summary>
     /// Settings for a series matrix: upper and lower bound percentages with their colours and
-    /// absolute flags, plus nested column and row orders. Copying, variable substitution and
-    /// loading all cover the same six scalar settings and both orders.
+    /// absolute flags, plus nested column and row orders. Copying and loading cover the six
+    /// scalar settings and both orders; variable substitution covers the base settings and the
+    /// orders, as none of the six has a source property that could name a variable.
     /// </summary>
     public class SeriesMatrixProperties : VariableProperties
     {
