@@ -442,12 +442,14 @@ namespace ZallaRen.Common.Entities
         }
 
         /// <summary>
-        /// This neither checks read-only nor locks. It also refuses any key visible through the
-        /// parent, but it still writes over a hidden (null) key, since a hidden key reads as
-        /// absent.
+        /// This does not lock. It refuses any key visible through the parent, but it still writes
+        /// over a hidden (null) key, since a hidden key reads as absent.
         /// </summary>
         public bool TryAdd(string attribute, object value)
         {
+            if (m_isReadOnly)
+                throw new NotSupportedException("The MetaAttributeCollection is read only");
+
             if (TryGetValueCore(attribute, out _)) //if there is any version of this attribute, do not add/override it
                 return false;
             m_values[attribute] = value!;

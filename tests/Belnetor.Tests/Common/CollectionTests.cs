@@ -117,6 +117,18 @@ public class CollectionTests
         Assert.Equal(new[] { 5.0 }, difference.Select(v => v.Value));
     }
 
+    [Fact]
+    public void MetaAttributesTryAddFillsGapsButLeavesReadOnlyCollectionsAlone()
+    {
+        var meta = new MetaAttributeCollection { { "Unit", "USD" } };
+        Assert.False(meta.TryAdd("Unit", "EUR"));
+        Assert.True(meta.TryAdd("Region", "us"));
+        Assert.Equal("us", meta.GetFirstValue<string>("Region"));
+
+        Assert.Throws<NotSupportedException>(() => MetaAttributeCollection.Empty.TryAdd("Region", "us"));
+        Assert.Empty(MetaAttributeCollection.Empty);
+    }
+
     private sealed class Item : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
