@@ -23,7 +23,7 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart
 		private FontUnit m_selectedFontUnit;
 		private FontStyle m_fontStyle = FontStyles.Normal;
 		private FontStretch m_fontStretch = FontStretches.Medium;
-		private FontWeight m_fontWeight = FontWeights.Bold;
+		private FontWeight m_fontWeight = FontWeights.Light;
 		private Color m_textColor = Colors.Black;
 		private TextAlignment m_textAlignment = TextAlignment.Center;
 		private AxisTitleLocation m_location;

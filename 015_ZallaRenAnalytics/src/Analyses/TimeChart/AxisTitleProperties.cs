@@ -15,9 +15,9 @@ namespace ZallaRen.Analytics.Analyses.TimeChart
 		private FontStyle m_fontStyle = FontStyles.Normal;
 		private FontStretch m_fontStretch = FontStretches.Medium;
 		/// <summary>
-		/// Starts Bold while the attribute Default says Light.
+		/// Starts Light, as the attribute Default says.
 		/// </summary>
-		private FontWeight m_fontWeight = FontWeights.Bold;
+		private FontWeight m_fontWeight = FontWeights.Light;
 		private Color m_textColor = Colors.Black;
 		private TextAlignment m_textAlignment = TextAlignment.Center;
 		/// <summary>
