@@ -50,13 +50,15 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 				await Load().ConfigureAwait(true);
 
 				List<PublishInformation> pis = new List<PublishInformation>(charts.Count);
+				List<Task> loads = new List<Task>(charts.Count);
 				foreach (Mri x in charts)
 				{
 					PublishInformation pi = new PublishInformation();
-					Load(x, pi);
+					loads.Add(Load(x, pi));
 					pis.Add(pi);
 				}
 
+				await Task.WhenAll(loads).ConfigureAwait(true);
 				PublishInformations = pis;
 			}
 			catch (Exception ex)
@@ -99,7 +101,7 @@ namespace ZallaRen.WpfClient.Modules.Binder.ViewModels
 			return !title.IsNullOrEmpty() ? title : "My chart resource";
 		}
 
-		async void Load(Mri path, PublishInformation pi)
+		async Task Load(Mri path, PublishInformation pi)
 		{
 			TaskUtilities.VerifyAccess();
 
