@@ -198,8 +198,8 @@ namespace Belnetor.MainApp.Documents
                         var otherSegment = m_epoch.Segments.Single(a => a.SegmentType == segmentType);
                         otherSegment.SeriesCollection.Add(new ZeroCouponInputSeriesDefinition() { IsIncluded = true, ChannelId = channelId });
                     }
-                    transaction.Commit();
                 }
+                transaction.Commit();
             }
         }
 
