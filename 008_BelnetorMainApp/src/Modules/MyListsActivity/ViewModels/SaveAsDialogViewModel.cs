@@ -50,8 +50,8 @@ public sealed class SaveAsDialogViewModel : WindowViewModelBase<IDialogView<Save
     /// </summary>
     public void Initialize(Mri path)
     {
-        NewName = path.FileNameWithoutExtension;
         m_currentPath = path;
+        NewName = path.FileNameWithoutExtension;
         Storage.RequestSelection(path);
     }
 
