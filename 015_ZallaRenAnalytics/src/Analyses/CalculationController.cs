@@ -36,6 +36,7 @@ namespace ZallaRen.Analytics.Analyses
 
         public async Task<CalculationResultSnapshot> CalculateAsync(AnalysisPropertiesTree.AnalysisPropertiesTreeSnapshot settings, CalculationTreeNode root, CalculationContext calculationContext)
         {
+            CalculationTask calculationTask;
             lock (m_lockObject)
             {
                 // Error is terminal: once a start has failed, every later call returns false
@@ -51,7 +52,7 @@ namespace ZallaRen.Analytics.Analyses
                 // The state is claimed under the lock, so a second concurrent call sees a non-Idle
                 // state and throws instead of starting another task.
                 m_calculationState = CalculationState.PendingAnnouncement;
-                m_calculationTask = new CalculationTask(root, settings, ReportCalculateProgress, ReportNodeCalculated,
+                calculationTask = m_calculationTask = new CalculationTask(root, settings, ReportCalculateProgress, ReportNodeCalculated,
                     ReportCalculateCompleted, m_errorSink, m_logger, calculationContext, m_foregroundTaskScheduler, m_usageCounter);
             }
 
@@ -61,7 +62,7 @@ namespace ZallaRen.Analytics.Analyses
             {
                 try
                 {
-                    return await m_calculationTask.StartAsync().ConfigureAwait(false);
+                    return await calculationTask.StartAsync().ConfigureAwait(false);
                 }
                 catch (Exception e)
                 {
@@ -71,9 +72,11 @@ namespace ZallaRen.Analytics.Analyses
                 }
                 finally
                 {
-                    // The task is disposed and cleared whether StartAsync succeeded or threw.
-                    m_calculationTask?.Dispose();
-                    m_calculationTask = null;
+                    // This call's own task is disposed whether StartAsync succeeded or threw. The field
+                    // is cleared only while it still holds that task: a calculation started once
+                    // completion set the state to Idle keeps its own task.
+                    calculationTask.Dispose();
+                    Interlocked.CompareExchange(ref m_calculationTask, null, calculationTask);
                 }
             }
         }

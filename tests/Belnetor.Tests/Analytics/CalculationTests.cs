@@ -63,6 +63,27 @@ namespace Belnetor.Tests.Analytics
             Assert.False(controller.CalculateIsBusy);
         }
 
+        [Fact]
+        public async Task ACalculationStartedAsTheLastOneCompletesCanStillBeCancelled()
+        {
+            var gate = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var next = new CalculationTreeNode(new WaitingAnalysis(gate.Task), Guid.NewGuid(), Array.Empty<CalculationTreeNode>(), new GlobalCalculationState());
+            var (controller, _) = Controller();
+            Task<CalculationResultSnapshot>? second = null;
+            // The controller is idle once it reports completion, so a completion handler may start the next run.
+            controller.CalculateCompleted += (_, _) => second ??= controller.CalculateAsync(Settings(), next, new CalculationContext());
+
+            await controller.CalculateAsync(Settings(), Node("first", new List<string>()), new CalculationContext());
+
+            // The next calculation waits in its analysis: it is running, so it is not cancelled and can be.
+            Assert.False(controller.IsCancelled);
+            controller.CalculateCancelAsync();
+            Assert.True(controller.IsCancelled);
+            gate.SetResult(true);
+            CalculationResultSnapshot snapshot = await second!;
+            Assert.False(snapshot.Results[next.AnalysisId].IsCalculated);
+        }
+
         private static CalculationTreeNode Node(string name, List<string> steps, CalculationTreeNode? child = null, bool fail = false)
             => new(new StepAnalysis(name, steps, fail), Guid.NewGuid(), child == null ? Array.Empty<CalculationTreeNode>() : new[] { child }, new GlobalCalculationState());
 
@@ -112,6 +133,26 @@ namespace Belnetor.Tests.Analytics
             {
                 lock (m_steps)
                     m_steps.Add(step);
+            }
+        }
+
+        private sealed class WaitingAnalysis : IAnalysis
+        {
+            private readonly Task m_gate;
+
+            public WaitingAnalysis(Task gate) => m_gate = gate;
+
+            public IAnalysisInformation AnalysisInformation { get; } = new SeriesListAnalysisInformation();
+
+            public bool NeedDataForAnnouncement => false;
+
+            public Task<bool> DoAnnounce(ICalculationCoordinator coordinator, object taskId, AnalysisProperties analysisProperties, CalculationResult inputData, CalculationResult result)
+                => Task.FromResult(true);
+
+            public async Task<bool> DoCalculate(ICalculationCoordinator coordinator, object taskId, AnalysisProperties analysisProperties, CalculationResult inputData, CalculationResult result)
+            {
+                await m_gate;
+                return true;
             }
         }
 
