@@ -203,14 +203,14 @@ namespace ZallaRen.Analytics.Analyses.SeasonalAdjustmentX13
                 //On conditional calcs we don't know whether a series is a stock but there should be a flag
                 //from back end that acts that way
                 ChannelProperties.IsStockSeriesByDefault = channel.MetaAttributes?.ContainsAny("Class", "stock") ?? false;
-                // A StockSeries type defers to the Class attribute, a FlowSeries type is forced to
-                // true, and every other type gives false.
+                // An Auto type defers to the Class attribute, a Stock type is forced to true, and
+                // every other type (Flow) gives false.
                 ChannelProperties.IsStockSeries = ChannelProperties.SeriesType switch
                 {
-                    SeasonalAdjustmentSeriesType.Stock
+                    SeasonalAdjustmentSeriesType.Auto
                     =>
                         ChannelProperties.IsStockSeriesByDefault,
-                    SeasonalAdjustmentSeriesType.Flow
+                    SeasonalAdjustmentSeriesType.Stock
                     =>
                         true,
                     _
