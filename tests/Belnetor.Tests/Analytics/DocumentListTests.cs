@@ -96,6 +96,20 @@ public sealed class DocumentListTests : IClassFixture<DataServerFixture>, IDispo
     }
 
     [Fact]
+    public async Task The_series_of_a_list_without_key_type_named_with_capitals_are_the_documents_custom_list_series()
+    {
+        var (model, seriesList) = m_program.Document();
+        var peers = List("Peers", ("US", "usgdp"), ("DE", "degdp"));
+        peers.KeyType = null;
+        Add(model, seriesList, "list:doc:peers", peers);
+
+        var names = await model.GetUsedEntityNames("TimeSeries", EntitySourceFilter.CustomList, null, CancellationToken.None);
+
+        Assert.Contains("usgdp", names);
+        Assert.Contains("degdp", names);
+    }
+
+    [Fact]
     public async Task A_list_variable_names_its_list_in_the_series_list()
     {
         var (model, seriesList) = m_program.Document();

@@ -154,9 +154,10 @@ public partial class RelativeReferenceHelper : IResolveRelativeReferences
 		IFunctionProvider functions = await m_functionProviderSource.FunctionsAsync().ConfigureAwait(false);
 		await ParseExpressions(dummyResult, calculationProperties, allChannels, listLookup, new Dictionary<string, FormulaDocumentVariable>(), functions, calculationContext, cancellationToken).ConfigureAwait(false);
 		// Keys of lists without a KeyType and of their child lists, in the form of List.FullName.
-		// Example: list "Peers" with child "Banks" gives "list:doc:Banks" and "list:doc:Peers".
+		// Example: list "Peers" with child "Banks" gives "list:doc:Banks" and "list:doc:Peers",
+		// compared without case, as a full name holds the list's name in lower case.
 		HashSet<string> customLists = calculationProperties.Lists.Lists.Where((ListProperties l) => l.KeyType == null).SelectMany((ListProperties l) => l.ChildLists.Items.Select((ChildListProperties cl) => cl.Name).Append(l.Name)).Select((string n) => "list:doc:" + n)
-			.ToHashSet();
+			.ToHashSet(StringComparer.OrdinalIgnoreCase);
 		// References from channels that failed to parse are ignored. With any filter other than
 		// All, a reference passes if it matches at least one set flag.
 		List<EntityReference> references = (from r in (from c in allChannels

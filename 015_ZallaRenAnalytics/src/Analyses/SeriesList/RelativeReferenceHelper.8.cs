@@ -763,8 +763,9 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             await ParseExpressions(dummyResult, properties, allChannels, listLookup, new(), fnp, cachePreference, cancellationToken).ConfigureAwait(false);
 
             // These are document lists without a key type, together with their child lists. They
-            // are named in the same "list:doc:" form that full names use.
-            var customLists = properties.Lists.Lists.Where(l => l.KeyType == null).SelectMany(l => l.ChildLists.Items.Select(cl => cl.Name).Append(l.Name)).Select(n => "list:doc:" + n).ToHashSet();
+            // are named in the same "list:doc:" form that full names use, and compared without
+            // case, as a full name holds the list's name in lower case.
+            var customLists = properties.Lists.Lists.Where(l => l.KeyType == null).SelectMany(l => l.ChildLists.Items.Select(cl => cl.Name).Append(l.Name)).Select(n => "list:doc:" + n).ToHashSet(StringComparer.OrdinalIgnoreCase);
             // With All, the filter keeps everything. Otherwise a reference is kept if it meets any
             // one selected flag.
             var references = allChannels.Where(c => c.ErrorMessage == null).SelectMany(c => c.EntityReferences).Distinct().Where(r => filter == EntitySourceFilter.All || (filter.HasFlag(EntitySourceFilter.SeriesList) && !r.IsListItem) || (filter.HasFlag(EntitySourceFilter.CustomList) && r.IsListItem && r.List != null && customLists.Contains(r.List.FullName))
