@@ -61,9 +61,9 @@ namespace ZallaRen.AnalyticsProperties.Analyses
         }
 
         /// <summary>
-        /// Must hash only fields that Equals compares for the same style. Doubles are hashed
-        /// exactly, so two values that are approximately but not exactly equal can hash
-        /// differently. Throws if StartColor, or EndColor on a gradient, is null.
+        /// Must hash only fields that Equals compares exactly for the same style. The doubles are
+        /// compared approximately, so they are left out of the hash. Throws if StartColor, or
+        /// EndColor on a gradient, is null.
         /// </summary>
         public int GetHashCode(FavoriteBrush obj)
         {
@@ -73,17 +73,7 @@ namespace ZallaRen.AnalyticsProperties.Analyses
             if (obj.DrawingStyle == ColorDrawingStyle.Gradient
                 || obj.DrawingStyle == ColorDrawingStyle.Radial)
             {
-                result ^= obj.EndColor.GetHashCode() ^ obj.GradientStopStart.GetHashCode() ^ obj.GradientStopEnd.GetHashCode();
-            }
-
-            if (obj.DrawingStyle == ColorDrawingStyle.Gradient)
-            {
-                result ^= obj.Angle.GetHashCode();
-            }
-
-            if (obj.DrawingStyle == ColorDrawingStyle.Radial)
-            {
-                result ^= obj.PointX.GetHashCode() ^ obj.PointY.GetHashCode();
+                result ^= obj.EndColor.GetHashCode();
             }
 
             return result;

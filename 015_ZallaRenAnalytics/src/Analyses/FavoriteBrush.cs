@@ -126,7 +126,7 @@ namespace ZallaRen.Analytics.Analyses
 		}
 
 		/// <summary>
-		/// Hashes the same fields per style that Equals compares, so equal brushes land in the same
+		/// Hashes the fields per style that Equals compares exactly, so equal brushes land in the same
 		/// bucket. Throws on a null brush or null StartColor, and for gradients on a null EndColor.
 		/// </summary>
 		public int GetHashCode(FavoriteBrush obj)
@@ -134,19 +134,8 @@ namespace ZallaRen.Analytics.Analyses
 			int hash = (obj.StartColor.GetHashCode() ^ obj.DrawingStyle.GetHashCode());
 			if (obj.DrawingStyle == ColorDrawingStyle.Gradient || obj.DrawingStyle == ColorDrawingStyle.Radial)
 			{
-				// Doubles are hashed exactly while Equals compares them approximately, so nearly
-				// equal values can still hash apart.
-				hash ^= obj.EndColor.GetHashCode() ^ obj.GradientStopStart.GetHashCode() ^ obj.GradientStopEnd.GetHashCode();
-			}
-
-			if (obj.DrawingStyle == ColorDrawingStyle.Gradient)
-			{
-				hash ^= obj.Angle.GetHashCode();
-			}
-
-			if (obj.DrawingStyle == ColorDrawingStyle.Radial)
-			{
-				hash ^= obj.PointX.GetHashCode() ^ obj.PointY.GetHashCode();
+				// Doubles are compared approximately by Equals, so they are left out of the hash.
+				hash ^= obj.EndColor.GetHashCode();
 			}
 
 			return hash;
