@@ -4,6 +4,7 @@ using System.Text.Json;
 using Xunit;
 using ZallaRen.AnalyticsProperties;
 using ZallaRen.AnalyticsProperties.Analyses;
+using ZallaRen.AnalyticsProperties.Analyses.Binder;
 using ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion;
 using ZallaRen.AnalyticsProperties.Analyses.Lag;
 using ZallaRen.AnalyticsProperties.Analyses.Rebase;
@@ -135,6 +136,24 @@ namespace Belnetor.Tests.AnalyticsProperties
             }
 
             Assert.Same(kept, Assert.Single(target.TimeRanges));
+        }
+
+        [Fact]
+        public void CopiedSectionKeepsItsChildBlocks()
+        {
+            var document = new DocumentProperties();
+            var section = new SectionProperties { AnalysisChannelId = "s" };
+            section.Channels.Add(new SectionProperties { AnalysisChannelId = "inner" });
+            document.Channels.Add(section);
+            // As the binder's paginator makes a block for each source block.
+            var factory = new RecordFactoryBase(null!);
+            factory.RegisterType<BlockProperties, BlockProperties>((_, block) => new SectionProperties());
+
+            var copied = new DocumentProperties();
+            document.ApplyTo(copied, factory);
+
+            var copiedSection = Assert.IsType<SectionProperties>(Assert.Single(copied.Channels));
+            Assert.Equal("inner", Assert.Single(copiedSection.Channels).AnalysisChannelId);
         }
 
         [Fact]

@@ -21,6 +21,19 @@ namespace ZallaRen.AnalyticsProperties.Analyses.Binder
         public ObservableCollection<BlockProperties> Channels { get; } = new ObservableCollection<BlockProperties>();
 
         /// <summary>
+        /// Copies the base values, then the child blocks through ForEachIndex when the target is a
+        /// section too.
+        /// </summary>
+        public override void ApplyTo(OrderedChannelPropertiesBase target, IRecordFactory recordFactory, Func<object, string, bool> filter = null)
+        {
+            base.ApplyTo(target, recordFactory, filter);
+            if (target is SectionProperties section && (filter == null || filter(this, nameof(Channels))))
+            {
+                ManuscriptUtilities.ForEachIndex<BlockProperties>(Channels, section.Channels, recordFactory, filter);
+            }
+        }
+
+        /// <summary>
         /// Loads the child blocks: stored children update the ones with the same id, new ones come
         /// from the factory, and children no longer stored are removed.
         /// </summary>

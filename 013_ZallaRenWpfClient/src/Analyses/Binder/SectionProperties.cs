@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using ZallaRen.Analytics.Document;
 
 namespace ZallaRen.WpfClient.Analyses.Binder
 {
@@ -22,6 +23,7 @@ namespace ZallaRen.WpfClient.Analyses.Binder
         /// <value>
         /// The channels.
         /// </value>
+        [ManuscriptChannelsProperty]
         public ObservableCollection<BlockProperties> Channels { get; } =new ObservableCollection<BlockProperties>();
     }
 }
