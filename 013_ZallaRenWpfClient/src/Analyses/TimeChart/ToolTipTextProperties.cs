@@ -5,6 +5,11 @@ namespace ZallaRen.WpfClient.Analyses.TimeChart;
 
 public partial class ToolTipTextProperties : TextProperties {
 
+    public ToolTipTextProperties(string defaultValue, string defaultFontFamily)
+        : base(new ToolTipFontProperties(defaultFontFamily), null) {
+        s_DefaultValue = defaultValue;
+    }
+
     /// <summary>
     /// Text always reports a default, so a reset falls back to this part's own template and not the
     /// base one.
@@ -34,6 +39,11 @@ public partial class ToolTipTextProperties : TextProperties {
     /// Font settings whose FontFamily default is built from s_Family.
     /// </summary>
     public class ToolTipFontProperties : FontProperties {
+
+        public ToolTipFontProperties(string defaultFontFamily)
+            : base(System.Windows.FontWeights.Regular, new System.Windows.Media.FontFamily(defaultFontFamily)) {
+            s_Family = defaultFontFamily;
+        }
 
         public override bool HasDefaultValue(string propertyName) =>
             propertyName == nameof(FontFamily) || base.HasDefaultValue(propertyName);
