@@ -71,10 +71,8 @@ namespace Belnetor.Excel.Rtd
             }
             catch (Exception)
             {
-                // Sets #VALUE! and then rethrows, so the exception also reaches LoadData, which
-                // overwrites every cell with the error message.
+                // Only this cell shows #VALUE!; the other requests of the load keep their values.
                 Value = CvErr(CvErrEnum.ErrValue);
-                throw;
             }
         }
     }

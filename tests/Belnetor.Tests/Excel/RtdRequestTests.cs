@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Belnetor.Excel.Core;
 using Belnetor.Excel.Rtd;
+using Belnetor.Tests.Communication;
 using Unity;
 using Xunit;
 using ZallaRen.Common.Entities;
+using ZallaRen.Communication.Entity;
 
 namespace Belnetor.Tests.Excel
 {
@@ -66,6 +69,19 @@ namespace Belnetor.Tests.Excel
             var date = Create("DATE", "usgdp", "last");
             date.SetValue(Gdp);
             Assert.Equal(Gdp.Calendar.GetTimeFromIndex(3), date.Value);
+        }
+
+        [Fact]
+        public void A_text_request_whose_lookup_fails_shows_a_value_error_in_its_own_cell()
+        {
+            // The framework as the programs register it, at a server that cannot be reached, so
+            // the attribute dictionary cannot be read.
+            var container = CommunicationRegistrationTests.CreateContainer(CommunicationRegistrationTests.User("http://127.0.0.1:1/"));
+            var region = RtdRequest.Create(new object[] { "TEXT", "usgdp", "Region" }, 8, container);
+
+            region.SetValue(new EntityData("usgdp", "TimeSeries", new MetaAttributeCollection(new Dictionary<string, object> { ["Region"] = "US" }).MakeReadOnly(), null));
+
+            Assert.Equal((int)CvErrEnum.ErrValue, ((ErrorWrapper)region.Value).ErrorCode);
         }
     }
 }
