@@ -51,20 +51,21 @@ namespace Belnetor.Excel.Utilities
     }
 
     /// <summary>
-    /// Only the first result that has any discontinued series is counted. With results of 2 and
-    /// then 5 discontinued series, at most 2 are returned.
+    /// Every result that has any discontinued series is counted. With results of 2 and then 5
+    /// unsuppressed discontinued series, 7 are returned.
     /// </summary>
     private int DetectDiscontinuedFromAnnounceSnapshot(ZallaRen.Analytics.Analyses.CalculationResultSnapshot snapshot)
     {
+      int unsuppressedDiscontinuedCount = 0;
       foreach (var item in snapshot.Results)
       {
         if (item.Value.DiscontinuedSeries.Count > 0)
         {
-          return DetectDiscontinuedFromCalculationResult(item.Value);
+          unsuppressedDiscontinuedCount += DetectDiscontinuedFromCalculationResult(item.Value);
         }
       }
 
-      return 0;
+      return unsuppressedDiscontinuedCount;
     }
 
     private int DetectDiscontinuedFromCalculationResult(ZallaRen.Analytics.Analyses.FullReadOnlyCalculationResult calculationResult)
