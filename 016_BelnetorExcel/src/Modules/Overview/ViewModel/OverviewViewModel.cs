@@ -522,7 +522,19 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             IsDownloading = true;
             // ConfigureAwait(true) brings the continuation back to the UI thread so the
             // collections can be modified.
-            var downloadedEntities = (await DoDownload(primaryNames).ConfigureAwait(true)).ToList();
+            List<IEntity> downloadedEntities;
+            try
+            {
+                downloadedEntities = (await DoDownload(primaryNames).ConfigureAwait(true)).ToList();
+            }
+            catch (Exception exception)
+            {
+                // A failed load is reported and ends this download, so later downloads still run.
+                m_errorSink.ReportError(exception, "Unable to download entities.");
+                IsDownloading = false;
+                return;
+            }
+
             if (targetEntityBasket)
             {
                 var vm = new List<EntityInBasketViewModel>();
@@ -545,8 +557,6 @@ namespace Belnetor.Excel.Modules.Overview.ViewModel
             }
 
             PerformTemplateMatches();
-            // If DoDownload throws, this line is not reached and IsDownloading stays true, so
-            // every later download is ignored.
             IsDownloading = false;
         }
 
