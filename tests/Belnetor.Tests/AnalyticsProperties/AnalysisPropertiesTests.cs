@@ -9,6 +9,7 @@ using ZallaRen.AnalyticsProperties.Analyses.FrequencyConversion;
 using ZallaRen.AnalyticsProperties.Analyses.Lag;
 using ZallaRen.AnalyticsProperties.Analyses.Rebase;
 using ZallaRen.AnalyticsProperties.Analyses.SeriesMatrix;
+using ZallaRen.AnalyticsProperties.Analyses.SeriesList;
 using ZallaRen.AnalyticsProperties.Analyses.Sort;
 using ZallaRen.AnalyticsProperties.Analyses.VectorAutoregression;
 using ZallaRen.AnalyticsProperties.Services.JsonConverters;
@@ -154,6 +155,21 @@ namespace Belnetor.Tests.AnalyticsProperties
 
             var copiedSection = Assert.IsType<SectionProperties>(Assert.Single(copied.Channels));
             Assert.Equal("inner", Assert.Single(copiedSection.Channels).AnalysisChannelId);
+        }
+
+        [Fact]
+        public void ListWideLegacyConditionalPercentageChangeIsUpgraded()
+        {
+            // An older saved set holds only the list-wide single conversion method.
+            var store = new AnalysisChannelProperties("InputProperties");
+#pragma warning disable CS0618
+            store.StoreRecord(new SeriesListInputProperties { FrequencyConversionMethod = FrequencyConversionMethod.ConditionalPercentageChange }, Converter);
+#pragma warning restore CS0618
+
+            var loaded = store.LoadRecord<SeriesListInputProperties>(Converter);
+
+            Assert.Equal(ToLowerFrequencyConversionMethod.ConditionalPercentageChange, loaded.ToLowerFrequencyConversionMethod);
+            Assert.Equal(ToHigherFrequencyConversionMethod.ConditionalPercentageChange, loaded.ToHigherFrequencyConversionMethod);
         }
 
         [Fact]

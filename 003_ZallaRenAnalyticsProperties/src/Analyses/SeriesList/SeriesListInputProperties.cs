@@ -128,8 +128,8 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
 				{
 				case FrequencyConversionMethod.Last:
 					// Point-in-time methods (Last, First, Highest, Lowest, Average) repeat the
-					// same value when raising frequency. Flow and PercentageChange instead use
-					// their own matching method in both directions.
+					// same value when raising frequency. Flow and the percentage-change methods
+					// instead use their own matching method in both directions.
 					ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Last;
 					ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.Same;
 					break;
@@ -144,6 +144,10 @@ namespace ZallaRen.AnalyticsProperties.Analyses.SeriesList
 				case FrequencyConversionMethod.PercentageChange:
 					ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.PercentageChange;
 					ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.PercentageChange;
+					break;
+				case FrequencyConversionMethod.ConditionalPercentageChange:
+					ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.ConditionalPercentageChange;
+					ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ConditionalPercentageChange;
 					break;
 				case FrequencyConversionMethod.Highest:
 					ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Highest;

@@ -107,8 +107,6 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
             // Auto means there is no legacy value to upgrade, so nothing is flagged.
             if (m_frequencyConversionMethod != FrequencyConversionMethod.Auto)
             {
-                // Unlike the channel version, this switch has no ConditionalPercentageChange case.
-                // That value leaves both new settings as loaded but is still cleared to Auto.
                 switch (m_frequencyConversionMethod)
                 {
                     case FrequencyConversionMethod.Last:
@@ -126,6 +124,10 @@ namespace ZallaRen.Analytics.Analyses.SeriesList
                     case FrequencyConversionMethod.PercentageChange:
                         this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.PercentageChange;
                         this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.PercentageChange;
+                        break;
+                    case FrequencyConversionMethod.ConditionalPercentageChange:
+                        this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.ConditionalPercentageChange;
+                        this.ToHigherFrequencyConversionMethod = ToHigherFrequencyConversionMethod.ConditionalPercentageChange;
                         break;
                     case FrequencyConversionMethod.Highest:
                         this.ToLowerFrequencyConversionMethod = ToLowerFrequencyConversionMethod.Highest;
