@@ -419,10 +419,8 @@ namespace ZallaRen.Analytics.CalculatedSeries
                         var announcingCalculationContext = new CalculationContext(calculationContext, documentAndStorageName, revision)
                         {
                             OnlyAnnounce = true,
+                            TargetAnalyses = dataModel.GetAnalysisIds(),
                         };
-                        // TargetAnalyses is set on the caller's context, not on the announcing
-                        // copy built above, so the caller's object is changed.
-                        calculationContext.TargetAnalyses = dataModel.GetAnalysisIds();
                         do
                         {
                             await dataModel.ManuscriptDataModel.AnnounceAsync(announcingCalculationContext, CancellationToken.None)
