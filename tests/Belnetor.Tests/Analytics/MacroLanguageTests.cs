@@ -73,6 +73,16 @@ namespace Belnetor.Tests.Analytics
         }
 
         [Fact]
+        public void PreprocessorTakesAnUnclosedQuoteToTheEndOfTheCondition()
+        {
+            var preprocessor = new Preprocessor(new Dictionary<string, string>());
+
+            var text = preprocessor.Parse("#if A == \"A\nint F() { return 1; }\n#endif");
+
+            Assert.Equal("\nint F() { return 1; }\n\n", text);
+        }
+
+        [Fact]
         public void ReportsSyntaxErrorsAndMissingReturns()
         {
             var (_, syntax) = Parse("int F( { return 1; }");

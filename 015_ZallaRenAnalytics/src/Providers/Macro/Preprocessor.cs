@@ -125,14 +125,14 @@ namespace ZallaRen.Analytics.Providers.Macro {
 
 					input = input[end..];											//Skip past literal
 				} else if (input[start] == '"') {									//String literal with quotes
-					// With no closing quote, end reaches input.Length and the slice below would
-					// run past the end and throw.
+					// With no closing quote, end reaches input.Length and the literal runs to the
+					// end of the input.
 					int end = input.Skip(start + 1).TakeWhile(c => c != '"').Count() + start + 1;
 																					//Keep going until end of string
 
 					yield return new Token(TokenType.Literal, input[(start + 1)..end]);
 																					//Yield the literal, excluding the quote characters
-					input = input[(end + 1)..];										//Skip passed closing quote
+					input = input[Math.Min(end + 1, input.Length)..];					//Skip passed closing quote
 				} else {															//Check for operators
 					bool matchedOperator = false;
 
