@@ -75,7 +75,7 @@ public partial class CalculatedSeriesDataModel
                 metaAttributes.MakeReadOnly();
 
                 // For example "a:b:c:d:Name" gives five parts and the key "Name"; any other count
-                // is logged and skipped. A repeated key makes Add throw.
+                // is logged and skipped. A repeated key keeps the last entry, as saving does.
                 var parts = primaryName.Split(StringConstants.ColonSeparator);
                 if (parts.Length != 5)
                 {
@@ -83,7 +83,7 @@ public partial class CalculatedSeriesDataModel
                 }
                 else
                 {
-                    Info.Add(parts[4], new CalculatedSeriesInfo(analysisId, channelId, new BasicEntity(primaryName, "TimeSeries", metaAttributes)));
+                    Info[parts[4]] = new CalculatedSeriesInfo(analysisId, channelId, new BasicEntity(primaryName, "TimeSeries", metaAttributes));
                 }
             }
         }

@@ -495,7 +495,7 @@ namespace ZallaRen.Analytics.CalculatedSeries
                     }
                     else
                     {
-                        Info.Add(primNameParts[4], new CalculatedSeriesInfo(analysisId, channelId, new BasicEntity(primName, "TimeSeries", metaAttributes)));
+                        Info[primNameParts[4]] = new CalculatedSeriesInfo(analysisId, channelId, new BasicEntity(primName, "TimeSeries", metaAttributes));
                     }
                 }
             }

@@ -46,23 +46,25 @@ public sealed class CalculatedSeriesRepositoryTests : IClassFixture<DataServerFi
     }
 
     /// <summary>
-    /// Writes what a document of one exposed series writes; keeps what it is loaded with.
+    /// Writes what a document of one exposed series writes (or of as many analyses that publish
+    /// it under the same name); keeps what it is loaded with.
     /// </summary>
     private sealed class OneSeriesDocument : ICalculatedSeriesDataModel
     {
         public CalculatedSeriesDataModel.ManuscriptLoadData? Loaded;
+        public int Analyses = 1;
 
         public Task<XDocument> SaveToXmlDocument(string seriesPrefix) => Task.FromResult(new XDocument(
             new XElement(Cs + "CalculatedSeries",
                 new XElement(ManuscriptDataModel.DocumentXmlNamespace + "Analyses",
                     new XElement(Tree + "AnalysisSettings"),
                     new XElement(Tree + "AnalysisTree", new XElement(Tree + "Node", new XAttribute(Tree + "Id", Guid.Empty)))),
-                new XElement(Cs + "ExposedSeriesList", new XElement(Cs + "ExposedSeries",
-                    new XElement(Cs + "AnalysisId", Guid.Empty),
+                new XElement(Cs + "ExposedSeriesList", Enumerable.Range(0, Analyses).Select(i => new XElement(Cs + "ExposedSeries",
+                    new XElement(Cs + "AnalysisId", new Guid(i, 0, 0, new byte[8])),
                     new XElement(Cs + "ChannelId", "out"),
                     new XElement(SeriesSerializer.SeriesNamespace + "meta",
                         new XElement(SeriesSerializer.SeriesNamespace + "attr", new XAttribute(SeriesSerializer.SeriesNamespace + "name", "Unit"), "USD")),
-                    new XElement(Cs + "PrimName", seriesPrefix + "growth"))))));
+                    new XElement(Cs + "PrimName", seriesPrefix + "growth")))))));
 
         public void LoadFromData(CalculatedSeriesDataModel.ManuscriptLoadData data, string documentName) => (Loaded, DocumentName) = (data, documentName);
 
@@ -94,5 +96,18 @@ public sealed class CalculatedSeriesRepositoryTests : IClassFixture<DataServerFi
 
         await m_repository.Delete(path, CancellationToken.None);
         Assert.False(await m_repository.Exists(path, CancellationToken.None));
+    }
+
+    [Fact]
+    public async Task SeriesPublishedUnderOneNameByTwoAnalysesLoadsAsTheLastOne()
+    {
+        var path = new Mri("quanovel://remoteprivatefilestore/private/calculatedseries/Twice.mbndcalc");
+        await m_repository.Save(path, new OneSeriesDocument { Analyses = 2 }, CancellationToken.None);
+
+        var read = (OneSeriesDocument)await m_repository.Load(path, null, () => new OneSeriesDocument(), CachePreference.DownloadIfExpired, CancellationToken.None);
+        await m_repository.Delete(path, CancellationToken.None);
+
+        var info = Assert.Single(read.Loaded!.Info);
+        Assert.Equal(("growth", new Guid(1, 0, 0, new byte[8])), (info.Key, info.Value.AnalysisId));
     }
 }
