@@ -14,8 +14,6 @@ namespace ZallaRen.MovieMaker
     {
         public Animator() : this(null, TimeSpan.Zero)
         {
-            // While playing, each timer tick refreshes the current-time text.
-            m_timer.Tick += (s, e) => SetStatusText();
             SetStatusText();
         }
 
@@ -32,6 +30,8 @@ namespace ZallaRen.MovieMaker
 
         public Animator(FrameworkElement target, TimeSpan duration)
         {
+            // While playing, each timer tick refreshes the current-time text.
+            m_timer.Tick += (s, e) => SetStatusText();
             // The clock state drives State: Active maps to Playing and every other clock state
             // maps to Stopped. Paused is only ever set by Pause.
             m_controller.Storyboard.CurrentStateInvalidated += (s, e) =>
