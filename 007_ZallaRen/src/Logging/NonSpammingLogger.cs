@@ -626,41 +626,41 @@ public sealed class NonSpammingLogger : ILogger
 
     /// <inheritdoc />
     public void LogDebug([InterpolatedStringHandlerArgument("")] DebugLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogDebug(builder);
+        LogDebug(builder.ToString());
     
     /// <inheritdoc />
     public void LogDebug(Exception exception, [InterpolatedStringHandlerArgument("")] DebugLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogDebug(exception, builder);
+        LogDebug(exception, builder.ToString());
 
     /// <inheritdoc />
     public void LogInfo([InterpolatedStringHandlerArgument("")] InfoLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogInfo(builder);
+        LogInfo(builder.ToString());
 
     /// <inheritdoc />
     public void LogInfo(Exception exception, [InterpolatedStringHandlerArgument("")] InfoLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogInfo(exception, builder);
+        LogInfo(exception, builder.ToString());
 
     /// <inheritdoc />
     public void LogWarning([InterpolatedStringHandlerArgument("")] WarningLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogWarning(builder);
+        LogWarning(builder.ToString());
 
     /// <inheritdoc />
     public void LogWarning(Exception exception, [InterpolatedStringHandlerArgument("")] WarningLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogWarning(exception, builder);
+        LogWarning(exception, builder.ToString());
 
     /// <inheritdoc />
     public void LogError([InterpolatedStringHandlerArgument("")] ErrorLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogError(builder);
+        LogError(builder.ToString());
 
     /// <inheritdoc />
     public void LogError(Exception exception, [InterpolatedStringHandlerArgument("")] ErrorLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogError(exception, builder);
+        LogError(exception, builder.ToString());
 
     /// <inheritdoc />
     public void LogFatal([InterpolatedStringHandlerArgument("")] FatalLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogFatal(builder);
+        LogFatal(builder.ToString());
 
     /// <inheritdoc />
     public void LogFatal(Exception exception, [InterpolatedStringHandlerArgument("")] FatalLoggerInterpolatedStringHandler builder) =>
-        m_logger.LogFatal(exception, builder);
+        LogFatal(exception, builder.ToString());
 }
