@@ -260,7 +260,9 @@ namespace ZallaRen.Common.Entities
                 return false;
 
             var foundKeys = 0;
-            foreach (var (key, currentValue) in other.EnumerateRaw())
+            // The other collection is copied out first, so its lock is released before this
+            // collection's lock is taken below.
+            foreach (var (key, currentValue) in other.EnumerateRaw().ToList())
             {
                 // currentValue comes from other and otherValue from this collection, so the tuple
                 // names are reversed relative to their sources.

@@ -4,6 +4,8 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
 using ZallaRen.Common.Collections;
 using ZallaRen.Common.Entities;
 using Xunit;
@@ -127,6 +129,24 @@ public class CollectionTests
 
         Assert.Throws<NotSupportedException>(() => MetaAttributeCollection.Empty.TryAdd("Region", "us"));
         Assert.Empty(MetaAttributeCollection.Empty);
+    }
+
+    [Fact]
+    public void MetaAttributesComparisonLeavesTheOtherCollectionFreeWhileItWaits()
+    {
+        var a = new MetaAttributeCollection(allowCalculatedAttributes: true) { { "Unit", "USD" } };
+        var b = new MetaAttributeCollection(allowCalculatedAttributes: true) { { "Unit", "USD" } };
+
+        // This thread holds a's lock while another thread compares a with b; that comparison must
+        // not keep b locked while it waits, or b.AreEquivalent(a) on a third thread deadlocks.
+        using (var reading = a.EnumerateRaw().GetEnumerator())
+        {
+            Assert.True(reading.MoveNext());
+            var comparing = Task.Run(() => a.AreEquivalent(b));
+            Thread.Sleep(300);
+            Assert.True(Task.Run(() => b.HasAttribute("Unit")).Wait(TimeSpan.FromSeconds(3)));
+            Assert.False(comparing.IsCompleted);
+        }
     }
 
     private sealed class Item : INotifyPropertyChanged
