@@ -101,12 +101,12 @@ namespace Belnetor.MainApp.Modules.MyListsActivity.Views
         public void Initialize(IReadOnlyCollection<ReferringFileItem> referringDocuments, string name,
             MyListsDirectoryViewModel selectedRepository, Mri currentPath, bool canRename)
         {
-            // Setting Name before the repository and path are assigned can trigger validation
-            // while they are still null.
-            Name = name;
+            // Name is set after the repository and path, since setting it triggers validation,
+            // which reads them.
             m_selectedRepository = selectedRepository;
             m_currentPath = currentPath;
             CanRename = canRename;
+            Name = name;
 
             Title = "Confirm rename";
 
