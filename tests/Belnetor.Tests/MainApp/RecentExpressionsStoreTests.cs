@@ -5,6 +5,8 @@ using Unity;
 using ZallaRen.WpfClient.Modules.MruBrowser;
 using Xunit;
 using ZallaRen.Common;
+using ZallaRen.WpfClient;
+using ZallaRen.WpfClient.ViewModels;
 
 namespace Belnetor.Tests.MainApp;
 
@@ -36,5 +38,24 @@ public class RecentExpressionsStoreTests : IClassFixture<DataServerFixture>
         var loaded = await RecentDocumentsTests.LoadedElsewhere(m_server, s => s.RecentlyUsedExpressions.Count == 2 && !s.RecentlyUsedExpressions.ContainsKey("itcpi"));
         var restarted = new RecentExpressionsStore(new EventAggregator(), loaded, client.Resolve<IClock>());
         Assert.Equal(new[] { "list:my:baltics", "frcpi" }, restarted.Expressions);
+    }
+
+    private sealed class View : IView<MruBrowserViewModel>
+    {
+        public MruBrowserViewModel Model { get; set; }
+    }
+
+    [Fact]
+    public void TheRecentListsMenuAsksWhetherAFavoriteCanBeAddedBeforeItHasASelection()
+    {
+        // As RecentExpressionsModule registers the list: its context menu asks the commands with
+        // the selection, which is null until the menu is placed.
+        var client = RecentDocumentsTests.Client(m_server);
+        client.RegisterSingleton<RecentExpressionsStore>();
+        var recent = new MruBrowserViewModel(new View(), client.Resolve<RecentExpressionsStore>(), null, null, null, null, null, null, null,
+            new ReferencedDocumentProviderViewModel(), null, new AddSeriesWithRevisionsProviderViewModel(), null, client.Resolve<IEventAggregator>(),
+            null, null, null, null, null, null, null);
+
+        Assert.False(recent.AddFavoriteCommand.CanExecute(null));
     }
 }

@@ -143,7 +143,7 @@ namespace Belnetor.MainApp.Modules.RecentExpressions
     {
       // Favorites apply only to full series rows; list rows and rows that failed to load cannot be
       // added.
-      return arg.OfType<GroupedEntityViewModel>().Where(x => x.Entity is EntityInstanceThatHasAnInstanceViewModel).Any();
+      return arg is not null && arg.OfType<GroupedEntityViewModel>().Where(x => x.Entity is EntityInstanceThatHasAnInstanceViewModel).Any();
     }
 
     private void ExecuteAddFavorite(IList arg)
