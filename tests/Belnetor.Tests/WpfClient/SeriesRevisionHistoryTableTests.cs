@@ -7,10 +7,13 @@ using System.Xml.Linq;
 using Xunit;
 using ZallaRen.WpfClient;
 using ZallaRen.Common.Entities;
+using ZallaRen.Communication;
 using ZallaRen.Communication.Entity;
 using ZallaRen.DataSeries;
 using ZallaRen.WpfClient.Controls.SeriesGridControl;
+using ZallaRen.WpfClient.Infrastructure;
 using ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel;
+using static Belnetor.Tests.MainApp.MyListsTests;
 
 namespace Belnetor.Tests.WpfClient;
 
@@ -26,12 +29,12 @@ public class SeriesRevisionHistoryTableTests
         public Task<EntityDefinitionCollection> EntityDefinitionCollectionAsync => Task.FromResult(EntityDefinitionCollection);
     }
 
-    private static SeriesRevisionHistoryTableLoader Loader()
+    private static SeriesRevisionHistoryTableLoader Loader(ISeriesWithRevisionsCatalog catalog = null)
     {
         var definitions = new Definitions();
         definitions.EntityDefinitionCollection.LoadFromXml(XElement.Parse(
             "<entities><entity name='TimeSeries' id='1'><title><attr>Region</attr><attr>Concept</attr></title></entity></entities>"));
-        return new SeriesRevisionHistoryTableLoader(null!, new TitleGenerator(definitions, new TestAttributeSource(new EmptyDictionaryAttributeCollection())));
+        return new SeriesRevisionHistoryTableLoader(catalog!, new TitleGenerator(definitions, new TestAttributeSource(new EmptyDictionaryAttributeCollection())));
     }
 
     private static Series Gdp(SeriesCalendarFrequency frequency, params double[] values)
@@ -95,5 +98,29 @@ public class SeriesRevisionHistoryTableTests
         table.Properties.StartAtShortest = true;
 
         Assert.Null(table.SuggestedStartIndex);
+    }
+
+    [Fact]
+    public void AChangeOfTheTimeRangeSuggestsTheRowsOfTheShownReleases()
+    {
+        var series = new SeriesWithRevisions(Gdp(SeriesCalendarFrequency.Quarterly, 1.25, 2.5),
+            new[] { (First, Gdp(SeriesCalendarFrequency.Quarterly, 1.0, 2.0, 3.0)) });
+        var catalog = Fake.Of<ISeriesWithRevisionsCatalog>(new()
+        {
+            ["LoadSeriesAsync"] = _ => new[] { Task.FromResult(new DownloadResult<ISeriesWithRevisions>(series)) },
+        });
+        // As the progress tracker waits for the load and hands on its result.
+        var progress = Fake.Of<IProgressTrackerController>(new()
+        {
+            ["Await"] = args => args[0].GetType().GetProperty("Result")!.GetValue(args[0]),
+        });
+        var table = new SeriesRevisionHistoryTableModel(null!, null!);
+        var history = new SeriesRevisionHistoryViewModel(new View(), null!, progress, table, Loader(catalog), null!);
+        history.Initialize("usgdp", false);
+
+        table.Properties.EndAtShortest = true;
+
+        // The current series, with two of the first release's three quarters, ends first.
+        Assert.Equal(2, table.SuggestedEndIndex);
     }
 }

@@ -125,6 +125,8 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
 
             var (seriesWithRevisions, channels, titleGeneratorResult) = result.Value;
             TableModel.Initialize(channels, titleGeneratorResult);
+            m_seriesList.Clear();
+            m_seriesList.AddRange(TableModel.Channels.Select(c => Pair.Create(c.AnalysisChannelId, c.Series)));
             if (seriesWithRevisions.HasRevisions)
             {
                 // The revision count is the number of columns after the first. For example, 4
@@ -181,6 +183,7 @@ namespace ZallaRen.WpfClient.Modules.SeriesRevisionHistory.ViewModel
         {
             Details.Clear();
             TableModel.Channels.Clear();
+            m_seriesList.Clear();
         }
 
         public string SelectedSeries
