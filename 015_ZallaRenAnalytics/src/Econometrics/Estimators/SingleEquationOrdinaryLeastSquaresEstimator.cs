@@ -65,13 +65,13 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         {
             if (!economical)
             {
-                // With an offset, only the sub-matrix starting at row OutOfSampleOffset enters the
-                // normal equations.
+                // With an offset, the last OutOfSampleOffset rows are held out, as in
+                // ComputeEstimate: only the rows before them enter the normal equations.
                 var matrix = OutOfSampleOffset.HasValue
-                                 ? DesignMatrix.GetSubMatrix(OutOfSampleOffset.Value, 0, DesignMatrix.RowCount, DesignMatrix.ColumnCount)
+                                 ? DesignMatrix.GetSubMatrix(0, 0, DesignMatrix.RowCount - OutOfSampleOffset.Value, DesignMatrix.ColumnCount)
                                  : DesignMatrix;
                 SquaredDesignMatrix = matrix.Selfproject();
-                YTimesA = matrix.LeftMultiply(DependentVariable);
+                YTimesA = matrix.LeftMultiply(DependentVariable.Take(matrix.RowCount));
             }
 
             Coefficients = SquaredDesignMatrix.Solve(YTimesA);
