@@ -14,11 +14,13 @@ namespace ZallaRen.Numerical;
 public class AutoregressiveMovingAverageCalculator
 {
     private readonly Dictionary<int, bool> m_missingValues;
+    private readonly SeriesCalendar m_calendar;
 
     public AutoregressiveMovingAverageCalculator(ObservationValueCollection observationValueCollection, SeriesCalendar calendar, PointInTime rangeStart, PointInTime rangeStop)
     {
         SeriesIntersection = new SeriesIntersection([observationValueCollection], calendar, rangeStart, rangeStop);
         OriginalEndogenousVariables = SeriesIntersection.GetVector(observationValueCollection);
+        m_calendar = calendar;
 
         m_missingValues = new();
 
@@ -169,14 +171,15 @@ public class AutoregressiveMovingAverageCalculator
             throw new ArgumentException("Max AR lags must be 1 or greater", nameof(maxMovingAverageLags));
 
         // Yields maxMovingAverageLags² × maxAutoregressiveLags × maxSeasonalMovingAvergeLags ×
-        // (maxDifference + 1) models: 2, 1, 1 and 0 give 4.
+        // (maxDifference + 1) models: 2, 1, 1 and 0 give 4. The seasonal lags are multiples of the
+        // calendar's periods per year, 12 for a monthly series.
         for (int p = 1; p <= maxAutoregressiveLags; p++)
             for (int ps = 1; ps <= maxMovingAverageLags; ps++)
                 for (int q = 1; q <= maxMovingAverageLags; q++)
                     for (int qs = 1; qs <= maxSeasonalMovingAvergeLags; qs++)
                         for (int d = 0; d <= maxDifference; d++)
                         {
-                            yield return ComputeModel(p, d, q, true, distribution);
+                            yield return ComputeModel(p, d, q, ps, 0, qs, (int)Math.Round(m_calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Annual)), true, distribution);
                         }
     }
 

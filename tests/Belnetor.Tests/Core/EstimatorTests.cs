@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using ZallaRen.Common.Entities;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Estimators;
@@ -104,5 +105,19 @@ public class EstimatorTests
         // Three parameters: the AR and MA terms and the constant.
         Assert.Equal(-2 * estimator.LogLikelihood + 2 * 3, estimator.AIC, 9);
         Assert.Equal(-2 * estimator.LogLikelihood + Math.Log(values.Length - 2) * 3, estimator.BIC, 9);
+    }
+
+    [Fact]
+    public void SeasonalArimaSearchFitsTheSeasonalLags()
+    {
+        // A monthly series with a yearly pattern: the seasonal lags are multiples of 12.
+        var random = new Random(7);
+        var values = Enumerable.Range(0, 120).Select(t => new ObservationValue(5 + Math.Sin(t * Math.PI / 6) + random.NextDouble() - 0.5)).ToArray();
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(1990, 1, 1), 0, values.Length);
+        var best = new AutoregressiveMovingAverageCalculator(new ObservationValueCollection(values, 0), calendar, PointInTime.Empty, PointInTime.Empty)
+            .FindBestSeasonalARIMAModelCombinations(1, 1, 1, 0, DistributionFamily.Gaussian, CancellationToken.None).Best;
+
+        Assert.Equal(new[] { 1, 12 }, best.Estimator.ARlags);
+        Assert.Equal(new[] { 1, 12 }, best.Estimator.MAlags);
     }
 }
