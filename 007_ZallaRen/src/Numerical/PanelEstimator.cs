@@ -18,6 +18,7 @@ namespace ZallaRen.Numerical
         /// <param name="dependentVariables">list of dependnet variables</param>
         /// <param name="independentVariablesList">list of independent variables</param>
         public PanelEstimator(Vector[] dependentVariables, IList<IList<Vector>> independentVariablesList)
+            : base(dependentVariables, independentVariablesList.Select(x => (ITallMatrix)new Matrix(x)).ToList())
         {
             DependentVariables = dependentVariables;
             IndependentVariablesList = independentVariablesList;
@@ -67,6 +68,7 @@ namespace ZallaRen.Numerical
                 // ordinary least squares fit.
                 matrix.Subtract(meanDesignMatrix);
             }
+            DesignMatrices = designMatricesDense.ToList<ITallMatrix>();
             SolveOrdinaryLeastSquares();
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using ZallaRen.Common.Entities;
@@ -119,5 +120,19 @@ public class EstimatorTests
 
         Assert.Equal(new[] { 1, 12 }, best.Estimator.ARlags);
         Assert.Equal(new[] { 1, 12 }, best.Estimator.MAlags);
+    }
+
+    [Fact]
+    public void FixedEffectsPanelRegressesOnTheDemeanedDesign()
+    {
+        // The mean design of the two groups is { 2, 2, 4, 3 }, so group 0 regresses on
+        // { -1, 0, -1, 1 }, of which its dependent is three times.
+        var panel = new PanelEstimator(
+            new[] { new Vector(new[] { -3.0, 0, -3, 3 }), new Vector(new[] { 1.0, 2, 3, 4 }) },
+            new List<IList<Vector>> { new[] { new Vector(new[] { 1.0, 2, 3, 4 }) }, new[] { new Vector(new[] { 3.0, 2, 5, 2 }) } });
+
+        panel.SolveWithFixedEffects();
+
+        Assert.Equal(3, panel.CoefficientsList[0][0], 9);
     }
 }
