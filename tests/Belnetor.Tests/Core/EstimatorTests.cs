@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using ZallaRen.Analytics.Econometrics;
+using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Common.Entities;
 using ZallaRen.Numerical;
 using ZallaRen.Numerical.Estimators;
+using ZallaRen.Numerical.Matrices;
 using Xunit;
 
 namespace Belnetor.Tests.Core;
@@ -134,5 +137,22 @@ public class EstimatorTests
         panel.SolveWithFixedEffects();
 
         Assert.Equal(3, panel.CoefficientsList[0][0], 9);
+    }
+
+    [Fact]
+    public void RestrictedSystemEstimateKeepsItsRestriction()
+    {
+        var ones = new Vector(6, 1.0);
+        var x = new Vector(new[] { 1.0, 2, 3, 4, 5, 6 });
+        var z = new Vector(new[] { 2.0, 1, 4, 3, 6, 5 });
+        var estimator = new EstimatedGeneralizedLeastSquaresEstimator(
+            new[] { new Vector(new[] { 4.1, 5.8, 8.2, 9.9, 12.1, 13.8 }), new Vector(new[] { 2.2, 1.4, 3.1, 2.4, 4.1, 3.4 }) },
+            new List<ITallMatrix> { new Matrix(new[] { ones, x }), new Matrix(new[] { ones, z }) });
+
+        // The slope of the first equation is held at 1.
+        estimator.AddRestriction(new GeneralizedLeastSquaresRegressionRestriction(0, 1, 1.0));
+        estimator.Solve(CancellationToken.None);
+
+        Assert.Equal(1, estimator.CoefficientsList[0][1], 9);
     }
 }

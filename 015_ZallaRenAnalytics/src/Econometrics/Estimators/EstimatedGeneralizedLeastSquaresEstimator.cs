@@ -502,6 +502,13 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             var Q = mX.LeftMultiply(YedCol);
 
             var newSolution = C.Solve(Q);
+            // Restrictions R b = r move the solution onto them along C⁻¹R' (restricted least
+            // squares), so the residuals and the convergence test below are the restricted ones.
+            if (m_restrictions.Any())
+            {
+                var inverseTimesRestrictions = C.GetInverse() * m_restrictionMatrix.Transpose();
+                newSolution += inverseTimesRestrictions * (m_restrictionMatrix * inverseTimesRestrictions).Solve(m_restrictionVector - m_restrictionMatrix * newSolution);
+            }
 
             var transformedFit = mX.RightMultiply(newSolution);
 
