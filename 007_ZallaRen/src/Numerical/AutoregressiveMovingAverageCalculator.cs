@@ -173,13 +173,14 @@ public class AutoregressiveMovingAverageCalculator
         // Yields maxMovingAverageLags² × maxAutoregressiveLags × maxSeasonalMovingAvergeLags ×
         // (maxDifference + 1) models: 2, 1, 1 and 0 give 4. The seasonal lags are multiples of the
         // calendar's periods per year, 12 for a monthly series.
+        int periodicity = (int)Math.Round(m_calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Annual));
         for (int p = 1; p <= maxAutoregressiveLags; p++)
             for (int ps = 1; ps <= maxMovingAverageLags; ps++)
                 for (int q = 1; q <= maxMovingAverageLags; q++)
                     for (int qs = 1; qs <= maxSeasonalMovingAvergeLags; qs++)
                         for (int d = 0; d <= maxDifference; d++)
                         {
-                            yield return ComputeModel(p, d, q, ps, 0, qs, (int)Math.Round(m_calendar.GetObservationCountInOtherFrequency(SeriesCalendarFrequency.Annual)), true, distribution);
+                            yield return ComputeModel(p, d, q, ps, 0, qs, periodicity, true, distribution);
                         }
     }
 
