@@ -69,12 +69,12 @@ namespace ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels
         }
 
         /// <summary>
-        /// A non-Thickness argument makes the cast throw, while null gives false. All four sides
-        /// must equal exactly, as doubles.
+        /// A null or non-Thickness argument gives false. All four sides must equal exactly, as
+        /// doubles.
         /// </summary>
         public override bool Matches(object o)
         {
-            var thicknessO = (Thickness?)o;
+            var thicknessO = o as Thickness?;
             var thickness = new Thickness(m_left, m_top, m_right, m_bottom);
             var fRetVal = thicknessO.HasValue && thicknessO.Value == thickness;
             return fRetVal;

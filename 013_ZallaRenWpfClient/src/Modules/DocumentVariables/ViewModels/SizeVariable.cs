@@ -38,12 +38,11 @@ namespace ZallaRen.WpfClient.Modules.DocumentVariables.ViewModels
         }
 
         /// <summary>
-        /// A non-Size argument makes the cast throw, while null gives false. Width and height must
-        /// both be exactly equal.
+        /// A null or non-Size argument gives false. Width and height must both be exactly equal.
         /// </summary>
         public override bool Matches(object o)
         {
-            var sizeO = (Size?) o;
+            var sizeO = o as Size?;
             var size = new Size(m_width, m_height);
             bool fRetVal = sizeO.HasValue && sizeO.Value == size;
             return fRetVal;
