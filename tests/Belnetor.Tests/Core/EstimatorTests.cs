@@ -126,6 +126,19 @@ public class EstimatorTests
     }
 
     [Fact]
+    public void SeasonalArimaFitsTheSeasonallyDifferencedSeries()
+    {
+        // x(t) = t², differenced once at lag 12, is 24 t + 144: each value is the one before plus 24.
+        var values = Enumerable.Range(0, 40).Select(t => new ObservationValue(t * t)).ToArray();
+        var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(1990, 1, 1), 0, values.Length);
+        var estimator = new AutoregressiveMovingAverageCalculator(new ObservationValueCollection(values, 0), calendar, PointInTime.Empty, PointInTime.Empty)
+            .ComputeModel(1, 0, 0, 0, 1, 0, 12, true).Estimator;
+
+        Assert.Equal(24, estimator.Coefficients[0], 6);
+        Assert.Equal(1, estimator.Coefficients[1], 6);
+    }
+
+    [Fact]
     public void FixedEffectsPanelRegressesOnTheDemeanedDesign()
     {
         // The mean design of the two groups is { 2, 2, 4, 3 }, so group 0 regresses on
