@@ -178,17 +178,17 @@ namespace ZallaRen.Numerical.Estimators
                 return -Mathematics.Sum(0, Inf, j => alpha2[j - v + p] * beta[j + v - p - r2]);
             }
             //13
-            if (u == p && v == p + p2)
+            if (u == p && v == p + p2 + 1)
             {
-                return -1 / sigma * beta2[s] * (c2 - 1);
+                return -1 / sigma * beta[s] * (c2 - 1);
             }
             //14
-            if (u <= p + p2)
+            if (u == p + p2 && v == p + p2 + 1)
             {
                 return -1 / sigma * beta2[s2] * (c2 - 1);
             }
             //15
-            if (u == p + p2)
+            if (u == v && v == p + p2 + 1)
             {
                 return Math.Pow(sigma, -2) * (c2 - 1);
             }
