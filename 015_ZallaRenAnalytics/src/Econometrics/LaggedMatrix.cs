@@ -239,9 +239,10 @@ namespace ZallaRen.Analytics.Econometrics
 			if (includeIntercept)
 			{
 				var v = new Vector(vectors.First().Count, 1.0);
-				// This inserts into the caller's lists, so they must be resizable (an array throws
-				// NotSupportedException). They come back holding the constant at position 0 with
-				// lag 0.
+				// The constant goes into copies of the caller's lists at position 0 with lag 0, so
+				// the caller's lists (arrays too) are left as they were.
+				vectors = new List<Vector>(vectors);
+				lagsList = new List<int[]>(lagsList);
 				vectors.Insert(0, v);
 				lagsList.Insert(0, new int[1] {0});
 				// Inserted after the loop so its lag is the final MaxLag.

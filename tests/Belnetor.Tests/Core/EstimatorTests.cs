@@ -61,6 +61,21 @@ public class EstimatorTests
     }
 
     [Fact]
+    public void LaggedMatrixWithAConstantLeavesTheCallersListsAsTheyWere()
+    {
+        // x with lags 1 and 2 and a constant: row 0 is 1, x[1] and x[0]; the caller's arrays get no constant.
+        var x = new Vector(new[] { 1.0, 2, 3, 4, 5, 6 });
+        var vectors = new[] { x };
+        var lags = new[] { new[] { 1, 2 } };
+
+        var matrix = new LaggedMatrix(vectors, lags, true);
+
+        Assert.Equal(new[] { 1.0, 2, 1 }, matrix.GetRow(0).ToArray());
+        Assert.Equal(4, matrix.RowCount);
+        Assert.Equal(new[] { new[] { 1, 2 } }, lags);
+    }
+
+    [Fact]
     public void YuleWalkerArimaFitsAnAutoregressionOfOrderOne()
     {
         // x(t) = 2 + 0.6 x(t-1) + e(t), the mean being 5.
