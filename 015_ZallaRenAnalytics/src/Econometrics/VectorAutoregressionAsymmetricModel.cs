@@ -95,6 +95,21 @@ namespace ZallaRen.Analytics.Econometrics
                 )
                 .Min();
 
+            // Exogenous columns are optional, so with none both exogenous lags are 0.
+            MaximumLagExogenous = Estimator
+                .DesignMatrices
+                .SelectMany(matrix => matrix.ColumnData.Where(v => v.VariableType == VariableType.Exogenous))
+                .Select(x => x.Lag)
+                .DefaultIfEmpty()
+                .Max();
+
+            MinimumLagExogenous = Estimator
+                .DesignMatrices
+                .SelectMany(matrix => matrix.ColumnData.Where(v => v.VariableType == VariableType.Exogenous))
+                .Select(x => x.Lag)
+                .DefaultIfEmpty()
+                .Min();
+
             MaximumLag = Math.Max(MaximumLagEndogenous, MaximumLagExogenous);
 
             Qualification = qualification;

@@ -6,6 +6,8 @@ using Xunit;
 using ZallaRen.Analytics.Econometrics;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Enums;
+using ZallaRen.Analytics.Econometrics.Estimators;
+using ZallaRen.Numerical;
 
 namespace Belnetor.Tests.Analytics
 {
@@ -51,6 +53,22 @@ namespace Belnetor.Tests.Analytics
             Assert.Equal(levels[0][39].Value + difference[40].Value, level[40].Value, 8);
             Assert.Equal(level[40].Value + difference[41].Value, level[41].Value, 8);
             Assert.Equal(level[41].Value + difference[42].Value, level[42].Value, 8);
+        }
+
+        [Fact]
+        public void ExogenousLagsBeyondTheEndogenousOnesSetTheModelsLagOrder()
+        {
+            // Endogenous lag 1 and exogenous lags 0 and 3: the model's lag order is 3.
+            var endogenous = new[] { 1.0, 2.0 }.Select(a => new Vector(Enumerable.Range(0, 40).Select(t => Math.Sin(a * t * t)))).ToList();
+            var exogenous = new Vector(Enumerable.Range(0, 40).Select(t => Math.Cos(3.0 * t * t)));
+            var design = new LaggedMatrix(endogenous, new List<Vector>(), new[] { exogenous }, new[] { new[] { 1 }, new[] { 1 } }, new List<int[]>(), new[] { new[] { 0, 3 } }, true, null, 0, IntegrationOrder.Level);
+            var estimator = new VectorAutoregressionEstimator(endogenous.Select(x => x.Skip(design.MaxLag)).ToList(), design);
+            estimator.Solve(CancellationToken.None);
+            estimator.ComputeStatistics();
+
+            var model = new VectorAutoregressionSymmetricModel(estimator, new VectorAutoregressionModelQualification(InformationCriteriaType.Akaike, false));
+
+            Assert.Equal(3, model.MaximumLag);
         }
     }
 }
