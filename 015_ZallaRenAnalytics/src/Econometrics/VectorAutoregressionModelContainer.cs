@@ -16,10 +16,11 @@ namespace ZallaRen.Analytics.Econometrics
         private IList<IVectorAutoregressionModel> m_models;
         private bool m_finalized;
 
-        public VectorAutoregressionModelContainer(bool checkStability, bool keepEverything = false)
+        public VectorAutoregressionModelContainer(bool checkStability, bool keepEverything = false, double quantile = 0)
         {
             m_checkStability = checkStability;
             m_keepEverything = keepEverything;
+            Quantile = quantile;
             m_models = new List<IVectorAutoregressionModel>();
             InformationCriteria = new List<double>();
         }
