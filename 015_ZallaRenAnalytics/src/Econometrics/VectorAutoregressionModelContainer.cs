@@ -79,10 +79,10 @@ namespace ZallaRen.Analytics.Econometrics
 
         public void Validate(CancellationToken cancellationToken)
         {
-            if (m_checkStability)
+            if (m_checkStability && m_keepEverything)
             {
-                // Rebuilt from stored models only, so without keepEverything BestModel ends up
-                // null; it also stays null if no model passes.
+                // Rebuilt from the stored models; it stays null if no model passes. Without
+                // keepEverything nothing is stored, and Add has already kept only a stable model.
                 BestModel = null;
                 foreach (var model in m_models.OrderBy(x => x.ComparisonCriteria))
                 {

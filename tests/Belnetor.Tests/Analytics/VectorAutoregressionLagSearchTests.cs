@@ -74,6 +74,22 @@ namespace Belnetor.Tests.Analytics
         }
 
         [Fact]
+        public void ValidatingAStabilityCheckedContainerKeepsTheStableBestModel()
+        {
+            // Without keepEverything only the criteria are stored: the best model that Add found stable stays after Validate.
+            var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(2000, 1, 1), 0, 40);
+            var series = new[] { 1.0, 2.0 }.Select(a => new ObservationValueCollection(Enumerable.Range(0, 40).Select(t => new ObservationValue(Math.Sin(a * t * t))).ToArray(), 0)).ToList();
+            var calculator = new VectorAutoregressionCalculator(series, Array.Empty<ObservationValueCollection>(), calendar, null, null, new[] { false, false });
+            var model = calculator.BuildVectorAutoregressionModel(new[] { new[] { 1 }, new[] { 1 } }, Array.Empty<int[]>(), true, null, new VectorAutoregressionModelQualification(InformationCriteriaType.Akaike, false));
+            var container = new VectorAutoregressionModelContainer(checkStability: true);
+            container.Add(model);
+
+            container.Validate(CancellationToken.None);
+
+            Assert.Same(model, container.BestModel);
+        }
+
+        [Fact]
         public void ExogenousLagsBeyondTheEndogenousOnesSetTheModelsLagOrder()
         {
             // Endogenous lag 1 and exogenous lags 0 and 3: the model's lag order is 3.
