@@ -98,6 +98,21 @@ namespace Belnetor.Tests.MainApp
             Assert.Empty(await catalog.Search(sales, "nothing of the kind", null!, CancellationToken.None));
         }
 
+        [Fact]
+        public async Task ATextSearchWithAFrequencyFilterGivesOnlyTheSeriesOfThatFrequency()
+        {
+            using var program = new DocumentCalculationTests.Program(m_server.Url);
+            program.Run();
+            var catalog = new MySeriesBrowseCatalog(program.Container!.Resolve<ISeriesProviderManager>());
+            var browser = new EntityBrowseViewModel(new View(), catalog, new Errors()) { TreeName = "inhouse" };
+            await browser.LoadAsync(CachePreference.DownloadIfExpired);
+            var monthly = MyListsTests.Fake.Of<ISearchFilter>(new() { ["FrequencyFilter"] = _ => SeriesCalendarFrequency.Monthly });
+
+            var found = await catalog.Search((ISearchContext)browser.Tree[0].Node, "north sales", monthly, CancellationToken.None);
+
+            Assert.Equal(new[] { "ih:mb:Main:sales_north" }, found.Select(e => e.PrimaryName));
+        }
+
         private const string StoreTree = "<Tree><Node Id='a' Title='Sales'><Node Id='a1' Title='North' EntityName='ih:mb:s1'/></Node><Node Id='b' Title='Costs'/></Tree>";
 
         [Fact]

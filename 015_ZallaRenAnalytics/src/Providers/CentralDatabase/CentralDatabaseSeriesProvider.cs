@@ -372,7 +372,16 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
 
 			// Only one query is sent, so only the first result task is awaited.
 			var result = await m_communicator.PerformTextSearch(new[] { new FilteredQuery(query) }, CachePreference.DownloadIfExpired, cancellationToken).First().ConfigureAwait(false);
-			return result;
+
+			// The text search takes no filter, so a frequency filter is applied to the results here,
+			// as the search result loader does: series without a Frequency attribute are dropped.
+			var frequency = searchFilter?.FrequencyFilter;
+			if (frequency == null)
+			{
+				return result;
+			}
+
+			return result.Where(e => e.MetaAttributes.TryGetFirstValue("Frequency", out string value) && WellKnownAttributeNames.ParseFrequency(value) == frequency).ToList();
 		}
 
 		public override bool SupportsSearchFiltering => true;
