@@ -738,23 +738,30 @@ namespace ZallaRen.Common
                     return false;
                 }
 
-                // skip XML declarations and processing instructions
-                if (arr.Length <= 1 || arr[1] != (byte)'?')
+                // skip XML declarations, processing instructions, comments and the DOCTYPE, whose
+                // internal subset in brackets holds declarations of its own
+                if (arr.Length <= 1 || (arr[1] != (byte)'?' && arr[1] != (byte)'!'))
                 {
                     break;
                 }
 
+                ReadOnlySpan<byte> end = arr[1] == (byte)'?' ? "?>"u8 : arr.Slice(2).StartsWith("--"u8) ? "-->"u8 : ">"u8;
+                int depth = 0;
                 arr = arr.Slice(2);
-                for (; arr.Length > 1 && (arr[0] != (byte)'?' && arr[1] != (byte)'>'); arr = arr.Slice(1))
+                for (; arr.Length >= end.Length && (depth > 0 || !arr.StartsWith(end)); arr = arr.Slice(1))
                 {
+                    if (end.Length == 1)
+                    {
+                        depth += arr[0] == (byte)'[' ? 1 : arr[0] == (byte)']' ? -1 : 0;
+                    }
                 }
 
-                if (arr.Length <= 1)
+                if (arr.Length < end.Length)
                 {
                     return false;
                 }
 
-                arr = arr.Slice(2);
+                arr = arr.Slice(end.Length);
             }
 
             do

@@ -1,3 +1,5 @@
+using System.Text;
+using ZallaRen.Common;
 using ZallaRen.WpfClient.SVG;
 using Xunit;
 
@@ -29,5 +31,15 @@ public class SvgSanatiserTests
         Assert.DoesNotContain("#local", images);
         Assert.Contains("#shape", images);
         Assert.Contains("data:image/png", images);
+    }
+
+    [Fact]
+    public void AnSvgFileWithACommentAndDoctypeBeforeItsSvgElementIsSvg()
+    {
+        var file = "<?xml version=\"1.0\"?>\n<!-- Generator: a drawing tool -->\n" +
+            "<!DOCTYPE svg PUBLIC \"-//W3C//DTD SVG 1.1//EN\" \"http://www.w3.org/Graphics/SVG/1.1/DTD/svg11.dtd\" [\n<!ENTITY ns \"http://ns.example/\">\n]>\n" +
+            "<svg xmlns=\"http://www.w3.org/2000/svg\"/>";
+
+        Assert.True(SvgSanitizer.IsSVG(Encoding.UTF8.GetBytes(file)));
     }
 }
