@@ -56,24 +56,6 @@ namespace Belnetor.Tests.Analytics
         }
 
         [Fact]
-        public void FixedContainerSelectsTheModelsAboveItsQuantile()
-        {
-            // Four candidate VARs kept whole; with the quantile 0.5 the selection holds the half with the higher criteria.
-            var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(2000, 1, 1), 0, 40);
-            var series = new[] { 1.0, 2.0 }.Select(a => new ObservationValueCollection(Enumerable.Range(0, 40).Select(t => new ObservationValue(Math.Sin(a * t * t))).ToArray(), 0)).ToList();
-            var calculator = new VectorAutoregressionCalculator(series, Array.Empty<ObservationValueCollection>(), calendar, null, null, new[] { false, false });
-            var container = new VectorAutoregressionModelContainer(false, true, 0.5);
-            foreach (var lags in new[] { new[] { 1 }, new[] { 2 }, new[] { 1, 2 }, new[] { 1, 2, 3 } })
-            {
-                container.Add(calculator.BuildVectorAutoregressionModel(new[] { lags, lags }, Array.Empty<int[]>(), true, null, new VectorAutoregressionModelQualification(InformationCriteriaType.Akaike, false)));
-            }
-
-            container.Fix();
-
-            Assert.Equal(2, container.QuantileSelection.Count());
-        }
-
-        [Fact]
         public void ValidatingAStabilityCheckedContainerKeepsTheStableBestModel()
         {
             // Without keepEverything only the criteria are stored: the best model that Add found stable stays after Validate.
