@@ -374,14 +374,15 @@ namespace ZallaRen.Analytics.Providers.CentralDatabase
 			var result = await m_communicator.PerformTextSearch(new[] { new FilteredQuery(query) }, CachePreference.DownloadIfExpired, cancellationToken).First().ConfigureAwait(false);
 
 			// The text search takes no filter, so a frequency filter is applied to the results here,
-			// as the search result loader does: series without a Frequency attribute are dropped.
+			// as the search result loader does: other entities stay, series without a Frequency
+			// attribute are dropped.
 			var frequency = searchFilter?.FrequencyFilter;
 			if (frequency == null)
 			{
 				return result;
 			}
 
-			return result.Where(e => e.MetaAttributes.TryGetFirstValue("Frequency", out string value) && WellKnownAttributeNames.ParseFrequency(value) == frequency).ToList();
+			return result.Where(e => e.EntityType != "TimeSeries" || e.MetaAttributes.TryGetFirstValue("Frequency", out string value) && WellKnownAttributeNames.ParseFrequency(value) == frequency).ToList();
 		}
 
 		public override bool SupportsSearchFiltering => true;
