@@ -228,9 +228,9 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
 
         var task = SaveAs(Path!, CancellationToken.None);
 
-        // Save reports Cancelled if the write fails; errors are surfaced through the error
-        // sink.
-        if (!m_errorSink.TryCatchFile(() => m_progressTracker.ShowProgressTracker(task, null, "Saving macro document")))
+        // Save reports Cancelled if the write fails or the user declines to save a macro with
+        // errors; write errors are surfaced through the error sink.
+        if (!m_errorSink.TryCatchFile(() => m_progressTracker.ShowProgressTracker(task, null, "Saving macro document")) || !task.Result)
         {
             return CancelResult.Cancelled;
         }
@@ -250,7 +250,7 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
 
         var task = SaveAs(path, CancellationToken.None);
 
-        if (!m_errorSink.TryCatchFile(() => m_progressTracker.Await(task, null, "Saving macro document")))
+        if (!m_errorSink.TryCatchFile(() => m_progressTracker.Await(task, null, "Saving macro document")) || !task.Result)
         {
             return CancelResult.Cancelled;
         }
@@ -258,12 +258,12 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
         return CancelResult.Success;
     }
 
-    /// <summary>Save the document to the specified path.</summary>
-    public async Task SaveAs(Mri path, CancellationToken cancellationToken)
+    /// <summary>Save the document to the specified path; false when the user declines to save a macro with errors.</summary>
+    public async Task<bool> SaveAs(Mri path, CancellationToken cancellationToken)
     {
         if (!MacroDataModel.IsValid && m_messageBox.ShowDialog("Are you sure that you want to save?", "Macro has one or more errors.", MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) == MessageBoxResult.Cancel)
         {
-            return;
+            return false;
         }
 
         // ConfigureAwait(true) resumes on the UI thread, which the Path and dirty flag updates need.
@@ -271,6 +271,7 @@ public sealed class MacroDocument : DocumentBase, IFileDocument, IXmlLoadSave, I
 
         Path = path;
         MacroDataModel.IsMacroDataDirty = false;
+        return true;
     }
 
     /// <inheritdoc/>
