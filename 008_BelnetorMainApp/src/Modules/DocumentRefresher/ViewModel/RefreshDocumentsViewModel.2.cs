@@ -118,15 +118,14 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
             return null;
         }
 
-        private void ExecuteRefreshDocuments(object obj)
+        private async void ExecuteRefreshDocuments(object obj)
         {
             if(m_directoryItem is null || m_storageRepository is null)
             {
                 throw new InvalidOperationException("Initialized() has not been called");
             }
 
-            // Set before the file search so the UI shows the busy state while the blocking search
-            // runs.
+            // Set before the file search so the UI shows the busy state while the search runs.
             IsRefreshing = true;
             var factory = GetDocumentFactoryFromAnalyticsActivity();
             if(factory == null)
@@ -143,19 +142,32 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
             var cachePreference = CachePreference.DownloadIfOlder;
             var files = new List<IFileItem>();
 
-            if(IsRecursive)
+            try
             {
-                ProgressMessage = "Searching sub directories for files...";
-                // Blocks on the search result, so the dialog stays unresponsive until the
-                // subfolder search finishes.
-                files.AddRange(m_storageRepository.Search(m_directoryItem.Path,
-                                                          "*.*", new[] { ".mbnd" },
-                                                          FieldsToSearch.All, true, false,
-                                                          cancellationToken).Result);
+                if(IsRecursive)
+                {
+                    ProgressMessage = "Searching sub directories for files...";
+                    // Awaited on the UI thread, so the dialog stays responsive while the subfolder
+                    // search runs.
+                    files.AddRange(await m_storageRepository.Search(m_directoryItem.Path,
+                                                                    "*.*", new[] { ".mbnd" },
+                                                                    FieldsToSearch.All, true, false,
+                                                                    cancellationToken).ConfigureAwait(true));
+                }
+                else
+                {
+                    files.AddRange(await m_directoryItem.ListFiles(cachePreference, cancellationToken).ConfigureAwait(true));
+                }
             }
-            else
+            catch(Exception ex)
             {
-                files.AddRange(m_directoryItem.ListFiles(cachePreference, cancellationToken).Result);
+                // A failed listing is reported and a cancelled one is not; either ends the run here.
+                if(!ex.IsOperationCanceled())
+                {
+                    m_errorSink.ReportError(ex, "Unable to refresh documents");
+                }
+                IsRefreshing = false;
+                return;
             }
 
             // With nothing to refresh the dialog closes at once, and PercentageDone stays at 0.

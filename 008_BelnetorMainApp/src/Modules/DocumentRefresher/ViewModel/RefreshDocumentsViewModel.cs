@@ -177,7 +177,7 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
       /// ExecuteRefreshDocuments
       /// </summary>
       /// <param name="obj"></param>
-      private void ExecuteRefreshDocuments(object obj)
+      private async void ExecuteRefreshDocuments(object obj)
       {
          if (m_directoryItem == null || m_storageRepository == null)
          {
@@ -206,16 +206,28 @@ namespace Belnetor.MainApp.Modules.DocumentRefresher.ViewModel
          // The same preference is used for listing the files and for calculating each document.
          var cachePreference = CachePreference.DownloadIfOlder;
          var files = new List<IFileItem>();
-         if (IsRecursive)
+         try
          {
-            ProgressMessage = "Searching sub directories for files...";
-            // Both listings are waited on with .Result before any work is queued, so a cancelled
-            // or failed listing surfaces here as an AggregateException.
-            files.AddRange(m_storageRepository.Search(m_directoryItem.Path, "*.*", new[] { ".mbnd" }, FieldsToSearch.All, true, false, token).Result);
+            if (IsRecursive)
+            {
+               ProgressMessage = "Searching sub directories for files...";
+               // Both listings are awaited on the UI thread before any work is queued. A failed
+               // listing is reported and a cancelled one is not; either ends the run here.
+               files.AddRange(await m_storageRepository.Search(m_directoryItem.Path, "*.*", new[] { ".mbnd" }, FieldsToSearch.All, true, false, token).ConfigureAwait(true));
+            }
+            else
+            {
+               files.AddRange(await m_directoryItem.ListFiles(cachePreference, token).ConfigureAwait(true));
+            }
          }
-         else
+         catch (Exception ex)
          {
-            files.AddRange(m_directoryItem.ListFiles(cachePreference, token).Result);
+            if (!ex.IsOperationCanceled())
+            {
+               m_errorSink.ReportError(ex, "Unable to refresh documents");
+            }
+            IsRefreshing = false;
+            return;
          }
 
          // An empty folder closes the dialog with true at once, which the controller counts as a
