@@ -86,5 +86,24 @@ namespace Belnetor.Tests.Analytics
 
             Assert.Equal(3, model.MaximumLag);
         }
+
+        [Fact]
+        public void ARestrictedModelIsFittedOnItsRestriction()
+        {
+            // x0(t) = 0.5 x0(t-1) + e, x1(t) = 0.4 x0(t-1) + 0.3 x1(t-1) + e; x1's lag is held out of x0's equation.
+            var random = new Random(7);
+            double x0 = 0, x1 = 0;
+            var rows = Enumerable.Range(0, 400).Select(t => (x0, x1) = (0.5 * x0 + random.NextDouble() - 0.5, 0.4 * x0 + 0.3 * x1 + random.NextDouble() - 0.5)).ToList();
+            var series = new[] { rows.Select(r => r.Item1), rows.Select(r => r.Item2) }.Select(s => new ObservationValueCollection(s.Select(v => new ObservationValue(v)).ToArray(), 0)).ToList();
+            var calendar = new SeriesCalendar(SeriesCalendarFrequency.Monthly, Weekdays.FullWeek, new DateTime(1990, 1, 1), 0, 400);
+            var calculator = new VectorAutoregressionCalculator(series, Array.Empty<ObservationValueCollection>(), calendar, null, null, new[] { false, false });
+
+            var model = calculator.BuildVectorAutoregressionModel(new[] { new[] { 1 }, new[] { 1 } }, Array.Empty<int[]>(), true,
+                new[] { VectorAutoregressionRestriction.ZeroRestriction(0, 1, 1) }, new VectorAutoregressionModelQualification(InformationCriteriaType.Akaike, false));
+
+            var columns = model.Estimator.DesignMatrices[0].ColumnData;
+            Assert.Equal(0, columns.Single(c => c.VariableIndex == 1 && c.Lag == 1).Coefficient.Value, 9);
+            Assert.Equal(0.5, columns.Single(c => c.VariableIndex == 0 && c.Lag == 1).Coefficient.Value, 1);
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
     /// </summary>
     public class EstimatedGeneralizedLeastSquaresEstimator : IBootstrapFunctionality
     {
-        private readonly SymmetricMatrix m_c;
+        private SymmetricMatrix m_c;
         private readonly SymmetricMatrix m_omega;
 
         #region Initialize
@@ -135,8 +135,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             int nRegressorsMax = DesignMatrices.Max(x => x.ColumnCount);
             DegreesOfFreedom = SampleSize - nRegressorsMax;
 
-            // Iterate refuses this flag, so the shared-design constructors do not build the
-            // stacked fields that Iterate reads.
+            // Iterate refuses this flag unless restrictions are added, so the shared-design
+            // constructors leave the stacked fields that Iterate reads to Solve.
             IsOrdinaryLeastSquares = true;
             m_restrictions = new List<GeneralizedLeastSquaresRegressionRestriction>();
         }
@@ -334,8 +334,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
 
         public bool HasConverged
         {
-            // Shared-design problems count as converged without iterating.
-            get { return IsOrdinaryLeastSquares || m_hasConverged; }
+            // Unrestricted shared-design problems count as converged without iterating.
+            get { return (IsOrdinaryLeastSquares && !m_restrictions.Any()) || m_hasConverged; }
             protected set { m_hasConverged = value; }
         }
         const int MaxIterations = 80;
@@ -349,8 +349,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         public Vector[] StandardErrorsList { get; private set; }
         public Vector[] TvaluesList { get; private set; }
 
-        private readonly Matrix m_ycol;
-        private readonly Vector m_y;
+        private Matrix m_ycol;
+        private Vector m_y;
 
         /// <summary>
         /// Some pre-processing artifacts present when solving the ordinary least squares should anybody
@@ -417,13 +417,22 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
                 m_lastSolution = new Vector(DesignMatrices.Sum(x => x.ColumnCount), 0d);
             }
 
+            // A shared design iterates only once restricted, so its stacked fields are built here:
+            // every cross-product block is X'X, and the first step starts from identity.
+            if (m_c == null)
+            {
+                m_c = new SymmetricMatrix(Enumerable.Repeat(1d, EquationCount * (EquationCount + 1) / 2).ToArray(), EquationCount).Kron(DesignMatrices[0].Selfproject());
+                m_y = new Vector(DependentVariables);
+                m_ycol = m_y.StackToColumnMatrix(EquationCount, true);
+                ResidualCovarianceMatrix = SymmetricMatrix.CreateIdentity(EquationCount);
+            }
+
             if (m_restrictions.Any())
             {
                 ComputeRestrictions();
             }
 
-            // Cancellation is checked only after a step finishes. For a shared-design estimator
-            // HasConverged is always true, so this loop does not run.
+            // Cancellation is checked only after a step finishes.
             while (!HasConverged)
             {
                 Iterate();
@@ -447,7 +456,7 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         /// </summary>
         internal void Iterate()
         {
-            if (IsOrdinaryLeastSquares)
+            if (IsOrdinaryLeastSquares && !m_restrictions.Any())
             {
                 throw new ArgumentException("FGLS iterations on ordinary least squares system is not allowed. It is redundant since it converges in the first estimation.");
             }
