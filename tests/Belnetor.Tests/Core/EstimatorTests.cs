@@ -183,4 +183,23 @@ public class EstimatorTests
 
         Assert.Equal(1, estimator.CoefficientsList[0][1], 9);
     }
+
+    [Fact]
+    public void SystemEstimatorCovarianceUsesEachEquationsOwnDesign()
+    {
+        var ones = new Vector(6, 1.0);
+        var x = new Vector(new[] { 1.0, 2, 3, 4, 5, 6 });
+        var z = new Vector(new[] { 2.0, 1, 4, 3, 6, 5 });
+        var second = new Matrix(new[] { ones, z, new Vector(new[] { 1.0, 0, 0, 1, 1, 0 }) });
+        var estimator = new EstimatedGeneralizedLeastSquaresEstimator(
+            new[] { new Vector(new[] { 4.1, 5.8, 8.2, 9.9, 12.1, 13.8 }), new Vector(new[] { 2.2, 1.4, 3.1, 2.4, 4.1, 3.4 }) },
+            new List<ITallMatrix> { new Matrix(new[] { ones, x }), second });
+
+        estimator.Solve(CancellationToken.None);
+        estimator.ComputeStatistics();
+
+        // Two coefficients for the first equation and three for the second; the second's own block is σ22 (Z'Z/n)⁻¹.
+        Assert.Equal(5, estimator.EstimatorCovarianceMatrix.RowCount);
+        Assert.Equal(estimator.ResidualCovarianceMatrix[1, 1] * (second.Selfproject() / 6).GetInverse()[2, 2], estimator.EstimatorCovarianceMatrix[4, 4], 9);
+    }
 }

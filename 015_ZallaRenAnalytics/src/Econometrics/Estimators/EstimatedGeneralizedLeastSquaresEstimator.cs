@@ -628,10 +628,22 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
             ComputeStandardErrors();
             ComputeTvalues();
             ComputePvalues();
-            // Built from the first design only, which assumes a shared design. It replaces any
+            // Block (i, j) is σ_ij (X_i'X_i/n)⁻¹ (X_i'X_j/n) (X_j'X_j/n)⁻¹, each equation with its own
+            // design; a shared design gives ResidualCovarianceMatrix ⊗ (X'X/n)⁻¹. It replaces any
             // value set by Iterate.
-            EstimatorCovarianceMatrix = ResidualCovarianceMatrix.Kron((DesignMatrices.First().Selfproject() / SampleSize)
-                .GetInverse());
+            var inverses = DesignMatrices.Select(x => (x.Selfproject() / SampleSize).GetInverse()).ToArray();
+            EstimatorCovarianceMatrix = new SymmetricMatrix(DesignMatrices.Sum(x => x.ColumnCount));
+            int rowIndex = 0;
+            for (int i = 0; i < EquationCount; i++)
+            {
+                int colIndex = 0;
+                for (int j = 0; j < EquationCount; j++)
+                {
+                    EstimatorCovarianceMatrix.SetSubMatrix(rowIndex, colIndex, inverses[i] * (DesignMatrices[i].Transpose() * DesignMatrices[j].ToDense() / SampleSize) * inverses[j] * ResidualCovarianceMatrix[i, j]);
+                    colIndex += DesignMatrices[j].ColumnCount;
+                }
+                rowIndex += DesignMatrices[i].ColumnCount;
+            }
         }
 
         public void ComputeEstimate()
