@@ -4,9 +4,9 @@ using System.Linq;
 using System.Threading;
 using Xunit;
 using ZallaRen.Analytics.Econometrics;
+using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Common.Entities;
 using ZallaRen.Common.Enums;
-using ZallaRen.Analytics.Econometrics.Estimators;
 using ZallaRen.Numerical;
 
 namespace Belnetor.Tests.Analytics
@@ -104,6 +104,19 @@ namespace Belnetor.Tests.Analytics
             var columns = model.Estimator.DesignMatrices[0].ColumnData;
             Assert.Equal(0, columns.Single(c => c.VariableIndex == 1 && c.Lag == 1).Coefficient.Value, 9);
             Assert.Equal(0.5, columns.Single(c => c.VariableIndex == 0 && c.Lag == 1).Coefficient.Value, 1);
+        }
+
+        [Fact]
+        public void AModelBuiltFromGivenSolutionsCarriesThemToItsColumns()
+        {
+            var a = new Vector(new[] { 1.0, 3, 2, 5, 4, 6, 5, 8 });
+            var b = new Vector(new[] { 2.0, 1, 4, 3, 6, 5, 8, 7 });
+            var design = new LaggedMatrix(new List<Vector> { a, b }, new List<int[]> { new[] { 1 }, new[] { 1 } }, true);
+
+            var estimator = new VectorAutoregressionEstimator(new[] { a.Skip(1), b.Skip(1) }, new[] { design, new LaggedMatrix(design) },
+                new[] { new Vector(new[] { 0.5, 0.2, 1.0 }), new Vector(new[] { 0.1, 0.6, 0.3 }) });
+
+            Assert.Equal(0.6, estimator.DesignMatrices[1].ColumnData[1].Coefficient);
         }
     }
 }

@@ -60,8 +60,8 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         public VectorAutoregressionEstimator(IList<Vector> dependentVariables, IList<LaggedMatrix> designMatrices, IReadOnlyList<Vector> solutions)
             : base(dependentVariables, designMatrices)
         {
-            CoefficientsList = solutions;
             DesignMatrices = designMatrices;
+            CoefficientsList = solutions;
             MaxLag = designMatrices.Max(matrix => matrix.MaxLag);
 
             foreach (var (listOfVariables, solution) in designMatrices.Zip(solutions, Tuple.Create))
