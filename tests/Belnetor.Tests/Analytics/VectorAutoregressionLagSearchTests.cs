@@ -118,5 +118,21 @@ namespace Belnetor.Tests.Analytics
 
             Assert.Equal(0.6, estimator.DesignMatrices[1].ColumnData[1].Coefficient);
         }
+
+        [Fact]
+        public void AModelFromPrecomputedProjectionsSolvesAsTheModelFromItsDesign()
+        {
+            var a = new Vector(new[] { 1.0, 3, 2, 5, 4, 6, 5, 8 });
+            var b = new Vector(new[] { 2.0, 1, 4, 3, 6, 5, 8, 7 });
+            var design = new LaggedMatrix(new List<Vector> { a, b }, new List<int[]> { new[] { 1 }, new[] { 1 } }, true);
+            var dependents = new[] { a.Skip(1), b.Skip(1) };
+            var plain = new VectorAutoregressionEstimator(dependents, design);
+            plain.Solve(CancellationToken.None);
+
+            var precomputed = new VectorAutoregressionEstimator(dependents, design, design.Selfproject(), dependents.Select(y => design.LeftMultiply(y)).ToArray());
+            precomputed.Solve(CancellationToken.None);
+
+            Assert.Equal(plain.DesignMatrices[1].ColumnData[1].Coefficient.Value, precomputed.DesignMatrices[1].ColumnData[1].Coefficient.Value, 9);
+        }
     }
 }

@@ -47,6 +47,9 @@ namespace ZallaRen.Analytics.Econometrics.Estimators
         public VectorAutoregressionEstimator(IList<Vector> dependentVariables, LaggedMatrix designMatrix, SymmetricMatrix matrix, Vector[] vectors)
             : base(dependentVariables, designMatrix, matrix, vectors)
         {
+            // As above, each equation gets its own copy of the design to carry its results.
+            MaxLag = designMatrix.MaxLag;
+            DesignMatrices = Enumerable.Range(0, EquationCount).Select(_ => new LaggedMatrix(designMatrix)).ToArray();
         }
 
         public VectorAutoregressionEstimator(IList<Vector> dependentVariables, IList<LaggedMatrix> designMatrices)
