@@ -55,15 +55,15 @@ namespace ZallaRen.Numerical
         }
 
         /// <summary>
-        /// The differences of the given order: each difference has one value less.
+        /// The differences of the given order at the given lag: each difference has lag values less.
         /// </summary>
-        public static Vector Difference(this Vector vector, int order = 1)
+        public static Vector Difference(this Vector vector, int order = 1, int lag = 1)
         {
             var result = vector;
             for (var k = 0; k < order; k++)
             {
                 var previous = result;
-                result = new Vector(Math.Max(0, previous.Count - 1), i => previous[i + 1] - previous[i]);
+                result = new Vector(Math.Max(0, previous.Count - lag), i => previous[i + lag] - previous[i]);
             }
 
             return result;

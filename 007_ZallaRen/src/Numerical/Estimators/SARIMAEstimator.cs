@@ -22,7 +22,7 @@ public class SARIMAEstimator : ARIMAEstimator
     /// <param name="constant">True, iff the model should include a constant.</param>
     public SARIMAEstimator(Vector vector, int p, int d, int q, int SP, int SD, int SQ,
                            int periodicity, bool constant)
-        : base(SeasonalDifference(vector, SD, periodicity), Enumerable.Range(1, p).Concat(Enumerable.Range(1, SP).Select(i => i * periodicity)).ToArray(),
+        : base(vector.Difference(SD, periodicity), Enumerable.Range(1, p).Concat(Enumerable.Range(1, SP).Select(i => i * periodicity)).ToArray(),
                Enumerable.Range(1, q).Concat(Enumerable.Range(1, SQ).Select(i => i * periodicity)).ToArray(), d, constant)
     {
         // The seasonal orders are kept only for reporting; the lag arrays passed to the base
@@ -33,20 +33,6 @@ public class SARIMAEstimator : ARIMAEstimator
         // The base receives the series already differenced SD times at lag periodicity, and
         // differences it d more times.
         this.SD = SD;
-    }
-
-    /// <summary>
-    /// The differences of the given order at lag periodicity: each one has periodicity values less.
-    /// </summary>
-    private static Vector SeasonalDifference(Vector vector, int order, int periodicity)
-    {
-        for (int k = 0; k < order; k++)
-        {
-            Vector previous = vector;
-            vector = new Vector(Math.Max(0, previous.Count - periodicity), i => previous[i + periodicity] - previous[i]);
-        }
-
-        return vector;
     }
 
     /// <summary>
